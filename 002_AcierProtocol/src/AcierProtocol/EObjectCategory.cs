@@ -1,0 +1,37 @@
+using ProtoBuf;
+using ProtoBuf.Meta;
+
+namespace AcierProtocol
+{
+    /// <summary>
+    /// Object category; HidingSpot is zero, so an unset field reads as HidingSpot.
+    /// </summary>
+    [global::ProtoBuf.ProtoContractAttribute(Name=@"EObjectCategory")]
+    public enum EObjectCategory
+    {
+            
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"HidingSpot_EObjectCategory", Value=0)]
+        HidingSpot_EObjectCategory = 0,
+            
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Codex_EObjectCategory", Value=1)]
+        Codex_EObjectCategory = 1,
+            
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Mission_EObjectCategory", Value=2)]
+        Mission_EObjectCategory = 2,
+            
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Portal_EObjectCategory", Value=3)]
+        Portal_EObjectCategory = 3,
+            
+        /// <summary>
+        /// Count is 4, the number of real categories 0 to 3; usable as an array size.
+        /// </summary>
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Count_EObjectCategory", Value=4)]
+        Count_EObjectCategory = 4,
+            
+        /// <summary>
+        /// Invalid at 10 lies past Count and must not be used as an index.
+        /// </summary>
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Invalid_EObjectCategory", Value=10)]
+        Invalid_EObjectCategory = 10
+    }
+}

@@ -1,0 +1,28 @@
+using ProtoBuf;
+using System;
+
+namespace AcierProtocol
+{
+    /// <summary>
+    /// The statuses are numbered in lifecycle order, from Created at 0 to Claimed at 3. Created is
+    /// the default for an unset field.
+    /// </summary>
+    [Serializable, ProtoContract(Name = @"EQuestStatus")]
+    public enum EQuestStatus
+    {
+        
+        [ProtoEnum(Name = @"Created", Value = 0)]
+        Created = 0,
+        
+        [ProtoEnum(Name = @"InProgress", Value = 1)]
+        InProgress = 1,
+        
+        [ProtoEnum(Name = @"Finished", Value = 2)]
+        Finished = 2,
+
+        [ProtoEnum(Name = @"Claimed", Value = 3)]
+        Claimed = 3,
+
+    }
+    
+}

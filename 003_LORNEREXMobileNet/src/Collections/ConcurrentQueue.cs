@@ -1,0 +1,92 @@
+using System.Threading;
+
+namespace LORNEREX.Mobile.Net.Collections
+{
+    /// <summary>
+    /// Lock-free queue: pushes go at the head of a linked chain and pops recursively detach the
+    /// last node.
+    /// </summary>
+    public sealed class ConcurrentQueue<T>
+    {
+        public void Enqueue(T value)
+        {
+            mHead.InsertHead(value);
+        }
+
+        public bool TryDequeue(out T value)
+        {
+            return mHead.TryRemoveTail(out value);
+        }
+
+        #region Semantic Types
+
+        private sealed class Node
+        {
+            public Node(T value)
+            {
+                mValue = value;
+            }
+
+            public T Value
+            {
+                get { return mValue; }
+            }
+
+            /// <summary>
+            /// Retries until no other push has changed the link since it was read.
+            /// </summary>
+            public void InsertHead(T value)
+            {
+                var node = new Node(value);
+                object original;
+
+                do
+                {
+                    original = mNext as Node;
+
+                    node.mNext = original;
+                }
+                while (Interlocked.CompareExchange(ref mNext, node, original) != original);
+            }
+
+            /// <summary>
+            /// Recurses to the end of the chain; the last node is unlinked by CAS, and a lost race
+            /// retries from this node.
+            /// </summary>
+            public bool TryRemoveTail(out T value)
+            {
+                Node node;
+                
+                do
+                {
+                    node = mNext as Node;
+
+                    if (node == null)
+                    {
+                        value = default(T);
+
+                        return false;
+                    }
+
+                    if (node.TryRemoveTail(out value))
+                        return true;
+                }
+                while (Interlocked.CompareExchange(ref mNext, null, node) != node);
+
+                value = node.Value;
+
+                return true;
+            }
+
+            private object mNext = null;
+            private T mValue;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Sentinel node: its own value is never returned.
+        /// </summary>
+        private Node mHead = new Node(default(T));
+    }
+}

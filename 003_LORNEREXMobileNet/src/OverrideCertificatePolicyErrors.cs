@@ -1,0 +1,9 @@
+using System.Security.Cryptography.X509Certificates;
+
+namespace LORNEREX.Mobile.Net {
+	// hostname: Hostname provided by DNS resolution
+	public delegate CertificatePolicyErrors OverrideCertificatePolicyErrors (string hostname, 
+															 				 X509Certificate certificate,
+															 				 X509Chain chain,
+															 				 CertificatePolicyErrors certificatePolicyErrors);
+}

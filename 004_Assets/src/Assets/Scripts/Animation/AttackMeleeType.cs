@@ -1,0 +1,29 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Animation
+{
+	public enum AttackMeleeType
+	{
+		/// <summary>
+		/// Zero is Invalid, so an unset attack reads as Invalid.
+		/// </summary>
+		Invalid = 0,
+
+		UpLeft  = 1,
+		UpRight = 2,
+
+		DownLeft = 3,
+		DownRight = 4,
+
+		/// <summary>
+		/// Values 5 to 9 are unused.
+		/// </summary>
+		StunningStrike = 10,
+		Dagger = 11,
+		WaveOfFury = 12,
+		FanOfKnives = 13,
+		ShreddingArmor = 14,
+
+		ComboKillBase = 1100
+	};
+}

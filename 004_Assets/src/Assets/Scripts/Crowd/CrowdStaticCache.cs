@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using SharedBaseLib.Core;
+using SharedBaseLib;
+using Crowd;
+
+namespace Assets.Scripts.Crowd
+{
+    /// <summary>
+    /// Static fields shared across all users; none are initialised here.
+    /// </summary>
+    public class CrowdStaticCache
+    {
+        public static BBSimpleList<double> FlowWeights;
+        public static BBList<CrowdStationData> Stations;
+        public static BBList<CrowdNodeData> NodeQueryList;
+        public static HashSet<CrowdNodeData> NodeQuerySet;
+    }
+}

@@ -1,0 +1,20 @@
+using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
+using UnityEngine;
+using SolraDor;
+using SolraDor.Debugging;
+using SolraDor.Mission.Ai;
+using SolraDor.XML;
+
+namespace Assets.Scripts.Mission.AI.Helper
+{
+    // may be used to store the tree anywhere you need, like StateMachine
+    public interface IBehaviorTreeHolder : IAIUpdateable
+    {
+        BehaviorTree        BehaviorTree { get; }
+
+        /// <summary>
+        /// Loads the tree from _assetPath and binds its delegate names through _delegateHolder.
+        /// </summary>
+        void                Init(IDelegateHolder _delegateHolder, string _assetPath);
+    }
+}

@@ -1,0 +1,673 @@
+using Assets.Scripts.Mission.AI.Actions;
+using Assets.Scripts.Mission.AI.Actions.Parameters;
+using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
+using Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Actions;
+using Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Conditionals;
+using Assets.Scripts.Mission.AI.Knowledge;
+using SharedBaseLib.Core;
+using System;
+using IParameterContainer = Assets.Scripts.Mission.AI.BehaviorLibrary.Components.IParameterContainer;
+
+namespace Assets.Scripts.Mission.AI.NpcBehavior
+{
+    /// <summary>
+    /// Resolves the names stored in behaviour trees to delegates and parameter containers for one
+    /// NPC. Each delegate table is a plain array indexed by the integer value of its enum, so every
+    /// enum used here must have values running from 0 without gaps. A slot that is never assigned
+    /// stays null, and the matching getter returns null for that name.
+    /// </summary>
+    public class NpcDelegateHolder : IDelegateHolder, INpcDelegateHolder
+    {
+        #region Fields
+
+        /// <summary>
+        /// Sized by EActionType. The cancel and attach arrays below have the same length and are
+        /// filled sparsely.
+        /// </summary>
+        private BehaviorAction.DelegateType[] m_actionDelegates;
+        private BehaviorAction.CancelDelegateType[] m_actionCancelDelegates;
+        private BehaviorAction.AttachDelegateType[] m_actionAttachDelegates;
+
+        /// <summary>
+        /// Sized by EActionParameterizedType. Only Idle gets an attach delegate. No cancel slot is
+        /// filled anywhere in this class, so every cancel lookup returns null.
+        /// </summary>
+        private BehaviorActionParameterized.DelegateType[] m_actionParameterizedDelegates;
+        private BehaviorActionParameterized.CancelDelegateType[] m_actionParameterizedCancelDelegates;
+        private BehaviorActionParameterized.AttachDelegateType[] m_actionParameterizedAttachDelegates;
+
+        private Conditional.DelegateType[] m_conditionalDelegates;
+        private ConditionalParameterized.DelegateType[] m_conditionalParameterizedDelegates;
+
+        /// <summary>
+        /// Built in the constructor before any delegate table, because every action and most
+        /// conditionals are bound to the sub-containers it holds.
+        /// </summary>
+        protected ActionsContainer m_actionsConditions;
+
+        /// <summary>
+        /// The field initializer runs before the constructor body, so the Create*Knowledge calls
+        /// always have an instance to fill.
+        /// </summary>
+        protected CharacterKnowledgeContainer m_knowledge = new CharacterKnowledgeContainer();
+
+        #endregion Fields
+
+
+        #region Properties
+        public ActionsContainer ActionsConditions { get { return m_actionsConditions; } }
+        public CharacterKnowledgeContainer Knowledge { get { return m_knowledge; } }
+
+        #endregion Properties
+
+        /// <summary>
+        /// Name tables shared by all holders and built once per app domain. They are used by tools
+        /// to list choices and by CreateActionParameterContainer and
+        /// CreateConditionalParameterContainer to pick a parameter type.
+        /// </summary>
+        private static class ParameterHelper
+        {
+            #region Static Fields
+            /// <summary>
+            /// Enum.GetNames orders names by value, not by declaration order.
+            /// </summary>
+            public static readonly string[] ParameterTypeNames = Enum.GetNames(typeof(EParametersType));
+            /// <summary>
+            /// Keyed by (int)EBehaviorType. Each entry lists the delegate names for that kind in
+            /// enum value order. A name's position equals its index in the matching delegate array,
+            /// provided the enum runs from 0 without gaps.
+            /// </summary>
+            public static readonly BBDictionary<int, String[]> DelegateMap;
+            /// <summary>
+            /// Only the two parameterized kinds have an entry. The values are the same array
+            /// instances as m_actionParameters and m_conditionalParameters, not copies.
+            /// </summary>
+            public static readonly BBDictionary<int, String[]> ParameterMap;
+
+            /// <summary>
+            /// One entry per EActionParameterizedType value, holding an EParametersType name. Field
+            /// initializers run before the static constructor body, so these arrays exist when it
+            /// fills them.
+            /// </summary>
+            private static readonly string[] m_actionParameters = new string[Enum.GetValues(typeof(EActionParameterizedType)).Length];
+            private static readonly string[] m_conditionalParameters = new string[Enum.GetValues(typeof(EConditionalParameterizedType)).Length];
+            #endregion Static Fields
+
+            #region Constructors
+            /// <summary>
+            /// A slot is paired with the delegate bound in CreateActionParameterizedDelegates or
+            /// CreateConditionalParameterizedDelegates only by the shared enum index. Moving an
+            /// enum member means checking both places. Slots not listed keep null.
+            /// </summary>
+            static ParameterHelper()
+            {
+                m_actionParameters[(int)EActionParameterizedType.MayIKill] = EParametersType.FleeReasonParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.JumpToState] = EParametersType.FleeReasonParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.SetCharacterAwareness] = EParametersType.StateMachineParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.UpdateNotoriety] = EParametersType.FloatParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.SetDisguise] = EParametersType.BoolParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Idle] = EParametersType.IdleParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Melee] = EParametersType.MeleeParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Turn] = EParametersType.TargetParameters.ToString();
+
+                // Skill gets a parameter type here but no delegate in
+                // CreateConditionalParameterizedDelegates, so its delegate lookup returns null
+                // while its container is still created.
+                m_conditionalParameters[(int)EConditionalParameterizedType.Skill] = EParametersType.SkillParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.InteractionState] = EParametersType.StateMachineParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.IsVictim] = EParametersType.VictimParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.CanBeConfronted] = EParametersType.InteractionReasonParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.AnimationTask] = EParametersType.AnimationTaskParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.MaxAngleCheck] = EParametersType.AngleParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.WithinRange] = EParametersType.DetectionRangeParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.DistanceToMe] = EParametersType.DistanceParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.MainState] = EParametersType.StateMachineParameters.ToString();
+
+                // Both maps must be assigned in this constructor because they are static readonly.
+                ParameterMap = new BBDictionary<int, string[]> {
+                                                                {(int)EBehaviorType.ActionParameterized, m_actionParameters},
+                                                                {(int)EBehaviorType.ConditionalParameterized, m_conditionalParameters}
+                                                               };
+                DelegateMap = new BBDictionary<int, string[]> {
+                                                               {(int)EBehaviorType.Action, Enum.GetNames(typeof(EActionType))},
+                                                               {(int)EBehaviorType.ActionParameterized, Enum.GetNames(typeof(EActionParameterizedType))},
+                                                               {(int)EBehaviorType.Conditional, Enum.GetNames(typeof(EConditionalType))},
+                                                               {(int)EBehaviorType.ConditionalParameterized, Enum.GetNames(typeof(EConditionalParameterizedType))}
+                                                              };
+            }
+            #endregion Constructors
+        }
+
+        #region Constructors
+
+        /// <summary>
+        /// The order matters. Knowledge and ActionsContainer must exist before the Create* methods
+        /// run, since those read them to bind instance methods. Binding a method on a null
+        /// sub-container throws while this object is being built.
+        /// </summary>
+        public NpcDelegateHolder(NpcTreeHolder _npcTreeHolder)
+        {
+            m_knowledge.CreateTargetKnowledge(_npcTreeHolder);
+            m_knowledge.CreateCombatKnowledge(_npcTreeHolder);
+            m_knowledge.CreateCommonKnowledge(_npcTreeHolder);
+            m_actionsConditions = new ActionsContainer(_npcTreeHolder);
+
+            CreateActionDelegates();
+            CreateActionParameterizedDelegates();
+            CreateConditionalDelegates();
+            CreateConditionalParameterizedDelegates();
+        }
+
+        #endregion Constructors
+
+        #region Interface Implementations
+
+        #region Abstraction Functions
+
+        /// <summary>
+        /// The getters below share these rules. Enum.Parse is case sensitive and throws for null or
+        /// unknown names. A numeric string such as "7" is also accepted and used as the index
+        /// directly, so a number at or above the enum's count throws IndexOutOfRangeException. A
+        /// valid name whose slot was never assigned returns null.
+        /// </summary>
+        public BehaviorAction.DelegateType GetActionDelegate(string _name)
+        {
+            int index = ConvertActionStringToIndex(_name);
+            return m_actionDelegates[index];
+        }
+
+        public BehaviorAction.CancelDelegateType GetActionCancelDelegate(string _name)
+        {
+            int index = ConvertActionStringToIndex(_name);
+            return m_actionCancelDelegates[index];
+        }
+
+        public BehaviorAction.AttachDelegateType GetActionAttachDelegate(string _name)
+        {
+            int index = ConvertActionStringToIndex(_name);
+            return m_actionAttachDelegates[index];
+        }
+
+        public BehaviorActionParameterized.DelegateType GetActionParameterizedDelegate(string _name)
+        {
+            int index = ConvertActionParameterizedStringToIndex(_name);
+            return m_actionParameterizedDelegates[index];
+        }
+
+        public BehaviorActionParameterized.CancelDelegateType GetActionParameterizedCancelDelegate(string _name)
+        {
+            int index = ConvertActionParameterizedStringToIndex(_name);
+            return m_actionParameterizedCancelDelegates[index];
+        }
+
+        public BehaviorActionParameterized.AttachDelegateType GetActionParameterizedAttachDelegate(string _name)
+        {
+            int index = ConvertActionParameterizedStringToIndex(_name);
+            return m_actionParameterizedAttachDelegates[index];
+        }
+
+        public Conditional.DelegateType GetConditionalDelegate(string _name)
+        {
+            int index = ConvertConditionalStringToIndex(_name);
+            return m_conditionalDelegates[index];
+        }
+
+        public ConditionalParameterized.DelegateType GetConditionalParameterizedDelegate(string _name)
+        {
+            int index = ConvertConditionalParameterizedStringToIndex(_name);
+            return m_conditionalParameterizedDelegates[index];
+        }
+
+        /// <summary>
+        /// _index is an EActionParameterizedType value. If its slot in ParameterHelper was never
+        /// filled, CreateParameterContainer receives null and Enum.Parse throws
+        /// ArgumentNullException.
+        /// </summary>
+        public IParameterContainer CreateActionParameterContainer(int _index)
+        {
+            string[] actionParameters = ParameterHelper.ParameterMap[(int)EBehaviorType.ActionParameterized];
+            return CreateParameterContainer(actionParameters[_index]);
+        }
+
+        /// <summary>
+        /// Same as CreateActionParameterContainer, indexed by EConditionalParameterizedType.
+        /// </summary>
+        public IParameterContainer CreateConditionalParameterContainer(int _index)
+        {
+            string[] conditionalParameters = ParameterHelper.ParameterMap[(int)EBehaviorType.ConditionalParameterized];
+            return CreateParameterContainer(conditionalParameters[_index]);
+        }
+
+        /// <summary>
+        /// Returns a fresh container on every call, so nodes never share parameter state. The name
+        /// must exactly match an EParametersType member, or Enum.Parse throws.
+        /// </summary>
+        public IParameterContainer CreateParameterContainer(string _parameterName)
+        {
+            EParametersType parametersType = (EParametersType)Enum.Parse(typeof(EParametersType), _parameterName);
+            switch (parametersType)
+            {
+                case EParametersType.AlertLevelParameters:
+                    return new AlertLevelParameters();
+                case EParametersType.DetectionRangeParameters:
+                    return new DetectionRangeParameters();
+                case EParametersType.DistanceParameters:
+                    return new DistanceParameters();
+                case EParametersType.SkillParameters:
+                    return new SkillParameters();
+                case EParametersType.StateMachineParameters:
+                    return new StateMachineParameters();
+                case EParametersType.FleeReasonParameters:
+                    return new FleeReasonParameters();
+                case EParametersType.FloatParameters:
+                    return new FloatParameters();
+                case EParametersType.BoolParameters:
+                    return new BoolParameters();
+                case EParametersType.IdleParameters:
+                    return new IdleParameters();
+                case EParametersType.MeleeParameters:
+                    return new MeleeParameters();
+                case EParametersType.TargetParameters:
+                    return new TargetParameters();
+                case EParametersType.AnimationTaskParameters:
+                    return new AnimationTaskParameters();
+                case EParametersType.AngleParameters:
+                    return new AngleParameters();
+                case EParametersType.VictimParameters:
+                    return new VictimParameters();
+                case EParametersType.InteractionReasonParameters:
+                    return new InteractionReasonParameters();
+                // Any EParametersType member without a case above yields null rather than an
+                // exception.
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// The cast never fails for out-of-range input. ToString then returns the number as text,
+        /// e.g. 999 gives "999". Passing that back to ConvertActionStringToIndex gives 999 again,
+        /// which fails only when used as an array index.
+        /// </summary>
+        public string ConvertActionIndexToString(int _index)
+        {
+            EActionType type = (EActionType)_index;
+            return type.ToString();
+        }
+
+        public string ConvertActionParameterizedIndexToString(int _index)
+        {
+            EActionParameterizedType type = (EActionParameterizedType)_index;
+            return type.ToString();
+        }
+
+        public string ConvertConditionalIndexToString(int _index)
+        {
+            EConditionalType type = (EConditionalType)_index;
+            return type.ToString();
+        }
+
+        public string ConvertConditionalParameterizedIndexToString(int _index)
+        {
+            EConditionalParameterizedType type = (EConditionalParameterizedType)_index;
+            return type.ToString();
+        }
+
+        /// <summary>
+        /// Returns the enum value, which is also the slot in m_actionDelegates and its sibling
+        /// arrays.
+        /// </summary>
+        public int ConvertActionStringToIndex(string _name)
+        {
+            EActionType type = (EActionType)Enum.Parse(typeof(EActionType), _name);
+            return (int)type;
+        }
+
+        public int ConvertActionParameterizedStringToIndex(string _name)
+        {
+            EActionParameterizedType type = (EActionParameterizedType)Enum.Parse(typeof(EActionParameterizedType), _name);
+            return (int)type;
+        }
+
+        public int ConvertConditionalStringToIndex(string _name)
+        {
+            EConditionalType type = (EConditionalType)Enum.Parse(typeof(EConditionalType), _name);
+            return (int)type;
+        }
+
+        public int ConvertConditionalParameterizedStringToIndex(string _name)
+        {
+            EConditionalParameterizedType type = (EConditionalParameterizedType)Enum.Parse(typeof(EConditionalParameterizedType), _name);
+            return (int)type;
+        }
+
+        /// <summary>
+        /// Returns the shared static array itself. Writing into it changes the names seen by every
+        /// holder.
+        /// </summary>
+        public string[] GetParameterTypeNames()
+        {
+            return ParameterHelper.ParameterTypeNames;
+        }
+
+        /// <summary>
+        /// Returns null for behaviour types with no entry in DelegateMap. The returned array is
+        /// shared as well.
+        /// </summary>
+        public string[] GetDelegateNames(EBehaviorType _behaviorType)
+        {
+            return ParameterHelper.DelegateMap.ContainsKey((int)_behaviorType) ? ParameterHelper.DelegateMap[(int)_behaviorType] : null;
+        }
+
+        /// <summary>
+        /// Only ActionParameterized and ConditionalParameterized are mapped. Action and Conditional
+        /// return null. The array is the one CreateActionParameterContainer and
+        /// CreateConditionalParameterContainer index into, so changes through it affect container
+        /// creation for all holders.
+        /// </summary>
+        public string[] GetParameterNames(EBehaviorType _behaviorType)
+        {
+            return ParameterHelper.ParameterMap.ContainsKey((int)_behaviorType) ? ParameterHelper.ParameterMap[(int)_behaviorType] : null;
+        }
+
+        /// <summary>
+        /// Gives nodes a patrol attach handler regardless of which action they run.
+        /// </summary>
+        public BehaviorAction.AttachDelegateType GetDefaultAttachDelegate()
+        {
+            return m_actionsConditions.PatrolActions.AttachDefault;
+        }
+        #endregion Abstraction Functions
+
+        #endregion Interface Implementations
+
+        #region Methods
+
+        #region Create
+
+        private void CreateActionDelegates()
+        {
+            // All three arrays share the same length so that one index is valid in each. An action
+            // may fill any subset of action, cancel and attach. The missing ones stay null.
+            m_actionDelegates = new BehaviorAction.DelegateType[Enum.GetValues(typeof(EActionType)).Length];
+            m_actionCancelDelegates = new BehaviorAction.CancelDelegateType[Enum.GetValues(typeof(EActionType)).Length];
+            m_actionAttachDelegates = new BehaviorAction.AttachDelegateType[Enum.GetValues(typeof(EActionType)).Length];
+
+            m_actionDelegates[(int)EActionType.Patrol] = m_actionsConditions.PatrolActions.ActionPatrol;
+            m_actionCancelDelegates[(int)EActionType.Patrol] = m_actionsConditions.PatrolActions.CancelPatrol;
+            m_actionAttachDelegates[(int)EActionType.Patrol] = m_actionsConditions.PatrolActions.AttachPatrol;
+
+            // ReturnToPatrol has an attach delegate but no cancel delegate.
+            m_actionDelegates[(int)EActionType.ReturnToPatrol] = m_actionsConditions.PatrolActions.ActionReturnToPatrol;
+            m_actionAttachDelegates[(int)EActionType.ReturnToPatrol] = m_actionsConditions.PatrolActions.AttachReturnToPatrol;
+
+            m_actionDelegates[(int)EActionType.ApproachTarget] = m_actionsConditions.ChaseActions.ActionApproachTarget;
+            m_actionAttachDelegates[(int)EActionType.ApproachTarget] = m_actionsConditions.ChaseActions.AttachApproachTarget;
+            m_actionCancelDelegates[(int)EActionType.ApproachTarget] = m_actionsConditions.ChaseActions.CancelApproachTarget;
+
+            // Wait and the turn action get only the main delegate. Their cancel and attach lookups
+            // return null.
+            m_actionDelegates[(int)EActionType.Wait] = m_actionsConditions.ChaseActions.ActionWait;
+            m_actionDelegates[(int)EActionType.TurnInLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionTurnInLastKnownRotationY;
+
+            // The left and right look actions share one attach and one cancel handler, so a change
+            // to either handler affects both directions.
+            m_actionDelegates[(int)EActionType.LookLeftOfLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionLookLeftOfLastKnownRotationY;
+            m_actionAttachDelegates[(int)EActionType.LookLeftOfLastKnownRotationY] = m_actionsConditions.ChaseActions.AttachLookAroundLastKnownRotationY;
+            m_actionCancelDelegates[(int)EActionType.LookLeftOfLastKnownRotationY] = m_actionsConditions.ChaseActions.CancelLookAroundLastKnownRotationY;
+
+            m_actionDelegates[(int)EActionType.LookRightOfLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionLookRightOfLastKnownRotationY;
+            m_actionAttachDelegates[(int)EActionType.LookRightOfLastKnownRotationY] = m_actionsConditions.ChaseActions.AttachLookAroundLastKnownRotationY;
+            m_actionCancelDelegates[(int)EActionType.LookRightOfLastKnownRotationY] = m_actionsConditions.ChaseActions.CancelLookAroundLastKnownRotationY;
+
+            m_actionDelegates[(int)EActionType.Combat] = m_actionsConditions.ChaseActions.ActionCombat;
+
+            m_actionDelegates[(int)EActionType.UnsheathMelee] = m_actionsConditions.ChaseActions.ActionUnsheathMelee;
+            m_actionDelegates[(int)EActionType.SheathMelee] = m_actionsConditions.ChaseActions.ActionSheathMelee;
+            m_actionDelegates[(int)EActionType.ClearHidingSpots] = m_actionsConditions.ChaseActions.ActionClearHidingSpots;
+            m_actionDelegates[(int)EActionType.CollectHidingSpots] = m_actionsConditions.ChaseActions.ActionCollectHidingSpots;
+            m_actionDelegates[(int)EActionType.ChooseHidingSpot] = m_actionsConditions.ChaseActions.ActionChooseHidingSpot;
+            m_actionDelegates[(int)EActionType.MoveToHidingSpot] = m_actionsConditions.ChaseActions.ActionMoveToHidingSpot;
+            m_actionDelegates[(int)EActionType.InspectHidingSpot] = m_actionsConditions.ChaseActions.ActionInspectHidingSpot;
+            m_actionCancelDelegates[(int)EActionType.InspectHidingSpot] = m_actionsConditions.ChaseActions.CancelInspectHidingSpot;
+
+            m_actionDelegates[(int)EActionType.UnsheathRanged] = m_actionsConditions.RangedCombatActions.ActionUnsheathRanged;
+            m_actionCancelDelegates[(int)EActionType.UnsheathRanged] = m_actionsConditions.RangedCombatActions.CancelUnsheathRanged;
+
+            m_actionDelegates[(int)EActionType.AimWithRanged] = m_actionsConditions.RangedCombatActions.ActionAimWithRanged;
+            m_actionAttachDelegates[(int)EActionType.AimWithRanged] = m_actionsConditions.RangedCombatActions.AttachAimWithRanged;
+            m_actionCancelDelegates[(int)EActionType.AimWithRanged] = m_actionsConditions.RangedCombatActions.CancelAimWithRanged;
+
+            m_actionDelegates[(int)EActionType.ShootWithRanged] = m_actionsConditions.RangedCombatActions.ActionShootWithRanged;
+
+            m_actionDelegates[(int)EActionType.ThrowDagger] = m_actionsConditions.RangedCombatActions.ActionThrowDagger;
+
+            m_actionDelegates[(int)EActionType.Strafe] = m_actionsConditions.RangedCombatActions.ActionStrafe;
+
+            // The ReactOnTargetActions actions set here only the main delegate. The conditionals
+            // that read their timers and playback are bound at the end of
+            // CreateConditionalDelegates.
+            m_actionDelegates[(int)EActionType.ActionUpdatePushDelay] = m_actionsConditions.ReactOnTargetActions.ActionUpdatePushDelay;
+            m_actionDelegates[(int)EActionType.ActionStartApproachTimer] = m_actionsConditions.ReactOnTargetActions.ActionStartApproachTimer;
+            m_actionDelegates[(int)EActionType.ActionApproachTargetForPush] = m_actionsConditions.ReactOnTargetActions.ActionApproachTargetForPush;
+            m_actionDelegates[(int)EActionType.ActionPush] = m_actionsConditions.ReactOnTargetActions.ActionPush;
+            m_actionDelegates[(int)EActionType.ActionDismiss] = m_actionsConditions.ReactOnTargetActions.ActionDismiss;
+            m_actionDelegates[(int)EActionType.ActionStareAtTarget] = m_actionsConditions.ReactOnTargetActions.ActionStareAtTarget;
+            m_actionDelegates[(int)EActionType.ActionRestartWaitAfterStare] = m_actionsConditions.ReactOnTargetActions.ActionRestartWaitAfterStare;
+
+            m_actionDelegates[(int)EActionType.ActionSweetMusicLureReaction] = m_actionsConditions.SidetrackedActions.ActionSweetMusicLureReaction;
+            m_actionDelegates[(int)EActionType.ActionApproachTargetSweetMusic] = m_actionsConditions.SidetrackedActions.ActionApproachTargetSweetMusic;
+
+            m_actionDelegates[(int)EActionType.ActionJackInTheBoxReaction] = m_actionsConditions.SidetrackedActions.ActionJackInTheBoxReaction;
+            m_actionDelegates[(int)EActionType.ActionApproachTargetJackInTheBox] = m_actionsConditions.SidetrackedActions.ActionApproachTargetJackInTheBox;
+            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetJackInTheBox] = m_actionsConditions.SidetrackedActions.AttachApproachTargetJackInTheBox;
+
+            m_actionDelegates[(int)EActionType.ActionApproachTargetSeduced] = m_actionsConditions.SidetrackedActions.ActionApproachTargetSeduced;
+            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetSeduced] = m_actionsConditions.SidetrackedActions.AttachApproachTargetSeduced;
+            m_actionDelegates[(int)EActionType.ActionIdleAtTargetSeduced] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetSeduced;
+            m_actionCancelDelegates[(int)EActionType.ActionIdleAtTargetSeduced] = m_actionsConditions.SidetrackedActions.CancelIdleAtTargetSeduced;
+
+            m_actionDelegates[(int)EActionType.ActionApproachTargetGreedy] = m_actionsConditions.SidetrackedActions.ActionApproachTargetGreedy;
+            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetGreedy] = m_actionsConditions.SidetrackedActions.AttachApproachTargetGreedy;
+            m_actionDelegates[(int)EActionType.ActionIdleAtTargetGreedy] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetGreedy;
+
+            m_actionDelegates[(int)EActionType.ActionApproachTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.ActionApproachTargetStickyBombPanic;
+            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.AttachApproachTargetStickyBombPanic;
+            m_actionDelegates[(int)EActionType.ActionIdleAtTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetStickyBombPanic;
+
+            m_actionDelegates[(int)EActionType.ActionShoutAtEscortee] = m_actionsConditions.SidetrackedActions.ActionShoutAtEscortee;
+            m_actionDelegates[(int)EActionType.ActionApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.ActionApproachTargetThreatVictim;
+            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.AttachApproachTargetThreatVictim;
+            m_actionCancelDelegates[(int)EActionType.ActionApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.CancelApproachTargetThreatVictim;
+            // Assignment order within a slot does not matter. Each array is written independently.
+            m_actionAttachDelegates[(int)EActionType.ActionIdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.AttachIdleAtTargetThreatVictim;
+            m_actionDelegates[(int)EActionType.ActionIdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetThreatVictim;
+            m_actionCancelDelegates[(int)EActionType.ActionIdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.CancelIdleAtTargetThreatVictim;
+            m_actionDelegates[(int)EActionType.ActionKillEscortee] = m_actionsConditions.SidetrackedActions.ActionKillEscortee;
+            m_actionDelegates[(int)EActionType.ActionKillCaptive] = m_actionsConditions.SidetrackedActions.ActionKillCaptive;
+            m_actionDelegates[(int)EActionType.ActionRegisterVictimDead] = m_actionsConditions.SidetrackedActions.ActionRegisterVictimDead;
+            m_actionDelegates[(int)EActionType.ActionEndThreatening] = m_actionsConditions.SidetrackedActions.ActionEndThreatening;
+
+            m_actionDelegates[(int)EActionType.ActionApproachMissionAlertedTarget] = m_actionsConditions.MissionActions.ActionApproachMissionAlertedTarget;
+            m_actionAttachDelegates[(int)EActionType.ActionApproachMissionAlertedTarget] = m_actionsConditions.MissionActions.AttachApproachMissionAlertedTarget;
+
+            m_actionDelegates[(int)EActionType.ActionCrowdFlee] = m_actionsConditions.FleeActions.ActionCrowdFlee;
+            m_actionAttachDelegates[(int)EActionType.ActionCrowdFlee] = m_actionsConditions.FleeActions.AttachCrowdFlee;
+            m_actionCancelDelegates[(int)EActionType.ActionCrowdFlee] = m_actionsConditions.FleeActions.CancelCrowdFlee;
+
+            m_actionDelegates[(int)EActionType.ActionEnemyFleeFromCombat] = m_actionsConditions.FleeActions.ActionEnemyFleeFromCombat;
+            m_actionDelegates[(int)EActionType.ActionEnemyWait] = m_actionsConditions.FleeActions.ActionEnemyWait;
+            m_actionDelegates[(int)EActionType.ActionAlarmNearGuards] = m_actionsConditions.FleeActions.ActionAlarmNearGuards;
+
+            // The delegate names here drop the Action prefix that the enum names keep. Binding
+            // goes by the enum member, not by matching names.
+            m_actionDelegates[(int)EActionType.ActionSeduceWalk] = m_actionsConditions.CourtesanActions.SeduceWalk;
+            m_actionCancelDelegates[(int)EActionType.ActionSeduceWalk] = m_actionsConditions.CourtesanActions.CancelSeduceWalk;
+            m_actionDelegates[(int)EActionType.ActionSeduceGuards] = m_actionsConditions.CourtesanActions.SeduceGuards;
+            m_actionCancelDelegates[(int)EActionType.ActionSeduceGuards] = m_actionsConditions.CourtesanActions.CancelSeduceGuards;
+
+            m_actionDelegates[(int)EActionType.ActionRestartAlarmedActivity] = m_actionsConditions.MiscActions.ActionRestartAlarmedActivity;
+
+            m_actionDelegates[(int)EActionType.ActionUpdateLastKnownPosition] = m_actionsConditions.MiscActions.ActionUpdateLastKnownPosition;
+
+            m_actionDelegates[(int)EActionType.ActionPlayerShouldExitHidingSpot] = m_actionsConditions.MiscActions.ActionPlayerShouldExitHidingSpot;
+            m_actionDelegates[(int)EActionType.ActionGetExecutedOnGround] = m_actionsConditions.MiscActions.ActionGetExecutedOnGround;
+        }
+
+        private void CreateActionParameterizedDelegates()
+        {
+            // Same sizing rule as the plain action arrays.
+            m_actionParameterizedDelegates = new BehaviorActionParameterized.DelegateType[Enum.GetValues(typeof(EActionParameterizedType)).Length];
+            m_actionParameterizedCancelDelegates = new BehaviorActionParameterized.CancelDelegateType[Enum.GetValues(typeof(EActionParameterizedType)).Length];
+            m_actionParameterizedAttachDelegates = new BehaviorActionParameterized.AttachDelegateType[Enum.GetValues(typeof(EActionParameterizedType)).Length];
+
+            // Each delegate here must be able to read the parameter type ParameterHelper assigns
+            // to the same enum member. For example, MayIKill is given FleeReasonParameters there.
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.MayIKill] = m_actionsConditions.FleeActions.ActionUpdateFleeSpeed;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.JumpToState] = m_actionsConditions.FleeActions.ActionUpdateFleeTimer;
+
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.SetCharacterAwareness] = m_actionsConditions.MiscActions.ActionSetCharacterAwareness;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.UpdateNotoriety] = m_actionsConditions.MiscActions.ActionIncreaseToNotoriety;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.SetDisguise] = m_actionsConditions.MiscActions.ActionSetDisguised;
+            // Idle is the only parameterized action with an attach delegate.
+            m_actionParameterizedAttachDelegates[(int)EActionParameterizedType.Idle] = m_actionsConditions.MiscActions.AttachIdle;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Idle] = m_actionsConditions.MiscActions.ActionIdle;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Melee] = m_actionsConditions.MiscActions.ActionGetKilled;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Turn] = m_actionsConditions.MiscActions.ActionTurn;
+        }
+
+        private void CreateConditionalDelegates()
+        {
+            // Only the main delegate exists for conditionals. There are no cancel or attach
+            // arrays.
+            m_conditionalDelegates = new Conditional.DelegateType[Enum.GetValues(typeof(EConditionalType)).Length];
+
+            // Each knowledge block is guarded, so a holder whose common, combat or target
+            // knowledge is null still builds. The conditionals in that block stay null, and their
+            // lookup returns null.
+            if (m_knowledge.CommonKnowledge != null)
+            {
+                m_conditionalDelegates[(int)EConditionalType.IsAttached] = m_knowledge.CommonKnowledge.IsAttached;
+
+                m_conditionalDelegates[(int)EConditionalType.CanActCommon] = m_knowledge.CommonKnowledge.CanActCommon;
+                m_conditionalDelegates[(int)EConditionalType.IsDisguised] = m_knowledge.CommonKnowledge.IsDisguised;
+                m_conditionalDelegates[(int)EConditionalType.IsEnemy] = m_knowledge.CommonKnowledge.IsEnemy;
+                m_conditionalDelegates[(int)EConditionalType.IsDead] = m_knowledge.CommonKnowledge.IsDead;
+                m_conditionalDelegates[(int)EConditionalType.IsUnconscious] = m_knowledge.CommonKnowledge.IsUnconscious;
+                m_conditionalDelegates[(int)EConditionalType.IsInNormalCondition] = m_knowledge.CommonKnowledge.IsInNormalCondition;
+                m_conditionalDelegates[(int)EConditionalType.IsJackBoxed] = m_knowledge.CommonKnowledge.IsJackBoxed;
+                m_conditionalDelegates[(int)EConditionalType.IsSeducing] = m_knowledge.CommonKnowledge.IsSeducing;
+                m_conditionalDelegates[(int)EConditionalType.IsSeduced] = m_knowledge.CommonKnowledge.IsSeduced;
+                m_conditionalDelegates[(int)EConditionalType.IsGreedy] = m_knowledge.CommonKnowledge.IsGreedy;
+                m_conditionalDelegates[(int)EConditionalType.IsConfused] = m_knowledge.CommonKnowledge.IsConfused;
+                m_conditionalDelegates[(int)EConditionalType.IsLuredBySweetMusic] = m_knowledge.CommonKnowledge.IsLuredBySweetMusic;
+                m_conditionalDelegates[(int)EConditionalType.IsStickyBombPaniced] = m_knowledge.CommonKnowledge.IsStickyBombPaniced;
+                m_conditionalDelegates[(int)EConditionalType.IsThreateningVictim] = m_knowledge.CommonKnowledge.IsThreateningVictim;
+                m_conditionalDelegates[(int)EConditionalType.IsVictimThreatened] = m_knowledge.CommonKnowledge.IsVictimThreatened;
+                m_conditionalDelegates[(int)EConditionalType.IsFleeingFromCombat] = m_knowledge.CommonKnowledge.IsFleeingFromCombat;
+                m_conditionalDelegates[(int)EConditionalType.IsFleeingFromCombatViral] = m_knowledge.CommonKnowledge.IsFleeingFromCombatViral;
+                m_conditionalDelegates[(int)EConditionalType.IsWalkingFromCombat] = m_knowledge.CommonKnowledge.IsWalkingFromCombat;
+                m_conditionalDelegates[(int)EConditionalType.IsCaptured] = m_knowledge.CommonKnowledge.IsCaptured;
+                m_conditionalDelegates[(int)EConditionalType.IsFleeingFromCapture] = m_knowledge.CommonKnowledge.IsFleeingFromCapture;
+                m_conditionalDelegates[(int)EConditionalType.IsSilenced] = m_knowledge.CommonKnowledge.IsSilenced;
+                m_conditionalDelegates[(int)EConditionalType.IsApproachedToBeAssasinated] = m_knowledge.CommonKnowledge.IsApproachedToBeAssasinated;
+                m_conditionalDelegates[(int)EConditionalType.AwarenessLow] = m_knowledge.CommonKnowledge.AwarenessLow;
+                m_conditionalDelegates[(int)EConditionalType.AwarenessHigh] = m_knowledge.CommonKnowledge.AwarenessHigh;
+                m_conditionalDelegates[(int)EConditionalType.Alarmed] = m_knowledge.CommonKnowledge.Alarmed;
+                m_conditionalDelegates[(int)EConditionalType.TargetExposedInClosedRange] = m_knowledge.CommonKnowledge.TargetExposedInClosedRange;
+
+                m_conditionalDelegates[(int)EConditionalType.IsWithinExtendedRangeOfPatrolPosition] = m_knowledge.CommonKnowledge.IsWithinExtendedRangeOfPatrolPosition;
+                m_conditionalDelegates[(int)EConditionalType.IsInCameraLOS] = m_knowledge.CommonKnowledge.IsInCameraLOS;
+
+                // MISSIONS
+                m_conditionalDelegates[(int)EConditionalType.IsVictimAttacked] = m_knowledge.CommonKnowledge.IsVictimAttacked;
+                m_conditionalDelegates[(int)EConditionalType.IsThreateningFinalized] = m_knowledge.CommonKnowledge.IsThreateningFinalized;
+                m_conditionalDelegates[(int)EConditionalType.IsVictimHit] = m_knowledge.CommonKnowledge.IsVictimHit;
+                m_conditionalDelegates[(int)EConditionalType.HasArrivedAtVictim] = m_knowledge.CommonKnowledge.HasArrivedAtVictim;
+            }
+
+            if (m_knowledge.CombatKnowledge != null)
+            {
+                m_conditionalDelegates[(int)EConditionalType.CombatActive] = m_knowledge.CombatKnowledge.CombatActive;
+
+                m_conditionalDelegates[(int)EConditionalType.InCombat] = m_knowledge.CombatKnowledge.InCombat;
+                m_conditionalDelegates[(int)EConditionalType.HasRangedWeapon] = m_knowledge.CombatKnowledge.HasRangedWeapon;
+                m_conditionalDelegates[(int)EConditionalType.HasBow] = m_knowledge.CombatKnowledge.HasBow;
+                m_conditionalDelegates[(int)EConditionalType.HasCrossbow] = m_knowledge.CombatKnowledge.HasCrossbow;
+                m_conditionalDelegates[(int)EConditionalType.IsRangedSheathed] = m_knowledge.CombatKnowledge.IsRangedSheathed;
+                m_conditionalDelegates[(int)EConditionalType.MeleeWeaponUnsheathedChoosen] = m_knowledge.CombatKnowledge.MeleeWeaponUnsheathedChoosen;
+
+                m_conditionalDelegates[(int)EConditionalType.DidSeeBombExplosion] = m_knowledge.CombatKnowledge.DidSeeBombExplosion;
+                m_conditionalDelegates[(int)EConditionalType.ConflictCountBelowCap] = m_knowledge.CombatKnowledge.ConflictCountBelowCap;
+            }
+            // Target conditionals are bound to TargetKnowledge and follow the same guard.
+            if (m_knowledge.TargetKnowledge != null)
+            {
+                m_conditionalDelegates[(int)EConditionalType.TargetInAlertedOrExposed] = m_knowledge.TargetKnowledge.TargetInAlertedOrExposed;
+                m_conditionalDelegates[(int)EConditionalType.TargetInAlerted] = m_knowledge.TargetKnowledge.TargetInAlerted;
+                m_conditionalDelegates[(int)EConditionalType.TargetChasedByEnemies] = m_knowledge.TargetKnowledge.TargetChasedByEnemies;
+                m_conditionalDelegates[(int)EConditionalType.TargetHidingInObject] = m_knowledge.TargetKnowledge.TargetHidingInObject;
+                m_conditionalDelegates[(int)EConditionalType.TargetHiding] = m_knowledge.TargetKnowledge.TargetHiding;
+                m_conditionalDelegates[(int)EConditionalType.TargetRunning] = m_knowledge.TargetKnowledge.TargetRunning;
+                m_conditionalDelegates[(int)EConditionalType.TargetInDisguise] = m_knowledge.TargetKnowledge.TargetInDisguise;
+                m_conditionalDelegates[(int)EConditionalType.TargetInRestrictedArea] = m_knowledge.TargetKnowledge.TargetInRestrictedArea;
+                m_conditionalDelegates[(int)EConditionalType.TargetDead] = m_knowledge.TargetKnowledge.TargetDead;
+                m_conditionalDelegates[(int)EConditionalType.TargetAttackable] = m_knowledge.TargetKnowledge.TargetAttackable;
+                m_conditionalDelegates[(int)EConditionalType.TargetIsPerformingStrikingAssasination] = m_knowledge.TargetKnowledge.TargetIsPerformingStrikingAssasination;
+                m_conditionalDelegates[(int)EConditionalType.IsTargetInCombatDistance] = m_knowledge.TargetKnowledge.IsTargetInCombatDistance;
+                m_conditionalDelegates[(int)EConditionalType.TargetEagleVisionIsActive] = m_knowledge.TargetKnowledge.TargetEagleVisionIsActive;
+                m_conditionalDelegates[(int)EConditionalType.TargetInRangeNotHiding] = m_knowledge.TargetKnowledge.TargetInRangeNotHiding;
+            }
+
+            // These conditionals come from ActionsContainer and are not guarded. A null
+            // sub-container here throws during construction.
+            m_conditionalDelegates[(int)EConditionalType.IsPushOrTurnPlaying] = m_actionsConditions.ReactOnTargetActions.IsPushOrTurnPlaying;
+            m_conditionalDelegates[(int)EConditionalType.IsDismissOrTurnPlaying] = m_actionsConditions.ReactOnTargetActions.IsDismissOrTurnPlaying;
+            m_conditionalDelegates[(int)EConditionalType.IsPushDelayFinished] = m_actionsConditions.ReactOnTargetActions.IsPushDelayFinished;
+            m_conditionalDelegates[(int)EConditionalType.IsPushApproachFinished] = m_actionsConditions.ReactOnTargetActions.IsPushApproachFinished;
+            m_conditionalDelegates[(int)EConditionalType.IsDismissCooldownRunning] = m_actionsConditions.ReactOnTargetActions.IsDismissCooldownRunning;
+            m_conditionalDelegates[(int)EConditionalType.IsWaitAfterStareRunning] = m_actionsConditions.ReactOnTargetActions.IsWaitAfterStareRunning;
+
+            m_conditionalDelegates[(int)EConditionalType.IsFleeTimerRunning] = m_actionsConditions.FleeActions.IsFleeTimerRunning;
+
+            m_conditionalDelegates[(int)EConditionalType.ConditionKeepChargingIsRunning] = m_actionsConditions.RangedCombatActions.ConditionKeepChargingIsRunning;
+            m_conditionalDelegates[(int)EConditionalType.ConditionChargingIsFinished] = m_actionsConditions.RangedCombatActions.ConditionChargingIsFinished;
+            m_conditionalDelegates[(int)EConditionalType.ConditionChargingIsRunning] = m_actionsConditions.RangedCombatActions.ConditionChargingIsRunning;
+
+            m_conditionalDelegates[(int)EConditionalType.ConditionHasHidingSpotsCollected] = m_actionsConditions.ChaseActions.ConditionHasHidingSpotsCollected;
+            m_conditionalDelegates[(int)EConditionalType.ConditionInspectionAtRouseTime] = m_actionsConditions.ChaseActions.ConditionInspectionAtRouseTime;
+            m_conditionalDelegates[(int)EConditionalType.ConditionInspectionRouseForced] = m_actionsConditions.ChaseActions.ConditionInspectionRouseForced;
+        }
+
+        private void CreateConditionalParameterizedDelegates()
+        {
+            // Sized by EConditionalParameterizedType. Slots whose knowledge object is null stay
+            // null.
+            m_conditionalParameterizedDelegates = new ConditionalParameterized.DelegateType[Enum.GetValues(typeof(EConditionalParameterizedType)).Length];
+
+            // The parameter type each of these reads comes from ParameterHelper through the same
+            // enum index, e.g. InteractionState uses StateMachineParameters.
+            if (m_knowledge.CommonKnowledge != null)
+            {
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.InteractionState] = m_knowledge.CommonKnowledge.IsInInteractionCharacterMainState;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.IsVictim] = m_knowledge.CommonKnowledge.IsVictimType;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.CanBeConfronted] = m_knowledge.CommonKnowledge.IsApproachedByAssassin;
+            }
+
+            // WithinRange, DistanceToMe and MainState read DetectionRangeParameters,
+            // DistanceParameters and StateMachineParameters, matched through the same index.
+            if (m_knowledge.TargetKnowledge != null)
+            {
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.AnimationTask] = m_knowledge.TargetKnowledge.TargetPlayingTask;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.MaxAngleCheck] = m_knowledge.TargetKnowledge.TargetMaxAngleVertical;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.WithinRange] = m_knowledge.TargetKnowledge.IsTargetInParameterRange;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.DistanceToMe] = m_knowledge.TargetKnowledge.IsTargetInParameterDistance;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.MainState] = m_knowledge.TargetKnowledge.IsTargetInParameterMainState;
+            }
+        }
+
+        #endregion Create
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,5 @@
+using Database;
+using UnityEngine;
+
+namespace Assets.Scripts.Mission.Data.Entities.Definitions {
+}

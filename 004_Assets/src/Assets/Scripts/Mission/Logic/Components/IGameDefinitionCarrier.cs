@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Mission.Logic.Components
+{
+	/// <summary>
+	/// A definition carrier for the game definition.
+	/// </summary>
+	public interface IGameDefinitionCarrier : IDefinitionCarrier
+	{
+		GameDefinition GameDefinition { get; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Mission.Logic.Components
+{
+	/// <summary>
+	/// Stats for interactable objects.
+	/// </summary>
+	public interface IInteractableObjectStatsCarrier : IDefinitionCarrier, IEntityStatsCarrier, IEntity
+	{
+		InteractableObjectStats InteractableObjectStats { get; }
+	}
+}

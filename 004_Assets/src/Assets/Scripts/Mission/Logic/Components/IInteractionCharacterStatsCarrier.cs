@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Mission.Logic.Components
+{
+	/// <summary>
+	/// Character stats for interaction characters.
+	/// </summary>
+	public interface IInteractionCharacterStatsCarrier : ICharacterStatsCarrier, IDefinitionCarrier, IEntityStatsCarrier, IEntity
+	{
+		InteractionCharacterStats InteractionCharacterStats { get; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Mission.Logic.Components
+{
+	/// <summary>
+	/// A definition carrier for patrols.
+	/// </summary>
+	public interface IPatrolDefinitionCarrier : IDefinitionCarrier
+	{
+		PatrolDefinition PatrolDefinition { get; }
+	}
+}

@@ -1,0 +1,15 @@
+namespace Assets.Scripts.Mission.Logic.Entities
+{
+    public abstract class Object : GameEntity
+    {
+        protected Object()
+            : base()
+        {
+        }
+
+        public override bool HighlightedSelection
+        {
+            get { return false; }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Assets.Scripts.Mission.Definitions.RuleData;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
+using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
+{
+    public class BlindDurationFactorRule : PassiveStatModifierRuleBase<PlayerCharacter>
+    {
+        public BlindDurationFactorRule(IRuleDefinition _ruleDefinition, IList<float> _parameters) :
+            base(_ruleDefinition, _parameters)
+        {
+            // Uses the same Rule_DurationFactor key as the other duration rules. Only the target
+            // duration stat differs, blinded here.
+            AddMultiplicativeSuperBuff_float(EStatType.Rule_BlindedDuration, EStatType.Rule_DurationFactor);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using AcierProtocol;
+using Assets.Scripts.Mission.Logic.Components;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Logic.Stats;
+
+namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
+{
+    public class AssassinSpeedSkillTrigger : CategorySkillTriggerBase< AssassinCharacter, ISkillPayload >
+    {
+        public AssassinSpeedSkillTrigger( IRule _owner, ETriggerFrequency _frequency, ETriggerCategoryFlags _flags, ETargetSource _target, EMovementSpeed _speed )
+            : base( ETriggerType.AssassinSpeed, _owner, _frequency, _flags, _target )
+        {
+            m_speed = _speed;
+        }
+
+        /// <summary>
+        /// Compares against the target's current speed, not its chosen one. The target is read only
+        /// after the base check passes.
+        /// </summary>
+        protected override bool IsActive( AssassinCharacter _entity, IBuffedStatsCollectionHandle _stats )
+        {
+            return base.IsActive( _entity, _stats ) && m_speed == TargetEntityId.GetEntity<AssassinCharacter>().GetSpeed();
+        }
+
+        private readonly EMovementSpeed m_speed;
+    }
+}

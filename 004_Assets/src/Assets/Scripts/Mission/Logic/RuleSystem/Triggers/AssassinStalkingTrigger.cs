@@ -1,0 +1,30 @@
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Logic.Stats;
+
+namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
+{
+    public class AssassinStalkingTrigger : CategoryTriggerBase< AssassinCharacter >, IActivityConditionTrigger
+    {
+        public AssassinStalkingTrigger( IRule _owner, ETriggerFrequency _frequency, ETriggerCategoryFlags _categories )
+            : base( ETriggerType.PlayerStalking, _owner, _frequency, _categories )
+        {
+            // Starts false, so ActivityConditionTriggerPredicate rejects this trigger until the
+            // flag is set.
+            ActivityCondition = false;
+        }
+
+        protected override bool IsActive( AssassinCharacter _entity, IBuffedStatsCollectionHandle _stats )
+        {
+            if ( !base.IsActive( _entity, _stats ) )
+                return false;
+
+            return _entity.GetIsStalking();
+        }
+
+        public bool ActivityCondition
+        {
+            get;
+            set;
+        }
+    }
+}

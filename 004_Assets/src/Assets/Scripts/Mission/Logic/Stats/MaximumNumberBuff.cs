@@ -1,0 +1,140 @@
+using Assets.Scripts.Mission.UI.LogicInterface;
+using StatTypes = Assets.Scripts.Mission.Logic.Stats.SharedStatTypes;
+using System;
+
+namespace Assets.Scripts.Mission.Logic.Stats
+{
+    /// <summary>
+    /// Instead of multiplying a value, a MaximumNumberBuff will specify a maximum one. What that means is that the buffed value will become the maximum between <c>Magnitude</c> and the source value
+    /// </summary>
+    public class MaximumNumberBuff : NumberBuff
+    {
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for a finite duration
+        /// </summary>
+        /// <param name="_buffType"></param>
+        /// <param name="_turnDuration"></param>
+        /// <param name="_magnitude"></param>
+        public MaximumNumberBuff(EBuffType _buffType, int _turnDuration, float _magnitude)
+            : this(_buffType, EBuffDurationType.Finite, _turnDuration, _magnitude)
+        {
+        }
+
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for an infinite duration
+        /// </summary>
+        /// <param name="_buffType"></param>
+        /// <param name="_magnitude"></param>
+        public MaximumNumberBuff(EBuffType _buffType, float _magnitude)
+            : this(_buffType, EBuffDurationType.Infinite, 0, _magnitude)
+        {
+        }
+
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for a finite duration AND interval
+        /// </summary>
+        /// <param name="_buffType"></param>
+        /// <param name="_turnDuration"></param>
+        /// <param name="_turnInterval"></param>
+        /// <param name="_magnitude"></param>
+        public MaximumNumberBuff(EBuffType _buffType, int _turnDuration, int _turnInterval, float _magnitude)
+            : this(_buffType, EBuffDurationType.Finite, _turnDuration, _turnInterval, _magnitude)
+        {
+
+        }
+
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for specific durations
+        /// </summary>
+        /// <param name="_buffType"></param>
+        /// <param name="_durationType"></param>
+        /// <param name="_turnDuration"></param>
+        /// <param name="_magnitude"></param>
+        public MaximumNumberBuff(EBuffType _buffType, EBuffDurationType _durationType, int _turnDuration, float _magnitude)
+            : this(_buffType, _durationType, _turnDuration, 0, _magnitude)
+        {
+        }
+
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for specific durations, with optional delay
+        /// </summary>
+        /// <param name="_buffType"></param>
+        /// <param name="_durationType"></param>
+        /// <param name="_turnDuration"></param>
+        /// <param name="_turnInterval"></param>
+        /// <param name="_magnitude"></param>
+        /// <param name="_turnStartDelay"></param>
+        public MaximumNumberBuff(EBuffType _buffType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude, int _turnStartDelay = 0)
+            : base(_buffType, _durationType, _turnDuration, _turnInterval, _magnitude, _turnStartDelay)
+        {
+        }
+
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for specific durations, with optional delay
+        /// </summary>
+        /// <param name="_statType"></param>
+        /// <param name="_durationType"></param>
+        /// <param name="_turnDuration"></param>
+        /// <param name="_turnInterval"></param>
+        /// <param name="_magnitude"></param>
+        /// <param name="_turnStartDelay"></param>
+        public MaximumNumberBuff(StatTypes.EStatType _statType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude, int _turnStartDelay = 0)
+            : base(_statType, _durationType, _turnDuration, _turnInterval, _magnitude, _turnStartDelay)
+        {
+        }
+
+        /// <summary>
+        /// Instantiates a MaximumNumberBuff for an infinite duration
+        /// </summary>
+        /// <param name="_statType"></param>
+        /// <param name="_magnitude"></param>
+        public MaximumNumberBuff(StatTypes.EStatType _statType, float _magnitude)
+            : this(_statType, EBuffDurationType.Infinite, 0, 0, _magnitude)
+        {
+        }
+
+        /// <summary>
+        /// Only Clone calls this. It is the one constructor taking both buff type and stat type, so
+        /// a copy keeps whichever of the two the original was built with.
+        /// </summary>
+        private MaximumNumberBuff(EBuffType _buffType, StatTypes.EStatType _statType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude)
+            : base(_buffType, _statType, _durationType, _turnDuration, _turnInterval, _magnitude)
+        {
+        }
+
+        /// <summary>
+        /// Acts as a floor: the stat ends no lower than Magnitude. With Magnitude 5, a source of 3
+        /// becomes 5 and a source of 8 stays 8.
+        /// </summary>
+        public override void Compute(IStatValueWrapper _source, float _payload)
+        {
+            _source.Number = Math.Max(_source.Number, Magnitude);
+        }
+
+        /// <summary>
+        /// Shares priority 1 with MinimumNumberBuff. The boolean buffs use 5 and 6.
+        /// </summary>
+        public override int Priority
+        {
+            get
+            {
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// The copy gets the same type, stat, duration type, duration, interval and magnitude. It
+        /// also gets the same predicate reference, so the original and the copy answer to one
+        /// activity test.
+        /// </summary>
+        public override object Clone()
+        {
+            MaximumNumberBuff result = new MaximumNumberBuff(Type, StatType, DurationType, TurnDuration, TurnInterval, Magnitude)
+            {
+                IsActivePredicate = IsActivePredicate
+            };
+
+            return result;
+        }
+    }
+}

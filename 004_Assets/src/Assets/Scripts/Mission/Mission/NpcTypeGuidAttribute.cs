@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Mission.Mission
+{
+	/// <summary>
+	/// Marker with no members; as a PropertyAttribute, Unity editor drawers can target fields
+	/// carrying it.
+	/// </summary>
+	public class NpcTypeGuidAttribute : PropertyAttribute
+	{
+		public NpcTypeGuidAttribute() { }
+	}
+}

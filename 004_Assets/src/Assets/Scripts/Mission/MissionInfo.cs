@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Mission
+{
+	/// <summary>
+	/// Holds only a settable captive count; nothing here computes it.
+	/// </summary>
+	public class MissionInfo
+	{
+		public int CaptiveCount { get; set; }
+	}
+}

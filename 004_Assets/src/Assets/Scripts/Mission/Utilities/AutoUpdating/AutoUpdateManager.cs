@@ -1,0 +1,65 @@
+using Assets.Scripts.Engine;
+using SharedBaseLib.Core;
+
+namespace Assets.Scripts.Mission.Utilities.AutoUpdating
+{
+    /// <summary>
+    /// Ticks every registered updateable once per frame. One that returns true from UpdateFrame is
+    /// removed.
+    /// </summary>
+    public static class AutoUpdateManager
+    {
+        #region Variables
+
+        private static bool m_IsUpdating;
+        private static readonly BBList<IAutoUpdateable> s_Updateables = new BBList<IAutoUpdateable>();
+
+        #endregion
+
+        #region Public member functions
+
+        public static void Reset()
+        {
+            s_Updateables.Clear();
+        }
+        
+        public static void RegisterUpdateable(IAutoUpdateable _updateable)
+        {
+            // Refused during UpdateFrame, since the loop expects the list to change only through
+            // its own removals.
+            if (Helpers.Verify(!m_IsUpdating))
+            {
+                s_Updateables.Add(_updateable);
+            }
+        }
+
+        public static void UnregisterUpdateable(IAutoUpdateable _updateable)
+        {
+            if (Helpers.Verify(!m_IsUpdating))
+            {
+                s_Updateables.Remove(_updateable);
+            }
+        }
+
+        public static void UpdateFrame(float _gameTimeDelta)
+        {
+            m_IsUpdating = true;
+
+            for (int i = s_Updateables.Count, j = 0; j < i; j++)
+            {
+                if (s_Updateables[j].UpdateFrame(_gameTimeDelta))
+                {
+                    s_Updateables.RemoveAt(j);
+                    // After a removal, the next item shifts into slot j. Re-reading the count and
+                    // stepping back keeps it from being skipped.
+                    i = s_Updateables.Count;
+                    j--;
+                }
+            }
+
+            m_IsUpdating = false;
+        }
+
+        #endregion
+    }
+}

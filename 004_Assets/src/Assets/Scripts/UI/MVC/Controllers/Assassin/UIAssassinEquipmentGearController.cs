@@ -1,0 +1,101 @@
+using AcierProtocol;
+using Assets.Scripts.UI.MVC.Controllers.Misc;
+using Assets.Scripts.UI.Utils;
+using Assets.Scripts.UI.Utils.Extensions;
+using System;
+using SolraDor.Utils;
+
+namespace Assets.Scripts.UI.MVC.Controllers.Assassin
+{
+  /// <summary>
+  /// One equipment slot of the previewed assassin. It shows the equipped item, or an icon for the
+  /// slot when the slot is empty.
+  /// </summary>
+  public class UIAssassinEquipmentGearController : UIControllerBase
+  {
+    [UnityEngine.SerializeField]
+    private EInventorySlot m_equipmentSlot;
+
+    [UnityEngine.SerializeField]
+    private UIRewardItemController m_rewardItem;
+
+    public bool IsHighlighted
+    {
+      get { return m_rewardItem.IsHighlighted; }
+      set { m_rewardItem.IsHighlighted = value; }
+    }
+
+    /// <summary>
+    /// Forwards to the reward item, so += here reads the reward item's delegate, combines it and
+    /// writes it back.
+    /// </summary>
+    public Action<UIRewardItemController> OnClicked
+    {
+      get { return m_rewardItem.OnClicked; }
+      set { m_rewardItem.OnClicked = value; }
+    }
+
+    public void Initialize(AcierProtocol.Assassin _assassin, bool _compareItemToCurrentAssassin)
+    {
+      m_rewardItem.MoveInfoPopupToTarget = false;
+      InventoryElement _item = _assassin.GetElementForSlot(m_equipmentSlot);
+      // An empty slot shows its category icon instead of an item.
+      if (_item == null)
+      {
+        m_rewardItem.Initialize(GetItemSlotIcon());
+      }
+      else
+      {
+        m_rewardItem.Initialize(_item, true, _compareItemToCurrentAssassin);
+      }
+    }
+
+    private string GetItemSlotIcon()
+    {
+      // The boost slot, and any category without a description, falls back to the boost icon.
+      if (m_equipmentSlot != EInventorySlot.EInventorySlot_Boost)
+      {
+        ItemCategoryDescription _description;
+        if (UIDataMapper.Instance.ItemCategoryDescriptions.TryGetValue((int)GetItemCategoryByItemSlot(), out _description))
+        {
+          return _description.IconName;
+        }
+      }
+      return "aUI_icon_boost";
+    }
+
+    private Item.EItemCategory GetItemCategoryByItemSlot()
+    {
+      switch (m_equipmentSlot)
+      {
+      case EInventorySlot.EInventorySlot_DecayRune:
+        return Item.EItemCategory.EItemCategory_DecayRune;
+
+      // DecayType slots use the Consumable category icon.
+      case EInventorySlot.EInventorySlot_DecayType:
+        return Item.EItemCategory.EItemCategory_Consumable;
+
+      case EInventorySlot.EInventorySlot_Bearing1:
+        return Item.EItemCategory.EItemCategory_Bearing_1;
+
+      case EInventorySlot.EInventorySlot_Bearing2:
+        return Item.EItemCategory.EItemCategory_Bearing_2;
+
+      case EInventorySlot.EInventorySlot_Bearing3:
+        return Item.EItemCategory.EItemCategory_Bearing_3;
+
+      case EInventorySlot.EInventorySlot_Bearing4:
+        return Item.EItemCategory.EItemCategory_Bearing_4;
+
+      case EInventorySlot.EInventorySlot_Gear1:
+        return Item.EItemCategory.EItemCategory_MeleWeapon;
+
+      case EInventorySlot.EInventorySlot_Gear2:
+        return Item.EItemCategory.EItemCategory_RangeWeapon;
+      }
+
+      // Any slot not listed above uses the DecayRune category.
+      return Item.EItemCategory.EItemCategory_DecayRune;
+    }
+  }
+}

@@ -1,0 +1,58 @@
+using Assets.Scripts.UI.SocialScreen;
+using Assets.Scripts.UI.State;
+using AcierProtocol;
+using UnityEngine;
+
+namespace Assets.Scripts.UI
+{
+	public class PlayerIdCard : MonoBehaviour
+	{
+		[SerializeField]
+		private Renderer m_renderer;
+
+		[SerializeField]
+		private UIExtendedLabel m_lblFrontName;
+
+		[SerializeField]
+		private UIExtendedLabel m_lblBackName;
+
+		[SerializeField]
+		private UIExtendedLabel m_lblBackUserId;
+
+		public void SetUserName(string _userName)
+		{
+			// A null or empty name leaves the labels as they are.
+			if (!string.IsNullOrEmpty(_userName))
+			{
+				m_lblFrontName.text = _userName;
+				m_lblBackName.text = _userName;
+			}
+		}
+
+		private void OnEnable()
+		{
+			m_renderer.useLightProbes = true;
+			// These placeholders stay if there is no profile manager or no profile.
+			string arg = "User Name";
+			string arg2 = "User Id";
+			if (Singleton<StateManager>.Instance.ProfileManager != null)
+			{
+				UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
+				if (profile != null)
+				{
+					arg = profile.userName;
+					arg2 = profile.userIdHash.ToHumanReadableUserHash();
+				}
+			}
+			// Unlike SetUserName, this writes the profile name even when it is empty.
+			Set(arg, arg2);
+		}
+
+		private void Set(string _name, string _userId)
+		{
+			m_lblFrontName.text = _name;
+			m_lblBackName.text = _name;
+			m_lblBackUserId.text = _userId;
+		}
+	}
+}

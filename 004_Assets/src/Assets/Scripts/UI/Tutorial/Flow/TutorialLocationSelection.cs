@@ -1,0 +1,43 @@
+using System;
+
+namespace Assets.Scripts.UI.Tutorial.Flow
+{
+	using Assets.Scripts.UI.ScreenManager;
+	using Assets.Scripts.UI.Tutorial.Flow.Bases;
+	using SolraDor.Utils;
+	using Assets.Scripts.Mission.UI;
+	using AcierProtocol;
+
+	/// <summary>
+	/// Mission guide step for location selection on the mission screen. Visibility comes from the
+	/// default check with both flags false.
+	/// </summary>
+	public class TutorialLocationSelection : TutorialButtonClickBase
+	{
+		private readonly STutorialFlowId m_index = FlowIdHelper.ToTutorialFlowId(EFlowId.IntroMission);
+		public override string			Name { get { return "Location selection"; } }
+
+		public override Boolean			ConditionAllowShow()
+		{
+			return TutorialHelper.ConditionDefaultCheck(this, false, false);
+		}
+
+		public override ETutorialCategory Category { get { return ETutorialCategory.GuideMission; } }
+		public override STutorialFlowId		Index { get { return m_index; } }
+
+		public override EScreenID		GetScreenId()
+		{
+			return EScreenID.Mission;
+		}
+
+		public override Int32	GetHeaderText()
+		{
+			return 3782;
+		}
+
+		public override Int32	GetDescriptionText()
+		{
+			return 3775;
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using Assets.Scripts.Database;
+using Assets.Scripts.Mission;
+using Assets.Scripts.Mission.Configuration;
+using Assets.Scripts.Popups;
+using Assets.Scripts.UI.Hud;
+using Assets.Scripts.UI.Screens.MysteryBox.Events;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.State.ProfileManager;
+using Assets.Scripts.UI.Types;
+using AcierProtocol;
+using SolraDor;
+using SolraDor.BodyState;
+using UnityEngine;
+using VallaraSharedModelLib.Entities;
+using XInputDotNetPure;
+using SolraDor.UI;
+using CommNetwork;
+using SolraDor.Utils;
+
+#region Assets.Scripts.UI.Utils
+namespace Assets.Scripts.UI.Utils
+{
+	public sealed class IdGenerator<T>
+	{
+		/// <summary>
+		/// The counter starts at 0 and is incremented before it is returned. The first id handed
+		/// out is 1, so neither 0 nor Invalid (-1) is produced.
+		/// </summary>
+		private Id<T> m_id = new Id<T>(0);
+
+		public Id<T> Next()
+		{
+			m_id = m_id + 1;
+			return m_id;
+		}
+
+		public void Serialize(SharedBaseLib.Serialization.DataSerializerBase _ser)
+		{
+			// Only the current counter is written, wrapped in an "IdGenerator" node.
+			_ser.SerializeBeginNode("IdGenerator");
+			m_id.Serialize(_ser);
+			_ser.SerializeEndNode();
+		}
+	}
+}
+#endregion

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum EStartIdleAnimAfterTaskPolicy
+{
+	/// <summary>
+	/// As the zero value, DontCare is what an unset field holds.
+	/// </summary>
+	DontCare = 0,
+	No,
+	Yes
+};

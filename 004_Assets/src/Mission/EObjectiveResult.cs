@@ -1,0 +1,12 @@
+namespace Mission
+{
+    public enum EObjectiveResult
+    {
+        /// <summary>
+        /// Undefined means the objective has not finished yet.
+        /// </summary>
+        Undefined,
+        Fulfilled,
+        Failed,
+    }
+}

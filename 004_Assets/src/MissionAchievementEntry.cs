@@ -1,0 +1,27 @@
+using SolraDor;
+using FensaZa.GameEvent;
+using SharedBaseLib.Core;
+using AcierProtocol.EventData;
+using Assets.Scripts.Network.Missions.Mission.Data.Specialization;
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.LoadoutScreen;
+using Assets.Scripts.UI.Localization;
+using Assets.Scripts.Main;
+using Assets.Scripts.Mission.Mission;
+using Assets.Scripts.Network.Missions.Mission.Data;
+
+/// Mission node that reports its activation to the mission result.
+public class MissionAchievementEntry : MissionBase<MissionAchievementEntryData>
+{
+    public MissionAchievementEntry()
+    {
+    }
+
+    /// <summary>
+    /// base.OnActivate is never called, so activation only notifies the mission result.
+    /// </summary>
+    public override void OnActivate()
+    {
+        LogicMain.MissionResult.OnMissionNodeActivated(this);
+    }
+}

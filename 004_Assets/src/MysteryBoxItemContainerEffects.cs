@@ -1,0 +1,43 @@
+using AcierProtocol.Quality;
+using Database;
+using SolraDor.Utils;
+using UnityEngine;
+
+public class MysteryBoxItemContainerEffects : MonoBehaviour
+{
+	public ParticleSystem ExtraItem;
+
+	public ParticleSystem ImpactEffect;
+
+	private void PlayExtraItemEffect()
+	{
+		ExtraItem.Play();
+	}
+
+	/// <summary>
+	/// The color is set before Play so the impact burst emits in the quality color; an unlisted
+	/// quality keeps the color from the previous call.
+	/// </summary>
+	private void PlayImpactEffect(EQuality _Quality)
+	{
+		switch (_Quality)
+		{
+		case EQuality.mundane:
+			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_mundaneColor).Color0;
+			break;
+		case EQuality.common:
+			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_commonColor).Color0;
+			break;
+		case EQuality.uncommon:
+			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_uncommonColor).Color0;
+			break;
+		case EQuality.rare:
+			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_rareColor).Color0;
+			break;
+		case EQuality.perfect:
+			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_perfectColor).Color0;
+			break;
+		}
+		ImpactEffect.Play();
+	}
+}

@@ -1,0 +1,263 @@
+using System;
+using AcierProtocol;
+using Assets.Scripts.Engine;
+using Assets.Scripts.Mission;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Mission.Interfaces;
+using Assets.Scripts.Mission.UI.InfoEvent;
+using Assets.Scripts.UI.Localization;
+using SolraDor.Utils;
+using UnityEngine;
+using Assets.Scripts.Network.Missions.Mission.Data;
+
+/// <summary>
+/// Fulfilled while the player is beyond Distance from the escape point. With HideOutside, the
+/// player must also be hiding. Stepping back inside resets the result to Undefined every frame.
+/// </summary>
+public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, Assets.Scripts.Mission.Mission.Interfaces.IMonitoredHidingBehaviour
+{
+
+	private ObjectiveEscape()
+	{
+	}
+
+	public override void FrameUpdateImpl()
+	{
+		GameObject player = LogicMain.Player;
+		bool flag = player == null;
+		if (!flag)
+		{
+			// Squared distances avoid a square root each frame. The range is squared once in
+			// OnActivate.
+			this.CurSqrDistance = (player.transform.position - this.m_escapeFromPosition).sqrMagnitude;
+			this.m_isInside = (this.CurSqrDistance <= this.m_sqrRange);
+			bool flag2 = this.m_isInside;
+			if (flag2)
+			{
+				base.VisualTrackerState = Mission.EProgressState.InProgress;
+				base.VisualSummaryState = false;
+				this.Result = Mission.EObjectiveResult.Undefined;
+			}
+			else
+			{
+				// Outside but not hiding while HideOutside is set: the previous result stands
+				// unchanged.
+				bool flag3 = this.Data.HideOutside && !Assets.Scripts.Mission.Logic.PlayerHelper.IsHiding;
+				if (!flag3)
+				{
+					base.VisualTrackerState = Mission.EProgressState.InProgress;
+					base.VisualSummaryState = true;
+					this.Result = Mission.EObjectiveResult.Fulfilled;
+				}
+			}
+		}
+	}
+
+	protected override void Complete()
+	{
+		// Only an in-progress tracker is promoted to Fulfilled; other states are kept.
+		bool flag = base.VisualTrackerState == Mission.EProgressState.InProgress;
+		if (flag)
+		{
+			base.VisualTrackerState = Mission.EProgressState.Fulfilled;
+		}
+		base.Complete();
+	}
+
+	private void ComputeEscapeFromPosition()
+	{
+		// With no targets, the escape point is the player position captured at activation.
+		bool flag = base.Targets.Count <= 0;
+		if (flag)
+		{
+			this.m_escapeFromPosition = this.m_fallbackPosition;
+		}
+		else
+		{
+			// The escape point follows the most recently released target. It uses that target's
+			// last known position, then its entity's position, then the fallback.
+			IMissionEntity lastReleasedUnit = this.GetLastReleasedUnit();
+			bool hasValue = lastReleasedUnit.LastKnownPosition.HasValue;
+			if (hasValue)
+			{
+				this.m_escapeFromPosition = lastReleasedUnit.LastKnownPosition.Value;
+			}
+			else
+			{
+				EntityId entityID = lastReleasedUnit.EntityID;
+				bool isValid = entityID.IsValid;
+				if (isValid)
+				{
+					this.m_escapeFromPosition = Assets.Scripts.Engine.Helpers.As<GameEntity>(entityID.Entity).Position;
+				}
+				else
+				{
+					this.m_escapeFromPosition = this.m_fallbackPosition;
+				}
+			}
+		}
+	}
+
+	private float CurSqrDistance
+	{
+		get
+		{
+			return this.m_curSqrDistance;
+		}
+		set
+		{
+			// 1E-45f is the smallest float step, so any real change refreshes the description.
+			bool flag = Math.Abs(this.m_curSqrDistance - value) < 1E-45f;
+			if (!flag)
+			{
+				this.m_curSqrDistance = value;
+				this.UpdateDescription();
+			}
+		}
+	}
+
+	private IMissionEntity GetLastReleasedUnit()
+	{
+		IMissionEntity missionEntity = null;
+		double num = 0.0;
+		foreach (IMissionEntity targetEntity in base.Targets)
+		{
+			IMissionEntity missionEntity2 = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
+			bool flag = missionEntity2 == null;
+			if (!flag)
+			{
+				// Because the comparison is >=, a tie goes to the later target, and release time 0
+				// still qualifies.
+				bool flag2 = missionEntity2.ReleaseTime >= num;
+				if (flag2)
+				{
+					num = missionEntity2.ReleaseTime;
+					missionEntity = missionEntity2;
+				}
+			}
+		}
+		return missionEntity;
+	}
+
+	public override void OnDeactivate()
+	{
+		// This must balance the increment in OnActivate. Both read HideOutside, so that flag must
+		// not change while the objective is active.
+		bool hideOutside = this.Data.HideOutside;
+		if (hideOutside)
+		{
+			Singleton<MissionManager>.Instance.ObjectivesRelyingOnHidingSpotsCount--;
+		}
+		this.RemoveArea();
+		base.OnDeactivate();
+	}
+
+	private void RemoveArea()
+	{
+		Singleton<MissionManager>.Instance.AreaManager.DestroyPerimeter(this.m_escapeArea);
+		this.m_escapeArea = null;
+	}
+
+	public override void OnActivate()
+	{
+		base.OnActivate();
+		this.m_sqrRange = this.Data.Distance * this.Data.Distance;
+		this.m_curSqrDistance = 0f;
+		this.m_fallbackPosition = default(Vector3);
+		this.m_isInside = false;
+		// The fallback is captured before ComputeEscapeFromPosition reads it.
+		bool flag = base.Targets.Count == 0;
+		if (flag)
+		{
+			this.m_fallbackPosition = LogicMain.Player.transform.position;
+		}
+		bool hideOutside = this.Data.HideOutside;
+		if (hideOutside)
+		{
+			Singleton<MissionManager>.Instance.ObjectivesRelyingOnHidingSpotsCount++;
+		}
+		this.ComputeEscapeFromPosition();
+		this.m_escapeArea = Singleton<MissionManager>.Instance.AreaManager.CreatePerimeter(base.gameObject.transform, this.m_escapeFromPosition, this.Data.Distance, this.Data.ActivateAtId, this.Data.RemoveAtId);
+		// TargetPositions holds only the escape point.
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
+		base.TargetPositions.Add(this.m_escapeFromPosition);
+	}
+
+	public override StringMapper GetStringMapper()
+	{
+		StringMapper stringMapper = base.GetStringMapper();
+		// Remaining distance is clamped at 0 once beyond range. With Distance 20 at 12 m it is 8.
+		float num = Mathf.Sqrt(this.CurSqrDistance);
+		stringMapper.Add("current_distance", num);
+		stringMapper.Add("target_distance", this.Data.Distance);
+		stringMapper.Add("remaining_distance", Mathf.Max(0f, (float)this.Data.Distance - num));
+		stringMapper.Add("Current", num);
+		stringMapper.Add("Threshold", this.Data.Distance);
+		return stringMapper;
+	}
+
+	public override string ToString()
+	{
+		string text = string.Format("Escape: {0}m", this.Data.Distance);
+		return text;
+	}
+
+	public bool MonitorsLimitType(ELimitType _limitType)
+	{
+		// Every limit type is monitored, but only while the player is inside.
+		return this.m_isInside;
+	}
+
+	public bool WillFailOnIncrease(int _increase)
+	{
+		// Always returns false, so an increase never fails this objective. The info message is
+		// sent on each call.
+		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.INFO_MESSAGE, 7765, ETextAnnotationMode.MessageOpen, -1, null, false);
+		return false;
+	}
+
+	public bool PreventFailingOnIncrease
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+	protected override bool InitialVisualSummaryState
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	protected override Mission.EObjectiveResult InitialResult
+	{
+		get
+		{
+			return Mission.EObjectiveResult.Undefined;
+		}
+	}
+
+	protected override Mission.EProgressState InitialVisualTrackerState
+	{
+		get
+		{
+			return Mission.EProgressState.InProgress;
+		}
+	}
+
+	private float m_curSqrDistance;
+
+	private Vector3 m_escapeFromPosition;
+
+	private bool m_isInside;
+
+	private float m_sqrRange;
+
+	private Vector3 m_fallbackPosition;
+
+	private MissionArea m_escapeArea;
+}

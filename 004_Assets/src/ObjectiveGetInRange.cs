@@ -1,0 +1,174 @@
+using System;
+using AcierProtocol;
+using Assets.Scripts.Engine;
+using Assets.Scripts.Mission;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Mission.Interfaces;
+using Assets.Scripts.UI.Localization;
+using UnityEngine;
+using Assets.Scripts.Network.Missions.Mission.Data;
+
+/// <summary>
+/// With no targets, measures player to TargetPosition; otherwise the nearest valid target to it.
+/// Inverse turns reaching range into failure. ResetIfInvalidated keeps the objective open and
+/// reverts it when out of range.
+/// </summary>
+public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where TData : ObjectiveGetInRangeData, new()
+{
+
+	protected abstract Vector3 TargetPosition { get; }
+
+	protected abstract float TargetRange { get; }
+
+	protected override Mission.EProgressState InitialVisualTrackerState
+	{
+		get
+		{
+			return Mission.EProgressState.InRange;
+		}
+	}
+
+	protected override Mission.EObjectiveResult InitialResult
+	{
+		get
+		{
+			return Mission.EObjectiveResult.Undefined;
+		}
+	}
+
+	protected override bool InitialVisualSummaryState
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	public override void FrameUpdateImpl()
+	{
+		this.UpdateTargetPositions();
+		float num;
+		bool flag = !this.TryComputeMinimalDistance(out num);
+		if (!flag)
+		{
+			// Changes under 0.5 skip the whole evaluation, result included. State is reconsidered
+			// only after the distance moves by at least 0.5.
+			bool flag2 = Math.Abs(num - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta;
+			if (!flag2)
+			{
+				this.m_curDistance = num;
+				this.UpdateDescription();
+				bool flag3 = this.m_curDistance <= this.TargetRange;
+				bool inverse = this.Data.Inverse;
+				if (!inverse && flag3)
+				{
+					base.VisualTrackerState = Mission.EProgressState.Fulfilled;
+					base.VisualSummaryState = true;
+					this.Result = Mission.EObjectiveResult.Fulfilled;
+					bool flag4 = !this.Data.ResetIfInvalidated;
+					if (flag4)
+					{
+						base.Complete();
+					}
+				}
+				else if (inverse && flag3)
+				{
+					base.VisualTrackerState = Mission.EProgressState.Failed;
+					base.VisualSummaryState = false;
+					this.Result = Mission.EObjectiveResult.Failed;
+					bool flag5 = !this.Data.ResetIfInvalidated;
+					if (flag5)
+					{
+						base.Complete();
+					}
+				}
+				else
+				{
+					// Leaving range reverts the state only with ResetIfInvalidated.
+					bool resetIfInvalidated = this.Data.ResetIfInvalidated;
+					if (resetIfInvalidated)
+					{
+						base.VisualTrackerState = this.InitialVisualTrackerState;
+						base.VisualSummaryState = this.InitialVisualSummaryState;
+						this.Result = this.InitialResult;
+					}
+				}
+			}
+		}
+	}
+
+	public override StringMapper GetStringMapper()
+	{
+		StringMapper stringMapper = base.GetStringMapper();
+		stringMapper.Add("current_distance", this.m_curDistance);
+		stringMapper.Add("target_distance", this.TargetRange);
+		// At 13 with range 10, remaining is 3.
+		stringMapper.Add("remaining_distance", Math.Max(0f, this.m_curDistance - this.TargetRange));
+		stringMapper.Add("Current", this.m_curDistance);
+		stringMapper.Add("Threshold", this.TargetRange);
+		return stringMapper;
+	}
+
+	private bool TryComputeMinimalDistance(out float _distance)
+	{
+		bool flag = LogicMain.Player == null;
+		bool result;
+		if (flag)
+		{
+			_distance = 0f;
+			result = false;
+		}
+		else
+		{
+			bool flag2 = base.Targets == null || base.Targets.Count == 0;
+			if (flag2)
+			{
+				_distance = (LogicMain.Player.transform.position - this.TargetPosition).magnitude;
+			}
+			else
+			{
+				// If every target is invalid, the distance stays float.MaxValue and counts as out
+				// of range.
+				_distance = float.MaxValue;
+				for (int i = 0; i < base.Targets.Count; i++)
+				{
+					bool flag3 = base.Targets[i] == null;
+					if (!flag3)
+					{
+						GameEntity gameEntity = base.Targets[i].GameEntity;
+						bool flag4 = gameEntity == null || !gameEntity.IsValid;
+						if (!flag4)
+						{
+							float num = (gameEntity.Position - this.TargetPosition).magnitude;
+							_distance = Math.Min(num, _distance);
+						}
+					}
+				}
+			}
+			result = true;
+		}
+		return result;
+	}
+
+	private void UpdateTargetPositions()
+	{
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
+		bool flag = base.ObjectiveData.MapIcon == EMapIconType.EMI_NONE;
+		if (!flag)
+		{
+			base.TargetPositions.Add(this.TargetPosition);
+		}
+	}
+
+	public override string ToString()
+	{
+		return "Range: " + this.TargetRange;
+	}
+
+	/// <summary>
+	/// Starting at -0.5 ensures the first measurement, even 0, differs by 0.5 and is evaluated.
+	/// </summary>
+	private float m_curDistance = -ObjectiveGetInRange<TData>.c_descriptionUpdateDelta;
+
+	private const float c_descriptionUpdateDelta = 0.5f;
+}

@@ -1,0 +1,8 @@
+using UnityEngine.Assertions;
+
+/// <summary>
+/// Environment input handler adding nothing to its base class.
+/// </summary>
+public class EnvironmentInputHandler : InputHandler
+{
+}

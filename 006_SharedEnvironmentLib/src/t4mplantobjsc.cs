@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it only marks the GameObject it is attached to.
+/// </summary>
+public class T4MPlantObjSC : MonoBehaviour
+{
+}
