@@ -19,7 +19,6 @@ using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
-using UnityEngine.Scripting;
 using SolraDor.Utils;
 using AcierProtocol;
 

@@ -3,7 +3,6 @@ using Assets.Scripts.Mission.Items;
 using Assets.Scripts.Mission.NPCs;
 using AssetsManager;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class AnimationStateDecelerate : AnimationStateBase
 {

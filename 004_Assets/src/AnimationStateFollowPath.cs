@@ -4,7 +4,6 @@ using Assets.Scripts.Mission.Motion;
 using Assets.Scripts.Mission.NPCs;
 using AssetsManager;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Drives the animator along the NavMeshAgent path. The agent only plans, with updatePosition and

@@ -8,7 +8,6 @@ using SolraDor.Messenger;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 //------------------------------------------------------------------------------
 public class AnimationTaskClimb : AnimationTaskBase, IAnimation, IParkourAnimation, IAnimatorEventListener

@@ -2,7 +2,6 @@ using System;
 using SolraDor;
 using SolraDor.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using SharedBaseLib;
 
 /// <summary>

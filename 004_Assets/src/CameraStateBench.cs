@@ -10,7 +10,6 @@ using SharedBaseLib;
 using SolraDor;
 using SolraDor.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Unity_Debug = UnityEngine.Debug;
 
 /// <summary>

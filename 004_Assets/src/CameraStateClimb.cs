@@ -5,7 +5,6 @@ using Assets.Scripts.Mission.Tasks;
 using SolraDor;
 using SolraDor.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Unity_Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using SolraDor;
 using SolraDor.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using SharedBaseLib;
 
 /// <summary>

@@ -6,7 +6,6 @@ using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.UI;
 using SolraDor.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Unity_Debug = UnityEngine.Debug;
 
 /// <summary>

@@ -9,7 +9,6 @@ using SolraDor.Debug;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using SolraDor.Utils.Components;
-using UnityEngine.Internal;
 
 using Database;
 using FensaZa.Code.Network.Game;

@@ -1,4 +1,3 @@
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Environment input handler adding nothing to its base class.

@@ -1,4 +1,3 @@
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Holds one instance, made when the type is first initialised.

@@ -5,7 +5,6 @@ using FensaZa.Communication;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace FensaZa.Provider
 {

@@ -4,7 +4,6 @@ namespace Assets.Scripts.Audio.Behaviours
     using Assets.Scripts.Network.Missions.Helpers;
 
     using UnityEngine;
-    using UnityEngineInternal;
 
     /// <summary>
     /// Places a sound at the point of a water polygon nearest the player, and reports activation

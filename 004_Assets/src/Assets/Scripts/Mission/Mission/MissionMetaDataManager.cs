@@ -1,6 +1,5 @@
 using Assets.Scripts.UI.LoadoutScreen;
 using AcierProtocol;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.Mission.Mission
 {

@@ -1,6 +1,5 @@
 using Assets.Scripts.UI.State;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.UI.Behaviours
 {

@@ -12,7 +12,6 @@ using SharedBaseLib.Entities;
 using SharedBaseLib.NetworkMessages;
 
 using UnityEngine;
-using UnityEngine.AI;
 
 using Assets.Scripts.Audio;
 using Assets.Scripts.Battle.MapObstacles;

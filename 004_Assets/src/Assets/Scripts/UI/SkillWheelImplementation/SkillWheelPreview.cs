@@ -11,7 +11,6 @@ using Assets.Scripts.UI.Types;
 using SharedBaseLib.Core;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using UnityEngine.Networking.NetworkSystem;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Definitions.SkillData;
 namespace Assets.Scripts.UI.SkillWheelImplementation {

@@ -47,7 +47,6 @@ using Assets.Scripts.World.Partitioning.Components.Elements;
 using SharedBaseLib.Core;
 using SolraDor.Messenger;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

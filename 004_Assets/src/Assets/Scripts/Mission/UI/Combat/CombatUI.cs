@@ -17,7 +17,6 @@ using SolraDor.Messenger;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using UnityEngine.Internal;
 
 namespace Assets.Scripts.Mission.UI.Combat
 {

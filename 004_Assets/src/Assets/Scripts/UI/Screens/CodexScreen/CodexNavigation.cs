@@ -6,7 +6,6 @@ using Assets.Scripts.UI.ScreenManager.Layout;
 using Database;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Assets.Scripts.UI.Loading;
 using SolraDor.Utils;
 using Assets.Scripts.Mission.UI;
