@@ -34,6 +34,7 @@ namespace UnityEngine
 		/// <summary>The fixed length of a frame, in game seconds.</summary>
 		public static float FrameTime { get; set; } = 1f / 30f;
 		public static bool QuitRequested { get; internal set; }
+		static bool quitSent;
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -47,7 +48,8 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); ticking.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); nextFrame.Clear();
 			Time.Reset();
-			QuitRequested = false;
+			QuitRequested = quitSent = false;
+			Random.seed = 0;
 			Application.ResetLevel();
 			PlayerPrefs.Reload();
 		}
@@ -63,7 +65,13 @@ namespace UnityEngine
 				foreach (var b in behaviours.ToArray())
 					if (b.live && !b.started && !b.destroyed) { b.started = true; any = true; Messages.Send(b, "Start"); }
 			}
-			Broadcast("FixedUpdate");
+			Time.inFixedStep = true;
+			while (Time.fixedDeltaTime > 0f && Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1E-05f)
+			{
+				Time.fixedTime += Time.fixedDeltaTime;
+				Broadcast("FixedUpdate");
+			}
+			Time.inFixedStep = false;
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines(false);
@@ -72,6 +80,7 @@ namespace UnityEngine
 			RunCoroutines(true);
 			foreach (var (obj, time) in toDestroy.ToArray())
 				if (time <= Time.time) { toDestroy.Remove((obj, time)); if (!obj.destroyed) DestroyNow(obj); }
+			if (QuitRequested && !quitSent) { quitSent = true; Broadcast("OnApplicationQuit"); }
 		}
 
 		public static int RunFrames(int n)

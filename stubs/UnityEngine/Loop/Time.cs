@@ -5,15 +5,19 @@ namespace UnityEngine
 	{
 		static float unscaled, levelLoadTime;
 
+		static float frameDelta;
+		internal static bool inFixedStep;
+
 		public static float time { get; private set; }
-		public static float deltaTime { get; private set; }
+		/// <summary>The frame's length; in FixedUpdate, the fixed step.</summary>
+		public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
 		public static float unscaledTime => unscaled;
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => unscaled;
 		public static float timeSinceLevelLoad => time - levelLoadTime;
 		public static float smoothDeltaTime => deltaTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime => time;
+		public static float fixedTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		public static int captureFramerate { get; set; }
@@ -23,15 +27,15 @@ namespace UnityEngine
 			frameCount++;
 			unscaledDeltaTime = frame;
 			unscaled += frame;
-			deltaTime = frame * timeScale;
-			time += deltaTime;
+			frameDelta = frame * timeScale;
+			time += frameDelta;
 		}
 
 		internal static void LevelLoaded() => levelLoadTime = time;
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaled = unscaledDeltaTime = levelLoadTime = 0f;
+			time = frameDelta = fixedTime = unscaled = unscaledDeltaTime = levelLoadTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}

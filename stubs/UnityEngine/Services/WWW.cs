@@ -72,7 +72,10 @@ namespace UnityEngine
 		}
 
 		public string url { get; }
-		public bool isDone => task.IsCompleted;
+		readonly int startFrame = Time.frameCount;
+
+		/// <summary>Done from the frame after the request at the earliest, waiting for the answer then, so that runs repeat.</summary>
+		public bool isDone => Time.frameCount > startFrame && task.Wait(TimeSpan.FromSeconds(30));
 		public float progress => isDone ? 1f : 0f;
 		public float uploadProgress => isDone ? 1f : 0f;
 		public override bool keepWaiting => !isDone;
