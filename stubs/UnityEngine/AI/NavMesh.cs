@@ -22,12 +22,6 @@ namespace UnityEngine
 		public Vector3[] corners => (Vector3[])m_Corners.Clone();
 		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 		public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
-		public int GetCornersNonAlloc(Vector3[] results)
-		{
-			int n = System.Math.Min(results.Length, m_Corners.Length);
-			System.Array.Copy(m_Corners, results, n);
-			return n;
-		}
 	}
 
 	public partial struct OffMeshLinkData
@@ -37,7 +31,6 @@ namespace UnityEngine
 		public Vector3 startPos { get; internal set; }
 		public Vector3 endPos { get; internal set; }
 		public OffMeshLink offMeshLink { get; internal set; }
-		public OffMeshLinkType linkType { get; internal set; }
 	}
 
 	public sealed partial class OffMeshLink : Component
@@ -47,9 +40,7 @@ namespace UnityEngine
 		public bool biDirectional { get; set; } = true;
 		public bool activated { get; set; } = true;
 		public bool occupied => false;
-		public float costOverride { get; set; } = -1f;
 		public int area { get; set; }
-		public bool autoUpdatePositions { get; set; }
 		public void UpdatePositions() { }
 	}
 
@@ -57,7 +48,6 @@ namespace UnityEngine
 	{
 		public float height { get; set; } = 2f;
 		public float radius { get; set; } = 0.5f;
-		public bool carving { get; set; }
 	}
 
 	public static partial class NavMesh
@@ -74,7 +64,6 @@ namespace UnityEngine
 			areas.Add(areaName);
 			return areas.Count - 1;
 		}
-		public static int GetNavMeshLayerFromName(string layerName) => GetAreaFromName(layerName);
 
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
@@ -127,12 +116,10 @@ namespace UnityEngine
 		public bool autoBraking { get; set; } = true;
 		public bool autoRepath { get; set; } = true;
 		public bool autoTraverseOffMeshLink { get; set; } = true;
-		public bool isOnNavMesh => true;
 		public bool isOnOffMeshLink => false;
 		public OffMeshLinkData currentOffMeshLinkData => default(OffMeshLinkData);
 		public OffMeshLinkData nextOffMeshLinkData => default(OffMeshLinkData);
 		public bool pathPending => false;
-		public bool isStopped { get => stopped; set => stopped = value; }
 		public Vector3 velocity { get; set; }
 		public Vector3 desiredVelocity => hasPath && !stopped && !Arrived ? (steeringTarget - nextPosition).normalized * speed : Vector3.zero;
 
@@ -143,7 +130,6 @@ namespace UnityEngine
 		}
 		public bool hasPath => m_Path.m_Corners.Length > 1;
 		public NavMeshPath path { get => m_Path; set => SetPath(value); }
-		public NavMeshPathStatus pathStatus => m_Path.status;
 		public Vector3 destination
 		{
 			get => hasPath ? pathEndPosition : nextPosition;
@@ -189,7 +175,6 @@ namespace UnityEngine
 			return true;
 		}
 		public void Move(Vector3 offset) { nextPosition += offset; if (updatePosition) transform.position = nextPosition; }
-		public void CompleteOffMeshLink() { }
 		public bool SamplePathPosition(int areaMask, float maxDistance, out NavMeshHit hit)
 		{
 			Vector3 p = nextPosition;

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: AnimationClip with its events, and the legacy Animation component, which plays its states on the clock.
+// Part of the Unity engine stand-in: AnimationClip, and the legacy Animation component, which plays its states on the clock.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,41 +8,11 @@ namespace UnityEngine
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
-	public sealed partial class AnimationEvent
-	{
-		public string functionName { get; set; }
-		public float time { get; set; }
-		public string stringParameter { get; set; }
-		public float floatParameter { get; set; }
-		public int intParameter { get; set; }
-		public Object objectReferenceParameter { get; set; }
-	}
-
 	public sealed partial class AnimationClip : Object
 	{
-		readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
-
 		/// <summary>Clips are not read from assets here: a clip lasts one second unless the code says otherwise.</summary>
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; }
-		public AnimationEvent[] events { get => m_Events.ToArray(); set { m_Events.Clear(); m_Events.AddRange(value ?? new AnimationEvent[0]); } }
-		public void AddEvent(AnimationEvent evt) => m_Events.Add(evt);
-
-		/// <summary>Sends the events whose time lies in (from, to], looping over the clip's length.</summary>
-		internal void FireEvents(GameObject target, float from, float to)
-		{
-			if (m_Events.Count == 0 || to <= from || target == null) return;
-			float len = length > 0f ? length : 1f;
-			for (float loop = Mathf.Floor(from / len) * len; loop <= to; loop += len)
-				foreach (var e in m_Events.ToArray())
-				{
-					float t = loop + e.time;
-					if (t > from && t <= to)
-						target.SendMessage(e.functionName, (object)e.objectReferenceParameter ?? (object)e.stringParameter ?? (object)e.floatParameter, SendMessageOptions.DontRequireReceiver);
-				}
-		}
 	}
 
 	public sealed partial class AnimationState
@@ -77,7 +47,6 @@ namespace UnityEngine
 			return s;
 		}
 		public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
-		public int GetClipCount() => states.Count;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -120,9 +89,7 @@ namespace UnityEngine
 		{
 			foreach (var s in states.Where(x => x.enabled).ToArray())
 			{
-				float before = s.time;
 				s.time += dt * s.speed;
-				s.clip.FireEvents(gameObject, before, s.time);
 				var wrap = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip.wrapMode;
 				bool over = s.speed >= 0f ? s.time >= s.length : s.time <= 0f;
 				if (!over || wrap == WrapMode.Loop || wrap == WrapMode.PingPong || wrap == WrapMode.ClampForever) continue;

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Animator. With no controller asset, it keeps parameters and the states set by Play/CrossFade, advances them on the clock, matches targets and fires its clips' events.
+// Part of the Unity engine stand-in: Animator. With no controller asset, it keeps parameters and the states set by Play/CrossFade, advances them on the clock, matches targets; each state reports a clip named after it, so the game's own event tables fire.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -19,15 +19,10 @@ namespace UnityEngine
 		internal int m_FullPath, m_Short;
 		internal float m_Time, m_Length, m_Speed;
 		public int fullPathHash => m_FullPath;
-		public int shortNameHash => m_Short;
-		public int nameHash => m_FullPath;
 		public float normalizedTime => m_Time;
 		public float length => m_Length;
 		public float speed => m_Speed;
 		public bool loop => true;
-		public int tagHash => 0;
-		public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_FullPath || h == m_Short; }
-		public bool IsTag(string tag) => false;
 	}
 
 	public partial struct AnimatorTransitionInfo
@@ -35,11 +30,7 @@ namespace UnityEngine
 		internal int m_FullPath;
 		internal float m_Time;
 		public int fullPathHash => m_FullPath;
-		public int nameHash => m_FullPath;
-		public int userNameHash => 0;
 		public float normalizedTime => m_Time;
-		public bool IsName(string name) => Animator.StringToHash(name) == m_FullPath;
-		public bool IsUserName(string name) => false;
 	}
 
 	public partial struct AnimatorClipInfo
@@ -59,7 +50,6 @@ namespace UnityEngine
 
 	public partial class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips => new AnimationClip[0];
 	}
 
 	public sealed partial class AnimatorOverrideController : RuntimeAnimatorController
@@ -73,7 +63,6 @@ namespace UnityEngine
 	public partial class Avatar : Object
 	{
 		public bool isValid => true;
-		public bool isHuman => true;
 	}
 
 	public partial class Animator : Behaviour, EngineHost.ITicking
@@ -119,9 +108,6 @@ namespace UnityEngine
 		public Quaternion deltaRotation { get; private set; } = Quaternion.identity;
 		public Vector3 rootPosition { get => transform.position; set => transform.position = value; }
 		public Quaternion rootRotation { get => transform.rotation; set => transform.rotation = value; }
-		public Vector3 bodyPosition { get => transform.position; set { } }
-		public bool isHuman => true;
-		public bool hasRootMotion => false;
 		public bool isMatchingTarget => match != null;
 		/// <summary>One layer until a controller says otherwise (none can be read here).</summary>
 		public int layerCount => Mathf.Max(1, layers.Count);
@@ -146,7 +132,6 @@ namespace UnityEngine
 			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f });
 			return layers[i];
 		}
-		public string GetLayerName(int layerIndex) => layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex;
 		public float GetLayerWeight(int layerIndex) => L(layerIndex).weight;
 		public void SetLayerWeight(int layerIndex, float weight) => L(layerIndex).weight = weight;
 
@@ -294,9 +279,7 @@ namespace UnityEngine
 		void Advance(State s, float step)
 		{
 			if (s == null) return;
-			float len = s.clip.length > 0f ? s.clip.length : 1f, before = s.time;
-			s.time += step / len;
-			s.clip.FireEvents(gameObject, before * len, s.time * len);
+			s.time += step / (s.clip.length > 0f ? s.clip.length : 1f);
 		}
 	}
 }

@@ -12,8 +12,6 @@ namespace UnityEngine
 		public int frequency { get; set; } = 44100;
 		public int channels { get; set; } = 2;
 		public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-		public bool LoadAudioData() => true;
-		public bool UnloadAudioData() => true;
 	}
 
 	public sealed partial class AudioListener : Behaviour
@@ -52,14 +50,9 @@ namespace UnityEngine
 		public void Play() { playing = true; paused = false; time = 0f; }
 		public void Play(ulong delay) => Play();
 		public void PlayDelayed(float delay) => Play();
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { playing = false; paused = false; time = 0f; }
 		public void Pause() => paused = true;
-		public void UnPause() => paused = false;
 		public void GetOutputData(float[] samples, int channel) => System.Array.Clear(samples, 0, samples.Length);
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 
 		internal override void OnAwake() { if (playOnAwake && clip != null) Play(); }
 

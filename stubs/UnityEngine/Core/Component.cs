@@ -42,7 +42,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_GameObject.SendMessageUpwards(methodName, value, options);
 		public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
 		public void BroadcastMessage(string methodName, object parameter) => m_GameObject.BroadcastMessage(methodName, parameter);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, options);
@@ -91,7 +90,6 @@ namespace UnityEngine
 	public partial class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public bool useGUILayout { get; set; } = true;
 
 		internal override void OnAwake() => Messages.Send(this, "Awake");
 		internal override void OnEnabledChanged(bool on) => Messages.Send(this, on ? "OnEnable" : "OnDisable");
@@ -121,7 +119,6 @@ namespace UnityEngine
 			var e = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
 			return m_GameObject.activeCache ? EngineHost.StartCoroutine(this, e, methodName) : StartCoroutine(e);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, c => c.routine == routine);
 		public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(string methodName) => EngineHost.StopCoroutines(this, c => c.methodName == methodName);
@@ -131,7 +128,5 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
 		public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
-		public bool IsInvoking() => EngineHost.invokes.Exists(i => ReferenceEquals(i.target, this));
-		public bool IsInvoking(string methodName) => EngineHost.invokes.Exists(i => ReferenceEquals(i.target, this) && i.method == methodName);
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public virtual string name { get => m_Name; set => m_Name = value; }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => m_Id;
 		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.m_Id = ++lastId; return o; }
 
 		public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -37,7 +36,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
-		public static void DestroyObject(Object obj) => Destroy(obj, 0f);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var go = target as GameObject ?? (target as Component)?.gameObject;

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => unscaled;
 		public static float timeSinceLevelLoad => time - levelLoadTime;
-		public static float smoothDeltaTime => deltaTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;

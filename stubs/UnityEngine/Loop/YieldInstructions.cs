@@ -48,7 +48,6 @@ namespace UnityEngine
 		public bool isDone => m_Done;
 		public virtual float progress => m_Done ? 1f : 0f;
 		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 		internal override bool Waiting => !isDone;
 	}
 }

@@ -25,18 +25,6 @@ namespace UnityEngine
 		public Keyframe[] keys { get => (Keyframe[])m_Keys.Clone(); set => m_Keys = new AnimationCurve(value).m_Keys; }
 		public int length => m_Keys.Length;
 		public Keyframe this[int index] => m_Keys[index];
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
-
-		public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-		public int AddKey(Keyframe key)
-		{
-			var list = new System.Collections.Generic.List<Keyframe>(m_Keys);
-			if (list.Exists(k => k.time == key.time)) return -1;
-			list.Add(key);
-			m_Keys = new AnimationCurve(list.ToArray()).m_Keys;
-			return Array.FindIndex(m_Keys, k => k.time == key.time);
-		}
 
 		public float Evaluate(float time)
 		{

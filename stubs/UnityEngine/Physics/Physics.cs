@@ -14,12 +14,11 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public partial class Physics
 	{
-		public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = -5, AllLayers = -1;
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => false;
@@ -32,16 +31,12 @@ namespace UnityEngine
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { hitInfo = default(RaycastHit); return false; }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) => new Collider[0];
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => false;
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => false;
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) { hitInfo = default(RaycastHit); return false; }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
 	}
 
 	public partial class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 		public Vector3 ClosestPointOnBounds(Vector3 position) => bounds.ClosestPoint(position);
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
@@ -84,7 +79,6 @@ namespace UnityEngine
 	public partial class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 		public override Bounds bounds => sharedMesh == null ? base.bounds : WorldBox(sharedMesh.bounds.center, sharedMesh.bounds.size);
 	}
 
@@ -115,9 +109,6 @@ namespace UnityEngine
 			}
 		}
 		public void MovePosition(Vector3 position) => transform.position = position;
-		public void MoveRotation(Quaternion rot) => transform.rotation = rot;
 		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) { hitInfo = default(RaycastHit); return false; }
-		public void Sleep() { }
-		public void WakeUp() { }
 	}
 }

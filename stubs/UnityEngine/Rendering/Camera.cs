@@ -11,7 +11,6 @@ namespace UnityEngine
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 		public static Camera current { get; internal set; }
-		public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
 
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
@@ -25,7 +24,6 @@ namespace UnityEngine
 		public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
 		public bool hdr { get; set; }
 		public bool useOcclusionCulling { get; set; } = true;
-		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public Rect pixelRect
 		{

@@ -3,19 +3,17 @@ namespace UnityEngine
 {
 	public sealed partial class GL
 	{
-		public const int TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7, LINES = 1;
+		public const int TRIANGLES = 4, QUADS = 7, LINES = 1;
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex3(float x, float y, float z) { }
 		public static void Vertex(Vector3 v) { }
 		public static void TexCoord2(float x, float y) { }
-		public static void TexCoord(Vector3 v) { }
 		public static void Color(Color c) { }
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
 		public static void MultMatrix(Matrix4x4 m) { }
 		public static void LoadPixelMatrix() { }
-		public static void LoadOrtho() { }
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
 	}
 
@@ -84,7 +82,6 @@ namespace UnityEngine
 		public static bool supportsImageEffects => true;
 		public static bool supportsRenderTextures => true;
 		public static bool SupportsTextureFormat(TextureFormat format) => true;
-		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) => true;
 	}
 
 	public partial struct Resolution
@@ -108,7 +105,6 @@ namespace UnityEngine
 		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 		public static bool lockCursor { get; set; }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool fullScreen { get; set; }
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }

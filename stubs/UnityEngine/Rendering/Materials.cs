@@ -16,7 +16,6 @@ namespace UnityEngine
 		}
 		internal static string IdToName(int id) => id >= 0 && id < idNames.Count ? idNames[id] : "";
 		public bool isSupported => true;
-		public int maximumLOD { get; set; }
 
 		public static void SetGlobalColor(string name, Color value) { }
 		public static void SetGlobalColor(int nameID, Color value) { }
@@ -24,11 +23,8 @@ namespace UnityEngine
 		public static void SetGlobalFloat(int nameID, float value) { }
 		public static void SetGlobalInt(string name, int value) { }
 		public static void SetGlobalInt(int nameID, int value) { }
-		public static void SetGlobalVector(string name, Vector4 value) { }
-		public static void SetGlobalVector(int nameID, Vector4 value) { }
 		public static void SetGlobalTexture(string name, Texture value) { }
 		public static void SetGlobalTexture(int nameID, Texture value) { }
-		public static void SetGlobalMatrix(string name, Matrix4x4 value) { }
 		public static void EnableKeyword(string keyword) { }
 		public static void DisableKeyword(string keyword) { }
 	}
@@ -48,9 +44,6 @@ namespace UnityEngine
 		public string[] shaderKeywords { get => keywords.ToArray(); set => keywords = new List<string>(value ?? new string[0]); }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-		public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-		public int passCount => 1;
 
 		T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
 		public bool HasProperty(string name) => props.ContainsKey(name) || shader != null;
@@ -70,8 +63,6 @@ namespace UnityEngine
 		public void SetVector(int nameID, Vector4 v) => SetVector(Shader.IdToName(nameID), v);
 		public Vector4 GetVector(string name) => Get(name, Vector4.zero);
 		public Vector4 GetVector(int nameID) => GetVector(Shader.IdToName(nameID));
-		public void SetMatrix(string name, Matrix4x4 m) => props[name] = m;
-		public void SetMatrix(int nameID, Matrix4x4 m) => SetMatrix(Shader.IdToName(nameID), m);
 		public void SetTexture(string name, Texture t) => props[name] = t;
 		public void SetTexture(int nameID, Texture t) => SetTexture(Shader.IdToName(nameID), t);
 		public Texture GetTexture(string name) => Get<Texture>(name, null);
@@ -82,7 +73,6 @@ namespace UnityEngine
 		public Vector2 GetTextureScale(string name) => Get(name + "_ST_scale", Vector2.one);
 		public void EnableKeyword(string k) { if (!keywords.Contains(k)) keywords.Add(k); }
 		public void DisableKeyword(string k) => keywords.Remove(k);
-		public bool IsKeywordEnabled(string k) => keywords.Contains(k);
 		public void CopyPropertiesFromMaterial(Material m) { props = new Dictionary<string, object>(m.props); keywords = new List<string>(m.keywords); }
 		public bool SetPass(int pass) => true;
 	}

@@ -22,17 +22,14 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public float startSize { get; set; } = 1f;
 		public float startLifetime { get; set; } = 5f;
-		public float startSpeed { get; set; } = 5f;
 		public Color startColor { get; set; } = Color.white;
 		public float emissionRate { get; set; } = 10f;
 		public int maxParticles { get; set; } = 1000;
 		public float playbackSpeed { get; set; } = 1f;
 		public ParticleSystemSimulationSpace simulationSpace { get; set; }
 		public float time { get; set; }
-		public int particleCount => 0;
 		public bool isPlaying => playing && !paused;
 		public bool isPaused => paused;
-		public bool isStopped => !playing;
 
 		ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
 

@@ -41,7 +41,6 @@ namespace UnityEngine
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
 		public bool useLightProbes { get; set; }
 		public Transform probeAnchor { get; set; }
-		public int lightmapIndex { get; set; } = -1;
 		public void SetPropertyBlock(MaterialPropertyBlock properties) { }
 		public void GetPropertyBlock(MaterialPropertyBlock dest) { }
 	}
@@ -68,10 +67,7 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
 		public SkinQuality quality { get; set; }
-		public bool updateWhenOffscreen { get; set; }
-		public Bounds localBounds { get; set; }
 	}
 
 	public partial class LineRenderer : Renderer
@@ -132,12 +128,10 @@ namespace UnityEngine
 		public int subMeshCount { get => subMeshes.Count; set { while (subMeshes.Count < value) subMeshes.Add(new int[0]); if (value >= 1 && subMeshes.Count > value) subMeshes.RemoveRange(value, subMeshes.Count - value); } }
 		public Bounds bounds { get; set; }
 
-		public int[] GetTriangles(int submesh) => (int[])subMeshes[submesh].Clone();
 		public void SetTriangles(int[] triangles, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); subMeshes[submesh] = (int[])triangles.Clone(); }
 		public void Clear() { m_Vertices = new Vector3[0]; normals = new Vector3[0]; tangents = new Vector4[0]; uv = uv2 = new Vector2[0]; colors = new Color[0]; subMeshes = new List<int[]> { new int[0] }; bounds = default(Bounds); }
 		public void Clear(bool keepVertexLayout) => Clear();
 		public void MarkDynamic() { }
-		public void RecalculateNormals() { }
 		public void RecalculateBounds()
 		{
 			if (m_Vertices.Length == 0) { bounds = default(Bounds); return; }
@@ -183,8 +177,6 @@ namespace UnityEngine
 		public int lodCount => lods.Length;
 		public LODFadeMode fadeMode { get; set; }
 		public void SetLODS(LOD[] value) => lods = (LOD[])value.Clone();
-		public void SetLODs(LOD[] value) => SetLODS(value);
-		public LOD[] GetLODs() => (LOD[])lods.Clone();
 		public void RecalculateBounds() { }
 		public void ForceLOD(int index) { }
 	}

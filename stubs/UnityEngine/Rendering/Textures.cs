@@ -15,7 +15,6 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	public sealed partial class Texture2D : Texture
@@ -30,14 +29,10 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get; }
-		public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.white)); return t; } }
-		public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.black)); return t; } }
-		static Color[] Fill(int n, Color c) { var a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
 
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public Color GetPixel(int x, int y) => pixels.Length == 0 ? Color.clear : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
 		public void SetPixels(Color[] colors) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
-		public Color[] GetPixels() => (Color[])pixels.Clone();
 		public Color GetPixelBilinear(float u, float v)
 		{
 			if (pixels.Length == 0) return Color.clear;
@@ -50,9 +45,6 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
-		/// <summary>Images can't be decoded here: the texture keeps its size.</summary>
-		public bool LoadImage(byte[] data) => data != null && data.Length > 0;
 	}
 
 	public partial struct RenderBuffer { }
@@ -63,15 +55,9 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.format = format; }
 
 		public RenderTextureFormat format { get; set; }
-		public RenderBuffer colorBuffer => default(RenderBuffer);
-		public RenderBuffer depthBuffer => default(RenderBuffer);
 		public static RenderTexture active { get; set; }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default) => new RenderTexture(width, height, depthBuffer, format);
 		public static void ReleaseTemporary(RenderTexture temp) { }
-		public bool Create() => true;
-		public void Release() { }
-		public bool IsCreated() => true;
-		public void DiscardContents() { }
 	}
 }

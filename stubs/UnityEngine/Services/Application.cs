@@ -26,19 +26,16 @@ namespace UnityEngine
 
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
-		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 		public static RuntimePlatform platform => EngineHost.Platform;
 		public static NetworkReachability internetReachability => EngineHost.Reachability;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static string version { get; set; } = "1.0";
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		public static void Quit() { PlayerPrefs.Save(); EngineHost.QuitRequested = true; }
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
 		public static string loadedLevelName => levelName;
-		public static int loadedLevel => level;
 		public static bool CanStreamedLevelBeLoaded(string levelName) => true;
 		public static bool CanStreamedLevelBeLoaded(int levelIndex) => true;
 

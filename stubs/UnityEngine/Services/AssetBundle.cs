@@ -9,8 +9,6 @@ namespace UnityEngine
 		internal AssetBundle(string source, byte[] data) { name = Path.GetFileName(source); }
 
 		public static AssetBundle CreateFromFile(string path) => File.Exists(path) ? new AssetBundle(path, null) : null;
-		public static AssetBundle LoadFromFile(string path) => CreateFromFile(path);
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => new AssetBundle("memory", binary);
 
 		public Object mainAsset => new GameObject(name, true);
 		public Object LoadAsset(string name, Type type) => Resources.Placeholder(name, type);

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public static Event current { get; set; } = new Event();
 		public EventType type { get; set; } = EventType.Layout;
-		public KeyCode keyCode { get; set; }
 		public Vector2 mousePosition { get; set; }
 		public void Use() => type = EventType.Used;
 	}
@@ -30,13 +29,11 @@ namespace UnityEngine
 	public sealed partial class GUIStyle
 	{
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { normal.textColor = other.normal.textColor; fontSize = other.fontSize; alignment = other.alignment; fontStyle = other.fontStyle; wordWrap = other.wordWrap; }
+		public GUIStyle(GUIStyle other) { normal.textColor = other.normal.textColor; fontSize = other.fontSize; alignment = other.alignment; fontStyle = other.fontStyle; }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public int fontSize { get; set; }
 		public TextAnchor alignment { get; set; }
 		public FontStyle fontStyle { get; set; }
-		public bool wordWrap { get; set; }
-		public bool richText { get; set; }
 		public float lineHeight => (fontSize > 0 ? fontSize : 13) * 1.2f;
 		/// <summary>A rough size: the font size times the characters (no font metrics here).</summary>
 		public Vector2 CalcSize(GUIContent content) { float s = fontSize > 0 ? fontSize : 13; return new Vector2((content?.text?.Length ?? 0) * s * 0.6f, lineHeight); }
@@ -48,8 +45,7 @@ namespace UnityEngine
 		public GUIStyle label { get; set; } = new GUIStyle();
 		public GUIStyle box { get; set; } = new GUIStyle();
 		public GUIStyle button { get; set; } = new GUIStyle();
-		public GUIStyle textField { get; set; } = new GUIStyle();
-		public GUIStyle GetStyle(string name) => name == "box" ? box : name == "button" ? button : name == "textfield" ? textField : label;
+		public GUIStyle GetStyle(string name) => name == "box" ? box : name == "button" ? button : label;
 	}
 
 	public sealed partial class GUILayoutOption
@@ -85,7 +81,6 @@ namespace UnityEngine
 		public static GUILayoutOption MinHeight(float minHeight) => option;
 		public static GUILayoutOption MaxHeight(float maxHeight) => option;
 		public static GUILayoutOption ExpandWidth(bool expand) => option;
-		public static GUILayoutOption ExpandHeight(bool expand) => option;
 
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }

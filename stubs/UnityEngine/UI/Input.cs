@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public sealed partial class Input
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) => false;
 		public static bool GetKeyUp(string name) => false;
 		public static float GetAxis(string axisName) => 0f;
-		public static float GetAxisRaw(string axisName) => 0f;
 		public static bool GetButton(string buttonName) => false;
 		public static bool GetButtonDown(string buttonName) => false;
 		public static bool GetMouseButton(int button) => false;
@@ -39,8 +37,6 @@ namespace UnityEngine
 		public static Vector2 mouseScrollDelta => Vector2.zero;
 		public static int touchCount => 0;
 		public static Touch[] touches => new Touch[0];
-		public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 acceleration => Vector3.zero;
 	}
 
