@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-using Assassin;
+using static AcierProtocol.Assassin;
 
 namespace AcierProtocol
 {

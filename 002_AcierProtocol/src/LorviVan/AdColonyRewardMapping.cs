@@ -1,9 +1,9 @@
-using LorviVan;
+using AcierProtocol;
 using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Contract of per-rank settings: a loot filter and quality weights for each rank.
@@ -67,13 +67,13 @@ namespace LorviVan
 				/// <summary>
 				/// A weight entry missing its quality decodes as Mundane.
 				/// </summary>
-				private Quality.EQuality _quality = global::LorviVan.Quality.EQuality.Mundane;
+				private Quality.EQuality _quality = global::AcierProtocol.Quality.EQuality.Mundane;
 				/// <summary>
 				/// Missing weight decodes as 0.0.
 				/// </summary>
 				private double _weight = default(double);
 
-				[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="quality", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.Quality.EQuality.Mundane)]
+				[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="quality", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.Quality.EQuality.Mundane)]
 				public Quality.EQuality quality
 				{
 					get { return _quality; }

@@ -1,5 +1,5 @@
 #pragma warning disable CSE0002, CSE0003
-namespace LorviVan{
+namespace AcierProtocol{
     #region concrete classes
     /// <summary>
     /// Mission budgets keyed by location and then by player level slice. Field numbers are 1 for

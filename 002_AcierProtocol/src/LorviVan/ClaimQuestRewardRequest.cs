@@ -1,4 +1,4 @@
-namespace LorviVan
+namespace AcierProtocol
 {
 	using global::System;
 	using global::System.ComponentModel;

@@ -1,9 +1,9 @@
-using LorviVan;
+using AcierProtocol;
 using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Contract listing, per counter type, the title, description and placeholder localisation
@@ -22,7 +22,7 @@ namespace LorviVan
 			/// <summary>
 			/// InvalidCounter is the value an entry gets when its counter field is missing.
 			/// </summary>
-			private ECounterType _counter = global::LorviVan.ECounterType.InvalidCounter;
+			private ECounterType _counter = global::AcierProtocol.ECounterType.InvalidCounter;
 			private int _titleLocaKey = default(int);
 
 			/// <summary>
@@ -30,7 +30,7 @@ namespace LorviVan
 			/// </summary>
 			private int _descriptionLocaKey = default(int);
 
-			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="counter", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.ECounterType.InvalidCounter)]
+			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="counter", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.ECounterType.InvalidCounter)]
 			public ECounterType counter
 			{
 				get { return _counter; }

@@ -1,4 +1,4 @@
-namespace LorviVan {
+namespace AcierProtocol {
   /// <summary>
   /// Protobuf message carrying the coming-soon window and the cost of early access. Unknown fields
   /// read from the wire are kept in the extension object, so they survive a read and write round

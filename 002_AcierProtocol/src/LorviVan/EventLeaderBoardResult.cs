@@ -1,4 +1,4 @@
-namespace LorviVan
+namespace AcierProtocol
 {
   /// <summary>
   /// Event standings in field 1 and friends' standings in field 2, both lists of LeaderBoardUser.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ProtoBuf;
 using System.ComponentModel;
-namespace LorviVan
+namespace AcierProtocol
 {
     [Serializable, ProtoContract(Name=@"EventsProgress")]
     public partial class EventsProgress : IExtensible

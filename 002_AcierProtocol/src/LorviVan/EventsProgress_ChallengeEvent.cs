@@ -1,7 +1,7 @@
 using System;
 using ProtoBuf;
 using System.ComponentModel;
-namespace LorviVan
+namespace AcierProtocol
 {
   public partial class EventsProgress
   {

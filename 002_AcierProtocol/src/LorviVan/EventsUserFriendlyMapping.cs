@@ -1,9 +1,9 @@
-using LorviVan;
+using AcierProtocol;
 using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Top-level protobuf contract for event presentation data: five mapping arrays keyed by
@@ -200,7 +200,7 @@ namespace LorviVan
 			/// Defaults to InvalidCounter, so an entry whose counter field is missing reads as that
 			/// value.
 			/// </summary>
-			private ECounterType _counter = global::LorviVan.ECounterType.InvalidCounter;
+			private ECounterType _counter = global::AcierProtocol.ECounterType.InvalidCounter;
 			
 			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="counterLabel", DataFormat = global::ProtoBuf.DataFormat.Default), global::System.ComponentModel.DefaultValue("")]
 			public string counterLabel
@@ -208,7 +208,7 @@ namespace LorviVan
 				get { return _counterLabel; }
 				set { _counterLabel = value; }
 			}
-			[global::ProtoBuf.ProtoMember(2, IsRequired = false, Name="counter", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.ECounterType.InvalidCounter)]
+			[global::ProtoBuf.ProtoMember(2, IsRequired = false, Name="counter", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.ECounterType.InvalidCounter)]
 			public ECounterType counter
 			{
 				get { return _counter; }

@@ -1,9 +1,9 @@
-using LorviVan;
+using AcierProtocol;
 using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Contract tying exclusive content types to a mail template and an entitlement id string.
@@ -22,23 +22,23 @@ namespace LorviVan
 			/// This enum member is the default, so an entry with no type field decodes as this
 			/// content type and not as an empty value.
 			/// </summary>
-			private EExclusiveContentType _type = global::LorviVan.EExclusiveContentType.ExclusiveContent_AppleWinterOutfit;
+			private EExclusiveContentType _type = global::AcierProtocol.EExclusiveContentType.ExclusiveContent_AppleWinterOutfit;
 			/// <summary>
 			/// Likewise an omitted mail template decodes as WelcomeMail.
 			/// </summary>
-			private EMailTemplateType _mailTemplateType = global::LorviVan.EMailTemplateType.WelcomeMail;
+			private EMailTemplateType _mailTemplateType = global::AcierProtocol.EMailTemplateType.WelcomeMail;
 			/// <summary>
 			/// Kept as a string in the contract; an absent value reads as "".
 			/// </summary>
 			private string _entitlementGuidStr = "";
 			
-			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.EExclusiveContentType.ExclusiveContent_AppleWinterOutfit)]
+			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.EExclusiveContentType.ExclusiveContent_AppleWinterOutfit)]
 			public EExclusiveContentType type
 			{
 				get { return _type; }
 				set { _type = value; }
 			}
-			[global::ProtoBuf.ProtoMember(2, IsRequired = false, Name="mailTemplateType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.EMailTemplateType.WelcomeMail)]
+			[global::ProtoBuf.ProtoMember(2, IsRequired = false, Name="mailTemplateType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.EMailTemplateType.WelcomeMail)]
 			public EMailTemplateType mailTemplateType
 			{
 				get { return _mailTemplateType; }

@@ -1,4 +1,4 @@
-namespace LorviVan
+namespace AcierProtocol
 {
   [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"GlobalLeaderBoardResult")]
   public class GlobalLeaderBoardResult : global::ProtoBuf.IExtensible

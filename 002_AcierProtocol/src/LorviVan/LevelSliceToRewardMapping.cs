@@ -1,5 +1,5 @@
 #pragma warning disable CSE0002, CSE0003
-namespace LorviVan{
+namespace AcierProtocol{
     #region concrete classes
     /// <summary>
     /// Reward tables per level slice, plus multipliers chosen by the difference between slices.

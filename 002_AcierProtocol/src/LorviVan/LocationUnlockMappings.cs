@@ -1,4 +1,4 @@
-namespace LorviVan {
+namespace AcierProtocol {
   /// <summary>
   /// Protobuf message listing, for each location, the scene to load and the entitlements it needs,
   /// plus a version number.

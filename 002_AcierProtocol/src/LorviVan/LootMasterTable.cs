@@ -1,4 +1,4 @@
-namespace LorviVan {
+namespace AcierProtocol {
   /// <summary>
   /// Root protobuf message for loot. It holds level-keyed macro tables, named template tables,
   /// named item-mod tables and the templates themselves. Entries across these lists refer to each

@@ -1,5 +1,5 @@
 #pragma warning disable CSE0002, CSE0003
-namespace LorviVan{
+namespace AcierProtocol{
     #region concrete classes
     /// <summary>
     /// Top-level mission container. RootNode uses field 2; number 1 is absent, so reuse it only

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Message wire contract. Tag numbers, not property order, identify the fields, so existing

@@ -1,5 +1,5 @@
 #pragma warning disable CSE0002, CSE0003
-namespace LorviVan{
+namespace AcierProtocol{
     #region concrete classes
     /// <summary>
     /// Pairs a probability weight with a boolean outcome. The Probability field is serialized as a

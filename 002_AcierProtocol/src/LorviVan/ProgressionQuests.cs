@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-namespace LorviVan
+namespace AcierProtocol
 {
     [Serializable, ProtoContract(Name=@"ProgressionQuests")]
     public partial class ProgressionQuests : IExtensible

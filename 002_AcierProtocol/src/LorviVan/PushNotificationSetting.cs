@@ -1,7 +1,7 @@
 using System;
 using ProtoBuf;
 using System.ComponentModel;
-namespace LorviVan
+namespace AcierProtocol
 {
     /// <summary>
     /// One on or off switch for a single notification group.

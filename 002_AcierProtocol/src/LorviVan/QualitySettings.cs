@@ -1,7 +1,7 @@
 using System;
 using ProtoBuf;
 using System.ComponentModel;
-namespace LorviVan
+namespace AcierProtocol
 {
     /// <summary>
     /// Per-device graphics and input settings exchanged as one message.

@@ -1,9 +1,9 @@
-using LorviVan;
+using AcierProtocol;
 using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Contract of escalating costs: per resource type, a list of costs keyed by purchase index,
@@ -57,9 +57,9 @@ namespace LorviVan
 			/// <summary>
 			/// Omitted resourceType decodes as HardCurrency.
 			/// </summary>
-			private EResourceType _resourceType = global::LorviVan.EResourceType.HardCurrency;
+			private EResourceType _resourceType = global::AcierProtocol.EResourceType.HardCurrency;
 			
-			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="resourceType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.EResourceType.HardCurrency)]
+			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="resourceType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.EResourceType.HardCurrency)]
 			public EResourceType resourceType
 			{
 				get { return _resourceType; }

@@ -1,9 +1,9 @@
-using LorviVan;
+using AcierProtocol;
 using System;
 using System.ComponentModel;
 using ProtoBuf;
 
-namespace LorviVan
+namespace AcierProtocol
 {
 	/// <summary>
 	/// Contract holding per-resource cap and spendable flag.
@@ -22,7 +22,7 @@ namespace LorviVan
 			/// An entry without resourceType decodes as HardCurrency, so a missing type is
 			/// indistinguishable from HardCurrency.
 			/// </summary>
-			private EResourceType _resourceType = global::LorviVan.EResourceType.HardCurrency;
+			private EResourceType _resourceType = global::AcierProtocol.EResourceType.HardCurrency;
 			/// <summary>
 			/// Stored as long; an omitted cap reads as 0.
 			/// </summary>
@@ -32,7 +32,7 @@ namespace LorviVan
 			/// </summary>
 			private bool _spendable = default(bool);
 
-			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="resourceType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::LorviVan.EResourceType.HardCurrency)]
+			[global::ProtoBuf.ProtoMember(1, IsRequired = false, Name="resourceType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement), global::System.ComponentModel.DefaultValue(global::AcierProtocol.EResourceType.HardCurrency)]
 			public EResourceType resourceType
 			{
 				get { return _resourceType; }

@@ -1,5 +1,5 @@
 #pragma warning disable CSE0002, CSE0003
-namespace LorviVan{
+namespace AcierProtocol{
     #region concrete classes
     /// <summary>
     /// Recursive scene node. Children nest to any depth, so a very deep tree means deep recursion

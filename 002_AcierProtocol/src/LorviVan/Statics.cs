@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ProtoBuf;
 using System.ComponentModel;
 
-namespace LorviVan
+namespace AcierProtocol
 {
   /// <summary>
   /// Top-level mission generation settings. Every member is optional on the wire, so a message that

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-namespace LorviVan
+namespace AcierProtocol
 {
     /// <summary>
     /// Holds one entry per push notification group.
