@@ -180,7 +180,7 @@ namespace LORNEREX.Mobile.Net
             var pinsets = mHostPinsets.Value;
             // A pin mismatch is added as an extra error flag, so it can still be cleared by an
             // override or by the user prompt. With no store registered, pinning adds nothing.
-            policyErrors |= (null == pinsets || pinsets.Verify(hostname, certificate) ? CertificatePolicyErrors.None : CertificatePolicyErrors.UntrustedPinset);
+            policyErrors |= (null == pinsets || pinsets.Verify(hostname, certificate) ? CertificatePolicyErrors.None : CertificatePolicyErrors.PinsetRestricted);
 
             // by default, trust unless policy fails
             if (CertificatePolicyErrors.None == policyErrors)
@@ -226,7 +226,7 @@ namespace LORNEREX.Mobile.Net
                         var promptResult = new AsyncValueResult<int, string>(hostname);
 
                         // prompt the user
-                        trustOverride(promptResult, hostname, certificate, chain, policyErrors);
+                        trustOverride.Invoke(promptResult, hostname, certificate, chain, policyErrors);
 
                         // wait for policy
                         if (promptResult.WaitForCompletion())

@@ -139,11 +139,11 @@ namespace LORNEREX.Mobile.Net {
         // Throws exceptions that only surface when sending 400-599 responses
         // with content sent using progressive chunk encoding.
         mPingClient.EndRequest(asyncResult);
-        // Carrier data maps to PublicNetwork and any other reachable kind, such as local area,
-        // maps to PrivateNetwork.
+        // Carrier data maps to InternetViaDataCarrier and any other reachable kind, such as local area,
+        // maps to Internet.
         aReachability = (anOverallResult.Context.InternetReachability == UnityEngine.NetworkReachability.ReachableViaCarrierDataNetwork
-                         ? ReachabilityLevel.PublicNetwork
-                         : ReachabilityLevel.PrivateNetwork);
+                         ? ReachabilityLevel.InternetViaDataCarrier
+                         : ReachabilityLevel.Internet);
       }
       catch(Exception anException)
       {

@@ -194,7 +194,7 @@ namespace LORNEREX.Mobile.Net.Http
             {
                 throw new MobileNetException(webException.Message, 
                                              webException, 
-                                             webException.Status);
+                                             (MobileNetException.EStatus)webException.Status);
             }
             else
             {
