@@ -1,0 +1,129 @@
+// Part of the game-server stand-in: mission info, start (a token and the mission file of the data folder), revive and end (the statics' reward).
+using System;
+using System.IO;
+using System.Linq;
+using AcierProtocol;
+
+namespace GameServer
+{
+	public partial class GameServer
+	{
+		/// <summary>A campaign mission of the statics' catalogue (its id is its base name), or one of the assassin's own missions.</summary>
+		private static string BaseName(UserProfile _profile, Statics _statics, string _assassinId, string _campaignId, string _missionId)
+		{
+			if (!string.IsNullOrEmpty(_campaignId))
+			{
+				CampaignCatalog.Campaign campaign = _statics.campaignCatalog == null ? null : _statics.campaignCatalog.campaigns.FirstOrDefault(c => c.id == _campaignId);
+				MissionInfo info = campaign == null ? null : campaign.missions.SelectMany(m => m.missions).FirstOrDefault(m => m.baseName == _missionId);
+				if (info == null)
+					throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_NOT_FOUND);
+				return info.baseName;
+			}
+			Mission mission = OwnMissions(_profile, _assassinId).FirstOrDefault(m => m.id == _missionId);
+			if (mission == null)
+				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_NOT_FOUND);
+			return mission.baseName;
+		}
+
+		private static Mission[] OwnMissions(UserProfile _profile, string _assassinId)
+		{
+			MissionCollection.AssassinMissions own = _profile.missionCollection.assassinMissions.FirstOrDefault(a => a.assassinId == _assassinId);
+			return own == null ? new Mission[0] : own.rankMissions.SelectMany(r => r.missions).ToArray();
+		}
+
+		private GetMissionInfoResponse MissionInfo(UserProfile _profile, GetMissionInfoRequest _request)
+		{
+			FindAssassin(_profile, _request.assassinId);
+			string baseName = BaseName(_profile, m_statics, _request.assassinId, _request.campaignId, _request.missionId);
+			return new GetMissionInfoResponse { missionGoals = new MissionGoals(), missionRewardPreview = Reward(baseName, _request.rank) };
+		}
+
+		/// <summary>The mission file is Missions/&lt;base name&gt;.bin of the data folder.</summary>
+		private OpenMissionResponse OpenMission(Player _player, OpenMissionRequest _request)
+		{
+			FindAssassin(_player.Profile, _request.assassinId);
+			string baseName = BaseName(_player.Profile, m_statics, _request.assassinId, _request.campaignId, _request.missionId);
+			string path = Path.Combine(DataDir, "Missions", baseName + ".bin");
+			if (!File.Exists(path))
+				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_NOT_FOUND);
+			MissionFile file;
+			using (FileStream stream = File.OpenRead(path))
+				file = Wire.Read<MissionFile>(stream);
+			long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			var token = new MissionToken
+			{
+				token = Guid.NewGuid().ToString("N"), missionId = _request.missionId, campaignId = _request.campaignId, userId = _player.Profile.id,
+				assassinId = _request.assassinId, hirelingId = _request.hirelingId, rank = _request.rank, createdAt = now, expiresAt = now + 24 * 3600 * 1000L,
+				missionFile = file, missionGoals = new MissionGoals(),
+			};
+			_player.Missions[token.token] = token;
+			return new OpenMissionResponse { missionToken = token };
+		}
+
+		private static MissionToken FindToken(Player _player, string _token)
+		{
+			MissionToken token;
+			if (_token == null || !_player.Missions.TryGetValue(_token, out token))
+				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_TOKEN_INVALID);
+			return token;
+		}
+
+		private ReviveResponse Revive(Player _player, ReviveRequest _request)
+		{
+			FindToken(_player, _request.missionToken);
+			Globals globals = m_statics.globals;
+			if (globals == null || !globals.reviveFeatureEnabled)
+				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_REVIVE_FEATURE_DISABLED);
+			Pay(_player.Profile, globals.reviveCosts != null ? globals.reviveCosts.resources.Where(c => c.type == _request.paymentResource) : null, ErrorCategory.SERVER_MISSION, ErrorCode.NOT_ENOUGH_RESOURCES);
+			return new ReviveResponse();
+		}
+
+		/// <summary>The statics' completion reward of the mission at that rank.</summary>
+		private MissionReward Reward(string _baseName, int _rank)
+		{
+			var entry = m_statics.storyMissionRewardMapping == null ? null : m_statics.storyMissionRewardMapping.entries.FirstOrDefault(e => e.name == _baseName);
+			var rank = entry == null ? null : entry.completionRewards.FirstOrDefault(r => r.rankIdx == _rank);
+			long xp = rank != null ? rank.xp : 0, sc = rank != null ? rank.softCurrency : 0;
+			return new MissionReward { baseXp = xp, baseSc = sc, xpWithoutChallenge = xp, scWithoutChallenge = sc, finalXp = xp, finalSc = sc };
+		}
+
+		/// <summary>The token is used up. A won mission pays its reward: soft currency to the player, experience to the assassin (levels and skill points by the statics).</summary>
+		private EndMissionResponse EndMission(Player _player, EndMissionRequest _request)
+		{
+			MissionToken token = FindToken(_player, _request.missionToken);
+			UserProfile profile = _player.Profile;
+			_player.Missions.Remove(token.token);
+			Count(profile, ECounterType.MissionsFinished, 1);
+			if (!_request.won)
+				return new EndMissionResponse { missionReward = new MissionReward() };
+			MissionReward reward = Reward(BaseName(profile, m_statics, token.assassinId, token.campaignId, token.missionId), token.rank);
+			Earn(profile, EResourceType.SoftCurrency, reward.finalSc);
+			Count(profile, ECounterType.EarnedSoftCurrency, reward.finalSc);
+			Assassin assassin = profile.assassins.assassins.FirstOrDefault(a => a.id == token.assassinId);
+			if (assassin != null)
+			{
+				assassin.xp += reward.finalXp;
+				var levels = m_statics.xpPerLevelTable == null ? new XpPerLevelTable.Entry[0] : m_statics.xpPerLevelTable.entries;
+				int maxLevel = m_statics.globals != null && m_statics.globals.maxAssassinLevel > 0 ? m_statics.globals.maxAssassinLevel : int.MaxValue;
+				while (assassin.level < maxLevel && levels.Any(l => l.level == assassin.level + 1 && l.xp <= assassin.xp))
+				{
+					assassin.level++;
+					assassin.skillPoints += m_statics.globals != null ? m_statics.globals.numSkillpointsPerLevelup : 0;
+				}
+			}
+			foreach (Mission mission in OwnMissions(profile, token.assassinId).Where(m => m.id == token.missionId))
+				mission.wasWon = true;
+			return new EndMissionResponse { missionReward = reward };
+		}
+
+		private static RemoveHirelingAndMissionResponse RemoveMission(UserProfile _profile, RemoveHirelingAndMissionRequest _request)
+		{
+			MissionCollection.AssassinMissions own = _profile.missionCollection.assassinMissions.FirstOrDefault(a => a.assassinId == _request.assassinId);
+			MissionCollection.RankMissions rank = own == null ? null : own.rankMissions.FirstOrDefault(r => r.missions.Any(m => m.id == _request.missionId));
+			if (rank == null)
+				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_NOT_FOUND);
+			rank.missions = rank.missions.Where(m => m.id != _request.missionId).ToArray();
+			return new RemoveHirelingAndMissionResponse();
+		}
+	}
+}

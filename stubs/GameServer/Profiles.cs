@@ -1,0 +1,173 @@
+// Part of the game-server stand-in: discovery, version, accounts and the profile kept for each player.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AcierProtocol;
+
+namespace GameServer
+{
+	public class Player
+	{
+		public string Identity;
+		public string Password;
+		public string Token;
+		public UserProfile Profile;
+		public readonly List<Mail> Mails = new List<Mail>();
+		public readonly List<Player> Friends = new List<Player>();
+		public readonly Dictionary<string, MissionToken> Missions = new Dictionary<string, MissionToken>();
+		public MysteryBoxChain MysteryBoxChain;
+		public InventoryElement Forged;
+	}
+
+	public partial class GameServer
+	{
+		private DiscoveryServiceResponse Discovery()
+		{
+			return new DiscoveryServiceResponse { cdnUrl = BaseUrl, serverUrl = BaseUrl + "api", userGeoIPCountry = "", qualitySettings = m_quality, qualitySettingsName = "Default" };
+		}
+
+		private static CheckVersionResponse CheckVersion(CheckVersionRequest _request)
+		{
+			const uint version = (uint)AcierProtocolVersion.ACIER_PROTOCOL_VERSION_CURRENT;
+			return new CheckVersionResponse { serverVersion = version, needClientUpdate = _request.protocolVersion != version };
+		}
+
+		/// <summary>A new player: one assassin of the first class in the statics, the starting currency and inventory of the statics' globals.</summary>
+		private RegisterUserResponse Register(RegisterUserRequest _request, out Player _player)
+		{
+			if (string.IsNullOrEmpty(_request.username) || string.IsNullOrEmpty(_request.password))
+				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.ACCOUNT_CREATION_FAILED);
+			if (m_byIdentity.ContainsKey(_request.username))
+				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.USER_ALREADY_EXISTS);
+			_player = new Player { Identity = _request.username, Password = _request.password };
+			_player.Profile = NewProfile();
+			m_byIdentity[_player.Identity] = _player;
+			NewSession(_player);
+			return new RegisterUserResponse { identity = _player.Identity };
+		}
+
+		private AuthAccountResponse Authenticate(AuthAccountRequest _request, out Player _player)
+		{
+			if (!m_byIdentity.TryGetValue(_request.username ?? "", out _player))
+				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.ACCOUNT_DOES_NOT_EXIST);
+			if (_player.Password != _request.password)
+				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.WRONG_USERID_PASSWORD_COMBINATION);
+			NewSession(_player);
+			return new AuthAccountResponse { identity = _player.Identity };
+		}
+
+		private void NewSession(Player _player)
+		{
+			if (_player.Token != null)
+				m_byToken.Remove(_player.Token);
+			_player.Token = Guid.NewGuid().ToString("N");
+			m_byToken[_player.Token] = _player;
+		}
+
+		private UserProfile NewProfile()
+		{
+			Globals globals = m_statics.globals ?? new Globals();
+			string id = Guid.NewGuid().ToString("N");
+			var profile = new UserProfile
+			{
+				id = id,
+				userIdHash = id.Substring(0, 16),
+				userName = "",
+				level = 1,
+				pirate = true,
+				assassins = new Assassins(),
+				Inventory = new Inventory { maxSize = globals.initialInventorySize },
+				resources = new Resources { resources = new[] { new Resource { type = EResourceType.SoftCurrency, amount = globals.initialSoftCurrency } } },
+				counters = new Counters(),
+				missionCollection = new MissionCollection(),
+				userSettings = new UserSettings(),
+				tutorial = new Tutorial(),
+				friends = new FriendProfiles(),
+			};
+			AvatarClassDefinitions.AvatarClass first = m_statics.avatarClassDefinitions != null ? m_statics.avatarClassDefinitions.classes.FirstOrDefault() : null;
+			if (first != null)
+				AddAssassin(profile, first, first.heads != null ? first.heads.headGuid : "", new AssassinName { firstNameLocaId = first.defaultFirstNameLocaId, lastNameLocaId = first.defaultLastNameLocaId });
+			return profile;
+		}
+
+		private ModifyProfileNameResponse ModifyName(UserProfile _profile, ModifyProfileNameRequest _request)
+		{
+			if (string.IsNullOrWhiteSpace(_request.username))
+				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.INVALID_PROFILENAME);
+			_profile.userName = _request.username;
+			return new ModifyProfileNameResponse { username = _request.username };
+		}
+
+		private static ModifyUserSettingsResponse ModifySettings(UserProfile _profile, ModifyUserSettingsRequest _request)
+		{
+			_profile.userSettings = new UserSettings { pushNotificationSettings = _request.pushNotificationSettings };
+			return new ModifyUserSettingsResponse();
+		}
+
+		private GetResetProfileResponse ResetProfile(Player _player)
+		{
+			_player.Profile = NewProfile();
+			_player.Mails.Clear();
+			_player.Missions.Clear();
+			return new GetResetProfileResponse();
+		}
+
+		private static SetTutorialStepResponse SetTutorialStep(UserProfile _profile, SetTutorialStepRequest _request)
+		{
+			TutorialCategory(_profile, _request.category).counter = _request.counter;
+			return new SetTutorialStepResponse();
+		}
+
+		private static SetTutorialFinishedResponse SetTutorialFinished(UserProfile _profile, SetTutorialFinishedRequest _request)
+		{
+			TutorialCategory(_profile, _request.category).finished = true;
+			return new SetTutorialFinishedResponse();
+		}
+
+		private static Tutorial.Category TutorialCategory(UserProfile _profile, ETutorialCategory _category)
+		{
+			Tutorial.Category entry = _profile.tutorial.categories.FirstOrDefault(c => c.category == _category);
+			if (entry == null)
+			{
+				entry = new Tutorial.Category { category = _category };
+				_profile.tutorial.categories = _profile.tutorial.categories.Append(entry).ToArray();
+			}
+			return entry;
+		}
+
+		// Resources: the amounts of the profile, paid and earned.
+
+		private static long Amount(UserProfile _profile, EResourceType _type)
+		{
+			return _profile.resources.resources.Where(r => r.type == _type).Sum(r => r.amount);
+		}
+
+		/// <summary>Takes every cost or nothing: short of one, the request fails with the protocol's code.</summary>
+		private static void Pay(UserProfile _profile, IEnumerable<Resource> _costs, ErrorCategory _category, ErrorCode _code)
+		{
+			List<Resource> costs = (_costs ?? Enumerable.Empty<Resource>()).ToList();
+			if (costs.Any(c => Amount(_profile, c.type) < c.amount))
+				throw new Fault(_category, _code);
+			foreach (Resource cost in costs)
+				Earn(_profile, cost.type, -cost.amount);
+		}
+
+		private static void Earn(UserProfile _profile, EResourceType _type, long _amount)
+		{
+			Resource entry = _profile.resources.resources.FirstOrDefault(r => r.type == _type);
+			if (entry == null)
+				_profile.resources.resources = _profile.resources.resources.Append(new Resource { type = _type, amount = _amount }).ToArray();
+			else
+				entry.amount += _amount;
+		}
+
+		private static void Count(UserProfile _profile, ECounterType _type, long _amount)
+		{
+			Counter entry = _profile.counters.counters.FirstOrDefault(c => c.ECounterTypeOrdinal == (long)_type);
+			if (entry == null)
+				_profile.counters.counters = _profile.counters.counters.Append(new Counter { ECounterTypeOrdinal = (long)_type, num = _amount }).ToArray();
+			else
+				entry.num += _amount;
+		}
+	}
+}

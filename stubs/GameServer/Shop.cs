@@ -1,0 +1,147 @@
+// Part of the game-server stand-in: the in-game shop, slots, selling, the forge and mystery boxes, priced from the statics.
+using System;
+using System.Linq;
+using AcierProtocol;
+
+namespace GameServer
+{
+	public partial class GameServer
+	{
+		private static InventoryElement AddElement(UserProfile _profile, InventoryElement _element)
+		{
+			if (_profile.Inventory.elements.Length >= _profile.Inventory.maxSize)
+				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_FULL_INVENTORY);
+			_element.id = Guid.NewGuid().ToString("N");
+			_element.createdAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+			_profile.Inventory.elements = _profile.Inventory.elements.Append(_element).ToArray();
+			return _element;
+		}
+
+		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory.</summary>
+		private PurchaseInGameItemResponse Purchase(UserProfile _profile, PurchaseInGameItemRequest _request)
+		{
+			ShopBundle bundle = new[] { m_statics.shopTable, m_statics.hcShopTable }.Where(t => t != null).SelectMany(t => t.bundles).FirstOrDefault(b => b.id == _request.itemId && b.enabled);
+			if (bundle == null)
+				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SHOP_ITEM_NOT_FOUND);
+			if (_profile.Inventory.elements.Length >= _profile.Inventory.maxSize)
+				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_FULL_INVENTORY);
+			Pay(_profile, bundle.costs != null ? bundle.costs.resources : null, ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
+			AddElement(_profile, new InventoryElement { guid = bundle.itemDefGuid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, langKey = bundle.nameLangKey, descriptionlangKey = bundle.descLangKey });
+			return new PurchaseInGameItemResponse();
+		}
+
+		private static long CounterValue(UserProfile _profile, ECounterType _type)
+		{
+			return _profile.counters.counters.Where(c => c.ECounterTypeOrdinal == (long)_type).Sum(c => c.num);
+		}
+
+		/// <summary>The n-th slot purchase costs the statics' entry n, paid in the chosen currency.</summary>
+		private PurchaseAssassinSlotResponse PurchaseAssassinSlot(UserProfile _profile, PurchaseAssassinSlotRequest _request)
+		{
+			if (_request.alreadyPurchasedAssassinSlots != CounterValue(_profile, ECounterType.BoughtAssassinSlots))
+				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SLOTS_AMOUNT_MISMATCH);
+			var entry = m_statics.assassinSlotCostsMapping == null ? null : m_statics.assassinSlotCostsMapping.entries.FirstOrDefault(e => e.purchaseIndex == _request.alreadyPurchasedAssassinSlots);
+			if (entry == null)
+				throw new Fault(ErrorCategory.SERVER_ASSASSIN, ErrorCode.MAX_ASSASSIN_SLOTS_REACHED);
+			Pay(_profile, entry.costs.resources.Where(c => c.type == _request.paymentResource), ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
+			Earn(_profile, EResourceType.AssassinSlot, Math.Max(1, m_statics.globals != null ? m_statics.globals.numAssassinSlotsPerPurchase : 1));
+			Count(_profile, ECounterType.BoughtAssassinSlots, 1);
+			return new PurchaseAssassinSlotResponse();
+		}
+
+		private PurchaseInventorySlotResponse PurchaseInventorySlot(UserProfile _profile, PurchaseInventorySlotRequest _request)
+		{
+			if (_request.alreadyPurchasedInventorySlots != CounterValue(_profile, ECounterType.BoughtInventorySlots))
+				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SLOTS_AMOUNT_MISMATCH);
+			var entry = m_statics.inventorySlotCostsMapping == null ? null : m_statics.inventorySlotCostsMapping.entries.FirstOrDefault(e => e.purchaseIndex == _request.alreadyPurchasedInventorySlots);
+			if (entry == null)
+				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INVENTORY_SLOTS_MAXIMUM_REACHED);
+			Pay(_profile, entry.costs.resources.Where(c => c.type == _request.paymentResource), ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
+			_profile.Inventory.maxSize += (int)entry.amount;
+			Count(_profile, ECounterType.BoughtInventorySlots, 1);
+			return new PurchaseInventorySlotResponse();
+		}
+
+		/// <summary>Only items sell, for the statics' soft-currency amount of their quality and level.</summary>
+		private SellItemResponse Sell(UserProfile _profile, SellItemRequest _request)
+		{
+			InventoryElement element = _profile.Inventory.elements.FirstOrDefault(e => e.id == _request.itemId);
+			if (element == null)
+				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_NOT_FOUND);
+			if (element.category != EInventoryElementCategory.InventoryItem)
+				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_ONLY_ITEMS_CAN_BE_SOLD);
+			int level = element.itemData != null ? element.itemData.level : 0;
+			var price = m_statics.itemSellMapping == null ? null : m_statics.itemSellMapping.qualityMapping.Where(q => q.quality == element.quality).SelectMany(q => q.levelMappings).FirstOrDefault(l => l.level == level);
+			TakeElement(_profile, element.id);
+			Earn(_profile, EResourceType.SoftCurrency, price != null ? price.amount : 0);
+			return new SellItemResponse();
+		}
+
+		/// <summary>The elements melt into one of the first one's kind, one level up; the statics' cost for that quality and level is paid.</summary>
+		private InventoryElement Forge(Player _player, string[] _elementIds)
+		{
+			UserProfile profile = _player.Profile;
+			var elements = _elementIds.Select(id => profile.Inventory.elements.FirstOrDefault(e => e.id == id)).ToList();
+			if (elements.Count == 0 || elements.Contains(null))
+				throw new Fault(ErrorCategory.SERVER_FORGE, elements.Count == 0 ? ErrorCode.FORGE_NEED_AT_LEAST_ONE_ITEM : ErrorCode.ITEM_NOT_FOUND);
+			if (elements.Any(e => e.quality != elements[0].quality))
+				throw new Fault(ErrorCategory.SERVER_FORGE, ErrorCode.FORGE_QUALITIES_DO_NOT_MATCH);
+			int level = elements.Max(e => e.itemData != null ? e.itemData.level : 0) + 1;
+			var cost = m_statics.forgeMapping == null || m_statics.forgeMapping.costData == null ? null : m_statics.forgeMapping.costData.entries.FirstOrDefault(c => c.quality == elements[0].quality && c.level == level);
+			Pay(profile, cost != null && cost.cost != null ? new[] { cost.cost } : null, ErrorCategory.SERVER_FORGE, ErrorCode.NOT_ENOUGH_RESOURCES);
+			foreach (InventoryElement element in elements)
+				TakeElement(profile, element.id);
+			_player.Forged = AddElement(profile, Rolled(elements[0], level));
+			return _player.Forged;
+		}
+
+		private static InventoryElement Rolled(InventoryElement _from, int _level)
+		{
+			return new InventoryElement
+			{
+				guid = _from.guid, category = _from.category, quality = _from.quality, templateName = _from.templateName, langKey = _from.langKey,
+				descriptionlangKey = _from.descriptionlangKey, stackSize = 1, isEquipable = _from.isEquipable, technicalName = _from.technicalName,
+				itemData = _from.itemData == null ? null : new ItemData { category = _from.itemData.category, level = _level, baseValue = _from.itemData.baseValue },
+			};
+		}
+
+		/// <summary>The last forged element is rolled again, for the statics' reroll cost of its quality.</summary>
+		private InventoryElement Reroll(Player _player)
+		{
+			UserProfile profile = _player.Profile;
+			InventoryElement last = _player.Forged;
+			if (last == null || !profile.Inventory.elements.Contains(last))
+				throw new Fault(ErrorCategory.SERVER_FORGE, ErrorCode.FORGE_NO_OR_INVALID_DATA_FOUND_FOR_REROLL);
+			var cost = m_statics.forgeMapping == null ? null : m_statics.forgeMapping.reRollCosts.FirstOrDefault(c => c.quality == last.quality);
+			Pay(profile, cost != null && cost.cost != null ? new[] { cost.cost } : null, ErrorCategory.SERVER_FORGE, ErrorCode.NOT_ENOUGH_RESOURCES);
+			TakeElement(profile, last.id);
+			_player.Forged = AddElement(profile, Rolled(last, last.itemData != null ? last.itemData.level : 0));
+			return _player.Forged;
+		}
+
+		/// <summary>Opens the box element named (paying the statics' overspending cost when asked); the chain stays open until claimed.</summary>
+		private MysteryBoxChain OpenMysteryBox(Player _player, OpenMysteryBoxRequest _request)
+		{
+			UserProfile profile = _player.Profile;
+			InventoryElement box = profile.Inventory.elements.FirstOrDefault(e => e.id == _request.itemId && e.category == EInventoryElementCategory.InventoryMysteryBox);
+			if (box == null)
+				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_NOT_FOUND);
+			if (_request.overspending)
+			{
+				var entry = m_statics.mysteryBoxMapping == null ? null : m_statics.mysteryBoxMapping.entries.FirstOrDefault(e => e.quality == _request.quality && e.type == _request.mysteryBoxType);
+				Pay(profile, entry != null && entry.overspendingCost != null ? new[] { entry.overspendingCost } : null, ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.NOT_ENOUGH_RESOURCES);
+			}
+			TakeElement(profile, box.id);
+			_player.MysteryBoxChain = new MysteryBoxChain();
+			return _player.MysteryBoxChain;
+		}
+
+		private static ClaimMysteryBoxResponse ClaimMysteryBox(Player _player)
+		{
+			if (_player.MysteryBoxChain == null)
+				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_CHAIN_NOT_FOUND);
+			_player.MysteryBoxChain = null;
+			return new ClaimMysteryBoxResponse();
+		}
+	}
+}
