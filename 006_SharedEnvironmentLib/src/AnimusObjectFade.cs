@@ -184,7 +184,7 @@ public class AnimusObjectFade : StaticObjectMeta
 		ObjectFade[] componentsInChildren = base.gameObject.GetComponentsInChildren<ObjectFade>();
 		ObjectFade.Description description = new ObjectFade.Description();
 		description.fadeIn = m_isFadeIn;
-		description.fadeMode = AcierProtocol.EFadeMode.EFadeMode_Distance;
+		description.fadeMode = AcierProtocol.EFadeMode.Fancy_EFadeMode;
 		description.fadeDuration = 1.5f;
 		description.onFadeDoneCallback = null;
 		ObjectFade[] array = componentsInChildren;

@@ -16,6 +16,15 @@ public class TrianglesNeighbor
         public int m_flag = 0;
         public int[] m_indicesTriangles = new int[3];
 
+        /// <summary>
+        /// Values EdgeFinder keeps in m_flag once the neighbours are resolved (all bits clear).
+        /// </summary>
+        public static class EdgeFlag
+        {
+            public const int to_be_processed = 0;
+            public const int treated = 1;
+        }
+
         public TriangleNeighbor()
         {
             m_indicesTriangles[0] = m_indicesTriangles[1] = m_indicesTriangles[2] = -1;

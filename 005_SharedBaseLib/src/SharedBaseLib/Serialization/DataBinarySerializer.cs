@@ -238,7 +238,7 @@ namespace SharedBaseLib.Serialization
             else if (type == typeof( string ))
                 return SerializeString( "", _value != null ? _value.ToString( CultureInfo.InvariantCulture ) : null );
             else
-                throw new System.ArgumentException( string.Format( "DataBinarySerializer.SerializeGeneric<T>: Type {0} is not valid!", type.Name ) );
+                throw new global::System.ArgumentException( string.Format( "DataBinarySerializer.SerializeGeneric<T>: Type {0} is not valid!", type.Name ) );
         }
 
         public override Int32 SerializeEnum(String _name, Type _type, Int32 _value )
@@ -275,7 +275,7 @@ namespace SharedBaseLib.Serialization
                 }
                 else
                 {
-                    var stb = new System.Text.StringBuilder();
+                    var stb = new global::System.Text.StringBuilder();
                     var first = true;
                     // Each member is cast to int here, so the enum's values must convert to int.
                     foreach(int enumItemValue in Enum.GetValues( _type ) )
@@ -298,16 +298,16 @@ namespace SharedBaseLib.Serialization
             return value;
         }
 
-        public override System.Array SerializeEnumArray( String _name, Type _type, System.Array _value )
+        public override global::System.Array SerializeEnumArray( String _name, Type _type, global::System.Array _value )
         {
-            System.Array value = _value;
+            global::System.Array value = _value;
 
             if (Mode == EMode.EMode_Read)
             {
                 // The array is created with the element type _type, which must be the enum type so
                 // that SetValue accepts Enum.ToObject results.
                 int count = SerializeItemCount( 0 );
-                value = System.Array.CreateInstance(_type, count);
+                value = global::System.Array.CreateInstance(_type, count);
                 for (int i = 0; i < count; ++i)
                 {
                     int temp = SerializeEnum("", _type, 0);

@@ -371,7 +371,7 @@ namespace SharedBaseLib.Serialization
                     // example, with A=1, B=2, AB=3, C=4 and an undefined _value of 7, this writes
                     // "A,B,AB,C", which ORs back to 7. Bits covered by no member are dropped, and
                     // 0 with no zero member writes "".
-                    System.Text.StringBuilder builder = new System.Text.StringBuilder();
+                    global::System.Text.StringBuilder builder = new global::System.Text.StringBuilder();
                     bool bFirst = true;
                     foreach (int value in Enum.GetValues(_type))
                     {
@@ -935,7 +935,7 @@ namespace SharedBaseLib.Serialization
                         var str = Node.Value;
                         if (str != null)
                         {
-                            var converter = System.ComponentModel.TypeDescriptor.GetConverter(typeof(T));
+                            var converter = global::System.ComponentModel.TypeDescriptor.GetConverter(typeof(T));
                             if (converter != null)
                             {
                                 // Parsed with the invariant culture to match the writers, so "1.5"

@@ -486,7 +486,7 @@ namespace SharedBaseLib.System.Cache
                         }
                         else
                         {
-                            httpResult = mHttpClient.BeginRequest(uri, HttpVerb.Get, null, null, new StreamPayload(output, string.Empty, false), null, this, null);
+                            httpResult = mHttpClient.BeginRequest(uri, HttpVerb.GET, null, null, new StreamPayload(output, string.Empty, false), null, this, null);
 
                             while (!httpResult.IsCompleted)
                             {

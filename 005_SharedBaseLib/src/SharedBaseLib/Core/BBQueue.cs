@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace SharedBaseLib.Core
+{
+    public class BBQueue<T> : Queue<T>
+    {
+    }
+}

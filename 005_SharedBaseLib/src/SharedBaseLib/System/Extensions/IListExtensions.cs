@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+
+namespace SharedBaseLib.System.Extensions
+{
+    /// <summary>
+    /// List helpers that return new lists rather than lazy sequences.
+    /// </summary>
+    public static class IListExtensions
+    {
+        public static List<T> Where<T>(this IList<T> _list, Func<T, bool> _predicate)
+        {
+            var result = new List<T>();
+            for (int i = 0; i < _list.Count; ++i)
+                if (_predicate(_list[i]))
+                    result.Add(_list[i]);
+            return result;
+        }
+
+        public static bool Any<T>(this IList<T> _list, Func<T, bool> _predicate)
+        {
+            for (int i = 0; i < _list.Count; ++i)
+                if (_predicate(_list[i]))
+                    return true;
+            return false;
+        }
+
+        public static List<T> Concat<T>(this IList<T> _first, IList<T> _second)
+        {
+            var result = new List<T>(_first);
+            result.AddRange(_second);
+            return result;
+        }
+
+        public static List<T> ToList<T>(this IEnumerable<T> _items)
+        {
+            return new List<T>(_items);
+        }
+    }
+}
