@@ -330,8 +330,11 @@ namespace SharedBaseLib.Serialization
         public override IConvertible SerializeGeneric<T>(string _name, T _value = default(T))
         {
             // Written through SerializeString with invariant formatting. A null value is written
-            // as "".
-            return SerializeString(_name, _value != null ? _value.ToString(CultureInfo.InvariantCulture) : "");
+            // as "". Read back as T, so callers can cast the result to T.
+            if (Mode == EMode.EMode_Read)
+                return ReadAttributeInternal<T>(_name);
+            SerializeString(_name, _value != null ? _value.ToString(CultureInfo.InvariantCulture) : "");
+            return _value;
         }
 
         public override int SerializeEnum(string _name, Type _type, int _value)

@@ -27,7 +27,7 @@ public class GameFolders
     }
 
     /// <summary>
-    /// Maps the running platform to a bundle variant. Only Android looks at the texture type; iOS,
+    /// Maps the running platform to a bundle variant (Linux takes the Windows one). Only Android looks at the texture type; iOS,
     /// macOS and Windows ignore it. Any other platform throws.
     /// </summary>
     static EAssetBundlePlatform GetCurrentAssetbundlePlatform(ETextureType _textureType)
@@ -53,6 +53,7 @@ public class GameFolders
         case RuntimePlatform.WindowsEditor:
         case RuntimePlatform.WindowsPlayer:
         case RuntimePlatform.WindowsWebPlayer:
+        case RuntimePlatform.LinuxPlayer:
             return EAssetBundlePlatform.Windows;
         }
         throw new Exception("GetCurrentAssetbundlePlatform Application.platform " + Application.platform);
@@ -124,6 +125,7 @@ public class GameFolders
         case RuntimePlatform.WindowsEditor:
         case RuntimePlatform.WindowsPlayer:
         case RuntimePlatform.WindowsWebPlayer:
+        case RuntimePlatform.LinuxPlayer:
             return "FirstContact_Win.xml";
         }
         throw new Exception("GetFirstContactFilename() unknown platform " + Application.platform);
@@ -142,7 +144,7 @@ public class GameFolders
 
     /// <summary>
     /// OSXPlayer always uses the native separator and ignores forceSlash. The macOS editor, iOS and
-    /// Android always get forward slashes. Everything else turns forward slashes into backslashes
+    /// Android (and Linux) always get forward slashes. Everything else turns forward slashes into backslashes
     /// unless forceSlash is set.
     /// </summary>
     public static string FixSlashes(string _url, bool forceSlash)
@@ -154,7 +156,7 @@ public class GameFolders
             _url = _url.Replace("\\", separator.ToString());
             _url = _url.Replace("/", separator.ToString());
         }
-        else if (forceSlash || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android)
+        else if (forceSlash || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android || platform == RuntimePlatform.LinuxPlayer)
         {
             // typically when loading from a web server, or when we are using OSX (as testing on OSX is rare)
             _url = _url.Replace("\\", "/");

@@ -1,0 +1,15 @@
+// Part of the Unity engine stand-in: members parts 005/006 need beyond stage 1.
+namespace UnityEngine
+{
+	public partial struct Vector4
+	{
+		public Vector4 normalized
+		{
+			get
+			{
+				float m = magnitude;
+				return m > 1E-05f ? this / m : zero;
+			}
+		}
+	}
+}
