@@ -28,6 +28,11 @@ public class ObjectFade : MonoBehaviour
 
 	public bool FadeInProgress { get; set; }
 
+	/// <summary>
+	/// Set when a fade has run to its end.
+	/// </summary>
+	public bool FadeDone { get; private set; }
+
 	public static bool CanBeFaded(Material _mat)
 	{
 		return _mat != null && _mat.HasProperty(kFadeColor);
@@ -67,6 +72,7 @@ public class ObjectFade : MonoBehaviour
 		ReenableRenderers();
 		SetAlpha(_fadeIn ? 0f : 1f);
 		FadeInProgress = _startAnimation;
+		FadeDone = false;
 	}
 
 	public void ReenableRenderers()
@@ -84,6 +90,7 @@ public class ObjectFade : MonoBehaviour
 		if (m_fadeIn ? m_elapsedTime >= FadeDuration : m_elapsedTime <= 0f)
 		{
 			FadeInProgress = false;
+			FadeDone = true;
 			if (!m_fadeIn)
 			{
 				foreach (Renderer renderer in GetComponentsInChildren<Renderer>())

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using SharedBaseLib.System;
 
@@ -11,6 +12,22 @@ namespace SharedBaseLib.Core
         public BBList() { }
         public BBList(int _capacity) : base(_capacity) { }
         public BBList(IEnumerable<T> _items) : base(_items) { }
+
+        public BBList<TResult> Select<TResult>(Func<T, TResult> _selector)
+        {
+            var result = new BBList<TResult>(Count);
+            foreach (T item in this)
+                result.Add(_selector(item));
+            return result;
+        }
+
+        public T FirstOrDefault(Func<T, bool> _predicate)
+        {
+            foreach (T item in this)
+                if (_predicate(item))
+                    return item;
+            return default(T);
+        }
 
         /// <summary>
         /// Cuts the list to _count items, or fills it up to _count with _value.

@@ -14,7 +14,7 @@ namespace SharedBaseLib.Core
         public int Count { get; private set; }
 
         public BBSimpleList() : this(4) { }
-        public BBSimpleList(int _capacity) { Data = new T[_capacity]; }
+        public BBSimpleList(int capacity) { Data = new T[capacity]; }
 
         public T this[int _index]
         {
@@ -78,6 +78,29 @@ namespace SharedBaseLib.Core
             T[] result = new T[Count];
             Array.Copy(Data, result, Count);
             return result;
+        }
+
+        public void Sort(Comparison<T> _comparison)
+        {
+            Array.Sort(Data, 0, Count, Comparer<T>.Create(_comparison));
+        }
+
+        public BBSimpleList<TResult> Select<TResult>(Func<T, TResult> _selector)
+        {
+            var result = new BBSimpleList<TResult>(Count);
+            for (int i = 0; i < Count; ++i)
+                result.Add(_selector(Data[i]));
+            return result;
+        }
+
+        public bool SequenceEqual(BBSimpleList<T> _other)
+        {
+            if (_other.Count != Count)
+                return false;
+            for (int i = 0; i < Count; ++i)
+                if (!EqualityComparer<T>.Default.Equals(Data[i], _other.Data[i]))
+                    return false;
+            return true;
         }
 
         public int FindIndex(Predicate<T> _match)

@@ -74,6 +74,18 @@ namespace SharedBaseLib.Core
         }
 
         /// <summary>
+        /// Called once the first entities are in: trims the cells' storage.
+        /// </summary>
+        public void Fixate()
+        {
+            m_entities.TrimExcess();
+            if (m_children != null)
+                foreach (OctreeDynamic child in m_children)
+                    if (child != null)
+                        child.Fixate();
+        }
+
+        /// <summary>
         /// Adds the entities whose spheres touch the given sphere.
         /// </summary>
         public void GetObjects(List<IOctreeDynamicEntity> _result, Vector3 _center, float _radius)
