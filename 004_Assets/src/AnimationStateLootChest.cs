@@ -1,6 +1,6 @@
 using Assets.Scripts.Network.Missions.Mission.Enums;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Animation;
 using AcierProtocol;
 using UnityEngine;

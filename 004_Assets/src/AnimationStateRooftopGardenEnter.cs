@@ -4,7 +4,7 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.States;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 
     /// <summary>
     /// Enters a rooftop garden hideout from the selected locator.

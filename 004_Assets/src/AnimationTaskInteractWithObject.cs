@@ -1,9 +1,9 @@
 using System;
 using AcierProtocol;
 using Assets.Scripts.Animation;
-using Assets.Scripts.Engine.Helpers;
+using static Assets.Scripts.Engine.Helpers;
 using Assets.Scripts.GameLogic.Interaction;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Network.Missions.Mission.Enums;
 using StateMachineHashes =Assets.Scripts.Animation.AnimationStateMachineHashes;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.CharacterData;
+using static Assets.Scripts.Mission.Definitions.CharacterData;
 using SharedBaseLib.Core;
 using SolraDor.Debug;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Logic.Entities.Bench;
+using static Assets.Scripts.Mission.Logic.Entities.Bench;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using Assets.Scripts.Animation.States;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Blueprints;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
 

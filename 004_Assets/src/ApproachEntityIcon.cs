@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Motion.ParcourHelper;
+using static Assets.Scripts.Mission.Motion.ParcourHelper;
 using System;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;

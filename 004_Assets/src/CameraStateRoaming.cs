@@ -1,7 +1,7 @@
 using Assets.Scripts.Mission.Camera;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.HidingInPatrolState;
+using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.HidingInPatrolState;
 using Assets.Scripts.Mission.Motion.Animation;
 using Assets.Scripts.Mission.Motion.Physics;
 using Assets.Scripts.Mission.UI;

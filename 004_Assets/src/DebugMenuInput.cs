@@ -5,7 +5,7 @@ using SolraDor;
 using Assets.Scripts.Mission.UI.Debug;
 using SolraDor.Debug.UI;
 using Assets.AcierCore.AppCore;
-using Assets.Scripts.Mission.Motion.ParcourHelper;
+using static Assets.Scripts.Mission.Motion.ParcourHelper;
 using System;
 using System.Text;
 

@@ -18,7 +18,7 @@ using Assets.Scripts.Network.Session;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Network;
 using Assets.Scripts.UI.Screens.Popup;
-using Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.State.EventManager;

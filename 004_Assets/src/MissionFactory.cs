@@ -1,6 +1,6 @@
 using Assets.Scripts.Engine.ExtensionMethods;
-using Assets.Scripts.Mission.Definitions.EntityData;
-using Assets.Scripts.Mission.Definitions.StaticObjectData;
+using static Assets.Scripts.Mission.Definitions.EntityData;
+using static Assets.Scripts.Mission.Definitions.StaticObjectData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Database;

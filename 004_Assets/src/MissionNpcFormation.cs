@@ -1,11 +1,11 @@
 using System.Collections;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Mission.Definitions.PatrolData;
+using static Assets.Scripts.Mission.Definitions.PatrolData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Components.Patrol;
+using static Assets.Scripts.Mission.Logic.Components.Patrol;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.PlayerHelper;
+using static Assets.Scripts.Mission.Logic.PlayerHelper;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.Ingame;

@@ -1,5 +1,5 @@
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Network.Missions.Mission.Data;
 
 public class MissionPreventMovement : MissionBase<MissionPreventMovementData>

@@ -1,12 +1,12 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Engine.ExtensionMethods;
 using Assets.Scripts.Mission;
-using Assets.Scripts.Mission.Definitions.EntityData;
-using Assets.Scripts.Mission.Definitions.StaticObjectData;
+using static Assets.Scripts.Mission.Definitions.EntityData;
+using static Assets.Scripts.Mission.Definitions.StaticObjectData;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.Highlight;
+using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using SolraDor.Utils;

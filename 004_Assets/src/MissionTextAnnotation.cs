@@ -1,6 +1,6 @@
 using System.Collections;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using UnityEngine;
 

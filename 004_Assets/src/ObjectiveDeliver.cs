@@ -7,7 +7,7 @@ using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using AcierProtocol;
 using SharedBaseLib.Core;
 using SolraDor.Utils;

@@ -5,7 +5,7 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using AcierProtocol;
 using UnityEngine;
 using SolraDor.Utils;

@@ -5,7 +5,7 @@ using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission.Interfaces;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.UI.Localization;
 using SolraDor.Utils;
 using UnityEngine;

@@ -7,7 +7,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using AcierProtocol;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.UI.Localization;
 using SolraDor.Utils;
 using UnityEngine;

@@ -3,7 +3,7 @@ using SolraDor.Utils;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Mission.Definitions.StaticObjectData;
+using static Assets.Scripts.Mission.Definitions.StaticObjectData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Engine;
 using AcierProtocol;

@@ -9,7 +9,7 @@ using Assets.Scripts.Network.Missions.Mission.Data;
 using UnityEngine;
 using Assets.Scripts.Mission.Logic.Entities;
 using AcierProtocol;
-using Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.InteractingWithEntityState;
+using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.InteractingWithEntityState;
 
 /// <summary>
 /// Hiding-spot objective. In normal mode it is fulfilled once the player has hidden in every listed

@@ -4,7 +4,7 @@ using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Mission.Definitions.NpcData;
+using static Assets.Scripts.Mission.Definitions.NpcData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission;

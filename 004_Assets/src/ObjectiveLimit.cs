@@ -1,10 +1,10 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Mission.Definitions.NpcData;
+using static Assets.Scripts.Mission.Definitions.NpcData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.EntityFeatures.Features;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.Stats.StatUtils;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.MovableEntity.MovableEntityStatus;

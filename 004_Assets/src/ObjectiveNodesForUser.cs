@@ -12,7 +12,7 @@ using SolraDor.Utils;
 using UnityEngine;
 using Mission = Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission.Data;
 
 

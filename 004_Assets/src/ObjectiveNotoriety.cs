@@ -1,9 +1,9 @@
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Mission.Interfaces;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Network.Missions.Mission.Interfaces;

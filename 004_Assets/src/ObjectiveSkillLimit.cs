@@ -3,7 +3,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.UI.LogicInterface;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Network.Missions.Objects;

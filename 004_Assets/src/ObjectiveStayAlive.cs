@@ -1,5 +1,5 @@
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using AcierProtocol;
 using Assets.Scripts.Mission.Network;
 

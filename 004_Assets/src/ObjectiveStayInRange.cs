@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using UnityEngine;
 using AcierProtocol;
 using Assets.Scripts.Mission.Utilities;

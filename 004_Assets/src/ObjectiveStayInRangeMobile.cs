@@ -10,7 +10,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor;
 using UnityEngine;
-using Assets.Scripts.Mission.Logic.Helpers;
+using static Assets.Scripts.Mission.Logic.Helpers;
 using Assets.Scripts.Mission.Motion.WithoutAgent;
 using Assets.Scripts.Mission.Mission.Interfaces;
 

@@ -7,7 +7,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor;
 using UnityEngine;
-using Assets.Scripts.Mission.Logic.Helpers;
+using static Assets.Scripts.Mission.Logic.Helpers;
 
 /// <summary>
 /// Fails if the player stays out of range of a fixed MissionTarget for longer than TimerSeconds.

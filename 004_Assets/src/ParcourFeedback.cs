@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Assets.Scripts.Mission.Motion.ParcourHelper;
+using static Assets.Scripts.Mission.Motion.ParcourHelper;
 
 /*
  * Displays a line for the given prediction.

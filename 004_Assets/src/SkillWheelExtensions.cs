@@ -2,7 +2,7 @@ using EClassTypeId = AcierProtocol.Assassin.EClassTypeId;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using UnityEngine;
 
  /// <summary>

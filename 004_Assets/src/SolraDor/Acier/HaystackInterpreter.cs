@@ -1,5 +1,5 @@
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Utilities;

@@ -3,7 +3,7 @@ namespace Assets.Scripts.Audio
     using System.Collections.Generic;
 
     using Assets.Scripts.Mission.Logic;
-    using Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
+    using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
 
     using Database;
 

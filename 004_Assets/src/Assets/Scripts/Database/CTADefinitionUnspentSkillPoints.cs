@@ -4,7 +4,7 @@ using Assets.Scripts.UI.Screens.Popup.CallToActionPopup;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.ProfileManager;
-using Assets.Scripts.UI.State.TemplateManager;
+using static Assets.Scripts.UI.State.TemplateManager;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;

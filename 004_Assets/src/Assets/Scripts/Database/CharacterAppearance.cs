@@ -1,6 +1,6 @@
 using AcierProtocol;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.AvatarData;
+using static Assets.Scripts.Mission.Definitions.AvatarData;
 using Assets.Scripts.UI.Utils.Extensions;
 using Database;
 using Humanoids;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Mission.Definitions.AvatarData;
+using static Assets.Scripts.Mission.Definitions.AvatarData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.CharacterPooling;
 using Assets.Scripts.Mission.Mission.Interfaces;

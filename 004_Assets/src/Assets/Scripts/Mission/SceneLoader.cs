@@ -6,7 +6,7 @@ using FensaZa.Sequential;
 using AcierProtocol;
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Database;
-using Assets.Scripts.Mission.Definitions.AvatarData;
+using static Assets.Scripts.Mission.Definitions.AvatarData;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.Network.Missions;
 using Assets.Scripts.UI.State;

@@ -7,7 +7,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.CharacterPooling;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Network;

@@ -1,5 +1,5 @@
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Serialization;
 using SolraDor.Utils;

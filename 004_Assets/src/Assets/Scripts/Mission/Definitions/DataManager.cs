@@ -7,7 +7,7 @@ using UnityEngine;
 
 using Database;
 
-using Assets.Scripts.Mission.Definitions.Data;
+using static Assets.Scripts.Mission.Definitions.Data;
 using Assets.Scripts.Mission.Loading;
 using AssassinsCreed.Multiplayer.Progression.Types.Data;
 using Assets.Scripts.Mission.Data.Entities.Definitions;

@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.Stats;
 using AssetBundleData;
 using SharedBaseLib.Serialization;

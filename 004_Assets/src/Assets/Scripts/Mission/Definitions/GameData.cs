@@ -1,6 +1,6 @@
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Database;
 using Assets.Scripts.Mission.Logic.Components;
 using SharedBaseLib.Serialization;

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using AssetBundleData;
 using SharedBaseLib.Core;
 using AcierProtocol;

@@ -1,6 +1,6 @@
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 namespace Assets.Scripts.Mission.Definitions
 {

@@ -10,7 +10,7 @@ using Assets.Scripts.Mission.Have;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Entities.Components;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.Mission.Logic.SyncObjects;
 using Assets.Scripts.Mission.Logic.Stats;

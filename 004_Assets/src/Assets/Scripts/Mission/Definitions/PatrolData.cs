@@ -3,7 +3,7 @@ using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.AI.Formations;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.Stats;
 using AudioSourceHelper;
 using Database;

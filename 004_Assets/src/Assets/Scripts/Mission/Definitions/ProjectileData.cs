@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.Projectiles;
 using Database;
 using SharedBaseLib.Serialization;

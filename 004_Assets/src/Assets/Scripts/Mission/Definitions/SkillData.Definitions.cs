@@ -3,10 +3,10 @@ namespace Assets.Scripts.Mission.Definitions
     using System;
     using Assets.Scripts.Mission.Logic;
     using Assets.Scripts.Mission.Logic.RuleSystem;
-    using Assets.Scripts.Mission.Motion.TargetApproacher;
+    using static Assets.Scripts.Mission.Motion.TargetApproacher;
     using Assets.Scripts.Mission.UI.LogicInterface;
     using Assets.Scripts.Mission.Utilities;
-    using Data;
+    using static Data;
     using AcierProtocol;
     using AssetBundleInfo = AssetBundleData.AssetBundleInfo;
     using SharedBaseLib.Serialization;

@@ -6,7 +6,7 @@ namespace Assets.Scripts.Mission.Definitions
     using Assets.Scripts.Mission.Logic.Entities;
     using Assets.Scripts.Mission.Logic.RuleSystem;
     using Assets.Scripts.Mission.Logic.RuleSystem.Rules;
-    using Assets.Scripts.Mission.Motion.TargetApproacher;
+    using static Assets.Scripts.Mission.Motion.TargetApproacher;
     using Assets.Scripts.Mission.UI.LogicInterface;
     using Assets.Scripts.Mission.Utilities;
     using System;

@@ -4,7 +4,7 @@ namespace Assets.Scripts.Mission.Definitions
     using Assets.Scripts.Mission.Logic;
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;
-    using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+    using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
     using Assets.Scripts.Mission.Logic.Stats;
     using Database;
     using SharedBaseLib.Core;

@@ -3,7 +3,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Events;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI;

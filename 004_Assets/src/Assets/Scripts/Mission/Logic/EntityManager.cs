@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using SolraDor;
 using SharedBaseLib.Core;
 using SolraDor.Debug;

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 
 namespace Assets.Scripts.Mission.Logic
 {

@@ -8,7 +8,7 @@ using Assets.Scripts.Mission.MissionObject;
 using Assets.Scripts.Mission.Navigation;
 using Assets.Scripts.Mission.Objectives.NoLongerSeen;
 using Assets.Scripts.Mission.Scene.MissionSpawnPoints;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Mission.Verifiers;
 using Assets.Scripts.Network.Missions.Math;
 using Assets.Scripts.Network.Missions.Mission.Data;

@@ -4,7 +4,7 @@ using Assets.Scripts.Mission.Logic;
 using SolraDor.Utils.Extensions;
 using Assets.Scripts.Mission.Logic.AssetData;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Logic.StateMachines;

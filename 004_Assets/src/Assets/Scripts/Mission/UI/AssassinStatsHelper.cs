@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Definitions.AvatarData;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.AvatarData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Logic.Gameplay;

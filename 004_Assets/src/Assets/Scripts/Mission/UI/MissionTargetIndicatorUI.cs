@@ -2,7 +2,7 @@ using System;
 
 using Assets.Scripts.Engine;
 using Assets.Scripts.Engine.ExtensionMethods;
-using Assets.Scripts.Mission.Definitions.NpcData;
+using static Assets.Scripts.Mission.Definitions.NpcData;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;

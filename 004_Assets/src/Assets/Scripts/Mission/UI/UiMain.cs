@@ -32,7 +32,7 @@ using Assets.Scripts.UI.Screens.NewsFeedScreen.Data;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.Screens.Popup.CallToActionPopup;
 using Assets.Scripts.UI.Screens.Popup.DonationPopup.Data;
-using Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
 using Assets.Scripts.UI.Screens.Popup.FriendHirelingPopup;
 using Assets.Scripts.UI.Screens.Popup.PurchasePopup.Data;
 using Assets.Scripts.UI.State;

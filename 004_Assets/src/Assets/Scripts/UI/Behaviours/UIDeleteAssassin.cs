@@ -7,7 +7,7 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Network;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
-using Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using AcierProtocol;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;

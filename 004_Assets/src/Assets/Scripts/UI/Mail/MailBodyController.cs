@@ -17,7 +17,7 @@ using SolraDor.Utils;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.HUD;
-using Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
 using Assets.Scripts.UI.ScreenManager.Localization;
 using UnityDebug = UnityEngine.Debug;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;

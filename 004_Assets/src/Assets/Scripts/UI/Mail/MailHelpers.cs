@@ -2,7 +2,7 @@ using AcierProtocol;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
-using Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Mail

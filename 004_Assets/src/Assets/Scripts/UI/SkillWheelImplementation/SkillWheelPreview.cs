@@ -13,7 +13,7 @@ using SolraDor.Utils.Extensions;
 using UnityEngine;
 using UnityEngine.Networking.NetworkSystem;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 namespace Assets.Scripts.UI.SkillWheelImplementation {
     /// <summary>
     /// Shows the current assassin's wheel skills in small icons. Refreshes on activation, on

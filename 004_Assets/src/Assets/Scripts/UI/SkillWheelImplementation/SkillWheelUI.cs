@@ -11,7 +11,7 @@ using Acier.Core.CommonStuff;
 using AcierProtocol;
 using Mobile.Tracking.Aggregator;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Utilities;

@@ -4,7 +4,7 @@ using AcierProtocol.Item.Types;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.NGUI_Extensions.Model;
-using Assets.Scripts.UI.Screens.Popup.ItemPopup.ItemPopupContent;
+using static Assets.Scripts.UI.Screens.Popup.ItemPopup.ItemPopupContent;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.ThemeManager;
 using Assets.Scripts.UI.Types;

@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.Mission.Definitions.AvatarData;
+using static Assets.Scripts.Mission.Definitions.AvatarData;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Audio;
 using Assets.Scripts.UI.Interfaces;

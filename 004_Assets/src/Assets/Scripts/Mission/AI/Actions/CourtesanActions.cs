@@ -9,9 +9,9 @@ using Assets.Scripts.Mission.AI.NpcBehavior;
 using Assets.Scripts.Mission.AI.UserData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.PatrolSeduce;
+using static Assets.Scripts.Mission.Logic.StateMachines.PatrolSeduce;
 using SolraDor;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Engine.Helpers;
+using static Assets.Scripts.Engine.Helpers;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.NpcBehavior;
@@ -8,8 +8,8 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.AnimationControllers;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
-using Assets.Scripts.Mission.Logic.StateMachines.PlayerStalkingZone.StalkingZoneState;
+using static Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
+using static Assets.Scripts.Mission.Logic.StateMachines.PlayerStalkingZone.StalkingZoneState;
 using Assets.Scripts.Mission.AI.Actions.Parameters;
 using SharedBaseLib;
 using SharedBaseLib.NavMeshAI;

@@ -5,7 +5,7 @@ using Assets.Scripts.Mission.AI.NpcBehavior;
 using Assets.Scripts.Mission.AI.NpcBehaviour.TargetApproachers;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.StateMachines.InteractionCharacterMain.FleeState;
+using static Assets.Scripts.Mission.Logic.StateMachines.InteractionCharacterMain.FleeState;
 using SharedBaseLib;
 using SharedBaseLib.System;
 using UnityEngine;

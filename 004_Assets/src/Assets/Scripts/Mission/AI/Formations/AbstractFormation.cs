@@ -1,14 +1,14 @@
 using System;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Motion;
-using Assets.Scripts.Mission.Logic.Components.Highlight;
+using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using SolraDor;
 using SolraDor.Debug;
 using UnityEngine;
 using SharedBaseLib.System;
 using Assets.Scripts.Mission.Motion.WithoutAgent;
 using SharedBaseLib.Core;
-using Assets.Scripts.Mission.Definitions.PatrolData;
+using static Assets.Scripts.Mission.Definitions.PatrolData;
 
 namespace Assets.Scripts.Mission.AI.Formations {
     /// <summary>

@@ -1,6 +1,6 @@
 using Assets.Scripts.Mission.Motion.WithoutAgent;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Definitions.PatrolData;
+using static Assets.Scripts.Mission.Definitions.PatrolData;
 
 namespace Assets.Scripts.Mission.AI.Formations {
 	public class FormationFactory {

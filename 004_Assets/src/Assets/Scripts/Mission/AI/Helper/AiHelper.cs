@@ -8,7 +8,7 @@ using Assets.Scripts.Mission.Interaction.Components;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
+using static Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
 using Assets.Scripts.Mission.Logic.StateMachines.CharacterWeapon;
 using Assets.Scripts.Mission.Motion;
 using UnityEngine;

@@ -9,7 +9,7 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using Logic;
     using Logic.Components;
     using Logic.Entities;
-    using Logic.Entities.EntityTypes;
+    using static Logic.Entities.EntityTypes;
     using Logic.Stats.StatTypes;
     using Logic.StateMachines;
     using Logic.States;

@@ -7,7 +7,7 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using BehaviorLibrary.Components;
     using Logic;
     using Logic.Entities;
-    using Logic.Entities.EntityTypes;
+    using static Logic.Entities.EntityTypes;
     using Logic.Entities.EntityVisitors;
     using Logic.Stats;
     using Logic.Stats.StatTypes;

@@ -20,7 +20,7 @@ using Assets.Scripts.Mission.Gameplay.Input;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic.Components.Combat;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.StateMachines.BodyTargetting;

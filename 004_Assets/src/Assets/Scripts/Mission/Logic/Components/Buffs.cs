@@ -5,7 +5,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 {
     using System.Collections.ObjectModel;
 
-    using Assets.Scripts.Mission.Definitions.BuffData;
+    using static Assets.Scripts.Mission.Definitions.BuffData;
     using Assets.Scripts.Mission.Logic.Entities;
     using Assets.Scripts.Mission.Logic.Stats;
     using Assets.Scripts.Mission.UI.LogicInterface;

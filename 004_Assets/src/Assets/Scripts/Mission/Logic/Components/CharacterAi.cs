@@ -3,7 +3,7 @@ namespace Assets.Scripts.Mission.Logic.Components
     using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
     using Assets.Scripts.Mission.AI.NpcBehavior;
     using Assets.Scripts.Mission.AI.System;
-    using Assets.Scripts.Mission.Definitions.NpcData;
+    using static Assets.Scripts.Mission.Definitions.NpcData;
     using Assets.Scripts.Mission.Logic.Entities;
 
     using SolraDor.Debug;

@@ -1,6 +1,6 @@
-using Assets.Scripts.Mission.Definitions.EntityData;
+using static Assets.Scripts.Mission.Definitions.EntityData;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Definitions.GameData;
+using static Assets.Scripts.Mission.Definitions.GameData;
 using SolraDor.Entity;
 
 namespace Assets.Scripts.Mission.Logic.Components

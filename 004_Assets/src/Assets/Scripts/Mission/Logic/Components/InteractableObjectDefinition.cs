@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Definitions.InteractableObjectData;
+using static Assets.Scripts.Mission.Definitions.InteractableObjectData;
 using Assets.Scripts.Mission.Logic.Entities;
 
 namespace Assets.Scripts.Mission.Logic.Components

@@ -9,7 +9,7 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Animation.Reader;
 using Assets.Scripts.Mission.Motion.Hotspots;
-using Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
+using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Motion.Parkour;

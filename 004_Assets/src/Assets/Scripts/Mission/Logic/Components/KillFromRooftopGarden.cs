@@ -5,7 +5,7 @@ using Assets.Scripts.Animation.Cinematic;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
+using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
 using Assets.Scripts.Mission.Logic.Entities;
 
 namespace Assets.Scripts.Mission.Logic.Components

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;

@@ -1,8 +1,8 @@
 using System;
-using Assets.Scripts.Mission.Definitions.NpcData;
+using static Assets.Scripts.Mission.Definitions.NpcData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
 

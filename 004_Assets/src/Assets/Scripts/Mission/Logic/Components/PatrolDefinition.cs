@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Definitions.PatrolData;
+using static Assets.Scripts.Mission.Definitions.PatrolData;
 using Assets.Scripts.Mission.Logic.Entities;
 
 namespace Assets.Scripts.Mission.Logic.Components

@@ -3,7 +3,7 @@ using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Motion;
-using Assets.Scripts.Mission.Motion.ParcourHelper;
+using static Assets.Scripts.Mission.Motion.ParcourHelper;
 using SolraDor.Acier;
 using SolraDor.Messenger;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Linq;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
 using StatTypes = Assets.Scripts.Mission.Logic.Stats.StatTypes;

@@ -1,6 +1,6 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using UnityEngine;
 

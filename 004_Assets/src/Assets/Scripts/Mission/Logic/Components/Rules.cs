@@ -6,7 +6,7 @@ using Assets.Scripts.Mission.Logic.Components.Render;
 using Assets.Scripts.Mission.Logic.Components.SkillSystem;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Sensors.LosSensors;
 using Assets.Scripts.Mission.UI;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.NpcData;
-using Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.NpcData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.Mission.Logic.Stats;

@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Definitions.StaticObjectData;
+using static Assets.Scripts.Mission.Definitions.StaticObjectData;
 using Assets.Scripts.Mission.Logic.Entities;
 
 namespace Assets.Scripts.Mission.Logic.Components

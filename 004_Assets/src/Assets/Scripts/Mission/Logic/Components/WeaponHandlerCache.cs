@@ -1,7 +1,7 @@
 using Assets.Scripts.Mission.Logic.Stats;
 using System;
 using UnityEngine;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SharedBaseLib.Core;
 using Assets.Scripts.Mission.Selection;
 

@@ -2,7 +2,7 @@ using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Stats;
 using AcierProtocol;
 using System;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.Stats.StatParams;
 using SharedBaseLib.Core.Math.Stochastic;
 using Assets.Scripts.Mission.Logic.StateMachines;

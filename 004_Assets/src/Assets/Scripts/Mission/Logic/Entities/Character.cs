@@ -1,9 +1,9 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.LogicCore;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Presentation;
 using Assets.Scripts.Mission.Selection;
 using SolraDor.Utils.Extensions;

@@ -2,7 +2,7 @@ using Assets.Scripts.Mission.Logic.Components;
 using AcierProtocol;
 using System;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using UnityEngine;
 using SolraDor.Utils.Extensions;

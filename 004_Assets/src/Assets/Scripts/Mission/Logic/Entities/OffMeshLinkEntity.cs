@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Selection;
 using SolraDor.Utils.Extensions;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.Core;
 using UnityEngine;

@@ -14,7 +14,7 @@ using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.States;
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Motion.Hotspots;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

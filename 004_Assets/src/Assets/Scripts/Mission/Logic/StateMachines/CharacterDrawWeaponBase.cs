@@ -5,7 +5,7 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Helpers;
+using static Assets.Scripts.Mission.Logic.Helpers;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.BlueprintFramework;

@@ -3,10 +3,10 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 	using Assets.Scripts.Animation;
 	using Assets.Scripts.Animation.Tasks;
 	using Assets.Scripts.GUI.Menus;
-	using Assets.Scripts.Mission.Definitions.CharacterData;
-	using Assets.Scripts.Mission.Definitions.NpcData;
+	using static Assets.Scripts.Mission.Definitions.CharacterData;
+	using static Assets.Scripts.Mission.Definitions.NpcData;
 	using Assets.Scripts.Mission.Logic.Components;
-	using Assets.Scripts.Mission.Logic.Components.Patrol;
+	using static Assets.Scripts.Mission.Logic.Components.Patrol;
 	using Assets.Scripts.Mission.Logic.Entities;
 	using Assets.Scripts.Mission.Logic.RuleSystem.Doors;
 	using Assets.Scripts.Mission.Logic.Stats;

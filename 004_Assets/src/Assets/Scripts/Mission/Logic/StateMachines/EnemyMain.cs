@@ -2,7 +2,7 @@ using System;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SolraDor.Messenger;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

@@ -1,6 +1,6 @@
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

@@ -4,7 +4,7 @@ using Assets.Scripts.Mission.Environment.InteractableObjects;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.LogicInterface;
 using AnimationController = Assets.Scripts.Animation.Components.AnimationController;
 using UnityEngine;

@@ -3,7 +3,7 @@ using Assets.Scripts.Mission.Environment.InteractableObjects;
 using Assets.Scripts.Mission.Environment.Objects;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Animation.Components;
 using Assets.Scripts.Mission.Logic.Components;
 

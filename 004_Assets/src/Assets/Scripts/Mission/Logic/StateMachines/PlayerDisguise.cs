@@ -1,5 +1,5 @@
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Utilities;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

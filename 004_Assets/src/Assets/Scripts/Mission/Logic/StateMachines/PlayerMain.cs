@@ -8,7 +8,7 @@ using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Interaction;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Components.Highlight;
+using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.GameScores;
 using Assets.Scripts.Mission.Logic.Stats;

@@ -1,10 +1,10 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.Components.Highlight;
+using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using Assets.Scripts.Mission.Logic.Components.Interactions;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Mission.UI.LogicInterface;

@@ -1,5 +1,5 @@
 using System;
-using Assets.Scripts.Mission.Definitions.BuffData;
+using static Assets.Scripts.Mission.Definitions.BuffData;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using StatTypes = Assets.Scripts.Mission.Definitions.BuffData.StatTypes;
 using SolraDor.Utils;

@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Definitions.BuffData;
+using static Assets.Scripts.Mission.Definitions.BuffData;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using System;
 using StatTypes = Assets.Scripts.Mission.Definitions.BuffData.StatTypes;

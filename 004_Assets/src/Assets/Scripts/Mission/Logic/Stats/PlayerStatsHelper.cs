@@ -3,7 +3,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;
     using Stats;
-    using Assets.Scripts.Mission.MissionManager;
+    using static Assets.Scripts.Mission.MissionManager;
     using UnityEngine;
     using SolraDor.Utils;
 

@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.BuffData;
+using static Assets.Scripts.Mission.Definitions.BuffData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI.LogicInterface;

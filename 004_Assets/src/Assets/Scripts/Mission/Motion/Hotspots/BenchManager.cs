@@ -1,9 +1,9 @@
 using System.Collections.ObjectModel;
-using Assets.Scripts.Mission.Definitions.EntityData;
-using Assets.Scripts.Mission.Definitions.NpcData;
+using static Assets.Scripts.Mission.Definitions.EntityData;
+using static Assets.Scripts.Mission.Definitions.NpcData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Cameras;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Missions;
 using Assets.Scripts.Mission.Logic.StateMachines;

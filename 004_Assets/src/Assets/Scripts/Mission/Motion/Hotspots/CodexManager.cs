@@ -1,7 +1,7 @@
 using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using SolraDor.Utils;

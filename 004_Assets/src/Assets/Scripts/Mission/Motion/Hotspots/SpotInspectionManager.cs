@@ -3,7 +3,7 @@ using SharedBaseLib.Core;
 namespace Assets.Scripts.Mission.Motion.Hotspots
 {
 	using Assets.Scripts.Mission.Logic;
-	using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+	using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 
 	/// <summary>
 	/// Holds at most one inspector per spot; registering again replaces the previous inspector.

@@ -1,8 +1,8 @@
 using System.Collections;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Entities.EntityTypes;
+using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 

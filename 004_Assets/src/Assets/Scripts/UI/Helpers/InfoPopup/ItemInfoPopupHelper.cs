@@ -16,7 +16,7 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Network;
 using Assets.Scripts.UI.Screens.MysteryBox;
 using Assets.Scripts.UI.Screens.Popup;
-using Assets.Scripts.UI.Screens.Popup.ItemPopup.ItemPopupContent;
+using static Assets.Scripts.UI.Screens.Popup.ItemPopup.ItemPopupContent;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.LogicInterface;
+using static Assets.Scripts.Mission.Logic.Components.LogicInterface;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;

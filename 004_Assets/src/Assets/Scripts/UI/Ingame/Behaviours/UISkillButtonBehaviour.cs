@@ -1,5 +1,5 @@
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.Ingame.Behaviours.Skills;

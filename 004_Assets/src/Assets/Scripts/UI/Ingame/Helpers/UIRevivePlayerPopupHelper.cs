@@ -5,7 +5,7 @@ using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Entities.Character;
+using static Assets.Scripts.Mission.Logic.Entities.Character;
 using Assets.Scripts.Mission.Motion;
 using Assets.Scripts.Mission.Motion.Gear.Grapple;
 using Assets.Scripts.Mission.Services;

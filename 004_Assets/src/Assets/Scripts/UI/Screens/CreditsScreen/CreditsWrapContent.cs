@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Engine.Helpers;
+using static Assets.Scripts.Engine.Helpers;
 using Assets.Scripts.UI.Interaction;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.Core;

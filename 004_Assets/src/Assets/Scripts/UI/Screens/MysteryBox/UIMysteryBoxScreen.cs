@@ -23,7 +23,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBox
 
     using AcierProtocol;
 
-    using Assets.Scripts.UI.Screens.Popup.UIPopupResourcesContent;
+    using static Assets.Scripts.UI.Screens.Popup.UIPopupResourcesContent;
 
     /// <summary>
     /// Screen that rolls a mystery-box chain one element at a time and then claims it. A new

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;
 using UnityEngine;

@@ -9,9 +9,9 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.DataHandling.Bridges;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;
-using Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Mission.Definitions.SkillData;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.Utils.Extensions;

@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.State;

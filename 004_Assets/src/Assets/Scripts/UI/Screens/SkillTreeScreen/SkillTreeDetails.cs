@@ -9,9 +9,9 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
     using Assets.Scripts.UI.Network;
     using Assets.Scripts.UI.ScreenManager;
     using Assets.Scripts.UI.Screens.Popup;
-    using Assets.Scripts.UI.Screens.Popup.ChooseSecondClass.ChooseSecondClassContent;
-    using Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
-    using Assets.Scripts.UI.Screens.Popup.SkillPopup.SkillPopupContent;
+    using static Assets.Scripts.UI.Screens.Popup.ChooseSecondClass.ChooseSecondClassContent;
+    using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+    using static Assets.Scripts.UI.Screens.Popup.SkillPopup.SkillPopupContent;
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Types;
     using Assets.Scripts.UI.Utils;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network.Support;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.State.TemplateManager;
+using static Assets.Scripts.UI.State.TemplateManager;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils;

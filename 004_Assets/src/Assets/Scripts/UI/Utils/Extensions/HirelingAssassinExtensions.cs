@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using AcierProtocol;
 using AcierProtocol.AvatarClassDefinitions;
-using Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.UI.State;
 
 namespace Assets.Scripts.UI.Utils.Extensions

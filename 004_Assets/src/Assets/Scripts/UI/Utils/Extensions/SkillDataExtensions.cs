@@ -1,7 +1,7 @@
 using System;
 
-using Assets.Scripts.Mission.Definitions.SkillData;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.UI.Behaviours.DescriptionBox;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;

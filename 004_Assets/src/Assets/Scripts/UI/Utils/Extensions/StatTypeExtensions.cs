@@ -1,4 +1,4 @@
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.UI.Utils.Extensions

@@ -2,7 +2,7 @@ using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
+using static Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 {

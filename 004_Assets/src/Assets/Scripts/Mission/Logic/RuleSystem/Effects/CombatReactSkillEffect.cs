@@ -4,7 +4,7 @@ using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.StateMachines.CharacterCondition;
+using static Assets.Scripts.Mission.Logic.StateMachines.CharacterCondition;
 using EAnimAllowed= Assets.Scripts.Mission.Logic.StateMachines.CharacterCondition.EAnimAllowed;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects

@@ -1,7 +1,7 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.UI.Combat;
 using SharedBaseLib.Core;
 

@@ -1,5 +1,5 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Helpers;
+using static Assets.Scripts.Mission.Helpers;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;

@@ -5,7 +5,7 @@ using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Navigation;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.States;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI.LogicInterface;

@@ -1,5 +1,5 @@
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.ProjectileData;
+using static Assets.Scripts.Mission.Definitions.ProjectileData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Components;

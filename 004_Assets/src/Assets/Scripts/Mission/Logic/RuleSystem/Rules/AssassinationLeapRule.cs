@@ -2,7 +2,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
 	using System.Collections.Generic;
 	using Assets.Scripts.Animation;
-	using Assets.Scripts.Mission.Definitions.RuleData;
+	using static Assets.Scripts.Mission.Definitions.RuleData;
 	using Assets.Scripts.Mission.Logic.Components;
 	using Assets.Scripts.Mission.Logic.Entities;
 	using Assets.Scripts.Mission.Logic.RuleSystem.Effects;

@@ -5,14 +5,14 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 	using Acier.Socials;
 	using Assets.Scripts.Animation;
 	using Assets.Scripts.Engine;
-	using Assets.Scripts.Mission.Definitions.RuleData;
-	using Assets.Scripts.Mission.Definitions.SkillData;
+	using static Assets.Scripts.Mission.Definitions.RuleData;
+	using static Assets.Scripts.Mission.Definitions.SkillData;
 	using Assets.Scripts.Mission.Logic.Components;
 	using Assets.Scripts.Mission.Logic.Entities;
 	using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 	using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 	using Assets.Scripts.Mission.Logic.StateMachines;
-	using Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.TargetState;
+	using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.TargetState;
 	using Assets.Scripts.Mission.Logic.Stats;
 	using Assets.Scripts.Mission.Logic.Stats.StatTypes;
 	using Assets.Scripts.Mission.SoundConstant;

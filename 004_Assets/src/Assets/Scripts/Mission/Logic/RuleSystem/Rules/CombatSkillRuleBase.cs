@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Combat;
-using Assets.Scripts.Mission.Logic.Combat.SkillActBehaviour;
+using static Assets.Scripts.Mission.Logic.Combat.SkillActBehaviour;
 using Assets.Scripts.Mission.Logic.Entities;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

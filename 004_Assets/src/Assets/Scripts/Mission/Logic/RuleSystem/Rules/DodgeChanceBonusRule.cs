@@ -1,7 +1,7 @@
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using System.Collections.Generic;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

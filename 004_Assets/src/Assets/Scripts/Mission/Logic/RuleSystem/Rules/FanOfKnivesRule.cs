@@ -1,8 +1,8 @@
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
-  using Definitions.ProjectileData;
+  using static Definitions.ProjectileData;
 
-  using Definitions.RuleData;
+  using static Definitions.RuleData;
 
   using Effects;
 

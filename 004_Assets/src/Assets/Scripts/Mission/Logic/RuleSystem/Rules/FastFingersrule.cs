@@ -6,7 +6,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
   using Stats.Components;
   using Stats.StatTypes;
   using UnityComponentCaches.Animators;
-  using Definitions.RuleData;
+  using static Definitions.RuleData;
   using Components;
   using Engine;
   using UI.LogicInterface;

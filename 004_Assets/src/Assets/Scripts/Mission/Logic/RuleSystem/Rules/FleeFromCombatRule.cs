@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
-  using Definitions.RuleData;
+  using static Definitions.RuleData;
   using Effects;
   using Entities;
   using Stats.Components;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {

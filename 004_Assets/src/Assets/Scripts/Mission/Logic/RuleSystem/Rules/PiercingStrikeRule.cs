@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.UI.LogicInterface;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.SaveSystem;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Core;

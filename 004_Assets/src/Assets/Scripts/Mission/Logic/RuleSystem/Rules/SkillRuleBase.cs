@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;

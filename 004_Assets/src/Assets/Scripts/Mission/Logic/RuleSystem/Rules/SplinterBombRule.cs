@@ -6,8 +6,8 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
 	using Components;
 
-	using Definitions.ProjectileData;
-	using Definitions.RuleData;
+	using static Definitions.ProjectileData;
+	using static Definitions.RuleData;
 
 	using Effects;
 	using Effects.Attraction;

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Common.Configuration;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.RuleSystem.DataCollections;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
-using Assets.Scripts.Mission.Logic.Combat.SkillActBehaviour;
+using static Assets.Scripts.Mission.Logic.Combat.SkillActBehaviour;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
@@ -16,7 +16,7 @@ using Assets.Scripts.Mission.Logic.Definitions;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Core;
 using SharedBaseLib.Utility;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

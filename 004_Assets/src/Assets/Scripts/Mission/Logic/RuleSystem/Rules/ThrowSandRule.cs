@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Views.UnityInterface.Cameras;
-using Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem.DataCollections;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;

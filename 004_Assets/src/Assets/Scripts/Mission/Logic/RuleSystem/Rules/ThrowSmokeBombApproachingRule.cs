@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
     using Assets.Scripts.Animation.Tasks;
-    using Assets.Scripts.Mission.Definitions.ProjectileData;
-    using Assets.Scripts.Mission.Definitions.RuleData;
-    using Assets.Scripts.Mission.Definitions.SkillData;
+    using static Assets.Scripts.Mission.Definitions.ProjectileData;
+    using static Assets.Scripts.Mission.Definitions.RuleData;
+    using static Assets.Scripts.Mission.Definitions.SkillData;
     using Assets.Scripts.Mission.Logic.Combat;
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;

@@ -1,7 +1,7 @@
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
     using Assets.Scripts.Animation.Tasks;
-    using Assets.Scripts.Mission.Definitions.RuleData;
+    using static Assets.Scripts.Mission.Definitions.RuleData;
     using Assets.Scripts.Mission.Logic.Combat;
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;

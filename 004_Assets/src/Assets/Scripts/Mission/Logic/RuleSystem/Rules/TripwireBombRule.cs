@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Mission.Definitions.ProjectileData;
+using static Assets.Scripts.Mission.Definitions.ProjectileData;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Logic.Stats.Stats_Wrappers;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;

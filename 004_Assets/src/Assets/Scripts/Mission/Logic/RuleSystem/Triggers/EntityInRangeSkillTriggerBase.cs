@@ -1,6 +1,6 @@
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SharedBaseLib.System;
 
 using SolraDor.Utils.Extensions;

@@ -14,7 +14,7 @@ using Assets.Scripts.UI.Managers;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.EventManager.Data.EventProgressionChallenges.EventProgression;
+using static Assets.Scripts.UI.State.EventManager.Data.EventProgressionChallenges.EventProgression;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
