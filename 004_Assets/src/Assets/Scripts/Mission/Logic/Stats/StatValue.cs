@@ -338,7 +338,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
 
                 // Fix if collection allows and there are any limits defined
                 if ((statValueCollection != null) 
-                    && (statValueCollection.AccessMode != StatTypes.EStatAccessMode.Open))
+                    && (statValueCollection.AccessMode != StatValueCollection.EAccessMode.Initialization))
                 {
                     // Fix in place
                     this.FixValue(s_TmpNewValueWrapper, out changed);

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Mission.Logic
+{
+	public interface IFrameUpdateableComponent : IFrameUpdateable, IUpdateableComponent
+	{
+	}
+}

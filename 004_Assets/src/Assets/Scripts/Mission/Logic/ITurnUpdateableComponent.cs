@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Mission.Logic
+{
+	public interface ITurnUpdateableComponent : ITurnUpdateable, IUpdateableComponent
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Mission.Logic.Stats
+{
+    public interface IMultiplicativeNumberBuff : IBuff
+    {
+    }
+}
