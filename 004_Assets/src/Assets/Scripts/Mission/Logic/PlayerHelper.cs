@@ -189,7 +189,7 @@ namespace Assets.Scripts.Mission.Logic
                 // When the player is already fighting, the enemy only joins the running combat,
                 // and only while no player exit mode is set. The result of AddParticipant is
                 // returned as is.
-                if (CombatController.Instance.PlayerExitCombatMode == EPlayerExitCombatMode.None)
+                if (CombatController.Instance.PlayerExitCombatMode == Combat.ExitCombatMode.Invalid)
                 {
                     // Manage-EnterObservationInCombat
                     return CombatController.Instance.AddParticipant(_enemy, EnterCombatMode.Normal);

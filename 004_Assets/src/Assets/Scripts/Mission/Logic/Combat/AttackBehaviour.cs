@@ -468,7 +468,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
       this.Participant.Behave();
 
-      if (this.CombatController.PlayerExitCombatMode == CombatController.EPlayerExitCombatMode.Disable &&
+      if (this.CombatController.PlayerExitCombatMode == ExitCombatMode.Invalid &&
           this.Participant.ActionQueued == true &&
           this.Participant.SkillQueued == false &&
           this.Participant.NextTarget != null &&

@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
       AnimationController = Participant.GameEntity.UnityComponentCache.AnimationController;
       AnimatorDataController = Participant.Proxy.GameObject.GetComponent<AnimatorDataController>();
       Animator = Participant.GameEntity.UnityComponentCache.Animator;
-      CombatController = global::CombatController.Instance;
+      CombatController = Assets.Scripts.Mission.Logic.Combat.CombatController.Instance;
       Agent = Participant.Agent;
     }
 

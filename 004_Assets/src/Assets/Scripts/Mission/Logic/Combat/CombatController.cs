@@ -301,6 +301,54 @@ namespace Assets.Scripts.Mission.Logic.Combat
             ActiveHighlight = null;
         }
 
+        /// <summary>
+        /// One frame of combat while it is active: nearby enemies join, multipliers, positions and
+        /// the attack schedule are updated, every participant runs its behaviour (and, once per
+        /// turn, its behaviour tree), and combat ends when the player flees or no enemy is near.
+        /// Participants that left are returned to the pool.
+        /// </summary>
+        public void FrameUpdate()
+        {
+            if (IsActive)
+            {
+                m_isTurnUpdate = m_updateTurn != LogicMain.CurrentTurn;
+                m_updateTurn = LogicMain.CurrentTurn;
+
+                if (EnableAutoEnterCombat)
+                    CloseEnemiesEnterCombat();
+                UpdateGlobalMultipliers();
+                ScheduleFullUpdates();
+                UpdateDesiredPositions();
+                if (EnableEnemyAttack && !EnemyAttackInProgress())
+                    ScheduleAttacks();
+
+                // Backwards, since a participant that exits is removed from the list.
+                for (int i = m_participants.Count - 1; i >= 0; --i)
+                {
+                    if (i >= m_participants.Count)
+                        continue;
+                    CombatParticipant participant = m_participants[i];
+                    if (m_isTurnUpdate)
+                        participant.Behave();
+                    participant.Update();
+                }
+
+                if (IsActive)
+                {
+                    if (PlayerParticipant == null)
+                        ExitCombat(ExitCombatMode.EnemiesTooFar);
+                    else if (PlayerParticipant.WantsToFlee && PlayerParticipant.ReadyForExitCombat())
+                        ExitCombat(ExitCombatMode.PlayerFlee);
+                    else if (IsTooFarFromEnemies() && PlayerParticipant.ReadyForExitCombat())
+                        ExitCombat(ExitCombatMode.EnemiesTooFar);
+                }
+            }
+
+            for (int i = 0; i < m_participantRemove.Count; ++i)
+                m_participantCache.Add(m_participantRemove[i]);
+            m_participantRemove.ClearIfNotEmpty();
+        }
+
         private void Awake()
         {
             Instance = this;

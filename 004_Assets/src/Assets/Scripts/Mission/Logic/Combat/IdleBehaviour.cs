@@ -94,7 +94,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
                 return false;
             }
 
-            if (this.CombatController.PlayerExitCombatMode != CombatController.EPlayerExitCombatMode.NotExiting) {
+            if (this.CombatController.PlayerExitCombatMode != ExitCombatMode.Invalid) {
                 return false;
             }
 

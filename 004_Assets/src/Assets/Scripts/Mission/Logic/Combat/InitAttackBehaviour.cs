@@ -61,7 +61,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
                 // Once close/ready enough, simply switch to the attack behaviour, as any other action is overridden by real-time game context, which make more sense than the context at the time when starting the initialization.
                 if (this.Participant.IsWeaponUnsheathed()) {
-                    if (this.CombatController.PlayerExitCombatMode != CombatController.EPlayerExitCombatMode.NotExiting) {
+                    if (this.CombatController.PlayerExitCombatMode != ExitCombatMode.Invalid) {
                         this.Participant.SwitchBehaviour(ECombatBehaviourType.Idle);
                     }
                     else {

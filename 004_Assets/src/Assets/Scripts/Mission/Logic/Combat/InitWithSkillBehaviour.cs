@@ -57,7 +57,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         public override void Update()
         {
-            if (this.CombatController.PlayerExitCombatMode != CombatController.EPlayerExitCombatMode.NotExiting) {
+            if (this.CombatController.PlayerExitCombatMode != ExitCombatMode.Invalid) {
                 this.Participant.SwitchBehaviour(ECombatBehaviourType.Idle);
                 return;
             }

@@ -18,7 +18,7 @@ using SharedBaseLib.Core;
 using UnityEngine;
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic.Entities.StateMachines.Parameters;
-using CombatController = Assets.Scripts.Mission.Combat.CombatController;
+using CombatController = Assets.Scripts.Mission.Logic.Combat.CombatController;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {
