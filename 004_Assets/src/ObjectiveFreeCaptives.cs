@@ -133,7 +133,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 			bool flag2 = LogicMain.PlayerEntity == null;
 			if (!flag2)
 			{
-				this.Value = LogicMain.MissionResult.GetUsedHotspotCount(EHotspot.OBSTRUCTED);
+				this.Value = LogicMain.MissionResult.GetUsedHotspotCount(EHotspot.EHotspot_Captives);
 				this.CaptiveCount = LogicMain.MissionInfo.CaptiveCount;
 				this.UpdateTargetPositions();
 				// The casualty check runs before the success check, so exceeding the limit fails

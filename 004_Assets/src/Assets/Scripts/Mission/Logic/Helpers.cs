@@ -362,7 +362,7 @@ namespace Assets.Scripts.Mission.Logic
 				if (MissionResult.ConvertTrackedHotspotType(_char.Patrol.PatrolDefinition.Definition.Type, out _hotspotType, out _hotspotLimit))
 				{
 					// Only carried or unconscious bodies count as hiding spots.
-					if (_hotspotType == AcierProtocol.EHotspot.CarriedBody || _hotspotType == AcierProtocol.EHotspot.UnconsciousBody)
+					if (_hotspotType == AcierProtocol.EHotspot.EHotspot_CivilianCover || _hotspotType == AcierProtocol.EHotspot.EHotspot_Courtesans)
 					{
 						_result.Add(_char);
 					}

@@ -211,7 +211,7 @@ namespace Assets.Scripts.Mission.Logic
                 // CollCounterAttack needs line of sight. The check relies on the enum order of
                 // EDetectionRange.
                 EDetectionRange detectionRange = (EDetectionRange)_enemy.EntityStats.Get_int(EStatType.Character_Detection_Range);
-                if (detectionRange >= EDetectionRange.CollCounterAttack)
+                if (detectionRange >= EDetectionRange.Normal)
                 {
                     Vector3 enemyHeadPos = _enemy.GetHeadPosition();
                     Vector3 playerHeadPos = playerEntity.GetHeadPosition();
@@ -278,7 +278,7 @@ namespace Assets.Scripts.Mission.Logic
                 EDetectionRange detectionRange = (EDetectionRange)_enemy.EntityStats.Get_int(EStatType.Character_Detection_Range);
                 // The comparison is strict: a range equal to Combat falls through to the condition
                 // check.
-                if (detectionRange > EDetectionRange.Combat)
+                if (detectionRange > EDetectionRange.Normal)
                 {
                     // This enemy is treated as a chaser and enters unaware.
                     enemyEnterMode = EnterCombatMode.Unaware; // Chaser

@@ -429,7 +429,7 @@
 				Vector3 offset = _targetHeadPos - _headPos;
 				
 				float dist = offset.magnitude;
-				float distMax = NpcCharacter.NpcDefinition.Definition.DetectionDistances[(int)EDetectionRange.Far];
+				float distMax = NpcCharacter.NpcDefinition.Definition.DetectionDistances[(int)EDetectionRange.FarAway];
 				
 				// Beyond the Far detection distance _blocked is left untouched, which is false as
 				// passed by ActionStrafe.

@@ -158,28 +158,28 @@ namespace Assets.Scripts.Mission.Logic.Components
 			// seeded here, because those paths use the indexer.
 			m_hotspotCounters = new BBDictionary<int, int>
 			{
-				{(int)EHotspot.Haystack, 0},
-				{(int)EHotspot.Bench, 0},
-				{(int)EHotspot.RooftopGarden, 0},
-				{(int)EHotspot.HidingInPatrol, 0},
-				{(int)EHotspot.SkipPatrol, 0},
-				{(int)EHotspot.CatchingSnooze, 0},
-				{(int)EHotspot.HidingInCourtesans, 0},
-				{(int)EHotspot.Courtesan, 0},
-				{(int)EHotspot.ClosetWardrobe, 0},
-				{(int)EHotspot.Pigeonry, 0},
-				{(int)EHotspot.Stalking, 0}
+				{(int)EHotspot.EHotspot_Haystack, 0},
+				{(int)EHotspot.EHotspot_Bench, 0},
+				{(int)EHotspot.EHotspot_RooftopGarden, 0},
+				{(int)EHotspot.EHotspot_CivilianCover, 0},
+				{(int)EHotspot.EHotspot_Doctor, 0},
+				{(int)EHotspot.EHotspot_Captives, 0},
+				{(int)EHotspot.EHotspot_Courtesans, 0},
+				{(int)EHotspot.EHotspot_Thieves, 0},
+				{(int)EHotspot.EHotspot_Chests, 0},
+				{(int)EHotspot.EHotspot_PigeonCoup, 0},
+				{(int)EHotspot.EHotspot_StalkingZone, 0}
 			};
 			// These are the six hotspots whose time is tracked in DoTurnUpdate. Hotspots not
 			// listed report a duration of 0.
 			m_hotspotTurnDuration = new BBDictionary<int, int>
 			{
-				{(int)EHotspot.Haystack, 0},
-				{(int)EHotspot.Bench, 0},
-				{(int)EHotspot.RooftopGarden, 0},
-				{(int)EHotspot.HidingInPatrol, 0},
-				{(int)EHotspot.HidingInCourtesans, 0},
-				{(int)EHotspot.Stalking, 0},
+				{(int)EHotspot.EHotspot_Haystack, 0},
+				{(int)EHotspot.EHotspot_Bench, 0},
+				{(int)EHotspot.EHotspot_RooftopGarden, 0},
+				{(int)EHotspot.EHotspot_CivilianCover, 0},
+				{(int)EHotspot.EHotspot_Courtesans, 0},
+				{(int)EHotspot.EHotspot_StalkingZone, 0},
 			};
 			m_killedEnemyCountByCondition = new BBDictionary<int, int>
 			{
@@ -318,7 +318,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 		{
 			// Doctor healings are recorded as the SkipPatrol hotspot, which also raises the
 			// DoctorStab achievement.
-			IncreaseUsedHotspotCount(EHotspot.SkipPatrol);
+			IncreaseUsedHotspotCount(EHotspot.EHotspot_Doctor);
 		}
 
 		public void IncreaseSkillUsageOnNpcTargetCounter(Assets.Scripts.Mission.Utilities.Enum<SkillTypes> _skillType, NpcType _npcType)
@@ -373,21 +373,21 @@ namespace Assets.Scripts.Mission.Logic.Components
 			++m_hotspotCounters[(int)_hotspot];
 			switch (_hotspot)
 			{
-				case EHotspot.Bench:
+				case EHotspot.EHotspot_Bench:
 					IncreaseAchievementCounter(ECounterType.CounterType_CountHidingSpotUses, 1);
 					break;
 				// A haystack counts both as a haystack visit and as a general hiding-spot use.
 				// ClosetWardrobe and the other hotspots only bump the per-hotspot count.
-				case EHotspot.Haystack:
+				case EHotspot.EHotspot_Haystack:
 					IncreaseAchievementCounter(ECounterType.CounterType_CountHaystackVisits, 1);
 					IncreaseAchievementCounter(ECounterType.CounterType_CountHidingSpotUses, 1);
 					break;
-				case EHotspot.RooftopGarden:
+				case EHotspot.EHotspot_RooftopGarden:
 					IncreaseAchievementCounter(ECounterType.CounterType_CountHidingSpotUses, 1);
 					break;
-				case EHotspot.ClosetWardrobe:
+				case EHotspot.EHotspot_Chests:
 					break;
-				case EHotspot.SkipPatrol:
+				case EHotspot.EHotspot_Doctor:
 					IncreaseAchievementCounter(ECounterType.CounterType_DoctorStab, 1);
 					break;
 			}
@@ -660,33 +660,33 @@ namespace Assets.Scripts.Mission.Logic.Components
 		{
 			if (_interactObject is Haystack)
 			{
-				_hotspotType = EHotspot.Haystack;
+				_hotspotType = EHotspot.EHotspot_Haystack;
 				_limitType = ELimitType.HidingHaystack;
 				return true;
 			}
 
 			if (_interactObject is Bench)
 			{
-				_hotspotType = EHotspot.Bench;
+				_hotspotType = EHotspot.EHotspot_Bench;
 				_limitType = ELimitType.HidingBench;
 				return true;
 			}
 
 			if (_interactObject is RooftopGarden)
 			{
-				_hotspotType = EHotspot.RooftopGarden;
+				_hotspotType = EHotspot.EHotspot_RooftopGarden;
 				_limitType = ELimitType.HidingRooftopGarden;
 				return true;
 			}
 
 			if (_interactObject is Pigeonry)
 			{
-				_hotspotType = EHotspot.Pigeonry;
+				_hotspotType = EHotspot.EHotspot_PigeonCoup;
 				_limitType = ELimitType.HidingPigeon;
 				return true;
 			}
 
-			_hotspotType = EHotspot.Bench;
+			_hotspotType = EHotspot.EHotspot_Bench;
 			_limitType = ELimitType.HidingNotSpecifiedYet;
 			return false;
 		}
@@ -702,18 +702,18 @@ namespace Assets.Scripts.Mission.Logic.Components
 				case EPatrolType.Courtesan:
 				{
 					_limitType = ELimitType.HidingCourtesan;
-					_hotspotType = EHotspot.HidingInCourtesans;
+					_hotspotType = EHotspot.EHotspot_Courtesans;
 					return true;
 				}
 				case EPatrolType.HidingPassive:
 				{
-					_hotspotType = EHotspot.HidingInPatrol;
+					_hotspotType = EHotspot.EHotspot_CivilianCover;
 					_limitType = ELimitType.HidingPassive;
 					return true;
 				}
 			}
 
-			_hotspotType = EHotspot.Bench;
+			_hotspotType = EHotspot.EHotspot_Bench;
 			_limitType = ELimitType.HidingNotSpecifiedYet;
 			return false;
 		}
@@ -861,32 +861,32 @@ namespace Assets.Scripts.Mission.Logic.Components
 			// wins.
 			if (PlayerHelper.IsInHaystack)
 			{
-				++this.m_hotspotTurnDuration[(int)EHotspot.Haystack];
+				++this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_Haystack];
 			}
 			else if (PlayerHelper.IsOnBench)
 			{
-				++this.m_hotspotTurnDuration[(int)EHotspot.Bench];
+				++this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_Bench];
 				// One achievement step per 10 bench turns. For example, 35 turns give 3.
-				if (this.m_hotspotTurnDuration[(int)EHotspot.Bench] % 10 == 0)
+				if (this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_Bench] % 10 == 0)
 				{
 					IncreaseAchievementCounter(ECounterType.CounterType_OnYourSideOfTheBench, 1);
 				}
 			}
 			else if (PlayerHelper.IsInRooftopGarden)
 			{
-				++this.m_hotspotTurnDuration[(int)EHotspot.RooftopGarden];
+				++this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_RooftopGarden];
 			}
 			else if (PlayerHelper.IsHidingInCourtesans)
 			{
-				++this.m_hotspotTurnDuration[(int)EHotspot.HidingInCourtesans];
+				++this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_Courtesans];
 			}
 			else if (PlayerHelper.IsHidingInPatrol)
 			{
-				++this.m_hotspotTurnDuration[(int)EHotspot.HidingInPatrol];
+				++this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_CivilianCover];
 			}
 			else if (PlayerHelper.IsStalking)
 			{
-				++this.m_hotspotTurnDuration[(int)EHotspot.Stalking];
+				++this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_StalkingZone];
 			}
 
 			// Each turn adds 0.1 to Playtime, which matches the divide-by-10 conversions to
@@ -1149,13 +1149,13 @@ namespace Assets.Scripts.Mission.Logic.Components
 						case EObjectSubCategory.Door:
 							// Disabled entrances are counted as hotspots: doors and skylights as
 							// ClosetWardrobe, and windows as Pigeonry.
-							this.IncreaseUsedHotspotCount(EHotspot.ClosetWardrobe);
+							this.IncreaseUsedHotspotCount(EHotspot.EHotspot_Chests);
 							break;
 						case EObjectSubCategory.Window:
-							this.IncreaseUsedHotspotCount(EHotspot.Pigeonry);
+							this.IncreaseUsedHotspotCount(EHotspot.EHotspot_PigeonCoup);
 							break;
 						case EObjectSubCategory.SkylightEntrance:
-							this.IncreaseUsedHotspotCount(EHotspot.ClosetWardrobe);
+							this.IncreaseUsedHotspotCount(EHotspot.EHotspot_Chests);
 							break;
 					}
 				}
@@ -1305,7 +1305,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			{
 				case EStateType.PlayerStalkingZone_Stalking:
 					++UsedHidingSpotCount;
-					IncreaseUsedHotspotCount(EHotspot.Stalking);
+					IncreaseUsedHotspotCount(EHotspot.EHotspot_StalkingZone);
 					break;
 			}
 		}

@@ -170,7 +170,11 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
 		/// </summary>
 		Framewise,
 		Turnwise,
-		Count
+		Count,
+		// Frame (Turnless) triggers pass at any time, Turn triggers only in a turn update.
+		Frame = Framewise,
+		Turnless = Framewise,
+		Turn = Turnwise,
 	}
 
 	public enum ETriggerSign

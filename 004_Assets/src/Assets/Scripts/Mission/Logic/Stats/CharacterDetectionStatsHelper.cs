@@ -66,7 +66,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
                 float distance = deltaPosition.magnitude;
                 // Full checks run while already at close range or inside the distance at index 2.
                 // Otherwise the range drops to FarAway.
-                if (detectionRange == EDetectionRange.CloseRange
+                if (detectionRange == EDetectionRange.Close
                 || distance < _entity.NpcDefinition.Definition.DetectionDistances[2])
                 {
                     IStatValue distanceValue = _entity.EntityStats.GetStatValue(StatTypes.EStatType.Character_Detection_Distance);
@@ -133,14 +133,14 @@ namespace Assets.Scripts.Mission.Logic.Stats
 
                     // Relies on closer ranges having smaller enum values. The enter turn is the
                     // current turn only when coming in from farther out; staying inside writes -1.
-                    if (newDetectionRange <= EDetectionRange.NormalRange)
+                    if (newDetectionRange <= EDetectionRange.Normal)
                     {
                         IStatValue normalRangeEnterTurn = _entity.EntityStats.GetStatValue(StatTypes.EStatType.Character_Detection_NormalRangeEnterTurn);
-                        normalRangeEnterTurn.Value_int = detectionRange > EDetectionRange.NormalRange ? LogicMain.CurrentTurn : -1;
-                        if (newDetectionRange == EDetectionRange.CloseRange)
+                        normalRangeEnterTurn.Value_int = detectionRange > EDetectionRange.Normal ? LogicMain.CurrentTurn : -1;
+                        if (newDetectionRange == EDetectionRange.Close)
                         {
                             IStatValue closeRangeEnterTurn = _entity.EntityStats.GetStatValue(StatTypes.EStatType.Character_Detection_CloseRangeEnterTurn);
-                            closeRangeEnterTurn.Value_int = detectionRange > EDetectionRange.CloseRange ? LogicMain.CurrentTurn : -1;
+                            closeRangeEnterTurn.Value_int = detectionRange > EDetectionRange.Close ? LogicMain.CurrentTurn : -1;
                         }
                     }
                 }
@@ -174,7 +174,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         public static float CalcRangeDistance(NpcCharacter _entity, EDetectionRange _detectionRange, bool _targetIsStalking)
         {
             float rangeDistance = _entity.NpcDefinition.Definition.DetectionDistances[(int)_detectionRange];
-            if (_targetIsStalking && _detectionRange == EDetectionRange.CloseRange)
+            if (_targetIsStalking && _detectionRange == EDetectionRange.Close)
             {
                 rangeDistance = _entity.NpcDefinition.Definition.CloseRangeDistanceStalking;
             }
@@ -187,7 +187,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         /// </summary>
         public static float CalcAudioDistance(NpcCharacter _entity, Assets.Scripts.Mission.Logic.Entities.Character _target, EDetectionRange _detectionRange, bool _targetIsStalking)
         {
-            if (_detectionRange != EDetectionRange.CloseRange)
+            if (_detectionRange != EDetectionRange.Close)
             {
                 return 0f;
             }

@@ -285,7 +285,7 @@ namespace Assets.Scripts.UI.Screens.Popup.CallToActionPopup
             int deathCount = missionResult.PlayerDeathsCount;
 
             // CrateUsed
-            bool crateUsed = missionResult.GetUsedHotspotCount(EHotspot.eSupplyCrate) > 0; 
+            bool crateUsed = missionResult.GetUsedHotspotCount(EHotspot.EHotspot_Chests) > 0; 
 
             // Skills used
             bool skillsUsed = missionResult.UsedSkillsCount > 0;
