@@ -10,7 +10,7 @@ using Assets.Scripts.Mission.Logic.Messengers;
 using Assets.Scripts.Mission.Logic.Network.Acier;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Mission.Logic
                 // When the player is already fighting, the enemy only joins the running combat,
                 // and only while no player exit mode is set. The result of AddParticipant is
                 // returned as is.
-                if (CombatController.Instance.PlayerExitCombatMode == EPlayerExitCombatMode.None)
+                if (CombatController.Instance.PlayerExitCombatMode == Combat.ExitCombatMode.Invalid)
                 {
                     // Manage-EnterObservationInCombat
                     return CombatController.Instance.AddParticipant(_enemy, EnterCombatMode.Normal);
@@ -211,7 +211,7 @@ namespace Assets.Scripts.Mission.Logic
                 // CollCounterAttack needs line of sight. The check relies on the enum order of
                 // EDetectionRange.
                 EDetectionRange detectionRange = (EDetectionRange)_enemy.EntityStats.Get_int(EStatType.Character_Detection_Range);
-                if (detectionRange >= EDetectionRange.CollCounterAttack)
+                if (detectionRange >= EDetectionRange.Normal)
                 {
                     Vector3 enemyHeadPos = _enemy.GetHeadPosition();
                     Vector3 playerHeadPos = playerEntity.GetHeadPosition();
@@ -278,7 +278,7 @@ namespace Assets.Scripts.Mission.Logic
                 EDetectionRange detectionRange = (EDetectionRange)_enemy.EntityStats.Get_int(EStatType.Character_Detection_Range);
                 // The comparison is strict: a range equal to Combat falls through to the condition
                 // check.
-                if (detectionRange > EDetectionRange.Combat)
+                if (detectionRange > EDetectionRange.Normal)
                 {
                     // This enemy is treated as a chaser and enters unaware.
                     enemyEnterMode = EnterCombatMode.Unaware; // Chaser
