@@ -2,7 +2,6 @@ using FensaZa;
 using Assets.Scripts.Engine;
 using Assets.Scripts.UI;
 using Database;
-using I2.Loc;
 using SolraDor;
 using UnityEngine;
 using SharedBaseLib.Log;

@@ -14,7 +14,6 @@ using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.SubTitle;
 using Assets.Scripts.UI.Tutorial;
-using ControlFreak;
 using Database;
 using Database.DynamicDatabase;
 using AcierProtocol;

@@ -2,7 +2,6 @@ using Assets.Scripts.Mission.AI.Formations;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using HighlightingSystem;
 using UnityEngine;
 using SolraDor.Utils;
 

@@ -12,7 +12,6 @@ using SolraDor;
 using SolraDor.BodyState;
 using UnityEngine;
 using VallaraSharedModelLib.Entities;
-using XInputDotNetPure;
 using SolraDor.UI;
 using CommNetwork;
 using SolraDor.Utils;

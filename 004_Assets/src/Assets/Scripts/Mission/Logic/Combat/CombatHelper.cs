@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using ScionEngine;
 using SharedBaseLib.System;
 using UnityEngine;
 using Assets.Scripts.Animation;

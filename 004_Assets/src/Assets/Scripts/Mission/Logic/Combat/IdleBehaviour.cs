@@ -5,7 +5,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission;
     using Mission.Logic.States;
     using Mission.UI.LogicInterface;
-    using RAIN.Core;
     using UnityEngine;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission.Logic.Entities;
     using Mission.Logic.Utilities;
     using Mission.UI.LogicInterface;
-    using RAIN.Core;
     using UnityEngine;
 
     /// <summary>

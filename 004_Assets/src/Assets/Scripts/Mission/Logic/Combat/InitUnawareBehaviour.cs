@@ -3,7 +3,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Animation;
     using Assets.Scripts.Engine;
     using Mission.Utilities.ControlLogic.InteractionType;
-    using RAIN.Core;
 
     /// <summary>
     /// Holds the participant in combat idle, without acting, while its current target is actively

@@ -7,8 +7,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission.Logic.Utilities;
     using Mission.UI.LogicInterface;
     using Mission.Utilities;
-    using Pathfinding;
-    using RAIN.Core;
     using UnityEngine;
 
     /// <summary>

@@ -9,7 +9,6 @@ using Assets.Scripts.UI.Screens.MysteryBox;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Database;
-using TMPro;
 using SolraDor.Utils;
 using UnityEngine;
 

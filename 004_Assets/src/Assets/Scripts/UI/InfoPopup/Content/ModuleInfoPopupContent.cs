@@ -8,7 +8,6 @@ using Assets.Scripts.UI.Screens.ModuleScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using TMPro;
 using SolraDor.Utils;
 using UnityEngine;
 
