@@ -1,5 +1,5 @@
 using Assets.Scripts.Animation;
-using FensaZa.ProtocolCommunication;
+using FensaZa.Communication;
 using AcierProtocol.CommonProtocol;
 using SolraDor;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using FensaZa.ProtocolCommunication;
+using FensaZa.Communication;
 using AcierProtocol.CommonProtocol;
 using Assets.Scripts.Animation;
 

@@ -54,7 +54,7 @@ namespace FensaZa.AssetBundles
 
 			internal BundleInfo(IProvider _requester, string _url, AssetBundleData.AssetBundleInfo _info)
 			{
-                FullURL = GameFolders.GetTorbevoDataURL(_url, _info.URL);
+                FullURL = GameFolders.GetAcierDataURL(_url, _info.URL);
 				Requesters.Add(_requester);
 				Info = _info;
 				BaseURL = _url;
@@ -78,7 +78,7 @@ namespace FensaZa.AssetBundles
 					}
 
 					Loading = true;
-                    var fullUrl = GameFolders.GetTorbevoDataURL(BaseURL, Info.URL);
+                    var fullUrl = GameFolders.GetAcierDataURL(BaseURL, Info.URL);
                     var cacheEntry = Manager.Instance.GetEntry(fullUrl, (uint)Info.BuildNumber);
 					switch (Info.Type)
 					{
@@ -126,7 +126,7 @@ namespace FensaZa.AssetBundles
 				if (Unloaded)
                 {
 				    Loading = true;
-                    var fullUrl = GameFolders.GetTorbevoDataURL(BaseURL, Info.URL);
+                    var fullUrl = GameFolders.GetAcierDataURL(BaseURL, Info.URL);
                     var cacheEntry = (ZippedItem)Manager.Instance.GetEntry(fullUrl, (uint)Info.BuildNumber);
 					Bundle = AssetBundle.CreateFromFile(cacheEntry.CacheFile);
                     Unloaded = false;
@@ -482,6 +482,21 @@ namespace FensaZa.AssetBundles
 			return null;
 		}
 		
+		// load single asset at once, loading an unloaded bundle first (as GetMainAsset does)
+		public T LoadAsset<T>(AssetBundleData.AssetBundleInfo _bundleInfo, string _name) where T : UnityEngine.Object
+		{
+			BundleInfo item = null;
+			if(GetBundleInfo(_bundleInfo, out item))
+			{
+				if (item.Unloaded)
+					item.Load();
+				if (item.LoadOnDemand)
+					CheckAutoUnload();
+				return item.Bundle.LoadAsset<T>(_name);
+			}
+			return null;
+		}
+
 		// load single asset
 		public AsyncLoadResult<T> LoadAssetAsync<T>(AssetBundleData.AssetBundleInfo _bundleInfo, string _name) where T : UnityEngine.Object
 		{

@@ -11,7 +11,10 @@ namespace FensaZa.Communication
         {
             InProgress,
             Suceeded,
-            Failed
+            Failed,
+            Processing = InProgress,
+            Success = Suceeded,
+            Succeeded = Suceeded
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using Assets.Scripts.Animation.States;
-using FensaZa.ProtocolCommunication;
+using FensaZa.Communication;
 using UnityEngine;
 
 namespace Assets.Scripts.Animation.Tasks

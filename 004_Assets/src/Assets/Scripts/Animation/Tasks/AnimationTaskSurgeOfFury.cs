@@ -1,5 +1,5 @@
 using Assets.Scripts.Animation.States;
-using FensaZa.ProtocolCommunication;
+using FensaZa.Communication;
 using AcierProtocol.CommonProtocol;
 using Assets.Scripts.Mission.Logic;
 
