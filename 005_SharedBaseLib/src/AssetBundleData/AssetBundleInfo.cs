@@ -35,6 +35,7 @@ namespace AssetBundleData
 
         public void Serialize(DataSerializerBase _s)
         {
+            _s.SerializeBeginNode("AssetBundleInfo");
             BundleId = _s.SerializeInt32("BundleId", BundleId);
             URL = _s.SerializeString("URL", URL);
             BuildNumber = _s.SerializeInt32("BuildNumber", BuildNumber);
@@ -43,6 +44,7 @@ namespace AssetBundleData
             Quality = (EQualityAssetBundle)_s.SerializeEnum("Quality", typeof(EQualityAssetBundle), (int)Quality);
             AssetBundleHash = _s.SerializeString("AssetBundleHash", AssetBundleHash);
             EnforceLoading = _s.SerializeBool("EnforceLoading", EnforceLoading);
+            _s.SerializeEndNode();
         }
 
         public override string ToString()

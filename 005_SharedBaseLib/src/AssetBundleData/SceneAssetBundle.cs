@@ -26,9 +26,7 @@ namespace AssetBundleData
             {
                 if (_s.Mode == EMode.EMode_Read)
                     AssetBundleInfos.Add(new AssetBundleInfo());
-                _s.SerializeBeginNode("AssetBundleInfo");
                 AssetBundleInfos[i].Serialize(_s);
-                _s.SerializeEndNode();
             }
             _s.SerializeEndNode();
         }

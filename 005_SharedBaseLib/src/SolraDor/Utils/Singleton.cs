@@ -2,11 +2,17 @@ namespace SolraDor.Utils
 {
     /// <summary>
     /// One instance per type: made by Initialize, or on first use of Instance, and dropped by
-    /// Shutdown, which calls OnDestroy on it.
+    /// Shutdown, which calls OnDestroy on it. The instance is registered before its own constructor
+    /// body runs, so that constructor may already reach Instance.
     /// </summary>
     public class Singleton<T> where T : class, new()
     {
         private static T ms_instance;
+
+        protected Singleton()
+        {
+            ms_instance = this as T;
+        }
 
         public static T Instance
         {
