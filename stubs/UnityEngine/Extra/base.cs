@@ -1,6 +1,11 @@
 // Part of the Unity engine stand-in: members parts 005/006 need beyond stage 1.
 namespace UnityEngine
 {
+	public partial struct Bounds
+	{
+		public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
+	}
+
 	public partial struct Vector4
 	{
 		public Vector4 normalized
