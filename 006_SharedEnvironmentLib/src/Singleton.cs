@@ -2,7 +2,7 @@
 /// <summary>
 /// Holds one instance, made when the type is first initialised.
 /// </summary>
-public class Singleton<T>
+internal class Singleton<T> // internal: the game binds Singleton<T> to SolraDor.Utils.Singleton<T>
     where T : class, new()
 {
     public static readonly T Instance = new T();
