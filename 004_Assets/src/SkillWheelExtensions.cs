@@ -41,7 +41,7 @@ using UnityEngine;
             return null;
         }
 
-        public static void SetIcon(UITexture icon, int tierID, EClassTypeId AvatarType)
+        public static void SetIcon(this UITexture icon, int tierID, EClassTypeId AvatarType)
         {
             UISkillId skillID = GetSkillID(tierID,AvatarType);
             
@@ -57,7 +57,7 @@ using UnityEngine;
         /// Sets only the pressed (IconDown) texture. When pressed is false, the icon is left as it
         /// is.
         /// </summary>
-        public static void SetIcon(UITexture icon, int tierID, bool pressed, EClassTypeId AvatarType)
+        public static void SetIcon(this UITexture icon, int tierID, bool pressed, EClassTypeId AvatarType)
         {
             UISkillId skillID = GetSkillID(tierID,AvatarType);
             

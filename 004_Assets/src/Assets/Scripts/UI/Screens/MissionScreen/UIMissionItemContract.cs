@@ -104,7 +104,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 		public void SetupTweenersForAnimation(bool _fadeIn)
 		{
 			UIWidget component = base.GetComponent<UIWidget>();
-			float num = component.GetOffscreenPositionX(UIUtil.ESide.Right) * 1.2f;
+			float num = UIUtil.GetOffscreenPositionX(component, UIUtil.ESide.Right) * 1.2f;
 			if (_fadeIn)
 			{
 				this.m_itemTweenPosition.to = Vector3.zero;
@@ -197,7 +197,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 			}
 			this.m_title.text = text;
 			this.m_level.text = string.Empty;
-			this.m_objctiveIcon.UpdateMissionIconByMissionObjectiveType(this.MissionData.missionKind, false, null);
+			UIMissionUtil.UpdateMissionIconByMissionObjectiveType(this.m_objctiveIcon, this.MissionData.missionKind, false, null);
 			// Elite missions swap the objective icon container for the elite frame.
 			this.m_objctiveIconContainer.enabled = !this.IsElite;
 			this.m_objectiveEliteFrame.enabled = this.IsElite;
