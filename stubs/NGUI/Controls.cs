@@ -135,11 +135,12 @@ public partial class UIToggle : UIWidgetContainer
 	void OnEnable() { list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
+	// Takes the starting state without running onChange; an active one turns the rest of its group off.
 	void Start()
 	{
 		mStarted = true;
 		mIsActive = !startsActive;
-		Set(startsActive);
+		if (startsActive) Set(true); else mIsActive = false;
 	}
 
 	void OnClick() { if (enabled) value = !value; }

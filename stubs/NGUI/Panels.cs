@@ -297,7 +297,7 @@ public partial class UIScrollView : MonoBehaviour
 		MoveRelative(mTrans.InverseTransformPoint(absolute) - mTrans.InverseTransformPoint(Vector3.zero));
 	}
 
-	public bool RestrictWithinBounds(bool instant) { return RestrictWithinBounds(instant, true, true); }
+	public bool RestrictWithinBounds(bool instant) { return RestrictWithinBounds(instant, canMoveHorizontally, canMoveVertically); }
 
 	public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
 	{

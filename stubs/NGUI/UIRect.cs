@@ -28,7 +28,7 @@ public abstract partial class UIRect : MonoBehaviour
 		// Position of this anchor's line in the space of 'relativeTo' (the anchored rect's parent).
 		public float Line(Transform relativeTo, bool horizontal)
 		{
-			if (rect == null && target != null) rect = target.GetComponent<UIRect>();
+			if (rect == null || rect.transform != target) rect = target.GetComponent<UIRect>();
 			Vector3[] c = rect != null ? rect.worldCorners : new[] { target.position, target.position, target.position, target.position };
 			Vector3 a = relativeTo != null ? relativeTo.InverseTransformPoint(c[0]) : c[0];
 			Vector3 b = relativeTo != null ? relativeTo.InverseTransformPoint(c[2]) : c[2];
