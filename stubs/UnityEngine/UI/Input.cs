@@ -54,22 +54,4 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "") =>
 			new TouchScreenKeyboard { text = text };
 	}
-
-	/// <summary>The Java side exists only on Android: calls do nothing and answer the default.</summary>
-	public partial class AndroidJavaObject : System.IDisposable
-	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => default(T);
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) => default(T);
-		public T Get<T>(string fieldName) => default(T);
-		public T GetStatic<T>(string fieldName) => default(T);
-		public void Dispose() { }
-	}
-
-	public partial class AndroidJavaClass : AndroidJavaObject
-	{
-		public AndroidJavaClass(string className) : base(className) { }
-	}
 }
