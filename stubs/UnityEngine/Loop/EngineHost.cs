@@ -30,7 +30,8 @@ namespace UnityEngine
 		public static string PersistentDataPath { get => persistent ?? Path.Combine(dataFolder, "Persistent"); set { persistent = value; PlayerPrefs.Reload(); } }
 		public static string StreamingAssetsPath { get => streaming ?? Path.Combine(dataFolder, "StreamingAssets"); set => streaming = value; }
 		/// <summary>The folder Resources.Load reads from.</summary>
-		public static string ResourcesFolder { get; set; }
+		public static string ResourcesFolder { get => resources; set { resources = value; Resources.Forget(); } }
+		static string resources;
 		/// <summary>The fixed length of a frame, in game seconds.</summary>
 		public static float FrameTime { get; set; } = 1f / 30f;
 		public static bool QuitRequested { get; internal set; }
@@ -51,6 +52,7 @@ namespace UnityEngine
 			QuitRequested = quitSent = false;
 			Random.seed = 0;
 			Application.ResetLevel();
+			Resources.Forget();
 			PlayerPrefs.Reload();
 		}
 

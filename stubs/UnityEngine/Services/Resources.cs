@@ -33,6 +33,8 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv", ".html", ".htm", ".yaml", ".fnt" };
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
+		internal static void Forget() => loaded.Clear();
+
 		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 		public static Object Load(string path, Type systemTypeInstance)
