@@ -53,14 +53,12 @@ namespace UnityEngine
 			if (isAsset || destroyed) return;
 			var p = m_Transform.parent;
 			bool now = activeSelfFlag && (p == null || p.gameObject.activeCache);
-			if (now != activeCache)
+			if (now == activeCache) return;
+			activeCache = now;
+			foreach (var c in components.ToArray())
 			{
-				activeCache = now;
-				foreach (var c in components.ToArray())
-				{
-					if (destroyed || activeCache != now) return;
-					if (!c.destroyed) { if (now) c.Activate(); else c.Deactivate(); }
-				}
+				if (destroyed || activeCache != now) return;
+				if (!c.destroyed) { if (now) c.Activate(); else c.Deactivate(); }
 			}
 			foreach (var child in m_Transform.children.ToArray()) child.gameObject.RefreshActive();
 		}

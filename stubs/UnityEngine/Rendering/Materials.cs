@@ -34,6 +34,7 @@ namespace UnityEngine
 		Dictionary<string, object> props = new Dictionary<string, object>();
 		List<string> keywords = new List<string>();
 
+		Material() : this((Shader)null) { }
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source) { CopyPropertiesFromMaterial(source); shader = source.shader; name = source.name; renderQueue = source.renderQueue; }
 		public Material(string contents) { shader = new Shader { name = contents }; }

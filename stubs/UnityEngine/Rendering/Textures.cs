@@ -21,6 +21,7 @@ namespace UnityEngine
 	{
 		Color[] pixels;
 
+		Texture2D() : this(0, 0) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{

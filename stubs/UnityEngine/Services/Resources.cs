@@ -74,9 +74,7 @@ namespace UnityEngine
 				return want.IsAbstract ? null : go.AddComponent(want);
 			}
 			if (want == typeof(TextAsset) || want.IsAbstract) return null;
-			Object o;
-			try { o = (Object)Activator.CreateInstance(want, true); }
-			catch (MissingMethodException) { o = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(want); }
+			var o = (Object)Activator.CreateInstance(want, true);
 			o.name = name;
 			return o;
 		}
