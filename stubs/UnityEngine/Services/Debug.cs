@@ -8,14 +8,10 @@ namespace UnityEngine
 	public static partial class Debug
 	{
 
-		/// <summary>Every line logged, after it is written (a host or a test may listen).</summary>
-		public static event Action<string, LogType> Logged;
-
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
-			Logged?.Invoke(text, type);
 		}
 
 		public static void Log(object message) => Write(LogType.Log, message);
