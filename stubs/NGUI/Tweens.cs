@@ -47,8 +47,6 @@ public abstract partial class UITweener : MonoBehaviour
 
 	public AnimationOrTween.Direction direction { get { return amountPerDelta < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
-	protected virtual void Start() { Update(); }
-
 	// Advances the factor by the elapsed time (after the delay) and samples; a finished 'Once' tween
 	// disables itself and runs onFinished.
 	protected virtual void Update()
