@@ -1,11 +1,10 @@
 using Xunit;
 
+// The engine stand-in's loop, its time and the game's singletons are global to the process: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Acier.Tests
 {
-    /// <summary>
-    /// Tests that run the engine stand-in's loop and the game's singletons on it (asset bundles, cache,
-    /// providers): one at a time, after the others, since those are global to the process.
-    /// </summary>
     [CollectionDefinition("Engine", DisableParallelization = true)]
     public class EngineCollection
     {
