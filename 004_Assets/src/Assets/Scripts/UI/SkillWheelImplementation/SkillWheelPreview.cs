@@ -12,7 +12,7 @@ using SharedBaseLib.Core;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 namespace Assets.Scripts.UI.SkillWheelImplementation {
     /// <summary>
     /// Shows the current assassin's wheel skills in small icons. Refreshes on activation, on
