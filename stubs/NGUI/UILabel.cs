@@ -123,7 +123,7 @@ public static partial class NGUIText
 
 	public static string EscapeSymbols(string text) { return text != null ? text.Replace("[", "[[]") : null; }
 
-	// Drops [..] markup (colours, [b], [url=..], [-]) and keeps the escaped '[' of "[[]".
+	// Drops the markup and keeps the escaped '[' of "[[]".
 	public static string StripSymbols(string text)
 	{
 		if (string.IsNullOrEmpty(text)) return text ?? "";
@@ -134,11 +134,21 @@ public static partial class NGUIText
 			{
 				if (string.CompareOrdinal(text, i, "[[]", 0, 3) == 0) { sb.Append('['); i += 2; continue; }
 				int e = text.IndexOf(']', i);
-				if (e > i && e - i < 32 && text.IndexOf('\n', i, e - i) < 0) { i = e; continue; }
+				if (e > i && IsMarkup(text.Substring(i + 1, e - i - 1))) { i = e; continue; }
 			}
 			sb.Append(text[i]);
 		}
 		return sb.ToString();
+	}
+
+	// Colours ([rrggbb], [rrggbbaa], [-]), styles ([b], [/i], [sub], ...) and links ([url=..], [/url]).
+	static bool IsMarkup(string tag)
+	{
+		if (tag == "-" || tag.StartsWith("url=")) return true;
+		switch (tag.TrimStart('/')) { case "b": case "i": case "u": case "s": case "c": case "sub": case "sup": case "url": return true; }
+		if (tag.Length != 6 && tag.Length != 8) return false;
+		foreach (char ch in tag) if (!System.Uri.IsHexDigit(ch)) return false;
+		return true;
 	}
 
 	public static Vector2 CalculatePrintedSize(string text, int fontSize, int spacingX, int spacingY)
