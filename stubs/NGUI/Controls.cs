@@ -126,12 +126,6 @@ public partial class UIToggle : UIWidgetContainer
 		set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone) Set(value); }
 	}
 
-	public static UIToggle GetActiveToggle(int group)
-	{
-		foreach (UIToggle t in list) if (t != null && t.group == group && t.mIsActive) return t;
-		return null;
-	}
-
 	void OnEnable() { list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
@@ -253,14 +247,6 @@ public partial class UIInput : MonoBehaviour
 		}
 	}
 
-	public void Submit()
-	{
-		if (current != null) return;
-		current = this;
-		EventDelegate.Execute(onSubmit);
-		current = null;
-	}
-
 	protected void ExecuteOnChange()
 	{
 		if (current != null) return;
@@ -294,14 +280,8 @@ public partial class UIEventTrigger : MonoBehaviour
 {
 	public static UIEventTrigger current;
 
-	public List<EventDelegate> onHoverOver = new List<EventDelegate>();
-	public List<EventDelegate> onHoverOut = new List<EventDelegate>();
 	public List<EventDelegate> onPress = new List<EventDelegate>();
-	public List<EventDelegate> onRelease = new List<EventDelegate>();
-	public List<EventDelegate> onSelect = new List<EventDelegate>();
-	public List<EventDelegate> onDeselect = new List<EventDelegate>();
 	public List<EventDelegate> onClick = new List<EventDelegate>();
-	public List<EventDelegate> onDoubleClick = new List<EventDelegate>();
 
 	void Run(List<EventDelegate> list)
 	{
@@ -311,9 +291,6 @@ public partial class UIEventTrigger : MonoBehaviour
 		current = null;
 	}
 
-	void OnHover(bool isOver) { Run(isOver ? onHoverOver : onHoverOut); }
-	void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
-	void OnSelect(bool selected) { Run(selected ? onSelect : onDeselect); }
+	void OnPress(bool pressed) { if (pressed) Run(onPress); }
 	void OnClick() { Run(onClick); }
-	void OnDoubleClick() { Run(onDoubleClick); }
 }

@@ -18,7 +18,6 @@ public partial class UITable : UIWidgetContainer
 	public Vector2 padding = Vector2.zero;
 	public ELockReposition RepositionOption = ELockReposition.None;
 	public OnReposition onReposition;
-	public System.Comparison<Transform> onCustomSort;
 
 	protected UIPanel mPanel;
 	protected bool mInitDone;
@@ -55,7 +54,6 @@ public partial class UITable : UIWidgetContainer
 		if (sorting == Sorting.Alphabetic) list.Sort(UIGrid.SortByName);
 		else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-		else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
 	}
 
 	protected virtual void Start()

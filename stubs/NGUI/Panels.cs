@@ -29,8 +29,6 @@ public partial class UIPanel : UIRect
 
 	public UIDrawCall.Clipping clipping { get { return mClipping; } set { if (mClipping != value) { mClipping = value; Moved(); } } }
 
-	public bool hasClipping { get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; } }
-
 	public Vector2 clipSoftness { get { return mClipSoftness; } set { mClipSoftness = value; } }
 
 	public Vector2 clipOffset { get { return mClipOffset; } set { if (mClipOffset != value) { mClipOffset = value; Moved(); } } }
@@ -128,21 +126,9 @@ public partial class UIRoot : MonoBehaviour
 	public static List<UIRoot> list = new List<UIRoot>();
 
 	public Scaling scalingStyle = Scaling.Flexible;
-	public int manualWidth = 1280;
 	public int manualHeight = 720;
-	public int minimumHeight = 320;
-	public int maximumHeight = 1536;
 
-	public int activeHeight
-	{
-		get
-		{
-			if (scalingStyle == Scaling.Flexible) return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight);
-			return manualHeight;
-		}
-	}
-
-	public float pixelSizeAdjustment { get { return (float)activeHeight / Mathf.Max(1, Screen.height); } }
+	public int activeHeight { get { return scalingStyle == Scaling.Flexible ? Screen.height : manualHeight; } }
 
 	protected virtual void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	protected virtual void OnDisable() { list.Remove(this); }
@@ -153,10 +139,6 @@ public partial class UICamera : MonoBehaviour
 	public partial class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 lastPos;
-		public Vector2 delta;
-		public GameObject current;
-		public GameObject pressed;
 		public bool dragStarted;
 	}
 
@@ -169,7 +151,6 @@ public partial class UICamera : MonoBehaviour
 
 	public bool useMouse = true;
 	public bool useTouch = true;
-	public LayerMask eventReceiverMask = -1;
 
 	// Selecting an object sends OnSelect(false) to the old one and OnSelect(true) to the new one.
 	public static GameObject selectedObject
@@ -233,8 +214,6 @@ public partial class UIScrollView : MonoBehaviour
 	public bool restrictWithinPanel = true;
 	public bool disableDragIfFits;
 	public bool deactivateDrag;
-	public Vector2 customMovement = new Vector2(1f, 0f);
-	public UIProgressBar horizontalScrollBar;
 	public UIProgressBar verticalScrollBar;
 	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;
@@ -264,8 +243,8 @@ public partial class UIScrollView : MonoBehaviour
 		}
 	}
 
-	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.x != 0f); } }
-	public bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.y != 0f); } }
+	public bool canMoveHorizontally { get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; } }
+	public bool canMoveVertically { get { return movement == Movement.Vertical || movement == Movement.Unrestricted; } }
 
 	public virtual bool shouldMoveHorizontally { get { return bounds.size.x > ViewSize().x; } }
 	public virtual bool shouldMoveVertically { get { return bounds.size.y > ViewSize().y; } }
@@ -289,12 +268,6 @@ public partial class UIScrollView : MonoBehaviour
 		co.y -= relative.y;
 		panel.clipOffset = co;
 		UpdateScrollbars(false);
-	}
-
-	public void MoveAbsolute(Vector3 absolute)
-	{
-		if (mTrans == null) mTrans = transform;
-		MoveRelative(mTrans.InverseTransformPoint(absolute) - mTrans.InverseTransformPoint(Vector3.zero));
 	}
 
 	public bool RestrictWithinBounds(bool instant) { return RestrictWithinBounds(instant, canMoveHorizontally, canMoveVertically); }
@@ -339,21 +312,17 @@ public partial class UIScrollView : MonoBehaviour
 	public virtual void UpdateScrollbars(bool recalculateBounds)
 	{
 		if (recalculateBounds) mCalculatedBounds = false;
-		if (horizontalScrollBar == null && verticalScrollBar == null) return;
+		if (verticalScrollBar == null) return;
 		Bounds b = bounds;
 		Vector4 r = panel.finalClipRegion;
 		Vector2 view = ViewSize();
-		if (horizontalScrollBar != null && b.size.x > view.x)
-			horizontalScrollBar.value = Mathf.Clamp01((r.x - view.x * 0.5f - b.min.x) / (b.size.x - view.x));
-		if (verticalScrollBar != null && b.size.y > view.y)
+		if (b.size.y > view.y)
 			verticalScrollBar.value = Mathf.Clamp01((b.max.y - (r.y + view.y * 0.5f)) / (b.size.y - view.y));
 	}
 
 	public virtual void UpdatePosition()
 	{
-		float x = horizontalScrollBar != null ? horizontalScrollBar.value : 0f;
-		float y = verticalScrollBar != null ? verticalScrollBar.value : 0f;
-		SetDragAmount(x, y, false);
+		SetDragAmount(0f, verticalScrollBar != null ? verticalScrollBar.value : 0f, false);
 	}
 
 	public void Scroll(float delta)

@@ -28,12 +28,6 @@ public partial class UIAtlas : MonoBehaviour
 
 	public Texture texture { get { Material m = spriteMaterial; return m != null ? m.mainTexture : null; } }
 
-	public List<UISpriteData> spriteList
-	{
-		get { return mReplacement != null ? mReplacement.spriteList : mSprites; }
-		set { if (mReplacement != null) mReplacement.spriteList = value; else mSprites = value; }
-	}
-
 	public UIAtlas replacement
 	{
 		get { return mReplacement; }
@@ -61,20 +55,15 @@ public partial class UIDrawCall : MonoBehaviour
 public abstract partial class UIBasicSprite : UIWidget
 {
 	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 	public enum Flip { Nothing, Horizontally, Vertically, Both }
 
 	[SerializeField] protected Type mType = Type.Simple;
-	[SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
 	[SerializeField] protected float mFillAmount = 1f;
-	[SerializeField] protected bool mInvert;
 	[SerializeField] protected Flip mFlip = Flip.Nothing;
 	[System.NonSerialized] protected Vector4 mDrawRegion = new Vector4(0f, 0f, 1f, 1f);
 
 	public virtual Type type { get { return mType; } set { if (mType != value) { mType = value; MarkAsChanged(); } } }
 	public Flip flip { get { return mFlip; } set { if (mFlip != value) { mFlip = value; MarkAsChanged(); } } }
-	public FillDirection fillDirection { get { return mFillDirection; } set { if (mFillDirection != value) { mFillDirection = value; MarkAsChanged(); } } }
-	public bool invert { get { return mInvert; } set { if (mInvert != value) { mInvert = value; MarkAsChanged(); } } }
 
 	public float fillAmount
 	{

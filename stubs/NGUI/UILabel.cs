@@ -19,11 +19,9 @@ public partial class UILabel : UIWidget
 
 	public Effect effectStyle = Effect.None;
 	public Vector2 effectDistance = Vector2.one;
-	public Color effectColor = Color.black;
 	public bool supportEncoding = true;
 	public bool applyGradient;
 	public int maxLineCount;
-	public int spacingX;
 	public int spacingY;
 	public Font trueTypeFont;
 	public float GlyphOffsetY;
@@ -73,18 +71,18 @@ public partial class UILabel : UIWidget
 		if (mOverflow == Overflow.ResizeFreely)
 		{
 			mProcessedText = s;
-			Vector2 size = NGUIText.CalculatePrintedSize(s, mFinalFontSize, spacingX, spacingY);
+			Vector2 size = NGUIText.CalculatePrintedSize(s, mFinalFontSize, spacingY);
 			SetDimensions(Mathf.CeilToInt(size.x), Mathf.CeilToInt(size.y));
 			fits = true;
 		}
 		else
 		{
-			fits = NGUIText.WrapText(s, w, mOverflow == Overflow.ResizeHeight ? 100000 : h, mFinalFontSize, spacingX, spacingY, maxLineCount, out mProcessedText);
+			fits = NGUIText.WrapText(s, w, mOverflow == Overflow.ResizeHeight ? 100000 : h, mFinalFontSize, spacingY, maxLineCount, out mProcessedText);
 			if (mOverflow == Overflow.ResizeHeight)
-				SetDimensions(mWidth, Mathf.CeilToInt(NGUIText.CalculatePrintedSize(mProcessedText, mFinalFontSize, spacingX, spacingY).y));
+				SetDimensions(mWidth, Mathf.CeilToInt(NGUIText.CalculatePrintedSize(mProcessedText, mFinalFontSize, spacingY).y));
 			else if (mOverflow == Overflow.ShrinkContent || mOverflow == Overflow.DynamicScale)
 				while (!fits && mFinalFontSize > Mathf.Max(1, MinimumFontSize))
-					fits = NGUIText.WrapText(s, w, h, --mFinalFontSize, spacingX, spacingY, maxLineCount, out mProcessedText);
+					fits = NGUIText.WrapText(s, w, h, --mFinalFontSize, spacingY, maxLineCount, out mProcessedText);
 		}
 		OnProcessTextFinished(fits);
 	}
@@ -95,7 +93,7 @@ public partial class UILabel : UIWidget
 
 	public bool Wrap(string text, out string final, int height)
 	{
-		return NGUIText.WrapText(supportEncoding ? NGUIText.StripSymbols(text) : text, mWidth, height, finalFontSize, spacingX, spacingY, maxLineCount, out final);
+		return NGUIText.WrapText(supportEncoding ? NGUIText.StripSymbols(text) : text, mWidth, height, finalFontSize, spacingY, maxLineCount, out final);
 	}
 
 	// The first [url=...] link of the text when the point lies on the label.
@@ -151,19 +149,19 @@ public static partial class NGUIText
 		return true;
 	}
 
-	public static Vector2 CalculatePrintedSize(string text, int fontSize, int spacingX, int spacingY)
+	public static Vector2 CalculatePrintedSize(string text, int fontSize, int spacingY)
 	{
 		string[] lines = (text ?? "").Split('\n');
 		int longest = 0;
 		foreach (string l in lines) longest = Mathf.Max(longest, l.Length);
-		return new Vector2(longest * (GlyphWidth(fontSize) + spacingX), lines.Length * fontSize + (lines.Length - 1) * spacingY);
+		return new Vector2(longest * GlyphWidth(fontSize), lines.Length * fontSize + (lines.Length - 1) * spacingY);
 	}
 
 	// Breaks the text into lines no wider than 'width' (at spaces where it can); false when it needs more room
 	// than 'height' or 'maxLines' allow. Sets textTooLarge and wrapTextLineCount.
-	public static bool WrapText(string text, int width, int height, int fontSize, int spacingX, int spacingY, int maxLines, out string final)
+	public static bool WrapText(string text, int width, int height, int fontSize, int spacingY, int maxLines, out string final)
 	{
-		float glyph = GlyphWidth(fontSize) + spacingX;
+		float glyph = GlyphWidth(fontSize);
 		int perLine = Mathf.Max(1, Mathf.FloorToInt(width / Mathf.Max(glyph, 0.01f)));
 		int heightLines = Mathf.Max(1, (height + spacingY) / Mathf.Max(1, fontSize + spacingY));
 		int limit = maxLines > 0 ? Mathf.Min(maxLines, heightLines) : heightLines;

@@ -77,8 +77,7 @@ public partial class UIWidget : UIRect
 
 	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
-	public Vector3 worldCenter { get { return cachedTransform.TransformPoint(localCenter); } }
-	public Vector3 localCenter { get { Vector3[] c = localCorners; return Vector3.Lerp(c[0], c[2], 0.5f); } }
+	public Vector3 worldCenter { get { Vector3[] c = localCorners; return cachedTransform.TransformPoint(Vector3.Lerp(c[0], c[2], 0.5f)); } }
 
 	public virtual Vector4 drawingDimensions
 	{
