@@ -17,11 +17,7 @@ namespace UnityEngine
 		public override string ToString() => text;
 	}
 
-	public partial class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-	}
+	public partial class ScriptableObject : Object { }
 
 	public sealed partial class ResourceRequest : AsyncOperation
 	{
