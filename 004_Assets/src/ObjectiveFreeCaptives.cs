@@ -6,7 +6,7 @@ using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission.Interfaces;
-using Assets.Scripts.Mission.UI.InfoEvent;
+using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.UI.Localization;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
@@ -133,7 +133,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 			bool flag2 = LogicMain.PlayerEntity == null;
 			if (!flag2)
 			{
-				this.Value = LogicMain.MissionResult.GetUsedHotspotCount(EHotspot.OBSTRUCTED);
+				this.Value = LogicMain.MissionResult.GetUsedHotspotCount(EHotspot.EHotspot_Captives);
 				this.CaptiveCount = LogicMain.MissionInfo.CaptiveCount;
 				this.UpdateTargetPositions();
 				// The casualty check runs before the success check, so exceeding the limit fails
