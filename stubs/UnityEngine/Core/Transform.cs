@@ -39,7 +39,7 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) => b == 0f ? a : a / b;
 		internal void SetParentQuiet(Transform p) { m_Parent = p; p.children.Add(this); }
-		internal void Detach() { m_Parent?.children.Remove(this); m_Parent = null; }
+		internal void Detach() { m_Parent?.children.RemoveAll(t => ReferenceEquals(t, this)); m_Parent = null; }
 
 		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount => children.Count;

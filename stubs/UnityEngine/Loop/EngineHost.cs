@@ -81,7 +81,7 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			RunCoroutines(true);
 			foreach (var (obj, time) in toDestroy.ToArray())
-				if (time <= Time.time) { toDestroy.Remove((obj, time)); if (!obj.destroyed) DestroyNow(obj); }
+				if (time <= Time.time) { toDestroy.RemoveAll(e => ReferenceEquals(e.obj, obj) && e.time == time); if (!obj.destroyed) DestroyNow(obj); }
 			if (QuitRequested && !quitSent) { quitSent = true; Broadcast("OnApplicationQuit"); }
 		}
 
@@ -200,7 +200,7 @@ namespace UnityEngine
 					go.transform.destroyed = true;
 					go.transform.Detach();
 					go.activeCache = false;
-					objects.Remove(go);
+					objects.RemoveAll(o => ReferenceEquals(o, go));
 					break;
 				case Transform t:
 					Debug.LogError("Can't destroy Transform component of '" + t.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
@@ -223,11 +223,11 @@ namespace UnityEngine
 				StopCoroutines(mb, _ => true);
 				invokes.RemoveAll(i => ReferenceEquals(i.target, mb));
 				if (mb.awoken) Messages.Send(mb, "OnDestroy");
-				behaviours.Remove(mb);
+				behaviours.RemoveAll(o => ReferenceEquals(o, mb));
 			}
 			if (c is ITicking tk) ticking.Remove(tk);
 			c.destroyed = true;
-			c.m_GameObject.components.Remove(c);
+			c.m_GameObject.components.RemoveAll(o => ReferenceEquals(o, c));
 		}
 	}
 }
