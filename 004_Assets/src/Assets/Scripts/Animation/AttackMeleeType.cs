@@ -24,6 +24,13 @@ namespace Assets.Scripts.Animation
 		FanOfKnives = 13,
 		ShreddingArmor = 14,
 
-		ComboKillBase = 1100
+		ComboKillBase = 1100,
+		// The names the combat code uses for these attacks.
+		Normal_01 = UpLeft,
+		HeavyAttack_01 = DownLeft,
+		SlamAttack_01 = StunningStrike,
+		WaveAttack_01 = WaveOfFury,
+		Assassination_01 = ComboKillBase,
+		ComboKill = ComboKillBase,
 	};
 }

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Mission.Logic.Entities
             this.StartLocator = null;
             this.EndLocator = null;
             EdgeList = null;
-            LinkType = eLinkType.ClimbDown;
+            LinkType = eLinkType.ClimbDownLadder;
             StepList = null;
             ClimbRoute = _route;
         }
