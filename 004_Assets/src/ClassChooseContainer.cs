@@ -1,4 +1,4 @@
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using UnityEngine;
 using Assets.Scripts.UI.Exceptions;
 using Assets.Scripts.UI.Helpers;

@@ -7,7 +7,6 @@ using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Network.Missions.Mission.Serialization;
 using Assets.Scripts.UI.Utils;
-using Mobile;
 using SolraDor.Debug;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;

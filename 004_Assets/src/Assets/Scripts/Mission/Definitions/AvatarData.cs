@@ -8,7 +8,7 @@ namespace Assets.Scripts.Mission.Definitions
     using Assets.Scripts.Mission.Logic.Entities;
     using Assets.Scripts.Mission.Logic.RuleSystem;
     using Assets.Scripts.Mission.Logic.Stats;
-    using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+    using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
     using Assets.Scripts.Mission.UI.LogicInterface;
     using Assets.Scripts.Mission.Utilities;
     using Assets.Scripts.UI.State;

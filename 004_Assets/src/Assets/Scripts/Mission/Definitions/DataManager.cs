@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 
 using SolraDor;
-using SolraDor.Debugging;
 
 using UnityEngine;
 
@@ -9,7 +8,6 @@ using Database;
 
 using static Assets.Scripts.Mission.Definitions.Data;
 using Assets.Scripts.Mission.Loading;
-using AssassinsCreed.Multiplayer.Progression.Types.Data;
 using Assets.Scripts.Mission.Data.Entities.Definitions;
 
 namespace Assets.Scripts.Mission.Definitions

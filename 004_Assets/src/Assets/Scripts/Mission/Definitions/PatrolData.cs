@@ -5,7 +5,6 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.Stats;
-using AudioSourceHelper;
 using Database;
 using SharedBaseLib;
 using SharedBaseLib.Core;

@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
-using Assets.Scripts.Mission.Logic.Projectiles;
 using Database;
 using SharedBaseLib.Serialization;
 using SolraDor.Utils;

@@ -4,7 +4,6 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Ingame.Behaviours;
-using Assets.Scripts.UI.UnitFrame;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.Mission.HUD

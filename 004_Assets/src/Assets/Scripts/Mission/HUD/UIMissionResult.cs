@@ -9,7 +9,6 @@ using Assets.Scripts.UI.Ingame.Behaviours.Skills;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.Screens.Popup.ZeroHpPopup;
 using Assets.Scripts.UI;
 using SolraDor.Utils;
 using Assets.Scripts.Mission.UI.LogicInterface;

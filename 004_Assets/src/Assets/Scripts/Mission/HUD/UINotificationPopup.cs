@@ -10,7 +10,6 @@ using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.EventManager.Data;
-using Assets.Scripts.UI.State.ProgressionManager;
 using Assets.Scripts.UI.Utils.Extensions;
 using SolraDor.Utils;
 

@@ -1,14 +1,11 @@
 using System;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Database;
-using Assets.Scripts.Mission.Mission.UI.DataModel;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.Mission.Utils;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Ingame.Behaviours;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.ProgressionManager;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;

@@ -2,7 +2,6 @@ using AcierProtocol;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Events;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Engine;
-using first;
 using SolraDor.Debug;
 using SharedBaseLib.Core;
 

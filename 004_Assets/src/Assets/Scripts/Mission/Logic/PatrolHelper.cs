@@ -1,8 +1,4 @@
 using AcierProtocol;
-using AcierProtocolSerializer.Data.EssentialWorld;
-using AcierProtocolSerializer.Data.Location;
-using AcierProtocolSerializer.Data.Mission;
-using AcierProtocolSerializer.Data.LocDefinitions;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
@@ -15,8 +11,6 @@ using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib;
 using SharedBaseLib.System;
-using SharedBaseLib.Utils;
-using Ui.TutorialFlow.Events;
 using UnityEngine;
 using MathHelper = SolraDor.MathHelper;
 using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;

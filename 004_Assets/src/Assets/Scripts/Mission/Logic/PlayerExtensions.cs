@@ -9,7 +9,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.UI.Utils.Extensions;
-using Ui.Gameplay;
 using SolraDor;
 using SolraDor.Utils;
 

@@ -1,13 +1,9 @@
-using Acier.Core;
 using FensaZa;
 using AcierProtocol;
-using AcierProtocol.Messages;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Messengers;
-using Assets.Scripts.Mission.Logic.Network.Acier;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
@@ -19,7 +15,6 @@ using SharedBaseLib.System;
 using System;
 using System.Linq;
 using SolraDor.Messenger;
-using SolraDor.Pools;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.Logic

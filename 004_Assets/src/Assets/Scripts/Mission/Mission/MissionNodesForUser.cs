@@ -1,22 +1,12 @@
 using AcierProtocol;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Campaign;
-using Assets.Scripts.Inventory;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.MissionObject;
-using Assets.Scripts.Mission.Navigation;
-using Assets.Scripts.Mission.Objectives.NoLongerSeen;
-using Assets.Scripts.Mission.Scene.MissionSpawnPoints;
 using static Assets.Scripts.Mission.UI.InfoEvent;
-using Assets.Scripts.Mission.Verifiers;
 using Assets.Scripts.Network.Missions.Math;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.Localization;
-using AcierMission.Assets.Scripts.Mission.UI.InfoEvent;
-using VallaraDebug;
 using UnityEngine;
-using GamePlayPublic.MissionInfo;
 using Assets.Scripts.Engine;
 using Debug = UnityEngine.Debug;
 

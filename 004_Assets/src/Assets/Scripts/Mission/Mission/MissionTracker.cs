@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.LoadScreen;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.Network.BBUserSkills.Data;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using SharedBaseLib.Core;
 using SolraDor;

@@ -3,8 +3,6 @@ using static Assets.Scripts.Mission.Definitions.AvatarData;
 using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Gameplay;
-using Assets.Scripts.Mission.Logic.SkillData;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 

@@ -11,7 +11,6 @@ using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.Ingame;
 
-using SharedBaseLib.EntityIdService;
 using SharedBaseLib.System;
 
 using SolraDor.Messenger;

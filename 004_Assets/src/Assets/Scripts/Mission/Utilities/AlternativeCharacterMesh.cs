@@ -1,7 +1,6 @@
 using Assets.Scripts.Database;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Engine.ExtensionMethods;
-using Assets.Scripts.Mission.Humanoids;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Database;

@@ -2,19 +2,9 @@ using SolraDor;
 using SharedBaseLib.Core;
 using UnityEngine;
 using Assets.Scripts.Mission.Mission;
-using Assets.Scripts.Mission.Mission.Message;
 using Assets.Scripts.Mission.Mission.Interfaces;
-using Assets.Scripts.Network.Missions.Core;
 using Assets.Scripts.Network.Missions.Mission;
-using Assets.Scripts.Network.Missions.Mission.DialogueData;
 using Assets.Scripts.Network.Missions.Mission.Data;
-using Assets.Scripts.Network.Missions.Script;
-using Assets.Scripts.Network.Missions.Vault;
-using Assets.Scripts.Network.Missions.Cinematic;
-using Assets.Scripts.Network.Missions.Data;
-using Assets.Scripts.Network.Missions.Network;
-using Assets.Scripts.Network.Missions.USM;
-using Assets.Scripts.Network.Missions.Helpers;
 
 namespace Assets.Scripts.Mission.Utilities
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using SolraDor.Utils;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.State;

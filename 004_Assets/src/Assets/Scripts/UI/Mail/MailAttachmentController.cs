@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.Quality;
+using static AcierProtocol.Quality;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission.HUD;

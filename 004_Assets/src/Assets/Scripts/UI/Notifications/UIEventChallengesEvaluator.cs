@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.ProgressionQuests;
+using static AcierProtocol.ProgressionQuests;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.Utils.Extensions;

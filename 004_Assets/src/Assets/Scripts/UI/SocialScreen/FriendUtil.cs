@@ -11,7 +11,7 @@ using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.UI.SocialScreen

@@ -2,7 +2,7 @@ using CommonEnums;
 
 namespace Assets.Scripts.UI.Utils
 {
-    using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+    using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
     using Assets.Scripts.UI.Localization;
     using Assets.Scripts.UI.PopUps.Popup;
     using Assets.Scripts.UI.Types;
@@ -11,7 +11,7 @@ namespace Assets.Scripts.UI.Utils
     using SolraDor.Utils;
     using UnityEngine;
     using AcierProtocol;
-    using AcierProtocol.Assassin;
+    using static AcierProtocol.Assassin;
 
     public class ShopCategoryDescription
     {

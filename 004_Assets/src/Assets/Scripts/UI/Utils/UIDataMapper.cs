@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.Fusion.Session;
 using Assets.Scripts.UI.Localization;
 using Database;

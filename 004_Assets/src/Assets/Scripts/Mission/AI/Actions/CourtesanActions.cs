@@ -1,12 +1,7 @@
-using AcierLogicExtensions.Enums.Extensions;
-using Assets.Scripts.Animation.Path;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Animation.Types;
-using Assets.Scripts.Fsm;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.AI.UserData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;

@@ -1,13 +1,10 @@
-using FensaZa.Protocol.Generated.Behaviors;
 using AcierProtocol;
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Path;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.AI;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.AI.UserData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
@@ -19,12 +16,9 @@ using SolraDor;
 using SolraDor.Debug;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using AcierLogicExtensions.Enums.Extensions;
 using Assets.Scripts.Mission.AI.Actions.Parameters;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Graphics;
-using Assets.Scripts.Mission.Graphics.LayerIDs;
 
 namespace Assets.Scripts.Mission.AI.Actions
 {

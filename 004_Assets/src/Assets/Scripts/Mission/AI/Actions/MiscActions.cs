@@ -5,14 +5,12 @@ using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.NpcBehavior;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.AnimationControllers;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using static Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
 using static Assets.Scripts.Mission.Logic.StateMachines.PlayerStalkingZone.StalkingZoneState;
 using Assets.Scripts.Mission.AI.Actions.Parameters;
 using SharedBaseLib;
-using SharedBaseLib.NavMeshAI;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.AI.Actions

@@ -2,7 +2,6 @@ using AcierProtocol;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.AI.NpcBehaviour.TargetApproachers;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.StateMachines.InteractionCharacterMain.FleeState;

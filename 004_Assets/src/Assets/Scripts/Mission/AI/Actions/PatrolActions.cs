@@ -1,9 +1,7 @@
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Mission.AI.AiRegisters;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.AI.SteeringController;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;

@@ -2,15 +2,11 @@ using AcierProtocol;
 
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
-using Assets.Scripts.Mission.AI.BehaviorLibrary.Helpers;
 using Assets.Scripts.Mission.AI.Helper;
-using Assets.Scripts.Mission.AI.Movement;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.Core;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Services;
 using Assets.Scripts.Mission.Utilities;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using SolraDor;
 using SolraDor.Debug;
-using SolraDor.Helper;
 using SolraDor.Mission.Ai;
 using UnityEngine;
 

@@ -4,12 +4,10 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.Interaction.Components;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using static Assets.Scripts.Mission.Logic.StateMachines.CharacterAwareness.AlarmedState;
-using Assets.Scripts.Mission.Logic.StateMachines.CharacterWeapon;
 using Assets.Scripts.Mission.Motion;
 using UnityEngine;
 

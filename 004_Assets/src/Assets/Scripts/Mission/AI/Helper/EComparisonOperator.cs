@@ -1,10 +1,7 @@
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Composites;
 using Assets.Scripts.Mission.AI.Combat;
 using Assets.Scripts.Mission.AI.NpcBehavior;
-using Assets.Scripts.Mission.Logic.Managment;
-using Assets.Scripts.Mission.Logic.Multiplayer.Mission;
 using SharedBaseLib.Core;
-using SharedBaseLib.Helper;
 using UnityEngine;
 using SolraDor.Mission.Ai;
 

@@ -1,9 +1,7 @@
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using UnityEngine;
 using SolraDor;
-using SolraDor.Debugging;
 using SolraDor.Mission.Ai;
-using SolraDor.XML;
 
 namespace Assets.Scripts.Mission.AI.Helper
 {

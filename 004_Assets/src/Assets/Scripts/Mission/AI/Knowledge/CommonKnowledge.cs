@@ -3,14 +3,13 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using System;
     using Actions;
     using Actions.Parameters;
-    using Animation.CharacterAnimation;
     using BehaviorLibrary.Components;
     using Engine;
     using Logic;
     using Logic.Components;
     using Logic.Entities;
     using static Logic.Entities.EntityTypes;
-    using Logic.Stats.StatTypes;
+    using static Logic.Stats.StatTypes;
     using Logic.StateMachines;
     using Logic.States;
     using Mission.Logic.Stats;
@@ -20,7 +19,6 @@ namespace Assets.Scripts.Mission.AI.Knowledge
    	using UnityEngine;
     using EState = CharacterAnimationKnowledge.EState;
     using SharedBaseLib.System;
-	using Logic.Managers;
 
 	/// <summary>
 	/// Questions an NPC asks about its own state. Every member reads NpcCharacter, which comes from

@@ -3,14 +3,12 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using System;
     using Actions;
     using Actions.Parameters;
-    using Animation.CharacterAnimation;
     using BehaviorLibrary.Components;
     using Logic;
     using Logic.Entities;
     using static Logic.Entities.EntityTypes;
-    using Logic.Entities.EntityVisitors;
     using Logic.Stats;
-    using Logic.Stats.StatTypes;
+    using static Logic.Stats.StatTypes;
     using Logic.StateMachines;
     using Logic.States;
     using Motion;

@@ -3,7 +3,6 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
     using Knowledge;
     using Logic.Entities;
     using Motion;
-	using Packages;
 	using UnityEngine;
 
 	/// <summary>

@@ -4,7 +4,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.Logic.PlayerSystem;
 using Assets.Scripts.Engine;
 namespace Assets.Scripts.Mission.Logic.CharacterPooling
 {

@@ -1,9 +1,6 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.AI.BehaviorLibrary.BTActions;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
-using Assets.Scripts.Mission.AI.BehaviorLibrary.Components.BTVariables;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Weapons;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

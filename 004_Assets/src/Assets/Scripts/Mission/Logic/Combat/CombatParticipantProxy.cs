@@ -8,10 +8,8 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;
     using Assets.Scripts.Mission.Logic.StateMachines;
-    using Assets.Scripts.Mission.Logic.Utilities;
     using Assets.Scripts.Mission.UI.LogicInterface;
     using Assets.Scripts.Mission.Utilities;
-    using Assets.Scripts.Mission.Utilities.ControlLogic.InteractionType;
     using System;
     using SolraDor.Utils;
 

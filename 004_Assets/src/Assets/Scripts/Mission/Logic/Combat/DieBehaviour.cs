@@ -8,7 +8,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission.Logic.States;
     using Mission.UI.LogicInterface;
     using Mission.Utilities;
-    using Mission.Utilities.ControlLogic.InteractionType;
     using UnityEngine;
 
     /// <summary>

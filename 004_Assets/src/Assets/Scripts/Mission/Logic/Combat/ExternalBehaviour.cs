@@ -6,7 +6,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission.Logic.Entities;
     using Mission.Logic.StateMachines;
     using Mission.UI.LogicInterface;
-    using Mission.Utilities.ControlLogic.InteractionType;
 
     /// <summary>
     /// Used while something outside combat drives the animation. It never acts, and it hands back

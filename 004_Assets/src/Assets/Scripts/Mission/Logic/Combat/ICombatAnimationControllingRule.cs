@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Rules.Behaviours;
 
 namespace Assets.Scripts.Mission.Logic.Combat
 {

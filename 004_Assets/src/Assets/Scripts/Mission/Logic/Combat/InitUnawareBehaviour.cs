@@ -2,7 +2,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
 {
     using Animation;
     using Assets.Scripts.Engine;
-    using Mission.Utilities.ControlLogic.InteractionType;
 
     /// <summary>
     /// Holds the participant in combat idle, without acting, while its current target is actively

@@ -4,7 +4,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Assets.Scripts.Engine;
     using Mission.Logic.Components;
     using Mission.Logic.Entities;
-    using Mission.Logic.Utilities;
     using Mission.UI.LogicInterface;
     using Mission.Utilities;
     using UnityEngine;

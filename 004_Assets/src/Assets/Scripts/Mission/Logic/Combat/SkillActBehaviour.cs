@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.Configuration;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Logic.Configuration;
 using Assets.Scripts.Mission.Logic.Entities;
 using UnityEngine;
 

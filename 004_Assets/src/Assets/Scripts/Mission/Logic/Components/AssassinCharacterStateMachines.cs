@@ -1,6 +1,5 @@
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using SharedBaseLib.Debug;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

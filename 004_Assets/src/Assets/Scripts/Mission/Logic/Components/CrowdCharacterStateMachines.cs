@@ -1,5 +1,4 @@
 using Assets.Scripts.Mission.Logic.Entities;
-using SharedBaseLib.Debug;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

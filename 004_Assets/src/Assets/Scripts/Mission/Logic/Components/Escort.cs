@@ -2,7 +2,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Utilities;
 using SolraDor.Debug;
-using SolraDor.Entity;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

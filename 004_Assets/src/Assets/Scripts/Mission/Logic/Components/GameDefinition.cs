@@ -1,5 +1,4 @@
 using static Assets.Scripts.Mission.Definitions.GameData;
-using SolraDor.Entity;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

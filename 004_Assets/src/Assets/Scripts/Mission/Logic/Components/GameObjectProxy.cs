@@ -1,4 +1,3 @@
-using SolraDor.Entity;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.Logic.Components

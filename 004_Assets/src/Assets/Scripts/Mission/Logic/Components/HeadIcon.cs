@@ -1,9 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using Assets.Scripts.Debugging;
 using Assets.Scripts.Engine;
 using SharedBaseLib.Core;
-using SolraDor.Entity;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -1,12 +1,9 @@
 using System;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Debugging;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Entities;
 using Database;
 using SharedBaseLib.Core;
-using SharedBaseLib.Weakreferencing;
-using SolraDor.Entity;
 using SolraDor.Utils;
 using UnityEngine;
 

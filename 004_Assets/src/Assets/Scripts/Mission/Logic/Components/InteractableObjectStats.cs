@@ -1,7 +1,6 @@
 using Assets.Scripts.Mission.Logic.Stats;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
-using SolraDor.Entity;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -1,6 +1,5 @@
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Motion;
-using SolraDor.CameraManagement;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;

@@ -4,15 +4,12 @@ using SolraDor;
 using SolraDor.Utils;
 
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Cinematic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Animation.Reader;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Mission.Motion.Parkour;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -5,17 +5,14 @@ using SolraDor.Utils;
 
 using AcierProtocol;
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Cinematic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Animation.Reader;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Mission.Motion.Parkour;
 using Assets.Scripts.UI.Utils.Extensions;
 
 namespace Assets.Scripts.Mission.Logic.Components

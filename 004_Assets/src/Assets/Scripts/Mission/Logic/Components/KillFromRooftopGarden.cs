@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Cinematic;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Logic.StateMachines;

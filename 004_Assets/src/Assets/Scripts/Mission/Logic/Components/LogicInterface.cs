@@ -17,7 +17,6 @@ using Assets.Scripts.Database;
 using SharedBaseLib.Core;
 using UnityEngine;
 using AcierProtocol;
-using Assets.Scripts.Mission.Logic.Entities.StateMachines.Parameters;
 using CombatController = Assets.Scripts.Mission.Logic.Combat.CombatController;
 
 namespace Assets.Scripts.Mission.Logic.Components

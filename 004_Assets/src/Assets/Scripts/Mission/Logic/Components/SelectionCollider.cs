@@ -1,5 +1,4 @@
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.Components.Render;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor;
 using Assets.Scripts.Mission.Logic;

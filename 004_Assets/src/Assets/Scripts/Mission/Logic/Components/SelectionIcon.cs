@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Logic.Components.Render;
 using Assets.Scripts.Mission.Logic.Entities;
 using UnityEngine;
 using Assets.Scripts.Engine;

@@ -5,7 +5,6 @@ using Assets.Scripts.Mission.Logic.StateMachines;
 using SharedBaseLib;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
-using SharedBaseLib.System.Extensions.IList;
 
 using SolraDor.Debug;
 

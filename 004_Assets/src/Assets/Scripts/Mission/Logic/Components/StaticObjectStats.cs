@@ -1,6 +1,5 @@
 using Assets.Scripts.Mission.Logic.Stats;
 using SharedBaseLib.Core;
-using SharedBaseLib.System.Extensions.IList;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -3,12 +3,9 @@ using Assets.Scripts.Mission.Logic.Stats;
 using AcierProtocol;
 using System;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.Logic.Stats.StatParams;
-using SharedBaseLib.Core.Math.Stochastic;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using UnityEngine;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.LogicCore;
 using SolraDor.Utils.Extensions;
 
 

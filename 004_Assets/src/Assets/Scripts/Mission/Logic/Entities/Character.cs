@@ -1,19 +1,13 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
-using Assets.Scripts.Mission.LogicCore;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.Presentation;
 using Assets.Scripts.Mission.Selection;
 using SolraDor.Utils.Extensions;
-using Mobile.Performance;
-using SharedBaseLib.Core.Logic;
 using System;
 using UnityEngine;
 using SharedBaseLib.Core;
-using Assets.Scripts.Mission.Logic.Stats.StatParams;
-using SharedBaseLib.Core.Math.Stochastic;
 
 namespace Assets.Scripts.Mission.Logic.Entities
 {

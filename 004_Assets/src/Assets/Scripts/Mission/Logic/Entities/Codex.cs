@@ -1,7 +1,6 @@
 using System;
 using Assets.Scripts.Mission.Logic.Components;
 using AcierProtocol;
-using Assets.Scripts.Framework;
 
 namespace Assets.Scripts.Mission.Logic.Entities
 {

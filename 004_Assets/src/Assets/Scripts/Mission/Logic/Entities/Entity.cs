@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Settings;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
 

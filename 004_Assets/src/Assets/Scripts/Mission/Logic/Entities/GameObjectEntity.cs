@@ -1,5 +1,4 @@
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Settings;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.Logic.Entities

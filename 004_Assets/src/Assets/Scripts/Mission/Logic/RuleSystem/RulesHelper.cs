@@ -7,7 +7,6 @@ using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
-using Assets.Scripts.Network.Missions.Helpers;
 using SolraDor.Utils;
 using SharedBaseLib.Core;
 

@@ -1,24 +1,17 @@
 using System;
 
-using Vallara.FileSecurity;
 
 using UnityEngine;
 
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic.Combat;
-using Assets.Scripts.Mission.Logic.Components.EquipmentComponents;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Components.SkillComponents;
-using Assets.Scripts.Mission.Logic.Components.UnityComponentCaches;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem;
-using Assets.Scripts.Mission.Logic.Situations;
-using Assets.Scripts.Mission.Logic.StateMachines.LogicMessages;
 using Assets.Scripts.Mission.Motion;
-using Assets.Scripts.Mission.Motion.Movement;
 using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;

@@ -1,10 +1,8 @@
 using System;
-using Assets.Scripts.Mission.Logic.BehaviorGraphs;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.Logic.Terrain;
 using Assets.Scripts.Mission.Utilities;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using SolraDor;
 using SolraDor.Utils;
-using SolraDor.Pooling;
 using SolraDor.Messenger;
 using SolraDor.Utils.Extensions;
 using Assets.Scripts.Engine;

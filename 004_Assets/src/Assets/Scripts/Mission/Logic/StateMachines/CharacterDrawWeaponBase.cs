@@ -8,7 +8,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Helpers;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.BlueprintFramework;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines {

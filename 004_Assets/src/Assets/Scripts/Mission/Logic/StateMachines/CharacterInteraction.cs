@@ -2,15 +2,13 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 {
 	using Assets.Scripts.Animation;
 	using Assets.Scripts.Animation.Tasks;
-	using Assets.Scripts.GUI.Menus;
 	using static Assets.Scripts.Mission.Definitions.CharacterData;
 	using static Assets.Scripts.Mission.Definitions.NpcData;
 	using Assets.Scripts.Mission.Logic.Components;
 	using static Assets.Scripts.Mission.Logic.Components.Patrol;
 	using Assets.Scripts.Mission.Logic.Entities;
-	using Assets.Scripts.Mission.Logic.RuleSystem.Doors;
 	using Assets.Scripts.Mission.Logic.Stats;
-	using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+	using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 	using SharedBaseLib.System;
 	using UnityEngine;
 

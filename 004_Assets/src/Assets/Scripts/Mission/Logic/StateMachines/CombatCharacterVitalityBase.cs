@@ -8,7 +8,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 	using Assets.Scripts.Mission.Logic.Components;
 	using Assets.Scripts.Mission.Logic.Entities;
 	using Assets.Scripts.Mission.Logic.Stats;
-	using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+	using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 	using SolraDor.Messenger;
 	using UnityEngine;
 

@@ -1,11 +1,9 @@
 using AcierProtocol;
 using Assets.Scripts.Mission.Environment;
-using Assets.Scripts.Mission.Environment.InteractableObjects;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.LogicInterface;
 using AnimationController = Assets.Scripts.Animation.Components.AnimationController;
 using UnityEngine;
 using Assets.Scripts.UI.Localization;

@@ -1,10 +1,7 @@
 using AcierProtocol;
-using Assets.Scripts.Mission.Environment.InteractableObjects;
-using Assets.Scripts.Mission.Environment.Objects;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Animation.Components;
 using Assets.Scripts.Mission.Logic.Components;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

@@ -1,16 +1,11 @@
-using Acier.Protocols.Common.Hud;
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Plot.Instructions;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Components.CommandPath;
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Mission.Interaction;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.GameScores;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Motion;
 using Assets.Scripts.Mission.Selection;

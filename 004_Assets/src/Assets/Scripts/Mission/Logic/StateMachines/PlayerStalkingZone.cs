@@ -2,14 +2,12 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
 using static Assets.Scripts.Mission.Logic.Components.Highlight;
-using Assets.Scripts.Mission.Logic.Components.Interactions;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
-using VallaraArt;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

@@ -1,7 +1,6 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using VallaraArt;
  
 namespace Assets.Scripts.Mission.Logic.StateMachines
 {

@@ -1,11 +1,9 @@
 using System;
 using System.ComponentModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Engine.Debug;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.Mission.UI.LogicInterface;
-using Assets.Scripts.Mission.UI.UiInterface;
 using Assets.Scripts.Mission.Utilities;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines

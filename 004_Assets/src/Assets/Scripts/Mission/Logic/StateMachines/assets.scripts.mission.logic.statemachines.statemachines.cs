@@ -1,14 +1,11 @@
 using System;
 using System.ComponentModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Engine.Debug;
-using Assets.Scripts.Mission.Definitions.LevelData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.Mission.Logic.States;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.UI.LogicInterface;
-using Assets.Scripts.Mission.UI.UiInterface;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib;
 using SharedBaseLib.Core;

@@ -1,11 +1,7 @@
 using System;
-using Assets.Scripts.Enums;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Stats.Effects;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Core;
-using SharedBaseLib.RandomNumber.Base;
-using SharedBaseLib.RandomNumber.FloatGenerator;
 using SolraDor;
 
 namespace Assets.Scripts.Mission.Logic.Stats

@@ -6,9 +6,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using Assets.Scripts.Mission.Logic.Combat;
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;
-    using Assets.Scripts.Mission.Logic.Infoland;
     using Assets.Scripts.Mission.Logic.StateMachines;
-    using AST;
     using Assets.Scripts.Mission.Logic;
     using SBL = SharedBaseLib;
     using EStat = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;

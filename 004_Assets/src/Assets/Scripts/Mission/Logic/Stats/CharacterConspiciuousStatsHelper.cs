@@ -4,8 +4,6 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using Assets.Scripts.Mission.Logic.Entities;
     using System.Diagnostics.CodeAnalysis;
     using UnityEngine;
-    using Assets.Scripts.Mission.Logic.Infoland;
-    using AST;
     using SBL = SharedBaseLib;
     using EStat = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;
 

@@ -3,7 +3,6 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using Assets.Scripts.Mission.Logic.Entities;
     using Assets.Scripts.Mission.Logic.Components;
     using System.Diagnostics.CodeAnalysis;
-    using Assets.Scripts.Mission.Logic.Infoland;
 
     /// <summary>
     /// Covers the immutable, mutable and computed Character ranges.

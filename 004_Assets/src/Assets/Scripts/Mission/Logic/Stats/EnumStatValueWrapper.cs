@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Mission.Logic.Stats;
-using AcierProtocol.Serializer;
 using SharedBaseLib.Serialization;
 using Assets.Scripts.Mission.Utilities;
 

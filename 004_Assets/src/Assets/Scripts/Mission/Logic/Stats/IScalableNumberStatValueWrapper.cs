@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Logic.ScaleHelpers;
 using SharedBaseLib.Core;
 using SharedBaseLib.Serialization;
 

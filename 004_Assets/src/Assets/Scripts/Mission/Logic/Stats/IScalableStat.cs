@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Logic.ScaleHelpers;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.Core;
 

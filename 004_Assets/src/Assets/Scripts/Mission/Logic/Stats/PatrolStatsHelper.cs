@@ -1,7 +1,6 @@
 namespace Assets.Scripts.Mission.Logic.Stats
 {
     using Assets.Scripts.Engine;
-    using TorbevoProtocol;
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;
     using System.Diagnostics.CodeAnalysis;

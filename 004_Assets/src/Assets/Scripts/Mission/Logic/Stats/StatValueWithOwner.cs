@@ -95,16 +95,6 @@ namespace Assets.Scripts.Mission.Logic.Stats
 	    #endregion
         #endregion
         
-        /// <summary>
-        /// The clone keeps the new collection as its owner, so it too fixes, scales and notifies.
-        /// </summary>
-        public override IReadonlyStatValueBase Clone(StatValueCollection _newStatValueCollection)
-        {
-            StatValueWithOwner<TValue> clone = new StatValueWithOwner<TValue>(this.StatType, _newStatValueCollection);
-            clone.m_ValueWrapper.CopyFrom(this.m_ValueWrapper);
-            return clone;
-        }
-
         #region Write default override
         /// <summary>
         /// The effective number is used only for an unscaled target. When both sides are scaled,

@@ -1,5 +1,4 @@
 using System;
-using AcierProtocol.Serializer;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Utilities;

@@ -1,5 +1,4 @@
 using System;
-using AcierProtocol.Serializer;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.Serialization;
 using UnityEngine;

@@ -4,8 +4,6 @@ using AcierProtocol;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Network.Missions.Helpers;
-using Assets.Scripts.Path;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils;
 using Database;

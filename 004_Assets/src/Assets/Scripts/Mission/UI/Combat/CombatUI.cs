@@ -7,7 +7,6 @@ using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Ingame;
-using Assets.Scripts.UI.Ingame.IconManagement;
 using AcierProtocol;
 using SharedBaseLib;
 using SharedBaseLib.Core;

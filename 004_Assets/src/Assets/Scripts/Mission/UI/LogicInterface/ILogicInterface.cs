@@ -1,6 +1,5 @@
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.ORM.TargetTracking;
 using Assets.Scripts.Mission.Logic.Stats;
 using SolraDor.Messenger;
 using UnityEngine;

@@ -2,9 +2,6 @@ using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission.Interfaces;
-using Assets.Scripts.Mission.MissionDef;
-using Assets.Scripts.Mission.Props;
-using Assets.Scripts.Mission.Sound;
 using Assets.Scripts.Mission.Utilities;
 
 namespace Assets.Scripts.Mission.UI.LogicInterface

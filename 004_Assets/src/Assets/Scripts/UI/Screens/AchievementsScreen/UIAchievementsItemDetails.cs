@@ -25,7 +25,7 @@ namespace Assets.Scripts.UI.Screens.AchievementsScreen
     using Assets.Scripts.UI.Utils.Extensions;
     using UnityEngine;
     using AcierProtocol;
-    using AcierProtocol.AchievementMapping;
+    using static AcierProtocol.AchievementMapping;
 
     #region UIAchievementsItemDetails
 

@@ -2,7 +2,7 @@ namespace Assets.Scripts.UI.Screens.AssassinSelectionScreen
 {
     using System;
     using System.Collections.Generic;
-    using AcierProtocol.Assassin;
+    using static AcierProtocol.Assassin;
     using UnityEngine;
 
     using Assets.Scripts.UI.Behaviours;

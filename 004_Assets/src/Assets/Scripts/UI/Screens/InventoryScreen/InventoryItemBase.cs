@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.Item;
+using static AcierProtocol.Item;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.InventoryScreen

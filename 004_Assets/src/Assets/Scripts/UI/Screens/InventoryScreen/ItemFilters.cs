@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.Item;
+using static AcierProtocol.Item;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 

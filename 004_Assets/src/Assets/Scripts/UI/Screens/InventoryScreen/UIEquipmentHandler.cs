@@ -16,7 +16,7 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.Database;
 using SolraDor.Utils;
 using AcierProtocol;
-using SharedBaseLib.Core.SimpleDelegate;
+using static SharedBaseLib.Core.SimpleDelegate;
 
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {

@@ -8,7 +8,7 @@ using Assets.Scripts.UI.Interfaces;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
-using SharedBaseLib.Core.SimpleDelegate;
+using static SharedBaseLib.Core.SimpleDelegate;
 using UnityEngine;
 using SolraDor.Utils;
 

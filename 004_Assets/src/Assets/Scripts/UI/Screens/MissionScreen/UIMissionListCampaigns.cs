@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using AcierProtocol;
-using AcierProtocol.CampaignCatalog;
+using static AcierProtocol.CampaignCatalog;
 using Assets.Scripts.Database;
 using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.EnvironmentBridge;

@@ -12,7 +12,7 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.UI.Debriefing;
 using AcierProtocol;
-using AcierProtocol.Quality;
+using static AcierProtocol.Quality;
 using Database;
 using SharedBaseLib.Core;
 using System.Collections;

@@ -3,7 +3,7 @@ using Assets.Scripts.UI.Utils;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.UI.Utils.Extensions;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.Helpers;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen

@@ -2,7 +2,7 @@ using UnityEngine;
 using SolraDor.Utils;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Localization;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.Helpers;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
 using AcierProtocol;
-using AcierProtocol.Assassin;
-using AcierProtocol.AvatarClassDefinitions;
+using static AcierProtocol.Assassin;
+using static AcierProtocol.AvatarClassDefinitions;
 using System.Linq;
 
 namespace Assets.Scripts.UI.Utils.Extensions

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using AcierProtocol;
-using AcierProtocol.AvatarClassDefinitions;
+using static AcierProtocol.AvatarClassDefinitions;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.UI.State;

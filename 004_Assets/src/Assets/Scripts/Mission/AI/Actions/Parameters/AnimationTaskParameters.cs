@@ -1,6 +1,5 @@
 using System.Reflection;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
-using Assets.Scripts.Mission.Logic.AnimationControllers;
 
 namespace Assets.Scripts.Mission.AI.Actions.Parameters
 {

@@ -1,5 +1,4 @@
 using SharedBaseLib.Core;
-using SharedEnvironmentLib.Log;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Logic.Entities;

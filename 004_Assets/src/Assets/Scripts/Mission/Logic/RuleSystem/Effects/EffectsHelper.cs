@@ -18,7 +18,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.InteractionWithCharacter;
 using Debug = SharedEnvironmentLib.Log.Debug;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects

@@ -1,5 +1,3 @@
-using Assets.Scripts.Mission.Logic.AIs.Reactions;
-using Assets.Scripts.Mission.Logic.AIs.ReactionTargets;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
@@ -9,7 +7,6 @@ using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.Core;
-using SharedBaseLib.Utilities;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects

@@ -1,9 +1,7 @@
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.AIs.Reactions;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Navigation;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.States;

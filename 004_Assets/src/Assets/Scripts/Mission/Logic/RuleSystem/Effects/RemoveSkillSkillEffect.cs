@@ -1,4 +1,3 @@
-using Assets.Scripts.Game.UI.DynamicHelp.Helpers;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;

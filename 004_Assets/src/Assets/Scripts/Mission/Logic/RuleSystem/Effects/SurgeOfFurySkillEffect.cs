@@ -1,14 +1,11 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.Buff;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Interfaces;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Core.Controller;
 using SolraDor.Utils;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using UnityEngine;

@@ -14,7 +14,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 	using Assets.Scripts.Mission.UI.LogicInterface;
 	using static Assets.Scripts.Mission.Definitions.RuleData;
 	using SharedBaseLib.Core;
-	using SharedBaseLib.Debug;
 
 	/// <summary>
 	/// Base for skills that approach an entity taken from the payload. Which distance and height

@@ -2,7 +2,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
 	using System.Collections.Generic;
 	using AcierProtocol;
-	using Acier.Socials;
 	using Assets.Scripts.Animation;
 	using Assets.Scripts.Engine;
 	using static Assets.Scripts.Mission.Definitions.RuleData;
@@ -14,14 +13,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 	using Assets.Scripts.Mission.Logic.StateMachines;
 	using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.TargetState;
 	using Assets.Scripts.Mission.Logic.Stats;
-	using Assets.Scripts.Mission.Logic.Stats.StatTypes;
-	using Assets.Scripts.Mission.SoundConstant;
-	using Assets.Scripts.Mission.Logic.Weapons;
-	using Assets.Scripts.Mission.Managers;
+	using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 	using Assets.Scripts.Mission.UI.LogicInterface;
-	using SharedAnimationLib;
 	using SharedBaseLib.Core;
-	using SharedBaseLib.Extensions;
 	using SharedBaseLib.System;
 	using UnityEngine;
 	using TimeLib = SharedBaseLib.System.Time;

@@ -2,19 +2,15 @@ using System.Collections.Generic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.Blackboard;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
-using Assets.Scripts.Mission.Logic.Navigation;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.StateMachines.PlayerVars;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Core;
-using SharedBaseLib.Geometry;
 using UnityEngine;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using AcierProtocol;
-using Assets.Scripts.Mission.Definitions.Blackboard;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;

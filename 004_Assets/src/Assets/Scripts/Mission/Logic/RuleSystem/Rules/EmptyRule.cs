@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Stats.BuffModifiers;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {

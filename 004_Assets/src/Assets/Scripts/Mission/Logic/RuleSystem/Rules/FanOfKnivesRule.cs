@@ -12,7 +12,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
   using Stats;
 
-  using Stats.StatTypes;
+  using static Stats.StatTypes;
 
   using StateMachines;
 
@@ -26,9 +26,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
   using Components;
 
-  using Stats.Components;
 
-  using UnityComponentCaches.Alarms;
 
   using UI.LogicInterface;
 

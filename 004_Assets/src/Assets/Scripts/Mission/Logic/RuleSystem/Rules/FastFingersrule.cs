@@ -3,9 +3,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
   using Effects;
   using Entities;
   using Stats;
-  using Stats.Components;
-  using Stats.StatTypes;
-  using UnityComponentCaches.Animators;
+  using static Stats.StatTypes;
   using static Definitions.RuleData;
   using Components;
   using Engine;

@@ -3,7 +3,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
   using static Definitions.RuleData;
   using Effects;
   using Entities;
-  using Stats.Components;
   using Triggers;
   using System.Collections.Generic;
 

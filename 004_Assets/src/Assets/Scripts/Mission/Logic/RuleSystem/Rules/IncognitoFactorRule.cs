@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using static Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Mission.Definitions.StatModifiers;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Stats.Aggregates;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Audio;
 using static Assets.Scripts.Mission.Definitions.ProjectileData;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Components;
@@ -13,10 +12,8 @@ using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.StateMachines.CrowdStates;
 using SharedBaseLib.Core;
 using SolraDor.Utils.Extensions;
-using UnityComponents;
 
 using Database;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
-using Assets.Scripts.MissionFramework;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

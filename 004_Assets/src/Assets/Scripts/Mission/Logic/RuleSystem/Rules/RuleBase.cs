@@ -4,7 +4,6 @@ using Assets.Scripts.Engine;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
-using Assets.Scripts.Mission.Logic.SaveSystem;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Utilities;

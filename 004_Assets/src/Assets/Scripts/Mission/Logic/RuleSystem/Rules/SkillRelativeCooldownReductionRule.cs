@@ -1,4 +1,4 @@
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;

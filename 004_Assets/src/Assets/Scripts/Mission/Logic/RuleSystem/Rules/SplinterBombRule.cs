@@ -10,12 +10,11 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 	using static Definitions.RuleData;
 
 	using Effects;
-	using Effects.Attraction;
 
 	using Entities;
 
 	using Stats;
-	using Stats.StatTypes;
+	using static Stats.StatTypes;
 
 	using SharedBaseLib.Core;
 	using SharedBaseLib.System.Extensions;

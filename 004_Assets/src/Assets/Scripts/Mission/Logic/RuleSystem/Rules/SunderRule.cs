@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using static Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Common.Configuration;
 using Assets.Scripts.Mission.Logic.Combat;
-using Assets.Scripts.Mission.Logic.RuleSystem.DataCollections;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using static Assets.Scripts.Mission.Logic.Combat.SkillActBehaviour;
@@ -12,10 +10,8 @@ using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Mission.Logic.Definitions;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Core;
-using SharedBaseLib.Utility;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 

@@ -3,7 +3,6 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.RuleSystem.DataCollections;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
 using Assets.Scripts.Mission.Logic.Stats;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.Tasks;
-using Assets.Scripts.Mission.Views.UnityInterface.Cameras;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.RuleSystem.DataCollections;
 using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
 using SharedBaseLib.Core;
 using EffectsHelper = Assets.Scripts.Mission.Logic.RuleSystem.Effects.EffectsHelper;

@@ -8,7 +8,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
     using Assets.Scripts.Mission.Logic.RuleSystem.Effects;
     using Assets.Scripts.Mission.Logic.RuleSystem.Triggers;
     using Assets.Scripts.Mission.Logic.Stats;
-    using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+    using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
     using Assets.Scripts.Mission.Logic.StateMachines;
     using Assets.Scripts.Mission.UI.LogicInterface;
     using SharedBaseLib.Core;

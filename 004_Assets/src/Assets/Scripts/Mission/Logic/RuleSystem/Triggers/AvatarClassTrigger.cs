@@ -1,7 +1,7 @@
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.UI.State;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
 {

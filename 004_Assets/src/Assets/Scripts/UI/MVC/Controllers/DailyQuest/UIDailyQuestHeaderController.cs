@@ -6,7 +6,7 @@ using Assets.Scripts.UI.MVC.UIView.Events;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.Utils.Development;
 using AcierProtocol;
-using AcierProtocol.ProgressionQuests.RankQuests;
+using static AcierProtocol.ProgressionQuests.RankQuests;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.MVC.Controllers.DailyQuest
