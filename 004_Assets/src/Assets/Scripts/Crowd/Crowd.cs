@@ -891,7 +891,7 @@ namespace Assets.Scripts.Crowd
                 //damp the estimated population, to flicker normal spawn/despawn errors
                 nodeData.EstimatedPopulation = Damping.Damp(nodeData.EstimatedPopulation, nodeData.Behaviors.Count, EstimatedPopulationDamping, 1f, updatePeriod);
                 //count smoke bombed units
-                if (nodeData.Hotspot != null && (nodeData.Hotspot.TriggerReactionType == ReactionState.EReactionType.SmokeBomb))
+                if (nodeData.Hotspot != null && (nodeData.Hotspot.TriggerReactionType == Assets.Scripts.Animation.ReactionType.SmokeBombReaction))
                 {
                     Statistics.SmokeBombedAccumulator += nodeData.EstimatedPopulation;
                 }

@@ -12,7 +12,7 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using static Logic.Stats.StatTypes;
     using Logic.StateMachines;
     using Logic.States;
-    using Mission.Logic.Stats;
+    using Assets.Scripts.Mission.Logic.Stats;
 	using Motion;
 	using NpcBehavior;
 	using UI.LogicInterface;

@@ -3,11 +3,11 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Animation;
     using Assets.Scripts.Engine;
     using Mission;
-    using Mission.Logic.Entities;
-    using Mission.Logic.StateMachines;
-    using Mission.Logic.States;
-    using Mission.UI.LogicInterface;
-    using Mission.Utilities;
+    using Assets.Scripts.Mission.Logic.Entities;
+    using Assets.Scripts.Mission.Logic.StateMachines;
+    using Assets.Scripts.Mission.Logic.States;
+    using Assets.Scripts.Mission.UI.LogicInterface;
+    using Assets.Scripts.Mission.Utilities;
     using UnityEngine;
 
     /// <summary>

@@ -3,9 +3,9 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Animation;
     using Assets.Scripts.Engine;
     using Mission;
-    using Mission.Logic.Entities;
-    using Mission.Logic.StateMachines;
-    using Mission.UI.LogicInterface;
+    using Assets.Scripts.Mission.Logic.Entities;
+    using Assets.Scripts.Mission.Logic.StateMachines;
+    using Assets.Scripts.Mission.UI.LogicInterface;
 
     /// <summary>
     /// Used while something outside combat drives the animation. It never acts, and it hands back

@@ -3,8 +3,8 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Animation;
     using Assets.Scripts.Engine;
     using Mission;
-    using Mission.Logic.States;
-    using Mission.UI.LogicInterface;
+    using Assets.Scripts.Mission.Logic.States;
+    using Assets.Scripts.Mission.UI.LogicInterface;
     using UnityEngine;
 
     /// <summary>

@@ -2,10 +2,10 @@ namespace Assets.Scripts.Mission.Logic.Combat
 {
     using Animation;
     using Assets.Scripts.Engine;
-    using Mission.Logic.Components;
-    using Mission.Logic.Entities;
-    using Mission.UI.LogicInterface;
-    using Mission.Utilities;
+    using Assets.Scripts.Mission.Logic.Components;
+    using Assets.Scripts.Mission.Logic.Entities;
+    using Assets.Scripts.Mission.UI.LogicInterface;
+    using Assets.Scripts.Mission.Utilities;
     using UnityEngine;
 
     /// <summary>

@@ -34,7 +34,7 @@ namespace Assets.Scripts.Mission.Logic.Components
     {
       get
       {
-        return (int)Common.EPriority.Components_Stats;
+        return (int)LogicConstants.ComponentPriorities.EntityStats;
       }
     }
 

@@ -229,7 +229,7 @@ namespace Assets.Scripts.Mission.Logic.Components
     {
       get
       {
-        return (int)Common.EPriority.Components_Tracking;
+        return (int)LogicConstants.ComponentPriorities.EntityTracking;
       }
     }
   }

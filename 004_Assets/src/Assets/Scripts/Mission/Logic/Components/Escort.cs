@@ -120,7 +120,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public override int Priority
         {
-            get { return (int) EComponentPriority.Escort; }
+            get { return (int) LogicConstants.ComponentPriorities.Escort; }
         }
 
         /// <summary>

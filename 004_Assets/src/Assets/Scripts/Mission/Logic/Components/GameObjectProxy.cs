@@ -21,7 +21,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public sealed override int Priority
         {
-            get { return (int) EComponentPriority.ProxyInterfaces; }
+            get { return (int) LogicConstants.ComponentPriorities.GameObjectProxy; }
         }
         public UnityComponentCache UnityComponentCache
         {

@@ -125,7 +125,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public sealed override int Priority
         {
-            get { return (int)EComponentPriority.HeadIcon; }
+            get { return (int)LogicConstants.ComponentPriorities.HeadIcon; }
         }
 
         public override float FrameUpdateIntervalSeconds

@@ -86,7 +86,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public override int Priority
         {
-            get { return (int)EComponentPriority.Highlight; }
+            get { return (int)LogicConstants.ComponentPriorities.Highlight; }
         }
 
         public BBList<EntityId> RelevantEntities

@@ -440,7 +440,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
 		public override int Priority
 		{
-			get { return (int)MissionComponentPriority.MissionResult; }
+			get { return (int)LogicConstants.ComponentPriorities.MissionResult; }
 		}
 
 		public void RegisterObjective(IObjectiveBase _objective)

@@ -121,7 +121,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return (int)ComponentPriorities.Rules;
+                return (int)LogicConstants.ComponentPriorities.Rules;
             }
         }
 

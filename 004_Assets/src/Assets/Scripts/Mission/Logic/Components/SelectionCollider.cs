@@ -37,7 +37,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return (int)ComponentPriorities.SelectionCollider;
+                return (int)LogicConstants.ComponentPriorities.SelectionCollider;
             }
         }
 

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return (int)ComponentPriorities.SelectionIcon;
+                return (int)LogicConstants.ComponentPriorities.SelectionIcon;
             }
         }
 

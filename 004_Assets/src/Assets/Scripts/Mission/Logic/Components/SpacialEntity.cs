@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             m_gameobjectEntity = Entity.Cast<GameObjectEntity>();
         }
 
-        public override int Priority { get { return (int)Assets.Scripts.Mission.Logic.TurnUpdatePriority.SpacialEntityUpdatePriority; } }
+        public override int Priority { get { return (int)LogicConstants.ComponentPriorities.EntityTracking; } }
 
         public override void OnRegistered()
         {

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
         }
 
-        public override int Priority { get { return (int)TurnUpdatePriority.SpawnPointUpdatePriority; } }
+        public override int Priority { get { return (int)LogicConstants.ComponentPriorities.SpawnPoint; } }
 
         public override void DoTurnUpdate(int _deltaTurns)
         {

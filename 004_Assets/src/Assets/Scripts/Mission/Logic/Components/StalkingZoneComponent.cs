@@ -23,7 +23,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
         }
 
-        public override int Priority { get { return (int)TurnUpdatePriority.StalkingZonePriority; } }
+        public override int Priority { get { return (int)LogicConstants.ComponentPriorities.StalkingZoneComponent; } }
 
         public Vector3 Center { get { return m_center; } }
 

@@ -85,7 +85,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             base.OnUnregistered();
         }
 
-        public override sealed int Priority { get { return (int)TurnUpdatePriority.StateMachinesPriority; } }
+        public override sealed int Priority { get { return (int)LogicConstants.ComponentPriorities.StateMachines; } }
 
         #region State machines
 

@@ -71,7 +71,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             m_entityWrapper = null;
         }
 
-        public override sealed int Priority { get { return (int)TurnUpdatePriority.CharacterUnityComponentsPriority; } }
+        public override sealed int Priority { get { return (int)LogicConstants.ComponentPriorities.UnityComponentCache; } }
 
         public NavMeshAgent NavMeshAgent { get { return m_navMeshAgent; } }
         public Animator Animator { get { return m_animator; } }

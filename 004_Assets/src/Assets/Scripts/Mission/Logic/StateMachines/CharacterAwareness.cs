@@ -502,7 +502,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                     PlayerCharacter player = targetProvider as PlayerCharacter;
                     if (player != null && CharacterHelper.GetIsInParcour(player))
                     {
-                        CombatCharacterStateMachines playerMain = CharacterHelper.GetMainStateMachine(player);
+                        PlayerMain playerMain = (PlayerMain)CharacterHelper.GetMainStateMachine(player);
                         PlayerMain.ParcourState.ParcourPayload parcourPayload = playerMain.GetPayload<PlayerMain.ParcourState.ParcourPayload>(EStateType.CombatCharacterMain_Parcour);
                         // While the player is in parcour, the remembered position is where the
                         // jump lands, not where the player is now.

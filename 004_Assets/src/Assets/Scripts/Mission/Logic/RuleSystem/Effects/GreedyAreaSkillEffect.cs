@@ -111,7 +111,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                     Flee = false,
                     TriggerRadius = CrowdRadius,
                     TriggerDuration = 3.0f,
-                    TriggerReactionType = EReactionType.BasketPushed,
+                    TriggerReactionType = Assets.Scripts.Animation.ReactionType.CoinThrowReaction,
                 };
 
                 crowd.AddHotspot(hotspotData);

@@ -446,9 +446,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
                     // A True-sign trigger passes when active. Any other sign inverts this, and the
                     // trigger passes when inactive.
-                    if(trigger.Sign == ECategoryCheckSign.True ? !trigger.IsActive(_entity, statValues) : trigger.IsActive(_entity, statValues))
+                    if(trigger.Sign == ETriggerSign.Positive ? !trigger.IsActive(_entity, statValues) : trigger.IsActive(_entity, statValues))
                     {
-                        if(trigger.Sign == ECategoryCheckSign.True)
+                        if(trigger.Sign == ETriggerSign.Positive)
                         {
                             // Collect additional information about the availability flags.
                             _availabilityFlags |= trigger.GetAvailabilityFlags(_entity);
