@@ -1,11 +1,10 @@
+using AcierProtocol;
 using FensaZa;
 using Assets.Scripts.Engine;
 using Assets.Scripts.UI;
 using Database;
 using SolraDor;
 using UnityEngine;
-using SharedBaseLib.Log;
-using TorbevoProtocol;
 using SharedBaseLib.System;
 
 public class HumanoidViewerMain : MonoBehaviour

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AssetBundleData;
 using Assets.Scripts.Audio;
-using AudioData;
 using SharedBaseLib.Serialization;
 
 namespace Database

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using AssetBundleData;
-using AudioData;
 using Database;
 using SharedBaseLib.Serialization;
 

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.Audio
 {
-    using Assets.Scripts.Game.UIComponents.MapGPS;
 
     using Database;
 

@@ -3,7 +3,6 @@ namespace Assets.Scripts.Crowd
     using System;
     using System.Collections.Generic;
     using UnityEngine;
-    using Core;
     using Mission.AI.BehaviorLibrary.Components;
     using Mission.AI.BehaviorLibrary.Components.Actions;
     using Mission.AI.BehaviorLibrary.Components.Conditionals;

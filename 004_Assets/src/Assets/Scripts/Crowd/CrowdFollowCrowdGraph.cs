@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SharedBaseLib.Core;
-using CrowdGraph;
 using UnityEngine;
 
 namespace Assets.Scripts.Crowd

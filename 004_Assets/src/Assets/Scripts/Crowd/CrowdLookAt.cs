@@ -1,7 +1,6 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Entities;
 using SharedBaseLib.Core;
-using CrowdGraph;
 using UnityEngine;
 
 namespace Assets.Scripts.Crowd

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SharedBaseLib.Core;
 using SharedBaseLib;
-using Crowd;
 
 namespace Assets.Scripts.Crowd
 {

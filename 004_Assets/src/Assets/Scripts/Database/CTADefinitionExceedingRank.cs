@@ -2,7 +2,6 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.Popup.CallToActionPopup;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager.Data;
-using Assets.Scripts.UI.State.EventManager.Interface;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;

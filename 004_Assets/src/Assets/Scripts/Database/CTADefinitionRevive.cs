@@ -5,7 +5,6 @@ using Assets.Scripts.UI.Screens.ShopScreen;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
-using Assets.Scripts.UI.State.EventManager.Interface;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.Utils;

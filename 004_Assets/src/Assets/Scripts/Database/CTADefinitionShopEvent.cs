@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Formatter;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.MissionScreen;
 using Assets.Scripts.UI.Screens.Popup.CallToActionPopup;
@@ -6,7 +5,6 @@ using Assets.Scripts.UI.Screens.ShopScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.EventManager.Data;
-using Assets.Scripts.UI.State.EventManager.Interface;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;

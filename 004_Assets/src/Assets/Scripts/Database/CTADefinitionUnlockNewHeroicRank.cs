@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Formatter;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.MissionScreen;

@@ -1,5 +1,4 @@
 using Assets.Scripts.UI.Helpers;
-using Assets.Scripts.UI.Screens.AssassinsScreen;
 using Assets.Scripts.UI.Screens.Popup.CallToActionPopup;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Ingame.Behaviours;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
-using SolraDor.AssetBank;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -9,8 +9,6 @@ namespace SolraDor.Debug.UI
     using Assets.Scripts.Mission.Logic;
     using Assets.Scripts.Mission.Logic.Components;
     using Assets.Scripts.Mission.Logic.Entities;
-    using Assets.Scripts.Mission.Logic.StateMachines.Enums;
-    using Assets.Scripts.Mission.Logic.StateMachines.Enums.State;
     using Assets.Scripts.Mission.Logic.Stats;
     using Assets.Scripts.Mission.UI;
     using Assets.Scripts.Mission.Utilities;

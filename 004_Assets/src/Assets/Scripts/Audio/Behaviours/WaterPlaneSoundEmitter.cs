@@ -1,7 +1,6 @@
 namespace Assets.Scripts.Audio.Behaviours
 {
     using Assets.Scripts.Engine.ExtensionMethods;
-    using Assets.Scripts.Network.Missions.Helpers;
 
     using UnityEngine;
 

@@ -5,7 +5,6 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.ProfileData;
 using SharedBaseLib.Core;
 using SolraDor;
 using SolraDor.Utils;

@@ -1,4 +1,3 @@
-using Assets.Scripts.GameStates;
 using Assets.Scripts.UI.Interfaces;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;

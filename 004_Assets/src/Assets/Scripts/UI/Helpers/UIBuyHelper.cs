@@ -3,87 +3,36 @@ using System.Collections.Generic;
 
 using AcierProtocol;
 
-using Game.Device;
 
 using SharedBaseLib;
-using SharedBaseLib.Actions;
 using SharedBaseLib.Core;
-using SharedBaseLib.Entities;
-using SharedBaseLib.NetworkMessages;
 
 using UnityEngine;
 
 using Assets.Scripts.Audio;
-using Assets.Scripts.Battle.MapObstacles;
-using Assets.Scripts.Common.Plugins;
-using Assets.Scripts.Common.Plugins.CurvyGrounding;
-using Assets.Scripts.Common.Plugins.GroundIK;
-using Assets.Scripts.Common.Plugins.LookAtIK;
-using Assets.Scripts.Debug.TrackpointVisualisation;
-using Assets.Scripts.Fight.Passives;
-using Assets.Scripts.Map;
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.Components.Instances;
-using Assets.Scripts.Mission.EndscreenReports;
-using Assets.Scripts.Mission.EntityWorld;
 using Assets.Scripts.Mission.HUD;
-using Assets.Scripts.Mission.Minimap;
-using Assets.Scripts.Mission.ObjectsForInput;
-using Assets.Scripts.Mission.Physic;
-using Assets.Scripts.Mission.Projectiles;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.Social;
-using Assets.Scripts.State;
 using Assets.Scripts.Tracking;
-using Assets.Scripts.Tutorial;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.UI.Screens.GameScreen;
 using Assets.Scripts.UI.Screens.Popup;
-using Assets.Scripts.UI.Screens.Popup.CalendarReward;
-using Assets.Scripts.UI.Screens.Popup.EndOfMission;
 using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
-using Assets.Scripts.UI.Screens.Popup.MessageBox;
-using Assets.Scripts.UI.Screens.Popup.PromoCodes;
-using Assets.Scripts.UI.Screens.Popup.RewardSystem;
-using Assets.Scripts.UI.Screens.Popup.UIWELCCalendar;
-using Assets.Scripts.UI.Screens.ForgeScreen;
-using Assets.Scripts.UI.Screens.ForgeScreen.FallBack;
-using Assets.Scripts.UI.Screens.ForgeScreen.Pickers;
-using Assets.Scripts.UI.Screens.MainMenu;
-using Assets.Scripts.UI.Screens.LivingWorldScreen;
-using Assets.Scripts.UI.Screens.Popup.NewsFeed;
 using Assets.Scripts.UI.Screens.ShopScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
-using Assets.Scripts.Utils;
-using Assets.Scripts.GameData;
 
 using SolraDor;
 using SolraDor.Utils;
 
-using Assets.Scripts.Database.ObjectAttributes;
-using Assets.Scripts.UI.MessageSystem;
 using Assets.Scripts.UI.Behaviours.Buttons;
-using Game.Logging;
 using Assets.Scripts.UI.ScreenManager;
 using UnityEngine.Rendering;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
-using Assets.Scripts.UI.Utils.Extensions.NetworkRequest;
-using Assets.Scripts.UI.Utils.Unity3D;
 using Assets.Scripts.UI.Network;
-using Assets.Scripts.UI.Screens.Popup.Mail.MailContent;
-using Assets.Scripts.UI.Localization.LocaKeyCollector.Attributes;
-using Assets.Scripts.Http;
-using Assets.Scripts.UI.Screens.Popup.Generic;
 using Assets.Scripts.UI.Screens.Popup.ItemPopup;
-using Assets.Scripts.UI.Screens.ShopScreen.ShopTabModel;
-using Assets.Scripts.Utils.Helpers.DataMigration;
-using Assets.Scripts.Mission.Settings;
-using Assets.Scripts.Common.Plugins.CurvyTerrainProbes;
 using Assets.Scripts.Animation;
 using Assets.Scripts.UI.Screens.Popup.InventorySpace;
-using Assets.Scripts.Mission.NonGameplay.Logic.ConditionsForEnvironmentalDamages;
 
 namespace Assets.Scripts.UI.Helpers
 {

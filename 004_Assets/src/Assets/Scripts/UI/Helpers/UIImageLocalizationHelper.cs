@@ -1,51 +1,23 @@
 using AcierProtocol;
 
 using SharedBaseLib;
-using SharedBaseLib.Actions;
 using SharedBaseLib.Core;
-using SharedBaseLib.Entities;
-using SharedBaseLib.NetworkMessages;
 
 using UnityEngine;
 
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.Effects.HitPoints;
-using Assets.Scripts.Mission.Physic;
-using Assets.Scripts.Mission.Spot;
 using Assets.Scripts.Network;
-using Assets.Scripts.State;
 using Assets.Scripts.Tracking;
-using Assets.Scripts.Tutorial;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.UI.Screens.GameScreen;
 using Assets.Scripts.UI.Screens.Popup;
-using Assets.Scripts.UI.Screens.Popup.MessageBox;
-using Assets.Scripts.UI.Screens.Popup.RewardSystem;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.Screens.ForgeScreen;
-using Assets.Scripts.UI.Screens.ForgeScreen.FallBack;
-using Assets.Scripts.UI.Screens.ForgeScreen.Pickers;
-using Assets.Scripts.UI.Screens.ForgeScreen.UpgradeContent;
 using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
-using Assets.Scripts.UI.Screens.Popup.Mail;
-using Assets.Scripts.UI.Screens.Popup.Mail.MailContent;
-using Assets.Scripts.UI.Screens.Popup.MessageBox.MessageBoxContent;
-using Assets.Scripts.UI.MessageSystem;
-using Assets.Scripts.UI.Screens.Popup.Logbook;
-using Assets.Scripts.UI.MessageSystem.Models.Messages.MessageProvider;
-using Assets.Scripts.UI.Screens.ShopScreen.ShopTabModel;
 using Assets.Scripts.UI.Utils;
 using SolraDor;
 using SolraDor.Utils;
 using AudioGameIds = Assets.Scripts.Audio.AudioGameIds;
 using Assets.Scripts.Audio;
-using Assets.Scripts.UI.Screens.Popup.OutOfReach;
-using Game.Logging;
-using Assets.Scripts.UI.Screens.LivingWorldScreen;
-using Assets.Scripts.Helper.Logging;
-using Assets.Scripts.UI.Screens.Popup.NewsFeed;
 using Assets.Scripts.UI.Helpers;
-using Assets.Scripts.UI.MessageSystem.Models.Messages.MessageProvider.ActivationValidators;
 
 namespace Assets.Scripts.UI.Helpers
 {

@@ -4,7 +4,6 @@ using UnityEngine;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Network;
 using Assets.Scripts.UI.Helpers;
-using Assets.Scripts.UI.ProfileScreen;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Mission.AssassinAnimation;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;

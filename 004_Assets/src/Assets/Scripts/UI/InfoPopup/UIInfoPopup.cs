@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.Screens.Base;
 using Assets.Scripts.UI.Tutorial;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using CommonBehaviourLib.Core;
 using SharedBaseLib.Core;
-using UI.Screens;
 using UnityEngine;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
-using Assets.Scripts.UI.Villa.Util;
 using Assets.Scripts.UI.Behaviours.Buttons;
 
 namespace Assets.Scripts.UI.InfoPopup

@@ -1,10 +1,5 @@
 using System;
-using Medea.Entities;
-using Medea.MissionNavigation;
-using Medea.WorldTree;
 using SolraDor;
-using SolraDor.CommandSystem;
-using SolraDor.Misc;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -1,12 +1,10 @@
+using AcierProtocol;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Torbevo.Foundation.Localization;
-using TorbevoProtocol;
-using Assets.Scripts.Network.Connection;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.Core;

@@ -25,7 +25,6 @@ using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Network;
 using Assets.Scripts.UI.EnvironmentBridge;
 using Assets.Scripts.Network;
-using Assets.Scripts.UI.Screens.MissionScreen.EarthPins.Connections;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
 using UnityEngine;

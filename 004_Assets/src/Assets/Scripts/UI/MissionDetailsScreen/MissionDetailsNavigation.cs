@@ -1,13 +1,9 @@
 using UnityEngine;
 
-using SolraDor.Architecture.MessageSystem;
-using SolraDor.Architecture.MessageSystem.Criterias;
 
-using Acier.Logging;
 
 using AcierProtocol;
 
-using Assets.Scripts.Callback;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Ingame.Behaviours.MissionResult;
 using Assets.Scripts.UI.InfoPopup;

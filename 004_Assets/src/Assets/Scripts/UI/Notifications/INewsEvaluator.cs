@@ -1,4 +1,3 @@
-using Assets.Scripts.Managers.Service.Impl;
 
 namespace Assets.Scripts.UI.Notifications
 {

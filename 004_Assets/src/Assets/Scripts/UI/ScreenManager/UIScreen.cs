@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.CameraManager;
 using Assets.Scripts.UI.EnvironmentBridge;
-using Assets.Scripts.UI.Managers;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;

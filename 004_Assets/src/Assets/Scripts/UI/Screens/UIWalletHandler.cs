@@ -1,12 +1,10 @@
 using System;
 using AcierProtocol;
 using Assets.Scripts.Audio;
-using Assets.Scripts.UI.Behaviours.Buttons.Headers;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.Tweens;
 using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib.Core;
 using SolraDor.Utils;

@@ -1,6 +1,5 @@
 using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.State;
-using SGP.Actions;
 using UnityEngine;
 using Assets.Scripts.UI.ScreenManager;
 

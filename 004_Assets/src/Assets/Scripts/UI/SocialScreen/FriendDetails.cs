@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using AcierProtocol;
-using Assets.Scripts.Common;
-using Assets.Scripts.Link;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Native;

@@ -1,6 +1,5 @@
 using System;
 using AcierProtocol;
-using Assets.Scripts.Common;
 using Assets.Scripts.Network.Error;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Network;

@@ -6,7 +6,6 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Interaction;
-using Assets.Scripts.UI.Inventory;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Mail;
 using Assets.Scripts.UI.Network;
@@ -14,7 +13,6 @@ using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using SolraDor.Utils;
 using UnityEngine;
-using Assets.Scripts.UI.DetailScreen;
 using Assets.Scripts.UI.Utils;
 using Helpers = Assets.Scripts.Engine.Helpers;
 

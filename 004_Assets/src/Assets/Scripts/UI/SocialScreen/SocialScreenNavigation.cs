@@ -1,5 +1,3 @@
-using Assets.Scripts.Common.Managers;
-using Assets.Scripts.Common.Sound.Interfaces;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils.Development;
 using UnityEngine;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using AcierProtocol;
-using Assets.Scripts.UI.Controls;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
 using SharedBaseLib.Core;
-using SharedBaseLib.Debug;
 using UnityEngine;
 using SolraDor.Utils;
 

@@ -1,9 +1,7 @@
 using System;
 using AcierProtocol;
-using Assets.Scripts.UI.Controls;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Tutorial.Flow;
-using SharedBaseLib.Debug;
 
 namespace Assets.Scripts.UI.Tutorial
 {

@@ -7,7 +7,6 @@ using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.Menus;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;

@@ -1,10 +1,8 @@
-using CommonEnums;
 
 namespace Assets.Scripts.UI.Utils
 {
     using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
     using Assets.Scripts.UI.Localization;
-    using Assets.Scripts.UI.PopUps.Popup;
     using Assets.Scripts.UI.Types;
     using Database;
     using System.Collections.Generic;

@@ -3,7 +3,6 @@ using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
-using CommNetwork;
 using SolraDor;
 
 #region Assets.Scripts.UI.Utils

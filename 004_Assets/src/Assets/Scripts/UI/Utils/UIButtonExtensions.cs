@@ -3,10 +3,7 @@ using SolraDor;
 
 using FensaZa;
 using AcierProtocol;
-using AcierProtocol.Client;
-using AcierProtocol.Server;
 
-using Assets.Scripts.AcierInfra;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Behaviours.Buttons;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Notifications;
-using Assets.Scripts.UI.Utils.Sounds;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 using AcierProtocol;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.PlayerData.Profile;
 
 namespace Assets.Scripts.UI.Utils
 {

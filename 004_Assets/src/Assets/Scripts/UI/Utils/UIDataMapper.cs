@@ -1,6 +1,5 @@
 using AcierProtocol;
 using static AcierProtocol.Assassin;
-using Assets.Scripts.UI.Fusion.Session;
 using Assets.Scripts.UI.Localization;
 using Database;
 using System;

@@ -11,7 +11,6 @@ using Assets.Scripts.UI.State;
 using AcierProtocol;
 using Assets.Scripts.UI.Ingame.Behaviours.MissionResult;
 using SolraDor.Utils;
-using Assets.Scripts.UI.Character;
 using SolraDor;
 using Assets.Scripts.Audio;
 using Assets.Scripts.UI.Helpers.InfoPopup;

@@ -1,6 +1,4 @@
 using AcierProtocol;
-using AcierProtocol.Item.ResourceTemplate.Appearance.Types;
-using AcierProtocol.Item.Types;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.NGUI_Extensions.Model;

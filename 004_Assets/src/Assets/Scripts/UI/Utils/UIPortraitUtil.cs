@@ -6,7 +6,6 @@ using Assets.Scripts.Database;
 using Assets.Scripts.Engine.ExtensionMethods;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.Lively.Custom;
 using Assets.Scripts.UI.NGUI_Extensions.Model;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
@@ -18,7 +17,6 @@ using Database;
 using UnityEngine;
 
 using SolraDor;
-using SolraDor.Extensions;
 
 namespace Assets.Scripts.UI.Utils
 {

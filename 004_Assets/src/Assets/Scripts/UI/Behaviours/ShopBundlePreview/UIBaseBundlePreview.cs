@@ -16,14 +16,12 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 
     using Assets.Scripts.Audio;
     using Assets.Scripts.Mission.UI;
-    using Assets.Scripts.UI.Behaviours.InventoryModuleWidget;
     using Assets.Scripts.UI.Helpers.Shop;
     using Assets.Scripts.UI.InfoPopup;
     using Assets.Scripts.UI.Localization;
     using Assets.Scripts.UI.NGUIExtensions;
     using Assets.Scripts.UI.ScreenManager;
     using Assets.Scripts.UI.State;
-    using Assets.Scripts.UI.State.DataBridge;
     using Assets.Scripts.UI.State.EventManager;
     using Assets.Scripts.UI.Types;
     using Assets.Scripts.UI.Utils;

@@ -9,8 +9,6 @@ using Assets.Scripts.UI.ScreenManager;
 
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.HUD;
-using Assets.Scripts.UI.Behaviours.Hud;
-using Assets.Scripts.UI.Behaviours.MissionResult;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Helpers.Shop;
 using Assets.Scripts.UI.InfoPopup;
@@ -22,14 +20,10 @@ using Assets.Scripts.UI.Screens.ShopScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.ProfileManager;
-using Assets.Scripts.UI.State.ShopManager;
 using Assets.Scripts.UI.Types;
-using Assets.Scripts.UI.Types.Hud;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
-using Assets.Scripts.UI.Utils.RaycastIndicator;
-using Assets.Scripts.UI.Ingame.MultiplayerLobby;
 
 namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 {

@@ -2,7 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using FensaZa.Json.Zenmetor.DataStore;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission.HUD;
@@ -25,7 +24,6 @@ using Assets.Scripts.UI.Utils.Extensions;
 using Database;
 using AcierProtocol;
 using SharedBaseLib.Core;
-using SolraDor.CommandTargets;
 using SolraDor.Utils;
 using UnityEngine;
 using Item = AcierProtocol.Item;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AcierGameplay;
 using AcierProtocol;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
@@ -7,7 +6,6 @@ using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using Ninja.Items;
 using UnityEngine;
 using Assets.Scripts.UI.Behaviours.Buttons;
 

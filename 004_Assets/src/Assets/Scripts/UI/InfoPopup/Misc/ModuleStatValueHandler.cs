@@ -1,6 +1,5 @@
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils;
-using Ninja.Items;
 using UnityEngine;
 using Assets.Scripts.UI.Behaviours.Buttons;
 

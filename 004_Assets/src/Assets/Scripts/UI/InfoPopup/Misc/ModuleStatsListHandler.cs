@@ -6,7 +6,6 @@ using Assets.Scripts.UI.Screens.AssassinInventoryScreen;
 using Assets.Scripts.UI.Screens.ModuleScreen;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using Ninja.Items;
 using UnityEngine;
 using Assets.Scripts.UI.Behaviours.Buttons;
 

@@ -1,15 +1,11 @@
 using System.Collections;
-using FensaZa.Helpers;
 using Assets.Scripts.Audio;
-using Assets.Scripts.Events;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.System.Profile.Helper;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.Ingame.ResultScreenData;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;

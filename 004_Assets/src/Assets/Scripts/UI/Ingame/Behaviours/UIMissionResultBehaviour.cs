@@ -1,7 +1,5 @@
 using AcierProtocol;
 using Assets.Scripts.Database;
-using Assets.Scripts.Game;
-using Assets.Scripts.GameEngine.Core.Battle;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.UI;

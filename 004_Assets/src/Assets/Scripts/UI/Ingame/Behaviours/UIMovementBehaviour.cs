@@ -1,7 +1,6 @@
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.UI.Ingame.Behaviours.Skills;
-using Assets.Scripts.UI.Ingame.Widgets;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours

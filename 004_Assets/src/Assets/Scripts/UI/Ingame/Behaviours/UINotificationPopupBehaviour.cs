@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Ingame.Widgets;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.NGUIExtentions;

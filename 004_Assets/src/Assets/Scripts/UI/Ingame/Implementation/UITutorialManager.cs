@@ -7,7 +7,6 @@ using SharedBaseLib.Core;
 using System;
 using System.Collections.Generic;
 using SolraDor;
-using SolraDor.CommandSystem;
 using SolraDor.Messenger;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
@@ -19,7 +18,6 @@ using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Tutorial;
-using Assets.Scripts.UI.ApplicationFlow;
 
 namespace Assets.Scripts.UI.Ingame.Implementation
 {

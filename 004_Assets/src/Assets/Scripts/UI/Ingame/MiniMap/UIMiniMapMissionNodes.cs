@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AcierProtocol;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Map;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using SolraDor.Utils;

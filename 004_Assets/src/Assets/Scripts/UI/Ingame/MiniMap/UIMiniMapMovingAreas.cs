@@ -5,7 +5,6 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.Utilities;
-using Assets.Scripts.UI.MissionUI.Map;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -15,8 +15,6 @@ namespace Assets.Scripts.UI.Screens.AchievementsScreen
     using Assets.Scripts.UI.NGUIExtensions;
     using Assets.Scripts.UI.NGUIExtensions.Tweens;
     using Assets.Scripts.UI.Network;
-    using Assets.Scripts.UI.NGUIExtensions.Particles;
-    using Assets.Scripts.UI.NGUIExtensions.Utils;
     using Assets.Scripts.UI.ScreenManager;
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Types;

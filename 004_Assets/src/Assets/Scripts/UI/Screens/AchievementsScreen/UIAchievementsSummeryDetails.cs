@@ -2,14 +2,11 @@ namespace Assets.Scripts.UI.Screens.AchievementsScreen
 {
     using UnityEngine;
     using Scripts.Achievements;
-    using Achievements.UIComponents.Content.Achievement;
-    using Achievements.UIComponents.Content.Category;
     using Engine;
     using Assets.Scripts.UI.Behaviours;
     using Assets.Scripts.UI.Behaviours.Buttons;
     using Assets.Scripts.UI.Localization;
     using Assets.Scripts.UI.NGUIExtensions;
-    using Assets.Scripts.UI.PostEffects.Composer;
     using Assets.Scripts.UI.ScreenManager;
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Utils;

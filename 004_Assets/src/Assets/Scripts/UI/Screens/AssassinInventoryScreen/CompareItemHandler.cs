@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.UI.Screens.AssassinLimitedShopsScreen.ModuleShopScreen;
 using Assets.Scripts.UI.Localization;
 
 namespace Assets.Scripts.UI.Screens.AssassinInventoryScreen

@@ -6,7 +6,6 @@ namespace Assets.Scripts.UI.Screens.AssassinSelectionScreen
     using UnityEngine;
 
     using Assets.Scripts.UI.Behaviours;
-    using Assets.Scripts.UI.ProfileManagement;
     using Assets.Scripts.UI.ScreenManager;
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Utils;

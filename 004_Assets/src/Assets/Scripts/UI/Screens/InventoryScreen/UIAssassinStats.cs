@@ -1,7 +1,6 @@
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {
     using System.Collections.Generic;
-    using Acier.Core;
     using AcierProtocol;
     using Assets.Scripts.Mission.Definitions;
     using Assets.Scripts.Mission.UI;
@@ -10,7 +9,6 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
     using Assets.Scripts.UI.Interfaces;
     using Assets.Scripts.UI.Localization;
     using Assets.Scripts.UI.ScreenManager;
-    using Assets.Scripts.UI.Screens.GlobalMessage;
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Utils;
     using Assets.Scripts.UI.Utils.Development;

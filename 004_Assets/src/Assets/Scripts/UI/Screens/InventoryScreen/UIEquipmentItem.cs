@@ -2,8 +2,6 @@ using AcierProtocol;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.Extensions;
-using Assets.Scripts.UI.Extensions.Visitor;
 using Assets.Scripts.UI.Interfaces;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;

@@ -1,12 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Acier.Performance;
-using Acier.UI.Animation;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.Mission.UI.Bosses.Info;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Helpers.InfoPopup;
 using Assets.Scripts.UI.InfoPopup;
@@ -19,9 +16,7 @@ using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.Utils.RedDotPanel;
 using SharedBaseLib.Core;
-using Tutorial;
 using UnityEngine;
 using Animation = UnityEngine.Animation;
 

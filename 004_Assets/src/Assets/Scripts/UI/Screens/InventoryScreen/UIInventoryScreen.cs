@@ -4,18 +4,12 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Screens.AssassinInventoryScreen;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.ScreenManager.SceenPlaceholder;
-using Assets.Scripts.UI.Utils.TRestHandlers;
 using Assets.Scripts.UI.State;
 using UnityEngine;
 using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;
-using Assets.Scripts.UI.Dialogs;
-using Assets.Scripts.Application;
 using Assets.UI;
-using Assets.Scripts.Orbital;
-using SolraDor.Navigation;
 using Assets.Scripts.UI.Localization;
-using AcierProtocolSerializer;
 using Assets.Scripts.UI.Tutorial;
 using Database;
 

@@ -3,8 +3,6 @@ using System.Collections;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Network;
-using Assets.Scripts.Network.Database.Resource;
-using Assets.Scripts.UI.Behaviours.AccordionTab;
 using Assets.Scripts.UI.Ingame.Behaviours;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.MVC.Controllers.Accordion;
@@ -13,14 +11,12 @@ using Assets.Scripts.UI.MVC.Models.Accordion;
 using Assets.Scripts.UI.MVC.Models.Rankings;
 using Assets.Scripts.UI.Network;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.Social;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Assets.Scripts.UI.Screens.Lobby;
 
 namespace Assets.Scripts.UI.Screens.Leaderboard
 {

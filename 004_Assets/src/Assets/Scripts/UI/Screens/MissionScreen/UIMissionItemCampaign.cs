@@ -9,7 +9,6 @@ using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.Utils;
 using Database;
 using System.Collections;
 using UnityEngine;

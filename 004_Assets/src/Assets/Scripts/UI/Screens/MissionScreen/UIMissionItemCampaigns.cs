@@ -8,7 +8,6 @@ using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.Utils;
 using Database;
 using SharedBaseLib.Core;
 using System.Collections;

@@ -14,7 +14,6 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.HUD;
 using SolraDor.Utils;
 using Assets.Scripts.UI.EnvironmentBridge;
-using Assets.Scripts.UI.Screens.Common;
 using Assets.Scripts.UI.Progression;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen

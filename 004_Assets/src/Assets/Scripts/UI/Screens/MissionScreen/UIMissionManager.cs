@@ -1,6 +1,3 @@
-using Assets.Scripts.Managers;
-using Assets.Scripts.PMG.ValdemexSDKWrapper.SimpleMessageBox;
-using Assets.Scripts.PMG.ValdemexSDKWrapper.UnityHelper.ErrorManagement;
 using Assets.Scripts.UI.EnvironmentBridge;
 using Assets.Scripts.UI.MissionDetailsScreen;
 using Assets.Scripts.UI.Screens.MissionScreen.EarthPins;

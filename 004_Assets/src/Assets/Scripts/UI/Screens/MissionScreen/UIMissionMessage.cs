@@ -2,7 +2,6 @@ using Assets.Scripts.Database;
 using Assets.Scripts.UI.EnvironmentBridge;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.UI.Managers;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
-using Assets.Scripts.UI.Properties;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.MysteryBoxScreen;
 using Assets.Scripts.UI.Screens.Popup;

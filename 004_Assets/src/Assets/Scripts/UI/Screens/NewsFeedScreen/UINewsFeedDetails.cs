@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using AcierProtocol;
-using Assets.Scripts.Externals.NGUI;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;

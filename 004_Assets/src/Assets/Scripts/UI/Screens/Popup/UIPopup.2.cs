@@ -15,7 +15,6 @@ using Database;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.Extensions;
 using Assets.Scripts.Native;
 using Assets.Scripts.UI.Widget;
 namespace Assets.Scripts.UI.Screens.Popup

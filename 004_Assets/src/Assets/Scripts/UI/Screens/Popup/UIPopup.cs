@@ -4,7 +4,6 @@ namespace Assets.Scripts.UI.Screens.Popup
     using Engine;
     using ScreenManager;
     using SharedBaseLib.Core;
-    using UI.Behavior;
     using UnityEngine;
 
     /// <summary>

@@ -9,7 +9,6 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
-using Assets.Scripts.UI.Utils.Philosophy.Caching;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.ShopScreen

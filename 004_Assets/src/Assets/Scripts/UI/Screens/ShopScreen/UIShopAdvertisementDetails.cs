@@ -1,17 +1,14 @@
 using AcierProtocol;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Tracking;
-using Assets.Scripts.UI.Extensions;
 using Assets.Scripts.UI.MVC.Controllers.Banner;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.MissionScreen;
 using Assets.Scripts.UI.Screens.ShopScreen.Advertisement;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.Entitlement;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.EventManager.Data;
 using Assets.Scripts.UI.Utils;
-using Assets.Scripts.UI.Utils.CampaignEvent;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;

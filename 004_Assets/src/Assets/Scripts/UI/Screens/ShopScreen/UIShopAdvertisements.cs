@@ -5,7 +5,6 @@ using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.EventManager.Data;
 using Assets.Scripts.UI.TweenHandling;
-using Assets.Scripts.UI.Utils.CampaignEvent;
 using Assets.Scripts.UI.Utils.Extensions;
 using System.Collections.Generic;
 using UnityEngine;

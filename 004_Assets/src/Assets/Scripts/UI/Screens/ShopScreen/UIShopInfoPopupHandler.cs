@@ -1,6 +1,5 @@
 using Assets.Scripts.UI.InfoPopup;
 using Assets.Scripts.UI.NGUIExtensions;
-using Assets.Scripts.UI.Style;
 using Assets.Scripts.UI.Utils;
 using AcierProtocol;
 using UnityEngine;

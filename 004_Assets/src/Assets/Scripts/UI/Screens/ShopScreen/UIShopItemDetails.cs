@@ -1,6 +1,5 @@
 using System;
 using AcierProtocol;
-using Assets.Scripts.UI.Audio;
 using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Helpers.Shop;
 using Assets.Scripts.UI.Localization;

@@ -1,17 +1,13 @@
 using Assets.Scripts.Database;
-using Assets.Scripts.UI.Managers;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.ScreenManager.Toasts;
-using Assets.Scripts.UI.ScreenManager.Windows;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
 using Assets.Scripts.UI.Utils.Development;
-using AcierProtocol.ShopService;
 using AcierProtocol;
 
 

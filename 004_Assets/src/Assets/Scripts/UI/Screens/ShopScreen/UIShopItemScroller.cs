@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Interaction;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
-using Assets.Scripts.UI.ScreenManager.Core;
 using Assets.Scripts.UI.TweenHandling;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
 using SharedBaseLib.Core;
-using SolraDor.UI;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.ShopScreen

@@ -4,7 +4,6 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.ScreenManager.Core;
 using Assets.Scripts.UI.TweenHandling;
 using AcierProtocol;
 using SolraDor.Utils;

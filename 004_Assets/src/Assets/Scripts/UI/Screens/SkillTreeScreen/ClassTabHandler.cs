@@ -3,7 +3,6 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;
-using SolraDor.Core.UI;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.PlayerData.Profile;
 
 using Assets.Scripts.UI.State.EventManager.Data;
 

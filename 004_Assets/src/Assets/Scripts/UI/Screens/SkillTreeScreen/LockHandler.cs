@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Acier.Core;
 using AcierProtocol;
-using Assets.Scripts.Mission.Definitions.CurrencyData;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;

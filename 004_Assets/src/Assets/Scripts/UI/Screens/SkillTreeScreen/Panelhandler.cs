@@ -1,6 +1,4 @@
-using Acier.Core.Main;
 using AcierProtocol;
-using AcierProtocol.Enum;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using TorbevoProtocol;
-using Assets.Scripts.UI.Panels;
+using AcierProtocol;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using Assets.Scripts.UI.Panels;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
-using TorbevoProtocol;
+using AcierProtocol;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 {

@@ -1,6 +1,6 @@
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
-using TorbevoProtocol;
+using AcierProtocol;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 {

@@ -1,7 +1,7 @@
 using System.Collections;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
-using TorbevoProtocol;
+using AcierProtocol;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.UI.State;
-using TorbevoProtocol;
+using AcierProtocol;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen

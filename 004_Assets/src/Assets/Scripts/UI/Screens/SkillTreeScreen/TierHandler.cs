@@ -3,7 +3,7 @@ using System.Collections;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
-using TorbevoProtocol;
+using AcierProtocol;
 using UnityEngine;
 using Assets.Scripts.UI.TweenHandling;
 

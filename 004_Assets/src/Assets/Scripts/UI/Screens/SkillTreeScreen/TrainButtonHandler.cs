@@ -4,7 +4,7 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using TorbevoProtocol;
+using AcierProtocol;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen

@@ -6,7 +6,6 @@ using static Assets.Scripts.UI.State.TemplateManager;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils;
-using Mobile.Net;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.SupportScreen

@@ -1,11 +1,9 @@
 using Assets.Scripts.Native;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Support;
-using Assets.Scripts.UI.Behaviours.Popups;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.Controller;
 using Assets.Scripts.UI.Utils;
 
 using UnityEngine;

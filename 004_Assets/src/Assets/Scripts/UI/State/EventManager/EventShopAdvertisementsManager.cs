@@ -1,5 +1,4 @@
 using AcierProtocol;
-using Assets.Scripts.Engine.UI.Extensions;
 using Assets.Scripts.UI.State.EventManager.Data;
 using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib.Core;

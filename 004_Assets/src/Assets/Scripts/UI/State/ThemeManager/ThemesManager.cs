@@ -2,7 +2,6 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.UI.Interfaces;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.Core;
-using SharedBaseLib.Debug;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using AcierProtocol;
-using Assets.Scripts.UI.MVC.Types;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Database;

@@ -5,7 +5,6 @@ using Assets.Scripts.Database;
 using Assets.Scripts.Engine;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.Leaderboard;
-using Assets.Scripts.UI.Screens.Store;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 

@@ -2,7 +2,6 @@ using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.Localization;
-using MVC.Controllers;
 using Database;
 
 using SolraDor.Utils;

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Screens.MissionDetails.ModuleLootList;
 using AcierProtocol;
 
 namespace Assets.Scripts.UI.Utils.Extensions

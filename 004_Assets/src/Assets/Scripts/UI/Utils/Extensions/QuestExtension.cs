@@ -3,7 +3,6 @@ using Assets;
 using AcierProtocol;
 using Assets.Scripts;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.UI.Popups;
 using Assets.Scripts.UI.State;
 
 namespace Assets.Scripts.UI.Utils.Extensions

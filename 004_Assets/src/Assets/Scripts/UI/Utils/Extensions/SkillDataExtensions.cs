@@ -2,7 +2,6 @@ using System;
 
 using static Assets.Scripts.Mission.Definitions.SkillData;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.UI.Behaviours.DescriptionBox;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;
 
@@ -11,7 +10,6 @@ using UnityEngine;
 using SolraDor;
 
 using SharedBaseLib.Core;
-using Assets.Scripts.UI.Manager;
 using AcierProtocol;
 using SolraDor.Utils;
 

@@ -1,23 +1,17 @@
 using System;
 using AcierProtocol;
-using Assets.Scripts.Config;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.Databases;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Mail;
 using Assets.Scripts.UI.Screens;
-using Assets.Scripts.UI.Screens.BehaviourControllers;
 using Assets.Scripts.UI.Screens.MysteryBox;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
-using Assets.Scripts.UI.Utils.BlueprintUtils;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.UI.Utils.ModuleUtils;
 using UnityEngine;
-using SolraDor.UI;
 using SolraDor.Utils;
 
 #region Assets.Scripts.UI.Utils.Extensions

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 
 using AcierProtocol;
 
-using Assets.Scripts.Network.Missions.Helpers;
 using Assets.Scripts.Network.Missions.Math;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 namespace Assets.Scripts.Network.Missions.Mission.Data
 {

@@ -6,7 +6,6 @@ using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours.Skills
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.NGUIExtensions;
-using Assets.Scripts.UI.State.Mission;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours.Skills
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
-using Assets.Scripts.UI.State.Mission;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.Audio;
 

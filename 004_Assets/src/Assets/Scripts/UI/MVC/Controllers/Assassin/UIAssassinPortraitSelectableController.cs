@@ -5,7 +5,6 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
     using Assets.Scripts.UI.MVC.UIView.Assassin;
     using Assets.Scripts.UI.Utils;
     using Assets.Scripts.UI.Utils.Development;
-    using SharedBaseLib.AcierExtensions;
     using UnityEngine;
     using Object = UnityEngine.Object;
 

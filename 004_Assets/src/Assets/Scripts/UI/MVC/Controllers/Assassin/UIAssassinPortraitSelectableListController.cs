@@ -3,7 +3,6 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
     using System;
     using Assets.Scripts.UI.MVC.Models.Assassin;
     using Assets.Scripts.UI.Utils.Development;
-    using SharedBaseLib.AcierExtensions;
     using UnityEngine;
 
     /// <summary>

@@ -10,7 +10,6 @@ using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.MVC.UIView.Misc;
-using Assets.Scripts.UI.Managers;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;

@@ -2,7 +2,6 @@ namespace Assets.Scripts.UI.MVC.Controllers.Rankings
 {
   using Assets.Scripts.UI.MVC.Models.Rankings;
   using Assets.Scripts.UI.MVC.UIView.Rankings;
-  using Assets.Scripts.UI.MVC.UIView.Wrapper;
   using Assets.Scripts.UI.Utils.Development;
   using Assets.Scripts.UI.Utils.Extensions;
   using UnityEngine;

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.Behaviours.AccordionTab;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;

@@ -1,5 +1,4 @@
 using System;
-using AcierGame.Client.Generated;
 using Assets.Scripts.UI.Utils.Development;
 using UnityEngine;
 

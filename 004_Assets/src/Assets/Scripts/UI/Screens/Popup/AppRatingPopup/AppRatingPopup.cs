@@ -10,8 +10,6 @@ using Assets.Scripts.UI.Localization;
 using Database;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.NGUIExtensions;
-using AcierProtocol.I18n;
-using SolraDor.Service.I18N;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.Utils.Extensions;
 

@@ -12,9 +12,7 @@ using Assets.Scripts.UI.Localization;
 using AcierProtocol;
 using SolraDor.Utils;
 using Assets.Scripts.Mission.HUD;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Mission;
-using AcierData.World;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.Tracking;
 

@@ -4,8 +4,6 @@ using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using AcierData.Inventory.Database;
-using AcierData.Items;
 using Database;
 using UnityEngine;
 using GameAffinityType = Database.SpecificBonusGroup.Entry.GameAffinityType;

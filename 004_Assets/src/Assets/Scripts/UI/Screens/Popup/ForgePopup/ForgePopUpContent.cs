@@ -1,7 +1,6 @@
 using SocialPopUpGUI = Assets.Scripts.UI.Screens.Popup.FacebookInvitePopup;
 using UnityEngine;
 using Assets.Scripts.UI.Utils.Development;
-using Assets.Scripts.UI.Screens.Popup.Debug;
 using SolraDor.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Localization;

@@ -1,7 +1,6 @@
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils.Development;
-using Assets.Scripts.UI.Screens.Popup.Debug;
 using System.Collections.Generic;
 using UiPopupResources = UIPopupResourcesContent;
 using UnityEngine;

@@ -1,7 +1,6 @@
 namespace Assets.Scripts.UI.Screens.Popup.SkillPopup
 {
     using System.Collections.Generic;
-    using Extensions;
     using NGUIExtensions;
     using UI.Utils;
     using UI.Utils.Extensions;

@@ -1,6 +1,5 @@
 namespace Assets.Scripts.UI.Screens.Popup.SkillPopup
 {
-    using Extensions;
     using Mission.Definitions;
     using Types;
     using UnityEngine;

@@ -1,5 +1,4 @@
 using AcierProtocol;
-using Assets.Scripts.Items.Managers;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State.EventManager.Data;

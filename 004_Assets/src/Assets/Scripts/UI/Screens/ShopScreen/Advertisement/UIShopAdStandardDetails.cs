@@ -10,8 +10,6 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
-using Assets.Scripts.UI.Utils.Philosophy.Caching;
-using Assets.Scripts.UI.Utils.Philosophy.Caching.Utils;
 using Database;
 using SolraDor.Utils;
 

@@ -1,5 +1,5 @@
 using System.Text;
-using TorbevoProtocol;
+using AcierProtocol;
 using SharedBaseLib.Core;
 
 namespace Assets.Scripts.UI.State.EventManager.Data

@@ -1,7 +1,7 @@
 using System;
 using Assets.Scripts.UI.State.ThemeManager;
 using Assets.Scripts.UI.Utils.Extensions;
-using TorbevoProtocol;
+using AcierProtocol;
 
 namespace Assets.Scripts.UI.State.EventManager.Data
 {

@@ -1,6 +1,6 @@
 using System;
 using Assets.Scripts.UI.Utils.Extensions;
-using TorbevoProtocol;
+using AcierProtocol;
 
 
 namespace Assets.Scripts.UI.State.EventManager.Data

@@ -1,17 +1,9 @@
 using System.Linq.Expressions;
-using Assets.Scripts.Common.Scheduler;
-using Assets.Scripts.UI.Model.Binding;
-using Assets.Scripts.UI.Model.Binding.Format;
-using Assets.Scripts.UI.Model.Data;
-using Assets.Scripts.UI.Model.Data.Sets;
 
-using Assets.Scripts.UI.Factories;
 using Assets.Scripts.UI.State.ThemeManager;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.UI.Utils.Extensions.Gui;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
-using TorbevoProtocol;
-using Common.TrackerHelpers.TrackingManager;
+using AcierProtocol;
 using SharedBaseLib.Core;
 
 namespace Assets.Scripts.UI.State.EventManager.Data

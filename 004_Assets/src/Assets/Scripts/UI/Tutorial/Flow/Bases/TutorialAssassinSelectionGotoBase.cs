@@ -1,4 +1,3 @@
-using SharedBaseLib.Debug;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.Bases

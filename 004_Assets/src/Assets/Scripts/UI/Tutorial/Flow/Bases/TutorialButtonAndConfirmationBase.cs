@@ -3,7 +3,6 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.ScreenManager;
-using SharedBaseLib.Debug;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.Bases

@@ -4,7 +4,6 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.Core;
-using SharedBaseLib.Debug;
 using UnityEngine;
 using SolraDor.Utils;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.Behaviours.ButtonHeaderManagers;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 

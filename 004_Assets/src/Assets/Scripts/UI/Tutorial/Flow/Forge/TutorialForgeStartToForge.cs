@@ -8,9 +8,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Forge
 	using Assets.Scripts.UI.ScreenManager;
 	using Assets.Scripts.UI.Localization;
 	using Assets.Scripts.UI.Tutorial.Flow.Bases;
-	using Assets.Scripts.UI.Behaviours.Popup;
 	using Assets.Scripts.Mission.UI;
-	using Assets.Scripts.Mission.System.Technical.Managers;
 	using AcierProtocol;
 
 	/// <summary>

@@ -2,7 +2,6 @@ using System;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.HeroicMode
 {
-	using Assets.Scripts.UI.Screens.StoreScreen;
 	using Assets.Scripts.UI.Tutorial.Flow.ShopBases;
 	using SolraDor.Utils;
 	using Assets.Scripts.Mission.UI;

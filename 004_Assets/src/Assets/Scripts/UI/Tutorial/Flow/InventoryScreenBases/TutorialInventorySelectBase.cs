@@ -9,7 +9,6 @@ namespace Assets.Scripts.UI.Tutorial.Flow.InventoryScreenBases
 	using Assets.Scripts.UI.Screens.InventoryScreen;
 	using Assets.Scripts.UI.ScreenManager;
 	using Assets.Scripts.UI.Tutorial.Flow.Bases;
-	using Assets.Scripts.UI.Behaviours.Objectives;
 	using Assets.Scripts.UI.Interaction;
 
 	using SolraDor.Utils;

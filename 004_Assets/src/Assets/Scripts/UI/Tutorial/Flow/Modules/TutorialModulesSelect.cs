@@ -1,7 +1,6 @@
 using AcierProtocol;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
-using Assets.Scripts.UI.Screens.Profile.Tiles;
 using Assets.Scripts.UI.Tutorial.Flow.InventoryScreenBases;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.MVC.Controllers.Events;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.Base;
 using Assets.Scripts.UI.Tutorial.Flow.Bases;
 using SolraDor.Utils;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using AcierProtocol;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.ContentBoxPopup;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;

@@ -3,7 +3,6 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.SkillTreeScreen;
 using Assets.Scripts.UI.Tutorial.Flow.Bases;
-using Assets.Scripts.UI.Utils.ScreenState;
 using UnityEngine;
 // ReSharper disable InconsistentNaming
 

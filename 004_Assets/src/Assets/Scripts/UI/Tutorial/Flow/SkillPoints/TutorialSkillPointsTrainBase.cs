@@ -7,10 +7,8 @@ using Assets.Scripts.UI.Tutorial.Flow.Bases;
 using UnityEngine;
 using SolraDor.Utils;
 using Assets.Scripts.UI.Utils;
-using Assets.Scripts.UI.Popups.PopUp;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.UI.Utils.ScreenState;
 using Profile = Assets.Scripts.UI.State.ProfileManager.Profile;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints

@@ -1,11 +1,6 @@
 using Assets.Scripts.Database;
-using Assets.Scripts.Graphic.Cache;
 using Assets.Scripts.Mission.Definitions;
-using Assets.Scripts.Network.Missions.Helpers;
-using Assets.Scripts.Run.Level;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.UI.MVCS.TemplateLoading.CampaignCatalog;
-using Assets.Scripts.UI.MVCS.TemplateLoading.HeroicMissionCatalog;
 using Assets.Scripts.UI.Screens.MysteryBox;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;

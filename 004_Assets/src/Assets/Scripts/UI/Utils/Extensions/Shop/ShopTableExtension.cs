@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Assets.Scripts.UI.Behaviours.Tabs;
 using Assets.Scripts.UI.Screens.ShopScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
