@@ -5,7 +5,6 @@ using Assets.Scripts.Mission.Logic.StateMachines;
 using SharedBaseLib;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
-using SharedBaseLib.System.Extensions.IList;
 
 using SolraDor.Debug;
 
@@ -86,7 +85,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             base.OnUnregistered();
         }
 
-        public override sealed int Priority { get { return (int)TurnUpdatePriority.StateMachinesPriority; } }
+        public override sealed int Priority { get { return (int)LogicConstants.ComponentPriorities.StateMachines; } }
 
         #region State machines
 

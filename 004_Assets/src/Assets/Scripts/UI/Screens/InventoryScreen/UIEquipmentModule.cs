@@ -3,13 +3,11 @@ using Assets.Scripts.Database;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
-using Assets.Scripts.UI.Extensions;
-using Assets.Scripts.UI.Extensions.Visitor;
 using Assets.Scripts.UI.Interfaces;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
-using SharedBaseLib.Core.SimpleDelegate;
+using static SharedBaseLib.Core.SimpleDelegate;
 using SolraDor.Utils;
 using UnityEngine;
 
