@@ -347,6 +347,19 @@ namespace AcierProtocol {
             ADCOLONY = 9000,
             
             [global::ProtoBuf.ProtoEnum(Name=@"LICENSE_CHECK", Value=9100)]
-            LICENSE_CHECK = 9100
+            LICENSE_CHECK = 9100,
+            // The names the game code uses for categories of its own side.
+            None = UnknownCategory,
+            NONE = UnknownCategory,
+            ERROR_CATEGORY_UNSPECIFIED = UnknownCategory,
+            Connection = Reachability,
+            ERROR_CATEGORY_SESSION = SERVER_SESSION,
+            ErrorAcierSession = SERVER_SESSION,
+            ERROR_CATEGORY_CLIENT = AcierStartupErrors,
+            ErrorAcierClient = AcierStartupErrors,
+            ERROR_CATEGORY_SHOP = CLIENT_HC_SHOP,
+            RETRY_REQUEST = 6100,
+            ERROR_CATEGORY_MQTT,
+            ERROR_CATEGORY_DATASTORE,
         }
 }

@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Network {
 
-    using LorviVan;
+    using AcierProtocol;
     using Assets.Scripts.Network.Error;
     using System;
     using System.Diagnostics;
@@ -32,7 +32,7 @@ namespace Assets.Scripts.Network {
             // A stored exception always replaces the result. Network errors are also traced before
             // the rethrow.
             if (Exception != null) {
-                TorbevoErrorException torbevoException = Exception as TorbevoErrorException;
+                AcierErrorException torbevoException = Exception as AcierErrorException;
                 if (torbevoException != null) {
                     Trace.TraceError(torbevoException.Message);
                 }

@@ -1,9 +1,9 @@
 namespace Assets.Scripts.Network.Error {
     using System;
 
-    public class TorbevoErrorException : Exception {
+    public class AcierErrorException : Exception {
 
-        public TorbevoErrorException(Error _error, Exception _innerException = null) : base(null, _innerException) {
+        public AcierErrorException(Error _error, Exception _innerException = null) : base(null, _innerException) {
             // A null error is replaced by Error.DEFAULT, so Message and PotentialConnectionIssue
             // never read through null.
             Error = _error ?? Error.DEFAULT;
@@ -39,7 +39,7 @@ namespace Assets.Scripts.Network.Error {
                 if (Error.PotentialConnectionIssue) {
                     return true;
                 }
-                TorbevoErrorException innerException = InnerException as TorbevoErrorException;
+                AcierErrorException innerException = InnerException as AcierErrorException;
                 if (Object.ReferenceEquals(innerException, null)) {
                     return false;
                 }
