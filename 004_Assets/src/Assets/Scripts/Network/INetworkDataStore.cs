@@ -27,7 +27,7 @@ namespace Assets.Scripts.Network
         /// Everything after the social network is optional. The access token defaults to null, the
         /// origin to none, and force-link to false.
         /// </summary>
-        IAsyncDataResult<ModifyProfileNameResponse> ModifyPlayerProfileName(string _profileName, ESocialNetwork _socialNetwork, string _accessToken = null, EModuleOrigin _origin = EModuleOrigin.eModuleOriginNone, bool _forceLinkToCurrent = false, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null);
+        IAsyncDataResult<ModifyProfileNameResponse> ModifyPlayerProfileName(string _profileName, ESocialNetwork _socialNetwork, string _accessToken = null, EModuleOrigin _origin = EModuleOrigin.ModuleOrigin_Invalid, bool _forceLinkToCurrent = false, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null);
 
         /// <summary>
         /// This returns nothing and takes no callback, so the version is only recorded locally. It

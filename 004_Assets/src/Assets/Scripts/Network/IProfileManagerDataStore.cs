@@ -61,7 +61,7 @@ namespace Assets.Scripts.Network
         /// <param name="_callback">Request callback.</param>
         /// <param name="_scheduler">The scheduler where callback is executed.</param>
         void ModifyPlayerProfileName(string _profileName, ESocialNetwork _socialNetwork, [Optional, DefaultParameterValue(null)] string _fbAccessToken,
-									[Optional, DefaultParameterValue(EModuleOrigin.Statistics)] EModuleOrigin _origin, bool _forceFacebookLinkToCurrent = false,
+									[Optional, DefaultParameterValue(EModuleOrigin.ModuleOrigin_Invalid)] EModuleOrigin _origin, bool _forceFacebookLinkToCurrent = false,
                                     AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null);
 
         /// <summary>

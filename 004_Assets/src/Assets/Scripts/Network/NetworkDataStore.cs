@@ -110,7 +110,7 @@ namespace Assets.Scripts.Network
 
                     BBAlertViewMgr.ShowAlertView("Network Protocol Version mismatch!", errorMessage, true);
 
-                    throw new AcierErrorException(new Error(ErrorCode.ERROR_CODE_CLIENT_PROTOCOL_VERSION_IS_DEPRECATED, ErrorCategory.ERROR_CATEGORY_CLIENT), new Exception(errorMessage));
+                    throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_CLIENT_PROTOCOL_VERSION_IS_DEPRECATED, ErrorCategory.ERROR_CATEGORY_CLIENT), new Exception(errorMessage));
                 }
             }
             catch (Exception e)
@@ -310,7 +310,7 @@ namespace Assets.Scripts.Network
 
         public void FirstLogin()
         {
-            if (m_Sentinel.State == ESessionState.SessionStateInitial)
+            if (m_Sentinel.State == ESessionState.SessionStateCreated)
             {
                 // acquire session
                 m_Sentinel.TryTransition(ESessionState.SessionStateOpening, ESessionState.SessionStateCreated);
@@ -415,7 +415,7 @@ namespace Assets.Scripts.Network
                     }
                 }
 
-                throw new AcierErrorException(new Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_UNSPECIFIED), null);
+                throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_UNSPECIFIED), null);
             }
             catch (AcierErrorException e)
             {
@@ -526,7 +526,7 @@ namespace Assets.Scripts.Network
                 }
                 else
                 {
-                    throw new AcierErrorException(new Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_UNSPECIFIED), null);
+                    throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_UNSPECIFIED), null);
                 }
             }
             catch (AcierErrorException e)
@@ -1219,7 +1219,7 @@ namespace Assets.Scripts.Network
 
         #region shop commands
 
-        public IAsyncDataResult<PurchaseInGameItemResponse> PurchaseInGameShopItem(Resources _costs, string _shopItemId, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null)
+        public IAsyncDataResult<PurchaseInGameItemResponse> PurchaseInGameShopItem(AcierProtocol.Resources _costs, string _shopItemId, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null)
         {
             // request
             Request request = CreateRequest();
@@ -2093,7 +2093,7 @@ namespace Assets.Scripts.Network
                                 case -1:
                                 default: acierCode = ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED; break;
                             }
-                            dataResult.Complete(null, null, new AcierErrorException(new Error(acierCode, category), null), false);
+                            dataResult.Complete(null, null, new AcierErrorException(new Error.Error(acierCode, category), null), false);
                         }
                     }
                     else
@@ -2122,13 +2122,13 @@ namespace Assets.Scripts.Network
                 else
                 {
                     if (null != dataResult)
-                        dataResult.Complete(null, null, new AcierErrorException(new Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                        dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
                 }
             }
             catch (Exception)
             {
                 if (null != dataResult)
-                    dataResult.Complete(null, null, new AcierErrorException(new Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                    dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
             }
         }
 
@@ -2152,7 +2152,7 @@ namespace Assets.Scripts.Network
             }
             else
             {
-                dataResult.Complete(null, null, new AcierErrorException(new Error(ErrorCode.ERROR_CODE_SHOP_NOT_SUPPORTED, ErrorCategory.ERROR_CATEGORY_SHOP), null), true);
+                dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_NOT_SUPPORTED, ErrorCategory.ERROR_CATEGORY_SHOP), null), true);
             }
 
             return dataResult;
@@ -2218,7 +2218,7 @@ namespace Assets.Scripts.Network
                                 case 350:
                                 default: acierCode = ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED; break;
                             }
-                            dataResult.Complete(null, null, new AcierErrorException(new Error(acierCode, category), null), false);
+                            dataResult.Complete(null, null, new AcierErrorException(new Error.Error(acierCode, category), null), false);
                         }
                     }
                     else
@@ -2233,13 +2233,13 @@ namespace Assets.Scripts.Network
                 else
                 {
                     if (null != dataResult)
-                        dataResult.Complete(null, null, new AcierErrorException(new Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                        dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
                 }
             }
             catch (Exception)
             {
                 if (null != dataResult)
-                    dataResult.Complete(null, null, new AcierErrorException(new Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                    dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
             }
         }
         #endregion

@@ -938,7 +938,7 @@ namespace Assets.Scripts.UI.State.ProfileManager
 				}, _callback, _scheduler );
 		}
 
-		public void	ModifyPlayerProfileName( string _profileName, ESocialNetwork _socialNetwork, string _accessToken = null, EModuleOrigin _origin = EModuleOrigin.denuvo_menu_profile, bool _forceFacebookLinkToCurrent = false, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null )
+		public void	ModifyPlayerProfileName( string _profileName, ESocialNetwork _socialNetwork, string _accessToken = null, EModuleOrigin _origin = EModuleOrigin.ModuleOrigin_Invalid, bool _forceFacebookLinkToCurrent = false, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null )
 		{
 			GenericDataStoreCall<ModifyProfileNameResponse>( () => { return DataStore.ModifyPlayerProfileName( _profileName, _socialNetwork, _accessToken, _origin, _forceFacebookLinkToCurrent ); }, _callback, _scheduler );
 		}
