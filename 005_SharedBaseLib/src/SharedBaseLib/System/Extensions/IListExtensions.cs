@@ -25,6 +25,17 @@ namespace SharedBaseLib.System.Extensions
             return false;
         }
 
+        /// <summary>
+        /// The first element that matches; none matching throws, as LINQ's First does.
+        /// </summary>
+        public static T First<T>(this IList<T> _list, Func<T, bool> _predicate)
+        {
+            for (int i = 0; i < _list.Count; ++i)
+                if (_predicate(_list[i]))
+                    return _list[i];
+            throw new InvalidOperationException("No element matches");
+        }
+
         public static List<T> Concat<T>(this IList<T> _first, IList<T> _second)
         {
             var result = new List<T>(_first);
