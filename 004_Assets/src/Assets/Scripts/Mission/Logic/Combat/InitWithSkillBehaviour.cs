@@ -7,8 +7,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission.Logic.Utilities;
     using Mission.UI.LogicInterface;
     using Mission.Utilities;
-    using Pathfinding;
-    using RAIN.Core;
     using UnityEngine;
 
     /// <summary>
@@ -57,7 +55,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         public override void Update()
         {
-            if (this.CombatController.PlayerExitCombatMode != CombatController.EPlayerExitCombatMode.NotExiting) {
+            if (this.CombatController.PlayerExitCombatMode != ExitCombatMode.Invalid) {
                 this.Participant.SwitchBehaviour(ECombatBehaviourType.Idle);
                 return;
             }

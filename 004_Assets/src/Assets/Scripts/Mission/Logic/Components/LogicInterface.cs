@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
@@ -18,7 +18,7 @@ using SharedBaseLib.Core;
 using UnityEngine;
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic.Entities.StateMachines.Parameters;
-using CombatController = Assets.Scripts.Mission.Combat.CombatController;
+using CombatController = Assets.Scripts.Mission.Logic.Combat.CombatController;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -3,9 +3,9 @@ using System.Collections.ObjectModel;
 using Assets.Scripts.Mission.Utilities;
 using System.ComponentModel;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Definitions.Data;
-using Assets.Scripts.Mission.Definitions.RuleData;
-using Assets.Scripts.Mission.Definitions.SkillData;
+using static Assets.Scripts.Mission.Definitions.Data;
+using static Assets.Scripts.Mission.Definitions.RuleData;
+using static Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.States;
 using Assets.Scripts.Mission.Logic.Stats;
@@ -170,7 +170,11 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
 		/// </summary>
 		Framewise,
 		Turnwise,
-		Count
+		Count,
+		// Frame (Turnless) triggers pass at any time, Turn triggers only in a turn update.
+		Frame = Framewise,
+		Turnless = Framewise,
+		Turn = Turnwise,
 	}
 
 	public enum ETriggerSign
