@@ -129,7 +129,8 @@ namespace Assets.Scripts.Network.Session
 
         /// <summary>
         /// The HTTP result of a call. A call that did not get through, or got no reply body, throws an
-        /// AcierErrorException with the transport's code (category WebStatusException).
+        /// AcierErrorException (category WebStatusException): the network error when the connection may be
+        /// at fault, else the transport's status.
         /// </summary>
         protected HttpResult GetHttpResult(IAsyncResult _asyncResult)
         {
@@ -141,7 +142,11 @@ namespace Assets.Scripts.Network.Session
             catch (MobileNetException e)
             {
                 ErrorCode code;
-                if (!Enum.TryParse("WES" + e.Status, out code))
+                if (e.PotentialConnectionIssue)
+                {
+                    code = ErrorCode.MoSync_NetworkError;
+                }
+                else if (!Enum.TryParse("WES" + e.Status, out code))
                 {
                     code = ErrorCode.WESUnknownError;
                 }
