@@ -35,7 +35,6 @@ using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.Utilities.AutoUpdating;
 using Assets.Scripts.Network.Shop;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.Audio;
@@ -53,7 +52,6 @@ using Database;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 using SharedBaseLib.System.Cache;
-using SolraDor.Credits;
 using Assets.Scripts.Network.Useable;
 using Assets.Scripts.UI;
 
