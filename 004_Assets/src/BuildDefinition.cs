@@ -158,7 +158,7 @@ public class BuildDefinition
                 Type = SerializedNodeComponent.NodeType.MissionRoot,
                 MissionRootContent = new MissionRootContent
                 {
-                    MissionType = EMissionType.UNCLASSIFIED,
+                    MissionType = EMissionType.Animus_EMissionType,
                     Scene = "AnimusGlobe",
                     MissionUrl = string.Empty,
                     MissionBaseContent = new MissionBaseContent(),
@@ -178,7 +178,7 @@ public class BuildDefinition
         // Set before the resource check so Url has an address even when the asset is missing.
         UriType = EUriType.LocalFileSystem;
         Debug.Log("BuildDefinition constructor");
-        TextAsset xmlContent = Resources.Load(Filename) as TextAsset;
+        TextAsset xmlContent = UnityEngine.Resources.Load(Filename) as TextAsset;
         if (null == xmlContent)
         {
             return;

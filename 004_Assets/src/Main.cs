@@ -842,7 +842,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 		{
 			//discovery service is a static bundle, this is why we are using http instead of https
 			string discoveryURL = BuildDefinition.Url;
-			if(BuildDefinition.UriType == BuildDefinition.EUriType.Relative || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
+			if(BuildDefinition.UriType == BuildDefinition.EUriType.LocalFileSystem || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
 			{
 				discoveryURL = @"http://backend.example:8330/discovery-1.0-SNAPSHOT-ha-group-trunk/acier/v1/api";
 			}
@@ -866,7 +866,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 
 			DiscoveryServiceResponse discoveryServiceResponse = discoveryResponse.Result();
 
-			if (BuildDefinition.UriType == BuildDefinition.EUriType.Relative || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
+			if (BuildDefinition.UriType == BuildDefinition.EUriType.LocalFileSystem || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
 			{
 				BaseURL = BuildDefinition.Url;
 			}
