@@ -51,6 +51,10 @@ using Database;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 using SharedBaseLib.System.Cache;
+<<<<<<< HEAD
+=======
+using Assets.Scripts.Network.Useable;
+>>>>>>> boot
 using Assets.Scripts.UI;
 
 public class Main : SharedMain, INativeShopMessageHandler
@@ -840,7 +844,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 		{
 			//discovery service is a static bundle, this is why we are using http instead of https
 			string discoveryURL = BuildDefinition.Url;
-			if(BuildDefinition.UriType == BuildDefinition.EUriType.Relative || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
+			if(BuildDefinition.UriType == BuildDefinition.EUriType.LocalFileSystem || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
 			{
 				discoveryURL = @"http://backend.example:8330/discovery-1.0-SNAPSHOT-ha-group-trunk/acier/v1/api";
 			}
@@ -864,7 +868,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 
 			DiscoveryServiceResponse discoveryServiceResponse = discoveryResponse.Result();
 
-			if (BuildDefinition.UriType == BuildDefinition.EUriType.Relative || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
+			if (BuildDefinition.UriType == BuildDefinition.EUriType.LocalFileSystem || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
 			{
 				BaseURL = BuildDefinition.Url;
 			}

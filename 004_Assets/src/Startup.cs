@@ -17,6 +17,10 @@ using FensaZa;
 using FensaZa.Communication;
 using FensaZa.Provider;
 using AcierProtocol;
+<<<<<<< HEAD
+=======
+using static AcierProtocol.AcierProtocolSerializer;
+>>>>>>> boot
 using SharedBaseLib.Core;
 using SharedBaseLib.Serialization;
 using SharedBaseLib.System.Cache;
