@@ -36,6 +36,7 @@ namespace GameServer
 			DataDir = Path.GetFullPath(dataDir);
 			m_statics = ReadData<Statics>("Statics.json") ?? new Statics();
 			m_quality = ReadData<QualitySettings>("QualitySettings.json") ?? new QualitySettings();
+			BuildData();
 			m_listener = new HttpListener();
 			m_listener.Prefixes.Add(BaseUrl);
 			m_listener.Start();
