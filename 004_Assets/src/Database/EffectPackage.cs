@@ -2,7 +2,6 @@ using AssetBundleData;
 using Database;
 using UnityEngine;
 using System.Collections.Generic;
-using Database.Value;
 using System;
 using AcierProtocol;
 using Assets.Scripts.Mission.Utilities;

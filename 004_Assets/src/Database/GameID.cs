@@ -20,9 +20,11 @@ namespace Database
         /// <param name="_parent">The parent entry.</param>
         public GameID(string _guid, DBEntry _parent)
         {
-            // Only the hash is kept. Null, empty and the empty-guid string all give 0, which is
+            // Null, empty and the empty-guid string all give a hash of 0, which is
             // the same Guid as Invalid.
             Guid = GameID.ComputeGuidHash(ref _guid);
+            GuidString = _guid;
+            ParentDBEntry = _parent;
         }
 
         /// <summary>
@@ -33,6 +35,8 @@ namespace Database
         public GameID(GameID _default, DBEntry _parent)
         {
             Guid = _default.Guid;
+            GuidString = _default.GuidString;
+            ParentDBEntry = _parent;
         }
 
         /// <summary>
@@ -43,6 +47,7 @@ namespace Database
         private GameID(string _guid)
         {
             Guid = ComputeGuidHash(ref _guid);
+            GuidString = _guid;
         }
 
         /// <summary>

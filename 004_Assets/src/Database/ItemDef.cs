@@ -1,6 +1,5 @@
 using System;
 
-using Database.Helper;
 using SharedBaseLib.Serialization;
 
 namespace Database {

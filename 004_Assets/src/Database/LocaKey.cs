@@ -1,5 +1,4 @@
 using Database;
-using Database.Value;
 
 namespace Database
 {

@@ -1,5 +1,4 @@
 using Database;
-using Database.Value;
 using UnityEngine;
 using AssetBundleData;
 using SharedBaseLib.Serialization;

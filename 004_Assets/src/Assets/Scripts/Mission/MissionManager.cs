@@ -16,7 +16,6 @@ using Assets.Scripts.UI.SubTitle;
 using Assets.Scripts.UI.Tutorial;
 using ControlFreak;
 using Database;
-using Database.DynamicDatabase;
 using AcierProtocol;
 using SharedBaseLib.Core;
 using SolraDor.Debug;

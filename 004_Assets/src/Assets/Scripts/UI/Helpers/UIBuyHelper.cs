@@ -61,7 +61,6 @@ using Assets.Scripts.GameData;
 using SolraDor;
 using SolraDor.Utils;
 
-using Assets.Scripts.Database.ObjectAttributes;
 using Assets.Scripts.UI.MessageSystem;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Game.Logging;

@@ -3,7 +3,6 @@ using System.Collections;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Network;
-using Assets.Scripts.Network.Database.Resource;
 using Assets.Scripts.UI.Behaviours.AccordionTab;
 using Assets.Scripts.UI.Ingame.Behaviours;
 using Assets.Scripts.UI.Localization;

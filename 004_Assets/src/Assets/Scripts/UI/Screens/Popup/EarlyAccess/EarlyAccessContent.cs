@@ -8,7 +8,6 @@ using AcierData.Inventory.Database;
 using AcierData.Items;
 using Database;
 using UnityEngine;
-using GameAffinityType = Database.SpecificBonusGroup.Entry.GameAffinityType;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.Mission;
