@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public sealed partial class Input
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) => false;
 		public static bool GetKeyUp(string name) => false;
 		public static float GetAxis(string axisName) => 0f;
-		public static float GetAxisRaw(string axisName) => 0f;
 		public static bool GetButton(string buttonName) => false;
 		public static bool GetButtonDown(string buttonName) => false;
 		public static bool GetMouseButton(int button) => false;
@@ -39,8 +37,6 @@ namespace UnityEngine
 		public static Vector2 mouseScrollDelta => Vector2.zero;
 		public static int touchCount => 0;
 		public static Touch[] touches => new Touch[0];
-		public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 acceleration => Vector3.zero;
 	}
 
@@ -57,23 +53,5 @@ namespace UnityEngine
 		public bool wasCanceled => false;
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "") =>
 			new TouchScreenKeyboard { text = text };
-	}
-
-	/// <summary>The Java side exists only on Android: calls do nothing and answer the default.</summary>
-	public partial class AndroidJavaObject : System.IDisposable
-	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => default(T);
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) => default(T);
-		public T Get<T>(string fieldName) => default(T);
-		public T GetStatic<T>(string fieldName) => default(T);
-		public void Dispose() { }
-	}
-
-	public partial class AndroidJavaClass : AndroidJavaObject
-	{
-		public AndroidJavaClass(string className) : base(className) { }
 	}
 }

@@ -5,7 +5,6 @@ namespace Assets.Scripts.Mission.Logic.Combat
     using Mission;
     using Mission.Logic.States;
     using Mission.UI.LogicInterface;
-    using RAIN.Core;
     using UnityEngine;
 
     /// <summary>
@@ -94,7 +93,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
                 return false;
             }
 
-            if (this.CombatController.PlayerExitCombatMode != CombatController.EPlayerExitCombatMode.NotExiting) {
+            if (this.CombatController.PlayerExitCombatMode != ExitCombatMode.Invalid) {
                 return false;
             }
 
