@@ -1,4 +1,4 @@
-using TorbevoProtocol;
+using AcierProtocol;
 using Database;
 using SharedBaseLib.Serialization;
 
