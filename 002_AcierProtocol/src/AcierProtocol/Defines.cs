@@ -159,7 +159,10 @@ namespace AcierProtocol
 		[ProtoEnum (Name = "Common", Value = 16)]
 		Common = 16,
 		[ProtoEnum (Name = "America", Value = 32)]
-		America = 32
+		America = 32,
+		// The names the game code uses: every era, and the era-independent (common) data.
+		ALL = Italy | Abstergo | Caribbean | ACM | Common | America,
+		EAbstract = Common
 	}
 
 	/// <summary>
