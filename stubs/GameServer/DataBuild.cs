@@ -1,32 +1,89 @@
-// Part of the game-server stand-in: makes the binary data files the client downloads from their readable sources in the data folder.
+// Part of the game-server stand-in: makes the binary data files the client downloads from their readable sources in the data folder, with the game's own serializers.
+extern alias game;
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using AcierProtocol;
+using AssetBundleData;
+using game::Database;
+using SharedBaseLib.Serialization;
 
 namespace GameServer
 {
 	public partial class GameServer
 	{
-		/// <summary>Missions/&lt;name&gt;.json (a MissionFile written as JSON) becomes Missions/&lt;name&gt;.bin, written by the protocol's serializer, when the .bin is missing or older.</summary>
+		/// <summary>
+		/// Missions/&lt;name&gt;.json (a MissionFile written as JSON) becomes Missions/&lt;name&gt;.bin (the protocol's serializer);
+		/// GameDB/*.xml (GameDBSerializer's Variations layout) become GameDB_Win.bin (GameDBSerializer, zlib);
+		/// Localization/&lt;language&gt;.json (id: text) becomes Localization/&lt;language&gt;.bytes (the count, then id and text pairs, by DataBinarySerializer).
+		/// Each is made when it is missing or older than a source.
+		/// </summary>
 		private void BuildData()
 		{
-			string missions = Path.Combine(DataDir, "Missions");
-			if (!Directory.Exists(missions))
-				return;
 			var options = new JsonSerializerOptions { ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
 			options.Converters.Add(new JsonStringEnumConverter());
-			foreach (string source in Directory.GetFiles(missions, "*.json"))
-			{
-				string target = Path.ChangeExtension(source, ".bin");
-				if (File.Exists(target) && File.GetLastWriteTimeUtc(target) >= File.GetLastWriteTimeUtc(source))
-					continue;
-				MissionFile file = JsonSerializer.Deserialize<MissionFile>(File.ReadAllText(source), options);
-				string temp = target + "." + Path.GetRandomFileName();
+			foreach (string source in Sources("Missions", "*.json"))
+				Make(new[] { source }, Path.ChangeExtension(source, ".bin"), stream => Wire.Write(stream, JsonSerializer.Deserialize<MissionFile>(File.ReadAllText(source), options)));
+			foreach (string source in Sources("Localization", "*.json"))
+				Make(new[] { source }, Path.ChangeExtension(source, ".bytes"), stream => WriteTranslations(stream, JsonSerializer.Deserialize<Dictionary<long, string>>(File.ReadAllText(source))));
+			string[] gameDb = Sources("GameDB", "*.xml");
+			if (gameDb.Length > 0)
+				Make(gameDb, Path.Combine(DataDir, "GameDB_Win.bin"), null);
+		}
+
+		private string[] Sources(string _folder, string _pattern)
+		{
+			string folder = Path.Combine(DataDir, _folder);
+			return Directory.Exists(folder) ? Directory.GetFiles(folder, _pattern).OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
+		}
+
+		/// <summary>Written beside the target, then moved over it, so servers starting together never read half a file. A null _write means the GameDB.</summary>
+		private static void Make(string[] _sources, string _target, Action<Stream> _write)
+		{
+			if (File.Exists(_target) && _sources.All(s => File.GetLastWriteTimeUtc(_target) >= File.GetLastWriteTimeUtc(s)))
+				return;
+			string temp = _target + "." + Path.GetRandomFileName();
+			if (_write == null)
+				WriteGameDB(_sources, temp);
+			else
 				using (FileStream stream = File.Create(temp))
-					Wire.Write(stream, file);
-				File.Move(temp, target, true);
+					_write(stream);
+			File.Move(temp, _target, true);
+		}
+
+		private static void WriteTranslations(Stream _stream, Dictionary<long, string> _texts)
+		{
+			using (var s = new DataBinarySerializer(_stream, EMode.Write))
+			{
+				s.SerializeInt32("total", _texts.Count);
+				foreach (KeyValuePair<long, string> text in _texts)
+				{
+					s.SerializeInt64("id", text.Key);
+					s.SerializeString("c", text.Value);
+				}
 			}
+		}
+
+		/// <summary>Every entry without a bundle of its own. A source whose entry types the client build does not hold yet is left out, with a message.</summary>
+		private static void WriteGameDB(string[] _sources, string _target)
+		{
+			var entries = new Dictionary<DBEntry, GameDBSerializer.AssetBundleDep>();
+			foreach (string source in _sources)
+			{
+				List<DBEntry> read;
+				try { read = GameDBSerializer.ReadGameDB(source); }
+				catch (Exception e)
+				{
+					Console.Error.WriteLine("GameServer: " + Path.GetFileName(source) + " left out of the GameDB: " + (e.InnerException ?? e).Message);
+					continue;
+				}
+				foreach (DBEntry entry in read)
+					entries[entry] = new GameDBSerializer.AssetBundleDep { OwnAssetBundleID = -1, DepAssetBundleID = new short[0] };
+			}
+			GameDBSerializer.WriteGameDB(_target, "Win", new MultiMap<short, AssetBundleInfo>(), entries);
 		}
 	}
 }
