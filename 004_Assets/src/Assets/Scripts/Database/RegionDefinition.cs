@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using TorbevoProtocol;
+using AcierProtocol;
 using Assets.Scripts.UI.Utils.Extensions;
 using Database;
 using SharedBaseLib.Serialization;

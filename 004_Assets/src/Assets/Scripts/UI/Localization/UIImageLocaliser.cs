@@ -1,4 +1,3 @@
-using Torbevo.Foundation.Localization;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Localization
