@@ -77,7 +77,7 @@ namespace GameServer
 				try { read = GameDBSerializer.ReadGameDB(source); }
 				catch (Exception e)
 				{
-					Console.Error.WriteLine("GameServer: " + Path.GetFileName(source) + " left out of the GameDB: " + (e.InnerException ?? e).Message);
+					Console.Error.WriteLine("GameServer: " + Path.GetFileName(source) + " left out of the GameDB (an entry type the client build does not hold yet?): " + (e.InnerException ?? e).Message);
 					continue;
 				}
 				foreach (DBEntry entry in read)
