@@ -6,7 +6,6 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Database;
 using UnityEngine;
-using GameAffinityType = Database.SpecificBonusGroup.Entry.GameAffinityType;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.Mission;
 
