@@ -228,7 +228,7 @@ namespace Assets.Scripts.UI.ScreenManager
 			ChangeScreen(CurrentScreen.m_previousScreen, new UITweenHandle(null, null));
         }
 
-		public void PushScreen(UIScreen _screen,  UITweener _tween)
+		public void PushScreen(UIScreen _screen,  UITweener _tween = null)
 		{
 			if (SceneData != null && SceneData.AssassinContainer != null)
 			{
@@ -251,6 +251,8 @@ namespace Assets.Scripts.UI.ScreenManager
 
 			return lastScreen;
 		}
+
+        public void ChangeScreen(EScreenID _screenID) { ChangeScreen(_screenID, new UITweenHandle(null, null)); }
 
         /// <summary>
         /// OverrideLockedScreen works once and is reset on the next change it lets through. A

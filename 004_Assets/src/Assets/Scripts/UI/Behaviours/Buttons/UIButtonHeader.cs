@@ -22,6 +22,8 @@ namespace Assets.Scripts.UI.Behaviours.Buttons
 			Shop,
 			Codex,
 			Events,
+			SendToInventory = MissionsContracts,
+			SendToStash = Social,
 		}
 		#endregion
 
