@@ -1,13 +1,10 @@
 using AcierProtocol;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Animations;
 using static Assets.Scripts.Mission.Definitions.CharacterData;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Acier;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Helpers;
-using Assets.Scripts.Mission.Tasks;
 using Assets.Scripts.Mission.Utilities.AutoUpdating;
 using SharedBaseLib;
 using System;
@@ -394,14 +391,14 @@ public class AnimationController : MonoBehaviour, IAnimatorEventListener
 
                 float velocityEstimateDistance = .3f;
 
-                NavMeshHit spotAhead;
-                NavigationHelper.SafeRaycast(previousPosition, previousPosition + normDirection * velocityEstimateDistance, out spotAhead, m_Agent.areaMask);
+                NavMeshHit spotAhead = new NavMeshHit();
+                NavigationHelper.SafeRaycast(previousPosition, previousPosition + normDirection * velocityEstimateDistance, ref spotAhead, m_Agent.areaMask);
                 // Only trust the probe when it travelled a real distance: more than 1 cm and under
                 // 0.7 units (2 × 0.3 + 0.1). Otherwise the snapped point is kept.
                 if (spotAhead.distance > .01f && spotAhead.distance < velocityEstimateDistance * 2f + .1f)
                 {
-                    NavMeshHit spotBehind;
-                    NavigationHelper.SafeRaycast(spotAhead.position, previousPosition, out spotBehind, m_Agent.areaMask);
+                    NavMeshHit spotBehind = new NavMeshHit();
+                    NavigationHelper.SafeRaycast(spotAhead.position, previousPosition, ref spotBehind, m_Agent.areaMask);
 
                     if (spotBehind.distance > .01f && spotBehind.distance < velocityEstimateDistance * 2f + .1f)
                     {

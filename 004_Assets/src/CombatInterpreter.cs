@@ -271,7 +271,7 @@ public sealed class CombatInterpreter : SolraDor.Acier.IconInterpreter {
 
 			// If the walkable-mesh raycast hits before the destination, the player stops at the
 			// hit point.
-			if (NavigationHelper.SafeRaycast(playerPos, dest, out rayhit, NavMeshLayers.WalkableLayerMaskPreset)) {
+			if (NavigationHelper.SafeRaycast(playerPos, dest, ref rayhit, NavMeshLayers.WalkableLayerMaskPreset)) {
 				dest = rayhit.position;
 			}
 

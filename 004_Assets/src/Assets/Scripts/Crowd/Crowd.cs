@@ -7,14 +7,12 @@ using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.CharacterPooling;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Interactions;
 using Assets.Scripts.Mission.Utilities;
 using Database;
 using Humanoids;
 using SolraDor;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
-using SolraDor.VisualDebug;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 

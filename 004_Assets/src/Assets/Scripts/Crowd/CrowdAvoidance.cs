@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using SharedBaseLib.Core;
 using UnityEngine;
 using Assets.Scripts.Mission.Logic.Entities;
-using TorbevoCameraController;
 
 namespace Assets.Scripts.Crowd {
     /// <summary>

@@ -1,12 +1,10 @@
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 using Assets.Scripts.Mission.AI.Helper;
 using Assets.Scripts.Mission.AI.System;
-using SharedBaseLib.Threading;
 using Database;
 using UnityEngine;
 using Assets.Scripts.Database;
 using Humanoids;
-using SharedBaseLib.Diagnostics;
 using SharedBaseLib.System;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;

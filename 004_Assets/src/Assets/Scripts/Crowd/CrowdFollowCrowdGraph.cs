@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SharedBaseLib.Core;
-using CrowdGraph;
+using static CrowdGraph;
 using UnityEngine;
 
 namespace Assets.Scripts.Crowd
@@ -450,8 +450,8 @@ namespace Assets.Scripts.Crowd
 					var curNeighbor = nodes[NodeData.Node.Neighbors[i]];
 					var node = curNeighbor.Node;
 					float sqrDist = (position - node.CenterPosition).magnitude;
-					NavMeshHit hit;
-					if(sqrDist < minSqrDist && !NavigationHelper.SafeRaycast(position, node.CenterPosition, out hit, CrowdBehavior.Agent.areaMask)) {
+					NavMeshHit hit = new NavMeshHit();
+					if(sqrDist < minSqrDist && !NavigationHelper.SafeRaycast(position, node.CenterPosition, ref hit, CrowdBehavior.Agent.areaMask)) {
 						minSqrDist = sqrDist;
 						newNode = curNeighbor;
 					}

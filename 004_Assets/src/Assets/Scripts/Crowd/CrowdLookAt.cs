@@ -1,7 +1,7 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Entities;
 using SharedBaseLib.Core;
-using CrowdGraph;
+using static CrowdGraph;
 using UnityEngine;
 
 namespace Assets.Scripts.Crowd

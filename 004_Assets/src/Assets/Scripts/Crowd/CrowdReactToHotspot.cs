@@ -2,7 +2,7 @@ using System;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Entities;
 using SharedBaseLib.Core;
-using CrowdGraph;
+using static CrowdGraph;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

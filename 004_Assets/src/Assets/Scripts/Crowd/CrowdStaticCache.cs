@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using SharedBaseLib.Core;
 using SharedBaseLib;
-using Crowd;
+using static Assets.Scripts.Crowd.Crowd;
 
 namespace Assets.Scripts.Crowd
 {

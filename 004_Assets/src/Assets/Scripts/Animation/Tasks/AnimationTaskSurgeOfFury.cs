@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation.States;
 using FensaZa.Communication;
-using AcierProtocol.CommonProtocol;
 using Assets.Scripts.Mission.Logic;
 
 namespace Assets.Scripts.Animation.Tasks

@@ -1,8 +1,6 @@
 using Assets.Scripts.Animation;
-using AcierProtocol.CommonProtocol;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Factories;
 using UnityEngine;
 
 namespace Assets.Scripts.Animation.Tasks

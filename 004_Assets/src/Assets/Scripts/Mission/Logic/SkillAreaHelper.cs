@@ -336,7 +336,7 @@ namespace Assets.Scripts.Mission.Logic
 			{
 				return;
 			}
-			if (NavigationHelper.SafeRaycast(_instance.Zones[_z1].Position, _instance.Zones[_z2].Position, out DummyHit, WalkableMask))
+			if (NavigationHelper.SafeRaycast(_instance.Zones[_z1].Position, _instance.Zones[_z2].Position, ref DummyHit, WalkableMask))
 			{
 				return;
 			}

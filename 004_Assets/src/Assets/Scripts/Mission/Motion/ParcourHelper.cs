@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic;
 using SolraDor.Utils.Extensions;
-using Assets.Scripts.Mission.Logic.AssetData;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;

@@ -1,4 +1,3 @@
-using Assets.Scripts.Environments;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;

@@ -430,7 +430,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 }
 
                 // First raycast on navmesh, because the nav mesh is a bit above the actual surface, but NOT ON the chair / table
-                if (NavigationHelper.SafeRaycast(raycastPos, raycastPos + throwDir * (_throwRange + ScanClamping), out SkillAreaHelper.DummyHit, NavMeshLayers.WalkableLayerMaskPreset))
+                if (NavigationHelper.SafeRaycast(raycastPos, raycastPos + throwDir * (_throwRange + ScanClamping), ref SkillAreaHelper.DummyHit, NavMeshLayers.WalkableLayerMaskPreset))
                 {
                     float throwDist = Vector3.Distance(raycastPos, SkillAreaHelper.DummyHit.position);
                     // A navmesh edge within 3 units falls through to the physics raycast.
