@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SharedBaseLib.Core;
 using UnityEngine;
 using Assets.Scripts.Mission.Logic.Entities;
+using static AcierCameraController;
 
 namespace Assets.Scripts.Crowd {
     /// <summary>

@@ -18,7 +18,6 @@ namespace Assets.Scripts.Mission.AI.Knowledge
 	using NpcBehavior;
 	using UI.LogicInterface;
    	using UnityEngine;
-    using EState = CharacterAnimationKnowledge.EState;
     using SharedBaseLib.System;
 	using Logic.Managers;
 

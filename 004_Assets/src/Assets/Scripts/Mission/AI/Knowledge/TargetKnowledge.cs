@@ -16,7 +16,6 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using Motion;
     using NpcBehavior;
     using UnityEngine;
-    using EState = CharacterAnimationKnowledge.EState;
     using SharedBaseLib.System;
 
 	/// <summary>
