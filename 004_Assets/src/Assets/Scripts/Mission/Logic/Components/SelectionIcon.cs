@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Logic.Components.Render;
 using Assets.Scripts.Mission.Logic.Entities;
 using UnityEngine;
 using Assets.Scripts.Engine;
@@ -28,7 +27,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return (int)ComponentPriorities.SelectionIcon;
+                return (int)LogicConstants.ComponentPriorities.SelectionIcon;
             }
         }
 
