@@ -17,7 +17,6 @@ namespace Assets.Scripts.Mission.AI.Knowledge
 	using NpcBehavior;
 	using UI.LogicInterface;
    	using UnityEngine;
-    using EState = CharacterAnimationKnowledge.EState;
     using SharedBaseLib.System;
 
 	/// <summary>
