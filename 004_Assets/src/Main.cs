@@ -51,10 +51,7 @@ using Database;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 using SharedBaseLib.System.Cache;
-<<<<<<< HEAD
-=======
 using Assets.Scripts.Network.Useable;
->>>>>>> boot
 using Assets.Scripts.UI;
 
 public class Main : SharedMain, INativeShopMessageHandler

@@ -17,10 +17,7 @@ using FensaZa;
 using FensaZa.Communication;
 using FensaZa.Provider;
 using AcierProtocol;
-<<<<<<< HEAD
-=======
 using static AcierProtocol.AcierProtocolSerializer;
->>>>>>> boot
 using SharedBaseLib.Core;
 using SharedBaseLib.Serialization;
 using SharedBaseLib.System.Cache;

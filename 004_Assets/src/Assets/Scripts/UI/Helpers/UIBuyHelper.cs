@@ -24,10 +24,7 @@ using Assets.Scripts.UI.Utils;
 using SolraDor;
 using SolraDor.Utils;
 
-<<<<<<< HEAD
-=======
 using Assets.Scripts.UI.MessageSystem;
->>>>>>> data
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using UnityEngine.Rendering;

@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
-<<<<<<< HEAD
-=======
 using ELanguages = AcierProtocol.ELanguages;
->>>>>>> data
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.Core;

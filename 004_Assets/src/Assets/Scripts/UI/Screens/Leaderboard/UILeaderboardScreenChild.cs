@@ -3,10 +3,7 @@ using System.Collections;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Network;
-<<<<<<< HEAD
-=======
 using Assets.Scripts.UI.Behaviours.AccordionTab;
->>>>>>> data
 using Assets.Scripts.UI.Ingame.Behaviours;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.MVC.Controllers.Accordion;
