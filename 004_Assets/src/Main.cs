@@ -10,7 +10,6 @@ using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 
 using Assets.Scripts;
-using Assets.Scripts.LicenseCheck;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Error;
@@ -35,7 +34,6 @@ using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.Utilities.AutoUpdating;
 using Assets.Scripts.Network.Shop;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.Audio;
@@ -53,8 +51,10 @@ using Database;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 using SharedBaseLib.System.Cache;
-using SolraDor.Credits;
+<<<<<<< HEAD
+=======
 using Assets.Scripts.Network.Useable;
+>>>>>>> boot
 using Assets.Scripts.UI;
 
 public class Main : SharedMain, INativeShopMessageHandler
@@ -844,7 +844,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 		{
 			//discovery service is a static bundle, this is why we are using http instead of https
 			string discoveryURL = BuildDefinition.Url;
-			if(BuildDefinition.UriType == BuildDefinition.EUriType.Relative || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
+			if(BuildDefinition.UriType == BuildDefinition.EUriType.LocalFileSystem || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
 			{
 				discoveryURL = @"http://backend.example:8330/discovery-1.0-SNAPSHOT-ha-group-trunk/acier/v1/api";
 			}
@@ -868,7 +868,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 
 			DiscoveryServiceResponse discoveryServiceResponse = discoveryResponse.Result();
 
-			if (BuildDefinition.UriType == BuildDefinition.EUriType.Relative || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
+			if (BuildDefinition.UriType == BuildDefinition.EUriType.LocalFileSystem || BuildDefinition.Url.IndexOf("file://", System.StringComparison.InvariantCultureIgnoreCase)>=0)
 			{
 				BaseURL = BuildDefinition.Url;
 			}

@@ -17,13 +17,14 @@ using FensaZa;
 using FensaZa.Communication;
 using FensaZa.Provider;
 using AcierProtocol;
-using AcierProtocolSerializer;
+<<<<<<< HEAD
+=======
+using static AcierProtocol.AcierProtocolSerializer;
+>>>>>>> boot
 using SharedBaseLib.Core;
-using SharedBaseLib.EventAsset;
 using SharedBaseLib.Serialization;
 using SharedBaseLib.System.Cache;
 using SharedEnvironmentLib;
-using SharedEnvironmentLib.Interface;
 using SolraDor;
 using SolraDor.Helpers;
 using SolraDor.Utils;

@@ -12,7 +12,6 @@ using Assets.Scripts.Mission.Utilities.AutoUpdating;
 using Assets.Scripts.Network.Missions.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.SubTitle;
 using Assets.Scripts.UI.Tutorial;
 using Database;
 using AcierProtocol;

@@ -2,11 +2,10 @@ namespace Assets.Scripts.UI.Screens.AssassinSelectionScreen
 {
     using System;
     using System.Collections.Generic;
-    using AcierProtocol.Assassin;
+    using static AcierProtocol.Assassin;
     using UnityEngine;
 
     using Assets.Scripts.UI.Behaviours;
-    using Assets.Scripts.UI.ProfileManagement;
     using Assets.Scripts.UI.ScreenManager;
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Utils;
