@@ -26,7 +26,7 @@ namespace Assets.Scripts.UI.Tutorial
 {
     class TutorialHelper
     {
-        public const AcierProtocol.EEra kDefaultEra = AcierProtocol.EEra.MachineAge;
+        public const AcierProtocol.EEra kDefaultEra = AcierProtocol.EEra.Italy;
         public const string kDefaultRegionGameId = "0ab7ec1e-66cd-403a-bef7-622fa6f004b2";
         public const string kDefaultMissionName = "story_0001";
 

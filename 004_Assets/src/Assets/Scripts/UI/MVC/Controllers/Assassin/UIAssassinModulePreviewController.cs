@@ -346,11 +346,11 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
             m_loadInfo = new LoadAnimationManager.SLoadObjectInfo(m_loadingAnimContainer);
             m_loadAninMgr.AddLoadAnim(m_loadInfo);
 
-            Database.HumanoidDef humanoidToUse;
+            global::Database.HumanoidDef humanoidToUse;
 
             if (_handle.IsPlaceHolder == true)
             {
-                humanoidToUse = Main.Instance.GameDB.GetItem<Database.HumanoidDef>(Singleton<GlobalGameIDs>.Instance.m_silhouette);
+                humanoidToUse = Main.Instance.GameDB.GetItem<global::Database.HumanoidDef>(Singleton<GlobalGameIDs>.Instance.m_silhouette);
             }
             else
             {
@@ -371,7 +371,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
         /// Placeholder handles skip item loading. An insignia or weapon is waited for only when it
         /// is equipped and its GUID is valid.
         /// </summary>
-        private IEnumerator LoadEquipedItems(bool _success, UIAssassinRankDisplay.AssassinHandle _handle, Database.HumanoidDef _humanoidDef, bool _transition)
+        private IEnumerator LoadEquipedItems(bool _success, UIAssassinRankDisplay.AssassinHandle _handle, global::Database.HumanoidDef _humanoidDef, bool _transition)
         {
             if (_handle.IsPlaceHolder == false)
             {
@@ -427,7 +427,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
             this.OnAssetBundlesLoaded(_success, _handle, _humanoidDef, _transition);
         }
 
-        private void OnAssetBundlesLoaded(bool _success, UIAssassinRankDisplay.AssassinHandle _handle, Database.HumanoidDef _humanoidDef, bool _transition)
+        private void OnAssetBundlesLoaded(bool _success, UIAssassinRankDisplay.AssassinHandle _handle, global::Database.HumanoidDef _humanoidDef, bool _transition)
         {
             // On failure or a closed screen, the loading state is reset here so later setup
             // requests are not blocked forever. A closed screen also drops its avatar.
@@ -448,7 +448,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
             }
         }
 
-        private IEnumerator InstanciateAssassinAsync(UIAssassinRankDisplay.AssassinHandle _handle, Database.HumanoidDef _def, bool _transition, AssassinLoadedCallback _assassinLoadedCallback)
+        private IEnumerator InstanciateAssassinAsync(UIAssassinRankDisplay.AssassinHandle _handle, global::Database.HumanoidDef _def, bool _transition, AssassinLoadedCallback _assassinLoadedCallback)
         {
             // Preloading finishes before instantiation. IsCreatingAssassin is cleared only after
             // the callback has set m_currentAvatar, so a queued setup sees the new avatar.
@@ -487,7 +487,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
         /// resumed only for a non-placeholder with a weapon, and only when the last frame was not
         /// mid-equip.
         /// </summary>
-        private GameObject InstanciateAssassin(UIAssassinRankDisplay.AssassinHandle _handle, Database.HumanoidDef _def, bool _transition)
+        private GameObject InstanciateAssassin(UIAssassinRankDisplay.AssassinHandle _handle, global::Database.HumanoidDef _def, bool _transition)
         {
             var obj = HumanoidFactory.Instance.CreateHumanoidFromDefinition(_def, true, _handle.Appearance, null, Singleton<GlobalGameIDs>.Instance.m_animatorPlayerAnimus);
 

@@ -88,10 +88,10 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
 
             if (_assassinModel.Assassin != null)
             {
-                Database.GameID headId;
-                Database.GameID humanoidId;
-                Database.GameID colorId;
-                Database.GameID itemId;
+                global::Database.GameID headId;
+                global::Database.GameID humanoidId;
+                global::Database.GameID colorId;
+                global::Database.GameID itemId;
 
                 _assassinModel.GetAssasssinPortraitData(out headId, out humanoidId, out colorId, out itemId);
 

@@ -35,7 +35,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
         /// <param name="_itemId">The item id.</param>
         /// <param name="_hideAssassin">if set to <c>true</c> [hide assassin].</param>
         /// <param name="_heroicRank">The heroic rank.</param>
-        public void UpdateAssassinPortrait(Database.GameID _headId, Database.GameID _humanoidId, Database.GameID _colorId, Database.GameID _itemId, bool _hideAssassin, int _heroicRank)
+        public void UpdateAssassinPortrait(global::Database.GameID _headId, global::Database.GameID _humanoidId, global::Database.GameID _colorId, global::Database.GameID _itemId, bool _hideAssassin, int _heroicRank)
         {
             UIPortraitUtil.UpdatePortraitByColorDef(_headId, _humanoidId, _colorId, _itemId, m_assassinPortraitView.AssassinPortrait);
             // Hiding sets alpha to 0.01 rather than 0 and leaves the widget active.
