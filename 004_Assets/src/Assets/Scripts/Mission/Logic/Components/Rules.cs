@@ -1,21 +1,15 @@
 using System.Linq;
 using System.Collections.Generic;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Controls;
-using Assets.Scripts.Mission.Logic.Components.Render;
-using Assets.Scripts.Mission.Logic.Components.SkillSystem;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Logic.Sensors.LosSensors;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
-using Assets.Scripts.Mission.UI.Messages;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.Core;
 using SolraDor.Debug;
-using SolraDor.MissionUI;
 using UnityEngine;
 using SolraDor;
 using Assets.Scripts.Mission.Logic;
@@ -127,7 +121,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return (int)ComponentPriorities.Rules;
+                return (int)LogicConstants.ComponentPriorities.Rules;
             }
         }
 

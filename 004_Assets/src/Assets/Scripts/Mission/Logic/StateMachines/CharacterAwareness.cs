@@ -1,10 +1,8 @@
 using System;
-using Assets.Scripts.Mission.Logic.BehaviorGraphs;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.Logic.Terrain;
 using Assets.Scripts.Mission.Utilities;
 using UnityEngine;
 
@@ -504,7 +502,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                     PlayerCharacter player = targetProvider as PlayerCharacter;
                     if (player != null && CharacterHelper.GetIsInParcour(player))
                     {
-                        CombatCharacterStateMachines playerMain = CharacterHelper.GetMainStateMachine(player);
+                        PlayerMain playerMain = (PlayerMain)CharacterHelper.GetMainStateMachine(player);
                         PlayerMain.ParcourState.ParcourPayload parcourPayload = playerMain.GetPayload<PlayerMain.ParcourState.ParcourPayload>(EStateType.CombatCharacterMain_Parcour);
                         // While the player is in parcour, the remembered position is where the
                         // jump lands, not where the player is now.

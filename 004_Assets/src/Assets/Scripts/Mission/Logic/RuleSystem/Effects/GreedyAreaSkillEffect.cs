@@ -1,9 +1,7 @@
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.AIs.Reactions;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Navigation;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.States;
@@ -113,7 +111,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                     Flee = false,
                     TriggerRadius = CrowdRadius,
                     TriggerDuration = 3.0f,
-                    TriggerReactionType = EReactionType.BasketPushed,
+                    TriggerReactionType = Assets.Scripts.Animation.ReactionType.CoinThrowReaction,
                 };
 
                 crowd.AddHotspot(hotspotData);
@@ -430,7 +428,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 }
 
                 // First raycast on navmesh, because the nav mesh is a bit above the actual surface, but NOT ON the chair / table
-                if (NavigationHelper.SafeRaycast(raycastPos, raycastPos + throwDir * (_throwRange + ScanClamping), out SkillAreaHelper.DummyHit, NavMeshLayers.WalkableLayerMaskPreset))
+                if (NavigationHelper.SafeRaycast(raycastPos, raycastPos + throwDir * (_throwRange + ScanClamping), ref SkillAreaHelper.DummyHit, NavMeshLayers.WalkableLayerMaskPreset))
                 {
                     float throwDist = Vector3.Distance(raycastPos, SkillAreaHelper.DummyHit.position);
                     // A navmesh edge within 3 units falls through to the physics raycast.

@@ -4,11 +4,8 @@ using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using AcierData.Inventory.Database;
-using AcierData.Items;
 using Database;
 using UnityEngine;
-using GameAffinityType = Database.SpecificBonusGroup.Entry.GameAffinityType;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.Mission;
 
