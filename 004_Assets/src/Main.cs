@@ -10,6 +10,7 @@ using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 
 using Assets.Scripts;
+using Assets.Scripts.LicenseCheck;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Error;
