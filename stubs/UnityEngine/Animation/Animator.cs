@@ -274,6 +274,7 @@ namespace UnityEngine
 				if (t >= match.start) Apply(match, match.end > match.start ? Mathf.Clamp01((t - match.start) / (match.end - match.start)) : 1f);
 				if (t >= match.end) match = null;
 			}
+			MoveRoot(dt);
 		}
 
 		void Advance(State s, float step)
