@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Camera;
 using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.MissionCore;
 using Assets.Scripts.Mission.UI;
 using AcierProtocol;
 using SharedBaseLib.Core;

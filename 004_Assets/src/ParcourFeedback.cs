@@ -123,7 +123,7 @@ public class ParcourFeedback : MonoBehaviour {
         return m_prediction != null 
             && (m_prediction.HasInteraction || AlwaysAddLine) 
 				&& m_prediction.Interaction != EEnvironmentInteraction.Rebound
-				&& m_prediction.Interaction != EEnvironmentInteraction.None
+				&& m_prediction.Interaction != EEnvironmentInteraction.Invalid
 				&& m_prediction.Interaction != EEnvironmentInteraction.Hotspot;
     }
 

@@ -15,6 +15,6 @@ namespace Assets.Scripts.Crowd
 		public bool Flee;
 		public float TriggerRadius;
 		public float TriggerDuration;
-		public int TriggerReactionType;
+		public Assets.Scripts.Animation.ReactionType TriggerReactionType;
 	}
 }

@@ -45,7 +45,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 Flee = m_Flee,
                 TriggerRadius = m_TriggerRadius,
                 TriggerDuration = m_TriggerDuration,
-                TriggerReactionType = (int)m_TriggerReactionType
+                TriggerReactionType = m_TriggerReactionType
             });
             // The hotspot lasts until EndTime, and nothing here removes it when the returned
             // instance is aborted.
