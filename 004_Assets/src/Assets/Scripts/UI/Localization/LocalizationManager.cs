@@ -1,10 +1,10 @@
-using AcierProtocol;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
+using ELanguages = AcierProtocol.ELanguages;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.Core;
@@ -22,7 +22,7 @@ namespace Assets.Scripts.UI.Localization
         private const string s_LanguagePref = "LOC_LANGUAGE";
         private const string s_charsetFile = "Localization/charset";
 
-        public const ELanguages FallbackLanguage = ELanguages.LANGUAGE_ENGLISH_GB;
+        public const ELanguages FallbackLanguage = ELanguages.en_GB;
 
         /// <summary>
         /// Matches placeholders such as "{count}" or "{count:N0}". The name is letters, digits, '_'
