@@ -1,6 +1,12 @@
 // Part of the Unity engine stand-in: the Animator's root motion and OnAnimatorMove (for the game's animation layer, which moves characters by root motion).
 namespace UnityEngine
 {
+	public sealed partial class NavMeshAgent
+	{
+		/// <summary>Stopped (Stop) until Resume or a new path.</summary>
+		internal bool Halted => stopped;
+	}
+
 	public partial class Animator
 	{
 		static readonly int speedParameter = StringToHash("Speed");
@@ -16,7 +22,7 @@ namespace UnityEngine
 			deltaPosition = Vector3.zero;
 			deltaRotation = Quaternion.identity;
 			var agent = GetComponent<NavMeshAgent>();
-			if (agent != null && agent.enabled && agent.desiredVelocity != Vector3.zero)
+			if (agent != null && agent.enabled && agent.hasPath && !agent.Halted)
 			{
 				Vector3 to = agent.steeringTarget - transform.position;
 				float distance = to.magnitude;
