@@ -18,13 +18,13 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		public int TierId;
 
 		/// <summary>
-		/// True only when SkillType is ST_TRAIN; it is derived, not stored.
+		/// True only when SkillType is Active; it is derived, not stored.
 		/// </summary>
 		public bool Active
 		{
 			get
 			{
-				return SkillType == AssassinSkillInTraining.SkillType.ST_TRAIN;
+				return SkillType == AssassinSkillInTraining.SkillType.Active;
 			}
 		}
 	}
