@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Misc {
 		/// order. An element of none of these kinds opens no popup, but is still positioned and
 		/// marked initialized.
 		/// </summary>
-		public void Initialize(InventoryElement _element, GameObject _target, Assassin _assassin, bool _moveToTarget = true) {
+		public void Initialize(InventoryElement _element, GameObject _target, AcierProtocol.Assassin _assassin, bool _moveToTarget = true) {
 			m_target = _target;
 			if (_element.IsModule()) {
 				ModuleInfoPopupHelper.ShowInfoPopup(
