@@ -1,6 +1,6 @@
 namespace Assets.Scripts.Mission.AI.Knowledge
 {
-    using System;
+    using global::System;
     using Actions;
     using Actions.Parameters;
     using BehaviorLibrary.Components;
