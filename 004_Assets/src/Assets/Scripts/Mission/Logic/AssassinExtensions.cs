@@ -11,6 +11,7 @@ using SolraDor.Messenger;
 using UnityEngine;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using EMovementSpeed = AcierProtocol.EMovementSpeed;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Logic
 {
