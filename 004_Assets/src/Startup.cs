@@ -17,6 +17,7 @@ using FensaZa;
 using FensaZa.Communication;
 using FensaZa.Provider;
 using AcierProtocol;
+using static AcierProtocol.AcierProtocolSerializer;
 using SharedBaseLib.Core;
 using SharedBaseLib.Serialization;
 using SharedBaseLib.System.Cache;

@@ -17,11 +17,7 @@ namespace UnityEngine
 		public override string ToString() => text;
 	}
 
-	public partial class ScriptableObject : Object
-	{
-		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-	}
+	public partial class ScriptableObject : Object { }
 
 	public sealed partial class ResourceRequest : AsyncOperation
 	{
@@ -32,6 +28,8 @@ namespace UnityEngine
 	{
 		static readonly string[] textExtensions = { ".txt", ".xml", ".bytes", ".json", ".csv", ".html", ".htm", ".yaml", ".fnt" };
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+
+		internal static void Forget() => loaded.Clear();
 
 		public static Object Load(string path) => Load(path, typeof(Object));
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
@@ -72,9 +70,7 @@ namespace UnityEngine
 				return want.IsAbstract ? null : go.AddComponent(want);
 			}
 			if (want == typeof(TextAsset) || want.IsAbstract) return null;
-			Object o;
-			try { o = (Object)Activator.CreateInstance(want, true); }
-			catch (MissingMethodException) { o = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(want); }
+			var o = (Object)Activator.CreateInstance(want, true);
 			o.name = name;
 			return o;
 		}

@@ -4,6 +4,7 @@ namespace Assets.Scripts.UI.CameraManager
 
     using Assets.Scripts.UI.Interfaces;
     using SharedBaseLib.Core;
+    using SolraDor.Utils;
     using UnityEngine;
 
     #endregion

@@ -3,6 +3,7 @@ using System.Collections;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Network;
+using Assets.Scripts.UI.Behaviours.AccordionTab;
 using Assets.Scripts.UI.Ingame.Behaviours;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.MVC.Controllers.Accordion;
