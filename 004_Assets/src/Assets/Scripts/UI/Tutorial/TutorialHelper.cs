@@ -229,11 +229,11 @@ namespace Assets.Scripts.UI.Tutorial
         /// </summary>
         public static void TrackIntroMissionStep()
         {
-            TutorialCategory tutorialCategory = Singleton<UiMain>.Instance.TutorialManager.GetCategory(ETutorialCategory.IntroMission);
+            TutorialCategory tutorialCategory = Singleton<UiMain>.Instance.TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission);
             if (!tutorialCategory.Finished && Main.Instance.IsNetworkEnabled)
             {
                 ProfileManager profile = StateManager.Instance.ProfileManager;
-                profile.SetTutorialStep(ETutorialCategory.IntroMission, TutorialMissionStep.Welcome);
+                profile.SetTutorialStep(ETutorialCategory.TutCatIntroMission, TutorialMissionStep.Welcome);
             }
         }
 

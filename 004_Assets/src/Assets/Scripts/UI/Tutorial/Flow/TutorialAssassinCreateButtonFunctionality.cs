@@ -91,7 +91,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow
         #endregion
 
         #region from TutorialBase
-        public override ETutorialCategory Category { get { return ETutorialCategory.MainGameIntro; } }
+        public override ETutorialCategory Category { get { return ETutorialCategory.TutCatAssassinCreation; } }
         public override STutorialFlowId Index { get { return m_index; } }
         public override string Name { get { return "Assassin Create Button"; } }
         public override bool ConditionAllowShow()

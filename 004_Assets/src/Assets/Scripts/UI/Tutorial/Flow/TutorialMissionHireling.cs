@@ -34,7 +34,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow
 			return TutorialHelper.ConditionAllowShowGuideHirelings(this);
 		}
 
-		public override ETutorialCategory Category { get { return ETutorialCategory.GuideHirelings; } }
+		public override ETutorialCategory Category { get { return ETutorialCategory.TutCatMs26Hirelings; } }
 		public override STutorialFlowId		Index { get { return m_index; } }
 
 		public override EScreenID		GetScreenId()

@@ -22,7 +22,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow
 			return TutorialHelper.ConditionDefaultCheck(this, false, false);
 		}
 
-		public override ETutorialCategory Category { get { return ETutorialCategory.GuideMission; } }
+		public override ETutorialCategory Category { get { return ETutorialCategory.TutCatGuideEraSelect; } }
 		public override STutorialFlowId		Index { get { return m_index; } }
 
 		public override EScreenID		GetScreenId()

@@ -44,7 +44,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Codex
 
 		public override ETutorialCategory Category
 		{
-			get { return ETutorialCategory.GuideCodex; }
+			get { return ETutorialCategory.TutCatMs26Codex; }
 		}
 
 		public override STutorialFlowId Index { get { return m_index; } }

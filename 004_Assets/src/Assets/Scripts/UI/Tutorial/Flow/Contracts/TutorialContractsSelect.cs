@@ -49,7 +49,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Contracts
 
         public override ETutorialCategory Category
         {
-            get { return ETutorialCategory.GuideContracts; }
+            get { return ETutorialCategory.TutCatMs26Contracts; }
         }
 
         public override STutorialFlowId Index { get { return m_index; } }

@@ -24,7 +24,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Equip
 
         public override ETutorialCategory Category
         {
-            get { return ETutorialCategory.EquipItem; }
+            get { return ETutorialCategory.TutCatMs25Equip; }
         }
 
         public override STutorialFlowId Index

@@ -54,7 +54,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Forge
 
         public override ETutorialCategory Category
         {
-            get { return ETutorialCategory.ForgeEquipment; }
+            get { return ETutorialCategory.TutCatMs25Forge; }
         }
 
         public override STutorialFlowId Index

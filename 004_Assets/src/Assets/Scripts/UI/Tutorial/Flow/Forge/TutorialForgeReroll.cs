@@ -107,7 +107,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Forge
 
         public override ETutorialCategory Category
         {
-            get { return ETutorialCategory.ForgeEquipment; }
+            get { return ETutorialCategory.TutCatMs25Forge; }
         }
 
         public override STutorialFlowId Index

@@ -71,7 +71,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Forge
 			base.Deactivate();
 		}
 
-		public override ETutorialCategory Category { get { return ETutorialCategory.GuideForge; } }
+		public override ETutorialCategory Category { get { return ETutorialCategory.TutCatMs25Forge; } }
 		public override STutorialFlowId		Index { get { return m_index; } }
 
 		public override string				Name { get { return "TutorialForgeStartToForge"; } }

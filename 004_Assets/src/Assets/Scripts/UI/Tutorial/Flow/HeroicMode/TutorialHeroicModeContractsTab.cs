@@ -38,7 +38,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.HeroicMode
 			return TutorialHelper.ConditionAllowShowHeroicWithRank(this);
 		}
 
-		public override ETutorialCategory Category {get { return ETutorialCategory.GuideHeroicMode; }}
+		public override ETutorialCategory Category {get { return ETutorialCategory.TutCatMs26HeroicMode; }}
 		public override STutorialFlowId		Index { get { return m_index; } }
 
 		public override EScreenID	GetScreenId()

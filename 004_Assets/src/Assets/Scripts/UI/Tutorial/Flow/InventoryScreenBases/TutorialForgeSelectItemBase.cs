@@ -91,7 +91,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.InventoryScreenBases
 			return TutorialHelper.ConditionAllowShowGuideForge(this);
 		}
 
-		public override ETutorialCategory Category {get { return ETutorialCategory.GuideForge; }}
+		public override ETutorialCategory Category {get { return ETutorialCategory.TutCatMs25Forge; }}
 
 		public override EScreenID	GetScreenId()
 		{

@@ -20,7 +20,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Modules
 			return TutorialHelper.ConditionAllowShowGuideModules(this);
 		}
 
-		public override ETutorialCategory Category {get { return ETutorialCategory.GuideModules; }}
+		public override ETutorialCategory Category {get { return ETutorialCategory.TutCatMs26Modules; }}
 		public override STutorialFlowId		Index { get { return m_index; } }
 
 		public override EScreenID	GetScreenId()

@@ -42,7 +42,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Modules
 			       && Singleton<UIScreenManager>.Instance.CurrentScreenId == EScreenID.InventoryScreen;
 		}
 
-		public override ETutorialCategory Category {get { return ETutorialCategory.GuideModules; }}
+		public override ETutorialCategory Category {get { return ETutorialCategory.TutCatMs26Modules; }}
 		public override STutorialFlowId		Index { get { return FlowIdHelper.ToTutorialFlowId(EFlowId.DEPRECATEDGuideHirelingSelect); } }
 
 		public override EScreenID	GetScreenId()

@@ -76,7 +76,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Modules
 
         public override ETutorialCategory Category
         {
-            get { return ETutorialCategory.Modules; }
+            get { return ETutorialCategory.TutCatMs26Modules; }
         }
 
 

@@ -22,7 +22,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.MysteryBox
 
         public override ETutorialCategory Category
         {
-            get { return ETutorialCategory.Mysterybox; }
+            get { return ETutorialCategory.TutCatMs25MysteryBox; }
         }
 
 

@@ -131,7 +131,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.MysteryBox
         {
             get
             {
-                return ETutorialCategory.Mysterybox;
+                return ETutorialCategory.TutCatMs25MysteryBox;
             }
         }
 

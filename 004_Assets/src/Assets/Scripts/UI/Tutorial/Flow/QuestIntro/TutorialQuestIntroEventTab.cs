@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.QuestIntro
 		{
 			get
 			{
-				return ETutorialCategory.QuestIntro;
+				return ETutorialCategory.TutCatMs26QuestIntro;
 			}
 		}
 

@@ -101,7 +101,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.QuestRewards
 		{
 			get
 			{
-				return ETutorialCategory.QuestRewards;
+				return ETutorialCategory.TutCatMs26QuestRewards;
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Shop
 		{
 			get
 			{
-				return ETutorialCategory.GuideShop;
+				return ETutorialCategory.TutCatGuideShop;
 			}
 		}
 

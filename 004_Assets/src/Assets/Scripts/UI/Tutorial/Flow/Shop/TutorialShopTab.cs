@@ -40,7 +40,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Shop
 		{
 			get
 			{
-				return ETutorialCategory.GuideShop;
+				return ETutorialCategory.TutCatGuideShop;
 			}
 		}
 

@@ -28,7 +28,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
 		{
 			get
 			{
-				return ETutorialCategory.GuideSkillPoints;
+				return ETutorialCategory.TutCatMs25SkillPoints;
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
         {
             get
             {
-                return ETutorialCategory.GUIDE_SKILLPOINTS;
+                return ETutorialCategory.TutCatMs25SkillPoints;
             }
         }
 

@@ -78,7 +78,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
         {
             get
             {
-                return ETutorialCategory.GUIDE_SKILLPOINTS;
+                return ETutorialCategory.TutCatMs25SkillPoints;
             }
         }
 
