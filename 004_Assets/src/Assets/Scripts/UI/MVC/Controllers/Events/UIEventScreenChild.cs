@@ -206,12 +206,12 @@ namespace Assets.Scripts.UI.MVC.Controllers.Events
             UpdateItemList(true);
 
             var tutorialManager = UiMain.Instance.TutorialManager;
-            var dailyQuestTutorialCategory = tutorialManager.GetCategory(AcierProtocol.ETutorialCategory.DailyQuestsWithName);
+            var dailyQuestTutorialCategory = tutorialManager.GetCategory(AcierProtocol.ETutorialCategory.TutCatMs26QuestIntro);
             // The coin tutorial step is started only after the naming tutorial is finished. That
             // category must be at flow -1, and the step must not already be active.
             if (dailyQuestTutorialCategory != null && dailyQuestTutorialCategory.Finished)
             {
-                var categoryToTrigger = tutorialManager.GetCategory(AcierProtocol.ETutorialCategory.DailyQuestWithCoins);
+                var categoryToTrigger = tutorialManager.GetCategory(AcierProtocol.ETutorialCategory.TutCatMs26QuestRewards);
                 if (categoryToTrigger != null && categoryToTrigger.IsAtFlowId(-1) && !categoryToTrigger.GetIsStepActive())
                 {
                     tutorialManager.SetFirstAvailableStep();
