@@ -167,8 +167,8 @@ namespace Assets.Scripts.UI.Tutorial
         /// <summary>
         /// The mission check is a case-insensitive substring match on kDefaultMissionName, so any
         /// base name containing it counts. The result is true only when the category after
-        /// MissionsStory, by Index + 1, exists, is not finished and has a current flow id of zero
-        /// or below. If MissionsStory is the last category, it is false.
+        /// TutCatIntroMission, by Index + 1, exists, is not finished and has a current flow id of zero
+        /// or below. If TutCatIntroMission is the last category, it is false.
         /// </summary>
         public static bool JustFinishedFirstStoryMissionInTutorial(bool _success, MissionRootData _missionData)
         {
@@ -178,7 +178,7 @@ namespace Assets.Scripts.UI.Tutorial
                 AcierProtocol.UserProfile profile = StateManager.Instance.ProfileManager.Profile;
                 if (profile != null)
                 {
-                    TutorialCategory category = Singleton<UiMain>.Instance.TutorialManager.GetCategory(ETutorialCategory.MissionsStory);
+                    TutorialCategory category = Singleton<UiMain>.Instance.TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission);
                     if (category != null)
                     {
                         var categoryIndex = category.Index;

@@ -50,7 +50,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow
         {
             get
             {
-                return ETutorialCategory.Start;
+                return ETutorialCategory.TutCatIntroMission;
             }
         }
 
