@@ -289,7 +289,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                                     {
                                         var element = handle.RawAssassin.equippedElements[i];
 
-                                        if (element.slot == AcierProtocol.EInventorySlot.weapon)
+                                        if (element.slot == AcierProtocol.EInventorySlot.SlotWeapon)
                                         {
                                             var weelHandler = _obj.GetComponent<PlayerPreviewIdleBehaviour>();
 
@@ -380,7 +380,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
 
                 var db = Main.Instance.GameDB;
 
-                var insigniaItem = _handle.RawAssassin.equippedElements.Find(_item => _item.slot == AcierProtocol.EInventorySlot.insignia);
+                var insigniaItem = _handle.RawAssassin.equippedElements.Find(_item => _item.slot == AcierProtocol.EInventorySlot.SlotInsignia);
                 if (insigniaItem != null)
                 {
                     var insigniaGuid = new Types.UIGUID(insigniaItem.element.guid);
@@ -398,7 +398,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                     }
                 }
 
-                var swordItem = _handle.RawAssassin.equippedElements.Find(_item => _item.slot == AcierProtocol.EInventorySlot.weapon);
+                var swordItem = _handle.RawAssassin.equippedElements.Find(_item => _item.slot == AcierProtocol.EInventorySlot.SlotWeapon);
                 if (swordItem != null)
                 {
                     var swordGuid = new Types.UIGUID(swordItem.element.guid);
@@ -500,7 +500,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                     {
                         var element = _handle.RawAssassin.equippedElements[i];
 
-                        if (element.slot == AcierProtocol.EInventorySlot.weapon)
+                        if (element.slot == AcierProtocol.EInventorySlot.SlotWeapon)
                         {
                             var itemId = Main.SafeGameDb.FindGameIdFromGuid(element.element.guid);
                             var itemDef = Main.Instance.GameDB.GetItem<Database.ItemDef>(itemId);

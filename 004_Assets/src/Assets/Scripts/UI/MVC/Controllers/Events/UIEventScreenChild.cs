@@ -149,7 +149,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Events
 
             var manager =
                 (EventProgressionChallengesManager)
-                    StateManager.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.PROGRESSION_CHALLENGES);
+                    StateManager.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.Event_Progression_Challenges);
             manager.OnChanged += OnProgressionEventChanged;
 
             m_focusChildInScroll.MoveInstant = true;
@@ -223,7 +223,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Events
         {
             var manager =
                 (EventProgressionChallengesManager)
-                    StateManager.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.PROGRESSION_CHALLENGES);
+                    StateManager.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.Event_Progression_Challenges);
             if (manager != null)
                 manager.OnChanged -= OnProgressionEventChanged;
 
@@ -495,7 +495,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Events
                 var manager =
                     (EventProgressionChallengesManager)
                         StateManager.Instance.EventManager.GetEventManger(
-                            AcierProtocol.EEventType.PROGRESSION_CHALLENGES);
+                            AcierProtocol.EEventType.Event_Progression_Challenges);
                 if (manager.HasValidProgressionEvent())
                 {
                     UpdateItemList();

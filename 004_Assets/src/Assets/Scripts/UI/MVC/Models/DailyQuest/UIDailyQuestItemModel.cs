@@ -37,7 +37,7 @@ namespace Assets.Scripts.UI.MVC.Models.DailyQuest
     {
       get
       {
-        // An Open quest shows as locked, a Complete one as claimable and a Claimed one as claimed.
+        // An Open quest shows as locked, a Finished one as claimable and a Claimed one as claimed.
         return Quest.status == EQuestStatus.Open;
       }
     }
@@ -54,7 +54,7 @@ namespace Assets.Scripts.UI.MVC.Models.DailyQuest
     {
       get
       {
-        return Quest.status == EQuestStatus.Complete;
+        return Quest.status == EQuestStatus.Finished;
       }
     }
 

@@ -38,9 +38,9 @@ namespace Assets.Scripts.UI.MVC.Models.Events
 
         public override int MaxValue => m_eventChallenge != null ? m_eventChallenge.GetFormatedTimesToCompleteVaule() :  0;
 
-        public override bool IsClaimed => m_eventChallenge != null && m_eventChallenge.status == EEventChallengeStatus.EEventChallengeStatus_CLAIMED;
+        public override bool IsClaimed => m_eventChallenge != null && m_eventChallenge.status == EEventChallengeStatus.Challenge_Claimed;
 
-        public override bool IsClaimable => m_eventChallenge != null && m_eventChallenge.status == EEventChallengeStatus.EEventChallengeStatus_CLAIMABLE;
+        public override bool IsClaimable => m_eventChallenge != null && m_eventChallenge.status == EEventChallengeStatus.Challenge_Finished;
 
         public override bool CanClaimItem => true;
 

@@ -49,7 +49,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Shop
 		{
 			// The base scrolls to and unblocks this category. A ShopCategoryNode with it must be
 			// among the shop's category items.
-			return EShopCategory.Decryption;
+			return EShopCategory.Shopcat_Decryption;
 		}
 
 		// Token: 0x0600582F RID: 22575 RVA: 0x001C8F38 File Offset: 0x001C7138
