@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using SharedBaseLib.System.Extensions;
 
-namespace LorviVan {
+namespace AcierProtocol {
 
     public static class LorviVanExtensions {
 

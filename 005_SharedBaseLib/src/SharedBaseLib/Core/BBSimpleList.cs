@@ -15,6 +15,7 @@ namespace SharedBaseLib.Core
 
         public BBSimpleList() : this(4) { }
         public BBSimpleList(int capacity) { Data = new T[capacity]; }
+        public BBSimpleList(IEnumerable<T> _items) : this(4) { AddRange(_items); }
 
         public T this[int _index]
         {

@@ -4,11 +4,8 @@ using System.Linq;
 using Assets.Scripts.Network.Missions.Mission.Serialization;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using AssetBundleData;
-using AcierProtocolNetwork;
 using SharedBaseLib;
 using SharedBaseLib.Core;
-using SharedBaseLib.Protocols;
-using Mobile.Net;
 
 namespace Assets.Scripts.Network.Missions
 {

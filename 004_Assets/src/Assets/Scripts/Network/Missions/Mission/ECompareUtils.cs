@@ -16,13 +16,13 @@ namespace Assets.Scripts.Network.Missions.Mission
             var comparison = false;
 
             // Alert levels compare by their underlying enum values.
-            if (_comparer.HasFlag(AcierProtocol.ECompare.COMPARE_LESS))
+            if (_comparer.HasFlag(AcierProtocol.ECompare.Less))
                 comparison |= _currentAlertLevel < _bound;
 
-            if (_comparer.HasFlag(AcierProtocol.ECompare.COMPARE_EQUAL))
+            if (_comparer.HasFlag(AcierProtocol.ECompare.Equal))
                 comparison |= _currentAlertLevel == _bound;
 
-            if (_comparer.HasFlag(AcierProtocol.ECompare.COMPARE_GREATER))
+            if (_comparer.HasFlag(AcierProtocol.ECompare.Greater))
                 comparison |= _currentAlertLevel > _bound;
 
             return comparison;

@@ -2,7 +2,6 @@ using AcierProtocol;
 
 using Assets.Scripts.Network.Missions.Math;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 using SharedBaseLib.Core;
 

@@ -1,6 +1,5 @@
 using AcierProtocol;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System;
 using AcierProtocol;
 
 using Assets.Scripts.Mission.Utilities;
-using Assets.Scripts.Network.Missions.Business;
 
 namespace Assets.Scripts.Network.Missions.Mission.Data
 {

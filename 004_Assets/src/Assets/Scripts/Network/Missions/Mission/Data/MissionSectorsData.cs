@@ -5,7 +5,6 @@ using AcierProtocol;
 using Assets.Scripts.Network.Missions.Helpers;
 using Assets.Scripts.Network.Missions.Math;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 namespace Assets.Scripts.Network.Missions.Mission.Data
 {

@@ -1,6 +1,5 @@
 using AcierProtocol;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 using SharedBaseLib;
 
@@ -13,16 +12,16 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
         /// Defaults are kept as constants. MaxSpeedDefault and MinSpeedDefault are public so other
         /// code can compare against them.
         /// </summary>
-        private const ERouteIterationStart ActivationIterationStartTypeDefault = ERouteIterationStart.RouteStart;
-        private const EFormationIterationType ActivationIterationTypeDefault = EFormationIterationType.Iterate;
-        public const EMovementSpeed MaxSpeedDefault = EMovementSpeed.kNpc_RUN;
-        public const EMovementSpeed MinSpeedDefault = EMovementSpeed.kNpc_WALK;
+        private const ERouteIterationStart ActivationIterationStartTypeDefault = ERouteIterationStart.Reset_ERouteIterationStart;
+        private const EFormationIterationType ActivationIterationTypeDefault = EFormationIterationType.BackAndForth;
+        public const EMovementSpeed MaxSpeedDefault = EMovementSpeed.Run;
+        public const EMovementSpeed MinSpeedDefault = EMovementSpeed.Walk;
 
         public EFormationIterationType ActivationIterationType;
         public ERouteIterationStart ActivationIterationStartType = ActivationIterationStartTypeDefault;
 
         public float IdleTime;
-        public ENpcIdleCategory IdleCategory = ENpcIdleCategory.Idle;
+        public ENpcIdleCategory IdleCategory = ENpcIdleCategory.NpcTypeDefault;
 
         /// <summary>
         /// New waypoints get walk as the minimum speed and run as the maximum.

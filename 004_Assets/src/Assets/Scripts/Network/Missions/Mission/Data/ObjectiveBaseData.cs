@@ -1,6 +1,5 @@
 using AcierProtocol;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 namespace Assets.Scripts.Network.Missions.Mission.Data
 {
@@ -36,7 +35,7 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
         /// New objectives show the ASSASSINATE tracker icon until a message or a caller sets
         /// another.
         /// </summary>
-        public EObjectiveType TrackerIcon = EObjectiveType.ASSASSINATE;
+        public EObjectiveType TrackerIcon = EObjectiveType.Assasinate_EObjectiveType;
 
         protected ObjectiveBaseData()
         {

@@ -1,6 +1,5 @@
 using AcierProtocol;
 
-using BBSimpleLib.AcierProtocolSerializer.Attributes;
 
 namespace Assets.Scripts.Network.Missions.Mission.Data
 {
@@ -15,7 +14,7 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
         /// </summary>
         public bool FleeOnTransgression = true;
 
-        public EAlertLevel MaxNotoriety = EAlertLevel.kGuarded;
+        public EAlertLevel MaxNotoriety = EAlertLevel.Alerted;
 
         public ObjectiveDeliverNotorietyData()
         {

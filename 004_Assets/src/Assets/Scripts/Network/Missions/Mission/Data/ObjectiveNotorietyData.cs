@@ -22,7 +22,7 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
 		/// LessEqualThan, like FailOnTransgression = true, applies only under parameterless
 		/// construction.
 		/// </summary>
-		public ECompare Comparer = ECompare.LessEqualThan;
+		public ECompare Comparer = ECompare.LessEqual;
 
 		public ObjectiveNotorietyData()
 		{

@@ -12,9 +12,9 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
 		/// <summary>
 		/// Both start as Failed, so a wrapper built from a null result reports failure.
 		/// </summary>
-		public global::AcierProtocol.EObjectiveResult Result = global::AcierProtocol.EObjectiveResult.Failed;
+		public global::AcierProtocol.EObjectiveResult Result = global::AcierProtocol.EObjectiveResult.Failed_EObjectiveResult;
 
-		public EObjectiveProgress Tracker = EObjectiveProgress.Failed;
+		public EObjectiveProgress Tracker = EObjectiveProgress.Failed_EObjectiveProgress;
 
 		public ObjectiveResultWrapper(ObjectiveResult _completionResult)
 		{
@@ -48,9 +48,9 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
 		{
 			switch (_tracker)
 			{
-				case EObjectiveProgress.Fulfilled:
-				case EObjectiveProgress.InRange:
-				case EObjectiveProgress.InProgress:
+				case EObjectiveProgress.Succeeded_EObjectiveProgress:
+				case EObjectiveProgress.InRange_EObjectiveProgress:
+				case EObjectiveProgress.InProgress_EObjectiveProgress:
 					return true;
 				default:
 					return false;
@@ -64,19 +64,19 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
 		{
 			switch (_tracker)
 			{
-				case EObjectiveProgress.NotStarted:
+				case EObjectiveProgress.NotStarted_EObjectiveProgress:
 					return EProgressState.NotStarted;
 
-				case EObjectiveProgress.Fulfilled:
+				case EObjectiveProgress.Succeeded_EObjectiveProgress:
 					return EProgressState.Fulfilled;
 
-				case EObjectiveProgress.Failed:
+				case EObjectiveProgress.Failed_EObjectiveProgress:
 					return EProgressState.Failed;
 
-				case EObjectiveProgress.InRange:
+				case EObjectiveProgress.InRange_EObjectiveProgress:
 					return EProgressState.InRange;
 
-				case EObjectiveProgress.InProgress:
+				case EObjectiveProgress.InProgress_EObjectiveProgress:
 					return EProgressState.InProgress;
 
 				default:
@@ -92,13 +92,13 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
 		{
 			switch (_initialResult)
 			{
-				case global::AcierProtocol.EObjectiveResult.Undefined:
+				case global::AcierProtocol.EObjectiveResult.Undefined_EObjectiveResult:
 					return global::Mission.EObjectiveResult.Undefined;
 
-				case global::AcierProtocol.EObjectiveResult.Fulfilled:
+				case global::AcierProtocol.EObjectiveResult.Succeeded_EObjectiveResult:
 					return global::Mission.EObjectiveResult.Fulfilled;
 
-				case global::AcierProtocol.EObjectiveResult.Failed:
+				case global::AcierProtocol.EObjectiveResult.Failed_EObjectiveResult:
 					return global::Mission.EObjectiveResult.Failed;
 
 				default:

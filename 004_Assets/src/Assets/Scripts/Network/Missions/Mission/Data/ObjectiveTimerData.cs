@@ -13,11 +13,11 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
         /// unknown/disabled, and termination is incomplete/inactive.
         /// </summary>
         public ObjectiveResultWrapper CompletionResultWrapper =
-            new ObjectiveResultWrapper(AcierProtocol.EObjectiveResult.OBJECTIVE_RESULT_COMPLETE, AcierProtocol.EObjectiveProgress.OBJECTIVE_PROGRESS_COMPLETE);
+            new ObjectiveResultWrapper(AcierProtocol.EObjectiveResult.Succeeded_EObjectiveResult, AcierProtocol.EObjectiveProgress.Succeeded_EObjectiveProgress);
         public ObjectiveResultWrapper InitialResultWrapper =
-            new ObjectiveResultWrapper(AcierProtocol.EObjectiveResult.OBJECTIVE_RESULT_UNKNOWN, AcierProtocol.EObjectiveProgress.OBJECTIVE_PROGRESS_DISABLED);
+            new ObjectiveResultWrapper(AcierProtocol.EObjectiveResult.Undefined_EObjectiveResult, AcierProtocol.EObjectiveProgress.NotStarted_EObjectiveProgress);
         public ObjectiveResultWrapper TerminationResultWrapper =
-            new ObjectiveResultWrapper(AcierProtocol.EObjectiveResult.OBJECTIVE_RESULT_INCOMPLETE, AcierProtocol.EObjectiveProgress.OBJECTIVE_PROGRESS_INACTIVE);
+            new ObjectiveResultWrapper(AcierProtocol.EObjectiveResult.Failed_EObjectiveResult, AcierProtocol.EObjectiveProgress.NotStarted_EObjectiveProgress);
 
 
         public ObjectiveTimerData()
