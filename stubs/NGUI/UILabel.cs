@@ -19,11 +19,9 @@ public partial class UILabel : UIWidget
 
 	public Effect effectStyle = Effect.None;
 	public Vector2 effectDistance = Vector2.one;
-	public Color effectColor = Color.black;
 	public bool supportEncoding = true;
 	public bool applyGradient;
 	public int maxLineCount;
-	public int spacingX;
 	public int spacingY;
 	public Font trueTypeFont;
 	public float GlyphOffsetY;
@@ -73,18 +71,18 @@ public partial class UILabel : UIWidget
 		if (mOverflow == Overflow.ResizeFreely)
 		{
 			mProcessedText = s;
-			Vector2 size = NGUIText.CalculatePrintedSize(s, mFinalFontSize, spacingX, spacingY);
+			Vector2 size = NGUIText.CalculatePrintedSize(s, mFinalFontSize, spacingY);
 			SetDimensions(Mathf.CeilToInt(size.x), Mathf.CeilToInt(size.y));
 			fits = true;
 		}
 		else
 		{
-			fits = NGUIText.WrapText(s, w, mOverflow == Overflow.ResizeHeight ? 100000 : h, mFinalFontSize, spacingX, spacingY, maxLineCount, out mProcessedText);
+			fits = NGUIText.WrapText(s, w, mOverflow == Overflow.ResizeHeight ? 100000 : h, mFinalFontSize, spacingY, maxLineCount, out mProcessedText);
 			if (mOverflow == Overflow.ResizeHeight)
-				SetDimensions(mWidth, Mathf.CeilToInt(NGUIText.CalculatePrintedSize(mProcessedText, mFinalFontSize, spacingX, spacingY).y));
+				SetDimensions(mWidth, Mathf.CeilToInt(NGUIText.CalculatePrintedSize(mProcessedText, mFinalFontSize, spacingY).y));
 			else if (mOverflow == Overflow.ShrinkContent || mOverflow == Overflow.DynamicScale)
 				while (!fits && mFinalFontSize > Mathf.Max(1, MinimumFontSize))
-					fits = NGUIText.WrapText(s, w, h, --mFinalFontSize, spacingX, spacingY, maxLineCount, out mProcessedText);
+					fits = NGUIText.WrapText(s, w, h, --mFinalFontSize, spacingY, maxLineCount, out mProcessedText);
 		}
 		OnProcessTextFinished(fits);
 	}
@@ -95,7 +93,7 @@ public partial class UILabel : UIWidget
 
 	public bool Wrap(string text, out string final, int height)
 	{
-		return NGUIText.WrapText(supportEncoding ? NGUIText.StripSymbols(text) : text, mWidth, height, finalFontSize, spacingX, spacingY, maxLineCount, out final);
+		return NGUIText.WrapText(supportEncoding ? NGUIText.StripSymbols(text) : text, mWidth, height, finalFontSize, spacingY, maxLineCount, out final);
 	}
 
 	// The first [url=...] link of the text when the point lies on the label.
@@ -123,7 +121,7 @@ public static partial class NGUIText
 
 	public static string EscapeSymbols(string text) { return text != null ? text.Replace("[", "[[]") : null; }
 
-	// Drops [..] markup (colours, [b], [url=..], [-]) and keeps the escaped '[' of "[[]".
+	// Drops the markup and keeps the escaped '[' of "[[]".
 	public static string StripSymbols(string text)
 	{
 		if (string.IsNullOrEmpty(text)) return text ?? "";
@@ -134,26 +132,36 @@ public static partial class NGUIText
 			{
 				if (string.CompareOrdinal(text, i, "[[]", 0, 3) == 0) { sb.Append('['); i += 2; continue; }
 				int e = text.IndexOf(']', i);
-				if (e > i && e - i < 32 && text.IndexOf('\n', i, e - i) < 0) { i = e; continue; }
+				if (e > i && IsMarkup(text.Substring(i + 1, e - i - 1))) { i = e; continue; }
 			}
 			sb.Append(text[i]);
 		}
 		return sb.ToString();
 	}
 
-	public static Vector2 CalculatePrintedSize(string text, int fontSize, int spacingX, int spacingY)
+	// Colours ([rrggbb], [rrggbbaa], [-]), styles ([b], [/i], [sub], ...) and links ([url=..], [/url]).
+	static bool IsMarkup(string tag)
+	{
+		if (tag == "-" || tag.StartsWith("url=")) return true;
+		switch (tag.TrimStart('/')) { case "b": case "i": case "u": case "s": case "c": case "sub": case "sup": case "url": return true; }
+		if (tag.Length != 6 && tag.Length != 8) return false;
+		foreach (char ch in tag) if (!System.Uri.IsHexDigit(ch)) return false;
+		return true;
+	}
+
+	public static Vector2 CalculatePrintedSize(string text, int fontSize, int spacingY)
 	{
 		string[] lines = (text ?? "").Split('\n');
 		int longest = 0;
 		foreach (string l in lines) longest = Mathf.Max(longest, l.Length);
-		return new Vector2(longest * (GlyphWidth(fontSize) + spacingX), lines.Length * fontSize + (lines.Length - 1) * spacingY);
+		return new Vector2(longest * GlyphWidth(fontSize), lines.Length * fontSize + (lines.Length - 1) * spacingY);
 	}
 
 	// Breaks the text into lines no wider than 'width' (at spaces where it can); false when it needs more room
 	// than 'height' or 'maxLines' allow. Sets textTooLarge and wrapTextLineCount.
-	public static bool WrapText(string text, int width, int height, int fontSize, int spacingX, int spacingY, int maxLines, out string final)
+	public static bool WrapText(string text, int width, int height, int fontSize, int spacingY, int maxLines, out string final)
 	{
-		float glyph = GlyphWidth(fontSize) + spacingX;
+		float glyph = GlyphWidth(fontSize);
 		int perLine = Mathf.Max(1, Mathf.FloorToInt(width / Mathf.Max(glyph, 0.01f)));
 		int heightLines = Mathf.Max(1, (height + spacingY) / Mathf.Max(1, fontSize + spacingY));
 		int limit = maxLines > 0 ? Mathf.Min(maxLines, heightLines) : heightLines;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using AcierProtocol;
 
-using Assets.Scripts.Network.Missions.Helpers;
 using Assets.Scripts.Network.Missions.Math;
 
 
