@@ -2,6 +2,7 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.Logic.Stats;
 using SolraDor.Utils;
 using UnityEngine;
+using Assets.Scripts.Network.Missions.Helpers;
 
 /// <summary>
 /// Blinks the low-health vignette while health is at most 1 in a mission in progress, with a

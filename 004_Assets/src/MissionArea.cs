@@ -9,6 +9,7 @@ using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.Utilities;
 using UnityEngine;
+using Assets.Scripts.Network.Missions.Helpers;
 
 /// <summary>
 /// Polygonal area whose corners are its child AreaNodes, in hierarchy order, projected onto the XZ

@@ -9,7 +9,6 @@ using Assets.Scripts.UI.Localization;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
-using Mission = Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Audio;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission.Data;

@@ -6,6 +6,8 @@ using Assets.Scripts.Mission.AI.System;
 using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Network.Missions.Mission.Serialization;
+using SerializedNode = Assets.Scripts.Network.Missions.Mission.Serialization.SerializedNode;
+using SerializedNodeComponent = Assets.Scripts.Network.Missions.Mission.Serialization.SerializedNodeComponent;
 using Assets.Scripts.UI.Utils;
 using SolraDor.Debug;
 using SolraDor.Utils;

@@ -3,6 +3,7 @@ namespace Assets.Scripts.Audio.Behaviours
     using Assets.Scripts.Engine.ExtensionMethods;
 
     using UnityEngine;
+    using Assets.Scripts.Network.Missions.Helpers;
 
     /// <summary>
     /// Places a sound at the point of a water polygon nearest the player, and reports activation

@@ -9,6 +9,7 @@ using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using SolraDor.Utils;
 using SharedBaseLib.Core;
+using Assets.Scripts.Network.Missions.Helpers;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem
 {

@@ -10,6 +10,7 @@ using Database;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
+using Assets.Scripts.Network.Missions.Helpers;
 using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Mission.UI.Combat

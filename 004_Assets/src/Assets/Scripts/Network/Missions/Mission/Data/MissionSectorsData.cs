@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AcierProtocol;
 
 using Assets.Scripts.Network.Missions.Math;
+using Assets.Scripts.Network.Missions.Helpers;
 
 
 namespace Assets.Scripts.Network.Missions.Mission.Data
