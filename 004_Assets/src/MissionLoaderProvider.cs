@@ -17,6 +17,7 @@ using SolraDor.Debug;
 using SolraDor.Helpers;
 using UnityEngine;
 using FensaZa.Communication;
+using Request = FensaZa.Communication.Request;
 
 public class MissionLoaderProvider : IProvider
 {

@@ -1,6 +1,7 @@
 using Assets.Scripts.Mission.Logic;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using AcierProtocol;
+using Assets.Scripts.Network.Missions.Mission.Data;
 
 
 /// <summary>

@@ -25,6 +25,7 @@ using SolraDor.Utils.Extensions;
 using Application = UnityEngine.Application;
 using GameObject = UnityEngine.GameObject;
 using Random = System.Random;
+using MissionData = FensaZa.Provider.MissionData;
 using Resources = UnityEngine.Resources;
 
 namespace Assets.Scripts.Mission
