@@ -349,7 +349,7 @@ namespace Database
 										EQualityAssetBundle _quality, 
 										MultiMap<int, AssetBundleInfo> _allAssetBundleInfos)
 		{
-			// WWISE bundles are held apart so they can override ORIGINAL ones after the whole list
+			// Low bundles are held apart so they can override High ones after the whole list
 			// is read.
 			BBDictionary<int, AssetBundleInfo> wwiseAssetBundles = new BBDictionary<int, AssetBundleInfo>();
 
@@ -365,12 +365,12 @@ namespace Database
 					// Bundles of any other quality reach only _allAssetBundleInfos.
 					switch( assetBundleInfo.Quality )
 					{
-						case EQualityAssetBundle.ORIGINAL:
+						case EQualityAssetBundle.High:
 						{
 							_assetBundleInfos.Add(assetBundleInfo.BundleId, assetBundleInfo);
 						}
 						break;
-						case EQualityAssetBundle.WWISE:
+						case EQualityAssetBundle.Low:
 						{
 							wwiseAssetBundles.Add(assetBundleInfo.BundleId, assetBundleInfo);
 						}
@@ -380,9 +380,9 @@ namespace Database
 			}
 			_s.SerializeEndNode();
 
-			// With WWISE quality, a WWISE bundle replaces the ORIGINAL bundle with the same id, or
+			// With Low quality, a Low bundle replaces the High bundle with the same id, or
 			// is added if there is none.
-			if( _quality == EQualityAssetBundle.WWISE )
+			if( _quality == EQualityAssetBundle.Low )
 			{
 				// Overwrite AssetBundle
 				foreach( KeyValuePair<int, AssetBundleInfo> assetBundle in wwiseAssetBundles )

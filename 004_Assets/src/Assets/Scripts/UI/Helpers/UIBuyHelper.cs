@@ -24,6 +24,7 @@ using Assets.Scripts.UI.Utils;
 using SolraDor;
 using SolraDor.Utils;
 
+using Assets.Scripts.UI.MessageSystem;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using UnityEngine.Rendering;

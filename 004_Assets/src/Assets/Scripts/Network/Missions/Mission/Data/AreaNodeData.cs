@@ -3,10 +3,9 @@ using AcierProtocol;
 namespace Assets.Scripts.Network.Missions.Mission.Data
 {
     /// <summary>
-    /// A corner of a mission area. It carries only the base data; its position is the node's.
+    /// Carries no fields beyond the base. Its message only wraps MissionBaseContent.
     /// </summary>
-    [System.Serializable]
-    public sealed class AreaNodeData : MissionBaseData
+    public class AreaNodeData : MissionBaseData
     {
         public AreaNodeData()
         {
