@@ -5,6 +5,7 @@ using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.WithoutAgent;
 using Assets.Scripts.Network.Missions.Mission.Data;
+using Assets.Scripts.UI.Localization;
 using SharedBaseLib.Core;
 using UnityEngine;
 
