@@ -22,7 +22,7 @@ public class ObjectiveDeliverNotoriety : ObjectiveTarget<ObjectiveDeliverNotorie
 	/// </summary>
 	private const float FleeTragetCloseDistSqr = FleeTragetCloseDist * FleeTragetCloseDist;
 
-	private EAlertLevel m_currentNotoriety = EAlertLevel.Low;
+	private EAlertLevel m_currentNotoriety = EAlertLevel.Anonymous;
 
 	private const EStateType c_Alerted = EStateType.CharacterInteractionMain_MissionAlerted;
 
@@ -73,7 +73,7 @@ public class ObjectiveDeliverNotoriety : ObjectiveTarget<ObjectiveDeliverNotorie
 	{
 		base.OnActivate();
 		// Set through the field so the reset does not refresh the description.
-		m_currentNotoriety = EAlertLevel.Low;
+		m_currentNotoriety = EAlertLevel.Anonymous;
 		InteractionCharacter interactionCharacter = RelevantEntities[0].GetEntity<InteractionCharacter>();
 
 		// Fleeing is enabled only when both a flee target exists and the data asks for it.
@@ -111,7 +111,7 @@ public class ObjectiveDeliverNotoriety : ObjectiveTarget<ObjectiveDeliverNotorie
 		bool showVisualSummary = true;
 
 		// Falls back to Low while the UI is not running.
-		CurrentNotoriety = SolraDor.Utils.Singleton<UiMain>.Instance.IsRunning ? SolraDor.Utils.Singleton<UiMain>.Instance.LogicInterface.PlayerAlertLevel : EAlertLevel.Low;
+		CurrentNotoriety = SolraDor.Utils.Singleton<UiMain>.Instance.IsRunning ? SolraDor.Utils.Singleton<UiMain>.Instance.LogicInterface.PlayerAlertLevel : EAlertLevel.Anonymous;
 
 		InteractionCharacterMain interactionCharacterMainStateMachine = InteractionCharacter.InteractionCharacterStateMachines.InteractionCharacterMain;
 		if (!InteractionCharacter.EntityStats.Get_bool(EStatType.Interaction_Triggered))
@@ -147,7 +147,7 @@ public class ObjectiveDeliverNotoriety : ObjectiveTarget<ObjectiveDeliverNotorie
 	public override StringMapper GetStringMapper()
 	{
 		// Both key pairs carry the same two texts; the enum value indexes AlertLevelDescriptions.
-		EAlertLevel notoriety = RelevantEntities.Count > 0 ? CurrentNotoriety : EAlertLevel.Low;
+		EAlertLevel notoriety = RelevantEntities.Count > 0 ? CurrentNotoriety : EAlertLevel.Anonymous;
 		string txtMaximum = LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.AlertLevelDescriptions[(int)Data.MaxNotoriety].DescriptionId);
 		string txtCurrent = LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.AlertLevelDescriptions[(int)notoriety].DescriptionId);
 

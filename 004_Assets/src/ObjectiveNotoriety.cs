@@ -55,22 +55,22 @@ public class ObjectiveNotoriety : ObjectiveBase<ObjectiveNotorietyData>, Mission
         base.OnActivate();
         ResetTimer();
         m_remainingTime = 0;
-        m_currentAlertLevel = EAlertLevel.Low;
+        m_currentAlertLevel = EAlertLevel.Anonymous;
     }
 
     public override void PrepareRevive()
     {
         base.PrepareRevive();
-        // On revive the notoriety stat is clamped. A Low limit clears it, a MediumHigh limit caps
+        // On revive the notoriety stat is clamped. An Anonymous limit clears it, an Alerted limit caps
         // it at 0.5, and other limits leave it unchanged.
         var corruptObject = LogicMain.PlayerEntity.EntityStats.GetStatValue(EStatType.Character_Conspicuous_Notoriety);
         switch (Data.MaxNotoriety)
         {
-            case EAlertLevel.Low:
+            case EAlertLevel.Anonymous:
                 corruptObject.Value_float = 0;
                 break;
 
-            case EAlertLevel.MediumHigh:
+            case EAlertLevel.Alerted:
                 corruptObject.Value_float = Mathf.Min(.5f, corruptObject.Value_float);
                 break;
         }
