@@ -8,7 +8,7 @@ public class AreaNode : MissionBase<AreaNodeData>
     public override void OnActivate()
     {
         base.OnActivate();
-        Data.MapIcon = AcierProtocol.EMapIconType.None;
+        Data.MapIcon = AcierProtocol.EMapIconType.Invalid_EMapIconType;
     }
 
     /// <summary>

@@ -37,14 +37,14 @@ public class MissionGameLogicMod : MissionBase<MissionGameLogicModData>
 	public override void OnActivate()
 	{
 		base.OnActivate();
-		if (Data.Combat.KillTokenKill != MissionGameLogicModContent.EBool.NotDefined)
+		if (Data.Combat.KillTokenKill != MissionGameLogicModContent.EBool.Null)
 		{
 			// Registers before overwriting, so the stored default is the value from before any
 			// mod.
 			Register(ELogicValue.KillTokenKill, CombatController.Instance.EnableKillTokenKillRuntime);
 			CombatController.Instance.EnableKillTokenKillRuntime = Data.Combat.KillTokenKill == MissionGameLogicModContent.EBool.True;
 		}
-		if (Data.Health.SetHealthPercentage != MissionGameLogicModContent.EBool.NotDefined)
+		if (Data.Health.SetHealthPercentage != MissionGameLogicModContent.EBool.Null)
 		{
 			// Example: max health 200 and Percentage 25 sets health to 50. Deactivation does not
 			// restore it.
@@ -68,7 +68,7 @@ public class MissionGameLogicMod : MissionBase<MissionGameLogicModData>
 	public override void OnDeactivate()
 	{
 		base.OnDeactivate();
-		if (Data.Combat.KillTokenKill != MissionGameLogicModContent.EBool.NotDefined)
+		if (Data.Combat.KillTokenKill != MissionGameLogicModContent.EBool.Null)
 		{
 			CombatController.Instance.EnableKillTokenKillRuntime = Unregister(ELogicValue.KillTokenKill, CombatController.Instance.EnableKillTokenKillRuntime);
 		}

@@ -25,7 +25,7 @@ public class MissionRoot : MissionBase<MissionRootData>
         base.OnActivate();
         gameObject.AddComponentIfNotExist<MissionSectors>();
         gameObject.AddComponentIfNotExist<MissionHotspots>();
-        this.Data.MapIcon = AcierProtocol.EMapIconType.Undefined;
+        this.Data.MapIcon = AcierProtocol.EMapIconType.Invalid_EMapIconType;
 
         if (this.Data.ObjectiveType == AcierProtocol.EObjectiveType.CfMissSignal)
         {

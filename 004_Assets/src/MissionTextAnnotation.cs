@@ -23,32 +23,32 @@ public class MissionTextAnnotation : MissionBase<MissionTextAnnotationData>
         // send a paired close. Unknown types are shown as a plain message.
         switch (Data.Type)
         {
-            case AcierProtocol.EMissionTextAnnotationType.eMessage:
+            case AcierProtocol.EMissionTextAnnotationType.Message:
                 m_openMode = ETextAnnotationMode.MessageOpen;
                 m_closeMode = ETextAnnotationMode.Invalid;
                 break;
 
-            case AcierProtocol.EMissionTextAnnotationType.eMessageExternal:
+            case AcierProtocol.EMissionTextAnnotationType.MessageExternal:
                 m_openMode = ETextAnnotationMode.MessageOpenExternal;
                 m_closeMode = ETextAnnotationMode.MessageCloseExternal;
                 break;
 
-            case AcierProtocol.EMissionTextAnnotationType.ePopupConfirm:
+            case AcierProtocol.EMissionTextAnnotationType.PopupConfirm:
                 m_openMode = ETextAnnotationMode.PopupOpenConfirm;
                 m_closeMode = ETextAnnotationMode.Invalid;
                 break;
 
-            case AcierProtocol.EMissionTextAnnotationType.ePopupExternal:
+            case AcierProtocol.EMissionTextAnnotationType.PopupExternal:
                 m_openMode = ETextAnnotationMode.PopupOpenExternal;
                 m_closeMode = ETextAnnotationMode.PopupCloseExternal;
                 break;
 
-            case AcierProtocol.EMissionTextAnnotationType.eImage:
+            case AcierProtocol.EMissionTextAnnotationType.Image:
                 m_openMode = ETextAnnotationMode.ImageOpen;
                 m_closeMode = ETextAnnotationMode.Invalid;
                 break;
 
-            case AcierProtocol.EMissionTextAnnotationType.eImageExternalIndep:
+            case AcierProtocol.EMissionTextAnnotationType.ImageExternal:
                 m_openMode = ETextAnnotationMode.ImageOpenExternal;
                 m_closeMode = ETextAnnotationMode.ImageCloseExternal;
                 break;
@@ -76,7 +76,7 @@ public class MissionTextAnnotation : MissionBase<MissionTextAnnotationData>
         if (m_closeMode != ETextAnnotationMode.Invalid)
         {
             // m_uniqueInfoId, returned by the open call, ties this close to the display it opened.
-            LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.eTextAnnotation, -1, m_closeMode, 0, null, m_uniqueInfoId, false);
+            LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.TextAnnotation, -1, m_closeMode, 0, null, m_uniqueInfoId, false);
         }
     }
 
@@ -85,7 +85,7 @@ public class MissionTextAnnotation : MissionBase<MissionTextAnnotationData>
         base.OnPostRead(_nodeData);
         // Reset on every read so that non-image types send a null texture.
         m_resourceRequest = null;
-        if (Data.Type == AcierProtocol.EMissionTextAnnotationType.eImage || Data.Type == AcierProtocol.EMissionTextAnnotationType.eImageExternalIndep)
+        if (Data.Type == AcierProtocol.EMissionTextAnnotationType.Image || Data.Type == AcierProtocol.EMissionTextAnnotationType.ImageExternal)
         {
             if (!string.IsNullOrEmpty(Data.Texture))
             {
@@ -110,6 +110,6 @@ public class MissionTextAnnotation : MissionBase<MissionTextAnnotationData>
             // tex stays null if the asset is missing or is not a Texture.
             tex = m_resourceRequest.asset as Texture;
         }
-        m_uniqueInfoId = LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.eTextAnnotation, Data.TextId, m_openMode, Data.HeaderTextId, tex, null, true);
+        m_uniqueInfoId = LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.TextAnnotation, Data.TextId, m_openMode, Data.HeaderTextId, tex, null, true);
     }
 }

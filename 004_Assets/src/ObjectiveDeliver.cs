@@ -289,7 +289,7 @@ public class ObjectiveDeliver : ObjectiveTarget<ObjectiveDeliverData>
 	private void UpdateTargetPositions()
 	{
 		Helpers.ClearIfNotEmpty(TargetPositions);
-		if (ObjectiveData.MapIcon == EMapIconType.None)
+		if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
 		{
 			return;
 		}

@@ -249,7 +249,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.EMI_NONE;
+		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
 		if (!flag)
 		{
 			Vector3 position = this.m_escortEntity.IconPosition.Position;

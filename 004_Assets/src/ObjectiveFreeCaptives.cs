@@ -166,7 +166,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.EMI_NONE;
+		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
 		if (!flag)
 		{
 			for (int i = 0; i < LogicMain.EntityManager.CrowdCharacterCount; i++)

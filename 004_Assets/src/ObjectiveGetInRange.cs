@@ -153,7 +153,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.EMI_NONE;
+		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
 		if (!flag)
 		{
 			base.TargetPositions.Add(this.TargetPosition);

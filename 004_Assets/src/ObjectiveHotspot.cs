@@ -154,7 +154,7 @@ public class ObjectiveHotspot : ObjectiveBase<ObjectiveHotspotData>, IObjectiveG
         // Cleared before the early return so no stale markers remain when icons are disabled.
         Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 
-        if (ObjectiveData.MapIcon == EMapIconType.Disabled) return;
+        if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType) return;
 
         for (int i = 0; i < m_hotspotGOs.Count; i++)
         {

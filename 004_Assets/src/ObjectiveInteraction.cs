@@ -168,7 +168,7 @@ public class ObjectiveInteraction : ObjectiveTarget<ObjectiveInteractionData>
     {
         Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 
-        if (ObjectiveData.MapIcon != EMapIconType.Disabled)
+        if (ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
         {
             for (int i = 0; i < m_allEntities.Count; ++i)
             {

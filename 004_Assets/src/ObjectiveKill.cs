@@ -111,7 +111,7 @@ public class ObjectiveKill : ObjectiveTarget<ObjectiveKillData>
         int disabled = 0;
         // Dead, missing or invalid targets are counted only while map icons are enabled. Otherwise
         // Value becomes 0.
-        if (ObjectiveData.MapIcon != AcierProtocol.EMapIconType.Disabled)
+        if (ObjectiveData.MapIcon != AcierProtocol.EMapIconType.Invalid_EMapIconType)
         {
             for (int i = 0; i < Targets.Count; ++i)
             {

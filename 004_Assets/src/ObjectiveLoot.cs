@@ -319,7 +319,7 @@ public class ObjectiveLoot : ObjectiveTarget<ObjectiveLootData>
     {
         Helpers.ClearIfNotEmpty(TargetPositions);
         // With no map icon, no positions are tracked.
-        if (ObjectiveData.MapIcon == EMapIconType.Unknown)
+        if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
             return;
         for (int i = 0; i < Targets.Count; i++)
         {

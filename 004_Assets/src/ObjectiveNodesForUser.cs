@@ -143,9 +143,9 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     {
         switch (_tracker)
         {
-            case EObjectiveProgress.Fulfilled:
-            case EObjectiveProgress.InRange:
-            case EObjectiveProgress.InProgress:
+            case EObjectiveProgress.Succeeded_EObjectiveProgress:
+            case EObjectiveProgress.InRange_EObjectiveProgress:
+            case EObjectiveProgress.InProgress_EObjectiveProgress:
                 {
                     return true;
                 }
@@ -164,23 +164,23 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     {
         switch (_tracker)
         {
-            case EObjectiveProgress.NotStarted:
+            case EObjectiveProgress.NotStarted_EObjectiveProgress:
                 {
                     return Mission.EProgressState.NotStarted;
                 }
-            case EObjectiveProgress.Fulfilled:
+            case EObjectiveProgress.Succeeded_EObjectiveProgress:
                 {
                     return Mission.EProgressState.Fulfilled;
                 }
-            case EObjectiveProgress.Failed:
+            case EObjectiveProgress.Failed_EObjectiveProgress:
                 {
                     return Mission.EProgressState.Failed;
                 }
-            case EObjectiveProgress.InRange:
+            case EObjectiveProgress.InRange_EObjectiveProgress:
                 {
                     return Mission.EProgressState.InRange;
                 }
-            case EObjectiveProgress.InProgress:
+            case EObjectiveProgress.InProgress_EObjectiveProgress:
                 {
                     return Mission.EProgressState.InProgress;
                 }
@@ -198,15 +198,15 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     {
         switch (_initialResult)
         {
-            case EObjectiveResult.Undefined:
+            case EObjectiveResult.Undefined_EObjectiveResult:
                 {
                     return Mission.EObjectiveResult.Undefined;
                 }
-            case EObjectiveResult.Fulfilled:
+            case EObjectiveResult.Succeeded_EObjectiveResult:
                 {
                     return Mission.EObjectiveResult.Fulfilled;
                 }
-            case EObjectiveResult.Failed:
+            case EObjectiveResult.Failed_EObjectiveResult:
                 {
                     return Mission.EObjectiveResult.Failed;
                 }

@@ -459,7 +459,7 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
     private void UpdateTargetPositions()
     {
         Helpers.ClearIfNotEmpty(TargetPositions);
-        if (ObjectiveData.MapIcon == EMapIconType.Unknown)
+        if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
         {
             return;
         }

@@ -152,7 +152,7 @@ public class ObjectiveSelectTarget : ObjectiveTarget<ObjectiveSelectTargetData>
 
         // A dead or non-enemy target only fails the objective here when a map icon is set, because
         // the check sits inside this branch.
-        if (ObjectiveData.MapIcon != EMapIconType.Undefined)
+        if (ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
         {
             // Conditionally distinguish between active and inactive/removed enemies:
             if (TargetToSelect.IsValid)

@@ -269,7 +269,7 @@ public abstract class ObjectiveStayInRange<TData> : ObjectiveBase<TData>, Missio
     {
         TargetPositions.ClearIfNotEmpty();
 
-        if (ObjectiveData.MapIcon == EMapIconType.Undefined)
+        if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
         {
             return;
         }
