@@ -171,10 +171,10 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 		// Sound types other than ITEM and GROUND play nothing.
 		switch (_staticDelayData.SoundType)
 		{
-		case EEffectSpawnerSoundType.ITEM:
+		case EEffectSpawnerSoundType.Object_EEffectSpawnerSoundType:
 			AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_animus_tutorial_item_appear);
 			break;
-		case EEffectSpawnerSoundType.GROUND:
+		case EEffectSpawnerSoundType.Ground_EEffectSpawnerSoundType:
 			AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_animus_tutorial_ground_appear);
 			break;
 		}

@@ -398,8 +398,8 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
         private float m_lastTimeUsed;
         private bool m_isVisible;
 
-        public EEffectSpawnerSoundType SoundTypeIn = EEffectSpawnerSoundType.ObjectiveRevealGround;
-        public EEffectSpawnerSoundType SoundTypeOut = EEffectSpawnerSoundType.ObjectiveReinitializeGround;
+        public EEffectSpawnerSoundType SoundTypeIn = EEffectSpawnerSoundType.Ground_EEffectSpawnerSoundType;
+        public EEffectSpawnerSoundType SoundTypeOut = EEffectSpawnerSoundType.GroundRemove_EEffectSpawnerSoundType;
 
         public Bounds MeshBoundsInner { get; set; }
 
@@ -642,11 +642,11 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
     {
         switch (_soundType)
         {
-            case EEffectSpawnerSoundType.ObjectiveRevealObject:
+            case EEffectSpawnerSoundType.Object_EEffectSpawnerSoundType:
                 AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_animus_tutorial_item_appear);
                 break;
-            case EEffectSpawnerSoundType.ObjectiveRevealGround:
-            case EEffectSpawnerSoundType.ObjectiveReinitializeGround:
+            case EEffectSpawnerSoundType.Ground_EEffectSpawnerSoundType:
+            case EEffectSpawnerSoundType.GroundRemove_EEffectSpawnerSoundType:
                 AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_animus_tutorial_ground_appear);
                 break;
         }

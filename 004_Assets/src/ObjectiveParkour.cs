@@ -388,10 +388,10 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
         wpScript.Data.WarpTarget = true;
         wpScript.Data.MinSpeed = EMovementSpeed.Sprint;
         wpScript.Data.MaxSpeed = EMovementSpeed.Sprint;
-        wpScript.Data.ActivationIterationStartType = ERouteIterationStart.Closest;
-        wpScript.Data.ActivationIterationType = EFormationIterationType.ToEither;
+        wpScript.Data.ActivationIterationStartType = ERouteIterationStart.Nearest_ERouteIterationStart;
+        wpScript.Data.ActivationIterationType = EFormationIterationType.BackAndForth;
         wpScript.Data.IdleTime = Data.WaypointWaitingDuration;
-        wpScript.Data.RotationType = isLast ? ERotationAtWaypoint.Nothing : ERotationAtWaypoint.Forward;
+        wpScript.Data.RotationType = isLast ? ERotationAtWaypoint.None : ERotationAtWaypoint.RotationOfWaypoint;
 
         wp.transform.parent = _parent;
 

@@ -72,7 +72,7 @@ public class ObjectiveSpawn : ObjectiveBase<ObjectiveSpawnData> {
 		var formation = go.AddComponent<MissionNpcFormation>();
 		formation.Data.ActivateAtId              = Data.ActivateAtId;
 		formation.Data.IterationDirection        = EFormationIterationDirection.Backward;
-		formation.Data.IterationType             = EFormationIterationType.Loop;
+		formation.Data.IterationType             = EFormationIterationType.Circeling;
 		formation.Data.Type                      = EPatrolType.Default;
 
 		var spawn = go.AddComponent<MissionNpcSpawn>();
@@ -99,8 +99,8 @@ public class ObjectiveSpawn : ObjectiveBase<ObjectiveSpawnData> {
 
 		var waypoint = go.AddComponent<MissionWaypoint>();
 		waypoint.Data.ActivateAtId               = Data.ActivateAtId;
-		waypoint.Data.ActivationIterationStartType = ERouteIterationStart.Respawn;
-		waypoint.Data.ActivationIterationType    = EFormationIterationType.Loop;
+		waypoint.Data.ActivationIterationStartType = ERouteIterationStart.Reset_ERouteIterationStart;
+		waypoint.Data.ActivationIterationType    = EFormationIterationType.Circeling;
 		waypoint.Data.IdleCategory               = ENpcIdleCategory.Imperative;
 		waypoint.Data.IdleTime                   = _duration;
 		waypoint.Data.RotationType               = ERotationAtWaypoint.None;

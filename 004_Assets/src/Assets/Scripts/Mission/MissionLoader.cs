@@ -57,7 +57,7 @@ namespace Assets.Scripts.Mission
 					InvokeOnMissionLoaded();
 				}
 				// Low-quality builds remove this object by name.
-				if (Main.Instance.Startup.Quality == EQualityAssetBundle.LOW)
+				if (Main.Instance.Startup.Quality == EQualityAssetBundle.Low)
 				{
 					GameObject gameObject = GameObject.Find("TurbulentLogo");
 					if (gameObject != null)

@@ -64,7 +64,7 @@ namespace Assets.Scripts.Mission
 
         public bool InAnimus
         {
-            get { return CurrentMissionDescription != null && CurrentMissionDescription.MissionType == EMissionType.MISSION_TYPE_Animus; }
+            get { return CurrentMissionDescription != null && CurrentMissionDescription.MissionType == EMissionType.Animus_EMissionType; }
         }
 
         // Events related to scene loading
@@ -185,7 +185,7 @@ namespace Assets.Scripts.Mission
 
             // Animus missions also need the silhouette and every selectable class's humanoid,
             // weapon and head, since any class may be picked there.
-            if (CurrentMissionDescription.MissionType == EMissionType.MISSION_TYPE_Animus)
+            if (CurrentMissionDescription.MissionType == EMissionType.Animus_EMissionType)
             {
                 input.AssetBundles.Add(Main.Instance.GameDB.GetAssetBundleInfo(SolraDor.Utils.Singleton<GlobalGameIDs>.Instance.m_silhouette));
 

@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Mission
 		/// </summary>
 		public void OnLoaded()
 		{
-			if (LogicMain.LogicInterface.MissionType != AcierProtocol.EMissionType.Instantiable)
+			if (LogicMain.LogicInterface.MissionType != AcierProtocol.EMissionType.Mission_EMissionType)
 			{
 				return;
 			}
