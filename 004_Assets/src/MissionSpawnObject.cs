@@ -41,7 +41,7 @@ public class MissionSpawnObject : MissionSpawnEntity<MissionSpawnObjectData>
         // only chests play the loot sound.
         switch (EntityID.Entity.Definition.EntityDefinition as IInteractableObjectDefinition != null ? (EntityID.Entity.Definition.EntityDefinition as IInteractableObjectDefinition).SubCategory : EObjectSubCategory.eMonster)
         {
-            case EObjectSubCategory.eChest:
+            case EObjectSubCategory.Chest:
                 AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_treasurechest_collectloot);
                 break;
 
@@ -86,7 +86,7 @@ public class MissionSpawnObject : MissionSpawnEntity<MissionSpawnObjectData>
         prefab.SetActive(true);
 
         // The highlight effect is added only to chests that have no category.
-        if (entityDefinition.Category == EObjectCategory.eNone && entityDefinition.SubCategory == EObjectSubCategory.eChest)
+        if (entityDefinition.Category == EObjectCategory.Invalid_EObjectCategory && entityDefinition.SubCategory == EObjectSubCategory.Chest)
         {
             var effect = Database.ItemHelper.CreateItemOrEffectFromDB(Singleton<GlobalGameIDs>.Instance.m_effectChestHighlight, null);
             effect.ParentTo(prefab);

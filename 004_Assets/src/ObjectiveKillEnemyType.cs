@@ -79,8 +79,8 @@ public class ObjectiveKillEnemyType : ObjectiveBase<ObjectiveKillEnemyTypeData>,
 		get
 		{
 			return Data.ForbidToKill
-				? Mission.EProgressState.Displayed
-				: Mission.EProgressState.Hidden;
+				? Mission.EProgressState.InProgress
+				: Mission.EProgressState.NotStarted;
 		}
 	}
 
@@ -96,7 +96,7 @@ public class ObjectiveKillEnemyType : ObjectiveBase<ObjectiveKillEnemyTypeData>,
 		{
 			return;
 		}
-		VisualTrackerState = Data.ForbidToKill ? Mission.EProgressState.Failed : Mission.EProgressState.Success;
+		VisualTrackerState = Data.ForbidToKill ? Mission.EProgressState.Failed : Mission.EProgressState.Fulfilled;
 		VisualSummaryState = !Data.ForbidToKill;
 		Result = Data.ForbidToKill ? Mission.EObjectiveResult.Fail : Mission.EObjectiveResult.Complete;
 		// Only takes effect while active, because Complete is overridden below.

@@ -115,8 +115,8 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
         get
         {
             return Data.InvertedResult 
-				? Mission.EProgressState.Displayed
-                : Mission.EProgressState.Success;
+				? Mission.EProgressState.InProgress
+                : Mission.EProgressState.Fulfilled;
         }
     }
 	#endregion
@@ -317,7 +317,7 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 			return false;
 		}
 
-		VisualTrackerState = Data.InvertedResult ? Mission.EProgressState.Success : Mission.EProgressState.Failed;
+		VisualTrackerState = Data.InvertedResult ? Mission.EProgressState.Fulfilled : Mission.EProgressState.Failed;
 		VisualSummaryState = Data.InvertedResult;
 		Result = Data.InvertedResult ? Mission.EObjectiveResult.Complete : Mission.EObjectiveResult.Fail;
 

@@ -144,7 +144,7 @@ public class ObjectiveLoot : ObjectiveTarget<ObjectiveLootData>
             var interactable = entityId.GetEntity<InteractableObject>();
 
             // Only treasure chests get the header icon.
-            if (interactable.InteractableObjectDefinition.Definition.SubCategory == EObjectSubCategory.TreasureChest)
+            if (interactable.InteractableObjectDefinition.Definition.SubCategory == EObjectSubCategory.Chest)
                 interactable.HeadIcon.IconAttachment.SetIcon(_materialType);
         }
     }
@@ -197,7 +197,7 @@ public class ObjectiveLoot : ObjectiveTarget<ObjectiveLootData>
                 for (int i = 0; i < RelevantEntities.Count; ++i)
                 {
                     InteractableObject interactable = RelevantEntities[i].GetEntity<InteractableObject>();
-                    if (interactable.InteractableObjectDefinition.Definition.SubCategory == EObjectSubCategory.TreasureChest)
+                    if (interactable.InteractableObjectDefinition.Definition.SubCategory == EObjectSubCategory.Chest)
                     {
                         _goalLoot = alreadyOpened;
                         return interactable;
