@@ -64,11 +64,11 @@ public class MissionNpcFormation : MissionFormationBase<MissionNpcFormationData>
 
             switch (Data.Type)
             {
-                case EPatrolType.EPT_InteractiveCourtesans:
+                case EPatrolType.CourtesanHidingSpot:
                     material = IconMaterial.InteractCourtesans;
                     break;
 
-                case EPatrolType.EPT_FreeCapturedNpcs:
+                case EPatrolType.CapturedNpcs:
                     material = IconMaterial.InteractFreeCaptured;
                     break;
             }
@@ -118,7 +118,7 @@ public class MissionNpcFormation : MissionFormationBase<MissionNpcFormationData>
                 gameId = Singleton<AudioGameIds>.Instance.ac_vo_monks_singing;
                 break;
 
-            case EPatrolType.EPT_InteractiveCourtesans:
+            case EPatrolType.CourtesanHidingSpot:
                 gameId = Singleton<AudioGameIds>.Instance.ac_vo_courtesans_laughter;
                 break;
         }
@@ -236,7 +236,7 @@ public class MissionNpcFormation : MissionFormationBase<MissionNpcFormationData>
     {
         Patrol entity = EntityID.GetEntity<Patrol>();
 
-        if (Data.Type == EPatrolType.EPT_FreeCapturedNpcs)
+        if (Data.Type == EPatrolType.CapturedNpcs)
         {
             // The captive is set up, and the formation marked active, only when the radius is
             // positive. This needs a MissionNpcSpawn on the same GameObject.

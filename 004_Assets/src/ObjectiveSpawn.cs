@@ -73,7 +73,7 @@ public class ObjectiveSpawn : ObjectiveBase<ObjectiveSpawnData> {
 		formation.Data.ActivateAtId              = Data.ActivateAtId;
 		formation.Data.IterationDirection        = EFormationIterationDirection.Backward;
 		formation.Data.IterationType             = EFormationIterationType.Circeling;
-		formation.Data.Type                      = EPatrolType.Default;
+		formation.Data.Type                      = EPatrolType.Military;
 
 		var spawn = go.AddComponent<MissionNpcSpawn>();
 		spawn.Data.ActivateAtId                  = Data.ActivateAtId;
