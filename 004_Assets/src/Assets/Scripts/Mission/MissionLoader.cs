@@ -6,6 +6,8 @@ using Assets.Scripts.Mission.AI.System;
 using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.Network.Missions.Mission.Serialization;
+using SerializedNode = Assets.Scripts.Network.Missions.Mission.Serialization.SerializedNode;
+using SerializedNodeComponent = Assets.Scripts.Network.Missions.Mission.Serialization.SerializedNodeComponent;
 using Assets.Scripts.UI.Utils;
 using SolraDor.Debug;
 using SolraDor.Utils;
@@ -55,7 +57,7 @@ namespace Assets.Scripts.Mission
 					InvokeOnMissionLoaded();
 				}
 				// Low-quality builds remove this object by name.
-				if (Main.Instance.Startup.Quality == EQualityAssetBundle.LOW)
+				if (Main.Instance.Startup.Quality == EQualityAssetBundle.Low)
 				{
 					GameObject gameObject = GameObject.Find("TurbulentLogo");
 					if (gameObject != null)
