@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Behaviours
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Copies AnimatedAlpha, which the animation drives, onto the UIRect. This happens every frame
     /// in edit mode and at runtime while the animation plays.

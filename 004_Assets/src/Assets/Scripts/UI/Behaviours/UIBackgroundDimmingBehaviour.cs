@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Behaviours
 {
+	using Animation = UnityEngine.Animation;
 	public class UIBackgroundDimmingBehaviour : MonoBehaviour
 	{
 		private const string k_animationOn = "BackgroundDimmingOn";

@@ -16,6 +16,7 @@ using UnityEngine;
 #endregion
 namespace Assets.Scripts.UI.Behaviours
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// Animated list built from pooled copies of m_listItem. It allows one selection or several,
 	/// according to m_selectMultiple.

@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Behaviours
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// One row of the drop-down. It shows selection with the Select and DeSelect clips and reports
 	/// clicks through OnClicked.

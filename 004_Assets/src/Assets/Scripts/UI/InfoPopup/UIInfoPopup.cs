@@ -18,6 +18,7 @@ using Assets.Scripts.UI.Behaviours.Buttons;
 
 namespace Assets.Scripts.UI.InfoPopup
 {
+	using Animation = UnityEngine.Animation;
 	public class UIInfoPopup : MonoBehaviour
 	{
 	    /// <summary>

@@ -15,6 +15,7 @@ using Assets.Scripts.UI.State;
 
 namespace Assets.Scripts.UI.LoadingScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Loading overlay: shows map, mission name and briefing or result, plus progress, then waits
     /// for a tap once loading is done.

@@ -4,6 +4,7 @@ using Assets.Scripts.UI.Fusion.Session;
 using Assets.Scripts.UI.Localization;
 using Database;
 using System;
+using System.Collections.Generic;
 using SolraDor.Utils;
 using UnityEngine;
 
@@ -78,5 +79,100 @@ namespace Assets.Scripts.UI.Utils
 		public string Icon;
 		public string Background;
         public string HeroicBackground;
+	}
+
+	/// <summary>
+	/// The UI's lookup tables: sprite and atlas names, colours, and the descriptions (names, icons,
+	/// texts) of each enum value the screens show, keyed by the enum's int value. The tables start
+	/// empty; an entry that is missing is a case the callers handle (TryGetValue).
+	/// </summary>
+	public class UIDataMapper : Singleton<UIDataMapper>
+	{
+		public const string SHARED_ATLAS_NAME = "SharedAtlas";
+		public const string INGAME_ATLAS_NAME = "IngameAtlas";
+		public const string ANIMUS_ATLAS_NAME = "AnimusAtlas";
+
+		public static float GlobalScrollViewMomentum = 1f;
+
+		/// <summary>
+		/// The language files under Resources, by ELanguages value.
+		/// </summary>
+		public static readonly Dictionary<int, string> AvailableLanguages = new Dictionary<int, string>
+		{
+			{ (int)ELanguages.en_GB, "Localization/en_GB" },
+		};
+
+		public static readonly Dictionary<int, ButtonConfiguration> ButtonConfigurations = new Dictionary<int, ButtonConfiguration>();
+
+		public static class UITextColors
+		{
+			public static Color AssassinPreviewPopupBackgroundColor = new Color(0f, 0f, 0f, 0.8f);
+			public static Color BluePrintQualityColor = new Color(0.3f, 0.6f, 1f);
+			public static Color CampaignUnlockBackgroundColor = new Color(0.1f, 0.1f, 0.1f);
+			public static Color CampaignUnlockExtraTitleColor = new Color(1f, 0.8f, 0.3f);
+			public static Color CampaignUnlockTitleColor = Color.white;
+			public static Color DiscountCrossOutLineColorBright = Color.white;
+			public static Color DiscountCrossOutLineColorDark = Color.black;
+			public static Color DiscountOldPriceColorBright = new Color(0.8f, 0.8f, 0.8f);
+			public static Color DiscountOldPriceColorDark = new Color(0.3f, 0.3f, 0.3f);
+			public static Color EliteMissionTitleColor = new Color(1f, 0.8f, 0.3f);
+			public static Color HeroicShopCategoryNameColor = new Color(1f, 0.8f, 0.3f);
+			public static Color HeroicShopGlowColor = new Color(1f, 0.8f, 0.3f);
+			public static Color InactiveHeaderText = new Color(0.6f, 0.6f, 0.6f);
+			public static Color LeaderboardDeselectedColor = new Color(0.6f, 0.6f, 0.6f);
+			public static Color LeaderboardOwnPlayerColor = new Color(1f, 0.8f, 0.3f);
+			public static Color LeaderboardOwnPlayerDeselectedColor = new Color(0.7f, 0.6f, 0.3f);
+			public static Color LegendaryColor = new Color(1f, 0.5f, 0f);
+			public static Color LockPickFrameQualityColor = new Color(0.5f, 0.8f, 1f);
+			public static Color LockPickQualityColor = new Color(0.5f, 0.8f, 1f);
+			public static Color NegativeColor = Color.red;
+			public static Color PositiveColor = Color.green;
+			public static Color ResourceInfoPopupHeaderColor = Color.white;
+			public static Color SelectedHeaderText = Color.white;
+			public static Color ShopCategoryNameColor = Color.white;
+			public static Color ShopMundaneInsigniaOverideColor = new Color(0.8f, 0.8f, 0.8f);
+			public static Color ShopMundaneInsigniaOverlayOverideColor = new Color(0.8f, 0.8f, 0.8f);
+			public static Color ShopMundaneOverideColor = new Color(0.8f, 0.8f, 0.8f);
+			public static Color ShopNoQualityColor = Color.white;
+			public static Color SkillColor = new Color(0.3f, 0.8f, 1f);
+			public static Color TimerColor = new Color(1f, 0.8f, 0.3f);
+		}
+
+		public string EmptyModuleGUID = string.Empty;
+
+		public Dictionary<int, AchievementConfig> AchievementConfigurations = new Dictionary<int, AchievementConfig>();
+		public Dictionary<int, AlertLevelDescription> AlertLevelDescriptions = new Dictionary<int, AlertLevelDescription>();
+		public Dictionary<int, ClassDescription> AssassinClassDescriptions = new Dictionary<int, ClassDescription>();
+		public Dictionary<int, ClassEntitlementDescription> ClassEntitlementDescriptions = new Dictionary<int, ClassEntitlementDescription>();
+		public Dictionary<int, CurrencyDescription> CurrencyDescriptions = new Dictionary<int, CurrencyDescription>();
+		public Dictionary<int, CustomItemDescription> CustomItemDescriptions = new Dictionary<int, CustomItemDescription>();
+		public List<EntitlementHighlightDescription> EntitlementHighlightDescription = new List<EntitlementHighlightDescription>();
+		public Dictionary<int, EraDescription> EraDescriptions = new Dictionary<int, EraDescription>();
+		public Dictionary<int, ErrorDescription> ErrorDescriptions = new Dictionary<int, ErrorDescription>();
+		public Dictionary<int, ErrorGroupDescription> ErrorGroupDescriptions = new Dictionary<int, ErrorGroupDescription>();
+		public Dictionary<int, FontConfig> FontConfigs = new Dictionary<int, FontConfig>();
+		public Dictionary<int, ForgeConfig> ForgeDescriptions = new Dictionary<int, ForgeConfig>();
+		public Dictionary<int, HeroicRankDescription> HeroicRankDescription = new Dictionary<int, HeroicRankDescription>();
+		public Dictionary<int, ItemCategoryDescription> ItemCategoryDescriptions = new Dictionary<int, ItemCategoryDescription>();
+		public Dictionary<int, MysteryBoxDescription> ItemMysteryBoxDescription = new Dictionary<int, MysteryBoxDescription>();
+		public Dictionary<int, ItemQualityDescription> ItemQualityDescriptions = new Dictionary<int, ItemQualityDescription>();
+		public Dictionary<int, LeaderboardTypeDescription> LeaderboardTypeDescription = new Dictionary<int, LeaderboardTypeDescription>();
+		public Dictionary<int, MissionKindDescription> MissionKindDescriptions = new Dictionary<int, MissionKindDescription>();
+		public Dictionary<int, MoodDescription> MoodDescriptions = new Dictionary<int, MoodDescription>();
+		public Dictionary<int, NewsFeedDescription> NewsFeedDescription = new Dictionary<int, NewsFeedDescription>();
+		public Dictionary<int, ObjectiveDescription> ObjectiveDescriptions = new Dictionary<int, ObjectiveDescription>();
+		public Dictionary<int, PushNotificationSwitchDescription> PushNotificationSwitchDescription = new Dictionary<int, PushNotificationSwitchDescription>();
+		public Dictionary<int, ResourceDescription> ResourceDescriptions = new Dictionary<int, ResourceDescription>();
+		public Dictionary<int, MysteryBoxDescription> ResourceMysteryBoxDescription = new Dictionary<int, MysteryBoxDescription>();
+		public Dictionary<int, RuleDescription> RuleDescriptions = new Dictionary<int, RuleDescription>();
+		public Dictionary<int, ShopCategoryDescription> ShopCategoryDescriptions = new Dictionary<int, ShopCategoryDescription>();
+		public Dictionary<int, ShopProductLabelDescription> ShopProductLabelDescriptions = new Dictionary<int, ShopProductLabelDescription>();
+		public Dictionary<int, AssassinStatDescription> StatDescriptions = new Dictionary<int, AssassinStatDescription>();
+		public Dictionary<int, SupportDescription> SupportDescription = new Dictionary<int, SupportDescription>();
+		public Dictionary<string, ThemeIconsDescription> ThemeIconsDescriptions = new Dictionary<string, ThemeIconsDescription>();
+		public Dictionary<int, ThemeLocaDescription> ThemeLocaDescriptions = new Dictionary<int, ThemeLocaDescription>();
+		public List<TutorialEntitlementDescription> TutorialEntitlementDescription = new List<TutorialEntitlementDescription>();
+		public Dictionary<string, string> TutorialMissionDescription = new Dictionary<string, string>();
+		public Dictionary<int, UnitDescription> UnitDescriptions = new Dictionary<int, UnitDescription>();
 	}
 }

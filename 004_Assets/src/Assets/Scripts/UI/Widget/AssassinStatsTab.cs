@@ -15,6 +15,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Widget
 {
+    using Animation = UnityEngine.Animation;
     public class AssassinStatsTab: MonoBehaviour, IInitialized<AssassinStatsTab.AssassinStatData>
     {
         const string k_openTrack = "Open";

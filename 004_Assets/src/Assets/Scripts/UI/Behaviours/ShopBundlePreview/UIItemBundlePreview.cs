@@ -33,6 +33,7 @@ using Assets.Scripts.UI.Ingame.MultiplayerLobby;
 
 namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Popup that previews one shop bundle with its rewards, prices and countdown, or several
     /// bundles to pick from. It buys the chosen bundle and starts the claim animation once the

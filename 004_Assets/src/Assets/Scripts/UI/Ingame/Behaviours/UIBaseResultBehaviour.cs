@@ -19,6 +19,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Animated mission result screen. Subclasses supply the animation name and the mission data
     /// shown.

@@ -27,6 +27,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
 {
+	using Animation = UnityEngine.Animation;
 	public class UIMissionResultBehaviour : UIBaseResultBehaviour
 	{
 		[SerializeField]

@@ -11,6 +11,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Popup that shows a header, text or progress bar, and a texture. It stays hidden until the
     /// texture is ready, then appears for m_showTime seconds, plays the disappear clip, and raises

@@ -14,6 +14,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
 {
+    using Animation = UnityEngine.Animation;
     public class UIObjectiveTrackerBehaviour : UIBaseBehaviour
     {
         /// <summary>

@@ -15,6 +15,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Shows one queued loot preview at a time. It plays the first animation clip once, raises
     /// Hidden when the clip has stopped, and then deactivates itself.

@@ -12,6 +12,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Shows a text message, an image, or both, for a given number of seconds. The countdown is
     /// advanced only from outside, through UpdateScreenMessage.

@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.AssassinInventoryScreen
 {
+	using Animation = UnityEngine.Animation;
 	public class ModuleBreakEffect : MonoBehaviour
 	{
 		private MeshRenderer[] m_renderers;

@@ -16,6 +16,7 @@ using SolraDor.Utils;
 
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// One inventory slot. It is filled either by an InventoryItemBase that renders itself into the
     /// view, or by the protocol-based UpdateView overloads and Empty methods, most of which call

@@ -21,6 +21,7 @@ using Database;
 
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Switches between inventory, details and forge by playing named clips on one Animation. While
     /// a clip plays, the full blocker holds input.

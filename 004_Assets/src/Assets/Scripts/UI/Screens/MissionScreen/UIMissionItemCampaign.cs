@@ -16,6 +16,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// One story mission in the list: title, level requirement, rewards still to earn, lock and
 	/// completion state, and the region banner.

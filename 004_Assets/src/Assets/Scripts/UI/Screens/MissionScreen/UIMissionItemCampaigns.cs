@@ -16,6 +16,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// One campaign in the list: title, locked hint, banner, and the one-time unlock animation.
 	/// </summary>

@@ -13,6 +13,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// One contract mission from the current rank's mission set. Contracts are always unlocked, so
 	/// the level text stays empty and the locked container stays hidden.

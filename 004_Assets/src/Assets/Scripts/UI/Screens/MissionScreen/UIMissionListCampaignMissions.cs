@@ -19,6 +19,7 @@ using Assets.Scripts.UI.Progression;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Lists the missions of the campaign whose id is set in MissionSelectionManager. After each
     /// rebuild it plays at most one completion and one unlock animation, stores them as shown, then

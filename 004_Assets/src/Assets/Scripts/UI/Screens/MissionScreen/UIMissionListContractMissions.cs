@@ -25,6 +25,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+    using Animation = UnityEngine.Animation;
     public class UIMissionListContractMissions : UIMissionListBase
     {
         [SerializeField]

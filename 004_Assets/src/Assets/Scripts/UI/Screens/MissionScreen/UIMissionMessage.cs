@@ -9,6 +9,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+	using Animation = UnityEngine.Animation;
 	public class UIMissionMessage : UIMissionMessageBase
 	{
 		#region Fields

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MissionScreen
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// A collapsible message panel with four states. Open and Closed are stable; Opening and
 	/// Closing hold only while the named clip plays.

@@ -17,6 +17,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.MysteryBox
 {
+    using Animation = UnityEngine.Animation;
     using System;
     using System.Collections;
     using System.Collections.Generic;

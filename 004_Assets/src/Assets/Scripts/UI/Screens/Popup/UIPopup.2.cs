@@ -20,6 +20,7 @@ using Assets.Scripts.Native;
 using Assets.Scripts.UI.Widget;
 namespace Assets.Scripts.UI.Screens.Popup
 {
+    using Animation = UnityEngine.Animation;
     public class UIPopup : UIScreen
     {
         private const int CONTENT_HEAD_OFFSET = 20;

@@ -11,6 +11,7 @@ using SolraDor.Utils;
 
 namespace Assets.Scripts.UI.Screens.ShopScreen
 {
+	using Animation = UnityEngine.Animation;
 	/// <summary>
 	/// This shows the unlocked heroic rank, plays the attached Animation on every enable, and then
 	/// deactivates itself.

@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Badge for one skill slot. It shows the level, or a lock sprite for a locked skill in an
     /// unlocked tier. If the skill had no lock on the last update, the lock effect plays first.

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Switches between the first and second class tabs with a tween. Keeps
     /// SkillTreeData.SelectedClass matching the tab on screen.

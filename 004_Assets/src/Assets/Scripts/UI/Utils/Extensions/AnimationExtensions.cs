@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Utils.Extensions
 {
+	using Animation = UnityEngine.Animation;
 	public static class AnimationExtensions
 	{
 		/// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours.Misc
 {
+	using Animation = UnityEngine.Animation;
 public class UICheckboxBehaviour : MonoBehaviour
 {
     public enum ECheckedState

@@ -13,6 +13,7 @@ using Database;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// One reward slot on the mission result screen. Each UpdateRewardBy* call begins with
     /// ResetValues, so one instance can be reused for a different kind of reward.

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.MVC.UIView.Assassin
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Preview panel with text fields and a background colour that plays named animation clips.
     /// </summary>

@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.MVC.UIView.Events
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Weekly header that adds an animated score counter and can lay the description out beside a
     /// reward.

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.UI.Behaviours.AccordionTab
+{
+	/// <summary>
+	/// A leaf tab of an accordion.
+	/// </summary>
+	public class UIAccordionEntryTab : UIAccordionBaseTab
+	{
+	}
+}
