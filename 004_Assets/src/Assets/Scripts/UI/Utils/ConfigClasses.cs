@@ -2,16 +2,16 @@ using CommonEnums;
 
 namespace Assets.Scripts.UI.Utils
 {
-    using Assets.Scripts.Mission.Logic.Stats.StatTypes;
+    using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
     using Assets.Scripts.UI.Localization;
     using Assets.Scripts.UI.PopUps.Popup;
     using Assets.Scripts.UI.Types;
-    using Database;
+    using global::Database;
     using System.Collections.Generic;
     using SolraDor.Utils;
     using UnityEngine;
     using AcierProtocol;
-    using AcierProtocol.Assassin;
+    using static AcierProtocol.Assassin;
 
     public class ShopCategoryDescription
     {

@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.Fusion.Session;
 using Assets.Scripts.UI.Localization;
 using Database;
@@ -82,7 +82,7 @@ namespace Assets.Scripts.UI.Utils
 	}
 
 	/// <summary>
-	/// The UI's lookup tables: sprite and atlas names, colours, and the descriptions (names, icons,
+	/// The UI's lookup tables: sprite and atlas names, text colours, and the descriptions (names, icons,
 	/// texts) of each enum value the screens show, keyed by the enum's int value. The tables start
 	/// empty; an entry that is missing is a case the callers handle (TryGetValue).
 	/// </summary>
@@ -104,39 +104,7 @@ namespace Assets.Scripts.UI.Utils
 
 		public static readonly Dictionary<int, ButtonConfiguration> ButtonConfigurations = new Dictionary<int, ButtonConfiguration>();
 
-		public static class UITextColors
-		{
-			public static Color AssassinPreviewPopupBackgroundColor = new Color(0f, 0f, 0f, 0.8f);
-			public static Color BluePrintQualityColor = new Color(0.3f, 0.6f, 1f);
-			public static Color CampaignUnlockBackgroundColor = new Color(0.1f, 0.1f, 0.1f);
-			public static Color CampaignUnlockExtraTitleColor = new Color(1f, 0.8f, 0.3f);
-			public static Color CampaignUnlockTitleColor = Color.white;
-			public static Color DiscountCrossOutLineColorBright = Color.white;
-			public static Color DiscountCrossOutLineColorDark = Color.black;
-			public static Color DiscountOldPriceColorBright = new Color(0.8f, 0.8f, 0.8f);
-			public static Color DiscountOldPriceColorDark = new Color(0.3f, 0.3f, 0.3f);
-			public static Color EliteMissionTitleColor = new Color(1f, 0.8f, 0.3f);
-			public static Color HeroicShopCategoryNameColor = new Color(1f, 0.8f, 0.3f);
-			public static Color HeroicShopGlowColor = new Color(1f, 0.8f, 0.3f);
-			public static Color InactiveHeaderText = new Color(0.6f, 0.6f, 0.6f);
-			public static Color LeaderboardDeselectedColor = new Color(0.6f, 0.6f, 0.6f);
-			public static Color LeaderboardOwnPlayerColor = new Color(1f, 0.8f, 0.3f);
-			public static Color LeaderboardOwnPlayerDeselectedColor = new Color(0.7f, 0.6f, 0.3f);
-			public static Color LegendaryColor = new Color(1f, 0.5f, 0f);
-			public static Color LockPickFrameQualityColor = new Color(0.5f, 0.8f, 1f);
-			public static Color LockPickQualityColor = new Color(0.5f, 0.8f, 1f);
-			public static Color NegativeColor = Color.red;
-			public static Color PositiveColor = Color.green;
-			public static Color ResourceInfoPopupHeaderColor = Color.white;
-			public static Color SelectedHeaderText = Color.white;
-			public static Color ShopCategoryNameColor = Color.white;
-			public static Color ShopMundaneInsigniaOverideColor = new Color(0.8f, 0.8f, 0.8f);
-			public static Color ShopMundaneInsigniaOverlayOverideColor = new Color(0.8f, 0.8f, 0.8f);
-			public static Color ShopMundaneOverideColor = new Color(0.8f, 0.8f, 0.8f);
-			public static Color ShopNoQualityColor = Color.white;
-			public static Color SkillColor = new Color(0.3f, 0.8f, 1f);
-			public static Color TimerColor = new Color(1f, 0.8f, 0.3f);
-		}
+		public static readonly TextColors UITextColors = new TextColors();
 
 		public string EmptyModuleGUID = string.Empty;
 
