@@ -3,24 +3,21 @@ namespace Assets.Scripts.Mission.AI.Knowledge
     using System;
     using Actions;
     using Actions.Parameters;
-    using Animation.CharacterAnimation;
     using BehaviorLibrary.Components;
     using Engine;
     using Logic;
     using Logic.Components;
     using Logic.Entities;
     using static Logic.Entities.EntityTypes;
-    using Logic.Stats.StatTypes;
+    using static Logic.Stats.StatTypes;
     using Logic.StateMachines;
     using Logic.States;
-    using Mission.Logic.Stats;
+    using Assets.Scripts.Mission.Logic.Stats;
 	using Motion;
 	using NpcBehavior;
 	using UI.LogicInterface;
    	using UnityEngine;
-    using EState = CharacterAnimationKnowledge.EState;
     using SharedBaseLib.System;
-	using Logic.Managers;
 
 	/// <summary>
 	/// Questions an NPC asks about its own state. Every member reads NpcCharacter, which comes from

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
-using Assets.Scripts.Debugging;
 using Assets.Scripts.Engine;
 using SharedBaseLib.Core;
-using SolraDor.Entity;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {
@@ -127,7 +125,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public sealed override int Priority
         {
-            get { return (int)EComponentPriority.HeadIcon; }
+            get { return (int)LogicConstants.ComponentPriorities.HeadIcon; }
         }
 
         public override float FrameUpdateIntervalSeconds

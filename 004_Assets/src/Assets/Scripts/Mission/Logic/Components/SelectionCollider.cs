@@ -1,5 +1,4 @@
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Logic.Components.Render;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor;
 using Assets.Scripts.Mission.Logic;
@@ -38,7 +37,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return (int)ComponentPriorities.SelectionCollider;
+                return (int)LogicConstants.ComponentPriorities.SelectionCollider;
             }
         }
 
