@@ -4,7 +4,7 @@ namespace Assets.Scripts.UI.Utils
     using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
     using Assets.Scripts.UI.Localization;
     using Assets.Scripts.UI.Types;
-    using Database;
+    using global::Database;
     using System.Collections.Generic;
     using SolraDor.Utils;
     using UnityEngine;

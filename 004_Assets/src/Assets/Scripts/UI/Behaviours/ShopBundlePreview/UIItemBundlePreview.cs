@@ -27,6 +27,7 @@ using Assets.Scripts.UI.Utils.Extensions.Shop;
 
 namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Popup that previews one shop bundle with its rewards, prices and countdown, or several
     /// bundles to pick from. It buys the chosen bundle and starts the claim animation once the
