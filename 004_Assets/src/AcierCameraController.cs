@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Camera;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.MissionCore;
-using Assets.Scripts.Mission.Core;
 using Assets.Scripts.Mission.UI;
 using AcierProtocol;
 using SharedBaseLib.Core;
@@ -11,11 +9,8 @@ using SharedBaseLib.System;
 
 using SolraDor;
 using SolraDor.Utils;
-using MathLibCS;
 using UnityEngine;
-using SharedBaseLib.GameDataTypes;
 using SolraDor.Debug;
-using SolraDor.Debug.Debuggers;
 using SolraDor.Utils.Extensions;
 using Assets.Scripts.Mission.UI.LogicInterface;
 

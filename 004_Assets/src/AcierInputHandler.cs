@@ -12,10 +12,6 @@ using Assets.Scripts.Mission.HUD;
 using SolraDor.Acier;
 using SolraDor;
 using SolraDor.Common;
-using SolraDor.Path;
-using SolraDor.Navigation;
-using SolraDor.Movement;
-using SolraDor.Movement.Motors;
 
 public class AcierInputHandler : InputHandler {
   ////////////////////////////////////////////////////////////////////

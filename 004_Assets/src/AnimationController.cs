@@ -1,13 +1,10 @@
 using AcierProtocol;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Engine;
-using Assets.Scripts.Mission.Animations;
 using static Assets.Scripts.Mission.Definitions.CharacterData;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Acier;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Helpers;
-using Assets.Scripts.Mission.Tasks;
 using Assets.Scripts.Mission.Utilities.AutoUpdating;
 using SharedBaseLib;
 using System;

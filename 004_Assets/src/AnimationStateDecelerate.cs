@@ -1,7 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Items;
-using Assets.Scripts.Mission.NPCs;
-using AssetsManager;
 using UnityEngine;
 
 public class AnimationStateDecelerate : AnimationStateBase

@@ -1,7 +1,5 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.AI;
 using Assets.Scripts.Animation.States;
-using AssetsManager;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 

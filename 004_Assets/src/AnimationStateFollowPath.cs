@@ -1,8 +1,5 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Items;
 using Assets.Scripts.Mission.Motion;
-using Assets.Scripts.Mission.NPCs;
-using AssetsManager;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Items;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.NPCs;
 using System;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Mission.Items;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.NPCs;
 using System;
 using UnityEngine;
 
-using ITD.FSM;
 
 /// <summary>
 /// Sequence: if needed, turn toward m_faceDirection; then play the enter animation and match a foot

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Achievies.TheAchievies.Logic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Animation.States;
 using Assets.Scripts.Mission.Logic;

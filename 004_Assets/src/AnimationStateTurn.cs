@@ -1,4 +1,3 @@
-using Com.BriroRex.Common.Debug;
 using Assets.Scripts.Animation;
 using UnityEngine;
 

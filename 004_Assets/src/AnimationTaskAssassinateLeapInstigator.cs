@@ -2,8 +2,6 @@ using System;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Game;
-using Assets.Scripts.Mission.Systems;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Game;
-using Assets.Scripts.Mission.Systems;
 
 using UnityEngine;
 

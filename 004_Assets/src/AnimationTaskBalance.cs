@@ -1,6 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Common.Resources.Templates;
-using Assets.Scripts.Mission.Logic.Components.AI;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using SolraDor;

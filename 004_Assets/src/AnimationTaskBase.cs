@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.AI;
-using Assets.Scripts.Mission.Logic.Components.Hideout;
 using SolraDor.Debug;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.AnimationState;
 using UnityEngine;
 
 /// <summary>

@@ -1,9 +1,6 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Components.AI;
-using Assets.Scripts.Mission.Logic.Components.Hideout;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Presenters;
 using UnityEngine;
 
 /// <summary>

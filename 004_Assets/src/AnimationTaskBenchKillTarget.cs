@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Presenters;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
-using Assets.Scripts.Utils;
 
 using UnityEngine;
 

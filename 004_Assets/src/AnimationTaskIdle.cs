@@ -1,7 +1,5 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Engine.UnityEngine;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Filters;
 using Assets.Scripts.Mission.Utilities;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using AcierProtocol;
 using Assets.Scripts.Animation;
 using static Assets.Scripts.Engine.Helpers;
-using Assets.Scripts.GameLogic.Interaction;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Network.Missions.Mission.Enums;

@@ -1,6 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Engine.UnityEngine;
-using Assets.Scripts.Mission.Logic.Components.Pathfinding;
 using Assets.Scripts.Mission.Logic.Entities;
 
 using SharedBaseLib.System;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Graph;
 using Assets.Scripts.Mission.Logic;
 using SolraDor.Utils;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Animation;
-using Assets.Scripts.Animation.Components;
 using Assets.Scripts.Animation.States;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor.Utils.Extensions;

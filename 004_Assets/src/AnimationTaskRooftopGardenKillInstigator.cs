@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation.States;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Blueprints;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;

@@ -2,7 +2,6 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion;
-using Assets.Scripts.Services.Systems.Packs.GameModes;
 
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using AI;
-using Assets.AI.Sensors;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;

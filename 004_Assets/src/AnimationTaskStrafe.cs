@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation;
 using FensaZa.Communication;
-using AcierProtocol.CommonProtocol;
 using SolraDor;
 using UnityEngine;
 

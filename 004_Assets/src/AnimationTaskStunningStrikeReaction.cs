@@ -1,5 +1,4 @@
 using FensaZa.Communication;
-using AcierProtocol.CommonProtocol;
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;

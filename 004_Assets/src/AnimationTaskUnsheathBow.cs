@@ -1,5 +1,4 @@
 using FensaZa.Communication;
-using AcierProtocol.CommonProtocol;
 using Assets.Scripts.Animation;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Engine;
-using VallaraArt;
 using SolraDor.Debug;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Animation;
 using SharedBaseLib.Core;
-using Protocol.ProtocolHandler;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SolraDor;
-using Manager;
 using SolraDor.Debug;
 using Assets.Scripts.Animation;
 using SharedBaseLib.Core;

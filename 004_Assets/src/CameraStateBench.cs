@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.CameraBlending;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
-using Assets.Scripts.Mission.Motion.Tasks;
-using Assets.Scripts.Mission.Navmesh;
 using Assets.Scripts.Mission.UI;
 using SharedBaseLib;
 using SolraDor;

@@ -1,7 +1,4 @@
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.CameraBlending;
-using Assets.Scripts.Mission.Navmesh;
-using Assets.Scripts.Mission.Tasks;
 using SolraDor;
 using SolraDor.Utils;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.CameraBlending;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;

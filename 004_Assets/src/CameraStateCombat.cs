@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Mission.Logic.Movers.Interfaces;
 using SolraDor.Utils;
 using UnityEngine;
 

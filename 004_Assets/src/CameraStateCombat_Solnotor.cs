@@ -1,6 +1,4 @@
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.Logic.Movers;
-using Assets.Scripts.Mission.Logic.Movers.Interfaces;
 using SolraDor.Debug;
 using SolraDor.Utils;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.Logic.Movers.Interfaces;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using SolraDor.Utils;
 using UnityEngine;

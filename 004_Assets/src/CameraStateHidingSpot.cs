@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.Features.FeatureExtractHeart;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
-using Assets.Scripts.Mission.Logic.Movers.Interfaces;
-using Assets.Scripts.Mission.Logic.Movers.Npc;
-using Assets.Scripts.Mission.Script;
 using UnityEngine;
 
 /// <summary>

@@ -2,8 +2,6 @@ using Assets.Scripts.Mission.Camera;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using static Assets.Scripts.Mission.Logic.StateMachines.PlayerMain.HidingInPatrolState;
-using Assets.Scripts.Mission.Motion.Animation;
-using Assets.Scripts.Mission.Motion.Physics;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SolraDor.Utils;

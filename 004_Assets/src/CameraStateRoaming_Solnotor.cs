@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Motion.Animation;
 using SolraDor.Utils;
 using UnityEngine;
 

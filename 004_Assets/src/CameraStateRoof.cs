@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Mission.Motion.Detection; 
 
 
 /// <summary>

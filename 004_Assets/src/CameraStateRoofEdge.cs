@@ -1,5 +1,4 @@
 using System;
-using Acier.Mission.Motion;
 using UnityEngine;
 
 [Serializable]

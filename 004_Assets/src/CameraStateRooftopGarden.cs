@@ -1,6 +1,5 @@
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
-using Assets.Scripts.Mission.Motion.Animation;
 using SolraDor.Utils;
 using UnityEngine;
 using Assets.Scripts.Mission.Camera;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using SolraDor;
-using Assets.Scripts.Mission.Gameplay.Inputs;
-using Assets.Scripts.Mission.Utils;
 using Assets.Scripts.Mission.Camera;
 
 /// <summary>

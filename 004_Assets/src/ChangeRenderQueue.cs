@@ -13,7 +13,7 @@ public class ChangeRenderQueue : MonoBehaviour
 	/// <summary>
 	/// Assign -1 if you don't want to change the sortingOrder.
 	/// </summary>
-	[Tooltip("Assign -1 if you don't want to change the sortingOrder.")]
+	[UnityEngine.Tooltip("Assign -1 if you don't want to change the sortingOrder.")]
 	public int sortingOrder = -1;
 
 	// Use this for initialization

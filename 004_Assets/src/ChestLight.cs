@@ -1,5 +1,5 @@
 using AcierProtocol;
-using AcierProtocol.Quality;
+using static AcierProtocol.Quality;
 using Database;
 using SolraDor.Utils;
 using UnityEngine;

@@ -1,9 +1,7 @@
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using UnityEngine;
-using Assets.Scripts.UI.Exceptions;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.UI.ProfileManagement.Entitlements;
 using Assets.Scripts.UI.Utils;
 using SolraDor.Utils;
 

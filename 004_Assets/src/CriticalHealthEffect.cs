@@ -1,6 +1,5 @@
 using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.Logic.Stats;
-using Assets.Scripts.Network.Missions.Helpers;
 using SolraDor.Utils;
 using UnityEngine;
 

@@ -3,13 +3,9 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using SolraDor.Debug.UI;
-using SolraDor.Threading;
 
-using Assets.Scripts.PeroPero.Inputs;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Camera;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.GuardVision;
 
 
 public class DebugMenuDisabler : DebugMenuItem

@@ -5,8 +5,6 @@ using Assets.Scripts.Network;
 using Assets.Scripts.UI.Mail;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.ProfileManager;
-using SolraDor.Net;
-using SolraDor.Net.Shared;
 using UnityEngine;
 using SolraDor.Debug.UI;
 

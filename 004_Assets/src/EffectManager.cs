@@ -1,17 +1,14 @@
 using System.Collections.Generic;
 
 using SharedBaseLib.Core;
-using SharedBaseLib.Debug;
 using SharedBaseLib.Serialization;
 
 using UnityEngine;
 using SolraDor.Debug;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
-using SolraDor.Utils.Components;
 
 using Database;
-using FensaZa.Code.Network.Game;
 
 
 /// <summary>

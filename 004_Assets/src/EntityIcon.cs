@@ -2,8 +2,6 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.Ingame;
-using Assets.Scripts.UI.Screens.Ingame;
-using Assets.Scripts.UI.Screens.Ingame.InGameIcons;
 using UnityEngine;
 
 public class EntityIcon : SmartIcon, IEntityIcon

@@ -1,10 +1,8 @@
-using Assets.Scripts.UI.Window.Managers;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using UnityEngine;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.UI.Utils.State.Extensions;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Localization;
 

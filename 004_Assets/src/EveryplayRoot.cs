@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.UI.Window.Managers;
 
 public class EveryplayRoot : MonoBehaviour {
 	[SerializeField]

@@ -1,8 +1,6 @@
 using Assets.Scripts.Database;
-using Assets.Scripts.Replay;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.Data;
 using SharedBaseLib;
 using UnityEngine;
 using SolraDor;

@@ -4,8 +4,6 @@ using Assets.Scripts.UI;
 using Database;
 using SolraDor;
 using UnityEngine;
-using SharedBaseLib.Log;
-using TorbevoProtocol;
 using SharedBaseLib.System;
 
 public class HumanoidViewerMain : MonoBehaviour

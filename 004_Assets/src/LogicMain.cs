@@ -10,7 +10,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Network.Missions;
-using first;
 using SharedBaseLib.System;
 using SolraDor.Debug;
 using SolraDor.Utils;

@@ -10,7 +10,6 @@ using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 
 using Assets.Scripts;
-using Assets.Scripts.LicenseCheck;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Error;
@@ -35,7 +34,6 @@ using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.Utilities.AutoUpdating;
 using Assets.Scripts.Network.Shop;
-using Assets.Scripts.Utils;
 using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.Audio;
@@ -53,8 +51,6 @@ using Database;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 using SharedBaseLib.System.Cache;
-using SolraDor.Credits;
-using Assets.Scripts.Network.Useable;
 using Assets.Scripts.UI;
 
 public class Main : SharedMain, INativeShopMessageHandler

@@ -1,4 +1,3 @@
-using SharedBaseLib.Settings;
 using UnityEngine;
 
 internal class MemoryAnalyzer : MonoBehaviour

@@ -1,12 +1,8 @@
 using SolraDor;
-using FensaZa.GameEvent;
 using SharedBaseLib.Core;
-using AcierProtocol.EventData;
-using Assets.Scripts.Network.Missions.Mission.Data.Specialization;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.LoadoutScreen;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.Main;
 using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 

@@ -11,14 +11,12 @@ using Database;
 using SharedBaseLib.Core;
 using LORNEREX.Mobile.Net;
 using LORNEREX.Mobile.Net.Http;
-using AcierProtocolSerializer.Serializer;
 using ProtoBuf;
 using SolraDor;
 using SolraDor.Debug;
 using SolraDor.Helpers;
 using UnityEngine;
 using FensaZa.Communication;
-using FensaZa.Communication.Zip;
 
 public class MissionLoaderProvider : IProvider
 {

@@ -10,7 +10,6 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Mission;
-using Assets.Scripts.Mission.Ui;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Database;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using UnityEngine;
 using Assets.Scripts.Engine;
-using Mission.WingedEdge;
 using SharedBaseLib.Core;
 
 /// <summary>

@@ -7,7 +7,6 @@ using Assets.Scripts.Mission.Logic;
 using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
-using Assets.Scripts.Mission.Logic.Modules;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Mission.Interfaces;

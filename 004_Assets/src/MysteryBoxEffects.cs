@@ -1,4 +1,4 @@
-using AcierProtocol.Quality;
+using static AcierProtocol.Quality;
 using Assets.Scripts.Audio;
 using Database;
 using SolraDor.Utils;

@@ -1,4 +1,4 @@
-using AcierProtocol.Quality;
+using static AcierProtocol.Quality;
 using Database;
 using SolraDor.Utils;
 using UnityEngine;

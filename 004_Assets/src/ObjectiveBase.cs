@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using FensaZa.GameEvent;
 using AcierProtocol;
-using AcierProtocol.EventData;
-using AcierProtocol.EventData.Interaction;
-using AcierProtocol.EventData.Strike;
 using SharedBaseLib.Core;
 using SolraDor;
 
@@ -17,12 +13,10 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.HUD;
-using Assets.Scripts.Mission.DevelopmentConsole;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.LoadoutScreen;
 using Assets.Scripts.UI.Localization;
-using Assets.Scripts.Main;
 
 /// <summary>
 /// Base for all objectives. It keeps the result, the tracker state and the summary state, rebuilds

@@ -5,13 +5,10 @@ using SharedBaseLib.Core;
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Mission.Interfaces;
-using Assets.Scripts.Mission.Logic.StateMachines.AssassinMain;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using AcierProtocol;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.MissionTemplate;
-using Assets.Scripts.Mission.CrowdMovement;
 
 /// <summary>
 /// Spot-targets objective. A target counts once it is in line of sight while eagle eye is used, or

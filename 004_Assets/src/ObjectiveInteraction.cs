@@ -1,8 +1,5 @@
 using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.AI.Formations;
-using Assets.Scripts.Mission.Logic.StateMachines.Patrol;
-using Assets.Scripts.Mission.Logic.StateMachines.Patrol.Operators;
-using Assets.Scripts.Mission.Logic.Factories;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.Mission.Interfaces;

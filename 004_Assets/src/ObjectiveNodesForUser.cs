@@ -7,7 +7,6 @@ using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.UI.Localization;
 using SharedBaseLib.Core;
-using SolraDor.Localization;
 using SolraDor.Utils;
 using UnityEngine;
 using Mission = Assets.Scripts.Mission.Mission;

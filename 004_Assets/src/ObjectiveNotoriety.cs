@@ -6,8 +6,6 @@ using Assets.Scripts.Mission.Mission.Interfaces;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
-using Assets.Scripts.Network.Missions.Mission.Interfaces;
-using Assets.Scripts.Network.Utils;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils;
 using SolraDor.Utils;

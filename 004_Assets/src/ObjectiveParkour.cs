@@ -9,7 +9,6 @@ using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission.Data;
-using Assets.Scripts.Network.Missions.Mission.Interfaces;
 using Assets.Scripts.UI.Localization;
 using AcierProtocol;
 using SolraDor.Utils;

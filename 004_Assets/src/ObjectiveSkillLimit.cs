@@ -6,7 +6,6 @@ using Assets.Scripts.Mission.UI.LogicInterface;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.Network.Missions.Mission.Data;
-using Assets.Scripts.Network.Missions.Objects;
 using Assets.Scripts.UI.Localization;
 
 

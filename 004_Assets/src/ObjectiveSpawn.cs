@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.MissionEntity;
 using Assets.Scripts.Mission.Motion.WithoutAgent;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using AcierProtocol;

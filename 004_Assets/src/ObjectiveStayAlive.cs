@@ -1,7 +1,6 @@
 using Assets.Scripts.Mission.Logic;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using AcierProtocol;
-using Assets.Scripts.Mission.Network;
 
 
 /// <summary>

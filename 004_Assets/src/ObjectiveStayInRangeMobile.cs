@@ -1,7 +1,6 @@
 using System;
 
 using AcierProtocol;
-using AcierProtocol.EventData;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.LoadoutScreen;
 using Assets.Scripts.UI.Localization;

@@ -1,4 +1,3 @@
-using AcierProtocol.EventData;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using Assets.Scripts.UI.LoadoutScreen;
 using Assets.Scripts.UI.Localization;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using SolraDor.Utils;
-using Assets.Scripts.Mission.Utils;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Camera;
-using Assets.Scripts.Mission.Actors.Animation;
 using Assets.Scripts.Mission.UI;
 
 /// <summary>

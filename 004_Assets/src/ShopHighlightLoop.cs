@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using Assets.Scripts.UI.ScreenManager;
-using Assets.Scripts.UI.Behaviours.Buttons.Headers;
 using Assets.Scripts.UI.State;
 
 /// <summary>

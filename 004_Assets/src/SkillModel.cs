@@ -1,4 +1,4 @@
-using AcierProtocol.Assassin;
+using static AcierProtocol.Assassin;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Audio;
-using Assets.Scripts.UI.NGUI_Extensions.Tweens;
 using UnityEngine;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;

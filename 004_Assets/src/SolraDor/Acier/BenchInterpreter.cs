@@ -1,4 +1,3 @@
-using Assets.Scripts.Mission.Logic.Tasks;
 using SharedBaseLib.Core;
 using SolraDor.Messenger;
 

@@ -14,7 +14,6 @@ using IndicatorManager = Assets.Scripts.Mission.Selection.IndicatorManager;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 using SharedBaseLib.System.Extensions;
-using SolraDor.Mission.Motion;
 using System.Collections.ObjectModel;
 
 using Layers = SharedBaseLib.System.Layers;
@@ -22,7 +21,6 @@ using Layers = SharedBaseLib.System.Layers;
 using ItemEntity = Assets.Scripts.Mission.Logic.ItemEntity;
 using SingleInteractionContainer = Assets.Scripts.Mission.Logic.SingleInteractionContainer;
 using EntityCategory = Assets.Scripts.Mission.Logic.EntityCategory;
-using Assets.Scripts.Mission.Logic.Commands;
 
 using EntitySmartIcon = Assets.Scripts.UI.Ingame.EntitySmartIcon;
 using SelectionManager = Assets.Scripts.Mission.Selection.SelectionManager;

@@ -9,7 +9,6 @@ using PlayerHelper = Assets.Scripts.Mission.Logic.PlayerHelper;
 using IndicatorManager = Assets.Scripts.Mission.Selection.IndicatorManager;
 
 using SharedBaseLib.System;
-using SolraDor.Mission.Motion;
 using SolraDor.Messenger;
 
 using Layers = SharedBaseLib.System.Layers;

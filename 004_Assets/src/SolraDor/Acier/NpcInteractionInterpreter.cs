@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Assets.Scripts.Mission.Messages;
 using Assets.Scripts.Mission.UI;
 
 using SolraDor.Messenger;

@@ -5,8 +5,6 @@ using System.Collections.ObjectModel;
 using Database;
 using SolraDor;
 using SolraDor.Debug;
-using SolraDor.Network;
-using SolraDor.Network.Packets.Client.Audio;
 using SolraDor.Utils;
 using SharedBaseLib.Core;
 using Assets.Scripts.Audio.Managers.EventManager;

@@ -37,7 +37,7 @@ namespace Assets.Scripts.Tracking
 
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "type", ETrackingEventType.AssetBundle);
+            _reporter.Add(_id, "type", ETrackingEventType.AssetDownload);
             _reporter.Add(_id, "start", StarTime);
             _reporter.Add(_id, "end", EndTime);
             _reporter.Add(_id, "name", Name);

@@ -99,7 +99,7 @@ namespace Assets.Scripts.Tracking
         {
             // An ETrackingEventType value sets the event type rather than adding a "type"
             // parameter.
-            _reporter.Add(_id, "type", ETrackingEventType.cdn_download);
+            _reporter.Add(_id, "type", ETrackingEventType.AssetDownload);
             _reporter.Add(_id, "url", Url);
             _reporter.Add(_id, "size", FileSize);
             _reporter.Add(_id, "start", StartTime);

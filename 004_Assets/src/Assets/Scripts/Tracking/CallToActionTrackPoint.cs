@@ -36,7 +36,7 @@ namespace Assets.Scripts.Tracking
         public override void Report(ITrackReporter _reporter, long _id)
         {
             base.Report(_reporter, _id);
-            _reporter.Add(_id, "type", ETrackingEventType.CallToAction);
+            _reporter.Add(_id, "type", ETrackingEventType.CtaPopupResult);
             _reporter.Add(_id, "name", Name);
             _reporter.Add(_id, "accept", Accept);
             _reporter.Add(_id, "closed", Closed);

@@ -15,7 +15,7 @@ namespace Assets.Scripts.Tracking
 
         public static string ClientIpAddress
         {
-            get { return Network.player.ipAddress; }
+            get { return UnityEngine.Network.player.ipAddress; }
         }
 
         public static string ConnectivityType
@@ -83,19 +83,19 @@ namespace Assets.Scripts.Tracking
 
         /// <summary>
         /// Formats are checked in a fixed order. DXT1 support wins even when ETC2 is also
-        /// supported, and a device with neither gets High.
+        /// supported, and a device with neither gets Generic.
         /// </summary>
         public static EQualityTextureType GetMostOptimalTextureType()
         {
             if (SystemInfo.SupportsTextureFormat(TextureFormat.DXT1))
             {
-                return EQualityTextureType.Low;
+                return EQualityTextureType.DXT;
             }
             else if (SystemInfo.SupportsTextureFormat(TextureFormat.ETC2_RGB))
             {
-                return EQualityTextureType.Medium;
+                return EQualityTextureType.ETC2;
             }
-            return EQualityTextureType.High;
+            return EQualityTextureType.Generic;
 
         }
 
@@ -113,7 +113,7 @@ namespace Assets.Scripts.Tracking
                 systemMemorySize   = SystemInfo.systemMemorySize,
                 processorType      = SystemInfo.processorType,                
                 textureType        = DeviceManager.GetMostOptimalTextureType(),
-                platform           = EPlatform.Android,
+                platform           = EPlatform.GoogleDevice,
                 tv                 = NativeTools.IsTVDevice,
             };
         }

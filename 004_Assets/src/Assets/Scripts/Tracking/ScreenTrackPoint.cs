@@ -88,7 +88,7 @@ namespace Assets.Scripts.Tracking
         /// \copydoc TrackPoint::Report()
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "type", ETrackingEventType.screen);
+            _reporter.Add(_id, "type", ETrackingEventType.Screen);
             _reporter.Add(_id, "name", Name);
             _reporter.Add(_id, "open", OpenTime);
             // An open screen reports default(DateTime) as its close time and a zero duration.

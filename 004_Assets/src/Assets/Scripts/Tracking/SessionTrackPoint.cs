@@ -57,7 +57,7 @@ namespace Assets.Scripts.Tracking
         {
             // Unlike screens and downloads, no duration is reported; it has to be derived from
             // start and end.
-            _reporter.Add(_id, "type", ETrackingEventType.session);
+            _reporter.Add(_id, "type", ETrackingEventType.Session);
             _reporter.Add(_id, "start", StartTime);
             _reporter.Add(_id, "end", EndTime);
         }

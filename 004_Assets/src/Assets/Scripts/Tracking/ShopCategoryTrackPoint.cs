@@ -31,7 +31,7 @@ namespace Assets.Scripts.Tracking
 
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "type", ETrackingEventType.OpenSectionTrack);
+            _reporter.Add(_id, "type", ETrackingEventType.ShopScreen);
             _reporter.Add(_id, "open", OpenTime);
             _reporter.Add(_id, "name", "ShopScreen");
             _reporter.Add(_id, "category", Category);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using AcierProtocol;
+using LorviVan;
 
 namespace Assets.Scripts.Tracking
 {

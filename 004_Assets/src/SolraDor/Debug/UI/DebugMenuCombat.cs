@@ -1,12 +1,7 @@
 using System;
 using UnityEngine;
 
-using Assets.Scripts.Mission.Animus;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.GuardVision;
-using Assets.Scripts.Mission.Logic.Entity;
-using Assets.Scripts.Mission.Logic.Time;
-using Assets.Scripts.Mission.Logic.Camera;
 
 namespace SolraDor.Debug.UI
 {

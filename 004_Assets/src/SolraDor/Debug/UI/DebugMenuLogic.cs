@@ -1,12 +1,9 @@
 using System;
 using Assets.Scripts.Crowd;
-using Assets.Scripts.Mission.Logic.Buffs;
 using Assets.Scripts.Mission.Logic.Components;
-using Assets.Scripts.Mission.Logic.Custom;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using Assets.Scripts.Mission.Logic.TutorialMachine;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using SolraDor.Utils;

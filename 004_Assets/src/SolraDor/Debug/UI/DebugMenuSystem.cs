@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Assets.Scripts.Database;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;

@@ -1,7 +1,6 @@
 using FensaZa;
 using FensaZa.Communication;
 using FensaZa.Provider;
-using FensaZa.Sequential;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.CameraManager;
 using Assets.Scripts.UI.ScreenManager;
@@ -10,7 +9,6 @@ using SharedBaseLib.System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SolraDor.Log;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 

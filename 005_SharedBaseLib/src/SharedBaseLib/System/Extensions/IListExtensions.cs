@@ -36,5 +36,13 @@ namespace SharedBaseLib.System.Extensions
         {
             return new List<T>(_items);
         }
+
+        public static List<TResult> Select<T, TResult>(this IEnumerable<T> _items, Func<T, TResult> _selector)
+        {
+            var result = new List<TResult>();
+            foreach (var item in _items)
+                result.Add(_selector(item));
+            return result;
+        }
     }
 }

@@ -1,19 +1,9 @@
-using Assets.Scripts.Database;
 using Assets.Scripts.Mission;
-using Assets.Scripts.Mission.Configuration;
-using Assets.Scripts.Popups;
-using Assets.Scripts.UI.Hud;
-using Assets.Scripts.UI.Screens.MysteryBox.Events;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Types;
 using AcierProtocol;
 using SolraDor;
-using SolraDor.BodyState;
 using UnityEngine;
-using VallaraSharedModelLib.Entities;
-using SolraDor.UI;
-using CommNetwork;
 using SolraDor.Utils;
 
 #region Assets.Scripts.UI.Utils

@@ -5,28 +5,12 @@ using System.Collections.Generic;
 using AcierProtocol;
 
 using Assets.Scripts.Audio.Behaviours;
-using Assets.Scripts.Audio.Managers.StatesMachine;
-using Assets.Scripts.Audio.Managers.VO;
-using Assets.Scripts.Effect.Managers;
-using Assets.Scripts.Encyclopaedia.Effect;
-using Assets.Scripts.Encyclopaedia.Loot;
-using Assets.Scripts.Encyclopaedia.Npc;
-using Assets.Scripts.Mission.Characters;
-using Assets.Scripts.Mission.Characters.Npcs;
-using Assets.Scripts.Mission.Characters.Player;
-using Assets.Scripts.Mission.Detection;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Network.Missions.Mission.Data;
-using Assets.Scripts.Performance;
 using Assets.Scripts.UI;
-using Assets.Scripts.UI.Codex.VistaPoint;
 using Assets.Scripts.UI.Tutorial;
-using Assets.Scripts.UI.Tutorial.Parsing;
-using Assets.Scripts.UI.Tutorial.View;
-using Assets.Scripts.Effect;
 using Assets.Scripts.Mission;
-using Assets.Scripts.Mission.LevelUtils;
 
 using SharedBaseLib.Core;
 

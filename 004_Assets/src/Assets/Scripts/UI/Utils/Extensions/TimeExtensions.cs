@@ -6,17 +6,8 @@ using UnityEngine;
 
 using FensaZa;
 using AcierProtocol;
-using AcierProtocol.Client;
-using AcierProtocol.Server;
 
-using Assets.Scripts.AcierInfra;
-using Assets.Scripts.AcierInfra.Data;
-using Assets.Scripts.AcierInfra.Net;
-using Assets.Scripts.FensaZaWrapper;
 using Assets.Scripts.UI.State.EventManager;
-using Assets.Scripts.UI.State.EventManager.TournamentBase;
-using Assets.Scripts.UI.Behaviours.TownView;
-using Assets.Scripts.Mission.Player;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;
