@@ -1,3 +1,4 @@
+using AcierProtocol;
 using FensaZa;
 using Assets.Scripts.Engine;
 using Assets.Scripts.UI;

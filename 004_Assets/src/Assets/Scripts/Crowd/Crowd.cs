@@ -7,14 +7,12 @@ using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.CharacterPooling;
 using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.Interactions;
 using Assets.Scripts.Mission.Utilities;
 using Database;
 using Humanoids;
 using SolraDor;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
-using SolraDor.VisualDebug;
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
 
@@ -891,7 +889,7 @@ namespace Assets.Scripts.Crowd
                 //damp the estimated population, to flicker normal spawn/despawn errors
                 nodeData.EstimatedPopulation = Damping.Damp(nodeData.EstimatedPopulation, nodeData.Behaviors.Count, EstimatedPopulationDamping, 1f, updatePeriod);
                 //count smoke bombed units
-                if (nodeData.Hotspot != null && (nodeData.Hotspot.TriggerReactionType == ReactionState.EReactionType.SmokeBomb))
+                if (nodeData.Hotspot != null && (nodeData.Hotspot.TriggerReactionType == Assets.Scripts.Animation.ReactionType.SmokeBombReaction))
                 {
                     Statistics.SmokeBombedAccumulator += nodeData.EstimatedPopulation;
                 }
