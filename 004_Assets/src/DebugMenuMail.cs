@@ -49,10 +49,10 @@ public class DebugMenuMail : DebugMenuItem
     /// default throws.
     /// </summary>
     private static readonly int[] s_CheatTypes = new[] { 
-        (int) CheatRequest.CheatType.SOC_SEND_MAIL,
-        (int) CheatRequest.CheatType.GEN_ADD_DISABLE_NOTIFICATION_MAIL,
-        (int) CheatRequest.CheatType.GEN_ADD_SYSTEM_MAIL,
-        (int) CheatRequest.CheatType.HERO_FLUSH_HIRELING_DECK
+        (int) CheatRequest.CheatType.SEND_FRIEND_MAILS,
+        (int) CheatRequest.CheatType.SEND_MISSION_MAILS,
+        (int) CheatRequest.CheatType.SEND_SYSTEM_MAILS,
+        (int) CheatRequest.CheatType.SEND_HIRELING_MAILS
     };
 
     void Awake()
@@ -134,7 +134,7 @@ public class DebugMenuMail : DebugMenuItem
 
     void DrawSystemType()
     {
-        if (MailType != CheatRequest.CheatType.GEN_ADD_SYSTEM_MAIL)
+        if (MailType != CheatRequest.CheatType.SEND_SYSTEM_MAILS)
         {
             return;
         }
@@ -161,7 +161,7 @@ public class DebugMenuMail : DebugMenuItem
         bool enabled = GUI.enabled;
         // Sending SOC_SEND_MAIL reads m_friends[m_selectedFriendIndex], so the button is disabled
         // while there are no friends to pick as sender.
-        GUI.enabled = MailType != CheatRequest.CheatType.SOC_SEND_MAIL || (m_friends != null && m_friends.Length > 0);
+        GUI.enabled = MailType != CheatRequest.CheatType.SEND_FRIEND_MAILS || (m_friends != null && m_friends.Length > 0);
         if (GUILayout.Button("Send mail"))
         {
             SendMail(MailType);
@@ -174,7 +174,7 @@ public class DebugMenuMail : DebugMenuItem
 
     void DrawBody()
     {
-        if (MailType != CheatRequest.CheatType.SOC_SEND_MAIL)
+        if (MailType != CheatRequest.CheatType.SEND_FRIEND_MAILS)
         {
             return;
         }
@@ -185,7 +185,7 @@ public class DebugMenuMail : DebugMenuItem
 
     void DrawSubject()
     {
-        if (MailType != CheatRequest.CheatType.SOC_SEND_MAIL)
+        if (MailType != CheatRequest.CheatType.SEND_FRIEND_MAILS)
         {
             return;
         }
@@ -197,7 +197,7 @@ public class DebugMenuMail : DebugMenuItem
 
     void DrawSender()
     {
-        if (MailType != CheatRequest.CheatType.SOC_SEND_MAIL)
+        if (MailType != CheatRequest.CheatType.SEND_FRIEND_MAILS)
         {
             return;
         }
@@ -209,7 +209,7 @@ public class DebugMenuMail : DebugMenuItem
 
     void DrawHirelingOptions()
     {
-        if (MailType != CheatRequest.CheatType.HERO_FLUSH_HIRELING_DECK)
+        if (MailType != CheatRequest.CheatType.SEND_HIRELING_MAILS)
         {
             return;
         }
@@ -218,7 +218,7 @@ public class DebugMenuMail : DebugMenuItem
         {
             // This button sends the flush cheat with Param4 set to "true". The Send mail button
             // sends the same cheat with Param1 and Param2 set to 1 instead.
-            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.HERO_FLUSH_HIRELING_DECK, String.Empty, new CheatParameters { Param4 = "true" });
+            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.SEND_HIRELING_MAILS, String.Empty, new CheatParameters { Param4 = "true" });
         }
         GUILayout.EndHorizontal();
     }
@@ -246,18 +246,18 @@ public class DebugMenuMail : DebugMenuItem
     {
         switch (_type)
         {
-            case CheatRequest.CheatType.GEN_ADD_SYSTEM_MAIL:
+            case CheatRequest.CheatType.SEND_SYSTEM_MAILS:
                 StateManager.Instance.ProfileManager.UserProfileCheat(_type, String.Empty, new CheatParameters { Param1 = 1, Param2 = (int)m_systemType });
                 break;
-            case CheatRequest.CheatType.GEN_ADD_DISABLE_NOTIFICATION_MAIL:
+            case CheatRequest.CheatType.SEND_MISSION_MAILS:
                 StateManager.Instance.ProfileManager.UserProfileCheat(_type, String.Empty, new CheatParameters { Param1 = 1 });
                 break;
-            case CheatRequest.CheatType.SOC_SEND_MAIL:
+            case CheatRequest.CheatType.SEND_FRIEND_MAILS:
                 FriendProfile from = m_friends[m_selectedFriendIndex];
                 // The sender's id goes in Param3, the body in Param4 and the subject in Param5.
                 StateManager.Instance.ProfileManager.UserProfileCheat(_type, String.Empty, new CheatParameters{ Param1 = 1, Param3= from.id, Param4 = m_body, Param5=m_subject});
                 break;
-            case CheatRequest.CheatType.HERO_FLUSH_HIRELING_DECK:
+            case CheatRequest.CheatType.SEND_HIRELING_MAILS:
                 StateManager.Instance.ProfileManager.UserProfileCheat(_type, string.Empty, new CheatParameters { Param1 = 1, Param2 = 1, Param3 = null });
                 break;
             default:

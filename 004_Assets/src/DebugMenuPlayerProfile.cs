@@ -419,13 +419,13 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             return;
 
         if (m_level != 0)
-            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Level, m_currentAssassinId, new CheatParameters { Param1 = m_level });
+            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.LEVEL_UP, m_currentAssassinId, new CheatParameters { Param1 = m_level });
         if (m_exp != 0)
-            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Experience, m_currentAssassinId, new CheatParameters { Param1 = m_exp });
+            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_XP, m_currentAssassinId, new CheatParameters { Param1 = m_exp });
         if (m_skillpoints != 0)
-            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Skillpoints, m_currentAssassinId, new CheatParameters { Param1 = m_skillpoints });
+            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_SKILLPOINTS, m_currentAssassinId, new CheatParameters { Param1 = m_skillpoints });
         if (m_eventScore != 0)
-            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.EventScore, m_currentAssassinId, new CheatParameters { Param1 = m_eventScore });
+            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.SET_EVENT_SCORE, m_currentAssassinId, new CheatParameters { Param1 = m_eventScore });
 
         // Entry i belongs to challengeEvents[i], in the same order as drawn in the event menu.
         // Only positive values are sent here, while the other fields send any non-zero value.
@@ -440,14 +440,14 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                     if (progressValue > 0)
                     {
                         ECounterType counterType = eventProgress.challengeEvents[i].challengeCounter;
-                        StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Counter, m_currentAssassinId, new CheatParameters { Param1 = progressValue, Param2 = (int)counterType });
+                        StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.INC_COUNTER, m_currentAssassinId, new CheatParameters { Param1 = progressValue, Param2 = (int)counterType });
                     }
                 }
             }
         }
 
         if (m_energy != 0 )
-			StateManager.Instance.ProfileManager.UserProfileCheat( CheatRequest.CheatType.Energy, m_currentAssassinId, new CheatParameters { Param1 = m_energy });
+			StateManager.Instance.ProfileManager.UserProfileCheat( CheatRequest.CheatType.EXTEND_ENERGY, m_currentAssassinId, new CheatParameters { Param1 = m_energy });
 
         if (m_resource != 0)
         {
@@ -456,7 +456,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             var resourceArray = Enum.GetValues(typeof(EResourceType));
             if (m_selectedResourceIndex < resourceArray.Length)
             {
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Resource, m_currentAssassinId, new CheatParameters {
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, m_currentAssassinId, new CheatParameters {
                     Param1 = m_resource,
                     Param2 = (int)resourceArray.GetValue(m_selectedResourceIndex)});
             }
@@ -467,7 +467,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             // The index refers to the sorted name list, so the value is recovered by parsing the
             // name and not by casting the index.
             var counterType = (ECounterType)Enum.Parse(typeof(ECounterType), CounterNames[m_selectedCounterIndex]);
-            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Counter, m_currentAssassinId, new CheatParameters { Param1 = m_counter, Param2 = (int)counterType });
+            StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.INC_COUNTER, m_currentAssassinId, new CheatParameters { Param1 = m_counter, Param2 = (int)counterType });
         }
 
         // Clears the pending values so that applying again does not resend them.
@@ -775,7 +775,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
 
             if (GUILayout.Button("Reset Event progression"))
             {
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.EventReset, string.Empty, new CheatParameters());
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RESET_PROGRESSION_EVENTS_PROGRESS, string.Empty, new CheatParameters());
             }
         }
         else
@@ -796,20 +796,20 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             GUILayout.BeginHorizontal();
             {
                 if (GUILayout.Button("Add Predefined Berserker"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ApplyPreset, string.Empty, new CheatParameters { Param3 = "GFX Preset Berserker" });
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_PREDEFINED_ASSASSIN, string.Empty, new CheatParameters { Param3 = "GFX Preset Berserker" });
                 if (GUILayout.Button("Add Predefined Shadowblade"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ApplyPreset, string.Empty, new CheatParameters { Param3 = "GFX Preset Shadowblade" });
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_PREDEFINED_ASSASSIN, string.Empty, new CheatParameters { Param3 = "GFX Preset Shadowblade" });
                 if (GUILayout.Button("Add Predefined Trickster"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ApplyPreset, string.Empty, new CheatParameters { Param3 = "GFX Preset Trickster" });
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_PREDEFINED_ASSASSIN, string.Empty, new CheatParameters { Param3 = "GFX Preset Trickster" });
                 if (GUILayout.Button("Add Predefined Thief"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ApplyPreset, string.Empty, new CheatParameters { Param3 = "GFX Preset Thief" });
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_PREDEFINED_ASSASSIN, string.Empty, new CheatParameters { Param3 = "GFX Preset Thief" });
             }
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
             {
                 if (GUILayout.Button("Clear Mission history"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.MissionHistoryReset, string.Empty, new CheatParameters { Param3 = "GFX Preset Berserker" });
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.CLEAR_MISSION_HISTORY, string.Empty, new CheatParameters { Param3 = "GFX Preset Berserker" });
             }
             GUILayout.EndHorizontal();
 
@@ -828,7 +828,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 if (GUILayout.Button("Reset Second Class"))
                 {
                     // The app is then restarted through RestartApp.
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ResetSecondClass,
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RESET_SECOND_CLASS,
                         m_currentAssassinId);
 
                     // restart after profile reset
@@ -848,7 +848,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             {
                 if (GUILayout.Button("Add Friend"))
                 {
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Friends, string.Empty, new CheatParameters { Param1 = 1 });
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_FRIEND, string.Empty, new CheatParameters { Param1 = 1 });
                 }
             }
             GUILayout.EndHorizontal();
@@ -972,13 +972,13 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             {
                 // Without the elite toggle, the request carries no parameters at all (null).
                 CheatParameters parameters = m_doPolupateEliteMissions ? new CheatParameters { Param1 = 1 } : null;
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RegenerateMissions, string.Empty, parameters);
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.REPOPULATE_MISSIONS, string.Empty, parameters);
             }
             m_doPolupateEliteMissions = GUILayout.Toggle(m_doPolupateEliteMissions, "Populate with elite missions");
 
             if (GUILayout.Button("Reset elite timer"))
             {
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ResetEliteTimer, string.Empty);
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RESET_ELITE_MISSION_TIMER, string.Empty);
             }
 
 			GUILayout.Space( 10 );
@@ -989,7 +989,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
         {
             GUILayout.BeginHorizontal();
                 if (GUILayout.Button("Repopulate hirelings list"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RegenerateHirelings, string.Empty);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.REPOPULATE_HIRELINGS, string.Empty);
             GUILayout.EndHorizontal();
 
             GUILayout.Space(10);
@@ -1030,7 +1030,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
 
             GUILayout.BeginHorizontal();
                 if (GUILayout.Button("Add modules"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UnlockModule, string.Empty,
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_MODULES, string.Empty,
                             new CheatParameters {
                                 Param1 = m_moduleCount,
                                 Param2 = m_moduleQuality,
@@ -1038,7 +1038,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                             });
 
                 if (GUILayout.Button("Deactivate module (current Assassin)"))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.DeactivateModule, m_currentAssassinId);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.DEACTIVATE_MODULE, m_currentAssassinId);
             GUILayout.EndHorizontal();
 
             GUILayout.BeginHorizontal();
@@ -1050,7 +1050,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             GUILayout.EndHorizontal();
 
             if(GUILayout.Button("Set for active module of selected assassin"))
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ChangeModuleExpiration, m_currentAssassinId,
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.MODULE_SET_REMAINING_TIME, m_currentAssassinId,
                     new CheatParameters { Param1 = m_moduleRemainingTime }, RescheduleModuleNotifications);
         }
         GUILayout.EndVertical();
@@ -1071,7 +1071,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 // Local items are removed before the server request. Listeners are notified right
                 // away, not after the response.
                 LocalStorage.Instance.ItemRemoveAll();
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RemoveAllItems, string.Empty, new CheatParameters { Param1 = 1 });
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.CLEAR_ALL_ITEMS, string.Empty, new CheatParameters { Param1 = 1 });
                 EventDelegate.Execute(StateManager.Instance.ItemNotificationManager.onInventoryNotificationChange);
             }
 
@@ -1166,7 +1166,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 string quality = string.IsNullOrEmpty(m_quality.ToString()) ? "Random" : m_quality.ToString();
                 string itemType = string.IsNullOrEmpty(m_itemType.ToString()) ? " item" : " " + m_itemType;
                 if (GUILayout.Button("Add " + quality + itemType))
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Item, string.Empty, new CheatParameters
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_ITEM, string.Empty, new CheatParameters
                     {
                         Param1 = m_itemLevelMin,
                         Param2 = m_itemLevelMax,
@@ -1215,7 +1215,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         break;
                 }
 
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Loot, string.Empty, new CheatParameters
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.INSTANTIATE_LOOT_TEMPLATE, string.Empty, new CheatParameters
                 {
                     Param1 = 1,
                     Param2 = 0,
@@ -1242,7 +1242,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             // is sent unless the text parses as an int.
             if (GUILayout.Button("Set") && int.TryParse(this.m_activeTimeMystery, out durationInSeconds))
             {
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.MysteryBoxTimeSkip, string.Empty,
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.MYSTERY_BOX_SET_TIME, string.Empty,
                     new CheatParameters { Param1 = durationInSeconds });
             }
             GUILayout.EndVertical();
@@ -1272,7 +1272,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
 			// Sends the chosen template name as Param5, so the sorted position does not matter to
 			// the request.
 			if (GUILayout.Button("Add " + selectedItemString))
-				StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Item, string.Empty, new CheatParameters
+				StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ADD_ITEM, string.Empty, new CheatParameters
 			{
 				Param1 = m_itemLevelMin,
 				Param2 = m_itemLevelMax,
@@ -1308,7 +1308,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             m_lootTemplateNameToCheatAdd = GUILayout.TextField(m_lootTemplateNameToCheatAdd);
             if (GUILayout.Button("Add loot (from template)"))
             {
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.Loot, string.Empty, new CheatParameters
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.INSTANTIATE_LOOT_TEMPLATE, string.Empty, new CheatParameters
                 {
                     Param1 = 1,
                     Param2 = 0,
@@ -1429,7 +1429,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         RestartApp();
                     }
                 };
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.AppendProfile, string.Empty, cheatParameters, cb);
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.COPY_USER_PROFILE, string.Empty, cheatParameters, cb);
             }
             GUI.enabled = guiIsEnabled;
 
@@ -1477,7 +1477,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                     tutorialManager.InitFromProfile();
 
                     //Call the server if the test button is pressed
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ResetTutorial, string.Empty);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.CLEAR_TUTORIAL_CATEGORIES, string.Empty);
                 }
 
                 TutorialCategory firstUnfinishedCategory = null;
@@ -1568,7 +1568,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             if (GUILayout.Button("Grant all"))
             {
                 StateManager.Instance.ProfileManager.SaveLastProfileDateBeforeMission();
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.DebugGrantAll, string.Empty, new CheatParameters());
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.GRANT_ALL_ENTITLEMENTS, string.Empty, new CheatParameters());
             }
 
             GUILayout.Space(10);
@@ -1657,7 +1657,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             {
                 StateManager.Instance.ProfileManager.SaveLastProfileDateBeforeMission();
                 CheatParameters parameters = new CheatParameters { Param1 = EntitlementInfos[m_selectedEntitlementIndex].Guid };
-                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.DebugEntitlement, string.Empty, parameters, _ar =>
+                StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.GRANT_ENTITLEMENT, string.Empty, parameters, _ar =>
                     {
                         // Drops the cached labels so the owned marker is rebuilt after the server
                         // answers.
@@ -1693,7 +1693,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
     {
         StateManager.Instance.ProfileManager.SaveLastProfileDateBeforeMission();
         CheatParameters parameters = new CheatParameters { Param1 = EntitlementInfos[m_selectedEntitlementIndex].Guid };
-        StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.DebugRemoveEntitlement, string.Empty, parameters, _ar =>
+        StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.REMOVE_ENTITLEMENT, string.Empty, parameters, _ar =>
         {
             m_entitlementNames = null;
         });
@@ -1724,7 +1724,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
         }
 
         CheatParameters parameters = new CheatParameters { Param1 = GameID.ComputeGuidHash(ref entitlementId) };
-        StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.DebugEntitlement, string.Empty, parameters, _ar =>
+        StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.GRANT_ENTITLEMENT, string.Empty, parameters, _ar =>
         {
             m_entitlementNames = null;
             // The next id is taken only after the server has answered, which keeps the requests in
@@ -1783,7 +1783,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         Param1 = m_achievementRank,
                         Param3 = m_achievementId
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ReachAchievement, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.REACH_ACHIEVEMENT, string.Empty, parameters);
                 }
 
                 if (GUILayout.Button("Unreach achievement"))
@@ -1793,7 +1793,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         Param1 = m_achievementRank,
                         Param3 = m_achievementId
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UnreachAchievement, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UNREACH_ACHIEVEMENT, string.Empty, parameters);
                 }
 
                 if (GUILayout.Button("Reset achievement"))
@@ -1802,7 +1802,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                     {
                         Param3 = m_achievementId
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ResetAchievement, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.RESET_ACHIEVEMENT, string.Empty, parameters);
                 }
 
                 if (GUILayout.Button("Set counters for achievement"))
@@ -1812,7 +1812,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         Param1 = m_achievementRank,
                         Param3 = m_achievementId
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.SetCountersForAchievement, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.SET_COUNTERS_FOR_ACHIEVEMENT, string.Empty, parameters);
                 }
             }
             GUILayout.EndHorizontal();
@@ -1826,7 +1826,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         Param1 = m_achievementRank,
                         Param3 = m_achievementId
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UnclaimAchievement, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UNCLAIM_ACHIEVEMENT, string.Empty, parameters);
                 }
 
                 if (GUILayout.Button("Unread achievement"))
@@ -1836,7 +1836,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                         Param1 = m_achievementRank,
                         Param3 = m_achievementId
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UnreadAchievement, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.UNREAD_ACHIEVEMENT, string.Empty, parameters);
                 }
 
                 if (GUILayout.Button("Reach all"))
@@ -1848,7 +1848,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                     // Both "Reach all" and "Unreach all" use the same cheat type: Param1 is 0 to
                     // reach all and 1 to unreach all. Unreach also resets the client-side
                     // achievements.
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ComputeAchievementProgress, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.REACH_OR_UNREACH_ALL_ACHIEVEMENTS, string.Empty, parameters);
                 }
                 if (GUILayout.Button("Unreach all"))
                 {
@@ -1856,7 +1856,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                     {
                         Param1 = 1
                     };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.ComputeAchievementProgress, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.REACH_OR_UNREACH_ALL_ACHIEVEMENTS, string.Empty, parameters);
                     ClientAchievementsManager.ResetAllAchievements();
                 }
             }
@@ -1924,12 +1924,12 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 if (GUILayout.Button("Set Progress"))
                 {
                     CheatParameters parameters = new CheatParameters { Param1 = param };
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.QuestMissionProgress, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.PROGRESSION_QUESTS_PERFORM, string.Empty, parameters);
                 }
                 if (GUILayout.Button("Move Timestamps"))
                 {
                     CheatParameters parameters = new CheatParameters { Param1 = param };   // millisec
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.QuestForwardTimeStamps, string.Empty, parameters);
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.PROGRESSION_QUESTS_EXPIRE, string.Empty, parameters);
                 }
             }
             GUILayout.EndHorizontal();
@@ -1960,7 +1960,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 if (GUILayout.Button("Send test push notification"))
                 {
                     // create some properties
-                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.PushNotification, string.Empty,
+                    StateManager.Instance.ProfileManager.UserProfileCheat(CheatRequest.CheatType.SEND_TEST_PUSH_NOTIFICATION, string.Empty,
                         new CheatParameters {Param3 = m_pushNotificationMessage, Param4 = m_pushNotificationTitle});
                 }
             }

@@ -103,6 +103,7 @@ namespace GameServer
 				if (q.claimQuestRewardRequest != null) r.claimQuestRewardResponse = ClaimQuestReward(u, q.claimQuestRewardRequest);
 				if (q.claimWeeklyEventRewardRequest != null) r.claimWeeklyEventRewardResponse = ClaimWeeklyEventReward(u, q.claimWeeklyEventRewardRequest);
 				if (q.getLeaderBoardsRequest != null) r.getLeaderBoardsResponse = LeaderBoards(p);
+				if (q.cheatRequest != null) r.cheatResponse = Cheat(u, q.cheatRequest);
 
 				p.Profile.pirate = true; // the licence verdict is always 'refused'
 				p.Profile.friends = FriendProfiles(p);
