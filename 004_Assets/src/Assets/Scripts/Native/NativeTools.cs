@@ -10,6 +10,7 @@ using Assets.Scripts.Tracking;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.Network.Support;
+using SolraDor.Utils;
 
 namespace Assets.Scripts.Native
 {
@@ -226,75 +227,75 @@ namespace Assets.Scripts.Native
 			string preferredLang = Instance.GetPreferredLanguage();
 			if (preferredLang.StartsWith("en_US"))
 			{
-				return ELanguages.ELanguages_US_EN;
+				return ELanguages.en_US;
 			}
 			if (preferredLang.StartsWith("es_ES"))
 			{
-				return ELanguages.ELanguages_EU_ES;
+				return ELanguages.es_ES;
 			}
 			if (preferredLang.StartsWith("it_IT"))
 			{
-				return ELanguages.ELanguages_EU_IT;
+				return ELanguages.it_IT;
 			}
 			if (preferredLang.StartsWith("ja_JP"))
 			{
-				return ELanguages.ELanguages_JP_JA;
+				return ELanguages.ja_JP;
 			}
 			if (preferredLang.StartsWith("ko_KR"))
 			{
-				return ELanguages.ELanguages_KR_KO;
+				return ELanguages.ko_KR;
 			}
 			if (preferredLang.StartsWith("pt_BR"))
 			{
-				return ELanguages.ELanguages_BR_PT;
+				return ELanguages.pt_BR;
 			}
 			if (preferredLang.StartsWith("ru_RU"))
 			{
-				return ELanguages.ELanguages_RU_RU;
+				return ELanguages.ru_RU;
 			}
 			if (preferredLang.StartsWith("fr_FR"))
 			{
-				return ELanguages.ELanguages_EU_FR;
+				return ELanguages.fr_FR;
 			}
 
 			if (preferredLang.StartsWith("en"))
 			{
-				return ELanguages.ELanguages_US_EN;
+				return ELanguages.en_US;
 			}
 			if (preferredLang.StartsWith("de"))
 			{
-				return ELanguages.ELanguages_EU_DE;
+				return ELanguages.de_DE;
 			}
 			if (preferredLang.StartsWith("es"))
 			{
-				return ELanguages.ELanguages_EU_ES;
+				return ELanguages.es_ES;
 			}
 			if (preferredLang.StartsWith("it"))
 			{
-				return ELanguages.ELanguages_EU_IT;
+				return ELanguages.it_IT;
 			}
 			if (preferredLang.StartsWith("ja"))
 			{
-				return ELanguages.ELanguages_JP_JA;
+				return ELanguages.ja_JP;
 			}
 			if (preferredLang.StartsWith("ko"))
 			{
-				return ELanguages.ELanguages_KR_KO;
+				return ELanguages.ko_KR;
 			}
 			if (preferredLang.StartsWith("ru"))
 			{
-				return ELanguages.ELanguages_RU_RU;
+				return ELanguages.ru_RU;
 			}
 			if (preferredLang.StartsWith("fr"))
 			{
-				return ELanguages.ELanguages_EU_FR;
+				return ELanguages.fr_FR;
 			}
 			if (preferredLang.StartsWith("pt"))
 			{
-				return ELanguages.ELanguages_BR_PT;
+				return ELanguages.pt_BR;
 			}
 
-			return ELanguages.ELanguages_US_EN;
+			return ELanguages.en_US;
 		}
 
 		/// <summary>
@@ -364,7 +365,7 @@ namespace Assets.Scripts.Native
 		private static string GetSupportEmail(ESupportQueue _type)
 		{
 			ELanguages language = GetPreferredLanguage();
-			if (language == ELanguages.ELanguages_UK_EN)
+			if (language == ELanguages.en_GB)
 			{
 				switch(_type)
 				{
@@ -395,7 +396,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_EU_DE)
+			if (language == ELanguages.de_DE)
 			{
 				switch(_type)
 				{
@@ -426,7 +427,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_EU_ES)
+			if (language == ELanguages.es_ES)
 			{
 				switch(_type)
 				{
@@ -457,7 +458,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_EU_IT)
+			if (language == ELanguages.it_IT)
 			{
 				switch(_type)
 				{
@@ -488,7 +489,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_JP_JA)
+			if (language == ELanguages.ja_JP)
 			{
 				switch(_type)
 				{
@@ -519,7 +520,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_KR_KO)
+			if (language == ELanguages.ko_KR)
 			{
 				switch(_type)
 				{
@@ -550,7 +551,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_RU_RU)
+			if (language == ELanguages.ru_RU)
 			{
 				switch(_type)
 				{
@@ -581,7 +582,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_HK_ZH || language == ELanguages.ELanguages_MO_ZH)
+			if (language == ELanguages.zh_CHT || language == ELanguages.zh_CHS)
 			{
 				switch(_type)
 				{
@@ -612,7 +613,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_EU_FR)
+			if (language == ELanguages.fr_FR)
 			{
 				switch(_type)
 				{
@@ -643,7 +644,7 @@ namespace Assets.Scripts.Native
 				}
 			}
 
-			if (language == ELanguages.ELanguages_BR_PT)
+			if (language == ELanguages.pt_BR)
 			{
 				switch(_type)
 				{
