@@ -1,96 +1,74 @@
 using System;
 
 /// <summary>
-/// A cubic spline through (x, y) points with rising x. An end slope of NaN leaves that end free
-/// (natural spline); a number fixes the slope there.
+/// A cubic spline through points (x ascending). A NaN end slope leaves that end natural (no curvature).
+/// Outside the points it carries on with the end segments.
 /// </summary>
 public class CubicSpline
 {
-    private float[] m_x;
-    private float[] m_y;
-    private float[] m_m;
+	private float[] m_x;
+	private float[] m_y;
+	private float[] m_m;
 
-    public void Fit(float[] _x, float[] _y, float _startSlope, float _endSlope)
-    {
-        int n = _x.Length;
-        m_x = (float[])_x.Clone();
-        m_y = (float[])_y.Clone();
-        m_m = new float[n];
-        if (n < 2)
-        {
-            return;
-        }
+	public void Fit(float[] x, float[] y, float startSlope, float endSlope)
+	{
+		int n = x.Length;
+		m_x = (float[])x.Clone();
+		m_y = (float[])y.Clone();
+		m_m = new float[n];
+		if (n < 3 && float.IsNaN(startSlope) && float.IsNaN(endSlope))
+		{
+			return;
+		}
+		// Second derivatives from the tridiagonal system (Thomas algorithm).
+		var a = new float[n];
+		var b = new float[n];
+		var c = new float[n];
+		var d = new float[n];
+		for (int i = 1; i < n - 1; i++)
+		{
+			float h0 = x[i] - x[i - 1], h1 = x[i + 1] - x[i];
+			a[i] = h0 / 6f;
+			b[i] = (h0 + h1) / 3f;
+			c[i] = h1 / 6f;
+			d[i] = (y[i + 1] - y[i]) / h1 - (y[i] - y[i - 1]) / h0;
+		}
+		float hs = x[1] - x[0], he = x[n - 1] - x[n - 2];
+		if (float.IsNaN(startSlope)) { b[0] = 1f; }
+		else { b[0] = hs / 3f; c[0] = hs / 6f; d[0] = (y[1] - y[0]) / hs - startSlope; }
+		if (float.IsNaN(endSlope)) { b[n - 1] = 1f; }
+		else { a[n - 1] = he / 6f; b[n - 1] = he / 3f; d[n - 1] = endSlope - (y[n - 1] - y[n - 2]) / he; }
+		for (int i = 1; i < n; i++)
+		{
+			float w = a[i] / b[i - 1];
+			b[i] -= w * c[i - 1];
+			d[i] -= w * d[i - 1];
+		}
+		m_m[n - 1] = d[n - 1] / b[n - 1];
+		for (int i = n - 2; i >= 0; i--)
+		{
+			m_m[i] = (d[i] - c[i] * m_m[i + 1]) / b[i];
+		}
+	}
 
-        // Second derivatives m from the tridiagonal system a*m[i-1] + b*m[i] + c*m[i+1] = r.
-        var a = new float[n];
-        var b = new float[n];
-        var c = new float[n];
-        var r = new float[n];
-        for (int i = 1; i < n - 1; i++)
-        {
-            float h0 = _x[i] - _x[i - 1];
-            float h1 = _x[i + 1] - _x[i];
-            a[i] = h0;
-            b[i] = 2f * (h0 + h1);
-            c[i] = h1;
-            r[i] = 6f * ((_y[i + 1] - _y[i]) / h1 - (_y[i] - _y[i - 1]) / h0);
-        }
-        float first = _x[1] - _x[0];
-        float last = _x[n - 1] - _x[n - 2];
-        if (float.IsNaN(_startSlope))
-        {
-            b[0] = 1f;
-        }
-        else
-        {
-            b[0] = 2f * first;
-            c[0] = first;
-            r[0] = 6f * ((_y[1] - _y[0]) / first - _startSlope);
-        }
-        if (float.IsNaN(_endSlope))
-        {
-            b[n - 1] = 1f;
-        }
-        else
-        {
-            a[n - 1] = last;
-            b[n - 1] = 2f * last;
-            r[n - 1] = 6f * (_endSlope - (_y[n - 1] - _y[n - 2]) / last);
-        }
-
-        for (int i = 1; i < n; i++)
-        {
-            float k = a[i] / b[i - 1];
-            b[i] -= k * c[i - 1];
-            r[i] -= k * r[i - 1];
-        }
-        m_m[n - 1] = r[n - 1] / b[n - 1];
-        for (int i = n - 2; i >= 0; i--)
-        {
-            m_m[i] = (r[i] - c[i] * m_m[i + 1]) / b[i];
-        }
-    }
-
-    /// <summary>
-    /// The spline's value at _t; outside the points the end pieces go on. NaN before Fit.
-    /// </summary>
-    public float Eval(float _t)
-    {
-        if (m_x == null || m_x.Length == 0)
-        {
-            return float.NaN;
-        }
-        if (m_x.Length == 1)
-        {
-            return m_y[0];
-        }
-        int i = Array.BinarySearch(m_x, _t);
-        i = i < 0 ? ~i - 1 : i;
-        i = Math.Max(0, Math.Min(m_x.Length - 2, i));
-        float h = m_x[i + 1] - m_x[i];
-        float u = (m_x[i + 1] - _t) / h;
-        float v = (_t - m_x[i]) / h;
-        return u * m_y[i] + v * m_y[i + 1]
-            + ((u * u * u - u) * m_m[i] + (v * v * v - v) * m_m[i + 1]) * h * h / 6f;
-    }
+	public float Eval(float t)
+	{
+		if (m_x == null || m_x.Length == 0)
+		{
+			return float.NaN;
+		}
+		if (m_x.Length == 1)
+		{
+			return m_y[0];
+		}
+		int i = Array.BinarySearch(m_x, t);
+		if (i < 0)
+		{
+			i = ~i - 1;
+		}
+		i = Math.Max(0, Math.Min(m_x.Length - 2, i));
+		float h = m_x[i + 1] - m_x[i];
+		float u = (m_x[i + 1] - t) / h, v = (t - m_x[i]) / h;
+		return u * m_y[i] + v * m_y[i + 1] + ((u * u * u - u) * m_m[i] + (v * v * v - v) * m_m[i + 1]) * h * h / 6f;
+	}
 }
