@@ -1,10 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// One animus wall; its owner sets its size from the wall's scale, and the BarrierManager shows
-/// or hides it.
+/// One wall of the mission's boundary; m_size is its width and height in the world.
 /// </summary>
 public class Barrier : MonoBehaviour
 {
-    public Vector2 m_size;
+	public Vector2 m_size;
 }

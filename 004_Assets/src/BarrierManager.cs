@@ -2,39 +2,34 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Shows or hides every animus wall of the scene at once (intro, outro and codex cameras hide
-/// them, the debug menu toggles them).
+/// Shows or hides every boundary wall of the scene together (the cameras hide them in the intro,
+/// outro and codex views).
 /// </summary>
 public class BarrierManager : MonoBehaviour
 {
-    private readonly List<Barrier> m_barriers = new List<Barrier>();
+	private readonly List<Barrier> m_barriers = new List<Barrier>();
 
-    public bool IsVisible { get; private set; }
+	public bool IsVisible { get; private set; } = true;
 
-    private void Awake()
-    {
-        IsVisible = true;
-    }
+	/// <summary>
+	/// Gathers the scene's walls and gives them the current visibility.
+	/// </summary>
+	public void Init()
+	{
+		m_barriers.Clear();
+		m_barriers.AddRange(FindObjectsOfType<Barrier>());
+		SetVisible(IsVisible);
+	}
 
-    /// <summary>
-    /// Takes in the walls of the scene; each wall calls it once it is sized.
-    /// </summary>
-    public void Init()
-    {
-        m_barriers.Clear();
-        m_barriers.AddRange(FindObjectsOfType<Barrier>());
-        SetVisible(IsVisible);
-    }
-
-    public void SetVisible(bool _visible)
-    {
-        IsVisible = _visible;
-        foreach (var barrier in m_barriers)
-        {
-            if (barrier != null)
-            {
-                barrier.gameObject.SetActive(_visible);
-            }
-        }
-    }
+	public void SetVisible(bool _visible)
+	{
+		IsVisible = _visible;
+		for (int i = 0; i < m_barriers.Count; i++)
+		{
+			if (m_barriers[i] != null)
+			{
+				m_barriers[i].gameObject.SetActive(_visible);
+			}
+		}
+	}
 }
