@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.UI.State;
 using UnityEngine;
+using SolraDor.Utils;
 
 /// <summary>
 /// Base for social-network handlers. Every member here is a no-op, or reports not available, not

@@ -1,5 +1,6 @@
 using Assets.Scripts.UI.State;
 using UnityEngine;
+using SolraDor.Utils;
 
 namespace Assets.Scripts.VallaraPlayground
 {
