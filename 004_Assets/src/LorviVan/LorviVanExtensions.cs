@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SharedBaseLib.System.Extensions;
 
-namespace LorviVan {
+namespace AcierProtocol {
 
     public static class LorviVanExtensions {
 

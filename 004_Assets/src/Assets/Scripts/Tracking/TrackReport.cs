@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using AcierProtocol;
-using LorviVan;
 
 namespace Assets.Scripts.Tracking
 {
