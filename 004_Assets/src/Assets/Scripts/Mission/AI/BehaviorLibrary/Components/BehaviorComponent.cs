@@ -107,7 +107,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
         /// Reads the element described by the current <see cref="System.Xml.XmlReader" />.
         /// </summary>
         /// <param name="_reader">The <see cref="System.Xml.XmlReader" />.</param>
-        public virtual void Read(System.Xml.XmlReader _reader)
+        public virtual void Read(global::System.Xml.XmlReader _reader)
         {
             // This overwrites the constructor's default name. A missing Name attribute yields
             // null.

@@ -222,7 +222,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Actions
         /// Reads the element descripted by the <paramref name="_reader" />.
         /// </summary>
         /// <param name="_reader">The <see cref="System.Xml.XmlReader" />.</param>
-        public override void Read(System.Xml.XmlReader _reader)
+        public override void Read(global::System.Xml.XmlReader _reader)
         {
             base.Read(_reader);
             var funcName = _reader.GetAttribute("Delegate");
@@ -412,7 +412,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Actions
         /// Reads the element descripted by the <paramref name="_reader" />.
         /// </summary>
         /// <param name="_reader">The <see cref="System.Xml.XmlReader" />.</param>
-        public override void Read(System.Xml.XmlReader _reader)
+        public override void Read(global::System.Xml.XmlReader _reader)
         {
             base.Read(_reader);
             string funcName = _reader.GetAttribute("Delegate");
