@@ -83,7 +83,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
                     case EBehaviorType.Sequence:
                     case EBehaviorType.Branch:
                         SolraDor.Debug.Profiling.Start("IndexRuntimeData()",float.MaxValue );
-                        data = new IndexRuntimeData();
+                        data = new IndexRuntimeData(false);
                         SolraDor.Debug.Profiling.Stop();
                         break;
                     case EBehaviorType.Counter:
