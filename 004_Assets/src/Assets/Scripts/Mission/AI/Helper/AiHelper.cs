@@ -196,12 +196,12 @@ namespace Assets.Scripts.Mission.AI.Helper
 
 
 		/// <summary>
-		/// Idle from the private overload means "not started yet", so _enter runs only then.
+		/// NotCalled from the private overload means "not started yet", so _enter runs only then.
 		/// </summary>
 		public static BehaviorReturnCode ActionWaitForAnim(BehaviorReturnCode _lastReturnCode, NpcCharacter _character, Func<bool> _enter, int[] _runningTaskTypes, bool _failureOnDetached = true)
 		{
 			BehaviorReturnCode returnCode = ActionWaitForAnim(_lastReturnCode, _character, _runningTaskTypes, _failureOnDetached);
-			if (returnCode == BehaviorReturnCode.Idle)
+			if (returnCode == BehaviorReturnCode.NotCalled)
 			{
 				returnCode = _enter != null && _enter() ? BehaviorReturnCode.Running : BehaviorReturnCode.Failure;
 			}
@@ -211,7 +211,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		public static BehaviorReturnCode ActionWaitForAnim(BehaviorReturnCode _lastReturnCode, NpcCharacter _character, Func<IParameterContainer, bool> _enter, IParameterContainer _enterParameters, int[] _runningTaskTypes, bool _failureOnDetached = true)
 		{
 			BehaviorReturnCode returnCode = ActionWaitForAnim(_lastReturnCode, _character, _runningTaskTypes, _failureOnDetached);
-			if (returnCode == BehaviorReturnCode.Idle)
+			if (returnCode == BehaviorReturnCode.NotCalled)
 			{
 				returnCode = _enter != null && _enter(_enterParameters) ? BehaviorReturnCode.Running : BehaviorReturnCode.Failure;
 			}
@@ -335,11 +335,11 @@ namespace Assets.Scripts.Mission.AI.Helper
 				return BehaviorReturnCode.Failure;
 			}
 
-			return _lastReturnCode == BehaviorReturnCode.Idle
-				? BehaviorReturnCode.Idle
+			return _lastReturnCode == BehaviorReturnCode.NotCalled
+				? BehaviorReturnCode.NotCalled
 				: _lastReturnCode == BehaviorReturnCode.Running
 					? _character.IsAttached && ContainsCurrentTask(_character, _runningTaskTypes) ? BehaviorReturnCode.Running : BehaviorReturnCode.Success
-					: BehaviorReturnCode.Idle;
+					: BehaviorReturnCode.NotCalled;
 		}
 
 
