@@ -12,7 +12,6 @@
 	using SharedBaseLib.System;
 	
 	using NpcBehavior = Assets.Scripts.Mission.AI.NpcBehavior;
-	using BehaviorLibrary = Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 	
 	using Mission = Assets.Scripts.Mission;
 	using Stats = Assets.Scripts.Mission.Logic.Stats;
@@ -34,6 +33,8 @@
 	
 	namespace Assets.Scripts.Mission.AI.Actions
 	{
+		// inside the namespace, so that the alias wins over the namespace Assets.Scripts.Mission.AI.BehaviorLibrary
+		using BehaviorLibrary = Assets.Scripts.Mission.AI.BehaviorLibrary.Components;
 		public class RangedCombatActions : NpcBehavior.NpcBehaviorComponent
 		{
 			
