@@ -101,27 +101,27 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
             /// </summary>
             static ParameterHelper()
             {
-                m_actionParameters[(int)EActionParameterizedType.MayIKill] = EParametersType.FleeReasonParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.JumpToState] = EParametersType.FleeReasonParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.SetCharacterAwareness] = EParametersType.StateMachineParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.UpdateNotoriety] = EParametersType.FloatParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.SetDisguise] = EParametersType.BoolParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.Idle] = EParametersType.IdleParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.Melee] = EParametersType.MeleeParameters.ToString();
-                m_actionParameters[(int)EActionParameterizedType.Turn] = EParametersType.TargetParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Flee_UpdateFleeSpeed] = EParametersType.FleeReasonParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Flee_UpdateFleeTimer] = EParametersType.FleeReasonParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Misc_SetCharacterAwareness] = EParametersType.StateMachineParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Misc_IncreaseToNotoriety] = EParametersType.FloatParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Misc_SetDisguised] = EParametersType.BoolParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Misc_Idle] = EParametersType.IdleParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Misc_GetKilled] = EParametersType.MeleeParameters.ToString();
+                m_actionParameters[(int)EActionParameterizedType.Misc_Turn] = EParametersType.TargetParameters.ToString();
 
                 // Skill gets a parameter type here but no delegate in
                 // CreateConditionalParameterizedDelegates, so its delegate lookup returns null
                 // while its container is still created.
-                m_conditionalParameters[(int)EConditionalParameterizedType.Skill] = EParametersType.SkillParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.InteractionState] = EParametersType.StateMachineParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.IsVictim] = EParametersType.VictimParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.CanBeConfronted] = EParametersType.InteractionReasonParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.AnimationTask] = EParametersType.AnimationTaskParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.MaxAngleCheck] = EParametersType.AngleParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.WithinRange] = EParametersType.DetectionRangeParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.DistanceToMe] = EParametersType.DistanceParameters.ToString();
-                m_conditionalParameters[(int)EConditionalParameterizedType.MainState] = EParametersType.StateMachineParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Common_IsAffectedBySkill] = EParametersType.SkillParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Common_IsInInteractionCharacterMainState] = EParametersType.StateMachineParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Common_IsVictimType] = EParametersType.VictimParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Common_IsApproachedByAssassin] = EParametersType.InteractionReasonParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Target_PlayingTask] = EParametersType.AnimationTaskParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Target_MaxAngleVertical] = EParametersType.AngleParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Target_InParameterRange] = EParametersType.DetectionRangeParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Target_InParameterDistance] = EParametersType.DistanceParameters.ToString();
+                m_conditionalParameters[(int)EConditionalParameterizedType.Target_InParameterMainState] = EParametersType.StateMachineParameters.ToString();
 
                 // Both maps must be assigned in this constructor because they are static readonly.
                 ParameterMap = new BBDictionary<int, string[]> {
@@ -393,125 +393,125 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
             m_actionCancelDelegates = new BehaviorAction.CancelDelegateType[Enum.GetValues(typeof(EActionType)).Length];
             m_actionAttachDelegates = new BehaviorAction.AttachDelegateType[Enum.GetValues(typeof(EActionType)).Length];
 
-            m_actionDelegates[(int)EActionType.Patrol] = m_actionsConditions.PatrolActions.ActionPatrol;
-            m_actionCancelDelegates[(int)EActionType.Patrol] = m_actionsConditions.PatrolActions.CancelPatrol;
-            m_actionAttachDelegates[(int)EActionType.Patrol] = m_actionsConditions.PatrolActions.AttachPatrol;
+            m_actionDelegates[(int)EActionType.Patrol_Patrol] = m_actionsConditions.PatrolActions.ActionPatrol;
+            m_actionCancelDelegates[(int)EActionType.Patrol_Patrol] = m_actionsConditions.PatrolActions.CancelPatrol;
+            m_actionAttachDelegates[(int)EActionType.Patrol_Patrol] = m_actionsConditions.PatrolActions.AttachPatrol;
 
             // ReturnToPatrol has an attach delegate but no cancel delegate.
-            m_actionDelegates[(int)EActionType.ReturnToPatrol] = m_actionsConditions.PatrolActions.ActionReturnToPatrol;
-            m_actionAttachDelegates[(int)EActionType.ReturnToPatrol] = m_actionsConditions.PatrolActions.AttachReturnToPatrol;
+            m_actionDelegates[(int)EActionType.Patrol_ReturnToPatrol] = m_actionsConditions.PatrolActions.ActionReturnToPatrol;
+            m_actionAttachDelegates[(int)EActionType.Patrol_ReturnToPatrol] = m_actionsConditions.PatrolActions.AttachReturnToPatrol;
 
-            m_actionDelegates[(int)EActionType.ApproachTarget] = m_actionsConditions.ChaseActions.ActionApproachTarget;
-            m_actionAttachDelegates[(int)EActionType.ApproachTarget] = m_actionsConditions.ChaseActions.AttachApproachTarget;
-            m_actionCancelDelegates[(int)EActionType.ApproachTarget] = m_actionsConditions.ChaseActions.CancelApproachTarget;
+            m_actionDelegates[(int)EActionType.Chase_ApproachTarget] = m_actionsConditions.ChaseActions.ActionApproachTarget;
+            m_actionAttachDelegates[(int)EActionType.Chase_ApproachTarget] = m_actionsConditions.ChaseActions.AttachApproachTarget;
+            m_actionCancelDelegates[(int)EActionType.Chase_ApproachTarget] = m_actionsConditions.ChaseActions.CancelApproachTarget;
 
             // Wait and the turn action get only the main delegate. Their cancel and attach lookups
             // return null.
-            m_actionDelegates[(int)EActionType.Wait] = m_actionsConditions.ChaseActions.ActionWait;
-            m_actionDelegates[(int)EActionType.TurnInLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionTurnInLastKnownRotationY;
+            m_actionDelegates[(int)EActionType.Chase_Wait] = m_actionsConditions.ChaseActions.ActionWait;
+            m_actionDelegates[(int)EActionType.Chase_TurnInLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionTurnInLastKnownRotationY;
 
             // The left and right look actions share one attach and one cancel handler, so a change
             // to either handler affects both directions.
-            m_actionDelegates[(int)EActionType.LookLeftOfLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionLookLeftOfLastKnownRotationY;
-            m_actionAttachDelegates[(int)EActionType.LookLeftOfLastKnownRotationY] = m_actionsConditions.ChaseActions.AttachLookAroundLastKnownRotationY;
-            m_actionCancelDelegates[(int)EActionType.LookLeftOfLastKnownRotationY] = m_actionsConditions.ChaseActions.CancelLookAroundLastKnownRotationY;
+            m_actionDelegates[(int)EActionType.Chase_LookLeftOftLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionLookLeftOfLastKnownRotationY;
+            m_actionAttachDelegates[(int)EActionType.Chase_LookLeftOftLastKnownRotationY] = m_actionsConditions.ChaseActions.AttachLookAroundLastKnownRotationY;
+            m_actionCancelDelegates[(int)EActionType.Chase_LookLeftOftLastKnownRotationY] = m_actionsConditions.ChaseActions.CancelLookAroundLastKnownRotationY;
 
-            m_actionDelegates[(int)EActionType.LookRightOfLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionLookRightOfLastKnownRotationY;
-            m_actionAttachDelegates[(int)EActionType.LookRightOfLastKnownRotationY] = m_actionsConditions.ChaseActions.AttachLookAroundLastKnownRotationY;
-            m_actionCancelDelegates[(int)EActionType.LookRightOfLastKnownRotationY] = m_actionsConditions.ChaseActions.CancelLookAroundLastKnownRotationY;
+            m_actionDelegates[(int)EActionType.Chase_LookRightOftLastKnownRotationY] = m_actionsConditions.ChaseActions.ActionLookRightOfLastKnownRotationY;
+            m_actionAttachDelegates[(int)EActionType.Chase_LookRightOftLastKnownRotationY] = m_actionsConditions.ChaseActions.AttachLookAroundLastKnownRotationY;
+            m_actionCancelDelegates[(int)EActionType.Chase_LookRightOftLastKnownRotationY] = m_actionsConditions.ChaseActions.CancelLookAroundLastKnownRotationY;
 
-            m_actionDelegates[(int)EActionType.Combat] = m_actionsConditions.ChaseActions.ActionCombat;
+            m_actionDelegates[(int)EActionType.Chase_Combat] = m_actionsConditions.ChaseActions.ActionCombat;
 
-            m_actionDelegates[(int)EActionType.UnsheathMelee] = m_actionsConditions.ChaseActions.ActionUnsheathMelee;
-            m_actionDelegates[(int)EActionType.SheathMelee] = m_actionsConditions.ChaseActions.ActionSheathMelee;
-            m_actionDelegates[(int)EActionType.ClearHidingSpots] = m_actionsConditions.ChaseActions.ActionClearHidingSpots;
-            m_actionDelegates[(int)EActionType.CollectHidingSpots] = m_actionsConditions.ChaseActions.ActionCollectHidingSpots;
-            m_actionDelegates[(int)EActionType.ChooseHidingSpot] = m_actionsConditions.ChaseActions.ActionChooseHidingSpot;
-            m_actionDelegates[(int)EActionType.MoveToHidingSpot] = m_actionsConditions.ChaseActions.ActionMoveToHidingSpot;
-            m_actionDelegates[(int)EActionType.InspectHidingSpot] = m_actionsConditions.ChaseActions.ActionInspectHidingSpot;
-            m_actionCancelDelegates[(int)EActionType.InspectHidingSpot] = m_actionsConditions.ChaseActions.CancelInspectHidingSpot;
+            m_actionDelegates[(int)EActionType.Chase_UnsheathMelee] = m_actionsConditions.ChaseActions.ActionUnsheathMelee;
+            m_actionDelegates[(int)EActionType.Chase_SheathMelee] = m_actionsConditions.ChaseActions.ActionSheathMelee;
+            m_actionDelegates[(int)EActionType.Chase_ClearHidingSpots] = m_actionsConditions.ChaseActions.ActionClearHidingSpots;
+            m_actionDelegates[(int)EActionType.Chase_CollectHidingSpots] = m_actionsConditions.ChaseActions.ActionCollectHidingSpots;
+            m_actionDelegates[(int)EActionType.Chase_ChooseHidingSpot] = m_actionsConditions.ChaseActions.ActionChooseHidingSpot;
+            m_actionDelegates[(int)EActionType.Chase_MoveToHidingSpot] = m_actionsConditions.ChaseActions.ActionMoveToHidingSpot;
+            m_actionDelegates[(int)EActionType.Chase_InspectHidingSpot] = m_actionsConditions.ChaseActions.ActionInspectHidingSpot;
+            m_actionCancelDelegates[(int)EActionType.Chase_InspectHidingSpot] = m_actionsConditions.ChaseActions.CancelInspectHidingSpot;
 
-            m_actionDelegates[(int)EActionType.UnsheathRanged] = m_actionsConditions.RangedCombatActions.ActionUnsheathRanged;
-            m_actionCancelDelegates[(int)EActionType.UnsheathRanged] = m_actionsConditions.RangedCombatActions.CancelUnsheathRanged;
+            m_actionDelegates[(int)EActionType.RangedCombat_UnsheathRanged] = m_actionsConditions.RangedCombatActions.ActionUnsheathRanged;
+            m_actionCancelDelegates[(int)EActionType.RangedCombat_UnsheathRanged] = m_actionsConditions.RangedCombatActions.CancelUnsheathRanged;
 
-            m_actionDelegates[(int)EActionType.AimWithRanged] = m_actionsConditions.RangedCombatActions.ActionAimWithRanged;
-            m_actionAttachDelegates[(int)EActionType.AimWithRanged] = m_actionsConditions.RangedCombatActions.AttachAimWithRanged;
-            m_actionCancelDelegates[(int)EActionType.AimWithRanged] = m_actionsConditions.RangedCombatActions.CancelAimWithRanged;
+            m_actionDelegates[(int)EActionType.RangedCombat_AimWithRanged] = m_actionsConditions.RangedCombatActions.ActionAimWithRanged;
+            m_actionAttachDelegates[(int)EActionType.RangedCombat_AimWithRanged] = m_actionsConditions.RangedCombatActions.AttachAimWithRanged;
+            m_actionCancelDelegates[(int)EActionType.RangedCombat_AimWithRanged] = m_actionsConditions.RangedCombatActions.CancelAimWithRanged;
 
-            m_actionDelegates[(int)EActionType.ShootWithRanged] = m_actionsConditions.RangedCombatActions.ActionShootWithRanged;
+            m_actionDelegates[(int)EActionType.RangedCombat_ShootWithRanged] = m_actionsConditions.RangedCombatActions.ActionShootWithRanged;
 
-            m_actionDelegates[(int)EActionType.ThrowDagger] = m_actionsConditions.RangedCombatActions.ActionThrowDagger;
+            m_actionDelegates[(int)EActionType.RangedCombat_ThrowDagger] = m_actionsConditions.RangedCombatActions.ActionThrowDagger;
 
-            m_actionDelegates[(int)EActionType.Strafe] = m_actionsConditions.RangedCombatActions.ActionStrafe;
+            m_actionDelegates[(int)EActionType.RangedCombat_Strafe] = m_actionsConditions.RangedCombatActions.ActionStrafe;
 
             // The ReactOnTargetActions actions set here only the main delegate. The conditionals
             // that read their timers and playback are bound at the end of
             // CreateConditionalDelegates.
-            m_actionDelegates[(int)EActionType.ActionUpdatePushDelay] = m_actionsConditions.ReactOnTargetActions.ActionUpdatePushDelay;
-            m_actionDelegates[(int)EActionType.ActionStartApproachTimer] = m_actionsConditions.ReactOnTargetActions.ActionStartApproachTimer;
-            m_actionDelegates[(int)EActionType.ActionApproachTargetForPush] = m_actionsConditions.ReactOnTargetActions.ActionApproachTargetForPush;
-            m_actionDelegates[(int)EActionType.ActionPush] = m_actionsConditions.ReactOnTargetActions.ActionPush;
-            m_actionDelegates[(int)EActionType.ActionDismiss] = m_actionsConditions.ReactOnTargetActions.ActionDismiss;
-            m_actionDelegates[(int)EActionType.ActionStareAtTarget] = m_actionsConditions.ReactOnTargetActions.ActionStareAtTarget;
-            m_actionDelegates[(int)EActionType.ActionRestartWaitAfterStare] = m_actionsConditions.ReactOnTargetActions.ActionRestartWaitAfterStare;
+            m_actionDelegates[(int)EActionType.React_UpdatePushDelay] = m_actionsConditions.ReactOnTargetActions.ActionUpdatePushDelay;
+            m_actionDelegates[(int)EActionType.React_StartApproachTimer] = m_actionsConditions.ReactOnTargetActions.ActionStartApproachTimer;
+            m_actionDelegates[(int)EActionType.React_ApproachTargetForPush] = m_actionsConditions.ReactOnTargetActions.ActionApproachTargetForPush;
+            m_actionDelegates[(int)EActionType.React_Push] = m_actionsConditions.ReactOnTargetActions.ActionPush;
+            m_actionDelegates[(int)EActionType.React_Dismiss] = m_actionsConditions.ReactOnTargetActions.ActionDismiss;
+            m_actionDelegates[(int)EActionType.React_StareAtTarget] = m_actionsConditions.ReactOnTargetActions.ActionStareAtTarget;
+            m_actionDelegates[(int)EActionType.React_RestartWaitAfterStare] = m_actionsConditions.ReactOnTargetActions.ActionRestartWaitAfterStare;
 
-            m_actionDelegates[(int)EActionType.ActionSweetMusicLureReaction] = m_actionsConditions.SidetrackedActions.ActionSweetMusicLureReaction;
-            m_actionDelegates[(int)EActionType.ActionApproachTargetSweetMusic] = m_actionsConditions.SidetrackedActions.ActionApproachTargetSweetMusic;
+            m_actionDelegates[(int)EActionType.Sidetracked_SweetMusicLureReaction] = m_actionsConditions.SidetrackedActions.ActionSweetMusicLureReaction;
+            m_actionDelegates[(int)EActionType.Sidetracked_ApproachTargetSweetMusic] = m_actionsConditions.SidetrackedActions.ActionApproachTargetSweetMusic;
 
-            m_actionDelegates[(int)EActionType.ActionJackInTheBoxReaction] = m_actionsConditions.SidetrackedActions.ActionJackInTheBoxReaction;
-            m_actionDelegates[(int)EActionType.ActionApproachTargetJackInTheBox] = m_actionsConditions.SidetrackedActions.ActionApproachTargetJackInTheBox;
-            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetJackInTheBox] = m_actionsConditions.SidetrackedActions.AttachApproachTargetJackInTheBox;
+            m_actionDelegates[(int)EActionType.Sidetracked_JackInTheBoxLureReaction] = m_actionsConditions.SidetrackedActions.ActionJackInTheBoxReaction;
+            m_actionDelegates[(int)EActionType.Sidetracked_ApproachTargetJackInTheBox] = m_actionsConditions.SidetrackedActions.ActionApproachTargetJackInTheBox;
+            m_actionAttachDelegates[(int)EActionType.Sidetracked_ApproachTargetJackInTheBox] = m_actionsConditions.SidetrackedActions.AttachApproachTargetJackInTheBox;
 
-            m_actionDelegates[(int)EActionType.ActionApproachTargetSeduced] = m_actionsConditions.SidetrackedActions.ActionApproachTargetSeduced;
-            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetSeduced] = m_actionsConditions.SidetrackedActions.AttachApproachTargetSeduced;
-            m_actionDelegates[(int)EActionType.ActionIdleAtTargetSeduced] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetSeduced;
-            m_actionCancelDelegates[(int)EActionType.ActionIdleAtTargetSeduced] = m_actionsConditions.SidetrackedActions.CancelIdleAtTargetSeduced;
+            m_actionDelegates[(int)EActionType.Sidetracked_ApproachTargetSeduced] = m_actionsConditions.SidetrackedActions.ActionApproachTargetSeduced;
+            m_actionAttachDelegates[(int)EActionType.Sidetracked_ApproachTargetSeduced] = m_actionsConditions.SidetrackedActions.AttachApproachTargetSeduced;
+            m_actionDelegates[(int)EActionType.Sidetracked_IdleAtTargetSeduced] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetSeduced;
+            m_actionCancelDelegates[(int)EActionType.Sidetracked_IdleAtTargetSeduced] = m_actionsConditions.SidetrackedActions.CancelIdleAtTargetSeduced;
 
-            m_actionDelegates[(int)EActionType.ActionApproachTargetGreedy] = m_actionsConditions.SidetrackedActions.ActionApproachTargetGreedy;
-            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetGreedy] = m_actionsConditions.SidetrackedActions.AttachApproachTargetGreedy;
-            m_actionDelegates[(int)EActionType.ActionIdleAtTargetGreedy] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetGreedy;
+            m_actionDelegates[(int)EActionType.Sidetracked_ApproachTargetGreedy] = m_actionsConditions.SidetrackedActions.ActionApproachTargetGreedy;
+            m_actionAttachDelegates[(int)EActionType.Sidetracked_ApproachTargetGreedy] = m_actionsConditions.SidetrackedActions.AttachApproachTargetGreedy;
+            m_actionDelegates[(int)EActionType.Sidetracked_IdleAtTargetGreedy] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetGreedy;
 
-            m_actionDelegates[(int)EActionType.ActionApproachTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.ActionApproachTargetStickyBombPanic;
-            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.AttachApproachTargetStickyBombPanic;
-            m_actionDelegates[(int)EActionType.ActionIdleAtTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetStickyBombPanic;
+            m_actionDelegates[(int)EActionType.Sidetracked_ApproachTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.ActionApproachTargetStickyBombPanic;
+            m_actionAttachDelegates[(int)EActionType.Sidetracked_ApproachTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.AttachApproachTargetStickyBombPanic;
+            m_actionDelegates[(int)EActionType.Sidetracked_IdleAtTargetStickyBombPanic] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetStickyBombPanic;
 
-            m_actionDelegates[(int)EActionType.ActionShoutAtEscortee] = m_actionsConditions.SidetrackedActions.ActionShoutAtEscortee;
-            m_actionDelegates[(int)EActionType.ActionApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.ActionApproachTargetThreatVictim;
-            m_actionAttachDelegates[(int)EActionType.ActionApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.AttachApproachTargetThreatVictim;
-            m_actionCancelDelegates[(int)EActionType.ActionApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.CancelApproachTargetThreatVictim;
+            m_actionDelegates[(int)EActionType.Sidetracked_ShoutAtEscortee] = m_actionsConditions.SidetrackedActions.ActionShoutAtEscortee;
+            m_actionDelegates[(int)EActionType.Sidetracked_ApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.ActionApproachTargetThreatVictim;
+            m_actionAttachDelegates[(int)EActionType.Sidetracked_ApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.AttachApproachTargetThreatVictim;
+            m_actionCancelDelegates[(int)EActionType.Sidetracked_ApproachTargetThreatVictim] = m_actionsConditions.SidetrackedActions.CancelApproachTargetThreatVictim;
             // Assignment order within a slot does not matter. Each array is written independently.
-            m_actionAttachDelegates[(int)EActionType.ActionIdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.AttachIdleAtTargetThreatVictim;
-            m_actionDelegates[(int)EActionType.ActionIdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetThreatVictim;
-            m_actionCancelDelegates[(int)EActionType.ActionIdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.CancelIdleAtTargetThreatVictim;
-            m_actionDelegates[(int)EActionType.ActionKillEscortee] = m_actionsConditions.SidetrackedActions.ActionKillEscortee;
-            m_actionDelegates[(int)EActionType.ActionKillCaptive] = m_actionsConditions.SidetrackedActions.ActionKillCaptive;
-            m_actionDelegates[(int)EActionType.ActionRegisterVictimDead] = m_actionsConditions.SidetrackedActions.ActionRegisterVictimDead;
-            m_actionDelegates[(int)EActionType.ActionEndThreatening] = m_actionsConditions.SidetrackedActions.ActionEndThreatening;
+            m_actionAttachDelegates[(int)EActionType.Sidetracked_IdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.AttachIdleAtTargetThreatVictim;
+            m_actionDelegates[(int)EActionType.Sidetracked_IdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.ActionIdleAtTargetThreatVictim;
+            m_actionCancelDelegates[(int)EActionType.Sidetracked_IdleAtTargetThreatVictim] = m_actionsConditions.SidetrackedActions.CancelIdleAtTargetThreatVictim;
+            m_actionDelegates[(int)EActionType.Sidetracked_ActionKillEscortee] = m_actionsConditions.SidetrackedActions.ActionKillEscortee;
+            m_actionDelegates[(int)EActionType.Sidetracked_ActionKillCaptive] = m_actionsConditions.SidetrackedActions.ActionKillCaptive;
+            m_actionDelegates[(int)EActionType.Sidetracked_RegisterVictimDead] = m_actionsConditions.SidetrackedActions.ActionRegisterVictimDead;
+            m_actionDelegates[(int)EActionType.Sidetracked_EndThreatening] = m_actionsConditions.SidetrackedActions.ActionEndThreatening;
 
-            m_actionDelegates[(int)EActionType.ActionApproachMissionAlertedTarget] = m_actionsConditions.MissionActions.ActionApproachMissionAlertedTarget;
-            m_actionAttachDelegates[(int)EActionType.ActionApproachMissionAlertedTarget] = m_actionsConditions.MissionActions.AttachApproachMissionAlertedTarget;
+            m_actionDelegates[(int)EActionType.Mission_ApproachMissionAlertedTarget] = m_actionsConditions.MissionActions.ActionApproachMissionAlertedTarget;
+            m_actionAttachDelegates[(int)EActionType.Mission_ApproachMissionAlertedTarget] = m_actionsConditions.MissionActions.AttachApproachMissionAlertedTarget;
 
-            m_actionDelegates[(int)EActionType.ActionCrowdFlee] = m_actionsConditions.FleeActions.ActionCrowdFlee;
-            m_actionAttachDelegates[(int)EActionType.ActionCrowdFlee] = m_actionsConditions.FleeActions.AttachCrowdFlee;
-            m_actionCancelDelegates[(int)EActionType.ActionCrowdFlee] = m_actionsConditions.FleeActions.CancelCrowdFlee;
+            m_actionDelegates[(int)EActionType.Flee_Flee] = m_actionsConditions.FleeActions.ActionCrowdFlee;
+            m_actionAttachDelegates[(int)EActionType.Flee_Flee] = m_actionsConditions.FleeActions.AttachCrowdFlee;
+            m_actionCancelDelegates[(int)EActionType.Flee_Flee] = m_actionsConditions.FleeActions.CancelCrowdFlee;
 
-            m_actionDelegates[(int)EActionType.ActionEnemyFleeFromCombat] = m_actionsConditions.FleeActions.ActionEnemyFleeFromCombat;
-            m_actionDelegates[(int)EActionType.ActionEnemyWait] = m_actionsConditions.FleeActions.ActionEnemyWait;
-            m_actionDelegates[(int)EActionType.ActionAlarmNearGuards] = m_actionsConditions.FleeActions.ActionAlarmNearGuards;
+            m_actionDelegates[(int)EActionType.Flee_EnemyFleeFromCombat] = m_actionsConditions.FleeActions.ActionEnemyFleeFromCombat;
+            m_actionDelegates[(int)EActionType.Flee_EnemyWait] = m_actionsConditions.FleeActions.ActionEnemyWait;
+            m_actionDelegates[(int)EActionType.Flee_AlarmNearGuards] = m_actionsConditions.FleeActions.ActionAlarmNearGuards;
 
             // The delegate names here drop the Action prefix that the enum names keep. Binding
             // goes by the enum member, not by matching names.
-            m_actionDelegates[(int)EActionType.ActionSeduceWalk] = m_actionsConditions.CourtesanActions.SeduceWalk;
-            m_actionCancelDelegates[(int)EActionType.ActionSeduceWalk] = m_actionsConditions.CourtesanActions.CancelSeduceWalk;
-            m_actionDelegates[(int)EActionType.ActionSeduceGuards] = m_actionsConditions.CourtesanActions.SeduceGuards;
-            m_actionCancelDelegates[(int)EActionType.ActionSeduceGuards] = m_actionsConditions.CourtesanActions.CancelSeduceGuards;
+            m_actionDelegates[(int)EActionType.Courtesan_SeduceWalk] = m_actionsConditions.CourtesanActions.SeduceWalk;
+            m_actionCancelDelegates[(int)EActionType.Courtesan_SeduceWalk] = m_actionsConditions.CourtesanActions.CancelSeduceWalk;
+            m_actionDelegates[(int)EActionType.Courtesan_SeduceGuards] = m_actionsConditions.CourtesanActions.SeduceGuards;
+            m_actionCancelDelegates[(int)EActionType.Courtesan_SeduceGuards] = m_actionsConditions.CourtesanActions.CancelSeduceGuards;
 
-            m_actionDelegates[(int)EActionType.ActionRestartAlarmedActivity] = m_actionsConditions.MiscActions.ActionRestartAlarmedActivity;
+            m_actionDelegates[(int)EActionType.Misc_RestartAlarmedActivity] = m_actionsConditions.MiscActions.ActionRestartAlarmedActivity;
 
-            m_actionDelegates[(int)EActionType.ActionUpdateLastKnownPosition] = m_actionsConditions.MiscActions.ActionUpdateLastKnownPosition;
+            m_actionDelegates[(int)EActionType.Misc_UpdateLastKnownPosition] = m_actionsConditions.MiscActions.ActionUpdateLastKnownPosition;
 
-            m_actionDelegates[(int)EActionType.ActionPlayerShouldExitHidingSpot] = m_actionsConditions.MiscActions.ActionPlayerShouldExitHidingSpot;
-            m_actionDelegates[(int)EActionType.ActionGetExecutedOnGround] = m_actionsConditions.MiscActions.ActionGetExecutedOnGround;
+            m_actionDelegates[(int)EActionType.Misc_PlayerShouldExitHidingSpot] = m_actionsConditions.MiscActions.ActionPlayerShouldExitHidingSpot;
+            m_actionDelegates[(int)EActionType.Misc_GetExecutedOnGround] = m_actionsConditions.MiscActions.ActionGetExecutedOnGround;
         }
 
         private void CreateActionParameterizedDelegates()
@@ -523,17 +523,17 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
 
             // Each delegate here must be able to read the parameter type ParameterHelper assigns
             // to the same enum member. For example, MayIKill is given FleeReasonParameters there.
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.MayIKill] = m_actionsConditions.FleeActions.ActionUpdateFleeSpeed;
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.JumpToState] = m_actionsConditions.FleeActions.ActionUpdateFleeTimer;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Flee_UpdateFleeSpeed] = m_actionsConditions.FleeActions.ActionUpdateFleeSpeed;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Flee_UpdateFleeTimer] = m_actionsConditions.FleeActions.ActionUpdateFleeTimer;
 
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.SetCharacterAwareness] = m_actionsConditions.MiscActions.ActionSetCharacterAwareness;
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.UpdateNotoriety] = m_actionsConditions.MiscActions.ActionIncreaseToNotoriety;
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.SetDisguise] = m_actionsConditions.MiscActions.ActionSetDisguised;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Misc_SetCharacterAwareness] = m_actionsConditions.MiscActions.ActionSetCharacterAwareness;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Misc_IncreaseToNotoriety] = m_actionsConditions.MiscActions.ActionIncreaseToNotoriety;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Misc_SetDisguised] = m_actionsConditions.MiscActions.ActionSetDisguised;
             // Idle is the only parameterized action with an attach delegate.
-            m_actionParameterizedAttachDelegates[(int)EActionParameterizedType.Idle] = m_actionsConditions.MiscActions.AttachIdle;
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.Idle] = m_actionsConditions.MiscActions.ActionIdle;
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.Melee] = m_actionsConditions.MiscActions.ActionGetKilled;
-            m_actionParameterizedDelegates[(int)EActionParameterizedType.Turn] = m_actionsConditions.MiscActions.ActionTurn;
+            m_actionParameterizedAttachDelegates[(int)EActionParameterizedType.Misc_Idle] = m_actionsConditions.MiscActions.AttachIdle;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Misc_Idle] = m_actionsConditions.MiscActions.ActionIdle;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Misc_GetKilled] = m_actionsConditions.MiscActions.ActionGetKilled;
+            m_actionParameterizedDelegates[(int)EActionParameterizedType.Misc_Turn] = m_actionsConditions.MiscActions.ActionTurn;
         }
 
         private void CreateConditionalDelegates()
@@ -547,96 +547,96 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
             // lookup returns null.
             if (m_knowledge.CommonKnowledge != null)
             {
-                m_conditionalDelegates[(int)EConditionalType.IsAttached] = m_knowledge.CommonKnowledge.IsAttached;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsAttached] = m_knowledge.CommonKnowledge.IsAttached;
 
-                m_conditionalDelegates[(int)EConditionalType.CanActCommon] = m_knowledge.CommonKnowledge.CanActCommon;
-                m_conditionalDelegates[(int)EConditionalType.IsDisguised] = m_knowledge.CommonKnowledge.IsDisguised;
-                m_conditionalDelegates[(int)EConditionalType.IsEnemy] = m_knowledge.CommonKnowledge.IsEnemy;
-                m_conditionalDelegates[(int)EConditionalType.IsDead] = m_knowledge.CommonKnowledge.IsDead;
-                m_conditionalDelegates[(int)EConditionalType.IsUnconscious] = m_knowledge.CommonKnowledge.IsUnconscious;
-                m_conditionalDelegates[(int)EConditionalType.IsInNormalCondition] = m_knowledge.CommonKnowledge.IsInNormalCondition;
-                m_conditionalDelegates[(int)EConditionalType.IsJackBoxed] = m_knowledge.CommonKnowledge.IsJackBoxed;
-                m_conditionalDelegates[(int)EConditionalType.IsSeducing] = m_knowledge.CommonKnowledge.IsSeducing;
-                m_conditionalDelegates[(int)EConditionalType.IsSeduced] = m_knowledge.CommonKnowledge.IsSeduced;
-                m_conditionalDelegates[(int)EConditionalType.IsGreedy] = m_knowledge.CommonKnowledge.IsGreedy;
-                m_conditionalDelegates[(int)EConditionalType.IsConfused] = m_knowledge.CommonKnowledge.IsConfused;
-                m_conditionalDelegates[(int)EConditionalType.IsLuredBySweetMusic] = m_knowledge.CommonKnowledge.IsLuredBySweetMusic;
-                m_conditionalDelegates[(int)EConditionalType.IsStickyBombPaniced] = m_knowledge.CommonKnowledge.IsStickyBombPaniced;
-                m_conditionalDelegates[(int)EConditionalType.IsThreateningVictim] = m_knowledge.CommonKnowledge.IsThreateningVictim;
-                m_conditionalDelegates[(int)EConditionalType.IsVictimThreatened] = m_knowledge.CommonKnowledge.IsVictimThreatened;
-                m_conditionalDelegates[(int)EConditionalType.IsFleeingFromCombat] = m_knowledge.CommonKnowledge.IsFleeingFromCombat;
-                m_conditionalDelegates[(int)EConditionalType.IsFleeingFromCombatViral] = m_knowledge.CommonKnowledge.IsFleeingFromCombatViral;
-                m_conditionalDelegates[(int)EConditionalType.IsWalkingFromCombat] = m_knowledge.CommonKnowledge.IsWalkingFromCombat;
-                m_conditionalDelegates[(int)EConditionalType.IsCaptured] = m_knowledge.CommonKnowledge.IsCaptured;
-                m_conditionalDelegates[(int)EConditionalType.IsFleeingFromCapture] = m_knowledge.CommonKnowledge.IsFleeingFromCapture;
-                m_conditionalDelegates[(int)EConditionalType.IsSilenced] = m_knowledge.CommonKnowledge.IsSilenced;
-                m_conditionalDelegates[(int)EConditionalType.IsApproachedToBeAssasinated] = m_knowledge.CommonKnowledge.IsApproachedToBeAssasinated;
-                m_conditionalDelegates[(int)EConditionalType.AwarenessLow] = m_knowledge.CommonKnowledge.AwarenessLow;
-                m_conditionalDelegates[(int)EConditionalType.AwarenessHigh] = m_knowledge.CommonKnowledge.AwarenessHigh;
-                m_conditionalDelegates[(int)EConditionalType.Alarmed] = m_knowledge.CommonKnowledge.Alarmed;
-                m_conditionalDelegates[(int)EConditionalType.TargetExposedInClosedRange] = m_knowledge.CommonKnowledge.TargetExposedInClosedRange;
+                m_conditionalDelegates[(int)EConditionalType.Common_CanActCommon] = m_knowledge.CommonKnowledge.CanActCommon;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsDisguised] = m_knowledge.CommonKnowledge.IsDisguised;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsEnemy] = m_knowledge.CommonKnowledge.IsEnemy;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsDead] = m_knowledge.CommonKnowledge.IsDead;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsUnconscious] = m_knowledge.CommonKnowledge.IsUnconscious;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsInNormalCondition] = m_knowledge.CommonKnowledge.IsInNormalCondition;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsJackBoxed] = m_knowledge.CommonKnowledge.IsJackBoxed;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsSeducing] = m_knowledge.CommonKnowledge.IsSeducing;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsSeduced] = m_knowledge.CommonKnowledge.IsSeduced;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsGreedy] = m_knowledge.CommonKnowledge.IsGreedy;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsConfused] = m_knowledge.CommonKnowledge.IsConfused;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsLuredBySweetMusic] = m_knowledge.CommonKnowledge.IsLuredBySweetMusic;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsStickyBombPaniced] = m_knowledge.CommonKnowledge.IsStickyBombPaniced;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsThreateningVictim] = m_knowledge.CommonKnowledge.IsThreateningVictim;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsVictimThreatened] = m_knowledge.CommonKnowledge.IsVictimThreatened;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsFleeingFromCombat] = m_knowledge.CommonKnowledge.IsFleeingFromCombat;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsFleeingFromCombatViral] = m_knowledge.CommonKnowledge.IsFleeingFromCombatViral;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsWalkingFromCombat] = m_knowledge.CommonKnowledge.IsWalkingFromCombat;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsCaptured] = m_knowledge.CommonKnowledge.IsCaptured;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsFleeingFromCapture] = m_knowledge.CommonKnowledge.IsFleeingFromCapture;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsSilenced] = m_knowledge.CommonKnowledge.IsSilenced;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsApproachedToBeAssassinated] = m_knowledge.CommonKnowledge.IsApproachedToBeAssasinated;
+                m_conditionalDelegates[(int)EConditionalType.Common_AwarenessLow] = m_knowledge.CommonKnowledge.AwarenessLow;
+                m_conditionalDelegates[(int)EConditionalType.Common_AwarnessHigh] = m_knowledge.CommonKnowledge.AwarenessHigh;
+                m_conditionalDelegates[(int)EConditionalType.Common_Alarmed] = m_knowledge.CommonKnowledge.Alarmed;
+                m_conditionalDelegates[(int)EConditionalType.Common_TargetExposedInClosedRange] = m_knowledge.CommonKnowledge.TargetExposedInClosedRange;
 
-                m_conditionalDelegates[(int)EConditionalType.IsWithinExtendedRangeOfPatrolPosition] = m_knowledge.CommonKnowledge.IsWithinExtendedRangeOfPatrolPosition;
-                m_conditionalDelegates[(int)EConditionalType.IsInCameraLOS] = m_knowledge.CommonKnowledge.IsInCameraLOS;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsWithinExtendedRangeOfPatrolPosition] = m_knowledge.CommonKnowledge.IsWithinExtendedRangeOfPatrolPosition;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsInCameraLOS] = m_knowledge.CommonKnowledge.IsInCameraLOS;
 
                 // MISSIONS
-                m_conditionalDelegates[(int)EConditionalType.IsVictimAttacked] = m_knowledge.CommonKnowledge.IsVictimAttacked;
-                m_conditionalDelegates[(int)EConditionalType.IsThreateningFinalized] = m_knowledge.CommonKnowledge.IsThreateningFinalized;
-                m_conditionalDelegates[(int)EConditionalType.IsVictimHit] = m_knowledge.CommonKnowledge.IsVictimHit;
-                m_conditionalDelegates[(int)EConditionalType.HasArrivedAtVictim] = m_knowledge.CommonKnowledge.HasArrivedAtVictim;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsVictimAttacked] = m_knowledge.CommonKnowledge.IsVictimAttacked;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsThreateningFinalized] = m_knowledge.CommonKnowledge.IsThreateningFinalized;
+                m_conditionalDelegates[(int)EConditionalType.Common_IsVictimHit] = m_knowledge.CommonKnowledge.IsVictimHit;
+                m_conditionalDelegates[(int)EConditionalType.Common_HasArrivedAtVictim] = m_knowledge.CommonKnowledge.HasArrivedAtVictim;
             }
 
             if (m_knowledge.CombatKnowledge != null)
             {
-                m_conditionalDelegates[(int)EConditionalType.CombatActive] = m_knowledge.CombatKnowledge.CombatActive;
+                m_conditionalDelegates[(int)EConditionalType.Combat_Active] = m_knowledge.CombatKnowledge.CombatActive;
 
-                m_conditionalDelegates[(int)EConditionalType.InCombat] = m_knowledge.CombatKnowledge.InCombat;
-                m_conditionalDelegates[(int)EConditionalType.HasRangedWeapon] = m_knowledge.CombatKnowledge.HasRangedWeapon;
-                m_conditionalDelegates[(int)EConditionalType.HasBow] = m_knowledge.CombatKnowledge.HasBow;
-                m_conditionalDelegates[(int)EConditionalType.HasCrossbow] = m_knowledge.CombatKnowledge.HasCrossbow;
-                m_conditionalDelegates[(int)EConditionalType.IsRangedSheathed] = m_knowledge.CombatKnowledge.IsRangedSheathed;
-                m_conditionalDelegates[(int)EConditionalType.MeleeWeaponUnsheathedChoosen] = m_knowledge.CombatKnowledge.MeleeWeaponUnsheathedChoosen;
+                m_conditionalDelegates[(int)EConditionalType.Combat_InCombat] = m_knowledge.CombatKnowledge.InCombat;
+                m_conditionalDelegates[(int)EConditionalType.Combat_HasRangedWeapon] = m_knowledge.CombatKnowledge.HasRangedWeapon;
+                m_conditionalDelegates[(int)EConditionalType.Combat_HasBow] = m_knowledge.CombatKnowledge.HasBow;
+                m_conditionalDelegates[(int)EConditionalType.Combat_HasCrossbow] = m_knowledge.CombatKnowledge.HasCrossbow;
+                m_conditionalDelegates[(int)EConditionalType.Combat_IsRangedSheathed] = m_knowledge.CombatKnowledge.IsRangedSheathed;
+                m_conditionalDelegates[(int)EConditionalType.Combat_MeleeWeaponUnsheathedChoosen] = m_knowledge.CombatKnowledge.MeleeWeaponUnsheathedChoosen;
 
-                m_conditionalDelegates[(int)EConditionalType.DidSeeBombExplosion] = m_knowledge.CombatKnowledge.DidSeeBombExplosion;
-                m_conditionalDelegates[(int)EConditionalType.ConflictCountBelowCap] = m_knowledge.CombatKnowledge.ConflictCountBelowCap;
+                m_conditionalDelegates[(int)EConditionalType.Combat_DidSeeBombExplosion] = m_knowledge.CombatKnowledge.DidSeeBombExplosion;
+                m_conditionalDelegates[(int)EConditionalType.Combat_ConflictCountBelowCap] = m_knowledge.CombatKnowledge.ConflictCountBelowCap;
             }
             // Target conditionals are bound to TargetKnowledge and follow the same guard.
             if (m_knowledge.TargetKnowledge != null)
             {
-                m_conditionalDelegates[(int)EConditionalType.TargetInAlertedOrExposed] = m_knowledge.TargetKnowledge.TargetInAlertedOrExposed;
-                m_conditionalDelegates[(int)EConditionalType.TargetInAlerted] = m_knowledge.TargetKnowledge.TargetInAlerted;
-                m_conditionalDelegates[(int)EConditionalType.TargetChasedByEnemies] = m_knowledge.TargetKnowledge.TargetChasedByEnemies;
-                m_conditionalDelegates[(int)EConditionalType.TargetHidingInObject] = m_knowledge.TargetKnowledge.TargetHidingInObject;
-                m_conditionalDelegates[(int)EConditionalType.TargetHiding] = m_knowledge.TargetKnowledge.TargetHiding;
-                m_conditionalDelegates[(int)EConditionalType.TargetRunning] = m_knowledge.TargetKnowledge.TargetRunning;
-                m_conditionalDelegates[(int)EConditionalType.TargetInDisguise] = m_knowledge.TargetKnowledge.TargetInDisguise;
-                m_conditionalDelegates[(int)EConditionalType.TargetInRestrictedArea] = m_knowledge.TargetKnowledge.TargetInRestrictedArea;
-                m_conditionalDelegates[(int)EConditionalType.TargetDead] = m_knowledge.TargetKnowledge.TargetDead;
-                m_conditionalDelegates[(int)EConditionalType.TargetAttackable] = m_knowledge.TargetKnowledge.TargetAttackable;
-                m_conditionalDelegates[(int)EConditionalType.TargetIsPerformingStrikingAssasination] = m_knowledge.TargetKnowledge.TargetIsPerformingStrikingAssasination;
-                m_conditionalDelegates[(int)EConditionalType.IsTargetInCombatDistance] = m_knowledge.TargetKnowledge.IsTargetInCombatDistance;
-                m_conditionalDelegates[(int)EConditionalType.TargetEagleVisionIsActive] = m_knowledge.TargetKnowledge.TargetEagleVisionIsActive;
-                m_conditionalDelegates[(int)EConditionalType.TargetInRangeNotHiding] = m_knowledge.TargetKnowledge.TargetInRangeNotHiding;
+                m_conditionalDelegates[(int)EConditionalType.Target_InAlertedOrExposed] = m_knowledge.TargetKnowledge.TargetInAlertedOrExposed;
+                m_conditionalDelegates[(int)EConditionalType.Target_InAlerted] = m_knowledge.TargetKnowledge.TargetInAlerted;
+                m_conditionalDelegates[(int)EConditionalType.Target_ChasedByEnemies] = m_knowledge.TargetKnowledge.TargetChasedByEnemies;
+                m_conditionalDelegates[(int)EConditionalType.Target_HidingInObject] = m_knowledge.TargetKnowledge.TargetHidingInObject;
+                m_conditionalDelegates[(int)EConditionalType.Target_Hiding] = m_knowledge.TargetKnowledge.TargetHiding;
+                m_conditionalDelegates[(int)EConditionalType.Target_Running] = m_knowledge.TargetKnowledge.TargetRunning;
+                m_conditionalDelegates[(int)EConditionalType.Target_InDisguise] = m_knowledge.TargetKnowledge.TargetInDisguise;
+                m_conditionalDelegates[(int)EConditionalType.Target_InRestrictedArea] = m_knowledge.TargetKnowledge.TargetInRestrictedArea;
+                m_conditionalDelegates[(int)EConditionalType.Target_Dead] = m_knowledge.TargetKnowledge.TargetDead;
+                m_conditionalDelegates[(int)EConditionalType.Target_Attackable] = m_knowledge.TargetKnowledge.TargetAttackable;
+                m_conditionalDelegates[(int)EConditionalType.Target_IsPerformingStrikingAssasination] = m_knowledge.TargetKnowledge.TargetIsPerformingStrikingAssasination;
+                m_conditionalDelegates[(int)EConditionalType.Target_IsInCombatDistance] = m_knowledge.TargetKnowledge.IsTargetInCombatDistance;
+                m_conditionalDelegates[(int)EConditionalType.Target_EagleVisionIsActive] = m_knowledge.TargetKnowledge.TargetEagleVisionIsActive;
+                m_conditionalDelegates[(int)EConditionalType.Target_InRangeNotHiding] = m_knowledge.TargetKnowledge.TargetInRangeNotHiding;
             }
 
             // These conditionals come from ActionsContainer and are not guarded. A null
             // sub-container here throws during construction.
-            m_conditionalDelegates[(int)EConditionalType.IsPushOrTurnPlaying] = m_actionsConditions.ReactOnTargetActions.IsPushOrTurnPlaying;
-            m_conditionalDelegates[(int)EConditionalType.IsDismissOrTurnPlaying] = m_actionsConditions.ReactOnTargetActions.IsDismissOrTurnPlaying;
-            m_conditionalDelegates[(int)EConditionalType.IsPushDelayFinished] = m_actionsConditions.ReactOnTargetActions.IsPushDelayFinished;
-            m_conditionalDelegates[(int)EConditionalType.IsPushApproachFinished] = m_actionsConditions.ReactOnTargetActions.IsPushApproachFinished;
-            m_conditionalDelegates[(int)EConditionalType.IsDismissCooldownRunning] = m_actionsConditions.ReactOnTargetActions.IsDismissCooldownRunning;
-            m_conditionalDelegates[(int)EConditionalType.IsWaitAfterStareRunning] = m_actionsConditions.ReactOnTargetActions.IsWaitAfterStareRunning;
+            m_conditionalDelegates[(int)EConditionalType.React_IsPushOrTurnPlaying] = m_actionsConditions.ReactOnTargetActions.IsPushOrTurnPlaying;
+            m_conditionalDelegates[(int)EConditionalType.React_IsDismissOrTurnPlaying] = m_actionsConditions.ReactOnTargetActions.IsDismissOrTurnPlaying;
+            m_conditionalDelegates[(int)EConditionalType.React_IsPushDelayFinished] = m_actionsConditions.ReactOnTargetActions.IsPushDelayFinished;
+            m_conditionalDelegates[(int)EConditionalType.React_IsPushApproachFinished] = m_actionsConditions.ReactOnTargetActions.IsPushApproachFinished;
+            m_conditionalDelegates[(int)EConditionalType.React_IsDismissCooldownRunning] = m_actionsConditions.ReactOnTargetActions.IsDismissCooldownRunning;
+            m_conditionalDelegates[(int)EConditionalType.React_IsWaitAfterStareRunning] = m_actionsConditions.ReactOnTargetActions.IsWaitAfterStareRunning;
 
-            m_conditionalDelegates[(int)EConditionalType.IsFleeTimerRunning] = m_actionsConditions.FleeActions.IsFleeTimerRunning;
+            m_conditionalDelegates[(int)EConditionalType.Flee_IsFleeTimerRunning] = m_actionsConditions.FleeActions.IsFleeTimerRunning;
 
-            m_conditionalDelegates[(int)EConditionalType.ConditionKeepChargingIsRunning] = m_actionsConditions.RangedCombatActions.ConditionKeepChargingIsRunning;
-            m_conditionalDelegates[(int)EConditionalType.ConditionChargingIsFinished] = m_actionsConditions.RangedCombatActions.ConditionChargingIsFinished;
-            m_conditionalDelegates[(int)EConditionalType.ConditionChargingIsRunning] = m_actionsConditions.RangedCombatActions.ConditionChargingIsRunning;
+            m_conditionalDelegates[(int)EConditionalType.RangedCombat_KeepChargingIsRunning] = m_actionsConditions.RangedCombatActions.ConditionKeepChargingIsRunning;
+            m_conditionalDelegates[(int)EConditionalType.RangedCombat_ChargingIsFinished] = m_actionsConditions.RangedCombatActions.ConditionChargingIsFinished;
+            m_conditionalDelegates[(int)EConditionalType.RangedCombat_ChargingIsRunning] = m_actionsConditions.RangedCombatActions.ConditionChargingIsRunning;
 
-            m_conditionalDelegates[(int)EConditionalType.ConditionHasHidingSpotsCollected] = m_actionsConditions.ChaseActions.ConditionHasHidingSpotsCollected;
-            m_conditionalDelegates[(int)EConditionalType.ConditionInspectionAtRouseTime] = m_actionsConditions.ChaseActions.ConditionInspectionAtRouseTime;
-            m_conditionalDelegates[(int)EConditionalType.ConditionInspectionRouseForced] = m_actionsConditions.ChaseActions.ConditionInspectionRouseForced;
+            m_conditionalDelegates[(int)EConditionalType.Chase_HasHidingSpotsCollected] = m_actionsConditions.ChaseActions.ConditionHasHidingSpotsCollected;
+            m_conditionalDelegates[(int)EConditionalType.Chase_InspectionAtRouseTime] = m_actionsConditions.ChaseActions.ConditionInspectionAtRouseTime;
+            m_conditionalDelegates[(int)EConditionalType.Chase_InspectionRouseForced] = m_actionsConditions.ChaseActions.ConditionInspectionRouseForced;
         }
 
         private void CreateConditionalParameterizedDelegates()
@@ -649,20 +649,20 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
             // enum index, e.g. InteractionState uses StateMachineParameters.
             if (m_knowledge.CommonKnowledge != null)
             {
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.InteractionState] = m_knowledge.CommonKnowledge.IsInInteractionCharacterMainState;
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.IsVictim] = m_knowledge.CommonKnowledge.IsVictimType;
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.CanBeConfronted] = m_knowledge.CommonKnowledge.IsApproachedByAssassin;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Common_IsInInteractionCharacterMainState] = m_knowledge.CommonKnowledge.IsInInteractionCharacterMainState;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Common_IsVictimType] = m_knowledge.CommonKnowledge.IsVictimType;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Common_IsApproachedByAssassin] = m_knowledge.CommonKnowledge.IsApproachedByAssassin;
             }
 
             // WithinRange, DistanceToMe and MainState read DetectionRangeParameters,
             // DistanceParameters and StateMachineParameters, matched through the same index.
             if (m_knowledge.TargetKnowledge != null)
             {
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.AnimationTask] = m_knowledge.TargetKnowledge.TargetPlayingTask;
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.MaxAngleCheck] = m_knowledge.TargetKnowledge.TargetMaxAngleVertical;
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.WithinRange] = m_knowledge.TargetKnowledge.IsTargetInParameterRange;
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.DistanceToMe] = m_knowledge.TargetKnowledge.IsTargetInParameterDistance;
-                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.MainState] = m_knowledge.TargetKnowledge.IsTargetInParameterMainState;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Target_PlayingTask] = m_knowledge.TargetKnowledge.TargetPlayingTask;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Target_MaxAngleVertical] = m_knowledge.TargetKnowledge.TargetMaxAngleVertical;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Target_InParameterRange] = m_knowledge.TargetKnowledge.IsTargetInParameterRange;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Target_InParameterDistance] = m_knowledge.TargetKnowledge.IsTargetInParameterDistance;
+                m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Target_InParameterMainState] = m_knowledge.TargetKnowledge.IsTargetInParameterMainState;
             }
         }
 
