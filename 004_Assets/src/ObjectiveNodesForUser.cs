@@ -9,7 +9,6 @@ using Assets.Scripts.UI.Localization;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
-using Mission = Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Audio;
 using static Assets.Scripts.Mission.UI.InfoEvent;
 using Assets.Scripts.Network.Missions.Mission.Data;
@@ -144,9 +143,9 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     {
         switch (_tracker)
         {
-            case EObjectiveProgress.Fulfilled:
-            case EObjectiveProgress.InRange:
-            case EObjectiveProgress.InProgress:
+            case EObjectiveProgress.Succeeded_EObjectiveProgress:
+            case EObjectiveProgress.InRange_EObjectiveProgress:
+            case EObjectiveProgress.InProgress_EObjectiveProgress:
                 {
                     return true;
                 }
@@ -165,23 +164,23 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     {
         switch (_tracker)
         {
-            case EObjectiveProgress.NotStarted:
+            case EObjectiveProgress.NotStarted_EObjectiveProgress:
                 {
                     return Mission.EProgressState.NotStarted;
                 }
-            case EObjectiveProgress.Fulfilled:
+            case EObjectiveProgress.Succeeded_EObjectiveProgress:
                 {
                     return Mission.EProgressState.Fulfilled;
                 }
-            case EObjectiveProgress.Failed:
+            case EObjectiveProgress.Failed_EObjectiveProgress:
                 {
                     return Mission.EProgressState.Failed;
                 }
-            case EObjectiveProgress.InRange:
+            case EObjectiveProgress.InRange_EObjectiveProgress:
                 {
                     return Mission.EProgressState.InRange;
                 }
-            case EObjectiveProgress.InProgress:
+            case EObjectiveProgress.InProgress_EObjectiveProgress:
                 {
                     return Mission.EProgressState.InProgress;
                 }
@@ -199,15 +198,15 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     {
         switch (_initialResult)
         {
-            case EObjectiveResult.Undefined:
+            case EObjectiveResult.Undefined_EObjectiveResult:
                 {
                     return Mission.EObjectiveResult.Undefined;
                 }
-            case EObjectiveResult.Fulfilled:
+            case EObjectiveResult.Succeeded_EObjectiveResult:
                 {
                     return Mission.EObjectiveResult.Fulfilled;
                 }
-            case EObjectiveResult.Failed:
+            case EObjectiveResult.Failed_EObjectiveResult:
                 {
                     return Mission.EObjectiveResult.Failed;
                 }
@@ -399,8 +398,8 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
         private float m_lastTimeUsed;
         private bool m_isVisible;
 
-        public EEffectSpawnerSoundType SoundTypeIn = EEffectSpawnerSoundType.ObjectiveRevealGround;
-        public EEffectSpawnerSoundType SoundTypeOut = EEffectSpawnerSoundType.ObjectiveReinitializeGround;
+        public EEffectSpawnerSoundType SoundTypeIn = EEffectSpawnerSoundType.Ground_EEffectSpawnerSoundType;
+        public EEffectSpawnerSoundType SoundTypeOut = EEffectSpawnerSoundType.GroundRemove_EEffectSpawnerSoundType;
 
         public Bounds MeshBoundsInner { get; set; }
 
@@ -643,11 +642,11 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
     {
         switch (_soundType)
         {
-            case EEffectSpawnerSoundType.ObjectiveRevealObject:
+            case EEffectSpawnerSoundType.Object_EEffectSpawnerSoundType:
                 AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_animus_tutorial_item_appear);
                 break;
-            case EEffectSpawnerSoundType.ObjectiveRevealGround:
-            case EEffectSpawnerSoundType.ObjectiveReinitializeGround:
+            case EEffectSpawnerSoundType.Ground_EEffectSpawnerSoundType:
+            case EEffectSpawnerSoundType.GroundRemove_EEffectSpawnerSoundType:
                 AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_animus_tutorial_ground_appear);
                 break;
         }
