@@ -125,12 +125,12 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
 
                 // Both maps must be assigned in this constructor because they are static readonly.
                 ParameterMap = new BBDictionary<int, string[]> {
-                                                                {(int)EBehaviorType.ActionParameterized, m_actionParameters},
+                                                                {(int)EBehaviorType.BehaviorActionParameterized, m_actionParameters},
                                                                 {(int)EBehaviorType.ConditionalParameterized, m_conditionalParameters}
                                                                };
                 DelegateMap = new BBDictionary<int, string[]> {
-                                                               {(int)EBehaviorType.Action, Enum.GetNames(typeof(EActionType))},
-                                                               {(int)EBehaviorType.ActionParameterized, Enum.GetNames(typeof(EActionParameterizedType))},
+                                                               {(int)EBehaviorType.BehaviorAction, Enum.GetNames(typeof(EActionType))},
+                                                               {(int)EBehaviorType.BehaviorActionParameterized, Enum.GetNames(typeof(EActionParameterizedType))},
                                                                {(int)EBehaviorType.Conditional, Enum.GetNames(typeof(EConditionalType))},
                                                                {(int)EBehaviorType.ConditionalParameterized, Enum.GetNames(typeof(EConditionalParameterizedType))}
                                                               };
@@ -225,7 +225,7 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
         /// </summary>
         public IParameterContainer CreateActionParameterContainer(int _index)
         {
-            string[] actionParameters = ParameterHelper.ParameterMap[(int)EBehaviorType.ActionParameterized];
+            string[] actionParameters = ParameterHelper.ParameterMap[(int)EBehaviorType.BehaviorActionParameterized];
             return CreateParameterContainer(actionParameters[_index]);
         }
 
