@@ -188,7 +188,7 @@ namespace Assets.Scripts.Mission.AI.Actions
             {
                 var enemyMainStateMachine = npc.EnemyCharacterStateMachines.EnemyMain;
                 if (enemyMainStateMachine.CurrentStateType == EStateType.EnemyMain_Chasing &&
-                    enemyMainStateMachine.ScheduledStateType == EStateType.None)
+                    enemyMainStateMachine.ScheduledStateType == EStateType.Invalid)
                     EnemyHelper.EnterRoaming(npc);
             }
         }

@@ -645,7 +645,7 @@
 					
 					if(hasZeroHealth || ShouldFallDown(climbingHitCount, targetAsPlayer))
 					{
-						var cancelType =  hasZeroHealth ? ParcourCancelEvent.ECancelType.Death : ParcourCancelEvent.ECancelType.Fall;
+						var cancelType =  hasZeroHealth ? ParcourCancelEvent.ECancelType.Die : ParcourCancelEvent.ECancelType.Hit;
 						Messenger.Instance.Broadcast(new ParcourCancelEvent(targetAsPlayer.Id, cancelType), SendMode.NoListenerRequired);
 					}
 
