@@ -11,7 +11,7 @@ namespace AcierProtocol
     /// <summary>
     /// A new array: the items of _array (none when null), then _item.
     /// </summary>
-    public static T[] Add<T>(this T[] _array, T _item)
+    public static T[] Add<T>(T[] _array, T _item)
     {
       T[] result = new T[(_array == null ? 0 : _array.Length) + 1];
       if (_array != null)

@@ -1,7 +1,5 @@
-using Assets.Scripts.Database;
 using Assets.Scripts.Mission;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Types;
 using AcierProtocol;
 using SolraDor;
