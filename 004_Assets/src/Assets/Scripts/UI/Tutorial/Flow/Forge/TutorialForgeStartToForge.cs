@@ -100,7 +100,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Forge
 
 		public override String				GetDescription()
 		{
-			return TutorialHelper.ExchangeCurrencyInString(6931, EResourceType.GameCurrency);
+			return TutorialHelper.ExchangeCurrencyInString(6931, EResourceType.SoftCurrency);
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.HeroicMode
 
 		protected override EShopCategory	GetShopCategory()
 		{
-			return EShopCategory.SpecialMissions;
+			return EShopCategory.Shopcat_Heroic;
 		}
 
 		public override Int32	GetHeaderText()
