@@ -14,6 +14,7 @@ using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 using AnimationController = Assets.Scripts.Mission.Logic.AnimationController;
+using Component = UnityEngine.Component;
 
 namespace Assets.Scripts.Mission.Logic
 {

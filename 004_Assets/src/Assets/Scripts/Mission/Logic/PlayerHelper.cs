@@ -12,6 +12,7 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.System;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 using System;
 using System.Linq;
 using SolraDor.Messenger;

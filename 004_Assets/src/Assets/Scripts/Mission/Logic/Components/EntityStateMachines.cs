@@ -8,7 +8,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 	/// </summary>
 	public class HirelingCharacterStateMachines : AssassinCharacterStateMachines, IHirelingMainCarrier
 	{
-    public HirelingCharacterStateMachines(Entities.IEntity _entity)
+    public HirelingCharacterStateMachines(IEntity _entity)
       : base(_entity)
     {
       HirelingMain = AddStateMachine(new HirelingMain((Entities.HirelingCharacter)_entity));
@@ -27,7 +27,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
   public class PlayerCharacterStateMachines : AssassinCharacterStateMachines, IPlayerAlertlevelCarrier, IPlayerVisionCarrier
   {
-    public PlayerCharacterStateMachines(Entities.IEntity _entity)
+    public PlayerCharacterStateMachines(IEntity _entity)
       : base(_entity)
     {
       PlayerVision = AddStateMachine(new PlayerVision((Entities.PlayerCharacter)_entity));
@@ -53,7 +53,7 @@ namespace Assets.Scripts.Mission.Logic.Components
   /// </summary>
   public class EnemyCharacterStateMachines : CharacterStateMachines, ICharacterAwarenessCarrier, ICharacterConditionCarrier, ICharacterDrawWeaponCarrier, ICharacterDrawMeleeWeaponCarrier, ICharacterDrawRangedWeaponCarrier, ICharacterVitalityCarrier, IEnemyMainCarrier
   {
-    public EnemyCharacterStateMachines(Entities.IEntity _entity)
+    public EnemyCharacterStateMachines(IEntity _entity)
       : base(_entity)
     {
       CharacterCondition = AddStateMachine(new CharacterCondition((Entities.Character)_entity));
@@ -125,7 +125,7 @@ namespace Assets.Scripts.Mission.Logic.Components
     
   public class InteractableObjectStateMachines : StateMachines, IObjectInteractionCarrier
   {
-    public InteractableObjectStateMachines(Entities.IEntity _entity)
+    public InteractableObjectStateMachines(IEntity _entity)
       : base(_entity)
     {
       ObjectInteraction = AddStateMachine(new ObjectInteraction((Entities.InteractableObject)_entity));
@@ -136,7 +136,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
   public class ProjectileStateMachines : StateMachines, IProjectileFlightCarrier
   {
-    public ProjectileStateMachines(Entities.IEntity _entity) : base(_entity)
+    public ProjectileStateMachines(IEntity _entity) : base(_entity)
     {
       ProjectileFlight = AddStateMachine(new ProjectileFlight((Entities.Projectile)_entity));
     }
@@ -146,7 +146,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
   public class PatrolStateMachines : StateMachines, IPatrolSeduceCarrier
   {
-    public PatrolStateMachines(Entities.IEntity _entity)
+    public PatrolStateMachines(IEntity _entity)
       : base(_entity)
     {
       PatrolSeduce = AddStateMachine(new PatrolSeduce((Entities.Patrol)_entity));

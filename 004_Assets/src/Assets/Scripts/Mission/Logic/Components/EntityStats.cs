@@ -24,7 +24,7 @@ namespace Assets.Scripts.Mission.Logic.Components
     /// </summary>
     public bool ExplicitStatsAreDirty { get; private set; }
 
-    protected EntityStats(Entities.IEntity _entity, IStatsHelper[] _helpers) 
+    protected EntityStats(IEntity _entity, IStatsHelper[] _helpers) 
       : base(_entity)
     {
       m_StatValueCollection = new StatValueCollection(_helpers, StatValueCollection.EType.Instance, this);

@@ -21,7 +21,7 @@ namespace Assets.Scripts.Mission.Logic.Components
     /// </summary>
     private float m_trackingTime = 1.5f;
 
-    public EntityTracking(Entities.IEntity _entity)
+    public EntityTracking(IEntity _entity)
       : base(_entity)
     {
       IsActive = true;

@@ -10,6 +10,7 @@ using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.Entities;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 using Assets.Scripts.Mission.Logic.RuleSystem;
 using Assets.Scripts.Mission.Motion;
 using Assets.Scripts.Mission.Selection;

@@ -24,7 +24,6 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
     using EPatrolType = AcierProtocol.EPatrolType;
 
     using EStatType = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;
-    using EStateType = Assets.Scripts.Mission.Logic.StateMachines.EStateType;
 
     /// <summary>
     /// Behaviour state machine controlling the courtesans.

@@ -1,7 +1,7 @@
 using System;
 using static Assets.Scripts.Mission.Definitions.BuffData;
 using Assets.Scripts.Mission.UI.LogicInterface;
-using StatTypes = Assets.Scripts.Mission.Definitions.BuffData.StatTypes;
+using StatTypes = Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.Mission.Logic.Stats

@@ -1,7 +1,7 @@
 using static Assets.Scripts.Mission.Definitions.BuffData;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using System;
-using StatTypes = Assets.Scripts.Mission.Definitions.BuffData.StatTypes;
+using StatTypes = Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 namespace Assets.Scripts.Mission.Logic.Stats
 {
