@@ -14,7 +14,7 @@ namespace Assets.Scripts.Mission.Definitions
     using Assets.Scripts.UI.State;
     using Assets.Scripts.UI.Types;
     using Assets.Scripts.UI.Utils.Extensions;
-    using Database;
+    using global::Database;
     using SharedBaseLib.Core;
     using SharedBaseLib.Serialization;
     using SharedBaseLib.System;
@@ -43,7 +43,7 @@ namespace Assets.Scripts.Mission.Definitions
             }
         }
 
-        [Database.Database("AvatarDefinition")]
+        [global::Database.Database("AvatarDefinition")]
         public class AvatarDefinition : CharacterData.CharacterDefinition, IAvatarDefinition, CharacterData.ICharacterDefinition, Data.IDefinition, DataWithStats.IDefinitionWithStats, EntityData.IEntityDefinition, IRulesCollectionCarrier, IReadonlyStatValueCollection
         {
             private EntityTypes.EType m_EntityType;

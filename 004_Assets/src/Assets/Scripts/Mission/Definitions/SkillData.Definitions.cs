@@ -11,9 +11,9 @@ namespace Assets.Scripts.Mission.Definitions
     using AssetBundleInfo = AssetBundleData.AssetBundleInfo;
     using SharedBaseLib.Serialization;
     using SolraDor.Utils;
-    using LocaKey = Database.LocaKey;
-    using UnityResource = Database.UnityResource;
-    using Database;
+    using LocaKey = global::Database.LocaKey;
+    using UnityResource = global::Database.UnityResource;
+    using global::Database;
 
     public partial class SkillData : Singleton<SkillData>
     {

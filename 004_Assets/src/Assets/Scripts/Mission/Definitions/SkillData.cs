@@ -16,10 +16,10 @@ namespace Assets.Scripts.Mission.Definitions
     using SharedBaseLib.Core;
     using SharedBaseLib.Serialization;
 
-    using GameID =  Database.GameID;
-    using UnityResource = Database.UnityResource;
-    using DBEntry = Database.DBEntry;
-    using LocaKey = Database.LocaKey;
+    using GameID =  global::Database.GameID;
+    using UnityResource = global::Database.UnityResource;
+    using DBEntry = global::Database.DBEntry;
+    using LocaKey = global::Database.LocaKey;
 
     // Description: Definition of skills, monolytical for all skills.
     public partial class SkillData : Singleton<SkillData>

@@ -6,7 +6,7 @@ namespace Assets.Scripts.Mission.Definitions
     using Assets.Scripts.Mission.Logic.Entities;
     using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
     using Assets.Scripts.Mission.Logic.Stats;
-    using Database;
+    using global::Database;
     using SharedBaseLib.Core;
     using SharedBaseLib.Serialization;
     using System;

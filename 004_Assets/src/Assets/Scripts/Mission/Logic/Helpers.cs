@@ -13,7 +13,7 @@ using SharedBaseLib.Core;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using AnimationController = Assets.Scripts.Mission.Logic.AnimationController;
+using AnimationController = global::AnimationController;
 using Component = UnityEngine.Component;
 
 namespace Assets.Scripts.Mission.Logic

@@ -1,5 +1,6 @@
 using System;
 using static Assets.Scripts.Mission.Definitions.ProjectileData;
+using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;

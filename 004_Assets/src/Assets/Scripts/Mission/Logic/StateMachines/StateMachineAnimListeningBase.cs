@@ -8,7 +8,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 	/// Runs a callback once when an animation task on TargetLayer exits, or when the awaited
 	/// animator event arrives on that layer, whichever happens first.
 	/// </summary>
-	public abstract class StateMachineAnimListeningBase<T, TThis> : StateMachineUnityComponentListeningBase<T, TThis>, IAnimatorEventListener, IStateMachineAnimListening<T>
+	public abstract class StateMachineAnimListeningBase<T, TThis> : StateMachineUnityComponentListeningBase<T, TThis>, IAnimatorEventListener, IStateMachineAnimListening
 		where T : IGameEntity, IStateMachinesCarrier
 			where TThis : StateMachineBase<T, TThis>
 	{

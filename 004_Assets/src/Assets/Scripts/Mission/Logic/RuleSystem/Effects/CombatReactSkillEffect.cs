@@ -18,7 +18,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         /// <summary>
         /// Condition defaults to Inactive.
         /// </summary>
-        public CombatReactSkillEffect( IRule _owner, AnimatorEventType _animatorEvent, bool _allowReact, EAnimAllowed _reactAnimType, EStateType _condition = EStateType.Inactive)
+        public CombatReactSkillEffect( IRule _owner, AnimatorEventType _animatorEvent, bool _allowReact, EAnimAllowed _reactAnimType, EStateType _condition = EStateType.Invalid)
             : base( EEffectType.CombatReactSkill, _owner, ETargetSource.Payload )
         {
             AnimatorEvent = _animatorEvent;
