@@ -5,6 +5,7 @@ using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils.Extensions;
 
 namespace Assets.Scripts.UI.State.MissionManager {
+    using Mission = AcierProtocol.Mission;
 
     /// <summary>
     /// Tracks the selected campaign or contract mission. Whether campaign or contract is active

@@ -64,12 +64,12 @@ public class EventShopBannerTemplate
     private Assets.Scripts.UI.Localization.StringId m_title1X2LocaKey;
     private Assets.Scripts.UI.Localization.StringId m_subTitle1X1LocaKey;
     private Assets.Scripts.UI.Localization.StringId m_subTitle1X2LocaKey;
-    private Database.GameID m_background1X1GameId;
+    private GameID m_background1X1GameId;
     /// <summary>
     /// No event property sets this. Only the 1x2 lookup in ValidateLinkedBackgroundsAndColors fills
     /// it, and it stays Invalid when nothing is found.
     /// </summary>
-    private Database.GameID m_background1X2GameId;
+    private GameID m_background1X2GameId;
 
     public EventShopBannerTemplate() { }
 
@@ -145,7 +145,7 @@ public class EventShopBannerTemplate
     /// </summary>
     /// <returns>The background game identifier.</returns>
     /// <param name="_type">Type.</param>
-    public Database.GameID GetBackgroundGameId(Assets.Scripts.UI.Utils.Extensions.EBannerType _type)
+    public GameID GetBackgroundGameId(Assets.Scripts.UI.Utils.Extensions.EBannerType _type)
     {
         // The 1x2 background can be Invalid even when a 1x1 one exists, since it is found by name
         // in a global table.
