@@ -47,7 +47,7 @@ namespace Assets.Scripts.Database
             CancelLocaKey = new LocaKey();
             Image = new UnityResource(_assetBundleInfo);
 
-            RedirectScreen = ScreenManager.EScreenID.Invalid;
+            RedirectScreen = EScreenID.Invalid;
         }
 
         public bool Enabled { get; set; }
@@ -64,7 +64,7 @@ namespace Assets.Scripts.Database
         public UnityResource Image { get; set; }
         public string Banner { get; set; }
         public string AcceptSpriteName { get; set; }
-        public ScreenManager.EScreenID RedirectScreen { get; set; }
+        public EScreenID RedirectScreen { get; set; }
         public string RedirectItem { get; set; }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace Assets.Scripts.Database
             AcceptSpriteName = _s.SerializeString("AcceptSpriteName", AcceptSpriteName);
 
             RedirectScreen =
-                (ScreenManager.EScreenID)
-                    _s.SerializeEnum("RedirectScreen", typeof (ScreenManager.EScreenID), (int) RedirectScreen);
+                (EScreenID)
+                    _s.SerializeEnum("RedirectScreen", typeof (EScreenID), (int) RedirectScreen);
 
             RedirectItem = _s.SerializeString("RedirectItem", RedirectItem);
         }
@@ -115,9 +115,9 @@ namespace Assets.Scripts.Database
             }
 
             // Skin layers are not available during tutorials. Hide CTA in that case.
-            if ((RedirectScreen == ScreenManager.EScreenID.AssassinSelection ||
-                RedirectScreen == ScreenManager.EScreenID.AssassinSkillTree ||
-                RedirectScreen == ScreenManager.EScreenID.InventoryScreen) &&
+            if ((RedirectScreen == EScreenID.AssassinSelection ||
+                RedirectScreen == EScreenID.AssassinSkillTree ||
+                RedirectScreen == EScreenID.InventoryScreen) &&
                 Assets.Scripts.UI.Utils.Extensions.UserProfileExtension.IsMysteryBoxOpen(Singleton<Assets.Scripts.UI.State.StateManager>.Instance.ProfileManager.Profile))
             {
                 // The skin-layer screens are held back while a mystery box is open. This returns
@@ -234,13 +234,13 @@ namespace Assets.Scripts.Database
         {
             // A shop redirect with a RedirectItem focuses that item instead of changing screen.
             // Invalid, the constructor default, does nothing.
-            if (RedirectScreen == ScreenManager.EScreenID.ShopScreen && !String.IsNullOrEmpty(RedirectItem))
+            if (RedirectScreen == EScreenID.ShopScreen && !String.IsNullOrEmpty(RedirectItem))
             {
                 var shopDetails = Singleton<UIScreenManager>.Instance.SceneData.ShopDetails;
                 var shopItem = shopDetails.CategoryRootNode.GetShopItemById(RedirectItem);
                 shopDetails.OpenAndSetFocusOnItem(shopItem, true);
             }
-            else if (RedirectScreen != ScreenManager.EScreenID.Invalid)
+            else if (RedirectScreen != EScreenID.Invalid)
             {
                 Singleton<UIScreenManager>.Instance.ChangeScreen(RedirectScreen, new UITweenHandle(null, null));
             }
