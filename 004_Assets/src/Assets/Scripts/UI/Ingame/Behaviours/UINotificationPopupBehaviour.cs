@@ -78,7 +78,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
             UpdateTexture(_texture, _type, _rank);
         }
 
-        public void ShowNotification(string _headerText, string _infoText, ETextureType _type, Database.UnityResource _texResource, int _calculatedAnimationTime, int _rank = 0)
+        public void ShowNotification(string _headerText, string _infoText, ETextureType _type, global::Database.UnityResource _texResource, int _calculatedAnimationTime, int _rank = 0)
         {
             m_textureType = _type;
 
@@ -270,7 +270,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
             OnHidden();
         }
         
-        private void OnTextureUpdated(Database.ItemDef _itemDef)
+        private void OnTextureUpdated(global::Database.ItemDef _itemDef)
         {
             // Both textures were hidden when loading began. Only the one matching the current type
             // is revealed.
@@ -337,7 +337,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
             }
         }
 
-        private IEnumerator UpdateNotificationTexture(Database.UnityResource _resource, ETextureType _type, int _rankIconIndex = 0)
+        private IEnumerator UpdateNotificationTexture(global::Database.UnityResource _resource, ETextureType _type, int _rankIconIndex = 0)
         {
             m_isWaitingForImageToLoad = true;
             m_normalTexture.gameObject.SetActive(false);

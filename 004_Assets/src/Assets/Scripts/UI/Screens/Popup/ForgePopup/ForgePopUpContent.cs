@@ -48,7 +48,7 @@ namespace Assets.Scripts.UI.Screens.Popup.ForgePopup
             public string Description { get; set; }
             public EMode Mode { get; set; }
             public Quality.EQuality Quality { get; set; }
-            public Database.GameID GUID { get; set; }
+            public global::Database.GameID GUID { get; set; }
             public InventoryElement Element { get; set; }
             public List<UiPopupResources.ResourceConfiguration> Cost { get; set; }
         }
@@ -131,8 +131,8 @@ namespace Assets.Scripts.UI.Screens.Popup.ForgePopup
 
                 // Quality is used as a list index, so EQuality values must match positions in
                 // ItemQualityDescriptions.
-                Database.GameID guid = UIDataMapper.Instance.ItemQualityDescriptions[(int)_data.Quality].ColorGUID;
-                Database.ColorDef colorDef = UIItemUtil.GetColorDefForColorGuid(guid);
+                global::Database.GameID guid = UIDataMapper.Instance.ItemQualityDescriptions[(int)_data.Quality].ColorGUID;
+                global::Database.ColorDef colorDef = UIItemUtil.GetColorDefForColorGuid(guid);
                 UIItemUtil.UpdateItemByColorDef(_data.GUID, colorDef.Color0, false, colorDef, m_outcomeTexture);
             }
         }
