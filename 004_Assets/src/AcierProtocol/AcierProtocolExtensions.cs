@@ -1,10 +1,9 @@
 using System;
-using System.Collections.Generic;
 
 namespace AcierProtocol
 {
   /// <summary>
-  /// The protocol's repeated fields are arrays: helpers to grow and search them.
+  /// The protocol's repeated fields are arrays: LorviVanExtensions' helpers, with a null array taken as empty.
   /// </summary>
   public static class AcierProtocolExtensions
   {
@@ -22,7 +21,7 @@ namespace AcierProtocol
 
     public static bool Contains<T>(T[] _array, T _item)
     {
-      return _array != null && Array.IndexOf(_array, _item) >= 0;
+      return _array != null && _array.Contains(_item);
     }
 
     /// <summary>
@@ -30,11 +29,7 @@ namespace AcierProtocol
     /// </summary>
     public static T Find<T>(T[] _array, Func<T, bool> _match)
     {
-      if (_array != null)
-        foreach (T item in _array)
-          if (_match(item))
-            return item;
-      return default(T);
+      return _array == null ? default(T) : _array.Find(x => _match(x));
     }
 
     /// <summary>
@@ -42,21 +37,12 @@ namespace AcierProtocol
     /// </summary>
     public static T First<T>(T[] _array, Func<T, bool> _match)
     {
-      if (_array != null)
-        foreach (T item in _array)
-          if (_match(item))
-            return item;
-      throw new InvalidOperationException("No element matches");
+      return (_array ?? new T[0]).First(x => _match(x));
     }
 
     public static T[] Where<T>(T[] _array, Func<T, bool> _match)
     {
-      var result = new List<T>();
-      if (_array != null)
-        foreach (T item in _array)
-          if (_match(item))
-            result.Add(item);
-      return result.ToArray();
+      return _array == null ? new T[0] : _array.Where(x => _match(x));
     }
   }
 }
