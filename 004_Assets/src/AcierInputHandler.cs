@@ -12,6 +12,7 @@ using Assets.Scripts.Mission.HUD;
 using SolraDor.Acier;
 using SolraDor;
 using SolraDor.Common;
+using LogicInterface = Assets.Scripts.Mission.UI.LogicInterface;
 
 public class AcierInputHandler : InputHandler {
   ////////////////////////////////////////////////////////////////////

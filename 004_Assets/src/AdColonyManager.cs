@@ -291,8 +291,8 @@ public class AdColonyManager
                      {
                          error = new ErrorState()
                          {
-                             ErrorCode = ErrorCode.CollectAdRewardsFailed,
-                             ErrorGroup = ErrorCategory.AdColony
+                             ErrorCode = ErrorCode.ADCOLONY_REWARDS_SERVER_CONSUMPTION_FAILED,
+                             ErrorGroup = ErrorCategory.ADCOLONY
                          };
                      }
 
@@ -323,8 +323,8 @@ public class AdColonyManager
              if(CollectRewardsFailedCallback != null)
                  CollectRewardsFailedCallback();
 
-             PopUpConfiguration popup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.AdColonyServerError,
-                 ErrorCategory.AdColony);
+             PopUpConfiguration popup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.ADCOLONY_V4VC_TRANSACTION_FAILED,
+                 ErrorCategory.ADCOLONY);
              Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popup);
          }
      }
@@ -418,7 +418,7 @@ public class AdColonyManager
              {
                  // This shows when the zone is registered with a type other than Interstitial or
                  // V4VC.
-                 PopUpConfiguration pc = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.AdColonyVideoNotCorrectlyRegisterId, ErrorCategory.AdColony);
+                 PopUpConfiguration pc = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.ADCOLONY_ZONE_UNAVAILABLE, ErrorCategory.ADCOLONY);
                  Singleton<UIScreenManager>.Instance.ShowPopUpScreen(pc);
              }
          }
@@ -442,8 +442,8 @@ public class AdColonyManager
             case NetworkReachability.NotReachable:
                 errorObject = new ErrorState()
                 {
-                    ErrorCode = AcierProtocol.ErrorCode.NoInternetConnection,
-                    ErrorGroup = ErrorCategory.Common
+                    ErrorCode = AcierProtocol.ErrorCode.NoNetworkConnection,
+                    ErrorGroup = ErrorCategory.Reachability
                 };
                 break;
             default:
@@ -549,7 +549,7 @@ public class AdColonyManager
  void OnAdWatchedFailed()
  {
      DeregisterToAdColonyCallbacks();
-     PopUpConfiguration popup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.CollectAdRewardsFailed, ErrorCategory.AdColony);
+     PopUpConfiguration popup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.ADCOLONY_REWARDS_SERVER_CONSUMPTION_FAILED, ErrorCategory.ADCOLONY);
      Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popup);
  }
  #endregion

@@ -65,7 +65,18 @@ public class AnimationController : MonoBehaviour, IAnimatorEventListener
         FrontLeft,
         FrontRight,
         BackLeft,
-        BackRight
+        BackRight,
+
+        // Other names the callers use for the same directions.
+        Invalid = Unknown,
+        Fwd = Front,
+        Bwd = Back,
+        North = Front,
+        South = Back,
+        StrafingF_L = FrontLeft,
+        StrafingF_R = FrontRight,
+        StrafingB_L = BackLeft,
+        StrafingB_R = BackRight,
     }
 
     [SerializeField]

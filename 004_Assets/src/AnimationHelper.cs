@@ -3,6 +3,7 @@ using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
+using Assets.Scripts.Mission.Logic.Combat;
 
 /// <summary>
 /// Static helpers that turn positions and angles into facing rotations, Direction labels and NPC
@@ -321,7 +322,7 @@ public class AnimationHelper
     /// across the clips blended on _layer. Example: weights 0.75 and 0.25 with starts 0.2 and 0.4
     /// give (0.15 + 0.1) / 1.0 = 0.25.
     /// </summary>
-    public static bool GetMatchTargetData(AnimationController _animController, out float _matchStart, out float _matchEnd, int _layer, int _eventInstance = 0)
+    public static bool GetMatchTargetData(AnimationController _animController, out float _matchStart, out float _matchEnd, int _layer = 0, int _eventInstance = 0)
     {
         _matchStart = 0;
         _matchEnd = 0;

@@ -125,7 +125,7 @@ public class AnimationStateApproachLink : AnimationStateBase, IAnimatorEventList
         {
             // Each frame, NextRotation is rotated by the part of the residual removed this frame,
             // and the remainder is kept. Sliding waits until TurnEnd.
-            var _correctedAngle = Damping.Damp(this.m_turnCorrectionAngle, 0f, damping: 0.2f, max: 1.0f);
+            var _correctedAngle = Damping.Damp(this.m_turnCorrectionAngle, 0f, _damping: 0.2f, _speed: 1.0f);
             this.AnimationController.NextRotation = Quaternion.Euler(0f, this.m_turnCorrectionAngle - _correctedAngle, 0f) * this.AnimationController.NextRotation;
             this.m_turnCorrectionAngle = _correctedAngle;
             return;

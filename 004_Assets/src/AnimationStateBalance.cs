@@ -187,7 +187,7 @@ public class AnimationStateBalance : AnimationStateBase, IAnimation, IParkourAni
     {
         var _currentLength = this.AnimationController.Animator.GetCurrentLinkLength();
         // The link-length parameter keeps easing toward the arc length even after finishing.
-        this.AnimationController.Animator.SetCurrentLinkLength(Damping.Damp(_currentLength, m_length, damping: 0.5f, max: 1.0f));
+        this.AnimationController.Animator.SetCurrentLinkLength(Damping.Damp(_currentLength, m_length, _damping: 0.5f, _speed: 1.0f));
 
         if (!IsFinished)
         {
@@ -230,7 +230,7 @@ public class AnimationStateBalance : AnimationStateBase, IAnimation, IParkourAni
 
             float currentSpeed = AnimationController.Animator.GetCurrentSpeed();
             float targetSpeed = AnimationController.GetSpeedFactor(AnimationController.ReferenceMovementSpeed);
-            currentSpeed = Damping.Damp(currentSpeed, targetSpeed, damping: 0.2f, max: 1.0f);
+            currentSpeed = Damping.Damp(currentSpeed, targetSpeed, _damping: 0.2f, _speed: 1.0f);
 
             AnimationController.Animator.SetCurrentSpeed(currentSpeed);
 

@@ -103,7 +103,7 @@ public abstract class AnimationStateBase : AutoUpdateablesCarrier, IAnimation
     }
     protected bool GetMatchTargetData(out float _matchStart, out float _matchEnd, int _layer)
     {
-        return this.AnimationController.GetMatchTargetData(out _matchStart,
+        return AnimationHelper.GetMatchTargetData(this.AnimationController, out _matchStart,
             out _matchEnd, _layer);
     }
 

@@ -6,6 +6,7 @@ using Assets.Scripts.Mission.Motion;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor.Messenger;
+using SolraDor.Utils.Extensions;
 
 
 /// <summary>

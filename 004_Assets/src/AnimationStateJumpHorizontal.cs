@@ -5,6 +5,7 @@ using Assets.Scripts.Mission.Motion;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor.Messenger;
+using SolraDor.Utils.Extensions;
 
 /// <summary>
 /// Jumps across a gap to the end point with no turn. The jump completes on MatchEnd or when the

@@ -129,7 +129,7 @@ public class AnimationStatePushTarget : AnimationStateBase, IAnimatorEventListen
         // targetAngle is the yaw toward the instigator as given by AngleZX, compared with the
         // entity's current yaw.
         Vector3 direction = instigator.Position - entity.Position;
-        float targetAngle = Extensions.AngleZX(direction);
+        float targetAngle = direction.AngleZX();
         float entityY = entity.Rotation.eulerAngles.y;
         float angle = Mathf.Abs(Mathf.DeltaAngle(targetAngle, entityY));
 

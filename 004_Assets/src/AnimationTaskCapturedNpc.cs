@@ -3,6 +3,7 @@ using Assets.Scripts.Engine;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
+using Helpers = Assets.Scripts.Engine.Helpers;
 
 /// <summary>
 /// Captured NPC kneeling in a random idle. Once released it stands up after a random delay, and it
@@ -64,7 +65,7 @@ public class AnimationTaskCapturedNpc: AnimationTaskBase
         base.OnUpdate();
 
         // Release is read from the patrol's Interaction_Triggered stat.
-        var isReleased = Helpers.Cast<NpcCharacter>(AnimationController.EntityId.Entity).Patrol.PatrolStats.Get_bool(Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType.Interaction_Triggered);
+        var isReleased = Assets.Scripts.Engine.Helpers.Cast<NpcCharacter>(AnimationController.EntityId.Entity).Patrol.PatrolStats.Get_bool(Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType.Interaction_Triggered);
         
         // The else-if chain advances at most one phase per update. Release, scheduling and standup
         // fall on separate frames.
@@ -77,10 +78,10 @@ public class AnimationTaskCapturedNpc: AnimationTaskBase
         {
             ScheduleStandupTriggered = true;
             // Standup time is the current time plus RandX(0,3).
-            StandupStartTime = Assets.Scripts.Mission.Logic.LogicMain.CurrentTime + Assets.Scripts.Mission.Logic.LogicMain.Random.RandX(0,3);
+            StandupStartTime = LogicMain.CurrentTime + LogicMain.Random.RandX(0,3);
         }
         else
-        if (StandupTriggered == false && ScheduleStandupTriggered && Assets.Scripts.Mission.Logic.LogicMain.CurrentTime > StandupStartTime)
+        if (StandupTriggered == false && ScheduleStandupTriggered && LogicMain.CurrentTime > StandupStartTime)
         {
             StandupTriggered = true;
             // The Neutral idle type is what leaves the kneel and leads to KneelStandup.

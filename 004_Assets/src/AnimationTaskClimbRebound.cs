@@ -122,6 +122,6 @@ public class AnimationTaskClimbRebound : AnimationTaskBase, IParkourAnimation, I
 		// Each frame the character faces into the wall and is held at TargetDistanceToWall from
 		// the wall point.
 		AnimationController.FaceDirection(-m_event.WallNormal);
-		AnimationController.KeepDistance(m_event.WallPoint, m_event.WallNormal, TargetDistanceToWall, _followSource: true);
+		AnimationController.KeepDistance(m_event.WallPoint, m_event.WallNormal, TargetDistanceToWall, _moveCloser: true);
 	}
 }

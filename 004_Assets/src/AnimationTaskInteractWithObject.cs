@@ -1,13 +1,16 @@
 using System;
 using AcierProtocol;
 using Assets.Scripts.Animation;
+using SolraDor.Utils.Extensions;
 using static Assets.Scripts.Engine.Helpers;
 using static Assets.Scripts.Mission.Logic.Components.InteractionLocators;
+using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Network.Missions.Mission.Enums;
 using StateMachineHashes =Assets.Scripts.Animation.AnimationStateMachineHashes;
 using UnityEngine;
 using Locator = Assets.Scripts.Mission.Logic.Components.InteractionLocators.Locator;
+using Assets.Scripts.Mission.Logic;
 
 // Interactable object is a chest or hiding spot or ...
 public class AnimationTaskInteractWithObject : AnimationTaskBase, IAnimatorEventListener

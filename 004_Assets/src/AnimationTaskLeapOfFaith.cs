@@ -227,7 +227,7 @@ public class AnimationTaskLeapOfFaith : AnimationTaskBase, IAnimatorEventListene
         float normalizedTime, normalizedDuration;
         eCurveName curveName = eCurveName.PROC_LINK_CUST_0;
 
-        bool success = AnimationHelper.GetMatchTargetData(AnimationController, out normalizedTime, out normalizedDuration, curveName, (int)eCurveName.PROC_LINK_CUST_0);
+        bool success = AnimationHelper.GetMatchTargetData(AnimationController, out normalizedTime, out normalizedDuration, (int)curveName, (int)eCurveName.PROC_LINK_CUST_0);
 
         AnimatorStateInfo info = AnimationController.Animator.GetCurrentAnimatorStateInfo(0);
 

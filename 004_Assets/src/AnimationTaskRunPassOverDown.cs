@@ -3,6 +3,7 @@ using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Motion;
 using UnityEngine;
+using SolraDor.Utils.Extensions;
 
 
 /// <summary>

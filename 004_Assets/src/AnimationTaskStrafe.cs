@@ -73,8 +73,8 @@ public class AnimationTaskStrafe : AnimationTaskBase
 
         // A direction within Approximately tolerance of (0, 0) counts as standing still. For
         // example, (0, 0) stops the agent, while (0, 0.5) keeps strafing.
-        bool isStrafing = !(m_directionX.Approximately(0f)
-            && m_directionZ.Approximately(0f));
+        bool isStrafing = !(SolraDor.MathHelper.Approximately(m_directionX, 0f)
+            && SolraDor.MathHelper.Approximately(m_directionZ, 0f));
 
         if (m_dirty)
         {
@@ -129,7 +129,7 @@ public class AnimationTaskStrafe : AnimationTaskBase
     /// </summary>
     private void OnUpdateDirection(float _direction, int _directionParamId, ref float _newDirection)
     {
-        if (!_direction.Approximately(AnimationController.Animator
+        if (!SolraDor.MathHelper.Approximately(_direction, AnimationController.Animator
             .GetFloat(_directionParamId)))
         {
             _newDirection = _direction;

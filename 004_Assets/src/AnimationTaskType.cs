@@ -103,5 +103,12 @@ public enum AnimationTaskType
 	/// Count equals the number of members before it, so it must stay last to work as a size or
 	/// bound.
 	/// </summary>
-	Count
+	Count,
+
+	// Names the AI uses for the tasks above: poking a hiding spot, hitting the escortee, shouting (dismiss).
+	NpcWaitingRouse = PokeIntoHaystack,
+	NpcWaitingRouseRooftopGarden = PokeIntoHaystack,
+	MeleeHit = HitEscortee,
+	Shout = Dismiss,
+	ShoutToKeyItemOwner = Dismiss,
 }

@@ -59,7 +59,11 @@ public enum AnimatorEventType
 	RooftopClothesEnter,
 	RooftopClothesExit,
 	RooftopClothesAssassination,
-	HaystackBounce
+	HaystackBounce,
+
+	// Names callers use: the projectile leaves the hand; the threat's blow lands (on the object it destroys).
+	Projectile = ProjectileStart,
+	StaticObjectDestroyed = Hit,
 }
 
 public interface IDetachableAnimatorEventListener : IAnimatorEventListener

@@ -8,6 +8,14 @@ public static class AssassinRendering
 {
 	private static bool s_outline = true;
 
+	/// <summary>
+	/// A new player is spawned: back to the defaults (outline on).
+	/// </summary>
+	public static void ResetStaticPrivates()
+	{
+		s_outline = true;
+	}
+
 	public static bool HasOutline()
 	{
 		return s_outline;

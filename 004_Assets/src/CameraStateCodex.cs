@@ -6,6 +6,7 @@ using Assets.Scripts.Mission.UI;
 using SolraDor.Utils;
 using UnityEngine;
 using Unity_Debug = UnityEngine.Debug;
+using SolraDor.Utils.Extensions;
 
 /// <summary>
 /// Camera state for codex.

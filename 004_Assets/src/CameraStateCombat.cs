@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using SolraDor.Utils;
 using UnityEngine;
+using Assets.Scripts.Mission.Logic.Combat;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 /// <summary>
 /// Combat camera: frames the player and the current target, and when a combatant is hidden behind

@@ -2,6 +2,8 @@ using Assets.Scripts.Mission.Camera;
 using SolraDor.Debug;
 using SolraDor.Utils;
 using UnityEngine;
+using Assets.Scripts.Mission.Logic.Combat;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 /// <summary>
 /// Combat camera variant that picks among four headings around the player's target. Each heading is

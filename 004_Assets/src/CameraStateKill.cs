@@ -1,5 +1,6 @@
 using Assets.Scripts.Mission.Logic;
 using UnityEngine;
+using Assets.Scripts.Mission.Logic.Combat;
 
 public class CameraStateKill : CameraStateScripted
 {

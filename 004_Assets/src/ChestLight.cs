@@ -33,27 +33,27 @@ public class ChestLight : MonoBehaviour
 	{
 		switch (_Quality)
 		{
-		case EQuality.mundane:
+		case EQuality.Mundane:
 			EffectColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_mundaneColor).Color0;
 			EffectLayers[4].SetActive(value: false);
 			EffectLayers[3].SetActive(value: false);
 			break;
-		case EQuality.common:
+		case EQuality.Common:
 			EffectColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_commonColor).Color0;
 			EffectLayers[4].SetActive(value: false);
 			EffectLayers[3].SetActive(value: false);
 			break;
-		case EQuality.uncommon:
+		case EQuality.Uncommon:
 			EffectColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_uncommonColor).Color0;
 			EffectLayers[4].SetActive(value: false);
 			EffectLayers[3].SetActive(value: false);
 			break;
-		case EQuality.rare:
+		case EQuality.Rare:
 			EffectColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_rareColor).Color0;
 			EffectLayers[4].SetActive(value: false);
 			EffectLayers[3].SetActive(value: true);
 			break;
-		case EQuality.perfect:
+		case EQuality.Perfect:
 			EffectColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_perfectColor).Color0;
 			EffectLayers[4].SetActive(value: true);
 			EffectLayers[3].SetActive(value: true);

@@ -3,6 +3,7 @@ using Assets.Scripts.Database;
 using Assets.Scripts.UI.Screens.CodexScreen;
 using Assets.Scripts.UI.State;
 using SolraDor.Utils;
+using ProfileManager = Assets.Scripts.UI.State.ProfileManager;
 
 public class CodexManager
 {

@@ -36,7 +36,7 @@ public class CriticalHealthEffect : MonoBehaviour
             if (m_lastAlpha < m_alpha && value < m_alpha)
             {
                 bool shouldPlayNormal = LogicMain.CurrentTime - m_criticalStart < SoundDampingDuration;
-                string soundtoPlay = (shouldPlayNormal) ? Singleton<AudioGameIds>.Instance.ac_sfx_ui_wounded : Singleton<AudioGameIds>.Instance.ac_sfx_ui_wounded_quiet;
+                Database.GameID soundtoPlay = (shouldPlayNormal) ? Singleton<AudioGameIds>.Instance.ac_sfx_ui_wounded : Singleton<AudioGameIds>.Instance.ac_sfx_ui_wounded_quiet;
                 AudioManager.Instance.Play(soundtoPlay);
             }
             m_lastAlpha = m_alpha;

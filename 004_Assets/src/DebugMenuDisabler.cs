@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -6,6 +7,7 @@ using SolraDor.Debug.UI;
 
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Components;
+using Assets.Scripts.Mission.Logic.Combat;
 
 
 public class DebugMenuDisabler : DebugMenuItem
@@ -294,7 +296,7 @@ public class DebugMenuDisabler : DebugMenuItem
         {
             if (light.type != LightType.Directional)
             {
-                Component.Destroy(light);
+                UnityEngine.Component.Destroy(light);
             }
             else
             {

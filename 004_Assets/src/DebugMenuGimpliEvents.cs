@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using AcierProtocol;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.ThemeManager;
+using EventManager = Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
 using SharedBaseLib.Core;
 using SolraDor.Debug.UI;
@@ -174,7 +175,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
                 var names = new List<string>();
                 var templateIndex = new List<int>();
                 for (int i = 0; i < eventTables.templates.Length; ++i) {
-                    if (eventTables.templates[i].type == EEventType.ADVERTISEMENT) {
+                    if (eventTables.templates[i].type == EEventType.Event_Shop_Ad_Banner) {
                         names.Add(eventTables.templates[i].name);
                         templateIndex.Add(i);
                     }
@@ -396,6 +397,20 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
     }
 
     /// <summary>
+    /// A date field with buttons that move it by a day or an hour.
+    /// </summary>
+    private void DrawIncDecTimeField(string _label, ref DateTime _value) {
+        GUILayout.BeginHorizontal();
+        GUILayout.Label(_label, m_lableStyle, GUILayout.Width(150));
+        if (GUILayout.Button("-1d", GUILayout.Width(60))) _value = _value.AddDays(-1);
+        if (GUILayout.Button("-1h", GUILayout.Width(60))) _value = _value.AddHours(-1);
+        GUILayout.Label(_value.ToString(), m_lableStyle, GUILayout.Width(150));
+        if (GUILayout.Button("+1h", GUILayout.Width(60))) _value = _value.AddHours(1);
+        if (GUILayout.Button("+1d", GUILayout.Width(60))) _value = _value.AddDays(1);
+        GUILayout.EndHorizontal();
+    }
+
+    /// <summary>
     /// Shows server UTC now beside the editable start and end times that new events will use.
     /// </summary>
     private void DrawEventTimers() {
@@ -476,15 +491,15 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
     private void DrawEventData() {
         GUILayout.BeginVertical();
         switch ((EEventType)m_selectedEventTypeIndex) {
-            case EEventType.SHOP_BUNDLE_VISIBILITY: DrawShopBundleVisibility(); break;
-            case EEventType.SHOP_CATEGORY_VISIBILITY: DrawShopCategoryVisibility(); break;
-            case EEventType.SHOP_BUNDLE_PRICE_MULTIPLIER: DrawShopBundlePercentage(); break;
-            case EEventType.SHOP_CATEGORY_PRICE_MULTIPLIER: DrawShopCategoryPercentage(); break;
-            case EEventType.ADVERTISEMENT: DrawShopAdvertisements(); break;
-            case EEventType.SHOP_BUNDLE_HAPPY_HOUR: DrawHappyHourPercentage(); break;
-            case EEventType.SHOP_CATEGORY_HAPPY_HOUR: DrawHappyHourCategoryPercentage(); break;
-            case EEventType.EVENT_PROGRESSION_CHALLENGES: DrawEventProgressionChallenges(); break;
-            case EEventType.EVENT_FLAVOR_THEME_MESSAGE: DrawFlavorTheme(); break;
+            case EEventType.Event_Shop_Item_Visibility: DrawShopBundleVisibility(); break;
+            case EEventType.Event_Shop_Category_Visibility: DrawShopCategoryVisibility(); break;
+            case EEventType.Event_Shop_Item_Percentage: DrawShopBundlePercentage(); break;
+            case EEventType.Event_Shop_Category_Percentage: DrawShopCategoryPercentage(); break;
+            case EEventType.Event_Shop_Ad_Banner: DrawShopAdvertisements(); break;
+            case EEventType.Event_Shop_Hard_Currency_Payout_Increase: DrawHappyHourPercentage(); break;
+            case EEventType.Event_Shop_Category_Payout_Increase: DrawHappyHourCategoryPercentage(); break;
+            case EEventType.Event_Progression_Challenges: DrawEventProgressionChallenges(); break;
+            case EEventType.Event_Flavor: DrawFlavorTheme(); break;
         }
         GUILayout.EndVertical();
     }
@@ -705,49 +720,49 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
         BBSimpleList<AcierProtocol.Event.Property> properties = new BBSimpleList<AcierProtocol.Event.Property>(0);
         BBSimpleList<AcierProtocol.Event.LootProperty> lootProperties = new BBSimpleList<AcierProtocol.Event.LootProperty>(0);
         switch (type) {
-            case EEventType.SHOP_BUNDLE_VISIBILITY:
+            case EEventType.Event_Shop_Item_Visibility:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "shop.item.id",   value = GetSelectedShopBundle()     },
                     new AcierProtocol.Event.Property()  {   name = "visibility",     value = m_isVisible.ToString()      },
                     new AcierProtocol.Event.Property()  {   name = "position",       value = m_positionOverride.ToString()   },
                 });
                 break;
-            case EEventType.SHOP_CATEGORY_VISIBILITY:
+            case EEventType.Event_Shop_Category_Visibility:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "shop.category",  value = GetSelectedShopCategory().ToString()    },
                     new AcierProtocol.Event.Property()  {   name = "visibility",     value = m_isVisible.ToString()      },
                 });
                 break;
-            case EEventType.SHOP_BUNDLE_PRICE_MULTIPLIER:
+            case EEventType.Event_Shop_Item_Percentage:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "shop.item.id",   value = GetSelectedShopBundle()     },
                     new AcierProtocol.Event.Property()  {   name = "multiplier",     value = m_discountFactor.ToString(s_discountFactorFormat)   },
                 });
                 break;
-            case EEventType.SHOP_CATEGORY_PRICE_MULTIPLIER:
+            case EEventType.Event_Shop_Category_Percentage:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "shop.category",  value = GetSelectedShopCategory().ToString()    },
                     new AcierProtocol.Event.Property()  {   name = "multiplier",     value = m_discountFactor.ToString(s_discountFactorFormat)   },
                 });
                 break;
-            case EEventType.SHOP_BUNDLE_HAPPY_HOUR:
+            case EEventType.Event_Shop_Hard_Currency_Payout_Increase:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "shop.item.id",   value = GetSelectedShopBundle()     },
                     new AcierProtocol.Event.Property()  {   name = "multiplier",     value = m_discountFactor.ToString(s_discountFactorFormat)   },
                 });
                 break;
-            case EEventType.SHOP_CATEGORY_HAPPY_HOUR:
+            case EEventType.Event_Shop_Category_Payout_Increase:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "shop.category",  value = GetSelectedShopCategory().ToString()    },
                     new AcierProtocol.Event.Property()  {   name = "multiplier",     value = m_discountFactor.ToString(s_discountFactorFormat)   },
                 });
                 break;
-            case EEventType.EVENT_FLAVOR_THEME_MESSAGE:
+            case EEventType.Event_Flavor:
                 properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
                     new AcierProtocol.Event.Property()  {   name = "flavor",  value = GetSelectedFlavorTheme().ToString()    },
                 });
                 break;
-            case EEventType.ADVERTISEMENT:
+            case EEventType.Event_Shop_Ad_Banner:
                 // m_shopbannerEventTemplateIndex is filled only by the ShopbannerTemplateNames
                 // getter. This relies on the Banner Template dropdown having been drawn first.
                 var selectedTemplateIndex = m_shopbannerEventTemplateIndex[m_selectedAdvertisementTemplateIndex];
@@ -764,7 +779,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
                 }
 
                 break;
-            case EEventType.EVENT_PROGRESSION_CHALLENGES:
+            case EEventType.Event_Progression_Challenges:
                 // These builders read the sorted index arrays that the theme, header and sub
                 // header dropdowns fill when they are drawn.
                 properties = CreateFakeEventProgressionChallengeProperties();
@@ -797,10 +812,10 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
         var theEvent = new AcierProtocol.Event();
         theEvent.startTimeUTC = (long)(m_startTime - m_unixTimeReference).TotalMilliseconds;
         theEvent.endTimeUTC = (long)(m_endTime - m_unixTimeReference).TotalMilliseconds;
-        theEvent.type = EEventType.SHOP_CATEGORY_HAPPY_HOUR;
+        theEvent.type = EEventType.Event_Shop_Category_Payout_Increase;
         theEvent.name = s_fakeEventName;
         theEvent.properties = new BBSimpleList<AcierProtocol.Event.Property>(new[]{
-               new AcierProtocol.Event.Property()   {   name = "shop.category",  value = EShopCategory.BOOST.ToString()            },
+               new AcierProtocol.Event.Property()   {   name = "shop.category",  value = EShopCategory.Shopcat_Modules.ToString()            },
                new AcierProtocol.Event.Property()   {   name = "multiplier",     value = 0.5f.ToString(s_discountFactorFormat)   },
             }
         ).Data;
@@ -825,7 +840,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
             theEvent = new AcierProtocol.Event();
             theEvent.startTimeUTC = (long)(m_startTime - m_unixTimeReference).TotalMilliseconds;
             theEvent.endTimeUTC = (long)(m_endTime - m_unixTimeReference).TotalMilliseconds;
-            theEvent.type = EEventType.SHOP_CATEGORY_PRICE_MULTIPLIER;
+            theEvent.type = EEventType.Event_Shop_Category_Percentage;
             theEvent.name = s_fakeEventName;
             theEvent.properties = properties.Data;
             events.events = events.events.Add(theEvent);
@@ -856,7 +871,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
             var theEvent = new AcierProtocol.Event {
                 startTimeUTC = (long)(m_startTime - m_unixTimeReference).TotalMilliseconds,
                 endTimeUTC = (long)(m_endTime - m_unixTimeReference).TotalMilliseconds,
-                type = EEventType.SHOP_BUNDLE_VISIBILITY,
+                type = EEventType.Event_Shop_Item_Visibility,
                 name = s_fakeEventName
             };
             theEvent.properties = properties.Data;
@@ -874,7 +889,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
     private void CreateAllBanners() {
         var properties = new BBSimpleList<AcierProtocol.Event.Property>(0);
         foreach (var template in StateManager.Instance.TemplateManager.EventTemplates.templates) {
-            if (template.type != EEventType.ADVERTISEMENT ||
+            if (template.type != EEventType.Event_Shop_Ad_Banner ||
                 (!template.name.StartsWith("1x1") && !template.name.StartsWith("1x2"))) {
                 continue;
             }
@@ -894,7 +909,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
             var theEvent = new AcierProtocol.Event{
                 startTimeUTC = (long)(m_startTime - m_unixTimeReference).TotalMilliseconds,
                 endTimeUTC = (long)(m_endTime - m_unixTimeReference).TotalMilliseconds,
-                type = EEventType.ADVERTISEMENT,
+                type = EEventType.Event_Shop_Ad_Banner,
                 name = s_fakeEventName
             };
             theEvent.properties = properties.Data;
@@ -951,7 +966,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
             }
             // The first SPECIAL bundle supplies specialReward1 and the second supplies
             // specialReward2. Any further SPECIAL bundles are ignored.
-            if (bundle.category == EShopCategory.SPECIAL) {
+            if (bundle.category == EShopCategory.Shopcat_Highlights) {
                 if (specialReward1 == null) {
                     specialReward1 = bundle.payout.lootTemplates[0];
                 }
@@ -1000,15 +1015,15 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
 
         var eventMgr = StateManager.Instance.EventManager.GetEventManger((EEventType)m_selectedEventTypeIndex);
         switch ((EEventType)m_selectedEventTypeIndex) {
-            case EEventType.SHOP_BUNDLE_VISIBILITY: DrawShopBundleVisibilityEventsInfo((EventManager.EventShopBundleVisibilityManager)eventMgr); break;
-            case EEventType.SHOP_CATEGORY_VISIBILITY: DrawShopCategoryVisibilityEventsInfo((EventManager.EventCategoryVisibilityManager)eventMgr); break;
-            case EEventType.SHOP_BUNDLE_PRICE_MULTIPLIER: DrawShopBundlePercentageEventsInfo((EventManager.EventShopBundlePercentageManager)eventMgr); break;
-            case EEventType.SHOP_CATEGORY_PRICE_MULTIPLIER: DrawShopCategoryPercentageEventsInfo((EventManager.EventCategoryPercentageManager)eventMgr); break;
-            case EEventType.ADVERTISEMENT: DrawAdvertisementsEventsInfo((EventManager.EventShopAdvertisementsManager)eventMgr); break;
-            case EEventType.SHOP_BUNDLE_HAPPY_HOUR: DrawShopBundleHappyHourEventsInfo((EventManager.EventShopBundleHappyHourManager)eventMgr); break;
-            case EEventType.SHOP_CATEGORY_HAPPY_HOUR: DrawShopCategoryHappyHourInfo((EventManager.HppyCourCategoryManager.EventShopCategoryHappyHourManager)eventMgr); break;
-            case EEventType.EVENT_PROGRESSION_CHALLENGES: DrawEventProgressionChallengessInfo((EventManager.EventProgressionChallengesManager)eventMgr); break;
-            case EEventType.EVENT_FLAVOR_THEME_MESSAGE: DrawFlavorThemeEventsInfo(eventMgr); break;
+            case EEventType.Event_Shop_Item_Visibility: DrawShopBundleVisibilityEventsInfo((EventManager.EventShopBundleVisibilityManager)eventMgr); break;
+            case EEventType.Event_Shop_Category_Visibility: DrawShopCategoryVisibilityEventsInfo((EventManager.EventCategoryVisibilityManager)eventMgr); break;
+            case EEventType.Event_Shop_Item_Percentage: DrawShopBundlePercentageEventsInfo((EventManager.EventShopBundlePercentageManager)eventMgr); break;
+            case EEventType.Event_Shop_Category_Percentage: DrawShopCategoryPercentageEventsInfo((EventManager.EventCategoryPercentageManager)eventMgr); break;
+            case EEventType.Event_Shop_Ad_Banner: DrawAdvertisementsEventsInfo((EventManager.EventShopAdvertisementsManager)eventMgr); break;
+            case EEventType.Event_Shop_Hard_Currency_Payout_Increase: DrawShopBundleHappyHourEventsInfo((EventManager.EventShopBundleHappyHourManager)eventMgr); break;
+            case EEventType.Event_Shop_Category_Payout_Increase: DrawShopCategoryHappyHourInfo((EventManager.HppyCourCategoryManager.EventShopCategoryHappyHourManager)eventMgr); break;
+            case EEventType.Event_Progression_Challenges: DrawEventProgressionChallengessInfo((EventManager.EventProgressionChallengesManager)eventMgr); break;
+            case EEventType.Event_Flavor: DrawFlavorThemeEventsInfo(eventMgr); break;
         }
         GUILayout.EndVertical();
     }
@@ -1039,7 +1054,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
             // so neither the list being iterated nor the layout changes in the middle of the loop.
             // At most one event is removed per frame.
             AcierProtocol.Event eventToDelete = null;
-            foreach (var item in _eventMgr.Events) {
+            foreach (Assets.Scripts.UI.State.EventManager.Data.EventShopBundleVisibility item in _eventMgr.Events) {
                 GUILayout.BeginHorizontal();
                 DateTime startTime = ServerTimeManager.ToUtcTime(item.Event.startTimeUTC);
                 DateTime endTime = ServerTimeManager.ToUtcTime(item.Event.endTimeUTC);
@@ -1093,7 +1108,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
         } else {
             // The deletion is deferred in the same way as in the bundle visibility table.
             AcierProtocol.Event eventToDelete = null;
-            foreach (var item in _eventMgr.Events) {
+            foreach (Assets.Scripts.UI.State.EventManager.Data.EventCategoryVisibility item in _eventMgr.Events) {
                 GUILayout.BeginHorizontal();
                 DateTime startTime = ServerTimeManager.ToUtcTime(item.Event.startTimeUTC);
                 DateTime endTime = ServerTimeManager.ToUtcTime(item.Event.endTimeUTC);

@@ -6,6 +6,7 @@ using SolraDor.Debug.UI;
 using static Assets.Scripts.Mission.Motion.ParcourHelper;
 using System;
 using System.Text;
+using Assets.Scripts.Mission.Motion;
 
 /// <summary>
 /// Debug menu page for live tuning of touch, gamepad, camera, movement, combat and acrobatics

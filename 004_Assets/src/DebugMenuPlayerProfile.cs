@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using System;
@@ -209,7 +210,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
         InventoryElement moduleElement = StateManager.Instance.ProfileManager.CurrentAssassin.GetElementForSlot(EInventorySlot.Module);
         if (moduleElement != null && moduleElement.IsModule())
         {
-            ModuleManager.Module moduleData = moduleElement.moduleData;
+            ModuleData moduleData = moduleElement.moduleData;
             long remainingMilliSeconds = ModuleFormatHelper.ComputeRemainingMilliSeconds(moduleData);
             long remainingSeconds = remainingMilliSeconds / 1000;
             PushNotificationsProvider.ScheduleNotificationsForNewlyActivatedModule(StateManager.Instance.ProfileManager.CurrentAssassin.id, moduleData);
@@ -322,7 +323,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
     private string m_pushNotificationMessage = string.Empty;
     private string m_pushNotificationKey = string.Empty;
     private long m_pushNotificationDuration = 30;
-    private EPushNotificationGroup m_selectedPushNotificationGroup = EPushNotificationGroup.Default;
+    private EPushNotificationGroup m_selectedPushNotificationGroup = EPushNotificationGroup.NEW_CONTRACT_NORMAL;
 
     //---------------------------------------------------------
     // Menu functions
@@ -1097,7 +1098,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                     StateManager.Instance.ProfileManager.EnableUpdates = true;
 
                     //start Animus mission
-                    Main.Instance.LoadMission(BuildDefinition.AnimusMission);
+                    Main.Instance.LoadMission(BuildDefinition.AnimusMission, null, false);
                     m_debugMenu.CloseDebugMenu();
                 }
             }
@@ -1157,7 +1158,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 if (GUILayout.Button("Outfit"))
                     m_itemType = Item.EItemCategory.Outfit.ToString();
                 if (GUILayout.Button("Shoulder"))
-                    m_itemType = Item.EItemCategory.Shoulders.ToString();
+                    m_itemType = Item.EItemCategory.Shoulder.ToString();
                 if (GUILayout.Button("Random"))
                     m_itemType = string.Empty;
             GUILayout.EndHorizontal();
@@ -1324,7 +1325,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
             // Simulates a loot roll from the typed rolling code.
             if (GUILayout.Button("Roll by code:", GUILayout.Width(150)))
             {
-                StateManager.Instance.ProfileManager.SimulateLootRoll(m_rollingCode);
+                StateManager.Instance.ProfileManager.SimulateLootRoll(m_rollingCode, true);
             }
             m_rollingCode = GUILayout.TextField(m_rollingCode, GUILayout.Width(300));
             GUILayout.EndHorizontal();
@@ -1996,7 +1997,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
                 int index = Array.IndexOf(Enum.GetValues(typeof(EPushNotificationGroup)), m_selectedPushNotificationGroup);
                 if (index == -1)
                 {
-                    m_selectedPushNotificationGroup = EPushNotificationGroup.Default;
+                    m_selectedPushNotificationGroup = EPushNotificationGroup.NEW_CONTRACT_NORMAL;
                 }
                 GUILayout.BeginVertical("Box");
                 GUILayout.Label("Select push notification group(no effect on iOS):");

@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public static class DebugUtil
 {
-	public static void DrawRay(Vector3 _start, Vector3 _direction, Color _color)
+	public static void DrawRay(Vector3 _start, Vector3 _direction, Color _color, float _duration = 0f)
 	{
-		Debug.DrawRay(_start, _direction, _color);
+		Debug.DrawRay(_start, _direction, _color, _duration);
 	}
 
 	/// <summary>

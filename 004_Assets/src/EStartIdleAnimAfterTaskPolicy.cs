@@ -7,5 +7,9 @@ public enum EStartIdleAnimAfterTaskPolicy
 	/// </summary>
 	DontCare = 0,
 	No,
-	Yes
+	Yes,
+
+	// Names the approach state uses: idle once the task finished / no scheduled idle.
+	TaskFinished = Yes,
+	CancelScheduled = No,
 };

@@ -37,8 +37,8 @@ public class ErrorState
         NetworkReachability accessType = Application.internetReachability;
         if (accessType == NetworkReachability.NotReachable)
         {
-            ErrorCode = ErrorCode.LocalConnectionIssue;
-            ErrorGroup = ErrorCategory.Connection;
+            ErrorCode = ErrorCode.NoNetworkConnection;
+            ErrorGroup = ErrorCategory.Reachability;
             yield break;
         }
 
@@ -47,13 +47,13 @@ public class ErrorState
             if (acierErrorException.Error.ErrorCode == ErrorCode.LoginFailed_DeviceLimitReached)
             {
                 ErrorCode = ErrorCode.LoginFailed_DeviceLimitReached;
-                ErrorGroup = ErrorCategory.Connection;
+                ErrorGroup = ErrorCategory.Reachability;
                 yield break;
             }
         }
 
-        ErrorCode = ErrorCode.OnlineConnectionIssue;
-        ErrorGroup = ErrorCategory.Connection;
+        ErrorCode = ErrorCode.NoInternetAccess;
+        ErrorGroup = ErrorCategory.Reachability;
         yield break;
     }
 }

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -298,7 +299,7 @@ public static class FacebookManager
 				if (!success)
 				{
 					CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-					PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.Invalid_Device_Token, ErrorCategory.Error_Unet, null);
+					PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.FACEBOOK_LOGIN_FAILED, ErrorCategory.FACEBOOK, null);
 					Singleton<UIScreenManager>.Instance.ShowPopUpScreen(config);
 				}
 				else
@@ -414,7 +415,7 @@ public static class FacebookManager
 						// With no conditions, the goal falls back to 1 with an unknown counter
 						// type. Only the first condition feeds the description.
 						long goal = 1;
-						ECounterType counterType = ECounterType.eUnknown;
+						ECounterType counterType = ECounterType.InvalidCounter;
 						if (achievementRankDefinition.conditions.Length > 0)
 						{
 							AchievementMapping.Condition condition = achievementRankDefinition.conditions[0];
@@ -499,7 +500,7 @@ public static class FacebookManager
 
 		if (!abandoned)
 		{
-			PopUpConfiguration errorPopupConfig = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.EUNKNOWN, ErrorCategory.Unknown, null);
+			PopUpConfiguration errorPopupConfig = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 			Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopupConfig);
 			CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
 		}
@@ -743,7 +744,7 @@ public static class FacebookManager
 				if (!success)
 				{
 					CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-					PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.Invalid_Device_Token, ErrorCategory.Error_Unet, null);
+					PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.FACEBOOK_LOGIN_FAILED, ErrorCategory.FACEBOOK, null);
 					Singleton<UIScreenManager>.Instance.ShowPopUpScreen(config);
 				}
 				else if (!IsProfileLinkedToFacebook)
@@ -879,7 +880,7 @@ public static class FacebookManager
 			new DefaultHandler(() =>
 				{
 					CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-					PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.EUNKNOWN, ErrorCategory.Unknown, null);
+					PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 					Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopup);
 				}),
 			(IAsyncResult _response) =>
@@ -951,7 +952,7 @@ public static class FacebookManager
 			new DefaultHandler(() =>
 				{
 					CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-					PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.EUNKNOWN, ErrorCategory.Unknown, null);
+					PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 					Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopup);
 				}),
 			(IAsyncResult _response) =>
@@ -1092,7 +1093,7 @@ public static class FacebookManager
 		new DefaultHandler(() =>
 		{
 			CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-			PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.EUNKNOWN, ErrorCategory.Unknown, null);
+			PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 			Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopup);
 		}),
 		(IAsyncResult _response) =>
@@ -1105,7 +1106,7 @@ public static class FacebookManager
 			if (Singleton<StateManager>.Instance.ProfileManager.Profile.userIdHash != _requestedIdHash)
 			{
 				CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-				PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.EUNKNOWN, ErrorCategory.Unknown, null);
+				PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 				Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopup);
 				return;
 			}
@@ -1161,7 +1162,7 @@ public static class FacebookManager
 			new DefaultHandler(() =>
 				{
 					CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
-					PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.EUNKNOWN, ErrorCategory.Unknown, null);
+					PopUpConfiguration errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 					Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopup);
 				}),
 			(IAsyncResult _response) =>

@@ -2,6 +2,8 @@ using System;
 using Assets.Scripts.Tracking;
 using InControl;
 using UnityEngine;
+using Assets.Scripts.Mission.Logic.Combat;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 /// <summary>
 /// Polls the active InControl device once per frame. The properties hold that frame's values until

@@ -6,6 +6,7 @@ using Database;
 using SolraDor;
 using UnityEngine;
 using SharedBaseLib.System;
+using QualitySettings = UnityEngine.QualitySettings;
 
 public class HumanoidViewerMain : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public class HumanoidViewerMain : MonoBehaviour
     {
         // Core and layer setup run before the Rendering component is added. Its pre- and
         // post-initialize steps then run back to back.
-        Main.InitOnDemand();
+        SharedBaseLib.System.Main.InitOnDemand();
 
         LayerPresets.Init();
 

@@ -48,5 +48,9 @@ public enum IconMaterial
 	MissionTargetIndicatorAlly = 600,
 	MissionTargetIndicatorDestination = 601,
 	MissionTargetIndicatorKill = 602,
-	MissionTargetIndicatorTarget = 603
+	MissionTargetIndicatorTarget = 603,
+
+	// Names callers use: no icon; the kill offered to a player hidden in a hiding spot.
+	None = Invalid,
+	Hidden = InteractAssassinate,
 };

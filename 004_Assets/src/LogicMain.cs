@@ -15,6 +15,10 @@ using SolraDor.Debug;
 using SolraDor.Utils;
 using AcierProtocol;
 using UnityEngine;
+using Assets.Scripts.Mission.Logic.Combat;
+using MissionInfo = Assets.Scripts.Mission.MissionInfo;
+using Helpers = Assets.Scripts.Engine.Helpers;
+using MissionResult = Assets.Scripts.Mission.Logic.Components.MissionResult;
 
 /// <summary>
 /// Static mission lifecycle. OnMissionLoad runs first, then OnMissionLoaded, then UpdateFrame each
@@ -79,7 +83,7 @@ public static class LogicMain
     
     public static void OnMissionLoad(EMissionType _missionType)
     {
-        if (!Helpers.Verify(!IsRunning, "Calling OnMissionLoad although logic is already running! Tell the mission logic departement!"))
+        if (!Assets.Scripts.Engine.Helpers.Verify(!IsRunning, "Calling OnMissionLoad although logic is already running! Tell the mission logic departement!"))
         {
             return;
         }
@@ -139,7 +143,7 @@ public static class LogicMain
 
     public static void OnMissionLoaded()
     {
-        if (!Helpers.Verify(!IsRunning, "Calling OnMissionLoaded although logic is already running! Tell the mission logic departement!"))
+        if (!Assets.Scripts.Engine.Helpers.Verify(!IsRunning, "Calling OnMissionLoaded although logic is already running! Tell the mission logic departement!"))
         {
             return;
         }

@@ -54,6 +54,7 @@ using SharedBaseLib.System;
 using SharedBaseLib.System.Cache;
 using Assets.Scripts.Network.Useable;
 using Assets.Scripts.UI;
+using Resources = UnityEngine.Resources;
 
 public class Main : SharedMain, INativeShopMessageHandler
 {
@@ -483,7 +484,20 @@ public class Main : SharedMain, INativeShopMessageHandler
 		});
 	}
 	
-	override protected void FixFilePermissionsImpl(string _fn)
+	/// <summary>
+	/// A camera object set up as the game's cameras are: tagged as the main camera, with the
+	/// vignette post effect the effects drive.
+	/// </summary>
+	public GameObject CreateSharedCamera()
+	{
+		GameObject cameraGO = new GameObject("SharedCamera");
+		cameraGO.tag = "MainCamera";
+		cameraGO.AddComponent<Camera>();
+		cameraGO.AddComponent<Vignette>();
+		return cameraGO;
+	}
+
+		override protected void FixFilePermissionsImpl(string _fn)
 	{
 		try
 		{
@@ -664,8 +678,8 @@ public class Main : SharedMain, INativeShopMessageHandler
 		{
 			ErrorState errorState = new ErrorState
 			{
-				ErrorCode = ErrorCode.StartupFetchDataFailed,
-				ErrorGroup = ErrorCategory.ErrorAcierClient
+				ErrorCode = ErrorCode.StartupDataFailed,
+				ErrorGroup = ErrorCategory.AcierStartupErrors
 			};
 			
 			if (Startup.PotentialConnectionIssue)
@@ -722,7 +736,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 
 		StateManager.Instance.EventManager.ForceUpdate();
 
-		EventFlavorThemeManager flavorMgr = (EventFlavorThemeManager)StateManager.Instance.EventManager.GetEventManger(SEventTypeConstants.FLAVOR);
+		EventFlavorThemeManager flavorMgr = (EventFlavorThemeManager)StateManager.Instance.EventManager.GetEventManger(EEventType.Event_Flavor);
 		bool pirateThemActivated = flavorMgr.IsThemeEnabled(ThemesManager.EFlavorTheme.Pirate);
 		StateManager.Instance.ThemesManager.ActiveTheme = pirateThemActivated ? ThemesManager.EFlavorTheme.Pirate : ThemesManager.EFlavorTheme.None;
 
@@ -796,7 +810,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 		BBList<AssetBundleData.AssetBundleInfo> bundles = UIDownloadScreen.Instance.GetPreloadBundles(GameDB);
 		if (bundles != null)
 		{
-			yield return StartCoroutine(UIDownloadScreen.Instance.DownloadData(bundles));
+			yield return StartCoroutine(UIDownloadScreen.Instance.DownloadData(bundles, null));
 			if (UIDownloadScreen.Instance.ErrorState != null)
 			{
 				yield return StartCoroutine(ShowErrorPopup(UIDownloadScreen.Instance.ErrorState));
@@ -820,7 +834,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 		if (IsNetworkEnabled)
 		{
 			UiMain.Instance.TutorialManager.InitFromProfile();
-			TutorialCategory tc = UiMain.Instance.TutorialManager.GetCategory(ETutorialCategory.Generic);
+			TutorialCategory tc = UiMain.Instance.TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission);
 			if (tc != null && tc.Finished == false)
 			{
 				yield return StartCoroutine(UILoadingScreen.Instance.LoadMission("Missions/tutorial_0001.bin", false));
@@ -919,8 +933,8 @@ public class Main : SharedMain, INativeShopMessageHandler
 			{
 				m_errorState = new ErrorState
 				{
-					ErrorCode = ErrorCode.None,
-					ErrorGroup = ErrorCategory.None
+					ErrorCode = ErrorCode.UnknownCode,
+					ErrorGroup = ErrorCategory.UnknownCategory
 				};
 			}
 		}
@@ -1052,7 +1066,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 			m_errorState = new ErrorState
 			{
 				ErrorCode = ErrorCode.SessionLcf,
-				ErrorGroup = ErrorCategory.ErrorAcierSession
+				ErrorGroup = ErrorCategory.SERVER_SESSION
 			};
 			yield break;
 		}
@@ -1061,8 +1075,8 @@ public class Main : SharedMain, INativeShopMessageHandler
 		{
 			m_errorState = new ErrorState
 			{
-				ErrorCode = ErrorCode.SessionInvalid,
-				ErrorGroup = ErrorCategory.ErrorAcierClient
+				ErrorCode = ErrorCode.SesssionNotOpen,
+				ErrorGroup = ErrorCategory.AcierStartupErrors
 			};
 			yield break;
 		}
@@ -1101,7 +1115,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 		StartCoroutine(UILoadingScreen.Instance.LoadMission(_missionUrl, _isQuickRestart));
 	}
 
-	public void LoadMission(MissionFile _contentProto, MissionGoals _missionGoals, bool _eliteMission)
+	public void LoadMission(MissionFile _contentProto, MissionGoals _missionGoals = null, bool _eliteMission = false)
 	{
 		StartCoroutine(UILoadingScreen.Instance.LoadMission(_contentProto, _missionGoals, _eliteMission, false, true));
 	}

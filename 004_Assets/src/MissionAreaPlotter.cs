@@ -20,7 +20,7 @@ public static class MissionAreaPlotter
 	/// <summary>
 	/// With _clearTarget false, earlier areas stay and the newest area overwrites any overlap.
 	/// </summary>
-	public static Texture2D AddAreaOverlay(Texture2D _overlay, Vector3[] _areaNodes, UIMapData _mapData, Color _fillColor, Color _otherColor, int _lineShift, int _lineWidth, bool _clearTarget)
+	public static Texture2D AddAreaOverlay(Texture2D _overlay, Vector3[] _areaNodes, UIMapData _mapData, Color _fillColor, Color _otherColor, int _lineShift, int _lineWidth, bool _clearTarget = false)
 	{
 		PlotArea(_overlay, _mapData, _areaNodes, _lineShift, _lineWidth, _fillColor, _otherColor, _clearTarget);
 		return _overlay;

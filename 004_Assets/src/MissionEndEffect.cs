@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using SolraDor.Utils;
 
 /// <summary>
 /// Blends scene fog and sky colour between the config's source fog and a destination fog over

@@ -7,6 +7,7 @@ using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using SharedBaseLib.Core;
+using Assets.Scripts.Mission.Logic.Combat;
 
 public class MissionGameLogicMod : MissionBase<MissionGameLogicModData>
 {

@@ -18,6 +18,7 @@ using SolraDor.Helpers;
 using UnityEngine;
 using FensaZa.Communication;
 using Request = FensaZa.Communication.Request;
+using SerializedNode = Assets.Scripts.Network.Missions.Mission.Serialization.SerializedNode;
 
 public class MissionLoaderProvider : IProvider
 {
@@ -228,7 +229,7 @@ public class MissionLoaderProvider : IProvider
 
     public class ResultData : Model
     {
-        public SerializedNode MissionNode;
+        public Assets.Scripts.Network.Missions.Mission.Serialization.SerializedNode MissionNode;
         public BBHashSet<AssetBundleData.AssetBundleInfo> RuntimeAssetBundles;
 
         public MissionRootData MissionRootData;

@@ -14,6 +14,8 @@ using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
 using AcierProtocol;
+using Assets.Scripts.Mission.Definitions;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 public class MissionNpcFormation : MissionFormationBase<MissionNpcFormationData>
 {
@@ -323,8 +325,8 @@ public class MissionNpcFormation : MissionFormationBase<MissionNpcFormationData>
 
         approachIcon.Visible = true;
         approachIcon.Offset3D = Constants.PatrolIconOffset;
-        approachIcon.SetIcon(_material, EIconMaterialPriority.EIMP_HighPriority);
+        approachIcon.SetIcon(_material, (int)Constants.EntityIconPriorities.ApproachIcon);
         approachIcon.SetInteractable(true,
-            _patrolIcon => AssassinInteraction.TapEntity(_patrolIcon.EntityId));
+            _patrolIcon => PlayerHelper.AssassinInteraction.TapEntity(_patrolIcon.EntityId));
     }
 }

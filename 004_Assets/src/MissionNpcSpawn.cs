@@ -17,6 +17,7 @@ using Humanoids;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
+using CharacterAppearance = Assets.Scripts.Mission.Logic.Components.CharacterAppearance;
 
 public class MissionNpcSpawn : MissionSpawnEntity<MissionNpcSpawnData>
 {

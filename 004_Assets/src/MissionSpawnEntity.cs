@@ -9,10 +9,12 @@ using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Entities.EntityTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using SolraDor.Debug;
 using UnityEngine;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 /// <summary>
 /// Global notification raised each time any spawner's entity is activated.

@@ -7,12 +7,14 @@ using Assets.Scripts.Mission.Logic;
 using static Assets.Scripts.Mission.Logic.Components.Highlight;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Mission.Motion.Hotspots;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 /// <summary>
 /// Spawns an interactable object whose type comes from Data.TypeGuid. Its visual is created hidden

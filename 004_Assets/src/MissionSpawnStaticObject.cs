@@ -11,6 +11,7 @@ using Assets.Scripts.Mission.Mission;
 using Assets.Scripts.Network.Missions.Mission.Data;
 using SolraDor.Utils;
 using UnityEngine;
+using Assets.Scripts.Mission.Definitions;
 
 public class MissionSpawnStaticObject : MissionSpawnEntity<MissionSpawnStaticObjectData>
 {

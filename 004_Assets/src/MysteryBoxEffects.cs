@@ -39,12 +39,12 @@ public class MysteryBoxEffects : MonoBehaviour
 		Color white = Color.white;
 		switch (_Quality)
 		{
-		case EQuality.mundane:
+		case EQuality.Mundane:
 			MundaneEffect.SetActive(value: true);
 			MundaneEffect.GetComponent<Renderer>().material.SetColor("_TintColor", white);
 			AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_mysterybox_reward_blue);
 			break;
-		case EQuality.common:
+		case EQuality.Common:
 			white = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_commonColor).Color0;
 			MundaneEffect.SetActive(value: true);
 			CommonEffect.SetActive(value: true);
@@ -54,7 +54,7 @@ public class MysteryBoxEffects : MonoBehaviour
 			CommonEffect.GetComponent<ParticleSystem>().startColor = white;
 			AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_mysterybox_reward_grey);
 			break;
-		case EQuality.uncommon:
+		case EQuality.Uncommon:
 			white = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_uncommonColor).Color0;
 			MundaneEffect.GetComponent<Renderer>().material.SetColor("_TintColor", white);
 			MundaneEffect.SetActive(value: true);
@@ -65,7 +65,7 @@ public class MysteryBoxEffects : MonoBehaviour
 			UncommonEffect.GetComponent<ParticleSystem>().startColor = white;
 			AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_mysterybox_reward_green);
 			break;
-		case EQuality.rare:
+		case EQuality.Rare:
 			white = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_rareColor).Color0;
 			MundaneEffect.GetComponent<Renderer>().material.SetColor("_TintColor", white);
 			MundaneEffect.SetActive(value: true);
@@ -77,7 +77,7 @@ public class MysteryBoxEffects : MonoBehaviour
 			UncommonEffect.GetComponent<ParticleSystem>().startColor = white;
 			AudioManager.Instance.Play(Singleton<AudioGameIds>.Instance.ac_sfx_mysterybox_reward_purple);
 			break;
-		case EQuality.perfect:
+		case EQuality.Perfect:
 			white = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_perfectColor).Color0;
 			MundaneEffect.GetComponent<Renderer>().material.SetColor("_TintColor", white);
 			MundaneEffect.SetActive(value: true);

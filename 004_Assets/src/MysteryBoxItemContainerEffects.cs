@@ -22,19 +22,19 @@ public class MysteryBoxItemContainerEffects : MonoBehaviour
 	{
 		switch (_Quality)
 		{
-		case EQuality.mundane:
+		case EQuality.Mundane:
 			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_mundaneColor).Color0;
 			break;
-		case EQuality.common:
+		case EQuality.Common:
 			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_commonColor).Color0;
 			break;
-		case EQuality.uncommon:
+		case EQuality.Uncommon:
 			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_uncommonColor).Color0;
 			break;
-		case EQuality.rare:
+		case EQuality.Rare:
 			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_rareColor).Color0;
 			break;
-		case EQuality.perfect:
+		case EQuality.Perfect:
 			ImpactEffect.startColor = Main.SafeGameDb.GetItem<ColorDef>(Singleton<GlobalGameIDs>.Instance.m_perfectColor).Color0;
 			break;
 		}

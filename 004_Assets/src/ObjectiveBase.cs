@@ -418,7 +418,7 @@ public abstract class ObjectiveBase<TData> : MissionBase<TData>, IMissionBase, I
         {
             ShowNotificationsOnShutdown = true;
             StringMapper mapper = new StringMapper {{"challengeText", goalData.Name}};
-            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.ObjectiveChange, challengeMessageId, InfoEvent.ETextAnnotationMode.MessageOpen, -1, mapper);
+            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, challengeMessageId, InfoEvent.ETextAnnotationMode.MessageOpen, -1, mapper);
         }
     }
     
@@ -427,7 +427,7 @@ public abstract class ObjectiveBase<TData> : MissionBase<TData>, IMissionBase, I
         // -1 means there is no phase completion message.
         if(m_phaseEndMessage != -1)
         {
-            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.ObjectiveChange, m_phaseEndMessage, InfoEvent.ETextAnnotationMode.MessageOpen, -1, GetStringMapper());
+            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, m_phaseEndMessage, InfoEvent.ETextAnnotationMode.MessageOpen, -1, GetStringMapper());
         }
     }
     

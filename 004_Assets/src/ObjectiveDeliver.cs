@@ -12,6 +12,7 @@ using AcierProtocol;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
+using Helpers = Assets.Scripts.Engine.Helpers;
 
 public class ObjectiveDeliver : ObjectiveTarget<ObjectiveDeliverData>
 {
@@ -63,7 +64,7 @@ public class ObjectiveDeliver : ObjectiveTarget<ObjectiveDeliverData>
 	/// </summary>
 	public override void OnActivate()
 	{
-		Helpers.ClearIfNotEmpty(m_allEntities);
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_allEntities);
 		m_mimicCount = 0;
 		m_totalCount = 0;
 		base.OnActivate();
@@ -204,7 +205,7 @@ public class ObjectiveDeliver : ObjectiveTarget<ObjectiveDeliverData>
 
 	private void ShowMimicMessage()
 	{
-		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.Mission_TakenMimic, -1, 0, null);
+		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.WrongChest, -1, 0, null);
 	}
 
 
@@ -288,7 +289,7 @@ public class ObjectiveDeliver : ObjectiveTarget<ObjectiveDeliverData>
 	/// </summary>
 	private void UpdateTargetPositions()
 	{
-		Helpers.ClearIfNotEmpty(TargetPositions);
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 		if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
 		{
 			return;

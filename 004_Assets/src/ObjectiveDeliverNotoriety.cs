@@ -9,6 +9,7 @@ using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using AcierProtocol;
 using UnityEngine;
 using SolraDor.Utils;
+using Assets.Scripts.Mission.Mission.Interfaces;
 
 /// <summary>
 /// Watches one interaction character against a notoriety ceiling. The result is recomputed every
@@ -87,11 +88,11 @@ public class ObjectiveDeliverNotoriety : ObjectiveTarget<ObjectiveDeliverNotorie
 		float maxNotoriety = 0.0f;
 		switch (Data.MaxNotoriety)
 		{
-			case EAlertLevel.Medium:
+			case EAlertLevel.Alerted:
 				maxNotoriety = 0.5f;
 				break;
 
-			case EAlertLevel.High:
+			case EAlertLevel.Exposed:
 				maxNotoriety = 0.99f;
 				break;
 		}

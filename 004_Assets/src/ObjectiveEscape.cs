@@ -15,7 +15,7 @@ using Assets.Scripts.Network.Missions.Mission.Data;
 /// Fulfilled while the player is beyond Distance from the escape point. With HideOutside, the
 /// player must also be hiding. Stepping back inside resets the result to Undefined every frame.
 /// </summary>
-public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, Assets.Scripts.Mission.Mission.Interfaces.IMonitoredHidingBehaviour
+public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredHidingBehaviour
 {
 
 	private ObjectiveEscape()
@@ -213,7 +213,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, Assets.Scri
 	{
 		// Always returns false, so an increase never fails this objective. The info message is
 		// sent on each call.
-		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.INFO_MESSAGE, 7765, ETextAnnotationMode.MessageOpen, -1, null, false);
+		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7765, ETextAnnotationMode.MessageOpen, -1, null, false);
 		return false;
 	}
 

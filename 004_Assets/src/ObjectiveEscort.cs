@@ -66,7 +66,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 					}
 				}
 			}
-			LogicMain.LogicInterface.OnSendInfo(EInfoEventType.INFO_MESSAGE, id, ETextAnnotationMode.MessageOpen, -1, mapper, true);
+			LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, id, ETextAnnotationMode.MessageOpen, -1, mapper, true);
 		}
 	}
 

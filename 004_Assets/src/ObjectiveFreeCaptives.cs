@@ -12,6 +12,7 @@ using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
 using Assets.Scripts.Network.Missions.Mission.Data;
+using MissionInfo = Assets.Scripts.Mission.MissionInfo;
 
 /// <summary>
 /// Value is the number of used OBSTRUCTED hotspots. The objective is fulfilled when Value equals
@@ -114,7 +115,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 				};
 			}
 		}
-		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.INFO_MESSAGE, id, ETextAnnotationMode.MessageOpen, -1, mapper, true);
+		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, id, ETextAnnotationMode.MessageOpen, -1, mapper, true);
 	}
 
 	protected override Mission.EProgressState InitialVisualTrackerState

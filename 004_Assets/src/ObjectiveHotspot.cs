@@ -119,7 +119,7 @@ public class ObjectiveHotspot : ObjectiveBase<ObjectiveHotspotData>, IObjectiveG
     {
         base.OnActivate();
 
-        Engine.Helpers.ClearIfNotEmpty(m_visitedHotspots);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_visitedHotspots);
         // Reset through the field, not the setter, so activation itself neither fails nor records
         // a visit.
         m_currentActive = null;
@@ -152,7 +152,7 @@ public class ObjectiveHotspot : ObjectiveBase<ObjectiveHotspotData>, IObjectiveG
         m_updateTargetPositions = false;
 
         // Cleared before the early return so no stale markers remain when icons are disabled.
-        Engine.Helpers.ClearIfNotEmpty(TargetPositions);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 
         if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType) return;
 

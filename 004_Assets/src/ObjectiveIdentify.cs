@@ -76,7 +76,7 @@ public class ObjectiveIdentify : ObjectiveTarget<ObjectiveIdentifyData>
     /// </summary>
     void UpdateTargetPositions()
     {
-        Engine.Helpers.ClearIfNotEmpty(TargetPositions);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 
         for (int i = 0; i < m_trackedTarget.Count; i++)
         {
@@ -133,7 +133,7 @@ public class ObjectiveIdentify : ObjectiveTarget<ObjectiveIdentifyData>
         // Cleared again so a reactivated objective starts with nothing identified.
         m_identifiedEntities.Clear();
 
-        Engine.Helpers.ClearIfNotEmpty(m_trackedTarget);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_trackedTarget);
     }
 
     /// <summary>

@@ -98,7 +98,7 @@ public class ObjectiveInteraction : ObjectiveTarget<ObjectiveInteractionData>
     {
         // The lists are cleared before base activation. ActivateInteraction runs afterwards on
         // whatever IsEntityToBeRegistered has added by then.
-        Engine.Helpers.ClearIfNotEmpty(m_allEntities);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_allEntities);
         m_missionEntityMapping.Clear();
         base.OnActivate();
         // Set through the field, which skips the setter's description refresh.
@@ -166,7 +166,7 @@ public class ObjectiveInteraction : ObjectiveTarget<ObjectiveInteractionData>
 
     void UpdateTargetPositions()
     {
-        Engine.Helpers.ClearIfNotEmpty(TargetPositions);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 
         if (ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
         {

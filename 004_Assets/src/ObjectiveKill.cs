@@ -106,7 +106,7 @@ public class ObjectiveKill : ObjectiveTarget<ObjectiveKillData>
 
     void UpdateTargetPositions()
     {
-        Engine.Helpers.ClearIfNotEmpty(TargetPositions);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
 
         int disabled = 0;
         // Dead, missing or invalid targets are counted only while map icons are enabled. Otherwise

@@ -72,7 +72,7 @@ public class ObjectiveKillEnemyType : ObjectiveBase<ObjectiveKillEnemyTypeData>,
 	protected override void ShowFailMessage()
 	{
 		base.ShowFailMessage();
-		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.EIET_EndOfMission, 7745, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
+		LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7745, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
 	}
 	protected override Mission.EProgressState InitialVisualTrackerState
 	{

@@ -23,7 +23,7 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 	{
 		return _limitType == Data.LimitType
 			// Hiding Special Case : Monitors all Hiding Types
-			|| (Data.LimitType == AcierProtocol.ELimitType.HidingPlaceUsed && IsHidingLimitType(_limitType));
+			|| (Data.LimitType == AcierProtocol.ELimitType.Hiding && IsHidingLimitType(_limitType));
 	}
 
 	#region Public fields
@@ -94,18 +94,18 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 
 		switch (Data.LimitType)
 		{
-		case AcierProtocol.ELimitType.CombatCount:
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EIET_EndOfMission, 7736, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
+		case AcierProtocol.ELimitType.Combat:
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.TextAnnotation, 7736, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
 			break;
-		case AcierProtocol.ELimitType.ConflictHighAlert:
-		case AcierProtocol.ELimitType.ConflictLowAlert:
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EIET_EndOfMission, 7737, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
+		case AcierProtocol.ELimitType.NotorietyExposed:
+		case AcierProtocol.ELimitType.NotorietyAlterted:
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.TextAnnotation, 7737, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
 			break;
-		case AcierProtocol.ELimitType.BaseGeneralHealth:
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EIET_EndOfMission, 7748, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
+		case AcierProtocol.ELimitType.LowestBaseHealthPercent:
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.TextAnnotation, 7748, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
 			break;
 		default:
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EIET_EndOfMission, 7744, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.TextAnnotation, 7744, Assets.Scripts.Mission.UI.InfoEvent.ETextAnnotationMode.MessageOpen, -1);
 			break;
 		}
 	}
@@ -141,59 +141,59 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 			var count = -m_initialCount;
 			switch (Data.LimitType)
 			{
-			case AcierProtocol.ELimitType.RoofEntered:
+			case AcierProtocol.ELimitType.Roof:
 				count += LogicMain.MissionResult.EnterRoofCount;
 				break;
 
-			case AcierProtocol.ELimitType.GroundEntered:
+			case AcierProtocol.ELimitType.Ground:
 				count += LogicMain.MissionResult.EnterGroundCount;
 				break;
 
-			case AcierProtocol.ELimitType.HidingPlaceUsed:
+			case AcierProtocol.ELimitType.Hiding:
 				count += LogicMain.MissionResult.UsedHidingSpotCount;
 				break;
 
-			case AcierProtocol.ELimitType.CombatCount:
+			case AcierProtocol.ELimitType.Combat:
 				count += LogicMain.MissionResult.CombatCount;
 				break;
 
-			case AcierProtocol.ELimitType.ConflictHighAlert:
-				count += LogicMain.MissionResult.GetNotoriety(AcierProtocol.EAlertLevel.TooMuchAlert);
+			case AcierProtocol.ELimitType.NotorietyExposed:
+				count += LogicMain.MissionResult.GetNotoriety(AcierProtocol.EAlertLevel.Exposed);
 				break;
 
-			case AcierProtocol.ELimitType.LostCaptivesCount:
+			case AcierProtocol.ELimitType.LostCaptives:
 				count += LogicMain.MissionResult.LostCaptivesCount;
 				break;
 
-			case AcierProtocol.ELimitType.ConflictLowAlert:
-				count += LogicMain.MissionResult.GetNotoriety(AcierProtocol.EAlertLevel.Alert);
+			case AcierProtocol.ELimitType.NotorietyAlterted:
+				count += LogicMain.MissionResult.GetNotoriety(AcierProtocol.EAlertLevel.Alerted);
 				break;
 
-			case AcierProtocol.ELimitType.EnemiesKilled:
-				count += LogicMain.MissionResult.GetNotoriety(AcierProtocol.EAlertLevel.Total);
+			case AcierProtocol.ELimitType.NotorietyAnonymous:
+				count += LogicMain.MissionResult.GetNotoriety(AcierProtocol.EAlertLevel.Anonymous);
 				break;
 
-			case AcierProtocol.ELimitType.EnemiesKilledInCombat:
+			case AcierProtocol.ELimitType.KilledUnitsInCombat:
 				count += LogicMain.MissionResult.EnemiesKilledInCombatCount;
 				break;
 
-			case AcierProtocol.ELimitType.EnemiesKilledSilently:
+			case AcierProtocol.ELimitType.KilledUnitsTotal:
 				count += LogicMain.MissionResult.EnemiesKilledCount;
 				break;
 
-			case AcierProtocol.ELimitType.AssassinationCount:
+			case AcierProtocol.ELimitType.KilledUnitsByAssassination:
 				count += LogicMain.MissionResult.AssassinationCount;
 				break;
 
-			case AcierProtocol.ELimitType.FledCount:
+			case AcierProtocol.ELimitType.Fleeing:
 				count += LogicMain.MissionResult.FledCount;
 				break;
 
-			case AcierProtocol.ELimitType.UsedSkillsCount:
+			case AcierProtocol.ELimitType.Skills:
 				count += LogicMain.MissionResult.UsedSkillsCount;
 				break;
 
-			case AcierProtocol.ELimitType.ParryCount:
+			case AcierProtocol.ELimitType.SuccessfullyParried:
 				count += LogicMain.MissionResult.SuccessfullyParried;
 				break;
 
@@ -201,7 +201,7 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 				count += LogicMain.MissionResult.SwitchedTarget;
 				break;
 
-			case AcierProtocol.ELimitType.EnemiesKilledWithCombo:
+			case AcierProtocol.ELimitType.ExecutedKillMoves:
 				count += LogicMain.MissionResult.EnemiesKilledWithCombo;
 				break;
 
@@ -209,47 +209,47 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 				count += LogicMain.MissionResult.SuccessfullHirelingAttacks;
 				break;
 
-			case AcierProtocol.ELimitType.HostileSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EightKill);
+			case AcierProtocol.ELimitType.HotspotCourtesans:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Courtesans);
 				break;
 
-			case AcierProtocol.ELimitType.CivilianSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.ElevenEarDrop);
+			case AcierProtocol.ELimitType.HotspotCivilianCover:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_CivilianCover);
 				break;
 
-			case AcierProtocol.ELimitType.GuardSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.NineHeatVision);
+			case AcierProtocol.ELimitType.HotspotRooftopGarden:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_RooftopGarden);
 				break;
 
-			case AcierProtocol.ELimitType.HideSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.TwelveLight);
+			case AcierProtocol.ELimitType.HotspotBench:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Bench);
 				break;
 
-			case AcierProtocol.ELimitType.AmmoSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.SixThrowing);
+			case AcierProtocol.ELimitType.HotspotChests:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Chests);
 				break;
 
-			case AcierProtocol.ELimitType.AllRemainingCaptives:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.FiveCaptive);
+			case AcierProtocol.ELimitType.HotspotCaptives:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Captives);
 				break;
 
-			case AcierProtocol.ELimitType.ContractSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.SevenBlending);
+			case AcierProtocol.ELimitType.HotspotPigeonCoup:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_PigeonCoup);
 				break;
 
-			case AcierProtocol.ELimitType.LootSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.TenCableCar);
+			case AcierProtocol.ELimitType.HotspotThieves:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Thieves);
 				break;
 
-			case AcierProtocol.ELimitType.ModuleSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.ThirteenSprint);
+			case AcierProtocol.ELimitType.HotspotDoctor:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Doctor);
 				break;
 
-			case AcierProtocol.ELimitType.IntelSpotted:
-				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.ZeroThrowing);
+			case AcierProtocol.ELimitType.HotspotHaystack:
+				count += LogicMain.MissionResult.GetUsedHotspotCount(AcierProtocol.EHotspot.EHotspot_Haystack);
 				break;
             
-			case AcierProtocol.ELimitType.BaseGeneralHealth:
+			case AcierProtocol.ELimitType.LowestBaseHealthPercent:
 				// This assignment replaces the baseline, giving a percentage of
 				// LowestBaseHealthMax, or 100 when the max is not positive.
 				count = (int)((LogicMain.MissionResult.LowestBaseHealthMax > 0)
@@ -269,7 +269,7 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 		{
 			switch (Data.LimitType)
 			{
-			case AcierProtocol.ELimitType.BaseGeneralHealth:
+			case AcierProtocol.ELimitType.LowestBaseHealthPercent:
 				// Shows 100 up to turn 1, then the player's current health relative to
 				// LowestBaseHealthMax.
 				return ((LogicMain.CurrentTurn <= 1)
@@ -332,10 +332,10 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 		m_value = 0;
 		switch (Data.LimitType)
 		{
-			case AcierProtocol.ELimitType.BaseGeneralHealth:
+			case AcierProtocol.ELimitType.LowestBaseHealthPercent:
 				LogicMain.MissionResult.ResetHealthStats();
 				break;
-			case AcierProtocol.ELimitType.HidingPlaceUsed:
+			case AcierProtocol.ELimitType.Hiding:
 				// This must stay paired with the decrement in OnDeactivate, or the manager's count
 				// drifts.
 				MissionManager.Instance.ObjectivesRelyingOnHidingSpotsCount += 1;
@@ -350,7 +350,7 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 		base.OnDeactivate();
 		switch (Data.LimitType)
 		{
-			case AcierProtocol.ELimitType.HidingPlaceUsed:
+			case AcierProtocol.ELimitType.Hiding:
 				MissionManager.Instance.ObjectivesRelyingOnHidingSpotsCount -= 1;
 				break;
 
@@ -401,8 +401,8 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 		{
 			switch (Data.LimitType)
 			{
-				case AcierProtocol.ELimitType.AllRemainingCaptives:
-				case AcierProtocol.ELimitType.LostCaptivesCount:
+				case AcierProtocol.ELimitType.HotspotCaptives:
+				case AcierProtocol.ELimitType.LostCaptives:
 					return LogicMain.MissionInfo.CaptiveCount;
 
 				default:
@@ -428,12 +428,12 @@ public class ObjectiveLimit : ObjectiveBase<ObjectiveLimitData>, IObjectiveValue
 	/// </summary>
 	private static bool IsHidingLimitType(AcierProtocol.ELimitType _limitType)
 	{
-		return _limitType == AcierProtocol.ELimitType.HidingPlaceUsed
-			|| _limitType == AcierProtocol.ELimitType.HostileSpotted
-			|| _limitType == AcierProtocol.ELimitType.CivilianSpotted
-			|| _limitType == AcierProtocol.ELimitType.GuardSpotted
-			|| _limitType == AcierProtocol.ELimitType.HideSpotted
-			|| _limitType == AcierProtocol.ELimitType.ContractSpotted
-			|| _limitType == AcierProtocol.ELimitType.IntelSpotted;
+		return _limitType == AcierProtocol.ELimitType.Hiding
+			|| _limitType == AcierProtocol.ELimitType.HotspotCourtesans
+			|| _limitType == AcierProtocol.ELimitType.HotspotCivilianCover
+			|| _limitType == AcierProtocol.ELimitType.HotspotRooftopGarden
+			|| _limitType == AcierProtocol.ELimitType.HotspotBench
+			|| _limitType == AcierProtocol.ELimitType.HotspotPigeonCoup
+			|| _limitType == AcierProtocol.ELimitType.HotspotHaystack;
 	}
 }

@@ -13,6 +13,7 @@ using SharedBaseLib.Core;
 using System.Collections.Generic;
 using SolraDor.Utils;
 using UnityEngine;
+using Helpers = Assets.Scripts.Engine.Helpers;
 
 /// <summary>
 /// Loot objective. Triggered relevant targets raise Value and triggered mimics raise MimicCount. It
@@ -60,7 +61,7 @@ public class ObjectiveLoot : ObjectiveTarget<ObjectiveLootData>
     public override void OnActivate()
     {
         // Emptied before base activation so ids from an earlier activation are not counted again.
-        Helpers.ClearIfNotEmpty(m_allEntities);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_allEntities);
         base.OnActivate();
         m_relevantTargetCount = 0;
         m_identifiedEntities.Clear();
@@ -240,7 +241,7 @@ public class ObjectiveLoot : ObjectiveTarget<ObjectiveLootData>
 
     private void ShowMimicMessage()
     {
-        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.MissionMimic);
+        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.WrongChest);
     }
 
     protected override void ChallengeSuccessChanged(bool _success)
@@ -317,7 +318,7 @@ public class ObjectiveLoot : ObjectiveTarget<ObjectiveLootData>
 
     private void UpdateTargetPositions()
     {
-        Helpers.ClearIfNotEmpty(TargetPositions);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
         // With no map icon, no positions are tracked.
         if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
             return;

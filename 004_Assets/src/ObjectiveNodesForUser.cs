@@ -39,7 +39,7 @@ public class ObjectiveTimer : ObjectiveBase<ObjectiveTimerData>, Mission.IObject
     protected override void ShowFailMessage()
     {
         base.ShowFailMessage();
-        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.Error, 7742, ETextAnnotationMode.MessageOpen);
+        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7742, ETextAnnotationMode.MessageOpen);
     }
 
     protected override Mission.EProgressState InitialVisualTrackerState { get { return ToTrackerState(this.Data.InitialResultWrapper.Tracker); } }
@@ -255,7 +255,7 @@ public class ObjectiveTimeLimit : ObjectiveBase<ObjectiveTimeLimitData>, Mission
     protected override void ShowFailMessage()
     {
         base.ShowFailMessage();
-        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.Error, 7742, ETextAnnotationMode.MessageOpen);
+        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7742, ETextAnnotationMode.MessageOpen);
     }
 
     protected override Mission.EProgressState InitialVisualTrackerState
@@ -498,7 +498,7 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
             AnimusObjectFade aof;
             // An ID with no matching fade object in the scene is reported and skipped, so Targets
             // can hold fewer entries than the data.
-            if (!s_effects.TryGetValue(sourt.ID, out aof).Verify("ObjectiveTriggerAreaManaget.OnPostRead: Effects do not contain {0}!", sourt.ID))
+            if (!Assets.Scripts.Engine.Helpers.Verify(s_effects.TryGetValue(sourt.ID, out aof), "ObjectiveTriggerAreaManaget.OnPostRead: Effects do not contain {0}!", sourt.ID))
             {
                 continue;
             }

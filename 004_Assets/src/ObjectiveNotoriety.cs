@@ -41,7 +41,7 @@ public class ObjectiveNotoriety : ObjectiveBase<ObjectiveNotorietyData>, Mission
         if (!IsMatch)
         {
             base.ShowFailMessage();
-            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.MissionFailed, 7737, ETextAnnotationMode.MessageOpen);
+            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7737, ETextAnnotationMode.MessageOpen);
         }
     }
 

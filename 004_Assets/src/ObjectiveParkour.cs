@@ -13,6 +13,7 @@ using Assets.Scripts.UI.Localization;
 using AcierProtocol;
 using SolraDor.Utils;
 using UnityEngine;
+using Helpers = Assets.Scripts.Engine.Helpers;
 
 /// <summary>
 /// Race objective. The player reaches the first waypoint, a countdown runs, then waypoints are
@@ -131,7 +132,7 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
     protected override void ShowFailMessage()
     {
         base.ShowFailMessage();
-        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.MissionFailed, 7746, ETextAnnotationMode.MessageOpen);
+        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7746, ETextAnnotationMode.MessageOpen);
     }
 
     protected override Mission.EProgressState InitialVisualTrackerState
@@ -352,8 +353,8 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
                 var w = challengerContent.Waypoints[j];
                 var gameObject = w.gameObject;
 
-                Object.Destroy(w);
-                Object.Destroy(gameObject);
+                UnityEngine.Object.Destroy(w);
+                UnityEngine.Object.Destroy(gameObject);
             }
         }
         Challengers.Clear();
@@ -408,7 +409,7 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
         {
             _challenger.transform.position = current;
 
-            wpScript.Data.IdleCategory = ENpcIdleCategory.Lost;
+            wpScript.Data.IdleCategory = ENpcIdleCategory.Wait;
 
             m_challengerContent[_challenger] = new ChallengerData { Waypoints = new List<MissionWaypoint>(), Formation = challengerScript, PatrolComponent = challengerPatrol };
         }
@@ -458,7 +459,7 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
 
     private void UpdateTargetPositions()
     {
-        Helpers.ClearIfNotEmpty(TargetPositions);
+        Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(TargetPositions);
         if (ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType)
         {
             return;

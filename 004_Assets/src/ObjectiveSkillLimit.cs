@@ -31,7 +31,7 @@ public class ObjectiveSkillLimit : ObjectiveBase<ObjectiveSkillLimitData>, IObje
     protected override void ShowFailMessage()
     {
         base.ShowFailMessage();
-        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.FailWarning, 7743, ETextAnnotationMode.MessageOpen, -1, new StringMapper()
+        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TextAnnotation, 7743, ETextAnnotationMode.MessageOpen, -1, new StringMapper()
         {
             { "failwarning_noskill", LocalizationManager.Instance.Get( (StringId) Helpers.GetDefinition( SkillType ).NameLocaKey.Key )},
         });

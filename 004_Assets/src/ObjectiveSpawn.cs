@@ -101,7 +101,7 @@ public class ObjectiveSpawn : ObjectiveBase<ObjectiveSpawnData> {
 		waypoint.Data.ActivateAtId               = Data.ActivateAtId;
 		waypoint.Data.ActivationIterationStartType = ERouteIterationStart.Reset_ERouteIterationStart;
 		waypoint.Data.ActivationIterationType    = EFormationIterationType.Circeling;
-		waypoint.Data.IdleCategory               = ENpcIdleCategory.Imperative;
+		waypoint.Data.IdleCategory               = ENpcIdleCategory.Wait;
 		waypoint.Data.IdleTime                   = _duration;
 		waypoint.Data.RotationType               = ERotationAtWaypoint.None;
 		waypoint.Data.MinSpeed                   = EMovementSpeed.Walk;

@@ -22,7 +22,7 @@ public class ObjectiveStayAlive : ObjectiveBase<ObjectiveStayAliveData>
     protected override void ShowFailMessage()
     {
         base.ShowFailMessage();
-        LogicMain.LogicInterface.OnSendInfo( EInfoEventType.FailWarning, 7747, ETextAnnotationMode.MessageOpen );
+        LogicMain.LogicInterface.OnSendInfo( EInfoEventType.TextAnnotation, 7747, ETextAnnotationMode.MessageOpen );
     }
 
     protected override Mission.EProgressState InitialVisualTrackerState

@@ -47,7 +47,7 @@ public abstract class ObjectiveStayInRange<TData> : ObjectiveBase<TData>, Missio
 	protected override void ShowFailMessage()
 	{
 		base.ShowFailMessage();
-        LogicMain.LogicInterface.OnSendInfo( EInfoEventType.FailWarning, FailMessageId, ETextAnnotationMode.MessageOpen );
+        LogicMain.LogicInterface.OnSendInfo( EInfoEventType.TextAnnotation, FailMessageId, ETextAnnotationMode.MessageOpen );
     }
 
     protected override Mission.EProgressState InitialVisualTrackerState { get { return Mission.EProgressState.NotStarted; } }

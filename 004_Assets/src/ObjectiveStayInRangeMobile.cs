@@ -172,7 +172,7 @@ public class ObjectiveStayInRangeMobile : ObjectiveStayInRange<ObjectiveStayInRa
         
         if(!isTargetInLineOfSight)
         {
-            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.LoseTarget);
+            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.TailingKeepLineOfSight);
         }
         else
         {

@@ -3,6 +3,7 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.Popup;
+using ErrorPopup = Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.ScreenManager;
 using SharedBaseLib.System.Extensions;
 using SolraDor.Utils;

@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Behaviours.Buttons.Headers;
 
 /// <summary>
 /// Plays the swipe shine every Delay seconds, while the shop screen is not open and the button is

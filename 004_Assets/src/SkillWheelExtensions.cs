@@ -1,4 +1,5 @@
 using EClassTypeId = AcierProtocol.Assassin.EClassTypeId;
+using SolraDor.Utils;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;

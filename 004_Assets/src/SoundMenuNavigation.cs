@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Audio;
@@ -7,6 +8,7 @@ using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils;
 using SharedBaseLib.System.Extensions;
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// Sound settings shown as on/off toggles drawn as sliders. Volumes and the theme flag are saved in

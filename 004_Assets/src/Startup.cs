@@ -118,7 +118,7 @@ public class Startup : MonoBehaviour
         //also preload gamedb
         uint usedmemory = Profiler.GetMonoUsedSize();
         // The file name depends on the texture type, so this must come after ApplyRenderQuality.
-        FirstContact.DataFile rFile = m_firstContacts.GetDataFile(GameFolders.GetGameDBFilename(QualitySettings.textureType));
+        FirstContact.DataFile rFile = m_firstContacts.GetDataFile(GameFolders.GetGameDBFilename((GameFolders.ETextureType)QualitySettings.textureType));
         string URL = GameFolders.GetAcierDataURL(_baseUrl, rFile.Filename);
         // The URL and hash pair here is the same cache key that PrepareFile used when the
         // first-contact files were downloaded.
@@ -208,7 +208,7 @@ public class Startup : MonoBehaviour
         string URL = GameFolders.GetAcierDataURL(BaseURL, GameFolders.GetFirstContactFilename()); 
         // Hash 0 is used both here and in the GetEntry below, so both calls use the same cache
         // key.
-        yield return StartCoroutine(Singleton<Manager>.Instance.PrepareFile(URL, 0));
+        yield return StartCoroutine(Singleton<Manager>.Instance.PrepareFile(URL, 0, false, Manager.EItemType.Simple, 0));
 
         if (!string.IsNullOrEmpty(Singleton<Manager>.Instance.LastError))
         {
@@ -223,7 +223,7 @@ public class Startup : MonoBehaviour
             // If file exists for sure
             using (Stream fileStream = File.OpenRead(entry.CacheFile))
             {
-                using (DataSerializerBase ser = new DataXmlSerializer(fileStream))
+                using (DataSerializerBase ser = new DataXmlSerializer(fileStream, EMode.LOAD))
                 {
                     // The node name must match the document's top element, or parsing fails.
                     ser.SerializeBeginNode("root");
@@ -239,7 +239,7 @@ public class Startup : MonoBehaviour
                 // A file already cached under this name and hash is not downloaded again.
                 if (Singleton<Manager>.Instance.GetEntry(dataFile.Filename, (uint)dataFile.Hash.GetHashCode()) != null) continue;
 
-                yield return StartCoroutine(Singleton<Manager>.Instance.PrepareFile(URL, (uint)dataFile.Hash.GetHashCode()));
+                yield return StartCoroutine(Singleton<Manager>.Instance.PrepareFile(URL, (uint)dataFile.Hash.GetHashCode(), false, Manager.EItemType.Simple, 0));
                 if (!string.IsNullOrEmpty(Singleton<Manager>.Instance.LastError))
                 {
                     PotentialConnectionIssue = Singleton<Manager>.Instance.PotentialConnectionIssue;
@@ -468,16 +468,16 @@ public class Startup : MonoBehaviour
     {
         SceneDictionary = new BBDictionary<string, AssetBundleData.SceneAssetBundle>();
         PreloadBundles = new BBHashSet<AssetBundleData.AssetBundleInfo>();
-        FirstContact.DataFile url = m_firstContacts.GetDataFile(GameFolders.GetEnvironmentDict(QualitySettings.textureType));
+        FirstContact.DataFile url = m_firstContacts.GetDataFile(GameFolders.GetEnvironmentDict((GameFolders.ETextureType)QualitySettings.textureType));
         // The cache key is the environment-dictionary URL plus the hash listed for that file in
         // first contact.
-        SimpleItem entry = Singleton<Manager>.Instance.GetEntry(GameFolders.GetEnvironmentDictURL(BaseURL, QualitySettings.textureType), (uint)url.Hash.GetHashCode()) as SimpleItem;
+        SimpleItem entry = Singleton<Manager>.Instance.GetEntry(GameFolders.GetEnvironmentDictURL(BaseURL, (GameFolders.ETextureType)QualitySettings.textureType), (uint)url.Hash.GetHashCode()) as SimpleItem;
 
         using (Stream fileStream = File.OpenRead(entry.CacheFile))
         {
             List<AssetBundleData.SceneAssetBundle> sceneAssetBundles = new List<AssetBundleData.SceneAssetBundle>();
 
-            using (DataSerializerBase ser = new DataXmlSerializer(fileStream))
+            using (DataSerializerBase ser = new DataXmlSerializer(fileStream, EMode.LOAD))
             {
                 ser.SerializeBeginNode("root");
                 sceneAssetBundles = ser.SerializeList("Scenes", sceneAssetBundles);

@@ -26,7 +26,7 @@ public class TutorialCodexTabUnlock : TutorialTabUnlockBase
 
     public override ETutorialCategory Category
     {
-        get { return ETutorialCategory.GuideCodex; }
+        get { return ETutorialCategory.TutCatMs26Codex; }
     }
 
     public override STutorialFlowId Index { get { return m_index; } }

@@ -192,7 +192,7 @@ public class UIGamepadHandler : MonoBehaviour
 				else
 				{
 					CurrentScrollContent = null;
-					m_selectionManager.SelectElement(null, _fast: false);
+					m_selectionManager.SelectElement(null, _fastSelection: false);
 				}
 			}
 		}
@@ -454,7 +454,7 @@ public class UIGamepadHandler : MonoBehaviour
 		{
 			if (m_padDetected)
 			{
-				m_selectionManager.SelectElement(null, _fast: false);
+				m_selectionManager.SelectElement(null, _fastSelection: false);
 				ClearData();
 				m_padDetected = false;
 			}
@@ -477,8 +477,8 @@ public class UIGamepadHandler : MonoBehaviour
 			EventDelegate.Remove(m_screenWaitingForSetup.onSetup, OnScreenSetup);
 		}
 		m_screenWaitingForSetup = null;
-		Helpers.ClearIfNotEmpty(CenterSelectables);
-		Helpers.ClearIfNotEmpty(BottomButtons);
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(CenterSelectables);
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(BottomButtons);
 		BackButton = null;
 		Menubars = null;
 		ExtraInteractables = null;
@@ -694,8 +694,8 @@ public class UIGamepadHandler : MonoBehaviour
 	private void CollectSelectables()
 	{
 		m_dropDownActive = false;
-		Helpers.ClearIfNotEmpty(CenterSelectables);
-		Helpers.ClearIfNotEmpty(BottomButtons);
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(CenterSelectables);
+		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(BottomButtons);
 		GameObject currentScreen = GetCurrentScreen();
 		CollectSelectables(currentScreen);
 		if (ExtraInteractables != null)
@@ -744,7 +744,7 @@ public class UIGamepadHandler : MonoBehaviour
 			}
 			else
 			{
-				Helpers.ClearIfNotEmpty(BottomButtons);
+				Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(BottomButtons);
 			}
 		}
 		if (m_dropDownActive)

@@ -11,6 +11,7 @@ using Assets.Scripts.Mission.Logic;
 using SharedBaseLib.Core;
 using Assets.Scripts.Mission.Logic.Entities;
 using Database;
+using Helpers = Assets.Scripts.Engine.Helpers;
 
 /// <summary>
 /// Handler responsible for Item rendering and interactions (Sheath/unsheath, deattach, etc ...).
@@ -220,7 +221,7 @@ public class WeaponHandler : MonoBehaviour, IAnimatorEventListener
     public void Initialize(Database.ItemDef _def)
     {
         // Non-weapon items are replaced by the fallback weapon from the game database.
-        if ((_def.ItemType != Database.ItemDef.EType.Weapon))
+        if ((_def.ItemType != Database.ItemDef.EItemType.Weapon))
         {
             _def = Main.Instance.GameDB.GetItem<Database.ItemDef>(GlobalGameIDs.Instance.m_fallbackWeapon);
         }
@@ -350,7 +351,7 @@ public class WeaponHandler : MonoBehaviour, IAnimatorEventListener
 
             // This is a no-op when the state is unchanged. Drawn places the weapon at zero on the
             // draw bone, and hidden places it at m_hideOffset on the hide bone.
-            if (m_weaponDrawn != value && Helpers.Verify(m_goWeapon != null, "Invalid usage - WeaponHandler has no Weapon to Draw/Hide"))
+            if (m_weaponDrawn != value && Assets.Scripts.Engine.Helpers.Verify(m_goWeapon != null, "Invalid usage - WeaponHandler has no Weapon to Draw/Hide"))
             {
                 GameObject bone = value ? m_drawBone : m_hideBone;
                 m_goWeapon.transform.parent = bone.transform;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -405,7 +406,7 @@ public class WeiboManager : MonoBehaviour
                     callback);
                     
                 PopUpConfiguration popUpConfiguration =
-                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
             }),
             (IAsyncResult response) =>
@@ -418,7 +419,7 @@ public class WeiboManager : MonoBehaviour
                         callback);
                     
                     PopUpConfiguration popUpConfiguration =
-                        Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                        Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
                     return;
                 }
@@ -465,7 +466,7 @@ public class WeiboManager : MonoBehaviour
                     callback);
                     
                 PopUpConfiguration popUpConfiguration =
-                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
             }),
             (IAsyncResult _response) =>
@@ -478,7 +479,7 @@ public class WeiboManager : MonoBehaviour
                         callback);
                     
                     PopUpConfiguration popUpConfiguration =
-                        Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                        Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
                     return;
                 }
@@ -522,7 +523,7 @@ public class WeiboManager : MonoBehaviour
                     callback);
                     
                 PopUpConfiguration popUpConfiguration =
-                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
             }),
             (IAsyncResult response) =>
@@ -825,7 +826,7 @@ public class WeiboManager : MonoBehaviour
                     callback);
                     
                 PopUpConfiguration popUpConfiguration =
-                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
             }),
             (IAsyncResult response) =>
@@ -845,7 +846,7 @@ public class WeiboManager : MonoBehaviour
                         callback);
                         
                     PopUpConfiguration defaultPopUpConfiguration =
-                        Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                        Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                         Singleton<UIScreenManager>.Instance.ShowPopUpScreen(defaultPopUpConfiguration);
                         return;
                 }
@@ -901,13 +902,13 @@ public class WeiboManager : MonoBehaviour
         LinkedWeiboUserId = String.Empty;
         LinkedGameUserId = String.Empty;
         NameWeiboProfile = String.Empty;
-        SolraDor.Utils.Singleton<Database.LocalStorage>.Instance.Clear();
+        SolraDor.Utils.Singleton<Assets.Scripts.Database.LocalStorage>.Instance.Clear();
         Mail.MailCache.Clear();
         
         if (!Singleton<StateManager>.Instance.ProfileManager.AbandonUserProfile())
         {
             PopUpConfiguration defaultPopUpConfiguration =
-                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
             Singleton<UIScreenManager>.Instance.ShowPopUpScreen(defaultPopUpConfiguration);
             CompleteLoginFlow(
                 false,
@@ -968,7 +969,7 @@ public class WeiboManager : MonoBehaviour
                     callback);
                         
                 PopUpConfiguration popUpConfiguration =
-                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.E_SYSTEM, AcierProtocol.ErrorCategory.E_GENERIC);
+                Network.UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR, AcierProtocol.ErrorCategory.GeneralCategory);
                     Singleton<UIScreenManager>.Instance.ShowPopUpScreen(popUpConfiguration);
             }),
             (IAsyncResult response) =>
@@ -1360,7 +1361,7 @@ public class WeiboManager : MonoBehaviour
             return;
         }
 
-        Database.AchievementDefinition definition = achievementsMgr.GetAchievementDefinition(_achievementMapping);
+        Assets.Scripts.Database.AchievementDefinition definition = achievementsMgr.GetAchievementDefinition(_achievementMapping);
         if (definition == null)
         {
             UnityEngine.Debug.LogError("Achievement definition not found for mapping ID " + _achievementMapping.id);
@@ -1385,7 +1386,7 @@ public class WeiboManager : MonoBehaviour
         // Without a rank condition the goal is 1 with the default counter type. Otherwise only the
         // first condition is used.
         long goalParam = 1;
-        AcierProtocol.ECounterType counterType = AcierProtocol.ECounterType.E_COUNTER_TYPE_DEFAULT;
+        AcierProtocol.ECounterType counterType = AcierProtocol.ECounterType.InvalidCounter;
         
         if (rankDefinition.conditions.Length > 0)
         {

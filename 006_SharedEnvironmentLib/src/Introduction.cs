@@ -24,6 +24,7 @@ public class Introduction : MonoBehaviour
         TopRight,
         MiddleLeft,
         MiddleMiddle,
+        Center = MiddleMiddle,
         MiddleRight,
         BottomLeft,
         BottomMiddle,

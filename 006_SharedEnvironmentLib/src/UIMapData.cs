@@ -8,13 +8,21 @@ public class UIMapData : MonoBehaviour
         Day = 0,
         Night = 1,
         Evening = 2,
+        Sunset = Evening,
         Sunny = 3,
+        ThunderStorm = Sunny,
         Storm = 4,
+        NightStormy = Storm,
         Mist = 5,
+        NightVariant0 = Mist,
         Overcast = 6,
+        NightVariant1 = Overcast,
         NightRain = 7,
+        Forlie = NightRain,
         Dusk = 8,
-        Siege = 9
+        Unknown = Dusk,
+        Siege = 9,
+        ForlieDusk = Siege,
     }
 
     public ESoundMood m_mood;

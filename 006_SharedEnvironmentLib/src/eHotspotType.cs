@@ -8,6 +8,9 @@ public enum eHotspotType
 {
     Invalid = -1,
     Bench = 0,
+    BENCH = Bench,
     Haystack,
-    RoofGarden
+    HAYSTACK = Haystack,
+    RoofGarden,
+    ROOF_GARDEN = RoofGarden,
 }

@@ -18,7 +18,9 @@ namespace GameServer
 		/// <summary>
 		/// Missions/&lt;name&gt;.json (a MissionFile written as JSON) becomes Missions/&lt;name&gt;.bin (the protocol's serializer);
 		/// GameDB/*.xml (GameDBSerializer's Variations layout) become GameDB_Win.bin (GameDBSerializer, zlib);
-		/// Localization/&lt;language&gt;.json (id: text) becomes Localization/&lt;language&gt;.bytes (the count, then id and text pairs, by DataBinarySerializer).
+		/// the client's Resources/Localization/&lt;language&gt;.json (id: text), in the Resources folder beside the data folder, becomes
+		/// &lt;language&gt;.bytes there (the count, then id and text pairs, by DataBinarySerializer), which the game loads at start and
+		/// GameDB's TranslationsDef names; charset.bytes there gets a bit for each character the texts use (one bit per glyph id).
 		/// Each is made when it is missing or older than a source.
 		/// </summary>
 		private void BuildData()
@@ -27,8 +29,11 @@ namespace GameServer
 			options.Converters.Add(new JsonStringEnumConverter());
 			foreach (string source in Sources("Missions", "*.json"))
 				Make(new[] { source }, Path.ChangeExtension(source, ".bin"), stream => Wire.Write(stream, JsonSerializer.Deserialize<MissionFile>(File.ReadAllText(source), options)));
-			foreach (string source in Sources("Localization", "*.json"))
-				Make(new[] { source }, Path.ChangeExtension(source, ".bytes"), stream => WriteTranslations(stream, JsonSerializer.Deserialize<Dictionary<long, string>>(File.ReadAllText(source))));
+			string[] languages = Sources(Path.Combine("..", "Resources", "Localization"), "*.json");
+			foreach (string source in languages)
+				Make(new[] { source }, Path.ChangeExtension(source, ".bytes"), stream => WriteTranslations(stream, ReadTranslations(source)));
+			if (languages.Length > 0)
+				Make(languages, Path.Combine(Path.GetDirectoryName(languages[0]), "charset.bytes"), stream => WriteCharset(stream, languages));
 			string[] gameDb = Sources("GameDB", "*.xml");
 			if (gameDb.Length > 0)
 				Make(gameDb, Path.Combine(DataDir, "GameDB_Win.bin"), null);
@@ -65,6 +70,24 @@ namespace GameServer
 					s.SerializeString("c", text.Value);
 				}
 			}
+		}
+
+		private static Dictionary<long, string> ReadTranslations(string _source)
+		{
+			return JsonSerializer.Deserialize<Dictionary<long, string>>(File.ReadAllText(_source));
+		}
+
+		/// <summary>Bit n (byte n / 8, lowest bit first) is set when character n appears in a text of any language.</summary>
+		private static void WriteCharset(Stream _stream, string[] _languages)
+		{
+			var bits = new System.Collections.BitArray(0x10000);
+			foreach (string source in _languages)
+				foreach (string text in ReadTranslations(source).Values)
+					foreach (char c in text)
+						bits[c] = true;
+			var bytes = new byte[bits.Length / 8];
+			bits.CopyTo(bytes, 0);
+			_stream.Write(bytes, 0, bytes.Length);
 		}
 
 		/// <summary>Every entry without a bundle of its own. A source whose entry types the client build does not hold yet is left out, with a message.</summary>

@@ -3,14 +3,14 @@ using UnityEngine;
 
 public static partial class NGUITools
 {
-	public static GameObject AddChild(GameObject parent)
+	public static GameObject AddChild(this GameObject parent)
 	{
 		var go = new GameObject();
 		Attach(parent, go);
 		return go;
 	}
 
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	public static GameObject AddChild(this GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab);
 		go.name = prefab.name;
@@ -29,7 +29,7 @@ public static partial class NGUITools
 		go.layer = parent.layer;
 	}
 
-	public static T AddMissingComponent<T>(GameObject go) where T : Component
+	public static T AddMissingComponent<T>(this GameObject go) where T : Component
 	{
 		T comp = go.GetComponent<T>();
 		return comp != null ? comp : go.AddComponent<T>();

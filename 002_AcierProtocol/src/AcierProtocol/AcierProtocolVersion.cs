@@ -8,6 +8,7 @@ namespace AcierProtocol {
       /// change.
       /// </summary>
       [global::ProtoBuf.ProtoEnum(Name=@"ACIER_PROTOCOL_VERSION_CURRENT", Value=59)]
-      ACIER_PROTOCOL_VERSION_CURRENT = 59
+      ACIER_PROTOCOL_VERSION_CURRENT = 59,
+      AcierProtocol = ACIER_PROTOCOL_VERSION_CURRENT,
     }
 }

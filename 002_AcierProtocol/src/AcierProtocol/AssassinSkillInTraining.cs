@@ -114,10 +114,18 @@ namespace AcierProtocol
             /// </summary>
             [ProtoEnum(Name = @"None_SkillClass", Value = 1)]
             None_SkillClass = 1,
+            None = None_SkillClass,
             [ProtoEnum(Name = @"BaseClass", Value = 2)]
             BaseClass = 2,
+            Base = BaseClass,
+            GENERIC = BaseClass,
+            PRIMARY = BaseClass,
+            Primary = BaseClass,
             [ProtoEnum(Name = @"ExtendedClass", Value = 3)]
-            ExtendedClass = 3
+            ExtendedClass = 3,
+            Extended = ExtendedClass,
+            SECONDARY = ExtendedClass,
+            Secondary = ExtendedClass,
         }
 
         /// <summary>
@@ -129,12 +137,16 @@ namespace AcierProtocol
         {
             [ProtoEnum(Name = @"Active", Value = 0)]
             Active = 0,
+            ACTIVE = Active,
             [ProtoEnum(Name = @"PassiveOne", Value = 1)]
             PassiveOne = 1,
+            Common = PassiveOne,
             [ProtoEnum(Name = @"PassiveTwo", Value = 2)]
             PassiveTwo = 2,
+            Specialization = PassiveTwo,
             [ProtoEnum(Name = @"None_SkillType", Value = 3)]
-            None_SkillType = 3
+            None_SkillType = 3,
+            None = None_SkillType,
         }
 
         #endregion

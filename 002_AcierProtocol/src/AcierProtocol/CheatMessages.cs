@@ -47,6 +47,7 @@ namespace AcierProtocol
       INC_COUNTER = 11,
       [ProtoEnum(Name = @"GET_MISSION", Value = 12)]
       GET_MISSION = 12,
+      CHEAT_TYPE_GET_MISSION_BY_NAME = GET_MISSION,
       [ProtoEnum(Name = @"RELOAD_STATICS", Value = 13)]
       RELOAD_STATICS = 13,
       [ProtoEnum(Name = @"INSTANTIATE_LOOT_TEMPLATE", Value = 14)]
@@ -141,6 +142,7 @@ namespace AcierProtocol
       REPOPULATE_HIRELINGS = 61,
       [ProtoEnum(Name = @"REPOPULATE_LEADER_BOARDS", Value = 62)]
       REPOPULATE_LEADER_BOARDS = 62,
+      LeaderboardTop50 = REPOPULATE_LEADER_BOARDS,
       [ProtoEnum(Name = @"SET_EVENT_SCORE", Value = 63)]
       SET_EVENT_SCORE = 63,
       /// <summary>

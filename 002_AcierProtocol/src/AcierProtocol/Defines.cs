@@ -16,6 +16,7 @@ namespace AcierProtocol
 		AlvoRia = 0,
 		[ProtoEnum (Name = "en_US", Value = 1)]
 		en_US = 1,
+		English = en_US,
 		[ProtoEnum (Name = "en_GB", Value = 2)]
 		en_GB = 2,
 		[ProtoEnum (Name = "de_DE", Value = 3)]
@@ -26,16 +27,20 @@ namespace AcierProtocol
 		it_IT = 5,
 		[ProtoEnum (Name = "ja_JP", Value = 6)]
 		ja_JP = 6,
+		eJapan = ja_JP,
 		[ProtoEnum (Name = "ko_KR", Value = 7)]
 		ko_KR = 7,
 		[ProtoEnum (Name = "pt_BR", Value = 8)]
 		pt_BR = 8,
 		[ProtoEnum (Name = "ru_RU", Value = 9)]
 		ru_RU = 9,
+		eRussia = ru_RU,
 		[ProtoEnum (Name = "zh_CHS", Value = 10)]
 		zh_CHS = 10,
+		eSimplifiedChinese = zh_CHS,
 		[ProtoEnum (Name = "zh_CHT", Value = 11)]
 		zh_CHT = 11,
+		eTraditionalChinese = zh_CHT,
 		[ProtoEnum (Name = "fr_FR", Value = 12)]
 		fr_FR = 12,
 		[ProtoEnum (Name = "pl_PL", Value = 13)]
@@ -47,6 +52,13 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "Simple_EFadeMode", Value = 0)]
 		Simple_EFadeMode = 0,
+		FadeColorToShader = Simple_EFadeMode,
+		FadeIn = Simple_EFadeMode,
+		FadeOut = Simple_EFadeMode,
+		None = Simple_EFadeMode,
+		Out = Simple_EFadeMode,
+		e_Both = Simple_EFadeMode,
+		e_FadeIn = Simple_EFadeMode,
 		[ProtoEnum (Name = "Fancy_EFadeMode", Value = 1)]
 		Fancy_EFadeMode = 1,
 		[ProtoEnum (Name = "Raster_EFadeMode", Value = 2)]
@@ -58,8 +70,11 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "Down", Value = 0)]
 		Down = 0,
+		down = Down,
+		Backward = Down,
 		[ProtoEnum (Name = "Up", Value = 1)]
-		Up = 1
+		Up = 1,
+		up = Up,
 	}
 
 	[ProtoContract (Name = "EFormationIterationType")]
@@ -80,8 +95,16 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "Time", Value = 1)]
 		Time = 1,
+		DayBased = Time,
+		EDT_TEMPORARY = Time,
+		EDurationTypeTime = Time,
+		Elapse = Time,
 		[ProtoEnum (Name = "MissionCount", Value = 2)]
-		MissionCount = 2
+		MissionCount = 2,
+		EDT_CHARGE = MissionCount,
+		EDurationTypeMissions = MissionCount,
+		MissionDuration = MissionCount,
+		UseBased = MissionCount,
 	}
 
 	/// <summary>
@@ -93,22 +116,42 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "SlotWeapon", Value = 1)]
 		SlotWeapon = 1,
+		primary = SlotWeapon,
+		EInventorySlot_Gear1 = SlotWeapon,
 		[ProtoEnum (Name = "SlotBoots", Value = 2)]
 		SlotBoots = 2,
+		EInventorySlot_Bearing1 = SlotBoots,
 		[ProtoEnum (Name = "SlotLegs", Value = 3)]
 		SlotLegs = 3,
+		EInventorySlot_Bearing2 = SlotLegs,
 		[ProtoEnum (Name = "SlotChest", Value = 4)]
 		SlotChest = 4,
+		EInventorySlot_Bearing3 = SlotChest,
 		[ProtoEnum (Name = "SlotArms", Value = 5)]
 		SlotArms = 5,
+		EInventorySlot_Bearing4 = SlotArms,
 		[ProtoEnum (Name = "SlotShoulder", Value = 6)]
 		SlotShoulder = 6,
+		EInventorySlot_DecayType = SlotShoulder,
 		[ProtoEnum (Name = "SlotInsignia", Value = 7)]
 		SlotInsignia = 7,
+		AssassinInsignia = SlotInsignia,
+		appearanceModule = SlotInsignia,
+		HeadAccessory = SlotInsignia,
+		EInventorySlot_DecayRune = SlotInsignia,
 		[ProtoEnum (Name = "SlotOutfit", Value = 8)]
 		SlotOutfit = 8,
+		AssassinCostume = SlotOutfit,
+		HumanoidSet = SlotOutfit,
+		EInventorySlot_Gear2 = SlotOutfit,
 		[ProtoEnum (Name = "SlotModule", Value = 9)]
-		SlotModule = 9
+		SlotModule = 9,
+		Module = SlotModule,
+		ModuleSlot = SlotModule,
+		Gadget = SlotModule,
+		W_01C = SlotModule,
+		cModule4 = SlotModule,
+		EInventorySlot_Boost = SlotModule,
 	}
 
 	/// <summary>
@@ -119,6 +162,9 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "FriendTypeBidirectional", Value = 0)]
 		FriendTypeBidirectional = 0,
+		DEFAULT = FriendTypeBidirectional,
+		EFriendType_Standard = FriendTypeBidirectional,
+		Friend = FriendTypeBidirectional,
 		[ProtoEnum (Name = "FriendTypeUnidirectional", Value = 1)]
 		FriendTypeUnidirectional = 1
 	}
@@ -131,7 +177,9 @@ namespace AcierProtocol
 	public enum ECustomLootTemplateType
 	{
 		[ProtoEnum (Name = "LockPick", Value = 1)]
-		LockPick = 1
+		LockPick = 1,
+		[ProtoEnum (Name = "Evocube", Value = 2)]
+		Evocube = 2,
 	}
 
 	/// <summary>
@@ -160,9 +208,8 @@ namespace AcierProtocol
 		Common = 16,
 		[ProtoEnum (Name = "America", Value = 32)]
 		America = 32,
-		// The names the game code uses: every era, and the era-independent (common) data.
+		// The name the game code uses for every era.
 		ALL = Italy | Abstergo | Caribbean | ACM | Common | America,
-		EAbstract = Common
 	}
 
 	/// <summary>
@@ -190,10 +237,13 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "Hireling", Value = 1)]
 		Hireling = 1,
+		FOREIGN_ASSASSIN_TYPE_BY_HIRELING = Hireling,
 		[ProtoEnum (Name = "StrongestAssassin", Value = 2)]
 		StrongestAssassin = 2,
+		FOREIGN_ASSASSIN_TYPE_BY_USERID = StrongestAssassin,
 		[ProtoEnum (Name = "SpecificAssassin", Value = 3)]
-		SpecificAssassin = 3
+		SpecificAssassin = 3,
+		FOREIGN_ASSASSIN_TYPE_BY_ASSASSIN = SpecificAssassin,
 	}
 
 	/// <summary>
@@ -235,7 +285,43 @@ namespace AcierProtocol
 		/// This member serves as the invalid marker, kept apart from the real events by a gap.
 		/// </summary>
 		[ProtoEnum (Name = "Invalid_EInfoEventType", Value = 20)]
-		Invalid_EInfoEventType = 20
+		Invalid_EInfoEventType = 20,
+		[ProtoEnum (Name = "POINTS", Value = 21)]
+		POINTS = 21,
+		[ProtoEnum (Name = "POINTS_ADDED", Value = 22)]
+		POINTS_ADDED = 22,
+		[ProtoEnum (Name = "SCORE", Value = 23)]
+		SCORE = 23,
+		[ProtoEnum (Name = "CASH", Value = 24)]
+		CASH = 24,
+		[ProtoEnum (Name = "GEMS", Value = 25)]
+		GEMS = 25,
+		[ProtoEnum (Name = "CASH_ADDED", Value = 26)]
+		CASH_ADDED = 26,
+		[ProtoEnum (Name = "NEW_GAME_PLUS_POINTS", Value = 27)]
+		NEW_GAME_PLUS_POINTS = 27,
+		[ProtoEnum (Name = "ECONTROLS_SWITCHED_TO_KB", Value = 28)]
+		ECONTROLS_SWITCHED_TO_KB = 28,
+		[ProtoEnum (Name = "ECONTROLS_SWITCHED_TO_JOYSTICK", Value = 29)]
+		ECONTROLS_SWITCHED_TO_JOYSTICK = 29,
+		[ProtoEnum (Name = "ECONTROLS_SWITCH_ERROR_MSG", Value = 30)]
+		ECONTROLS_SWITCH_ERROR_MSG = 30,
+		[ProtoEnum (Name = "ECONTROLS_TARGETENEMY_ENEMY_NOT_FOUND", Value = 31)]
+		ECONTROLS_TARGETENEMY_ENEMY_NOT_FOUND = 31,
+		[ProtoEnum (Name = "EnemySpotted", Value = 32)]
+		EnemySpotted = 32,
+		[ProtoEnum (Name = "EnemyFocused", Value = 33)]
+		EnemyFocused = 33,
+		[ProtoEnum (Name = "EnemyInRange", Value = 34)]
+		EnemyInRange = 34,
+		[ProtoEnum (Name = "EnemyOutOfRange", Value = 35)]
+		EnemyOutOfRange = 35,
+		[ProtoEnum (Name = "EnemyLost", Value = 36)]
+		EnemyLost = 36,
+		[ProtoEnum (Name = "EnemyLockOver", Value = 37)]
+		EnemyLockOver = 37,
+		[ProtoEnum (Name = "EnemyLocked", Value = 38)]
+		EnemyLocked = 38,
 	}
 
 	/// <summary>
@@ -280,6 +366,7 @@ namespace AcierProtocol
 		Challenge_InProgress = 1,
 		[ProtoEnum (Name = "Challenge_Finished", Value = 2)]
 		Challenge_Finished = 2,
+		CHALLENGE_COMPLETED = Challenge_Finished,
 		[ProtoEnum (Name = "Challenge_Claimed", Value = 3)]
 		Challenge_Claimed = 3
 	}
@@ -364,14 +451,21 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "InventoryItem", Value = 1)]
 		InventoryItem = 1,
+		EItem = InventoryItem,
+		Item = InventoryItem,
 		[ProtoEnum (Name = "InventoryModule", Value = 2)]
 		InventoryModule = 2,
+		EModule = InventoryModule,
+		Module = InventoryModule,
 		[ProtoEnum (Name = "InventoryBlueprint", Value = 3)]
 		InventoryBlueprint = 3,
+		EBlueprint = InventoryBlueprint,
 		[ProtoEnum (Name = "InventoryMysteryBox", Value = 4)]
 		InventoryMysteryBox = 4,
+		EBox = InventoryMysteryBox,
 		[ProtoEnum (Name = "InventoryCustom", Value = 5)]
-		InventoryCustom = 5
+		InventoryCustom = 5,
+		ECustomLoot = InventoryCustom,
 	}
 
 	[ProtoContract (Name = "EEffectSpawnerSoundType")]
@@ -465,6 +559,8 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "Registered", Value = 0)]
 		Registered = 0,
+		E_FB_STATUS_HAS_PROFILE = Registered,
+		UserRegistered = Registered,
 		[ProtoEnum (Name = "NotRegistered", Value = 1)]
 		NotRegistered = 1
 	}
@@ -478,6 +574,7 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "MailPriorityLow", Value = 0)]
 		MailPriorityLow = 0,
+		Normal = MailPriorityLow,
 		[ProtoEnum (Name = "MailPriorityMedium", Value = 1)]
 		MailPriorityMedium = 1,
 		[ProtoEnum (Name = "MailPriorityHigh", Value = 2)]
@@ -489,10 +586,13 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "MailTypePlayer2Player", Value = 0)]
 		MailTypePlayer2Player = 0,
+		Player = MailTypePlayer2Player,
 		[ProtoEnum (Name = "MailTypeSystem", Value = 1)]
 		MailTypeSystem = 1,
+		System = MailTypeSystem,
 		[ProtoEnum (Name = "MailTypeMission", Value = 2)]
-		MailTypeMission = 2
+		MailTypeMission = 2,
+		SystemPlayer = MailTypeMission,
 	}
 
 	/// <summary>
@@ -504,14 +604,20 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "MailAttachmentTypeNone", Value = 1)]
 		MailAttachmentTypeNone = 1,
+		EMAT_None = MailAttachmentTypeNone,
 		[ProtoEnum (Name = "MailAttachmentTypeFriendRequest", Value = 2)]
 		MailAttachmentTypeFriendRequest = 2,
+		Player = MailAttachmentTypeFriendRequest,
+		FriendRequestEvent = MailAttachmentTypeFriendRequest,
 		[ProtoEnum (Name = "MailAttachmentTypeGift", Value = 3)]
 		MailAttachmentTypeGift = 3,
+		Gift = MailAttachmentTypeGift,
+		GiftEvent = MailAttachmentTypeGift,
 		[ProtoEnum (Name = "MailAttachmentTypeShareMission", Value = 4)]
 		MailAttachmentTypeShareMission = 4,
 		[ProtoEnum (Name = "MailAttachmentTypeProgressionEvents", Value = 5)]
 		MailAttachmentTypeProgressionEvents = 5,
+		ClaimReward = MailAttachmentTypeProgressionEvents,
 		[ProtoEnum (Name = "MailAttachmentTypeHirelingUsageStatistics", Value = 6)]
 		MailAttachmentTypeHirelingUsageStatistics = 6
 	}
@@ -619,6 +725,8 @@ namespace AcierProtocol
 	{
 		[ProtoEnum (Name = "DirtyMails", Value = 1)]
 		DirtyMails = 1,
+		Mail = DirtyMails,
+		Mails = DirtyMails,
 		[ProtoEnum (Name = "DirtyFriends", Value = 2)]
 		DirtyFriends = 2,
 		[ProtoEnum (Name = "DirtyCounters", Value = 4)]

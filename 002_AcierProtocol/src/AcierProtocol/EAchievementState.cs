@@ -8,14 +8,21 @@ namespace AcierProtocol {
       /// </summary>
       [global::ProtoBuf.ProtoEnum(Name=@"AchievementNotReached", Value=0)]
       AchievementNotReached = 0,
+      Locked = AchievementNotReached,
             
       [global::ProtoBuf.ProtoEnum(Name=@"AchievementClaimable", Value=1)]
       AchievementClaimable = 1,
+      Claimable = AchievementClaimable,
+      COMPLETED = AchievementClaimable,
             
       /// <summary>
       /// Values run in order 0, 1, 2, and code may compare them numerically.
       /// </summary>
       [global::ProtoBuf.ProtoEnum(Name=@"AchievementClaimed", Value=2)]
-      AchievementClaimed = 2
+      AchievementClaimed = 2,
+      Claimed = AchievementClaimed,
+      EAS_CLAIMED = AchievementClaimed,
+      [global::ProtoBuf.ProtoEnum(Name=@"Read", Value=3)]
+      Read = 3,
     }
 }

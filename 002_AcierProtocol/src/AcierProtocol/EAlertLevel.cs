@@ -13,6 +13,6 @@ namespace AcierProtocol {
       Alerted = 1,
             
       [global::ProtoBuf.ProtoEnum(Name=@"Exposed", Value=2)]
-      Exposed = 2
+      Exposed = 2,
     }
 }

@@ -8,6 +8,7 @@ namespace AcierProtocol {
       /// </summary>
       [global::ProtoBuf.ProtoEnum(Name=@"BlueprintWeapon", Value=1)]
       BlueprintWeapon = 1,
+      HAT = BlueprintWeapon,
             
       [global::ProtoBuf.ProtoEnum(Name=@"BlueprintBoots", Value=2)]
       BlueprintBoots = 2,

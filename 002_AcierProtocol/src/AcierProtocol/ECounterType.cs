@@ -849,10 +849,26 @@ namespace AcierProtocol
         [global::ProtoBuf.ProtoEnum(Name = @"MissionsCompletedSecondsTracedBySeekers", Value = 565)]
         MissionsCompletedSecondsTracedBySeekers = 565,
         /// <summary>
-        /// This is the highest declared value. New counters can take numbers above 566 without
+        /// The members after it take 567 to 574. New counters can take numbers above 574 without
         /// colliding with anything declared here.
         /// </summary>
         [global::ProtoBuf.ProtoEnum(Name = @"MissionsCompletedWithNoSurvivors", Value = 566)]
-        MissionsCompletedWithNoSurvivors = 566
+        MissionsCompletedWithNoSurvivors = 566,
+        [global::ProtoBuf.ProtoEnum(Name = @"ECounterType_Tag", Value = 567)]
+        ECounterType_Tag = 567,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_IN_TITLE_SCREEN", Value = 568)]
+        CT_SECONDS_IN_TITLE_SCREEN = 568,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_IN_GADGETS_SCREEN", Value = 569)]
+        CT_SECONDS_IN_GADGETS_SCREEN = 569,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_IN_HOME_SCREEN", Value = 570)]
+        CT_SECONDS_IN_HOME_SCREEN = 570,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_IN_STORE_SCREEN", Value = 571)]
+        CT_SECONDS_IN_STORE_SCREEN = 571,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_PLAYING_TIME", Value = 572)]
+        CT_SECONDS_PLAYING_TIME = 572,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_SOLO_PLAYING_TIME", Value = 573)]
+        CT_SECONDS_SOLO_PLAYING_TIME = 573,
+        [global::ProtoBuf.ProtoEnum(Name = @"CT_SECONDS_MULTI_PLAYING_TIME", Value = 574)]
+        CT_SECONDS_MULTI_PLAYING_TIME = 574,
     }
 }

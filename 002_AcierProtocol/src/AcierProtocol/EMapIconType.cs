@@ -86,10 +86,24 @@ namespace AcierProtocol
         UnknownTarget_EMapIconType = 23,
             
         /// <summary>
-        /// Highest defined value; a received number outside this set is not one of these named
-        /// members.
+        /// Highest value of the original set; the members after it take 25 to 31. A received
+        /// number outside this set is not one of these named members.
         /// </summary>
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Chest_EMapIconType", Value=24)]
-        Chest_EMapIconType = 24
+        Chest_EMapIconType = 24,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Civilian", Value=25)]
+        Civilian = 25,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Helicopter", Value=26)]
+        Helicopter = 26,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Camera", Value=27)]
+        Camera = 27,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"AlarmPoint", Value=28)]
+        AlarmPoint = 28,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"RestrictedZone", Value=29)]
+        RestrictedZone = 29,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Archer", Value=30)]
+        Archer = 30,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Champion", Value=31)]
+        Champion = 31,
     }
 }

@@ -16,6 +16,9 @@ namespace AcierProtocol
         /// </summary>
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Restricted", Value=0)]
         Restricted = 0,
+        EMissionAreaType_Restricted = Restricted,
+        No_Go_Zone = Restricted,
+        restricted = Restricted,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Guiding", Value=1)]
         Guiding = 1,
@@ -28,12 +31,15 @@ namespace AcierProtocol
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Escape_EMissionAreaType", Value=4)]
         Escape_EMissionAreaType = 4,
+        Escape = Escape_EMissionAreaType,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"StalkingZone", Value=5)]
         StalkingZone = 5,
+        Security_Zone = StalkingZone,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Escort_EMissionAreaType", Value=6)]
         Escort_EMissionAreaType = 6,
+        EMissionAreaType_Escort = Escort_EMissionAreaType,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"BlockCrowd", Value=7)]
         BlockCrowd = 7

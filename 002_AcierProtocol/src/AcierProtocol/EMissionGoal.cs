@@ -17,7 +17,8 @@ namespace AcierProtocol
         Modifier_EMissionGoal = 2,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Challenge_EMissionGoal", Value=3)]
-        Challenge_EMissionGoal = 3
+        Challenge_EMissionGoal = 3,
+        Challenge = Challenge_EMissionGoal,
     }
 
 }

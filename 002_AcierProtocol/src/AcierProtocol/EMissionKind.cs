@@ -40,9 +40,11 @@ namespace AcierProtocol
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Loot_EMissionKind", Value=8)]
         Loot_EMissionKind = 8,
+        Endless = Loot_EMissionKind,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Kill_EMissionKind", Value=9)]
         Kill_EMissionKind = 9,
+        Story = Kill_EMissionKind,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"TailKill_EMissionKind", Value=10)]
         TailKill_EMissionKind = 10,

@@ -60,18 +60,23 @@ namespace AcierProtocol
         /// </summary>
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_Facebook", Value=9)]
         Origin_Facebook = 9,
+        EMOACTION_FROM_FB = Origin_Facebook,
+        EMOBING_FROM_FACEBOOK = Origin_Facebook,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_HirelingPopup", Value=10)]
         Origin_HirelingPopup = 10,
+        HIRELING_MANAGER = Origin_HirelingPopup,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_FriendScreen", Value=11)]
         Origin_FriendScreen = 11,
+        UI = Origin_FriendScreen,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_SocialScreen", Value=12)]
         Origin_SocialScreen = 12,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_CharacterCreation", Value=13)]
         Origin_CharacterCreation = 13,
+        Unknown10 = Origin_CharacterCreation,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_RollSimulation", Value=14)]
         Origin_RollSimulation = 14,
@@ -95,6 +100,7 @@ namespace AcierProtocol
         Origin_UPlay = 21,
             
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Origin_Weibo", Value=22)]
-        Origin_Weibo = 22
+        Origin_Weibo = 22,
+        E_WIRELESS_MOD_WIRELESSADDONS_SERVER_NETWORK_SERVICECONTROLLERMODULE_FBWAL_C_INCLUDES_PROTO_CONTROLLERS_PROFILECONTROLLER_HPP = Origin_Weibo,
     }
 }

@@ -76,7 +76,9 @@ namespace AcierProtocol
         /// Invalid is 20, past Count, so it is never a valid index into an array sized by Count.
         /// </summary>
         [global::ProtoBuf.ProtoEnumAttribute(Name=@"Invalid_ENpcIdleCategory", Value=20)]
-        Invalid_ENpcIdleCategory = 20
+        Invalid_ENpcIdleCategory = 20,
+        [global::ProtoBuf.ProtoEnumAttribute(Name=@"Transition", Value=19)]
+        Transition = 19,
     }
 
 }

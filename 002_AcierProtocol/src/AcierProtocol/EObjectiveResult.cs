@@ -12,12 +12,15 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Undefined_EObjectiveResult", Value = 0)]
         Undefined_EObjectiveResult = 0,
+        None = Undefined_EObjectiveResult,
         
         [ProtoEnum(Name = @"Succeeded_EObjectiveResult", Value = 1)]
         Succeeded_EObjectiveResult = 1,
+        Complete = Succeeded_EObjectiveResult,
 
         [ProtoEnum(Name = @"Failed_EObjectiveResult", Value = 2)]
         Failed_EObjectiveResult = 2,
+        Failed = Failed_EObjectiveResult,
 
     }
     

@@ -19,6 +19,7 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Find_EObjectiveType", Value = 2)]
         Find_EObjectiveType = 2,
+        Codices = Find_EObjectiveType,
         
         [ProtoEnum(Name = @"Loot_EObjectiveType", Value = 3)]
         Loot_EObjectiveType = 3,
@@ -38,6 +39,9 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Story_EObjectiveType", Value = 7)]
         Story_EObjectiveType = 7,
+        Compound = Story_EObjectiveType,
+        eBriefing_Story = Story_EObjectiveType,
+        EObjectiveType_CustomScriptClientOnly = Story_EObjectiveType,
         
         [ProtoEnum(Name = @"UnknownTarget_EObjectiveType", Value = 8)]
         UnknownTarget_EObjectiveType = 8,
@@ -47,12 +51,19 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Free_EObjectiveType", Value = 10)]
         Free_EObjectiveType = 10,
+        ESCORT_MUG = Free_EObjectiveType,
         
         [ProtoEnum(Name = @"Reach_EObjectiveType", Value = 11)]
         Reach_EObjectiveType = 11,
 
         [ProtoEnum(Name = @"Tutorial_EObjectiveType", Value = 12)]
         Tutorial_EObjectiveType = 12,
+        Tutorial = Tutorial_EObjectiveType,
+        eTutorial_Normal = Tutorial_EObjectiveType,
+        EOT_COMPLETE_TUTORIAL = Tutorial_EObjectiveType,
+        Precendence = Tutorial_EObjectiveType,
+        EObjectiveType_CustomScriptControlled = Tutorial_EObjectiveType,
+        Halo = Tutorial_EObjectiveType,
 
         /// <summary>
         /// None is not part of the 0 to 12 run. A range check such as "value &lt;= Tutorial"
@@ -60,6 +71,16 @@ namespace AcierProtocol
         /// </summary>
         [ProtoEnum(Name = @"None_EObjectiveType", Value = 42)]
         None_EObjectiveType = 42,
+        CfMissSignal = None_EObjectiveType,
+        Sandbox_Play = None_EObjectiveType,
+        [ProtoEnum(Name = @"Campaign30", Value = 43)]
+        Campaign30 = 43,
+        [ProtoEnum(Name = @"SkillUpgradeMission", Value = 44)]
+        SkillUpgradeMission = 44,
+        [ProtoEnum(Name = @"NetWar_ControlArea", Value = 45)]
+        NetWar_ControlArea = 45,
+        [ProtoEnum(Name = @"RoundsSurvivalTimed", Value = 46)]
+        RoundsSurvivalTimed = 46,
 
     }
     

@@ -25,12 +25,19 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"CevilianHidingSpot", Value = 4)]
         CevilianHidingSpot = 4,
+        HidingPassive = CevilianHidingSpot,
         
         [ProtoEnum(Name = @"CourtesanHidingSpot", Value = 5)]
         CourtesanHidingSpot = 5,
+        COURTESANS = CourtesanHidingSpot,
+        Courtesan = CourtesanHidingSpot,
+        HIDING_SPOT_GUARD = CourtesanHidingSpot,
 
         [ProtoEnum(Name = @"CapturedNpcs", Value = 6)]
         CapturedNpcs = 6,
+        Captured = CapturedNpcs,
+        EnemyCapture = CapturedNpcs,
+        Escorted = CapturedNpcs,
 
         [ProtoEnum(Name = @"Template_EPatrolType", Value = 7)]
         Template_EPatrolType = 7,
@@ -41,6 +48,37 @@ namespace AcierProtocol
         /// </summary>
         [ProtoEnum(Name = @"Invalid_EPatrolType", Value = 10)]
         Invalid_EPatrolType = 10,
+        Count = Invalid_EPatrolType,
+
+        [ProtoEnum(Name = @"Doctor", Value = 8)]
+        Doctor = 8,
+
+        [ProtoEnum(Name = @"EPT_SingingMonks", Value = 9)]
+        EPT_SingingMonks = 9,
+
+        [ProtoEnum(Name = @"MonkPitchingParcour", Value = 11)]
+        MonkPitchingParcour = 11,
+
+        [ProtoEnum(Name = @"MonkKickingParcour", Value = 12)]
+        MonkKickingParcour = 12,
+
+        [ProtoEnum(Name = @"MonkClimbingParcour", Value = 13)]
+        MonkClimbingParcour = 13,
+
+        [ProtoEnum(Name = @"MonkScalingParcour", Value = 14)]
+        MonkScalingParcour = 14,
+
+        [ProtoEnum(Name = @"SHIP_CAPTAIN", Value = 15)]
+        SHIP_CAPTAIN = 15,
+
+        [ProtoEnum(Name = @"Stable", Value = 16)]
+        Stable = 16,
+
+        [ProtoEnum(Name = @"GuardZoneMinion", Value = 17)]
+        GuardZoneMinion = 17,
+
+        [ProtoEnum(Name = @"GuardZoneMonk", Value = 18)]
+        GuardZoneMonk = 18,
 
     }
     

@@ -34,6 +34,16 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"PremiumAccountGroup", Value = 8)]
         PremiumAccountGroup = 8,
+        [ProtoEnum(Name = @"NEW_ASSASSIN_PROFILE_ENTITLEMENT", Value = 9)]
+        NEW_ASSASSIN_PROFILE_ENTITLEMENT = 9,
+        [ProtoEnum(Name = @"NEW_CONTRACT_ALLATTEMPTS", Value = 10)]
+        NEW_CONTRACT_ALLATTEMPTS = 10,
+        [ProtoEnum(Name = @"NEW_CONTRACT_NORMAL", Value = 11)]
+        NEW_CONTRACT_NORMAL = 11,
+        [ProtoEnum(Name = @"EXCLUSIVE_CONTENT", Value = 12)]
+        EXCLUSIVE_CONTENT = 12,
+        [ProtoEnum(Name = @"MASTERY", Value = 13)]
+        MASTERY = 13,
 
     }
     

@@ -15,6 +15,8 @@ namespace AcierProtocol
 
         [ProtoEnum(Name = @"Low", Value = 1)]
         Low = 1,
+        [ProtoEnum(Name = @"Undefined", Value = 2)]
+        Undefined = 2,
 
     }
     

@@ -20,15 +20,18 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Diffuse_200", Value = 200)]
         Diffuse_200 = 200,
+        Low = Diffuse_200,
         
         [ProtoEnum(Name = @"Bumped_300", Value = 300)]
         Bumped_300 = 300,
+        Medium = Bumped_300,
         
         [ProtoEnum(Name = @"BumpedSpecular_400", Value = 400)]
         BumpedSpecular_400 = 400,
 
         [ProtoEnum(Name = @"Maximum_500", Value = 500)]
         Maximum_500 = 500,
+        High = Maximum_500,
 
     }
     

@@ -13,6 +13,7 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Generic", Value = 0)]
         Generic = 0,
+        Standard = Generic,
         
         [ProtoEnum(Name = @"DXT", Value = 1)]
         DXT = 1,

@@ -13,15 +13,21 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Created", Value = 0)]
         Created = 0,
+        LOCKED = Created,
         
         [ProtoEnum(Name = @"InProgress", Value = 1)]
         InProgress = 1,
+        Active = InProgress,
+        Open = InProgress,
         
         [ProtoEnum(Name = @"Finished", Value = 2)]
         Finished = 2,
+        EQS_FINISHED = Finished,
+        QUEST_STATUS_COMPLETED = Finished,
 
         [ProtoEnum(Name = @"Claimed", Value = 3)]
         Claimed = 3,
+        EQS_VALIDATED = Claimed,
 
     }
     

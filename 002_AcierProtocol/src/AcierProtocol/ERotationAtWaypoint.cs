@@ -13,12 +13,15 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"None", Value = 0)]
         None = 0,
+        NoRotation = None,
         
         [ProtoEnum(Name = @"RotationOfWaypoint", Value = 1)]
         RotationOfWaypoint = 1,
+        Rotation = RotationOfWaypoint,
 
         [ProtoEnum(Name = @"LookingToCenter", Value = 2)]
         LookingToCenter = 2,
+        TowardsCenter = LookingToCenter,
 
     }
     

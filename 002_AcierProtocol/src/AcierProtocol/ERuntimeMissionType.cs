@@ -12,6 +12,7 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"RandomMission", Value = 1)]
         RandomMission = 1,
+        Generated = RandomMission,
         
         [ProtoEnum(Name = @"StoryMission", Value = 2)]
         StoryMission = 2,

@@ -49,6 +49,8 @@ namespace AcierProtocol
         /// </summary>
         [ProtoEnum(Name = @"Shopcat_StarterPacks", Value = 14)]
         Shopcat_StarterPacks = 14,
+        [ProtoEnum(Name = @"None", Value = 0)]
+        None = 0,
 
     }
     

@@ -12,6 +12,7 @@ namespace AcierProtocol
         /// </summary>
         [ProtoEnum(Name = @"All", Value = 1)]
         All = 1,
+        EShopPortalAppBazaar = All,
         
         [ProtoEnum(Name = @"iOS", Value = 2)]
         iOS = 2,

@@ -12,6 +12,7 @@ namespace AcierProtocol
         /// </summary>
         [ProtoEnum(Name = @"NoLabel", Value = 0)]
         NoLabel = 0,
+        None = NoLabel,
         
         [ProtoEnum(Name = @"MostPopular", Value = 1)]
         MostPopular = 1,

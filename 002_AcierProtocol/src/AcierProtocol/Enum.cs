@@ -21,12 +21,18 @@ namespace AcierProtocol {
             
             [global::ProtoBuf.ProtoEnum(Name=@"Facebook", Value=1)]
             Facebook = 1,
+            FACEBOOK = Facebook,
+            eFacebook = Facebook,
             
             [global::ProtoBuf.ProtoEnum(Name=@"Weibo", Value=2)]
             Weibo = 2,
+            WEIBO = Weibo,
+            E_NETWORK_SINA_WEIBO = Weibo,
             
             [global::ProtoBuf.ProtoEnum(Name=@"UPlay", Value=3)]
-            UPlay = 3
+            UPlay = 3,
+            VALDEMEX = UPlay,
+            Valdemex = UPlay,
         }
         
   
@@ -65,7 +71,17 @@ namespace AcierProtocol {
             Captives = 512,
             
             [global::ProtoBuf.ProtoEnum(Name=@"Tail", Value=1024)]
-            Tail = 1024
+            Tail = 1024,
+            [global::ProtoBuf.ProtoEnum(Name=@"CivMale", Value=2048)]
+            CivMale = 2048,
+            [global::ProtoBuf.ProtoEnum(Name=@"CivFemale", Value=4096)]
+            CivFemale = 4096,
+            [global::ProtoBuf.ProtoEnum(Name=@"CivOld", Value=8192)]
+            CivOld = 8192,
+            [global::ProtoBuf.ProtoEnum(Name=@"Assassin", Value=16384)]
+            Assassin = 16384,
+            [global::ProtoBuf.ProtoEnum(Name=@"SubMeleePlayer", Value=32768)]
+            SubMeleePlayer = 32768,
         }
         
   
@@ -349,15 +365,6 @@ namespace AcierProtocol {
             [global::ProtoBuf.ProtoEnum(Name=@"LICENSE_CHECK", Value=9100)]
             LICENSE_CHECK = 9100,
             // The names the game code uses for categories of its own side.
-            None = UnknownCategory,
-            NONE = UnknownCategory,
-            ERROR_CATEGORY_UNSPECIFIED = UnknownCategory,
-            Connection = Reachability,
-            ERROR_CATEGORY_SESSION = SERVER_SESSION,
-            ErrorAcierSession = SERVER_SESSION,
-            ERROR_CATEGORY_CLIENT = AcierStartupErrors,
-            ErrorAcierClient = AcierStartupErrors,
-            ERROR_CATEGORY_SHOP = CLIENT_HC_SHOP,
             RETRY_REQUEST = 6100,
             ERROR_CATEGORY_MQTT,
             ERROR_CATEGORY_DATASTORE,

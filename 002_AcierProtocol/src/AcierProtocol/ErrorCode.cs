@@ -256,6 +256,8 @@ namespace AcierProtocol
         REACHED_MAX_FRIEND_COUNT,
         [ProtoEnum(Name = "OTHER_REACHED_MAX_FRIEND_COUNT", Value = 4902)]
         OTHER_REACHED_MAX_FRIEND_COUNT,
+        [ProtoEnum(Name = "ErrorCode_EnemyPlayerBan", Value = 4903)]
+        ErrorCode_EnemyPlayerBan,
         /// <summary>
         /// The members below drop back to 4331-4333 after 4950, so they need their explicit start.
         /// Declaration order here never implies numeric order.
@@ -470,18 +472,6 @@ namespace AcierProtocol
         [ProtoEnum(Name = "LICENSE_CHECK_FAILED_ERROR_NOT_MARKET_MANAGED", Value = 9105)]
         LICENSE_CHECK_FAILED_ERROR_NOT_MARKET_MANAGED,
         // The names the game code uses for codes of its own side (never sent by the server).
-        ERROR_CODE_SUCCESS = UnknownCode,
-        None = UnknownCode,
-        ERROR_CODE_INVALID_SESSION = SESSION_INVALID,
-        ERROR_CODE_SESSION_INVALIDATED_UPON_RELOGIN = SESSION_INVALID_REQUEST_TOKEN,
-        // A request that could not reach the server (connection refused): the transport's code.
-        MoSync_NetworkError = WESConnectFailure,
-        ERROR_CODE_CLIENT_CONNCETION_ERROR = WESConnectFailure,
-        ERROR_CODE_CLIENT_PROTOCOL_VERSION_IS_DEPRECATED = NetworkProtocolVersionMismatch,
-        StartupFetchDataFailed = StartupDataFailed,
-        LocalConnectionIssue = NoNetworkConnection,
-        OnlineConnectionIssue = NoInternetAccess,
-        SessionInvalid = SesssionNotOpen,
         SessionLcf = 6100,
         LoginFailed_DeviceLimitReached,
         RetryLimitReached,
@@ -489,8 +479,6 @@ namespace AcierProtocol
         ERROR_CODE_MQTT_INVALID_SUB_TOPIC,
         ERROR_CODE_DS_COOLDOWN_IN_EFFECT,
         ERROR_CODE_DS_BLACKLISTED,
-        ERROR_CODE_SHOP_NOT_SUPPORTED = HC_SHOP_NOT_SUPPORTED_ON_THIS_PLATFORM,
-        ERROR_CODE_SHOP_ITEM_ALREADY_OWNED = HC_SHOP_ITEM_ALREADY_OWNED,
         ERROR_CODE_SHOP_BILLING_UNSUPPORTED = 5100,
         ERROR_CODE_SHOP_CLASS_INICONSISTEN,
         ERROR_CODE_SHOP_CLIENT_NOT_READY,

@@ -104,6 +104,27 @@ namespace AcierProtocol
             set { _maxSize = value; }
         }
 
+        /// <summary>
+        /// The mystery boxes of the given type and quality, in inventory order.
+        /// </summary>
+        public InventoryElement[] GetAllMysteryBoxesOfTypeAndQuality(EMysteryBoxType _type, Quality.EQuality _quality)
+        {
+            return global::System.Array.FindAll(elements, _e => _e.IsMysteryBox() && _e.mysteryBoxData.mysteryBoxType == _type && _e.quality == _quality);
+        }
+
+        /// <summary>
+        /// The number of mystery boxes of the given type and quality, stacks counted by their size.
+        /// </summary>
+        public int GetAmountOfBoxesByTypeAndQuality(EMysteryBoxType _type, Quality.EQuality _quality)
+        {
+            int amount = 0;
+            foreach (InventoryElement box in GetAllMysteryBoxesOfTypeAndQuality(_type, _quality))
+            {
+                amount += box.stackSize;
+            }
+            return amount;
+        }
+
         private global::ProtoBuf.IExtension extensionObject;
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
@@ -294,6 +315,19 @@ namespace AcierProtocol
             get { return _customLootData; }
             set { _customLootData = value; }
         }
+
+        public bool IsItem() { return category == EInventoryElementCategory.InventoryItem; }
+
+        public bool IsModule() { return category == EInventoryElementCategory.InventoryModule; }
+
+        public bool IsBlueprint() { return category == EInventoryElementCategory.InventoryBlueprint; }
+
+        /// <summary>
+        /// A mystery box element that carries its box data.
+        /// </summary>
+        public bool IsMysteryBox() { return category == EInventoryElementCategory.InventoryMysteryBox && mysteryBoxData != null; }
+
+        public bool IsCustomLoot() { return category == EInventoryElementCategory.InventoryCustom; }
 
         private global::ProtoBuf.IExtension extensionObject;
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)

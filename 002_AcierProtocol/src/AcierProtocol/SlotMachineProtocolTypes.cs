@@ -447,18 +447,34 @@ namespace AcierProtocol
 			/// </summary>
 			[global::ProtoBuf.ProtoEnum(Name=@"None", Value=1)]
 			None = 1,
+			Admin = None,
+			Base = None,
+			C0_Grenadier = None,
+			CLASS_TYPE_INVALID = None,
+			ECLASS_1 = None,
+			EClassTypeId_None = None,
+			AssaGunner = None,
+			Empty = None,
+			NONE = None,
+			e4_Secondary = None,
 			
 			[global::ProtoBuf.ProtoEnum(Name=@"Berserker", Value=2)]
 			Berserker = 2,
+			Berserk = Berserker,
+			EClassTypeId_Berserker = Berserker,
 			
 			[global::ProtoBuf.ProtoEnum(Name=@"Shadowblade", Value=3)]
 			Shadowblade = 3,
+			ASSASSIN_TYPE3 = Shadowblade,
+			EClassTypeId_ShadowBlade = Shadowblade,
 			
 			[global::ProtoBuf.ProtoEnum(Name=@"Trickster", Value=4)]
 			Trickster = 4,
+			EClassTypeId_Trickster = Trickster,
 			
 			[global::ProtoBuf.ProtoEnum(Name=@"Thief", Value=5)]
-			Thief = 5
+			Thief = 5,
+			EClassTypeId_Thief = Thief,
 		}
 	}
 
@@ -538,10 +554,16 @@ namespace AcierProtocol
 		{
 			[ProtoBuf.ProtoEnum(Name=@"Random", Value=1)]
 			Random = 1,
+			RECRUIT = Random,
+			ASSASSIN = Random,
 			[ProtoBuf.ProtoEnum(Name=@"RandomGenerated", Value=2)]
 			RandomGenerated = 2,
+			CONTRACT = RandomGenerated,
 			[ProtoBuf.ProtoEnum(Name=@"Friend", Value=3)]
-			Friend = 3
+			Friend = 3,
+			FRIEND = Friend,
+			[ProtoBuf.ProtoEnum(Name=@"FRIEND_BOUGHT", Value=4)]
+			FRIEND_BOUGHT = 4,
 		}
 
 		private string _userIdHash = "";

@@ -109,7 +109,7 @@ namespace Database
             MaterialVariations = _s.SerializeList<HeadMaterials>("MaterialVariations", MaterialVariations, AssetBundleInfo);
         }
 
-        public HeadMaterials GetHeadMaterial(bool _random)
+        public HeadMaterials GetHeadMaterial(bool _random = false)
         {
             if (_random)
             {

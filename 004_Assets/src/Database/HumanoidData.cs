@@ -34,7 +34,7 @@ namespace Database
         /// Holds the era of the last OnSceneLoad after any remapping. It is DEV0 until the first
         /// load and is not reset on unload.
         /// </summary>
-        private static AcierProtocol.EEra ms_PreloadedEra = AcierProtocol.EEra.DEV0;
+        private static AcierProtocol.EEra ms_PreloadedEra = AcierProtocol.EEra.EEra_None;
         private static HumanoidMeshCache ms_MeshCache;
         private static BBDictionary<uint, Material> ms_OverrideMatCache;
 
@@ -175,9 +175,9 @@ namespace Database
 
                 // IIIBC content is loaded as I_AD. PreloadedEra and the era filter below see the
                 // mapped value.
-                if (_era == AcierProtocol.EEra.IIIBC)
+                if (_era == AcierProtocol.EEra.America)
                 {
-                    _era = AcierProtocol.EEra.I_AD;
+                    _era = AcierProtocol.EEra.Caribbean;
                 }
 
                 HumanoidData.ms_PreloadedEra = _era;
@@ -194,7 +194,7 @@ namespace Database
                 ms_OverrideMatCache = new BBDictionary<uint, Material>();
 
                 // DEV0 loads only the player prefab and leaves both caches empty.
-                if (_era != AcierProtocol.EEra.DEV0) 
+                if (_era != AcierProtocol.EEra.EEra_None) 
                 {
                     GameDB instance = Main.SafeGameDb;
                     HumanoidDef _female = instance.GetItem<HumanoidDef>(SolraDor.Utils.Singleton<GlobalGameIDs>.Instance.m_femaleCrowd);

@@ -94,7 +94,7 @@ namespace Humanoids
 		/// </summary>
 		/// <param name="_humandoidGameID"></param>
 		/// <returns>True if the humanoid is loaded/precached </returns>
-		public bool PreCacheHumanoidFromDB(GameID _humandoidGameID, GameID _overridePrefab)
+		public bool PreCacheHumanoidFromDB(GameID _humandoidGameID, GameID _overridePrefab = null)
 		{
 			HumanoidDef humanoidDef = m_GameDb.GetItem<HumanoidDef>(_humandoidGameID);
 			
@@ -153,7 +153,7 @@ namespace Humanoids
 			return true;
 		}
 
-		public void RandomizeHumanoid(HumanoidDef _def, ICharacterAppearance _appearance, bool _chooseFirstColor)
+		public void RandomizeHumanoid(HumanoidDef _def, ICharacterAppearance _appearance, bool _chooseFirstColor = false)
 		{
 			HumanoidFactoryHelpers.PreloadEditorData();
 			RandomizeHead(_def, _appearance);
@@ -847,7 +847,7 @@ namespace Humanoids
 									// For atlas pages other than One, the face is addressed
 									// through property block offsets. Page One instead replaces
 									// the second shared material slot, if there is one.
-									if (_def.AtlasPage != EAtlasPage.One)
+									if (_def.AtlasPage != HumanoidDef.EAtlasPage.Enemy)
 									{
 										MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
 										propertyBlock.AddVector("_MainTex_Face", HumanoidFactoryHelpers.TextureOffset(override_head_mat, "_MainTex"));

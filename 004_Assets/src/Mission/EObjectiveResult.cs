@@ -8,5 +8,10 @@ namespace Mission
         Undefined,
         Fulfilled,
         Failed,
+        None = Undefined,
+        NotStarted = Undefined,
+        Ongoing = Undefined,
+        Complete = Fulfilled,
+        Fail = Failed,
     }
 }

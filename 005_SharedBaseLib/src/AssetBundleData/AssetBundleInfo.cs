@@ -16,6 +16,7 @@ namespace AssetBundleData
             ED_LoadedFromCacheOnDemandNoUnload,
             RuntimeAssets,
             SoundContainer,
+            Sound = SoundContainer,
         }
 
         public int BundleId;

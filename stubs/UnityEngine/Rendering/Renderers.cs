@@ -18,6 +18,7 @@ namespace UnityEngine
 		bool instanced;
 
 		public bool enabled { get; set; } = true;
+		public bool isPartOfStaticBatch => false;
 		public Material sharedMaterial { get => m_Shared.Length > 0 ? m_Shared[0] : null; set { m_Shared = new[] { value }; instanced = false; } }
 		public Material[] sharedMaterials { get => (Material[])m_Shared.Clone(); set { m_Shared = (Material[])(value ?? new Material[0]).Clone(); instanced = false; } }
 		public Material material

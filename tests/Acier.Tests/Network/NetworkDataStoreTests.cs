@@ -66,7 +66,7 @@ namespace Acier.Tests.Network
 			Request request = store.CreateRequest();
 			request.getUserProfileRequest = new GetUserProfileRequest();
 			var error = Assert.IsType<AcierErrorException>(Record.Exception(() => Wait(store, store.SendGenericRequest(request, _r => _r.getUserProfileResponse))));
-			Assert.Equal(ErrorCode.ERROR_CODE_INVALID_SESSION, error.Error.ErrorCode);
+			Assert.Equal(ErrorCode.SESSION_INVALID, error.Error.ErrorCode);
 			Assert.Equal(Assets.Scripts.Network.Error.Error.DataStoreRetryResult.Reconnect, error.Error.DataStoreResult);
 			Assert.True(ErrorWhiteList.IsOnWhiteList(error.Error.ErrorCategory, error.Error.ErrorCode));
 		}
@@ -82,13 +82,13 @@ namespace Acier.Tests.Network
 			Request request = store.CreateRequest();
 			request.checkVersionRequest = new CheckVersionRequest { protocolVersion = AcierProtocolConstants.protocolVersion };
 			var error = Assert.IsType<AcierErrorException>(Record.Exception(() => Wait(store, store.SendGenericRequest(request, _r => _r.checkVersionResponse))));
-			Assert.Equal(ErrorCode.MoSync_NetworkError, error.Error.ErrorCode);
+			Assert.Equal(ErrorCode.WESConnectFailure, error.Error.ErrorCode);
 
 			var state = new ErrorState();
 			var reachability = state.DetermineReachabilityError(error);
 			while (reachability.MoveNext()) { }
-			Assert.Equal(ErrorCode.OnlineConnectionIssue, state.ErrorCode);
-			Assert.Equal(ErrorCategory.Connection, state.ErrorGroup);
+			Assert.Equal(ErrorCode.NoInternetAccess, state.ErrorCode);
+			Assert.Equal(ErrorCategory.Reachability, state.ErrorGroup);
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Native;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.Popup;
+using ErrorPopup = Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Types;
 using UnityEngine;

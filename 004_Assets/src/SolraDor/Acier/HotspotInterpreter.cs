@@ -169,7 +169,7 @@ namespace SolraDor.Acier {
 			// Szenario: I select an enemy for hotspot kill with tap event
             if (this.RaycastForInteractableObject(_normalizedPosition, out m_raycastHit, this.GetHideoutColliders()))
             {
-                var enemy = Helpers.TryGetEntity(m_raycastHit.collider.gameObject) as EnemyCharacter;
+                var enemy = Assets.Scripts.Mission.Logic.Helpers.TryGetEntity(m_raycastHit.collider.gameObject) as EnemyCharacter;
 
                 // Only living enemies can be selected. Other hits are ignored.
                 if (enemy != null && (!CharacterHelper.GetIsDead(enemy)))
@@ -215,7 +215,7 @@ namespace SolraDor.Acier {
 			bool ret = false;
 
 			if (this.RaycastForInteractableObject(_normalizedPosition, out m_raycastHit, this.GetHideoutColliders())) {
-				var ge = Helpers.TryGetEntity(m_raycastHit.collider.gameObject);
+				var ge = Assets.Scripts.Mission.Logic.Helpers.TryGetEntity(m_raycastHit.collider.gameObject);
 
 				// Any character counts, not only enemies. The result is whether the character is
 				// still alive after the kill call, not what that call returned.

@@ -6,10 +6,10 @@ using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Ingame;
 
-using LogicInterface = Assets.Scripts.Mission.Logic.LogicInterface;
+using LogicInterface = Assets.Scripts.Mission.Logic.Components.LogicInterface;
 using PlayerHelper = Assets.Scripts.Mission.Logic.PlayerHelper;
 
-using IndicatorManager = Assets.Scripts.Mission.Selection.IndicatorManager;
+// using IndicatorManager = Assets.Scripts.Mission.Selection.IndicatorManager; (names no type of the project; unused)
 
 using SharedBaseLib.Core;
 using SharedBaseLib.System;
@@ -18,13 +18,14 @@ using System.Collections.ObjectModel;
 
 using Layers = SharedBaseLib.System.Layers;
 
-using ItemEntity = Assets.Scripts.Mission.Logic.ItemEntity;
-using SingleInteractionContainer = Assets.Scripts.Mission.Logic.SingleInteractionContainer;
-using EntityCategory = Assets.Scripts.Mission.Logic.EntityCategory;
+// using ItemEntity = Assets.Scripts.Mission.Logic.ItemEntity; (names no type of the project; unused)
+// using SingleInteractionContainer = Assets.Scripts.Mission.Logic.SingleInteractionContainer; (names no type of the project; unused)
+// using EntityCategory = Assets.Scripts.Mission.Logic.EntityCategory; (names no type of the project; unused)
+using Assets.Scripts.Mission.Logic.Commands;
 
-using EntitySmartIcon = Assets.Scripts.UI.Ingame.EntitySmartIcon;
+// using EntitySmartIcon = Assets.Scripts.UI.Ingame.EntitySmartIcon; (names no type of the project; unused)
 using SelectionManager = Assets.Scripts.Mission.Selection.SelectionManager;
-using IndicatorType = Assets.Scripts.Mission.Selection.IndicatorType;
+// using IndicatorType = Assets.Scripts.Mission.Selection.IndicatorType; (names no type of the project; unused)
 using SolraDor;
 using SolraDor.Messenger;
 
@@ -317,7 +318,7 @@ namespace SolraDor.Acier
                     continue;
                 }
 
-                Character entity = Helpers.TryGetEntity(collider.gameObject) as Character;
+                Character entity = Assets.Scripts.Mission.Logic.Helpers.TryGetEntity(collider.gameObject) as Character;
                 if (entity == null)
                     continue;
 

@@ -3,17 +3,17 @@ using UnityEngine;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 
-using LogicInterface = Assets.Scripts.Mission.Logic.LogicInterface;
+using LogicInterface = Assets.Scripts.Mission.Logic.Components.LogicInterface;
 using PlayerHelper = Assets.Scripts.Mission.Logic.PlayerHelper;
 
-using IndicatorManager = Assets.Scripts.Mission.Selection.IndicatorManager;
+// using IndicatorManager = Assets.Scripts.Mission.Selection.IndicatorManager; (names no type of the project; unused)
 
 using SharedBaseLib.System;
 using SolraDor.Messenger;
 
 using Layers = SharedBaseLib.System.Layers;
 
-using EntityCategory = Assets.Scripts.Mission.Logic.EntityCategory;
+// using EntityCategory = Assets.Scripts.Mission.Logic.EntityCategory; (names no type of the project; unused)
 using SolraDor;
 using Assets.Scripts.Mission.UI;
 using SolraDor.Utils;

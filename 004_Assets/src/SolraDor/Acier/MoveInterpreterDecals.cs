@@ -271,7 +271,7 @@ namespace SolraDor.Acier
             ParticleSystem particle = _go.GetComponent<ParticleSystem>();
             if (!particle)
             {
-                Debug.LogError("ParticleSystem missing from decal: " + _go);
+                UnityEngine.Debug.LogError("ParticleSystem missing from decal: " + _go);
             }
             float sizeFactor = particle.startSize;
             // Size grows with camera distance: 20 units away gives startSize 2.

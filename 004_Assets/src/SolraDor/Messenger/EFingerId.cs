@@ -6,6 +6,8 @@ namespace SolraDor.Messenger
         /// First is 0 and Second is 1, so the values can index per-finger arrays.
         /// </summary>
         First = 0,
-        Second
+        Second,
+
+        Finger1 = First,
     }
 }

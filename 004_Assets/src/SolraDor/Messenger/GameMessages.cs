@@ -311,7 +311,10 @@ namespace SolraDor.Messenger
         public enum ECancelType
         {
             Hit,
-            Die
+            Die,
+
+            Damaged = Hit,
+            Dead = Die,
         }
 
         public ParcourCancelEvent( EntityId _targetId, ECancelType _eCancelCancelType )

@@ -7,6 +7,8 @@ namespace SolraDor.Messenger
         /// </summary>
         Disabled,
         Errors,
-        All
+        All,
+
+        Verbose = All,
     }
 }

@@ -201,7 +201,7 @@ namespace SolraDor.Messenger
             MessageInformation rootInfo = new MessageInformation( _root , GetNumberOfListeners(_root) ) ;
             Node<MessageInformation> tree = new Node<MessageInformation>( rootInfo , null ) ;
             tree.AddChildren(messageInfoList);
-            tree.EnumerationOrder = eEumerationOrder.BREADTH ;
+            tree.EnumerationOrder = eEumerationOrder.eBreadthFirst ;
             return tree ;
         }
 

@@ -58,6 +58,18 @@ namespace SharedBaseLib.Core
             Data[Count] = default(T);
         }
 
+        /// <summary>
+        /// Removes the first occurrence; false when the item is not in the list.
+        /// </summary>
+        public bool Remove(T _item)
+        {
+            int index = Array.IndexOf(Data, _item, 0, Count);
+            if (index < 0)
+                return false;
+            RemoveAt(index);
+            return true;
+        }
+
         public void Clear()
         {
             Array.Clear(Data, 0, Count);

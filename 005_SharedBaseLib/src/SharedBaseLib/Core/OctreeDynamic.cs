@@ -86,6 +86,19 @@ namespace SharedBaseLib.Core
         }
 
         /// <summary>
+        /// Adds every entity of this cell and the cells below it.
+        /// </summary>
+        public void GetObjects(List<IOctreeDynamicEntity> _result)
+        {
+            _result.AddRange(m_entities);
+            if (m_children == null)
+                return;
+            foreach (OctreeDynamic child in m_children)
+                if (child != null)
+                    child.GetObjects(_result);
+        }
+
+        /// <summary>
         /// Adds the entities whose spheres touch the given sphere.
         /// </summary>
         public void GetObjects(List<IOctreeDynamicEntity> _result, Vector3 _center, float _radius)

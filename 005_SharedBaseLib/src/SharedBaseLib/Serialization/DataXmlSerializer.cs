@@ -48,6 +48,13 @@ namespace SharedBaseLib.Serialization
 
         //////////////////////////////////////////////////////////////////////////
         //  preparation
+        /// <summary>
+        /// Reads the XML document from the stream.
+        /// </summary>
+        public DataXmlSerializer(Stream _stream) : this(_stream, EMode.EMode_Read)
+        {
+        }
+
         public DataXmlSerializer(Stream _stream, EMode _mode, bool _newLineOnAttributes = true)
         {
             Stream = _stream;

@@ -48,6 +48,10 @@ namespace Assets.Scripts.Animation
 
 		ThrowSand = 28,
 
-		AnimusUnsheathWeapon = 29
+		AnimusUnsheathWeapon = 29,
+		Perceive = 30,
+
+		Knockout = Blackjack,
+		Interact = LootChestGround
 	};
 }

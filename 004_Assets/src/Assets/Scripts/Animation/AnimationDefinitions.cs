@@ -8,13 +8,21 @@ namespace Assets.Scripts.Animation {
     /// </summary>
     public enum ChestType {
         OpenChestGround,
-        OpenChestElevated
+        OpenChestElevated,
+        OpenChestGroundWooden = OpenChestGround,
+        OpenChestGroundGolden = OpenChestGround
     }
     public enum MovementState {
         Idle,
         Movement,
         Turn,
-        Strafe
+        Strafe,
+        Undefined = Idle,
+        StandStart = Idle,
+        IdleStop = Idle,
+        Move = Movement,
+        Run = Movement,
+        Walk = Movement
     }
     /// <summary>
     /// Numbers are fixed so they keep their meaning wherever they are stored. CombatRangeBow is
@@ -68,7 +76,23 @@ namespace Assets.Scripts.Animation {
         /// Count comes out as 108. It is not the number of entries, so it cannot size an array
         /// indexed per entry.
         /// </summary>
-        Count
+        Count,
+        Idle = Neutral,
+        Walk = LowProfile,
+        Strained = LowProfile,
+        Legs = LowProfile,
+        StandAndNodInactiveMale = LowProfile,
+        StandAndNodInactiveFemale = LowProfile,
+        SittingCrossedLeg = SittingOnGroundMale,
+        StandingAndWaitingMale = StandAndWaitMale,
+        StandingAndTalkingMale = StandAndTalkMale,
+        StandingAndArgumentMale = StandAndArgumentMale,
+        AdvertisingMale = AdvertisingGoodsMale,
+        StandingAndWaitingFemale = StandAndWaitFemale,
+        StandingAndListeningFemale = StandAndListenFemale,
+        SearchingMaleDownToEarth = Searching,
+        CheeringJoy = CheerJoy,
+        DoctorWaiting = DoctorWait
     }
     /// <summary>
     /// Gaps are left on purpose. GetHit to GetAssassinatedAirDouble run 0 to 22, then come 25 and
@@ -113,7 +137,10 @@ namespace Assets.Scripts.Animation {
         /// Sits far above every other reaction, so values from 1100 up do not collide with the
         /// named ones.
         /// </summary>
-        ComboKillBase = 1100
+        ComboKillBase = 1100,
+        CancelParkourPlayer = CancelClimbByPlayer,
+        CancelParkourDamage = CancelClimbByDamage,
+        KnockDown = StunnedOnGround
     }
     /// <summary>
     /// The numbers do not follow the angle order, so changing any of them changes what a stored
@@ -131,6 +158,9 @@ namespace Assets.Scripts.Animation {
         Ccw45       = 3,
         Ccw90       = 4,
         Ccw135      = 7,
-        Ccw180      = 5
+        Ccw180      = 5,
+
+        Back        = Ccw180,
+        Forward     = Cw180
     }
 }

@@ -1,3 +1,5 @@
+using Database;
+
 namespace Assets.Scripts.Audio
 {
     using System.Collections.Generic;

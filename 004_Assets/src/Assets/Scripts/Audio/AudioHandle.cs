@@ -67,6 +67,10 @@ namespace Assets.Scripts.Audio
     {
         void ChangeStoppedFinishedStrategy(EStoppedFinishedStrategy _eStrategy);
         /// <summary>
+        /// Unloads every clip of the handle now, or, while it plays, once it stops or finishes.
+        /// </summary>
+        void UnloadAllNowOrOnDone();
+        /// <summary>
         /// The result of the most recent Play, read back without calling Play again.
         /// </summary>
         PlayResult LastPlayResult { get; }

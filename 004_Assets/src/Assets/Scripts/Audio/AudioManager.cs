@@ -9,7 +9,6 @@ using SolraDor.Utils;
 using SharedBaseLib.Core;
 using Assets.Scripts.Audio.Managers.EventManager;
 using UnityEngine;
-using Debug = SolraDor.Debug.Debug;
 using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Audio
@@ -883,6 +882,15 @@ namespace Assets.Scripts.Audio
 						return;
 				}
 			}
+			public void UnloadAllNowOrOnDone()
+			{
+				ChangeStoppedFinishedStrategy(EStoppedFinishedStrategy.UnloadAll);
+				if (!IsPlaying)
+				{
+					((ILoadStrategyUnloadAll)LoadStrategy).UnloadAll();
+				}
+			}
+
 			#region IAudioLoadHandle
 			public void Load()
 			{

@@ -9,12 +9,20 @@ namespace Assets.Scripts.Audio
         Effect,
         Music,
         UI,
-        Environment
+        Environment,
+        /// <summary>
+        /// All layers at once: the volume menu's main switch.
+        /// </summary>
+        Master
     }
 
     public enum ESoundTheme
     {
-        Standard, Pirates, Movie
+        Standard, Pirates, Movie,
+        /// <summary>
+        /// The sounds of the flavour theme, which is the pirate one.
+        /// </summary>
+        Theme = Pirates
     }
 
     /// <summary>
@@ -32,6 +40,7 @@ namespace Assets.Scripts.Audio
         Slash,
         Blunt,
         Stab,
-        Arrow
+        Arrow,
+        Range = Arrow
     }
 }

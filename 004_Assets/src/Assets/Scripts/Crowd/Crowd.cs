@@ -675,9 +675,9 @@ namespace Assets.Scripts.Crowd
         {
             if (LogicMain.PlayerEntity != null)
             {
-                var playerRoaming = PlayerHelper.PlayerProfile.CurrentStateType >= EPlayerState.Roaming;
+                var playerRoaming = PlayerHelper.PlayerProfile.CurrentStateType >= Assets.Scripts.Mission.Logic.StateMachines.EStateType.PlayerProfile_High;
                 // Hiding or disguise always makes the player unnoticeable. Roaming counts only
-                // when the state is at or past Roaming in the enum order.
+                // at high profile or in a chase.
                 IsPlayerNoticeable = !PlayerHelper.IsHiding 
                                      && !PlayerHelper.IsInDisguise 
                                      && (PlayerHelper.IsInCombat 

@@ -397,13 +397,13 @@ namespace Assets.Scripts.Crowd
         /// </summary>
         public IParameterContainer CreateActionParameterContainer(int _index)
         {
-            string[] parameterList = ParameterHelper.ParameterMap[(int)EBehaviorType.ActionParameterized];
+            string[] parameterList = ParameterHelper.ParameterMap[(int)EBehaviorType.BehaviorActionParameterized];
             return CreateParameterContainer(parameterList[_index]);
         }
 
         public IParameterContainer CreateConditionalParameterContainer(int _index)
         {
-            string[] parameterList = ParameterHelper.ParameterMap[(int)EBehaviorType.ConditionParameterized];
+            string[] parameterList = ParameterHelper.ParameterMap[(int)EBehaviorType.ConditionalParameterized];
             return CreateParameterContainer(parameterList[_index]);
         }
 
@@ -674,17 +674,17 @@ namespace Assets.Scripts.Crowd
                 // Parameter map.
                 ParameterMap = new Dictionary<int, string[]>()
                 {
-                    { (int)EBehaviorType.ActionParameterized, m_actionParameters },
-                    { (int)EBehaviorType.ConditionParameterized, m_conditionalParameters }
+                    { (int)EBehaviorType.BehaviorActionParameterized, m_actionParameters },
+                    { (int)EBehaviorType.ConditionalParameterized, m_conditionalParameters }
                 };
 
                 // Delegate map.
                 DelegateMap = new Dictionary<int, string[]>()
                 {
-                    { (int)EBehaviorType.Action, Enum.GetNames(typeof(EActionType)) },
-                    { (int)EBehaviorType.ActionParameterized, Enum.GetNames(typeof(EActionParameterizedType)) },
+                    { (int)EBehaviorType.BehaviorAction, Enum.GetNames(typeof(EActionType)) },
+                    { (int)EBehaviorType.BehaviorActionParameterized, Enum.GetNames(typeof(EActionParameterizedType)) },
                     { (int)EBehaviorType.Conditional, Enum.GetNames(typeof(EConditionalType)) },
-                    { (int)EBehaviorType.ConditionParameterized, Enum.GetNames(typeof(EConditionalParameterizedType)) },
+                    { (int)EBehaviorType.ConditionalParameterized, Enum.GetNames(typeof(EConditionalParameterizedType)) },
                 };
             }
 

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Crowd
 			if (Hotspot != null)
 			{
 				Animator animator = CrowdBehavior.Animator;
-                if((AnimationController.ActionType)Hotspot.TriggerReactionType == AnimationController.ActionType.Perceive)
+                if((ActionType)Hotspot.TriggerReactionType == ActionType.Perceive)
                     animator.SetCurrentStopAction(true);
 
                 animator.SetCurrentReactionType(ReactionType.Invalid);

@@ -13,7 +13,6 @@ using AssetBundleData;
 using SharedBaseLib.Serialization;
 using SolraDor.Utils;
 using AcierProtocol;
-using EventItemExtension = Assets.Scripts.UI.Utils.Extensions.EventItemExtension;
 
 namespace Assets.Scripts.Database
 {
@@ -60,7 +59,7 @@ namespace Assets.Scripts.Database
                 return EResult.Proceed;
             }
 
-            EventProgressionChallengesManager eventManager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.cProgressionChallenges);
+            EventProgressionChallengesManager eventManager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
 
             if (!eventManager.HasValidProgressionEvent())
             {

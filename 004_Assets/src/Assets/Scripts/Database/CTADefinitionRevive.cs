@@ -13,7 +13,6 @@ using AssetBundleData;
 using SharedBaseLib.Serialization;
 using SolraDor.Utils;
 using AcierProtocol;
-using EventItemExtension = Assets.Scripts.UI.Utils.Extensions.EventItemExtension;
 
 namespace Assets.Scripts.Database
 {
@@ -47,7 +46,7 @@ namespace Assets.Scripts.Database
         {
             base.RedirectToScreen();
             // After the base redirect, the shop opens focused on the Smiths category.
-            UIShopDetails.OpenAndSetFocusOnItem(EShopCategory.cSmiths);
+            UIShopDetails.OpenAndSetFocusOnItem(EShopCategory.Shopcat_Forge);
         }
     }
 }

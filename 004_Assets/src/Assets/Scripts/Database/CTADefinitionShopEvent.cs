@@ -13,7 +13,6 @@ using SharedBaseLib.Serialization;
 using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.UI.ScreenManager;
-using EventItemExtension = Assets.Scripts.UI.Utils.Extensions.EventItemExtension;
 
 namespace Assets.Scripts.Database
 {
@@ -49,7 +48,7 @@ namespace Assets.Scripts.Database
                 return EResult.Proceed;
             }
 
-            EventShopAdvertisementsManager eventManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.cShopAdvertisements);
+            EventShopAdvertisementsManager eventManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
             // ShowPopup repeats this lookup instead of keeping the result, so the advertisement
             // shown is the one chosen at display time.
             EventShopAdvertisement eventShopAdvertisement = eventManager.GetFirstShopCTAAdvertisementShownInShopByPriority();
@@ -72,7 +71,7 @@ namespace Assets.Scripts.Database
         /// </summary>
         public override void ShowPopup()
         {
-            EventShopAdvertisementsManager eventManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.cShopAdvertisements);
+            EventShopAdvertisementsManager eventManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
             EventShopAdvertisement eventShopAdvertisement = eventManager.GetFirstShopCTAAdvertisementShownInShopByPriority();
 
             if (eventShopAdvertisement != null)

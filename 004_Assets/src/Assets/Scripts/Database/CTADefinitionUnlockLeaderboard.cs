@@ -13,7 +13,6 @@ using AssetBundleData;
 using SharedBaseLib.Serialization;
 using SolraDor.Utils;
 using AcierProtocol;
-using EventItemExtension = Assets.Scripts.UI.Utils.Extensions.EventItemExtension;
 
 namespace Assets.Scripts.Database
 {

@@ -48,7 +48,7 @@ namespace Assets.Scripts.Database
                 if (item.IsItem())
                 {
                     ItemData itemData = item.itemData;
-                    if (itemData.category == Item.EItemCategory.HAT_ACC && !string.IsNullOrEmpty(item.guid))
+                    if (itemData.category == Item.EItemCategory.Insignia && !string.IsNullOrEmpty(item.guid))
                     {
                         GameID accessoryGameId;
                         if (Main.Instance.GameDB.TryFindGameIdFromGuid(item.guid, out accessoryGameId))

@@ -66,7 +66,9 @@ namespace Assets.Scripts.Database
 
             EraOverview = 2,
 
-            StartingPage = 3
+            StartingPage = 3,
+
+            DetailPage = Entry
         }
 
         public EEntryType EntryType { get; set; }

@@ -147,7 +147,7 @@ namespace Assets.Scripts.Database {
 					}
 				}
 				// Keep only champion codex entries, not the structure ones.
-				if (!GameID.IsValid(id) || gameDB.GetItem<CodexDefinition>(id).StructureType != CodexStructureType.Champion) {
+				if (!GameID.IsValid(id) || gameDB.GetItem<CodexDefinition>(id).StructureType != CodexDefinition.EStructureType.Entry) {
 					corruptCodexEntries.Add(guid);
 					continue;
 				}
@@ -355,7 +355,7 @@ namespace Assets.Scripts.Database {
 			}
 
 			CodexDefinition def = gameDB.GetItem<CodexDefinition>(id);
-			if (def.StructureType != CodexStructureType.Champion) {
+			if (def.StructureType != CodexDefinition.EStructureType.Entry) {
 				return;
 			}
 			if (CodexEntryIsUnlocked(id)) {
@@ -756,7 +756,7 @@ namespace Assets.Scripts.Database {
 			Save();
 		}
 
-		public int CTACounterAdd(string _key, int _value, int _default = 0) {
+		public int CTACounterAdd(string _key, int _value = 1, int _default = 0) {
 			Dictionary<string, Object> data;
 			object dataObj;
 			if (m_ctaData.TryGetValue(CTACounter, out dataObj) && dataObj is Dictionary<string, Object>) {

@@ -109,7 +109,7 @@ namespace Assets.Scripts.Mission
 			// upscaler.
 			if (Main.Instance.Startup.QualitySettings.downScaling && !Main.Instance.VrEnabled)
 			{
-				Camera main = Camera.main;
+				global::UnityEngine.Camera main = global::UnityEngine.Camera.main;
 				RenderingUpscaler renderingUpscaler = main.gameObject.AddComponent<RenderingUpscaler>();
 				renderingUpscaler.SetupLowResRenderTarget(main.pixelWidth, main.pixelHeight);
 			}

@@ -19,6 +19,7 @@ using SharedBaseLib.Core;
 using SolraDor.Debug;
 using SolraDor.Utils;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 
 #pragma warning disable 436
 namespace Assets.Scripts.Mission
@@ -620,7 +621,7 @@ namespace Assets.Scripts.Mission
 			MissionLoadProgress = 0f;
 			// An intro is kept only if the scene actually has an intro animation.
 			DoIntroduction &= CameraStateIntroduction.HasSceneIntroAnimation();
-			var tutorial = Singleton<UiMain>.Instance.TutorialManager.GetCategory(ETutorialCategory.Basics);
+			var tutorial = Singleton<UiMain>.Instance.TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission);
 			// The tutorial outro plays while the Basics tutorial category exists and is
 			// unfinished. Its effect is created now so that StillProgressing can find
 			// Outro.Instance.

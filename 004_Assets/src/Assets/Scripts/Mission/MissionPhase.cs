@@ -264,6 +264,11 @@ namespace Assets.Scripts.Mission
             Profiling.StopAndLogBreach(ChannelLogger.EVerbosity.Warning);
         }
 
+        public void AddMissionEntries(params Mission.Interfaces.IMissionBase[] _entries)
+        {
+            AddMissionEntries((IList<Mission.Interfaces.IMissionBase>)_entries);
+        }
+
         /// <summary>
         /// These entries are not put into MissionObjectives, so objectives added here take no part
         /// in Update or IsFullFilled. Each stage runs across all entries before the next stage
@@ -491,7 +496,7 @@ namespace Assets.Scripts.Mission
                 var entry = m_newEntries[i];
                 entry.OnActivate();
             }
-            Helpers.ClearIfNotEmpty(m_newEntries);
+            global::Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_newEntries);
             PlayerHelper.UpdateVision();
 
             if (OnProgress != null)

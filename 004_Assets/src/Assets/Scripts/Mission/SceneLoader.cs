@@ -156,13 +156,13 @@ namespace Assets.Scripts.Mission
                 }
             }
 
-            IAvatarDefinition playerDef = SolraDor.Utils.Singleton<AvatarData>.Instance.GetPlayerDefinition();
+            IAvatarDefinition playerDef = SolraDor.Utils.Singleton<Definitions.AvatarData>.Instance.GetPlayerDefinition();
             // This is the same set object as input.AssetBundles, so FillBundles adds straight into
             // the request.
             BBHashSet<AssetBundleData.AssetBundleInfo> resourcesToLoad = input.AssetBundles;
             FillBundles(playerDef, ref resourcesToLoad);
             
-            IAvatarDefinition hirelingDef = SolraDor.Utils.Singleton<AvatarData>.Instance.GetHirelingDefinition();
+            IAvatarDefinition hirelingDef = SolraDor.Utils.Singleton<Definitions.AvatarData>.Instance.GetHirelingDefinition();
             if (hirelingDef != null)
             {
                 FillBundles(hirelingDef, ref resourcesToLoad);
@@ -259,7 +259,7 @@ namespace Assets.Scripts.Mission
             var mainObject = GameObject.FindGameObjectWithTag("Main");
             mainObject.BroadcastMessage("OnPreInitialize", SendMessageOptions.DontRequireReceiver);
 
-            if (Camera.main == null)
+            if (global::UnityEngine.Camera.main == null)
             {
                 GameObject cameraGO = Main.Instance.CreateSharedCamera();
                 cameraGO.name = "Main Camera";
@@ -387,8 +387,8 @@ namespace Assets.Scripts.Mission
                     OnStep(ELoadingStep.LoadingFailed);
                     break;
                 case RequestResult.Status.Success:
-                    Camera[] cameras = Object.FindObjectsOfType<Camera>();
-                    foreach (Camera camera in cameras)
+                    global::UnityEngine.Camera[] cameras = Object.FindObjectsOfType<global::UnityEngine.Camera>();
+                    foreach (global::UnityEngine.Camera camera in cameras)
                     {
                         GameObject go = camera.gameObject;
 
@@ -532,11 +532,11 @@ namespace Assets.Scripts.Mission
             // Unity crash workaround.
             // It seems that using occlusion culling seem to crash Unity if some layers are used!
             // So we remove the layers we know don't need to be rendered.
-            if (Camera.main != null)
+            if (global::UnityEngine.Camera.main != null)
             {
                 // & 31 keeps each shift count within an int's 32 bits. For example, layer 5 clears
                 // bit 0x20 from the mask.
-                Camera.main.cullingMask &= ~((1 << (Layers.UILayer & 31))
+                global::UnityEngine.Camera.main.cullingMask &= ~((1 << (Layers.UILayer & 31))
                                             | (1 << (Layers.UISharedLayer & 31))
                                             | (1 << (Layers.InteractableUiLayer & 31))
                                             | (1 << (Layers.NonInteractableUiLayer & 31)));

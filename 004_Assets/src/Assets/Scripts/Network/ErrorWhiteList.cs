@@ -94,8 +94,8 @@ namespace Assets.Scripts.Network
 
             // Only these five category/code pairs skip the forced sign-out. Any other pair,
             // including one of these codes under another category, signs the player out.
-            this.whiteList.Add(new Pair(ErrorCategory.ERROR_CATEGORY_SESSION, ErrorCode.ERROR_CODE_INVALID_SESSION));
-            this.whiteList.Add(new Pair(ErrorCategory.ERROR_CATEGORY_SESSION, ErrorCode.ERROR_CODE_SESSION_INVALIDATED_UPON_RELOGIN));
+            this.whiteList.Add(new Pair(ErrorCategory.SERVER_SESSION, ErrorCode.SESSION_INVALID));
+            this.whiteList.Add(new Pair(ErrorCategory.SERVER_SESSION, ErrorCode.SESSION_INVALID_REQUEST_TOKEN));
 
             this.whiteList.Add(new Pair(ErrorCategory.ERROR_CATEGORY_MQTT, ErrorCode.ERROR_CODE_MQTT_INVALID_SUB_TOPIC));
 

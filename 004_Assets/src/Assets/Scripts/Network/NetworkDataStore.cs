@@ -110,7 +110,7 @@ namespace Assets.Scripts.Network
 
                     BBAlertViewMgr.ShowAlertView("Network Protocol Version mismatch!", errorMessage, true);
 
-                    throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_CLIENT_PROTOCOL_VERSION_IS_DEPRECATED, ErrorCategory.ERROR_CATEGORY_CLIENT), new Exception(errorMessage));
+                    throw new AcierErrorException(new Error.Error(ErrorCode.NetworkProtocolVersionMismatch, ErrorCategory.AcierStartupErrors), new Exception(errorMessage));
                 }
             }
             catch (Exception e)
@@ -415,11 +415,11 @@ namespace Assets.Scripts.Network
                     }
                 }
 
-                throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_UNSPECIFIED), null);
+                throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.UnknownCategory), null);
             }
             catch (AcierErrorException e)
             {
-                if (ErrorCode.ERROR_CODE_CLIENT_CONNCETION_ERROR == e.Error.ErrorCode)
+                if (ErrorCode.WESConnectFailure == e.Error.ErrorCode)
                 {
                     // Lcf is connection error, not login failed.
                     m_Sentinel.TryTransition(ESessionState.SessionLcf, ESessionState.SessionStateOpening);
@@ -526,12 +526,12 @@ namespace Assets.Scripts.Network
                 }
                 else
                 {
-                    throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_UNSPECIFIED), null);
+                    throw new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_UNSPECIFIED, ErrorCategory.UnknownCategory), null);
                 }
             }
             catch (AcierErrorException e)
             {
-                if (ErrorCode.ERROR_CODE_CLIENT_CONNCETION_ERROR == e.Error.ErrorCode)
+                if (ErrorCode.WESConnectFailure == e.Error.ErrorCode)
                 {
                     // Lcf is connection error, not login failed.
                     m_Sentinel.TryTransition(ESessionState.SessionLcf, ESessionState.SessionStateOpening);
@@ -2078,7 +2078,7 @@ namespace Assets.Scripts.Network
                                 errorCode = -1;
                             }
 
-                            ErrorCategory category = ErrorCategory.ERROR_CATEGORY_SHOP;
+                            ErrorCategory category = ErrorCategory.CLIENT_HC_SHOP;
                             ErrorCode acierCode;
                             switch (errorCode)
                             {
@@ -2122,13 +2122,13 @@ namespace Assets.Scripts.Network
                 else
                 {
                     if (null != dataResult)
-                        dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                        dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.CLIENT_HC_SHOP), null), false);
                 }
             }
             catch (Exception)
             {
                 if (null != dataResult)
-                    dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                    dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.CLIENT_HC_SHOP), null), false);
             }
         }
 
@@ -2152,7 +2152,7 @@ namespace Assets.Scripts.Network
             }
             else
             {
-                dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_NOT_SUPPORTED, ErrorCategory.ERROR_CATEGORY_SHOP), null), true);
+                dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.HC_SHOP_NOT_SUPPORTED_ON_THIS_PLATFORM, ErrorCategory.CLIENT_HC_SHOP), null), true);
             }
 
             return dataResult;
@@ -2188,7 +2188,7 @@ namespace Assets.Scripts.Network
                                 errorCode = -1;
                             }
 
-                            ErrorCategory category = ErrorCategory.ERROR_CATEGORY_SHOP;
+                            ErrorCategory category = ErrorCategory.CLIENT_HC_SHOP;
                             ErrorCode acierCode;
                             switch (errorCode)
                             {
@@ -2213,7 +2213,7 @@ namespace Assets.Scripts.Network
                                 case 4:
                                 case 355: acierCode = ErrorCode.ERROR_CODE_SHOP_PERMANENT_PROBLEM; break;
                                 case 402: acierCode = ErrorCode.ERROR_CODE_SHOP_DEVELOPER_ERROR; break;
-                                case 7: acierCode = ErrorCode.ERROR_CODE_SHOP_ITEM_ALREADY_OWNED; break;
+                                case 7: acierCode = ErrorCode.HC_SHOP_ITEM_ALREADY_OWNED; break;
                                 case -1:
                                 case 350:
                                 default: acierCode = ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED; break;
@@ -2233,13 +2233,13 @@ namespace Assets.Scripts.Network
                 else
                 {
                     if (null != dataResult)
-                        dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                        dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.CLIENT_HC_SHOP), null), false);
                 }
             }
             catch (Exception)
             {
                 if (null != dataResult)
-                    dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.ERROR_CATEGORY_SHOP), null), false);
+                    dataResult.Complete(null, null, new AcierErrorException(new Error.Error(ErrorCode.ERROR_CODE_SHOP_UNSPECIFIED, ErrorCategory.CLIENT_HC_SHOP), null), false);
             }
         }
         #endregion

@@ -5,6 +5,7 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Audio;
 using Assets.Scripts.UI.InfoPopup;
 using Assets.Scripts.UI.Screens.Popup;
+using UserConfirmationPopup = Assets.Scripts.UI.Screens.Popup.UserConfirmationPopup;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.State.MissionManager;
 using Assets.Scripts.UI.State;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Utils.Extensions;

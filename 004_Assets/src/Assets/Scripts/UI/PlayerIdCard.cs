@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.SocialScreen;
 using Assets.Scripts.UI.State;
 using AcierProtocol;
@@ -41,7 +42,7 @@ namespace Assets.Scripts.UI
 				if (profile != null)
 				{
 					arg = profile.userName;
-					arg2 = profile.userIdHash.ToHumanReadableUserHash();
+					arg2 = FriendUtil.ToHumanReadableUserHash(profile.userIdHash);
 				}
 			}
 			// Unlike SetUserName, this writes the profile name even when it is empty.

@@ -272,7 +272,7 @@ namespace SolraDor.Debug.UI
 
                 // The condition line appears only if the entity carries state machines that also
                 // implement ICharacterConditionCarrier.
-                IStateMachinesCarrier __stateMachinesCarrier = Helpers.TryGetEntity<IStateMachinesCarrier>(this.AnimationController);
+                IStateMachinesCarrier __stateMachinesCarrier = Assets.Scripts.Mission.Logic.Helpers.TryGetEntity<IStateMachinesCarrier>(this.AnimationController);
                 if(__stateMachinesCarrier != null)
                 {
                     ICharacterConditionCarrier __characterConditionCarrier = __stateMachinesCarrier.StateMachines as ICharacterConditionCarrier;

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 
 using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Combat;
 
 namespace SolraDor.Debug.UI
 {

@@ -132,9 +132,9 @@ namespace SolraDor.Debug.UI
 
                 Field("Crowd entities", Crowd.Instance.CrowdBehaviors.Count );
 
-                Field("Perceived", Crowd.Instance.CurrentCrowd);
-                Field("Desired", Crowd.Instance.DesiredCrowd);
-                Field("Missing", Crowd.Instance.MissingCrowd);
+                Field("Perceived", (float)Crowd.Instance.CurrentCrowd);
+                Field("Desired", (float)Crowd.Instance.DesiredCrowd);
+                Field("Missing", (float)Crowd.Instance.MissingCrowd);
 
                 // Number of entities added per press of Spawn. It starts at 25 and ranges from 0
                 // to 100.

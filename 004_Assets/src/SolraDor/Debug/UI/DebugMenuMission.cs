@@ -245,7 +245,7 @@ namespace SolraDor.Debug.UI
 				}
 
 				MissionGoalLoot challengeData = null;
-				InteractableObject challengeChest = objective.GetChallengeLootChest(out challengeData);
+				InteractableObject challengeChest = objective.GetChallengeLootChest(ref challengeData);
 				if (challengeChest != null)
 				{
 					return challengeChest;
@@ -340,11 +340,11 @@ namespace SolraDor.Debug.UI
 					}
 				}
 				// Only offered while the mission is not already in the Success state.
-				if (MissionManager.Instance.MissionState != Mission.EMissionState.Success)
+				if (MissionManager.Instance.MissionState != global::Mission.EMissionState.Success)
 				{
 					if (GUILayout.Button("Instant complete mission"))
 					{
-						MissionManager.Instance.MissionState = Mission.EMissionState.Success;
+						MissionManager.Instance.MissionState = global::Mission.EMissionState.Success;
 						m_debugMenu.CloseDebugMenu();
 					}
 				}

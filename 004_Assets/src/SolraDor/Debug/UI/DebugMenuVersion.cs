@@ -1,5 +1,6 @@
 namespace SolraDor.Debug.UI
 {
+    using SolraDor.Utils;
     using AcierProtocol;
     using Assets.Scripts;
     using Assets.Scripts.Mission.UI;
@@ -155,14 +156,14 @@ namespace SolraDor.Debug.UI
             GUILayout.BeginVertical();
 
             // Before the state manager or profile exists, the profile block is left empty.
-            var stateManager = global::Singleton<StateManager>.Instance;
+            var stateManager = SolraDor.Utils.Singleton<StateManager>.Instance;
             if (stateManager != null)
             {
                 var profileManager = stateManager.ProfileManager;
                 if ((profileManager != null) && (profileManager.Profile != null))
                 {
                     string infoProfile = "UserID: " + profileManager.Profile.id;
-                    infoProfile += "\nHashID: " + profileManager.Profile.userIdHash.ToHumanReadableUserHash();
+                    infoProfile += "\nHashID: " + Assets.Scripts.UI.SocialScreen.FriendUtil.ToHumanReadableUserHash(profileManager.Profile.userIdHash);
                     infoProfile += "\nName: " + profileManager.Profile.userName;
                     GUILayout.Label(infoProfile, GUILayout.Width(200), GUILayout.ExpandWidth(true));
                 }

@@ -80,7 +80,7 @@ namespace SolraDor.Debug.UI
                 // "-1" or "abc". Only null or empty text is skipped above, and a throw here
                 // repeats every GUI pass.
                 uint slot = uint.Parse(this.ShowBehaviorEntitySlot);
-                EntityId id = LogicMain.EntityManager.GetEntityId(slot, (byte)EntityType.NPCCharacter);
+                EntityId id = LogicMain.EntityManager.GetEntityId(slot, (byte)EntityTypes.EType.NpcCharacter);
                 GameObject obj = id != EntityId.InvalidId ? id.GameEntity.GameObject : null;
 
                 StringBuilder sb = new StringBuilder(string.Format("Npc ({0}):\n\n", obj != null ? obj.name : "?"));
@@ -152,7 +152,7 @@ namespace SolraDor.Debug.UI
                             sb.AppendFormat("\t{0}\n", stateMachines[i].GetType().Name);
                             // The scheduled state is appended only when it is not Invalid, giving
                             // for example "Idle  -> Move".
-                            sb.AppendFormat("\t\t{0} {1}\n", stateMachines[i].CurrentStateType.ToString(), stateMachines[i].ScheduledStateType != ECharacterState.Invalid ? string.Format(" -> {0}", stateMachines[i].ScheduledStateType) : string.Empty);
+                            sb.AppendFormat("\t\t{0} {1}\n", stateMachines[i].CurrentStateType.ToString(), stateMachines[i].ScheduledStateType != Assets.Scripts.Mission.Logic.StateMachines.EStateType.Invalid ? string.Format(" -> {0}", stateMachines[i].ScheduledStateType) : string.Empty);
                             sb.Append("\n");
                         }
 

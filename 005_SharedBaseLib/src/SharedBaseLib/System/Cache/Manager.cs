@@ -315,6 +315,14 @@ namespace SharedBaseLib.System.Cache
         /// through LastError, ErrorReason and PotentialConnectionIssue rather than by throwing. A
         /// forced call discards any existing entry first.
         /// </summary>
+        /// <summary>
+        /// Prepares a plain file of unknown size, keeping a finished copy of the same revision.
+        /// </summary>
+        public IEnumerator PrepareFile(string _name, uint _revision)
+        {
+            return PrepareFile(_name, _revision, false, EItemType.Simple, 0);
+        }
+
         public IEnumerator PrepareFile(string _name, uint _revision, bool _forced, EItemType _type, ulong _exepectedSize)
         {
             var embedded = GetEntryUnsafe(_name, _revision);
@@ -614,6 +622,8 @@ namespace SharedBaseLib.System.Cache
             HTTPError,
             CacheFull,
             OutOfDiskspace,
+            NoDiskSpace = OutOfDiskspace,
+            IntegrityCheckFailed,
         }
 
         private void InvokeProgress(string _url, uint _progress)

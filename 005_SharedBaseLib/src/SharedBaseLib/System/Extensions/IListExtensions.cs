@@ -55,5 +55,34 @@ namespace SharedBaseLib.System.Extensions
                 result.Add(_selector(item));
             return result;
         }
+
+        public static T FirstOrDefault<T>(this IList<T> _list, Func<T, bool> _predicate)
+        {
+            for (int i = 0; i < _list.Count; ++i)
+                if (_predicate(_list[i]))
+                    return _list[i];
+            return default(T);
+        }
+
+        /// <summary>
+        /// A new list sorted by the key with the comparison; equal keys keep their order.
+        /// </summary>
+        public static List<T> OrderBy<T, TKey>(this IList<T> _list, Func<T, TKey> _key, Comparison<TKey> _comparison)
+        {
+            return new List<T>(global::System.Linq.Enumerable.OrderBy(_list, _key, Comparer<TKey>.Create(_comparison)));
+        }
+
+        /// <summary>
+        /// A new list of the elements not in the other sequence, in their order.
+        /// </summary>
+        public static List<T> Except<T>(this IList<T> _list, IEnumerable<T> _other)
+        {
+            var excluded = new HashSet<T>(_other);
+            var result = new List<T>();
+            for (int i = 0; i < _list.Count; ++i)
+                if (!excluded.Contains(_list[i]))
+                    result.Add(_list[i]);
+            return result;
+        }
     }
 }

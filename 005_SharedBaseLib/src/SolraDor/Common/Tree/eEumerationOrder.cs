@@ -9,6 +9,7 @@ namespace SolraDor.Common.Tree
 		/// Depth first is value zero, so it is the default.
 		/// </summary>
 		eDepthFirst,
-		eBreadthFirst
+		eBreadthFirst,
+		BREADTH = eBreadthFirst,
 	}
 }

@@ -13,9 +13,13 @@ namespace SolraDor.Utils.Extensions
         /// The flag bits start at 2, so bit 1 is unused and All equals 14.
         /// </summary>
         XAxis = 2,
+        X = XAxis,
         YAxis = 4,
+        Y = YAxis,
         ZAxis = 8,
-        All = XAxis | YAxis | ZAxis
+        Z = ZAxis,
+        All = XAxis | YAxis | ZAxis,
+        XYZ = All,
     }
 
     /// <summary>

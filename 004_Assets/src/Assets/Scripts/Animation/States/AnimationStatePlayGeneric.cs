@@ -387,7 +387,7 @@ namespace Assets.Scripts.Animation.States
         public AutoAnimationRotation AddAutoAnimationRotation(Mission.Logic.IPositionProvider _targetDirection = null)
         {
             // Only one rotation per state; a second call returns the first one.
-            if (Helpers.Verify(AutoAnimationRotation == null))
+            if (global::Assets.Scripts.Engine.Helpers.Verify(AutoAnimationRotation == null))
             {
                 AutoAnimationRotation = AddAutoUpdateable<AutoAnimationRotationToTarget>(new AutoAnimationRotationToTarget(AnimationController.EntityId.GameEntity, _targetDirection));
             }

@@ -103,11 +103,11 @@ namespace Assets.Scripts.Animation.Tasks
             {
                 if(forceDead)
                 {
-                    direction = m_source.ReactionDirection(character);
+                    direction = CombatHelper.ReactionDirection(m_source, character);
                 }
                 else
                 {
-                    direction = m_source.ReactionDirectionAngle(character);
+                    direction = CombatHelper.ReactionDirectionAngle(m_source, character);
                 }
 
                 // Facing the point mirrored through the character turns its back to the source.

@@ -1,5 +1,6 @@
 using Assets.Scripts.Animation;
 using Assets.Scripts.Mission.Logic.Combat;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 using UnityEngine;
 
 namespace Assets.Scripts.Animation.Tasks

@@ -838,9 +838,12 @@ namespace Assets.Scripts.Animation.Tasks
             _animationTaskManager.CreateAnimationTaskIdle(idleType, _startWithCrossfade, true /* if everything is correct this shouldn't matter */, _crossFadeDuration);
         }
 
-        public static void CreateAnimationTaskIdle(this AnimationTaskManager _animationTaskManager)
+        /// <summary>
+        /// An interrupted state (e.g. a cancelled interaction) blends into the idle.
+        /// </summary>
+        public static void CreateAnimationTaskIdle(this AnimationTaskManager _animationTaskManager, bool interruptedState = false)
         {
-            _animationTaskManager.CreateAnimationTaskIdle(false, 0.0f);
+            _animationTaskManager.CreateAnimationTaskIdle(interruptedState, interruptedState ? 0.5f : 0.0f);
         }
 
         public static void CreateAnimationTaskIdleWithCrossfade(this AnimationTaskManager _animationTaskManager, float _crossFadeDuration)

@@ -82,7 +82,7 @@ namespace Assets.Scripts.Animation.Tasks
 
                 m_Pigeon = Object.Instantiate(prefab) as GameObject;
 
-                Database.ItemHelper.SetupLOD(m_Pigeon, 0.05f);
+                global::Database.ItemHelper.SetupLOD(m_Pigeon, 0.05f);
                 // Parented at the character's origin and turned 90 degrees about up, so it moves
                 // with the character.
                 m_Pigeon.transform.parent = AnimationController.transform;

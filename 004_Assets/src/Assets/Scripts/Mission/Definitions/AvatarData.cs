@@ -1,6 +1,7 @@
 namespace Assets.Scripts.Mission.Definitions
 {
     using AcierProtocol;
+    using System.Linq;
     using Assets.Scripts.Animation;
     using Assets.Scripts.Engine;
     using Assets.Scripts.Mission.Logic;
@@ -211,16 +212,16 @@ namespace Assets.Scripts.Mission.Definitions
 
                 // Each skill list is opened for writing only for the one change, then set back to
                 // WriteMutable. The player's rules are added after the mode is restored.
-                _player.m_StatValueCollection.AccessMode = StatValueCollection.EAccessMode.Initialization;
+                _player.m_StatValueCollection.AccessMode = global::Assets.Scripts.Mission.Logic.Stats.StatValueCollection.EAccessMode.Initialization;
                 IStatCollectionValue _skills = _player.m_StatValueCollection.GetStatCollectionValue(StatTypes.EStatType.Character_Skills);
                 _skills.Add_string(_skillStr);
-                _player.m_StatValueCollection.AccessMode = StatValueCollection.EAccessMode.WriteMutable;
+                _player.m_StatValueCollection.AccessMode = global::Assets.Scripts.Mission.Logic.Stats.StatValueCollection.EAccessMode.WriteMutable;
                 _player.AddToComplementedRuleCollectionInternal(_skillDefinition, _parameter);
 
-                m_StatValueCollection.AccessMode = StatValueCollection.EAccessMode.Initialization;
+                m_StatValueCollection.AccessMode = global::Assets.Scripts.Mission.Logic.Stats.StatValueCollection.EAccessMode.Initialization;
                 _skills = m_StatValueCollection.GetStatCollectionValue(StatTypes.EStatType.Character_Skills);
                 _skills.Remove_string(_skillStr);
-                m_StatValueCollection.AccessMode = StatValueCollection.EAccessMode.WriteMutable;
+                m_StatValueCollection.AccessMode = global::Assets.Scripts.Mission.Logic.Stats.StatValueCollection.EAccessMode.WriteMutable;
             }
 
             private AvatarDefinition AvatarTemplateDefinition
@@ -293,11 +294,11 @@ namespace Assets.Scripts.Mission.Definitions
         /// </summary>
         public IAvatarDefinition GetPlayerDefinition()
         {
-            if (Main.IsInitialized && !string.IsNullOrEmpty(Main.Instance.BuildDefinition.Avatar))
+            if (global::Main.IsInitialized && !string.IsNullOrEmpty(global::Main.Instance.BuildDefinition.Avatar))
             {
-                if (Main.Instance.BuildDefinition.AvatarFixed || !GameID.IsValid(m_PlayerId))
+                if (global::Main.Instance.BuildDefinition.AvatarFixed || !GameID.IsValid(m_PlayerId))
                 {
-                    return GetDefinitionByName(Main.Instance.BuildDefinition.Avatar);
+                    return GetDefinitionByName(global::Main.Instance.BuildDefinition.Avatar);
                 }
             }
 
@@ -306,11 +307,11 @@ namespace Assets.Scripts.Mission.Definitions
 
         public IAvatarDefinition GetHirelingDefinition()
         {
-            if (Main.IsInitialized && !string.IsNullOrEmpty(Main.Instance.BuildDefinition.Hireling))
+            if (global::Main.IsInitialized && !string.IsNullOrEmpty(global::Main.Instance.BuildDefinition.Hireling))
             {
-                if (Main.Instance.BuildDefinition.AvatarFixed || !GameID.IsValid(m_HirelingId))
+                if (global::Main.Instance.BuildDefinition.AvatarFixed || !GameID.IsValid(m_HirelingId))
                 {
-                    return GetDefinitionByName(Main.Instance.BuildDefinition.Hireling);
+                    return GetDefinitionByName(global::Main.Instance.BuildDefinition.Hireling);
                 }
             }
 
@@ -343,7 +344,7 @@ namespace Assets.Scripts.Mission.Definitions
             if (!GameID.IsValid(_gameId)) { return null; }
 
             AvatarDefinition _definition;
-            if (Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue(_gameId, out _definition), ChannelLogger.EChannel.Definitions, "FATAL ERROR: Lookup for avatar with game ID {0} failed.", _gameId.Guid)) { return _definition; }
+            if (global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue(_gameId, out _definition), ChannelLogger.EChannel.Definitions, "FATAL ERROR: Lookup for avatar with game ID {0} failed.", _gameId.Guid)) { return _definition; }
             return null;
         }
 
@@ -359,7 +360,7 @@ namespace Assets.Scripts.Mission.Definitions
         public IAvatarDefinition GetDefinitionByName(string _name)
         {
             AvatarDefinition _definition;
-            if (Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out _definition), ChannelLogger.EChannel.Definitions, "FATAL ERROR: Lookup for avatar with name {0} failed.", _name)) { return _definition; }
+            if (global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out _definition), ChannelLogger.EChannel.Definitions, "FATAL ERROR: Lookup for avatar with name {0} failed.", _name)) { return _definition; }
             return null;
         }
 
@@ -469,13 +470,13 @@ namespace Assets.Scripts.Mission.Definitions
                 _avatarDefinition.Set_int(EStatType.Player_Level, _player.level);
                 _avatarDefinition.Set_int(EStatType.Player_ItemPower, _player.TotalItemPower());
 
-                _avatarDefinition.HumanoidGameID = Main.SafeGameDb.FindGameIdFromGuid(_player.humanoidGuid);
-                _avatarDefinition.HeadGameID = Main.SafeGameDb.FindGameIdFromGuid(_player.headGuid);
-                _avatarDefinition.WeaponGameID = Main.SafeGameDb.FindGameIdFromGuid(_player.weaponGuid);
+                _avatarDefinition.HumanoidGameID = global::Main.SafeGameDb.FindGameIdFromGuid(_player.humanoidGuid);
+                _avatarDefinition.HeadGameID = global::Main.SafeGameDb.FindGameIdFromGuid(_player.headGuid);
+                _avatarDefinition.WeaponGameID = global::Main.SafeGameDb.FindGameIdFromGuid(_player.weaponGuid);
 
                 if (!string.IsNullOrEmpty(_player.colorSetting))
                 {
-                    GameID _id = Main.SafeGameDb.FindGameIdFromGuid(_player.colorSetting);
+                    GameID _id = global::Main.SafeGameDb.FindGameIdFromGuid(_player.colorSetting);
                     if (GameID.IsValid(_id))
                         _avatarDefinition.ColorSet = _id;
                 }
@@ -625,9 +626,9 @@ namespace Assets.Scripts.Mission.Definitions
 
                     // Modify Head Accessoire
                     GameID _headAccessoireId;
-                    if (_itemData.category == Item.EItemCategory.Head && !String.IsNullOrEmpty(_item.guid) && Main.Instance.GameDB.TryFindGameIdFromGuid(_item.guid, out _headAccessoireId))
+                    if (_itemData.category == Item.EItemCategory.Insignia && !String.IsNullOrEmpty(_item.guid) && global::Main.Instance.GameDB.TryFindGameIdFromGuid(_item.guid, out _headAccessoireId))
                     {
-                        ItemDef _prefab = Main.Instance.GameDB.GetItem<ItemDef>(_headAccessoireId);
+                        ItemDef _prefab = global::Main.Instance.GameDB.GetItem<ItemDef>(_headAccessoireId);
                         // An equipped head item becomes the head accessory only when its prefab
                         // has a resource path. Otherwise HeadAccessoireGameID keeps its previous
                         // value.
@@ -668,7 +669,7 @@ namespace Assets.Scripts.Mission.Definitions
                         if (!string.IsNullOrEmpty(_modification.skillGuid))
                         {
                             string _str = Singleton<SkillData>.Instance.MakeSkillString(_modification.skillGuid, _modification.effectValue);
-                            if (Helpers.Verify(!string.IsNullOrEmpty(_str)))
+                            if (global::Assets.Scripts.Engine.Helpers.Verify(!string.IsNullOrEmpty(_str)))
                             {
                                 _definitionSkills.Add_string(_str);
                             }
@@ -687,7 +688,7 @@ namespace Assets.Scripts.Mission.Definitions
                         if (_mod.moduleModifier == EModuleModifier.Skill)
                         {
                             string _str = Singleton<SkillData>.Instance.MakeSkillString(_mod.skillGuid, _mod.effectValue);
-                            if (Helpers.Verify(!string.IsNullOrEmpty(_str)))
+                            if (global::Assets.Scripts.Engine.Helpers.Verify(!string.IsNullOrEmpty(_str)))
                             {
                                 _definitionSkills.Add_string(_str);
                             }
@@ -706,7 +707,7 @@ namespace Assets.Scripts.Mission.Definitions
                         for (int _i = 0; _i < _secondaryClassData.skills.Length; ++_i)
                         {
                             string _str = Singleton<SkillData>.Instance.MakeSkillString(_secondaryClassData.skills[_i].guid, _secondaryClassData.skills[_i].parameter);
-                            if (Helpers.Verify(!string.IsNullOrEmpty(_str)))
+                            if (global::Assets.Scripts.Engine.Helpers.Verify(!string.IsNullOrEmpty(_str)))
                             {
                                 _definitionSkills.Add_string(_str);
                             }
@@ -745,13 +746,13 @@ namespace Assets.Scripts.Mission.Definitions
                 _avatarDefinition.Set_int(EStatType.Player_Level, _hireling.level);
                 _avatarDefinition.Set_int(EStatType.Player_ItemPower, _hireling.itemPower);
 
-                _avatarDefinition.HumanoidGameID = Main.SafeGameDb.FindGameIdFromGuid(_hireling.humanoidGuid);
-                _avatarDefinition.HeadGameID = Main.SafeGameDb.FindGameIdFromGuid(_hireling.headGuid);
-                _avatarDefinition.WeaponGameID = Main.SafeGameDb.FindGameIdFromGuid(_hireling.weaponGuid);
+                _avatarDefinition.HumanoidGameID = global::Main.SafeGameDb.FindGameIdFromGuid(_hireling.humanoidGuid);
+                _avatarDefinition.HeadGameID = global::Main.SafeGameDb.FindGameIdFromGuid(_hireling.headGuid);
+                _avatarDefinition.WeaponGameID = global::Main.SafeGameDb.FindGameIdFromGuid(_hireling.weaponGuid);
 
                 if (!string.IsNullOrEmpty(_hireling.colorSetting))
                 {
-                    GameID _id = Main.SafeGameDb.FindGameIdFromGuid(_hireling.colorSetting);
+                    GameID _id = global::Main.SafeGameDb.FindGameIdFromGuid(_hireling.colorSetting);
                     if (GameID.IsValid(_id))
                         _avatarDefinition.ColorSet = _id;
                 }
@@ -857,7 +858,7 @@ namespace Assets.Scripts.Mission.Definitions
             GameID _id = GameID.Invalid;
             if (!string.IsNullOrEmpty(_lootTemplate.guid))
             {
-                GameID _tmp = Main.SafeGameDb.FindGameIdFromGuid(_lootTemplate.guid);
+                GameID _tmp = global::Main.SafeGameDb.FindGameIdFromGuid(_lootTemplate.guid);
                 if (_tmp != GameID.Invalid)
                 {
                     _id = _tmp;
@@ -915,10 +916,10 @@ namespace Assets.Scripts.Mission.Definitions
 
             // Only Body items can change the humanoid, and only when their GUID resolves to a
             // HumanoidDef.
-            if (_item.category == Item.EItemCategory.Body)
+            if (_item.category == Item.EItemCategory.Outfit)
             {
-                GameID _tmp = Main.SafeGameDb.FindGameIdFromGuid(_guid);
-                HumanoidDef _outfit = Main.SafeGameDb.GetItem<HumanoidDef>(_tmp);
+                GameID _tmp = global::Main.SafeGameDb.FindGameIdFromGuid(_guid);
+                HumanoidDef _outfit = global::Main.SafeGameDb.GetItem<HumanoidDef>(_tmp);
                 if (_outfit != null)
                 {
                     _humanoidGuid = _guid;
@@ -942,10 +943,10 @@ namespace Assets.Scripts.Mission.Definitions
             _humanoidId = GameID.Invalid;
             _colorDefId = GameID.Invalid;
 
-            if (_item.category == Item.EItemCategory.Body)
+            if (_item.category == Item.EItemCategory.Outfit)
             {
-                GameID _tmp = Main.SafeGameDb.FindGameIdFromGuid(_guid);
-                HumanoidDef _outfit = Main.SafeGameDb.GetItem<HumanoidDef>(_tmp);
+                GameID _tmp = global::Main.SafeGameDb.FindGameIdFromGuid(_guid);
+                HumanoidDef _outfit = global::Main.SafeGameDb.GetItem<HumanoidDef>(_tmp);
                 if (_outfit != null)
                 {
                     _humanoidId = _tmp;
@@ -990,8 +991,8 @@ namespace Assets.Scripts.Mission.Definitions
                         _which++;
                         if (_which == _effectValue)
                         {
-                            GameID _colorId = Main.SafeGameDb.FindGameIdFromGuid(_colorGuid);
-                            ColorDef _colorDef = Main.SafeGameDb.GetItem<ColorDef>(_colorId);
+                            GameID _colorId = global::Main.SafeGameDb.FindGameIdFromGuid(_colorGuid);
+                            ColorDef _colorDef = global::Main.SafeGameDb.GetItem<ColorDef>(_colorId);
                             if (_colorDef != null)
                             {
                                 _colorDefGuid = _colorGuid;
@@ -1038,8 +1039,8 @@ namespace Assets.Scripts.Mission.Definitions
                         _which++;
                         if (_which == _effectValue)
                         {
-                            GameID _colorId = Main.SafeGameDb.FindGameIdFromGuid(_colorGuid);
-                            ColorDef _colorDef = Main.SafeGameDb.GetItem<ColorDef>(_colorId);
+                            GameID _colorId = global::Main.SafeGameDb.FindGameIdFromGuid(_colorGuid);
+                            ColorDef _colorDef = global::Main.SafeGameDb.GetItem<ColorDef>(_colorId);
                             if (_colorDef != null)
                             {
                                 _colorDefId = _colorId;

@@ -129,7 +129,7 @@ namespace Assets.Scripts.Mission.Definitions
         {
             // Only accepted while the DefinitionManager is initializing. Later calls are ignored.
             // Two definitions with the same type overwrite each other, and the last one wins.
-            if (DefinitionManager.Instance.Status != SolraDor.Status.Initializing)
+            if (DefinitionManager.Instance.Status != DefinitionManager.EStatus.Initializing)
             {
                 return;
             }

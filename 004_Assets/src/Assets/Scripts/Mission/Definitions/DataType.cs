@@ -59,6 +59,14 @@ namespace Assets.Scripts.Mission.Definitions
             }
         }
 
+        /// <summary>
+        /// Orders handles by their GameIDs.
+        /// </summary>
+        public int CompareTo(TType _other)
+        {
+            return m_gameID.CompareTo(_other.m_gameID);
+        }
+
         public static explicit operator global::Database.GameID(DataType<TType, TDefinition> _type)
         {
             return _type.m_gameID;

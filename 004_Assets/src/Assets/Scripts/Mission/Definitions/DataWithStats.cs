@@ -163,11 +163,12 @@ namespace Assets.Scripts.Mission.Definitions
             #endregion
 
             /// <summary>
-            /// The definition itself is passed to InitializeMutable as its owner.
+            /// The definition itself is passed to InitializeMutable as the stats; a definition has
+            /// no instance carrier.
             /// </summary>
             protected void InitializeMutables()
             {
-                m_StatValueCollection.InitializeMutable(this);
+                m_StatValueCollection.InitializeMutable(this, null);
             }
 
             /// <summary>

@@ -16,7 +16,12 @@ namespace Assets.Scripts.Mission.Definitions
         public enum EStatus
         {
             Fresh,
-            Closed
+            Closed,
+            Loading = Fresh,
+            LoadingBundle = Fresh,
+            Preparation = Fresh,
+            Initializing = Fresh,
+            OK = Fresh
         }
 
         public DefinitionManager()

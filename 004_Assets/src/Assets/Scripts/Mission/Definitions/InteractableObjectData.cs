@@ -165,7 +165,7 @@ namespace Assets.Scripts.Mission.Definitions
             InteractableObjectDefinition definition;
             // The ObjectType is used directly as the GameID key. When there is no match, the
             // failed lookup goes to VerifyOrExit and null is returned.
-            if (Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue(_type, out definition)))
+            if (global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue((GameID)_type, out definition)))
             {
                 return definition;
             }
@@ -176,7 +176,7 @@ namespace Assets.Scripts.Mission.Definitions
         public IInteractableObjectDefinition GetDefinitionByName(string _name)
         {
             InteractableObjectDefinition definition;
-            if (Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out definition)))
+            if (global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out definition)))
             {
                 return definition;
             }
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Mission.Definitions
         /// </summary>
         public bool IsValid(ObjectType _type)
         {
-            return m_DefinitionsByGameID.ContainsKey(_type);
+            return m_DefinitionsByGameID.ContainsKey((GameID)_type);
         }
 
         public ReadOnlyCollection<ObjectType> Types { get { return m_TypesAccess; } }

@@ -62,7 +62,7 @@ namespace Assets.Scripts.Mission.Definitions
         public INpcDefinition GetDefinitionByName(string _name)
         {
             NpcDefinition definition;
-            if (!m_DefinitionsByName.TryGetValue(_name, out definition).VerifyOrExit())
+            if (!global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out definition)))
                 return null;
 
             return definition;
@@ -74,7 +74,7 @@ namespace Assets.Scripts.Mission.Definitions
         public INpcDefinition GetDefinition(NpcType _type)
         {
             NpcDefinition definition;
-            if (!m_DefinitionsByGameID.TryGetValue(_type, out definition).VerifyOrExit())
+            if (!global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue((GameID)_type, out definition)))
                 return null;
 
             return definition;
@@ -82,7 +82,7 @@ namespace Assets.Scripts.Mission.Definitions
 
         public bool IsValid(NpcType _type)
         {
-            return m_DefinitionsByGameID.ContainsKey(_type);
+            return m_DefinitionsByGameID.ContainsKey((GameID)_type);
         }
 
         public bool IsValid(string _name)
@@ -142,7 +142,8 @@ namespace Assets.Scripts.Mission.Definitions
             {
                 Invalid,
                 Merchant,
-                Mission
+                Mission,
+                QuestGiver = Mission
             }
 
             protected string m_behaviorTreePath;
@@ -195,7 +196,7 @@ namespace Assets.Scripts.Mission.Definitions
             /// </summary>
             public override IdleType DefaultIdleType
             {
-                get { return GetIdleType(ENpcIdleCategory.Standard); }
+                get { return GetIdleType(ENpcIdleCategory.NpcTypeDefault); }
             }
 
             public override IdleType TransitionIdleType
@@ -257,7 +258,7 @@ namespace Assets.Scripts.Mission.Definitions
 
                 // Stops here for Standard, because DefaultIdleType itself calls
                 // GetIdleType(Standard) and would otherwise recurse without end.
-                if (idleType == IdleType.Invalid && _category == ENpcIdleCategory.Standard)
+                if (idleType == IdleType.Invalid && _category == ENpcIdleCategory.NpcTypeDefault)
                     return idleType;
 
                 return idleType == IdleType.Invalid ? DefaultIdleType : idleType;

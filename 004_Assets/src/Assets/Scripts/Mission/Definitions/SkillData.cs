@@ -90,7 +90,7 @@ namespace Assets.Scripts.Mission.Definitions
         /// <param name="_guidString">GUID of a skill database object</param>
         /// <param name="_rank">Rank. 1..</param>
         /// <returns>SkillDefinition. Null if the GUID is not valid or rank is incorrect or wrong type of the db enty.</returns>
-        public ISkillDefinition GetDefinition(string _guidString, int _rank)
+        public ISkillDefinition GetDefinition(string _guidString, int _rank = 1)
         {
             GameID SkillGUID = Main.SafeGameDb.FindGameIdFromGuid(_guidString);
 
@@ -303,7 +303,7 @@ namespace Assets.Scripts.Mission.Definitions
         private void AddDefinition(SkillDefinition _definition)
         {
             // Registrations made outside DefinitionManager initialization are silently ignored.
-            if (DefinitionManager.Instance.Status != EStatus.Initializing)
+            if (DefinitionManager.Instance.Status != DefinitionManager.EStatus.Initializing)
             {
                 return;
             }
@@ -327,7 +327,7 @@ namespace Assets.Scripts.Mission.Definitions
         }
         private void AddApproachSkill(ApproachSkillDefinition _definition)
         {
-            if (DefinitionManager.Instance.Status != EStatus.Initializing)
+            if (DefinitionManager.Instance.Status != DefinitionManager.EStatus.Initializing)
             {
                 return;
             }

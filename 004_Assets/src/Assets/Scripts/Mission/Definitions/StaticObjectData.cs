@@ -105,7 +105,7 @@ namespace Assets.Scripts.Mission.Definitions
             StaticObjectDefinition def;
             // The ObjectType is used as the GameID key. A type with no registered definition
             // returns null.
-            if (Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue(_type, out def)))
+            if (global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByGameID.TryGetValue((GameID)_type, out def)))
             {
                 return def;
             }
@@ -121,7 +121,7 @@ namespace Assets.Scripts.Mission.Definitions
         public IStaticObjectDefinition GetDefinitionByName(string _name)
         {
             StaticObjectDefinition def;
-            if (Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out def)))
+            if (global::Assets.Scripts.Engine.Helpers.VerifyOrExit(m_DefinitionsByName.TryGetValue(_name, out def)))
             {
                 return def;
             }
@@ -137,7 +137,7 @@ namespace Assets.Scripts.Mission.Definitions
         public bool IsValid(ObjectType _type)
         {
             // Only the GameID map is consulted.
-            return m_DefinitionsByGameID.ContainsKey(_type);
+            return m_DefinitionsByGameID.ContainsKey((GameID)_type);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Mission.Definitions
         {
             // Definitions read while the DefinitionManager status is not OK are never registered,
             // so lookups for them return null.
-            if (DefinitionManager.Instance.Status != EStatus.OK)
+            if (DefinitionManager.Instance.Status != DefinitionManager.EStatus.OK)
             {
                 return;
             }

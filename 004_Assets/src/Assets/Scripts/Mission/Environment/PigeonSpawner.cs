@@ -76,7 +76,7 @@ namespace Assets.Scripts.Mission.Environment
                 m_vSpawnedPigeons.Add(goPigeon);
                 if (goPigeon != null)
                 {
-                    goPigeon.SetupLOD(0.05f);
+                    ItemHelper.SetupLOD(goPigeon, 0.05f);
 
                     //Customize the pigeons' lighting probes.
                     GameObject goAnimal = goPigeon.FindChildByName("animal_pigeon");

@@ -216,7 +216,7 @@ namespace Assets.Scripts.Mission.HUD
                 // Stop recording the last part of the mission
                 if (EveryplayManager.IsRecording)
                 {
-                    EveryplayManager.StopRecording();
+                    EveryplayManager.StopRecording(false);
                 }                
                 m_isWaitingForEndMission = false;
                 m_showScreenDelayTimer = -1;

@@ -11,6 +11,7 @@ using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.UI;
 using UnityEngine;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 namespace Assets.Scripts.Mission.HUD
 {

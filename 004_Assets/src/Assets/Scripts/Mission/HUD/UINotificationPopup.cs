@@ -339,7 +339,7 @@ namespace Assets.Scripts.Mission.HUD
         {
             // The image comes from the manager's first valid challenge event, not from
             // _eventProgress itself.
-            EventProgressionChallengesManager manager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.EVENT_TYPE_CHALLENGE);
+            EventProgressionChallengesManager manager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.Event_Progression_Challenges);
             EventProgressionChallenges latestEvent = manager.GetFirstValidEventProgressionEvent();
 
             long challengeCount = _eventProgress.GetChallengeCount();

@@ -136,7 +136,7 @@ namespace Assets.Scripts.Mission.HUD
             }
 
             CheckInput();
-            m_objectiveTrackerBehaviour.UpdateTracker();
+            m_objectiveTrackerBehaviour.UpdateTracker(false);
         }
 
         private void CheckInput()
@@ -223,7 +223,7 @@ namespace Assets.Scripts.Mission.HUD
             SetVisible(visible);
             if (visible)
             {
-                m_objectiveTrackerBehaviour.UpdateTracker();
+                m_objectiveTrackerBehaviour.UpdateTracker(false);
             }
         }
     }

@@ -275,7 +275,7 @@ namespace Assets.Scripts.Mission.HUD
             UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
             int heroicMissionRank = Singleton<StateManager>.Instance.MissionSelectionManager.HeroicMissionRank;
             //Heroic lockpicking
-            InventoryElement goalItem = profile.GatInventoryElementByCustomType(ECustomLootTemplateType.HEROIC_TEMPLATE);
+            InventoryElement goalItem = profile.GatInventoryElementByCustomType(ECustomLootTemplateType.LockPick);
             // The lockpick entry always comes first. Its count is passed negated, so a rank that
             // needs 3 lockpicks gives -3.
             GameID GameID = Main.Instance.GameDB.FindGameIdFromGuid(goalItem.guid);

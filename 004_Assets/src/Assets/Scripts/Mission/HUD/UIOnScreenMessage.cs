@@ -28,7 +28,7 @@ namespace Assets.Scripts.Mission.HUD
             /// dequeued.
             /// </summary>
             public bool IsValid = true;
-            public AcierProtocol.EInfoEventType EventType = AcierProtocol.EInfoEventType.FreeText;
+            public AcierProtocol.EInfoEventType EventType = AcierProtocol.EInfoEventType.TextAnnotation;
             public InfoEvent.ETextAnnotationMode AnnotationMode;
             public Texture Texture;
             public Action OnHide;
@@ -226,7 +226,7 @@ namespace Assets.Scripts.Mission.HUD
 
         public void ShowMessage(string _message, bool _immediately = false, Action _callback = null)
         {
-            ShowMessage(new QueueMessage {Message = _message, EventType = AcierProtocol.EInfoEventType.FreeText, OnHide = _callback}, _immediately);
+            ShowMessage(new QueueMessage {Message = _message, EventType = AcierProtocol.EInfoEventType.TextAnnotation, OnHide = _callback}, _immediately);
         }
 
         public void ClearQueue()
@@ -411,7 +411,7 @@ namespace Assets.Scripts.Mission.HUD
             // this is not the case, if the message is a freetext message -> freetext messages should clean all old ones
             if (ScreenMessageBehaviour.gameObject.activeSelf
                 && _newMessage != null && m_currentMessage != null
-                && _newMessage.EventType != AcierProtocol.EInfoEventType.FreeText
+                && _newMessage.EventType != AcierProtocol.EInfoEventType.TextAnnotation
                 && _newMessage.EventType == m_currentMessage.EventType)
             {
                 for (int i = 0; i < m_queuedMessagesQueue.Count; ++i)
@@ -472,7 +472,7 @@ namespace Assets.Scripts.Mission.HUD
 
             // Only the new message's type is checked. Free text matching any existing message's
             // text counts as a duplicate.
-            return _newMessage.EventType == AcierProtocol.EInfoEventType.FreeText && _newMessage.Message == _existingMessage.Message;
+            return _newMessage.EventType == AcierProtocol.EInfoEventType.TextAnnotation && _newMessage.Message == _existingMessage.Message;
         }
 
         private void ShowMessage(InfoEvent _messageEvent, bool _immediately)

@@ -1,4 +1,5 @@
 using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Ingame.Behaviours;

@@ -64,6 +64,25 @@ namespace Assets.Scripts.Mission.Logic
             Main(_assassin).ScheduleStateChange(EStateType.CombatCharacterMain_Roaming);
         }
 
+        /// <summary>
+        /// The alert level queries of the player; a hireling has no alert level and is never
+        /// exposed, anonymous or chased.
+        /// </summary>
+        public static bool GetIsExposed(this AssassinCharacter _assassin)
+        {
+            return _assassin is PlayerCharacter player && player.GetIsExposed();
+        }
+
+        public static bool GetIsAnonymous(this AssassinCharacter _assassin)
+        {
+            return _assassin is PlayerCharacter player && player.GetIsAnonymous();
+        }
+
+        public static bool CheckBeingChased(this AssassinCharacter _assassin)
+        {
+            return _assassin is PlayerCharacter player && player.CheckBeingChased();
+        }
+
         public static EntityId GetCurrentInteractionObject(this AssassinCharacter _assassin)
         {
             PlayerMain main = Main(_assassin);

@@ -165,7 +165,7 @@ namespace Assets.Scripts.Mission.Logic
             return 0f;
         }
 
-        public static bool CancelMovement(this Character _character, bool _startIdle, bool _removeFromPatrol = true)
+        public static bool CancelMovement(this Character _character, bool _startIdle = true, bool _removeFromPatrol = true)
         {
             // remove patrol
             if (_removeFromPatrol)
@@ -284,7 +284,7 @@ namespace Assets.Scripts.Mission.Logic
 
         public static bool RemoveBuffsOnEnterCombat(this IParticipantCarrier _participantCarrier)
         {
-            return _participantCarrier.Cast<IBuffsCarrier>().Buffs.RemoveBuffs(BuffHelpers.CancelBuffOnEnterCombat);
+            return _participantCarrier.Cast<IBuffsCarrier>().Buffs.RemoveBuffs(BuffHelpers.CancelBuffOnEnterCombat, int.MaxValue);
         }
 
         public static float RefillHealth(this Character _entity)
@@ -628,6 +628,31 @@ namespace Assets.Scripts.Mission.Logic
             return LogicMain.PlayerEntity;
         }
 
+        /// <summary>
+        /// Where the source lies seen from the character, in its flat local frame, normalized
+        /// (z forward, x right).
+        /// </summary>
+        public static Vector3 ReactionDirectionAngle(this IPositionProvider _source, Character _character)
+        {
+            Vector3 local = Quaternion.Inverse(_character.Rotation) * (_source.Position - _character.Position);
+            local.y = 0f;
+            return local.sqrMagnitude > 0f ? local.normalized : Vector3.forward;
+        }
+
+        /// <summary>
+        /// The reaction direction rounded to its main axis: forward, backward, right or left.
+        /// </summary>
+        public static Vector3 ReactionDirection(this IPositionProvider _source, Character _character)
+        {
+            Vector3 direction = _source.ReactionDirectionAngle(_character);
+            return Mathf.Abs(direction.z) >= Mathf.Abs(direction.x) ? new Vector3(0f, 0f, Mathf.Sign(direction.z)) : new Vector3(Mathf.Sign(direction.x), 0f, 0f);
+        }
+
+        public static CharacterAwareness.AlarmedState.AlarmedPayload GetAlarmedPayload(this NpcCharacter _entity)
+        {
+            return _entity.StateMachines.Cast<ICharacterAwarenessCarrier>().CharacterAwareness.GetPayload<CharacterAwareness.AlarmedState.AlarmedPayload>(EStateType.CharacterAwareness_Alarmed);
+        }
+
 
         public static bool GetIsBeingAssassinated(this Character _character)
         {
@@ -700,7 +725,7 @@ namespace Assets.Scripts.Mission.Logic
                     // An assassin that is not approaching this character still counts when it has
                     // an active buffed approach skill for this reason and the skill payload holds
                     // this character's id.
-                    var buffedSkillDefinition = SolraDor.Utils.Singleton<SkillData>.Instance.GetBuffedApproachSkillDefinition(_interactionReason, _assassin);
+                    var buffedSkillDefinition = SolraDor.Utils.Singleton<Definitions.SkillData>.Instance.GetBuffedApproachSkillDefinition(_interactionReason, _assassin);
                     if (buffedSkillDefinition != null)
                     {
                         var skillState = _assassin.Skills.GetState(buffedSkillDefinition.Type);
@@ -888,7 +913,7 @@ namespace Assets.Scripts.Mission.Logic
         {
             var _dir = _lookAtPos - _character.Position;
             // Sets yaw only; pitch and roll are reset to zero.
-            var _newRotation = Quaternion.Euler(0f, Extensions.AngleZX(_dir), 0f);
+            var _newRotation = Quaternion.Euler(0f, _dir.AngleZX(), 0f);
             _character.Rotation = _newRotation;
         }
 

@@ -11,6 +11,8 @@ namespace Assets.Scripts.Mission.Logic
 		Triggered = 2,
 		RuleApplied = 3,
 		Active = 4,
-		Removed = 5
+		Removed = 5,
+
+		Inactive = Idle,
 	}
 }

@@ -8,7 +8,9 @@ namespace Assets.Scripts.Mission.Logic
 		Melee = 0,
 		Ranged,
 
-		Count
+		Count,
+
+		Num = Count,
 	}
 
 	/// <summary>
@@ -21,6 +23,8 @@ namespace Assets.Scripts.Mission.Logic
 		Bow,
 		Crossbow,
 		Count,
+
+		SwordOneHanded = Sword,
 	}
 
 	/// <summary>

@@ -39,7 +39,7 @@ namespace Assets.Scripts.Mission.Logic
       return _enemy.EnemyCharacterStateMachines.EnemyMain.ScheduleStateChange(EStateType.EnemyMain_Chasing);
     }
 
-    public static bool EnterRoaming(EnemyCharacter _enemy)
+    public static bool EnterRoaming(this EnemyCharacter _enemy)
     {
       if (_enemy.EnemyCharacterStateMachines.EnemyMain.IsCurrentOrScheduled(EStateType.CombatCharacterMain_Parcour))
       {

@@ -63,7 +63,7 @@ namespace Assets.Scripts.Mission.Logic
 
         public T GetEntity<T>() where T : class, IEntity => (T)m_Entity;
 
-        public T TryGetEntity<T>() where T : class, IEntity => m_Entity as T;
+        public T TryGetEntity<T>() where T : class => m_Entity as T;
 
         public int CompareTo(EntityId other) => m_id.CompareTo(other.m_id);
 

@@ -11,6 +11,7 @@ using SolraDor.Helpers;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 using EType = Assets.Scripts.Mission.Logic.Entities.EntityTypes.EType;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Logic
 {

@@ -13,7 +13,6 @@ using SharedBaseLib.Core;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
-using AnimationController = global::AnimationController;
 using Component = UnityEngine.Component;
 
 namespace Assets.Scripts.Mission.Logic
@@ -360,9 +359,9 @@ namespace Assets.Scripts.Mission.Logic
 				AcierProtocol.EHotspot _hotspotType;
 				AcierProtocol.ELimitType _hotspotLimit;
 				// Crowd characters whose patrol type has no hotspot conversion are left out.
-				if (MissionResult.ConvertTrackedHotspotType(_char.Patrol.PatrolDefinition.Definition.Type, out _hotspotType, out _hotspotLimit))
+				if (Components.MissionResult.ConvertTrackedHotspotType(_char.Patrol.PatrolDefinition.Definition.Type, out _hotspotType, out _hotspotLimit))
 				{
-					// Only carried or unconscious bodies count as hiding spots.
+					// Only courtesans and civilian cover count as hiding spots.
 					if (_hotspotType == AcierProtocol.EHotspot.EHotspot_CivilianCover || _hotspotType == AcierProtocol.EHotspot.EHotspot_Courtesans)
 					{
 						_result.Add(_char);

@@ -16,7 +16,9 @@ namespace Assets.Scripts.Mission.Logic
     {
         Invalid = -1,
         Finite,
-        Infinite
+        Infinite,
+
+        Turns = Finite,
     }
     /// <summary>
     /// Ranges are listed from nearest to farthest.

@@ -216,7 +216,7 @@ namespace Assets.Scripts.Mission.Logic
 
 
 
-        public static void Remove(this Patrol _patrol, EntityId _id, bool _lowPrio)
+        public static void Remove(this Patrol _patrol, EntityId _id, bool _lowPrio = false)
         {
 
             bool entityAtHidingSpotChanged;

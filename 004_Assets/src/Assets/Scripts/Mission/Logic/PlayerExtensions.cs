@@ -110,7 +110,7 @@ namespace Assets.Scripts.Mission.Logic
         {
             // Revival is only valid from Dead. Any other state fails the verification and changes
             // nothing.
-            if (!Helpers.Verify(_entity.AssassinCharacterStateMachines.CharacterVitality.CurrentStateType == EStateType.Character_Dead))
+            if (!Engine.Helpers.Verify(_entity.AssassinCharacterStateMachines.CharacterVitality.CurrentStateType == EStateType.Character_Dead))
             {
                 return false;
             }
@@ -136,8 +136,8 @@ namespace Assets.Scripts.Mission.Logic
 
             // The just-revived flag lasts 100 and invulnerability 50 in the buff's own units, so
             // invulnerability ends first.
-            _entity.Buffs.AddBuff(new BooleanOrBuff(StatTypes.EStatType.Player_WasJustRevived, EBuffDurationType.Finite, 100));
-            _entity.Buffs.AddBuff(new BooleanOrBuff(StatTypes.EStatType.Player_Invulnerable,   EBuffDurationType.Finite, 50));
+            _entity.Buffs.AddBuff(new BooleanOrBuff(StatTypes.EStatType.Player_WasJustRevived, EBuffDurationType.Finite, 100, 0, true));
+            _entity.Buffs.AddBuff(new BooleanOrBuff(StatTypes.EStatType.Player_Invulnerable,   EBuffDurationType.Finite, 50, 0, true));
 
             // Set directly rather than as a buff, so no duration ends it here.
             _entity.EntityStats.Set_bool(StatTypes.EStatType.Player_ProtectedFromDeath, true);
@@ -164,7 +164,7 @@ namespace Assets.Scripts.Mission.Logic
             animator.SetCurrentGeneralState(GeneralState.Default);
             animator.SetCurrentReactionType(ReactionType.Invalid);
             animator.SetCurrentAttackMeleeType(AttackMeleeType.Invalid);
-            animator.SetCurrentLinkType(eLinkType.Undefined);
+            animator.SetCurrentLinkType(eLinkType.None);
             animator.SetCurrentLinkLength(0);
             animator.SetCurrentBankLeftRight(0);
             animator.SetCurrentMovementState(MovementState.Idle);

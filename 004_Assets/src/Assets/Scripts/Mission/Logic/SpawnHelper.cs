@@ -77,7 +77,7 @@ namespace Assets.Scripts.Mission.Logic
             // The player is parented to the spawn transform first, then moved to that transform's
             // pose and activated.
             go.transform.parent = _transform;
-            go.SetTransformAndActivate(_transform.position, _transform.rotation);
+            Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _transform.position, _transform.rotation);
             go.AddComponentIfNotExist<AnimatorIK>();
 
             go.AddComponentIfNotExist<AudioFootstepPlayer>();
@@ -97,7 +97,7 @@ namespace Assets.Scripts.Mission.Logic
             // OnPlayerSpawned.
             main.BroadcastMessage("OnPlayerSpawned", go, SendMessageOptions.DontRequireReceiver);
 
-            GameObject critical = (GameObject)GameObject.Instantiate(Resources.Load("Effects/Prefabs/CriticalHealthEffect") as GameObject);
+            GameObject critical = (GameObject)GameObject.Instantiate(UnityEngine.Resources.Load("Effects/Prefabs/CriticalHealthEffect") as GameObject);
             critical.transform.parent = go.transform;
 
             Debug.Profiling.Stop();
@@ -204,7 +204,7 @@ namespace Assets.Scripts.Mission.Logic
 
             _go.GetComponent<WeaponHandler>().ShowWeapon(true);
 
-            _go.SetTransformAndActivate(_position, _rotation);
+            Assets.Scripts.Mission.Helpers.SetTransformAndActivate(_go, _position, _rotation);
 
             // The entity is registered and placed at the spawn pose before it is bound to the
             // wrapper and activated.
@@ -260,7 +260,7 @@ namespace Assets.Scripts.Mission.Logic
         {
             Debug.Profiling.Start("SpawnHelper::CreateNpc", float.MaxValue);
 
-            INpcDefinition npcDefinition = Singleton<NpcData>.Instance.GetDefinition(_ed.NpcType);
+            INpcDefinition npcDefinition = Singleton<Definitions.NpcData>.Instance.GetDefinition(_ed.NpcType);
             EType entityType = npcDefinition.EntityType;
 
             bool isEnemy = entityType == EType.EnemyCharacter;
@@ -404,7 +404,7 @@ namespace Assets.Scripts.Mission.Logic
 
             // The map icon and both display-name keys are written together, and only for a known
             // icon type.
-            if (_mapIconType != EMapIconType.Unknown)
+            if (_mapIconType != EMapIconType.Invalid_EMapIconType)
             {
                 _entity.EntityStats.Set_int(EStatType.Entity_MapIconType, (int)_mapIconType);
                 _entity.EntityStats.Set_int(EStatType.Entity_DisplayNameLocaKey, _rolledNameLocaId);

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Mission.Logic
         {
             Profiling.Start("Update distance buckets");
             int numEntities = LogicMain.EntityManager.GameEntityCount;
-            Vector3 cameraPos = Camera.main.transform.position;
+            Vector3 cameraPos = UnityEngine.Camera.main.transform.position;
             float maxDetectionRange = LogicMain.GameStats.Get_float(StatTypes.EStatType.Game_MaxDetectionRange);
             for (int i = 0; i < numEntities; i++)
             {

@@ -29,7 +29,7 @@ public class TemplateSpawnPoint : MissionSpawnEntity<TemplateSpawnPointData>
     {
     }
     [EnumFlags]
-    public ESpawnPointKind SpawnPointKinds = ESpawnPointKind.Npc;
+    public ESpawnPointKind SpawnPointKinds = ESpawnPointKind.EnemyGround;
 
     public override void OnPreActivate()
     {
@@ -84,14 +84,14 @@ public class TemplateSpawnPoint : MissionSpawnEntity<TemplateSpawnPointData>
             case ESpawnPointKind.Player:
                 Gizmos.DrawIcon(this.transform.position, "player.png", false);
                 break;
-            case ESpawnPointKind.Npc:
+            case ESpawnPointKind.EnemyGround:
                 Gizmos.DrawIcon(this.transform.position, "guard.png", false);
                 break;
-            case ESpawnPointKind.Friendly:
+            case ESpawnPointKind.Thieves:
                 break;
-            case ESpawnPointKind.Guard:
+            case ESpawnPointKind.EnemyRoof:
                 break;
-            case ESpawnPointKind.Civilian:
+            case ESpawnPointKind.Cover:
                 break;
             case ESpawnPointKind.CivMale:
                 break;
@@ -101,7 +101,7 @@ public class TemplateSpawnPoint : MissionSpawnEntity<TemplateSpawnPointData>
                 break;
             case ESpawnPointKind.CivOld:
                 break;
-            case ESpawnPointKind.Captive:
+            case ESpawnPointKind.Captives:
                 Gizmos.DrawIcon(this.transform.position, "captive.png", false);
                 break;
             case ESpawnPointKind.SubMeleePlayer:
@@ -117,9 +117,9 @@ public class TemplateTarget : MissionBase<TemplateTargetData>
     }
 
     [EnumFlags]
-    public ETemplateTargetKind TargetKinds = ETemplateTargetKind.UsingObjects;
+    public ETemplateTargetKind TargetKinds = ETemplateTargetKind.Mission_ETemplateTargetKind;
     [EnumFlags]
-    public EObjectSubCategory SubCategories = EObjectSubCategory.EntranceDoor | EObjectSubCategory.StaticBeacon;
+    public EObjectSubCategory SubCategories = EObjectSubCategory.Chest | EObjectSubCategory.StaticBeacon;
 
     public override void OnPostRead(MissionBaseData _nodeData)
     {

@@ -109,7 +109,8 @@ namespace Assets.Scripts.Mission.Motion
             JumpForward,
             JumpDown,
             Rebound,
-            JumpHorizontalToWall
+            JumpHorizontalToWall,
+            None = Invalid
         }
 
 

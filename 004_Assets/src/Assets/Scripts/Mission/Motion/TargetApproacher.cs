@@ -14,6 +14,7 @@ using SharedBaseLib.System;
 using System;
 using SolraDor.Utils;
 using UnityEngine;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Motion
 {
@@ -553,7 +554,7 @@ namespace Assets.Scripts.Mission.Motion
 					OffMeshLinkManager offMeshLinkManager = HotspotService.Instance.OffMeshLinkManager;
 					if (LinkPosClose(position, m_pathToTarget.corners[i]))
 					{
-						if (i < m_pathToTarget.corners.Length - 1 && LinkPosClose(offMeshLink.endTransform.position, m_pathToTarget.corners[i + 1]) && !offMeshLinkManager.IsOffMeshLinkBlocked(offMeshLink, checkEnd: false))
+						if (i < m_pathToTarget.corners.Length - 1 && LinkPosClose(offMeshLink.endTransform.position, m_pathToTarget.corners[i + 1]) && !offMeshLinkManager.IsOffMeshLinkBlocked(offMeshLink, _isReversed: false))
 						{
 							result = s_offMeshLinkBuffer[num].Link;
 							linkPosition = position;
@@ -562,7 +563,7 @@ namespace Assets.Scripts.Mission.Motion
 					else
 					{
 						position = offMeshLink.endTransform.position;
-						if (offMeshLink.biDirectional && LinkPosClose(position, m_pathToTarget.corners[i]) && i < m_pathToTarget.corners.Length - 1 && LinkPosClose(offMeshLink.startTransform.position, m_pathToTarget.corners[i + 1]) && !offMeshLinkManager.IsOffMeshLinkBlocked(offMeshLink, checkEnd: true))
+						if (offMeshLink.biDirectional && LinkPosClose(position, m_pathToTarget.corners[i]) && i < m_pathToTarget.corners.Length - 1 && LinkPosClose(offMeshLink.startTransform.position, m_pathToTarget.corners[i + 1]) && !offMeshLinkManager.IsOffMeshLinkBlocked(offMeshLink, _isReversed: true))
 						{
 							result = s_offMeshLinkBuffer[num].Link;
 							linkPosition = position;

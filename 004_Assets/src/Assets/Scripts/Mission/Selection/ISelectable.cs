@@ -6,7 +6,7 @@ namespace Assets.Scripts.Mission.Selection
     /// <summary>
     /// Something the player can select: an entity with a position.
     /// </summary>
-    public interface ISelectable
+    public interface ISelectable : IEntity
     {
         EntityId Id { get; }
 

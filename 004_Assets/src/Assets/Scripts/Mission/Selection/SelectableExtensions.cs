@@ -4,6 +4,7 @@ using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using UnityEngine;
 using SolraDor.Utils.Extensions;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 namespace Assets.Scripts.Mission.Selection
 {

@@ -288,7 +288,7 @@ namespace Assets.Scripts.Mission.UI
                         continue;
 
                     //Retrieve the skill preview for this skill name
-                    SkillPreview skillPreview = Singleton<SkillData>.Instance.GetSkillPreview(equipedSkillName, true);
+                    SkillPreview skillPreview = Singleton<Definitions.SkillData>.Instance.GetSkillPreview(equipedSkillName, true);
 
                     //Keep it only if it affects the considered stat
                     if (skillPreview != null && skillPreview.StatType == _buffedStatType)

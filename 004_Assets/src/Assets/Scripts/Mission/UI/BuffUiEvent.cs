@@ -9,7 +9,8 @@ namespace Assets.Scripts.Mission.UI
         public enum EState
         {
             Active,
-            Inactive
+            Inactive,
+            Added = Active
         }
         /// <summary>
         /// Id is the buff's hash code, so it identifies a buff only as far as IBuff.GetHashCode
@@ -24,9 +25,9 @@ namespace Assets.Scripts.Mission.UI
             Id = buff.GetHashCode();
             StartTime = buff.StartTurn;
 
-            // Times are in turns. Only self-cast buffs get a finite end, e.g. start 3 + duration 2
+            // Times are in turns. Only finite buffs get an end, e.g. start 3 + duration 2
             // = 5. Others use int.MaxValue.
-            if (buff.DurationType == IBuff.EDurationType.OnSelfCast)
+            if (buff.DurationType == EBuffDurationType.Finite)
             {
                 EndTime = buff.StartTurn + buff.TurnDuration;
             }

@@ -13,7 +13,8 @@ namespace Assets.Scripts.Mission.UI
           Lost,
           Spend,
           EnterKillTokenMode,
-          ExitKillTokenMode
+          ExitKillTokenMode,
+          Get = Gain
       }
 
       public CombatKillTokenUiEvent(EType _type , int _valueNew)

@@ -23,6 +23,7 @@ namespace Assets.Scripts.Mission.UI
             ImageOpen,
             ImageOpenExternal,
             ImageCloseExternal,
+            Auto = Invalid,
         }
 
         public InfoEvent(EInfoEventType _infoType, int _textId, ETextAnnotationMode _annotationMode,

@@ -25,11 +25,13 @@ using SharedBaseLib.Core;
 
 namespace Assets.Scripts.Mission.UI
 {
+    using Camera = UnityEngine.Camera;
+
     /// <summary>
     /// Drives up to five edge markers toward the nearest unfinished objective positions, with
     /// distances measured from the main camera. Inactive in freeroaming missions.
     /// </summary>
-    public class MissionTargetIndicatorUI : IUISubSystemLayout
+    public class MissionTargetIndicatorUI : IUiSubSystem
     {
         public MissionTargetIndicatorUI()
         {
@@ -101,7 +103,7 @@ namespace Assets.Scripts.Mission.UI
             {
                 IMissionBase entry = missionEntries[missionEntryIndex];
 
-                if(entry.MapIcon == EMapIconType.Invalid)
+                if(entry.MapIcon == EMapIconType.Invalid_EMapIconType)
                     continue;
 
                 IObjectiveBase objective = entry as IObjectiveBase;
@@ -299,30 +301,30 @@ namespace Assets.Scripts.Mission.UI
 
             switch(_type)
             {
-                case EMapIconType.Guard:
+                case EMapIconType.Enemy_EMapIconType:
                 case EMapIconType.Civilian:
                 case EMapIconType.Helicopter:
                 case EMapIconType.Camera:
                 case EMapIconType.AlarmPoint:
-                case EMapIconType.Container:
+                case EMapIconType.Chest_EMapIconType:
                 case EMapIconType.RestrictedZone:
-                case EMapIconType.Hostage:
+                case EMapIconType.FreeCaptured_EMapIconType:
                 case EMapIconType.Archer:
                 case EMapIconType.Champion:
                     mat = IconMaterial.MissionTargetIndicatorKill;
                     break;
 
-                case EMapIconType.TargetKill:
-                case EMapIconType.TargetDisguise:
-                case EMapIconType.TargetKidnap:
+                case EMapIconType.Assassinate_EMapIconType:
+                case EMapIconType.UnknownTarget_EMapIconType:
+                case EMapIconType.Target_EMapIconType:
                     mat = IconMaterial.MissionTargetIndicatorTarget;
                     break;
 
-                case EMapIconType.Geometry:
+                case EMapIconType.Reach_EMapIconType:
                     mat = IconMaterial.MissionTargetIndicatorDestination;
                     break;
 
-                case EMapIconType.POILoot:
+                case EMapIconType.Loot_EMapIconType:
                 default:
                     break;
             }

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Mission.UI
     /// Shows one accept icon over a merchant while its offer is open, and a message once the offer
     /// is accepted. Does nothing in freeroaming missions.
     /// </summary>
-    public class NpcInteractionUi : IUISubSystemLayout
+    public class NpcInteractionUi : IUiSubSystem
     {
         private IEntityIcon m_AcceptIcon;
 

@@ -17,7 +17,16 @@ namespace Assets.Scripts.Mission.UI
             DeactivateSystem,
 
             BlockWidget,
-            UnBlockWidget
+            UnBlockWidget,
+
+            WidgetVisibilityEnable = ShowWidget,
+            WidgetVisibilityDisable = HideWidget,
+            WidgetHighlightEnable = SetHighlight,
+            WidgetHighlightDisable = RemoveHighlight,
+            Active = ActivateSystem,
+            Inactive = DeactivateSystem,
+            WidgetBlocked = BlockWidget,
+            WidgetUnblocked = UnBlockWidget
         }
 
         public TutorialUiEvent(string _path, EType _type)

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Mission.UI
     /// Base for a UI subsystem. Subclasses supply the widget type and the Details behaviour, and
     /// override the lifecycle hooks they need.
     /// </summary>
-    public abstract class UIBase : UISubSystemLayout
+    public abstract class UIBase : UISubSystemLayout, IUiSubSystem
     {
         private UIRoot m_uiRoot;
 

@@ -21,6 +21,7 @@ using SolraDor.Helpers;
 using SolraDor.Utils;
 using UnityEngine;
 using Application = UnityEngine.Application;
+using Item = SharedBaseLib.System.Cache.Item;
 
 namespace Assets.Scripts.Mission.UI
 {
@@ -340,7 +341,7 @@ namespace Assets.Scripts.Mission.UI
         /// Downloads bundles one after another. The callback always runs, even on failure, so
         /// callers must check ErrorState, which is null on success.
         /// </summary>
-        public IEnumerator DownloadData(BBList<AssetBundleInfo> _infos, Action _onDoneCallback)
+        public IEnumerator DownloadData(BBList<AssetBundleInfo> _infos, Action _onDoneCallback = null)
         {
             ShowWidget(UIDownloadScreenDetails.EState.LoadingData);
 
@@ -356,8 +357,8 @@ namespace Assets.Scripts.Mission.UI
             if (totalSize > SharedMain.GetFreeDiskSpace())
             {
                 ErrorState = new ErrorState();
-                ErrorState.ErrorCode = ErrorCode.MissionBundleNoDiskSpace;
-                ErrorState.ErrorGroup = ErrorCategory.BundleError;
+                ErrorState.ErrorCode = ErrorCode.NotEnoughDiskspace;
+                ErrorState.ErrorGroup = ErrorCategory.AcierStartupErrors;
             }
             else if (_infos.Count > 0)
             {
@@ -425,22 +426,22 @@ namespace Assets.Scripts.Mission.UI
                         case Manager.EErrorReason.NoDiskSpace:
                             errorState = new ErrorState
                             {
-                                ErrorCode = ErrorCode.MissionBundleNoDiskSpace,
-                                ErrorGroup = ErrorCategory.BundleError
+                                ErrorCode = ErrorCode.NotEnoughDiskspace,
+                                ErrorGroup = ErrorCategory.AcierStartupErrors
                             };
                             break;
                         case Manager.EErrorReason.IntegrityCheckFailed:
                             errorState = new ErrorState
                             {
-                                ErrorCode = ErrorCode.MissionBundleIntegrityCheckFailed,
-                                ErrorGroup = ErrorCategory.BundleError
+                                ErrorCode = ErrorCode.BundleDownloadCRCFailed,
+                                ErrorGroup = ErrorCategory.AcierStartupErrors
                             };
                             break;
                         default:
                             errorState = new ErrorState
                             {
-                                ErrorCode = ErrorCode.MissionBundlePrepareFailed,
-                                ErrorGroup = ErrorCategory.BundleError
+                                ErrorCode = ErrorCode.BundleDownloadFailed,
+                                ErrorGroup = ErrorCategory.AcierStartupErrors
                             };
                             break;
                         }
@@ -467,8 +468,8 @@ namespace Assets.Scripts.Mission.UI
                         {
                             ErrorState = new ErrorState
                             {
-                                ErrorCode = ErrorCode.MissionBundleCrcCheckFailed,
-                                ErrorGroup = ErrorCategory.BundleError
+                                ErrorCode = ErrorCode.BundleDownloadCRCFailed,
+                                ErrorGroup = ErrorCategory.AcierStartupErrors
                             };
 
                             // The mismatched file is removed so a later attempt downloads it again

@@ -22,6 +22,7 @@ using Assets.Scripts.UI.Screens.NewsFeedScreen.Data;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.Screens.Popup.CallToActionPopup;
 using static Assets.Scripts.UI.Screens.Popup.ErrorPopup.ErrorContent;
+using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.Screens.Popup.FriendHirelingPopup;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
@@ -35,12 +36,15 @@ using SolraDor.Debug;
 using SolraDor.Messenger;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
+using SharedBaseLib.Core;
 using UnityEngine;
-using Debug = SolraDor.Debug.Debug;
+using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Mission.UI
 {
+	using Camera = UnityEngine.Camera;
+
 	public class UiMain : Singleton<UiMain>
 	{
 		public event System.Action UIReadyToUse;
@@ -623,7 +627,7 @@ namespace Assets.Scripts.Mission.UI
             {
                 var evm = Singleton<StateManager>.Instance.EventManager;
 
-                evm.GetEventManger(EEventType.EEVENTTYPE_FLAVOR).OnChanged += OnFlavorEventChanged;
+                evm.GetEventManger(EEventType.Event_Flavor).OnChanged += OnFlavorEventChanged;
 				this.FlowHandler.OnEnterAnimusFromStartUp();
             }
 			else if( _isStartup )
@@ -658,7 +662,7 @@ namespace Assets.Scripts.Mission.UI
 
             var themeManager = Singleton<StateManager>.Instance.ThemesManager;
             var eventManging = Singleton<StateManager>.Instance.EventManager;
-            var eventManager = (EventFlavorThemeManager) eventManging.GetEventManger(EEventType.EEVENTTYPE_FLAVOR);
+            var eventManager = (EventFlavorThemeManager) eventManging.GetEventManger(EEventType.Event_Flavor);
 
             bool eventShouldRun = eventManager.IsThemeEnabled(ThemesManager.EFlavorTheme.Pirate);
             bool piratesEventIsRunning = themeManager.ActiveTheme == ThemesManager.EFlavorTheme.Pirate;
@@ -715,7 +719,7 @@ namespace Assets.Scripts.Mission.UI
 			string buttonLabel;
 			PopUpButtonConfiguration.ButtonPressHandler buttonHandler;
 
-			if(_group == ErrorCategory.ERRORCATEGORY_VERSION)
+			if(_group == ErrorCategory.AcierStartupErrors)
 			{
 				heading = LocalizationManager.Instance.Get(StringId.Animus_VersionError);
 				popUpButtonConfigs.Add(new PopUpButtonConfiguration() {
@@ -728,7 +732,7 @@ namespace Assets.Scripts.Mission.UI
 				buttonLabel = LocalizationManager.Instance.Get(StringId.ERROR_OK);
 				buttonHandler = _handler;
 
-				if (_code != ErrorCode.ERRORCODE_UPDATE)
+				if (_code != ErrorCode.STATICS_VERSION_OUTDATED)
 				{
 					heading = LocalizationManager.Instance.Get(StringId.Animus_VersionError_Available);
 					buttonLabel = LocalizationManager.Instance.Get(StringId.Animus_VersionError_Install);
@@ -912,7 +916,7 @@ namespace Assets.Scripts.Mission.UI
                     stringToken = ticket.Value;
                 }
 
-			    var category = TutorialManager.GetCategory(ETutorialCategory.ETUTORIALCATEGORY_ANIMUS);
+			    var category = TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission);
 			    var animusTutorialNotComplete = (category != null && !category.Finished);
 
 			    if (animusTutorialNotComplete)
@@ -921,7 +925,7 @@ namespace Assets.Scripts.Mission.UI
 					Singleton<UIScreenManager>.Instance.HideCurrentPopupScreen();
 					Singleton<UIScreenManager>.Instance.PurgeManager();
 					Singleton<StateManager>.Instance.ProfileManager.EnableUpdates = true;
-					Main.Instance.LoadMission(BuildDefinition.AnimusMission, null);
+					Main.Instance.LoadMission(BuildDefinition.AnimusMission, null, false);
 				}
 				else
 				{
@@ -1156,7 +1160,7 @@ namespace Assets.Scripts.Mission.UI
             Singleton<UIScreenManager>.Instance.HideCurrentPopupScreen();
 
             //check tutorial
-		    var category = this.TutorialManager.GetCategory(ETutorialCategory.ETUTORIALCATEGORY_OUTROMISSION);
+		    var category = this.TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission);
 		    var currentCategoryIsOutro =
 		        category != null &&
 		        TutorialManager.CurrentCategory == category &&
@@ -1165,7 +1169,7 @@ namespace Assets.Scripts.Mission.UI
 			//finish outro category if needed
 		    if (WasLastMissionSuccessful && currentCategoryIsOutro)
 			{
-				TutorialManager.FinishCategory(ETutorialCategory.ETUTORIALCATEGORY_OUTROMISSION, OnFinishCategory);
+				TutorialManager.FinishCategory(ETutorialCategory.TutCatIntroMission, OnFinishCategory);
 			}
 
             if(!currentCategoryIsOutro || !WasLastMissionSuccessful)

@@ -4,6 +4,7 @@ using Assets.Scripts.Engine.ExtensionMethods;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Database;
+using Humanoids;
 using System.Collections.Generic;
 using SolraDor;
 using SolraDor.Utils;

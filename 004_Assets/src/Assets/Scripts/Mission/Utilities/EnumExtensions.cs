@@ -68,7 +68,7 @@ namespace Assets.Scripts.Mission.Utilities
             // The empty set maps to EAbstract; anything else passes through unchanged.
             if (_era == 0)
             {
-                return EEra.EAbstract;
+                return EEra.Common;
             }
             return _era; // MIGHT BE AN ERA, MIGHT BE AN ERA FLAG SET
         }

@@ -22,9 +22,9 @@ namespace Assets.Scripts.Mission.Utilities
         /// <summary>
         /// Values left out when ExportedErasFlagSet is built.
         /// </summary>
-        public static readonly List<EEra> SkippedEras = new List<EEra> { 0, EEra.EAllEras };
+        public static readonly List<EEra> SkippedEras = new List<EEra> { 0, EEra.ALL };
 
-        public static readonly EEra[] HumanoidEras = { EEra.EHydra, EEra.EPalaeolithic };
+        public static readonly EEra[] HumanoidEras = { EEra.Italy, EEra.Caribbean };
 
         private static EEra s_ExportedErasFlagSet = 0;
 
@@ -42,12 +42,12 @@ namespace Assets.Scripts.Mission.Utilities
             EEra dataEra = HumanoidData.PreloadedEra;
 
             // strip the abstract from fixed conditioned eras
-            EEra conditionedEra = EnumExtensions.Fix(_era) & (dataEra | EEra.EAbstract);
+            EEra conditionedEra = EnumExtensions.Fix(_era) & (dataEra | EEra.Common);
             // EAbstract on its own is kept. With any other bit present, the EAbstract bit is
             // stripped. Example: 0 becomes EAbstract through Fix and stays EAbstract.
-            if (conditionedEra != EEra.EAbstract)
+            if (conditionedEra != EEra.Common)
             {
-                conditionedEra &= ~EEra.EAbstract;
+                conditionedEra &= ~EEra.Common;
             }
 
             return conditionedEra;
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Mission.Utilities
         /// </summary>
         public static IEnumerable<EEra> IterateEras(this EEra _eraFlags)
         {
-            EEra era = EEra.EHydra;
+            EEra era = EEra.Italy;
             for (int i = 0; i < Eras.Length - 1; era = (EEra)((int)era << 1), i++)
             {
                 if ((_eraFlags & era) == era)

@@ -261,7 +261,7 @@ namespace Assets.Scripts.Network.Error
                 case (ErrorCode)9105:
                 // ERROR_CODE_SUCCESS is in the notify list, so DEFAULT and every success result
                 // have ShouldNotfiyUser set to true.
-                case ErrorCode.ERROR_CODE_SUCCESS:
+                case ErrorCode.UnknownCode:
                 case (ErrorCode)2:
                 case (ErrorCode)3:
                 case (ErrorCode)7001:
@@ -289,8 +289,8 @@ namespace Assets.Scripts.Network.Error
 
                 // Both session codes on ErrorWhiteList are suppressed here. They still differ
                 // below: an invalid session reconnects, and a re-login invalidation does nothing.
-                case ErrorCode.ERROR_CODE_INVALID_SESSION:
-                case ErrorCode.ERROR_CODE_SESSION_INVALIDATED_UPON_RELOGIN:
+                case ErrorCode.SESSION_INVALID:
+                case ErrorCode.SESSION_INVALID_REQUEST_TOKEN:
                 case (ErrorCode)5000:
                 case (ErrorCode)5001:
                 case (ErrorCode)5010:
@@ -396,7 +396,7 @@ namespace Assets.Scripts.Network.Error
                 case (ErrorCode)4242:
                 case (ErrorCode)4243:
                 case (ErrorCode)4245:
-                case ErrorCode.ERROR_CODE_SUCCESS:
+                case ErrorCode.UnknownCode:
                 case (ErrorCode)4180:
                 case (ErrorCode)4182:
                 case (ErrorCode)4301:
@@ -409,7 +409,7 @@ namespace Assets.Scripts.Network.Error
                 // This group covers 1000 to 1019, but 1020 takes None. 6001 to 6003, 6008 and 6009
                 // also reconnect, while the other 6000-range codes do not.
                 case (ErrorCode)4055:
-                case ErrorCode.ERROR_CODE_INVALID_SESSION:
+                case ErrorCode.SESSION_INVALID:
                 case (ErrorCode)4062:
                 case (ErrorCode)1000:
                 case (ErrorCode)1001:
@@ -460,7 +460,7 @@ namespace Assets.Scripts.Network.Error
                 case (ErrorCode)4057:
                 // Unlike ERROR_CODE_INVALID_SESSION, a session invalidated by re-login does not
                 // trigger a reconnect.
-                case ErrorCode.ERROR_CODE_SESSION_INVALIDATED_UPON_RELOGIN:
+                case ErrorCode.SESSION_INVALID_REQUEST_TOKEN:
                 case (ErrorCode)4063:
                 case (ErrorCode)4100:
                 case (ErrorCode)4101:
@@ -595,7 +595,7 @@ namespace Assets.Scripts.Network.Error
         public static ErrorCode ErrorCodeForHttpStatus(int _httpStatusCode)
         {
             // don't handle - assume request succeeded
-            return ErrorCode.ERROR_CODE_SUCCESS;
+            return ErrorCode.UnknownCode;
         }
 
         /// <summary>

@@ -144,7 +144,7 @@ namespace Assets.Scripts.Network.Session
                 ErrorCode code;
                 if (e.PotentialConnectionIssue)
                 {
-                    code = ErrorCode.MoSync_NetworkError;
+                    code = ErrorCode.WESConnectFailure;
                 }
                 else if (!Enum.TryParse("WES" + e.Status, out code))
                 {

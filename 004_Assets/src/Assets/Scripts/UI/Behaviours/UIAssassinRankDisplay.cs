@@ -35,6 +35,7 @@ namespace Assets.Scripts.UI.Behaviours
 		{
 			Left = 0,
 			Right = 1,
+			Next = Right,
 		}
 
 
@@ -507,7 +508,7 @@ namespace Assets.Scripts.UI.Behaviours
 
 			if (assassin != null)
 			{
-				var p = assassin.GetXPFactor().FormatPercentValue();
+				var p = UIUtil.FormatPercentValue(assassin.GetXPFactor());
 				// Dividing by 100 turns the percent figure into the 0–1 range that
 				// UIProgressBar.value uses. For example, 45 becomes 0.45.
 				percent = p / 100f;

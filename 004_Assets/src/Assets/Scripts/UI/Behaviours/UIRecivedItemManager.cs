@@ -314,9 +314,9 @@ namespace Assets.Scripts.UI.Behaviours
       {
         switch(_resource.type)
         {
-          case EResourceType.HARD:
-          case EResourceType.SOFT:
-          case EResourceType.SOCIAL:
+          case EResourceType.HardCurrency:
+          case EResourceType.SoftCurrency:
+          case EResourceType.SocialCurrency:
             _baseObject.IsResourceReward = true;
             Singleton<UIScreenManager>.Instance.SceneData.UIMenuBars.WalletHandler.RegisterWaitForExternalAnimation();
             callback = () =>
@@ -349,11 +349,11 @@ namespace Assets.Scripts.UI.Behaviours
       {
         switch(_resource.type)
         {
-          case EResourceType.HARD:
+          case EResourceType.HardCurrency:
             return Singleton<UIScreenManager>.Instance.SceneData.UIMenuBars.WalletHandler.HardIcon.gameObject;
-          case EResourceType.SOFT:
+          case EResourceType.SoftCurrency:
             return Singleton<UIScreenManager>.Instance.SceneData.UIMenuBars.WalletHandler.SoftIcon.gameObject;
-          case EResourceType.SOCIAL:
+          case EResourceType.SocialCurrency:
             return Singleton<UIScreenManager>.Instance.SceneData.UIMenuBars.WalletHandler.SocialIcon.gameObject;
         }
       }

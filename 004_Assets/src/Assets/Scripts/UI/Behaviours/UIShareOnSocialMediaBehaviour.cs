@@ -4,6 +4,7 @@ using Assets.Scripts.Achievements;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
+using SocialMediaShareAchievementPopup = Assets.Scripts.UI.Screens.Popup.SocialMediaShareAchievementPopup;
 using Assets.Scripts.UI.State;
 using SharedBaseLib.Core;
 using SolraDor;

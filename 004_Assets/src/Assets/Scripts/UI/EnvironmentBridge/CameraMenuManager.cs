@@ -48,6 +48,8 @@ namespace Assets.Scripts.UI.EnvironmentBridge
             Credits = 13,
             MysteryBox = 23,
             Events = 24,
+            StageNext = 25,
+            StagePrevious = 26,
         }
 
         #endregion
@@ -412,6 +414,19 @@ namespace Assets.Scripts.UI.EnvironmentBridge
             m_cameraLocations.Add((int)EType.Assassins, new CameraLocation(
                                    new Vector3(-4.2f, 12.5f, -7f), // Camera position          
                                    new Vector3(-3.25f, 13.25f, 5f), // Camera lookat(target)    
+                                   150,
+                                   150));
+
+            // The previous assassin's stand, one offset beside Assassins: the camera jumps there and glides back.
+            m_cameraLocations.Add((int)EType.StageNext, new CameraLocation(
+                                   new Vector3(-4.2f - c_nextAssassinOffset, 12.5f, -7f),
+                                   new Vector3(-3.25f - c_nextAssassinOffset, 13.25f, 5f),
+                                   150,
+                                   150));
+
+            m_cameraLocations.Add((int)EType.StagePrevious, new CameraLocation(
+                                   new Vector3(-4.2f + c_nextAssassinOffset, 12.5f, -7f),
+                                   new Vector3(-3.25f + c_nextAssassinOffset, 13.25f, 5f),
                                    150,
                                    150));
 

@@ -24,7 +24,6 @@ using Assets.Scripts.UI.Utils;
 using SolraDor;
 using SolraDor.Utils;
 
-using Assets.Scripts.UI.MessageSystem;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using UnityEngine.Rendering;
@@ -51,7 +50,7 @@ namespace Assets.Scripts.UI.Helpers
 		/// </summary>
 		public static bool IsResourceTypeSoldInShop(EResourceType _resourceType)
 		{
-			return _resourceType == EResourceType.eRealMoney_HC || _resourceType == EResourceType.eFreemium_SC;
+			return _resourceType == EResourceType.HardCurrency || _resourceType == EResourceType.SoftCurrency;
 		}
 
 		/// <summary>
@@ -92,7 +91,7 @@ namespace Assets.Scripts.UI.Helpers
 		/// shop-sold types go to the shop; other types get an on-screen message and the popup stays
 		/// open.
 		/// </summary>
-		public static void DetermineAllowPurches(Resource _productCost, Action _purchaseAllowedCallback, Action _goToShopCallback)
+		public static void DetermineAllowPurches(Resource _productCost, Action _purchaseAllowedCallback, Action _goToShopCallback = null)
 		{
 			Assets.Scripts.Mission.UI.UiMain uiMain = Assets.Scripts.Mission.UI.UiMain.Instance;
 
@@ -100,7 +99,7 @@ namespace Assets.Scripts.UI.Helpers
 			var profile = uiManager.Profile;
 			// The null test comes first, so HasEnoughResources never gets a null cost. It also
 			// means _productCost is non-null whenever hasResources is false.
-			bool hasResources = (_productCost == null) || profile.HasEnoughResources(_productCost) || uiMain.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.eClaimReward);
+			bool hasResources = (_productCost == null) || profile.HasEnoughResources(_productCost) || uiMain.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25MysteryBox);
 
 			if (!hasResources)
 			{
@@ -138,7 +137,7 @@ namespace Assets.Scripts.UI.Helpers
 
 			var uiManager = StateManager.Instance.ProfileManager;
 			var profile = uiManager.Profile;
-			bool hasResources = (_productCost == null) || profile.HasEnoughResources(_productCost) || uiMain.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.eClaimReward);
+			bool hasResources = (_productCost == null) || profile.HasEnoughResources(_productCost) || uiMain.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25MysteryBox);
 
 			if (!hasResources)
 			{
@@ -198,7 +197,7 @@ namespace Assets.Scripts.UI.Helpers
 			}
 			else
 			{
-				UIShopDetails.OpenAndSetFocusOnItem(EShopCategory.ePremium);
+				UIShopDetails.OpenAndSetFocusOnItem(EShopCategory.Shopcat_Premium);
 			}
 		}
 
@@ -369,7 +368,7 @@ namespace Assets.Scripts.UI.Helpers
 				return;
 			}
 
-			long slotPurchases = profile.GetCounterAmountByType(ECounterType.ClientPurchasedInventorySpaces);
+			long slotPurchases = profile.GetCounterAmountByType(ECounterType.BoughtInventorySlots);
 			InventorySlotCostsMapping.Entry entry = StateManager.Instance.TemplateManager.InventorySlotsCostsMapping.entries.First(x => x.purchaseIndex == (slotPurchases + 1));
 			Resource[] costs = entry.costs.resources;
 			uint increaseAmount = entry.amount;
@@ -464,7 +463,7 @@ namespace Assets.Scripts.UI.Helpers
 		public static void OpenBuyBluePrintPopup(bool _showBuyAnimation)
 		{
 			var shopScreen = Assets.Scripts.UI.ScreenManager.UIScreenManager.Instance.SceneData.ShopDetails;
-			var technicsCategoryNode = shopScreen.CategoryRootNode.GetShopCategoryByType(EShopCategory.eForgeTechnique);
+			var technicsCategoryNode = shopScreen.CategoryRootNode.GetShopCategoryByType(EShopCategory.Shopcat_Forge);
 
 			var bundleList = new List<ShopBundle>();
 
@@ -479,7 +478,7 @@ namespace Assets.Scripts.UI.Helpers
 			}
 
 			// override sorting
-			if (UiMain.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.eForgeItemAvailable))
+			if (UiMain.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25Forge))
 			{
 				// Moves the tutorial input blueprint to the front. List.Sort is unstable, so the
 				// other bundles may not keep their category order.

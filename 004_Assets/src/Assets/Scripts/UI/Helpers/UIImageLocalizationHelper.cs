@@ -54,7 +54,7 @@ namespace Assets.Scripts.UI.Helpers
             }
             // The path is relative to a Resources folder and has no extension. Resources.Load
             // returns null if no texture exists there.
-            return Resources.Load<Texture>(logoPath);
+            return UnityEngine.Resources.Load<Texture>(logoPath);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Assets.Scripts.UI.Helpers
             }
             // Returns null when the texture is absent, so callers must handle a missing splash
             // image.
-            return Resources.Load<Texture>(logoPath);
+            return UnityEngine.Resources.Load<Texture>(logoPath);
         }
     }
 }

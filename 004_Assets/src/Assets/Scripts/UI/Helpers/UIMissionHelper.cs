@@ -139,7 +139,7 @@ namespace Assets.Scripts.UI.Helpers
         public static void StartCurrentSelectedMissionWithTutorialPopup()
         {
             // Does nothing while the contracts tutorial is running.
-            if (UiMain.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.CONTRACTS))
+            if (UiMain.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs26Contracts))
             {
                 return;
             }
@@ -370,7 +370,7 @@ namespace Assets.Scripts.UI.Helpers
                 // the download screen one frame later.
                 if (!Main.Instance.IsNetworkEnabled)
                 {
-                    PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.NO_OFFLINE_ERROR, ErrorCategory.TEXT_ONLY, null);
+                    PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.NoNetworkConnection, ErrorCategory.GeneralCategory, null);
                     UIScreenManager.Instance.ShowPopUpScreen(config);
                     yield return endOfFrame;
                 }

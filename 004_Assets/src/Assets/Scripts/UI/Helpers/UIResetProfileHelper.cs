@@ -170,8 +170,8 @@ namespace Assets.Scripts.UI.Helpers
                     // local profile as it was.
                     if (_response.IsError())
                     {
-                        var errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.RUNTIME_ERROR,
-                                                                    AcierProtocol.ErrorCategory.PROFILE, null);
+                        var errorPopup = UIErrorHelper.GetDefaultPopUpConfiguration(AcierProtocol.ErrorCode.INTERNAL_ERROR,
+                                                                    AcierProtocol.ErrorCategory.SERVER_USERPROFILE, null);
                         UIScreenManager.Instance.ShowPopUpScreen(errorPopup);
                     }
                     else if (StateManager.Instance.ProfileManager.AbandonUserProfile())

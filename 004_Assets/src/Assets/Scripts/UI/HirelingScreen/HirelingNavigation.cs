@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

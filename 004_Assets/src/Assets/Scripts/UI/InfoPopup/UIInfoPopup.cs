@@ -335,7 +335,7 @@ namespace Assets.Scripts.UI.InfoPopup
                 if (content == null)
                 {
                     var res = Resources.Load(handle.PrefabPath) as GameObject;
-                    content = m_contentParent.gameObject.AddChild(res);
+                    content = NGUITools.AddChild(m_contentParent.gameObject, res);
                     handle.CachedInstance = content;
 
                     if (content != null)

@@ -264,7 +264,7 @@ namespace Assets.Scripts.UI.LoadingScreen
 
                 m_missionTypeContainer.gameObject.SetActive(true);
 
-                LocalizedString regionNameLoca = region.GetRegionNameLoca(appearanceOption);
+                global::Database.LocaKey regionNameLoca = region.GetRegionNameLoca(appearanceOption);
                 mapName = LocalizationManager.Instance.Get((StringId)regionNameLoca.Key);
 
                 UpdateBackgroundTexture(region.GetRegionMap(appearanceOption).GetObject<Texture>());
@@ -412,7 +412,7 @@ namespace Assets.Scripts.UI.LoadingScreen
             Texture texture = null;
 
             // First defined region for era Abstergo
-            RegionDefinition regionDefinition = EraExtensions.GetFirstRegionDefinition(EEra.EraAbstergo, false);
+            RegionDefinition regionDefinition = EraExtensions.GetFirstRegionDefinition(EEra.Abstergo, false);
             if (regionDefinition != null)
             {
                 texture = regionDefinition.Map.GetObject<Texture>();
@@ -432,7 +432,7 @@ namespace Assets.Scripts.UI.LoadingScreen
 
             if (oldTexture != null && oldTexture != _texture)
             {
-                Resources.UnloadAsset(oldTexture);        
+                UnityEngine.Resources.UnloadAsset(oldTexture);        
             }
         }
     }

@@ -351,14 +351,14 @@ namespace Assets.Scripts.UI.LoadoutScreen
             UIMissionGoals goals = Assets.Scripts.Mission.Mission.MissionMetaDataManager.Instance.MissionGoals;
 
             //Update amount of list in row
-            m_numberOfChallenges = goals.Challenges == null ? 0 : goals.Challenges.Where(x => x.Hidden == false).Count();
-            m_numberOfModifiers = goals.AdditionalObjectives == null ? 0 : goals.AdditionalObjectives.Where(x => x.Hidden == false).Count();
+            m_numberOfChallenges = goals.Challenges == null ? 0 : DictionaryExtensions.Where(goals.Challenges, x => x.Hidden == false).Count();
+            m_numberOfModifiers = goals.AdditionalObjectives == null ? 0 : DictionaryExtensions.Where(goals.AdditionalObjectives, x => x.Hidden == false).Count();
 
             // Both counts must be set before this call, which uses them to show or hide the lists.
             // Hidden entries are not counted, and a null list counts as zero.
             UpdateChallengesAndRequirements();
 
-            var visibleGoals = goals.Objectives.Where(x => x.Hidden == false).ToList();
+            var visibleGoals = DictionaryExtensions.Where(goals.Objectives, x => x.Hidden == false).ToList();
 
             string missionName = string.Empty;
             string missionFlavorText = string.Empty;

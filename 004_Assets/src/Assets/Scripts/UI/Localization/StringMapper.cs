@@ -69,9 +69,10 @@ namespace Assets.Scripts.UI.Localization
         }
 
         /// <summary>
-        /// Adding a name that is already present replaces its value.
+        /// Adding a name that is already present replaces its value. Returns this mapper, so adds
+        /// can be chained.
         /// </summary>
-        public void Add(string key, object value)
+        public StringMapper Add(string key, object value)
         {
             UInt32 hash = StringCRC32.ComputeLowerCase(key);
             if (m_dict.ContainsKey(hash))
@@ -82,6 +83,7 @@ namespace Assets.Scripts.UI.Localization
             {
                 m_dict.Add(hash, value);
             }
+            return this;
         }
 
         public bool ContainsKey(string key)

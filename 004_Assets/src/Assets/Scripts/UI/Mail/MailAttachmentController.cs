@@ -271,7 +271,7 @@ namespace Assets.Scripts.UI.Mail
 			if (num2 == 1)
 			{
 				string entitlement = _entitlements[0];
-				EntitlementDefinition entitlementByGUID = entitlement.GetEntitlementByGUID();
+				EntitlementDefinition entitlementByGUID = EntitlementExtensions.GetEntitlementByGUID(entitlement);
 				if (entitlementByGUID != null && StringId.ValidStringId(entitlementByGUID.NameLocaKey.Key))
 				{
 					num = entitlementByGUID.NameLocaKey.Key;

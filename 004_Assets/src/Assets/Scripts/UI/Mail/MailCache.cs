@@ -88,7 +88,7 @@ namespace Assets.Scripts.UI.Mail
             get
             {
                 // Copies all values on every read.
-                return s_mails.Values.ToList().Count(_x => _x.Body != null);
+                return System.Linq.Enumerable.Count(s_mails.Values.ToList(), _x => _x.Body != null);
             }
         }
 
@@ -390,7 +390,7 @@ namespace Assets.Scripts.UI.Mail
 
         private static void ClearDirectory(string _path)
         {
-            DirectoryExtensions.Clean(_path);
+            DirectoryExtensions.Clean(_path, false);
         }
 
         private static void CreateStructure()

@@ -1,5 +1,6 @@
 #region Using Directives
 
+using SolraDor.Utils;
 using System.Collections;
 using AcierProtocol;
 using Assets.Scripts.UI.Interfaces;

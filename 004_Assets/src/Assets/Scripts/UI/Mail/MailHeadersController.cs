@@ -1,5 +1,6 @@
 #region Using Directives
 
+using SolraDor.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -242,7 +243,7 @@ namespace Assets.Scripts.UI.Mail
 			var mapper = new StringMapper
 						{
 							{ "value", m_headers != null ? m_headers.Count : 0 },
-							{ "max_value", default(EMailPriority).MailLimit() }
+							{ "max_value", MailExtensions.MailLimit(default(EMailPriority)) }
 						};
 
 			m_mailInventory.text = LocalizationManager.Instance.Get((StringId)5630, mapper);

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ using Assets.Scripts.UI.Screens.MissionScreen.EarthPins;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.MissionManager;
+using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Network;
@@ -656,8 +658,8 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
         {
             _rewardcount = 0;
 
-            CreateResourceReward(_scAmount, EResourceType.SC, _rewardSlots, ref _rewardcount);
-            CreateResourceReward(_htAmount, EResourceType.HT, _rewardSlots, ref _rewardcount);
+            CreateResourceReward(_scAmount, EResourceType.SoftCurrency, _rewardSlots, ref _rewardcount);
+            CreateResourceReward(_htAmount, EResourceType.SocialCurrency, _rewardSlots, ref _rewardcount);
 
             for (int j = 0; j < _rewardLootFilters.Count; j++)
             {
@@ -680,8 +682,8 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
         {
             _rewardcount = 0;
 
-            CreateResourceReward(_scAmount, EResourceType.SC, _rewardSlots, ref _rewardcount);
-            CreateResourceReward(_htAmount, EResourceType.HT, _rewardSlots, ref _rewardcount);
+            CreateResourceReward(_scAmount, EResourceType.SoftCurrency, _rewardSlots, ref _rewardcount);
+            CreateResourceReward(_htAmount, EResourceType.SocialCurrency, _rewardSlots, ref _rewardcount);
 
             // Once completed, a campaign mission lists only its currency rewards, and its item
             // templates are left out. Templates that carry an entitlement are never shown as
@@ -805,7 +807,7 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
         {
             UIMissionGoals data = MissionMetaDataManager.Instance.MissionGoals;
             // Only non-hidden challenges and modifiers are counted. A null list counts as 0.
-            m_numberOfChallenges = data.Challenges!=null ? data.Challenges.Where(x => !x.Hidden).Count() : 0;
+            m_numberOfChallenges = data.Challenges!=null ? data.Challenges.Where(x => !x.Hidden).Count : 0;
             m_numberOfModifiers = data.AdditionalObjectives != null ? data.AdditionalObjectives.Where(x => !x.Hidden).Count : 0;
 
             List<UIMissionGoals.GoalData> mainGoalData = data.Objectives.Where(x => !x.Hidden);

@@ -94,7 +94,7 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
         {
 		// Reward clicks are ignored while the COMMON_HELP or FARM_HELP tutorial category is
 		// active.
-		if(SolraDor.Utils.Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.COMMON_HELP) || SolraDor.Utils.Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.FARM_HELP))
+		if(SolraDor.Utils.Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatGuideEraSelect) || SolraDor.Utils.Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs26Contracts))
 		{
 			return;
 		}

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State.MissionManager;
 using EUIScreenGroups = Assets.Scripts.UI.ScreenManager.UIScreenHistoryDetails.EUIScreenGroups;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.Network.Error;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;

@@ -71,8 +71,8 @@ namespace Assets.Scripts.UI.Network {
     }
 
     #region TwitterHints
-    static readonly ErrorCode[] s_twitterCodes = new ErrorCode[] { ErrorCode.InvalidTwitterUsername, ErrorCode.InvalidEmail}; // Add error code to Twitter hint here
-    static readonly ErrorCategory[] s_twitterCategoryCodes = new ErrorCategory[] { ErrorCategory.AuthenticationError }; // Add error category to Twitter hint here
+    static readonly ErrorCode[] s_twitterCodes = new ErrorCode[] { ErrorCode.MAINTENANCE_MODE, ErrorCode.DiscoveryServiceUnreachable}; // Add error code to Twitter hint here
+    static readonly ErrorCategory[] s_twitterCategoryCodes = new ErrorCategory[] { ErrorCategory.Availability }; // Add error category to Twitter hint here
 
     /// <summary>
     /// True if either the code or the category is listed; an empty list just never matches.
@@ -117,7 +117,7 @@ namespace Assets.Scripts.UI.Network {
     /// Gets the default ui error texts for a given error .
     /// </summary>
     /// <param name="_error">Error.</param>
-    public static PopUpConfiguration GetDefaultPopUpConfiguration(AcierErrorException _error, EventDelegate.Callback _callback = null) {
+    public static PopUpConfiguration GetDefaultPopUpConfiguration(this AcierErrorException _error, EventDelegate.Callback _callback = null) {
       return GetDefaultPopUpConfiguration(_error.Error.ErrorCode, _error.Error.ErrorCategory, _callback);
     }
 
@@ -137,7 +137,7 @@ namespace Assets.Scripts.UI.Network {
       // Update-required errors always get an exit button. The second button depends on the code:
       // store link unless the version is blocked, otherwise retry only when a callback exists,
       // else none.
-      if (_category == ErrorCategory.MobileUpdateRequired) {
+      if (_category == ErrorCategory.AcierStartupErrors) {
         dynamicHeading = LocalizationManager.Instance.Get(new StringId(8053));
 
         buttons.Add(
@@ -151,7 +151,7 @@ namespace Assets.Scripts.UI.Network {
 
         buttonLabel1 = string.Empty;
 
-        if (_code != ErrorCode.BlockUserOnLegacyVersion) {
+        if (_code != ErrorCode.PROTOBUF_VERSION_NOT_MAPPED) {
           dynamicHeading = LocalizationManager.Instance.Get(new StringId(9773));
           buttonLabel1 = LocalizationManager.Instance.Get(new StringId(8055));
           // The store button does not hide the popup, so the player stays blocked after returning

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.State;
 using AcierProtocol;
 using Assets.Scripts.UI.Utils.Extensions;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.UI.State;
 using SharedBaseLib.Core;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using static AcierProtocol.ProgressionQuests;
 using Assets.Scripts.UI.State;
@@ -50,7 +51,7 @@ namespace Assets.Scripts.UI.Notifications {
 
       // The cast throws InvalidCastException if the manager registered for ProgressionChallenges
       // is of another type.
-      EventProgressionChallengesManager manager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ProgressionChallenges);
+      EventProgressionChallengesManager manager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
 
       Value = manager.HasValidProgressionEvent() && Singleton<StateManager>.Instance.ProfileManager.Profile.HasClaimableEvent();
     }

@@ -60,7 +60,7 @@ namespace Assets.Scripts.UI.Notifications
             UITutorialManager tutoManager = Singleton<UiMain>.Instance.TutorialManager;
             // During the basic tutorial the badge stays off until the current category has reached
             // InventoryModule.
-            if (!tutoManager.IsBasicTutorialFinished && tutoManager.CurrentCategory < tutoManager.GetCategory(ETutorialCategory.InventoryModule))
+            if (!tutoManager.IsBasicTutorialFinished && tutoManager.CurrentCategory < tutoManager.GetCategory(ETutorialCategory.TutCatMs26Modules))
             {
                 Value = false;
             }

@@ -106,17 +106,17 @@ namespace Assets.Scripts.UI.Notifications
         {
             EventManager eventManager = StateManager.Instance.EventManager;
             //Get the EventShopAdvertisementsManager
-            EventShopAdvertisementsManager shopAdvertisementManager   = (EventShopAdvertisementsManager)eventManager.GetEventManger(EEventType.ShopAdvertisement);
+            EventShopAdvertisementsManager shopAdvertisementManager   = (EventShopAdvertisementsManager)eventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
             if (shopAdvertisementManager.HasActiveShopAdvertisements()) { return true; }
                 
             //Get the event managers
-            EventManagerBase manager = eventManager.GetEventManger(EEventType.XPBooster);
+            EventManagerBase manager = eventManager.GetEventManger(EEventType.Event_Shop_Category_Payout_Increase);
             if (manager.HasValidEvent()) return true;
             
-            manager = eventManager.GetEventManger(EEventType.DoubleCrystals);
+            manager = eventManager.GetEventManger(EEventType.Event_Shop_Hard_Currency_Payout_Increase);
             if (manager.HasValidEvent()) return true;
 
-            manager = eventManager.GetEventManger(EEventType.ShopDailyOffer);
+            manager = eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage);
             if (manager.HasValidEvent()) return true;
 
             return false;          

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.Progression
 {
+    using SolraDor.Utils;
     using Assets.Scripts.Mission.HUD;
     using Assets.Scripts.Mission.UI;
     using Assets.Scripts.UI.Screens.Popup;

@@ -38,14 +38,14 @@ namespace Assets.Scripts.UI.ScreenManager
 
         /// <summary>
         /// Unlike the popup helpers, this does not check the current modal screen, so calling it
-        /// twice pushes the overlay twice.
+        /// twice pushes the overlay twice. Without a configuration the default one is used.
         /// </summary>
-        public static void ShowLoadingOverlay(this UIScreenManager _manager, LoadingOverlayConfiguration _config)
+        public static void ShowLoadingOverlay(this UIScreenManager _manager, LoadingOverlayConfiguration _config = null)
         {
             var loadingOverlay = _manager.GetScreen(EScreenID.LoadingOverlay) as UILoadingOverlay;
             if (loadingOverlay != null)
             {
-                loadingOverlay.Configure(_config);
+                loadingOverlay.Configure(_config ?? LoadingOverlayConfiguration.Default);
                 _manager.ShowPopup(loadingOverlay, loadingOverlay.InTweener);
             }
         }

@@ -33,6 +33,7 @@ namespace Assets.Scripts.UI.ScreenManager
             Shared,
             Animus,
             InGame,
+            UI = InGame,
         }
         #endregion
 

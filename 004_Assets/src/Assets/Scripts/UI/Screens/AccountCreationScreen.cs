@@ -193,7 +193,7 @@ namespace Assets.Scripts.UI.Screens
         {
 
 			var tutorialCategory = UiMain.Instance.TutorialManager.CurrentCategory.Category;
-			if (tutorialCategory == ETutorialCategory.StartingLocation) {
+			if (tutorialCategory == ETutorialCategory.TutCatIntroMission) {
 				var startingLocationCategory = UiMain.Instance
 					.TutorialManager.GetCategory (tutorialCategory);
 				// The screen opens only in the first flow step of the starting-location tutorial.
@@ -425,7 +425,7 @@ namespace Assets.Scripts.UI.Screens
 
         void ShowInvalidProfileNamePpup( string _name )
         {
-            var configuration = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.InvalidXbox360ProfileName, ErrorCategory.Profile);
+            var configuration = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.INVALID_PROFILENAME, ErrorCategory.SERVER_USERPROFILE);
             configuration.Aligntarget = UIPopup.EContentAlignTarget.CloseButton;
             configuration.ShowCloseButton = true;
             // The close button and the OK button both lead back to name typing.
@@ -458,7 +458,7 @@ namespace Assets.Scripts.UI.Screens
         /// </summary>
         void HandleLoggedInToExistingAccount()
         {
-            if (!TutorialHelper.OwningFinishedEntitlements(ETutorialCategory.StartingLocation))
+            if (!TutorialHelper.OwningFinishedEntitlements(ETutorialCategory.TutCatIntroMission))
             {
                 var profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
                 if (Singleton<UIScreenManager>.Instance.SceneData != null && Singleton<UIScreenManager>.Instance.SceneData.PlayerCard != null)
@@ -476,7 +476,7 @@ namespace Assets.Scripts.UI.Screens
                     Singleton<UIScreenManager>.Instance.ChangeScreen(EScreenID.Mission);
                 }
                 // The menu bars are shown only once the Intro1 tutorial is finished.
-                if (TutorialHelper.OwningFinishedEntitlements(ETutorialCategory.Intro1))
+                if (TutorialHelper.OwningFinishedEntitlements(ETutorialCategory.TutCatIntroMission))
                 {
                     Singleton<UIScreenManager>.Instance.SceneData.UIMenuBars.Show();
                 }
@@ -618,7 +618,7 @@ namespace Assets.Scripts.UI.Screens
             var manager = UiMain.Instance.TutorialManager;
             // Finishing the category is what closes the sign-up tutorial step. This method does
             // not switch screens itself.
-            manager.FinishCategory(ETutorialCategory.StartingLocation);
+            manager.FinishCategory(ETutorialCategory.TutCatIntroMission);
         }
 
         public void OnCreateNewCancelClick()

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using AcierProtocol;
 using Assets.Scripts.UI.State;

@@ -1,6 +1,8 @@
 using System;
 using AcierProtocol;
+using JetBrains.Annotations;
 using Assets.Scripts.Audio;
+using Assets.Scripts.UI.Behaviours.Buttons.Headers;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.ScreenManager;
@@ -173,17 +175,17 @@ namespace Assets.Scripts.UI.Screens
         {
             switch (_type)
             {
-                case EResourceType.Hard:
+                case EResourceType.HardCurrency:
                     // Based on the last synced count. The virtual offset is not applied, and the
                     // next profile update overwrites the label.
                     var newHardValue = m_lastHardCurrencyCount - _amount;
                     m_hardCurrencyLabel.SetAbbreviatedNumberIfNotFit(newHardValue);
                     break;
-                case EResourceType.Soft:
+                case EResourceType.SoftCurrency:
                     var newSoftValue = m_lastSoftCurrencyCount - _amount;
                     m_softCurrencyLabel.SetAbbreviatedNumberIfNotFit(newSoftValue);
                     break;
-                case EResourceType.Social:
+                case EResourceType.SocialCurrency:
                     var newSocialValue = m_lastSocialCurrencyCount - _amount;
                     m_socialCurrencyLabel.SetAbbreviatedNumberIfNotFit(newSocialValue);
                     break;
@@ -211,13 +213,13 @@ namespace Assets.Scripts.UI.Screens
             if (profile != null)
             {
                 // These cached counts are the start values for later tweens.
-                m_lastHardCurrencyCount = profile.GetResourceAmountByType(EResourceType.Hard);
-                m_lastSoftCurrencyCount = profile.GetResourceAmountByType(EResourceType.Soft);
-                m_lastSocialCurrencyCount = profile.GetResourceAmountByType(EResourceType.Social);
+                m_lastHardCurrencyCount = profile.GetResourceAmountByType(EResourceType.HardCurrency);
+                m_lastSoftCurrencyCount = profile.GetResourceAmountByType(EResourceType.SoftCurrency);
+                m_lastSocialCurrencyCount = profile.GetResourceAmountByType(EResourceType.SocialCurrency);
 
-                SetCurrencyText(EResourceType.Hard, m_lastHardCurrencyCount);
-                SetCurrencyText(EResourceType.Soft, m_lastSoftCurrencyCount);
-                SetCurrencyText(EResourceType.Social, m_lastSocialCurrencyCount);
+                SetCurrencyText(EResourceType.HardCurrency, m_lastHardCurrencyCount);
+                SetCurrencyText(EResourceType.SoftCurrency, m_lastSoftCurrencyCount);
+                SetCurrencyText(EResourceType.SocialCurrency, m_lastSocialCurrencyCount);
             
                 m_toShopButton.isEnabled = Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.ShopTabEntitlementGUID);
             }
@@ -240,13 +242,13 @@ namespace Assets.Scripts.UI.Screens
             var amount = _amount + virtualAddedAmount;
             switch (_type)
             {
-                case EResourceType.Hard:
+                case EResourceType.HardCurrency:
                     m_hardCurrencyLabel.SetAbbreviatedNumberIfNotFit(amount);
                     break;
-                case EResourceType.Soft:
+                case EResourceType.SoftCurrency:
                     m_softCurrencyLabel.SetAbbreviatedNumberIfNotFit(amount);
                     break;
-                case EResourceType.Social:
+                case EResourceType.SocialCurrency:
                     m_socialCurrencyLabel.SetAbbreviatedNumberIfNotFit(amount);
                     break;
                 default:
@@ -261,7 +263,7 @@ namespace Assets.Scripts.UI.Screens
             
             switch (_resource)
             {
-                case EResourceType.Hard:
+                case EResourceType.HardCurrency:
                     label = m_hardCurrencyLabel;
                     startAmount = m_lastHardCurrencyCount;
                     // The cached count moves to the target immediately, so a following tween
@@ -276,12 +278,12 @@ namespace Assets.Scripts.UI.Screens
                     // Cleared on every hard tween, including zero or negative amounts.
                     m_isDirectPurchase = false;
                     break;
-                case EResourceType.Soft:
+                case EResourceType.SoftCurrency:
                     label = m_softCurrencyLabel;
                     startAmount = m_lastSoftCurrencyCount;
                     m_lastSoftCurrencyCount += _increaseAmount;
                     break;
-                case EResourceType.Social:
+                case EResourceType.SocialCurrency:
                     label = m_socialCurrencyLabel;
                     startAmount = m_lastSocialCurrencyCount;
                     m_lastSocialCurrencyCount += _increaseAmount;

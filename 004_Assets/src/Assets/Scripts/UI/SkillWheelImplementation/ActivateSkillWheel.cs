@@ -1,4 +1,5 @@
 using static AcierProtocol.Assassin;
+using SolraDor.Utils;
 using Assets.Scripts.UI.State;
 using UnityEngine;
 using Assets.Scripts.UI.ScreenManager;

@@ -13,6 +13,7 @@ using UnityEngine;
 using Assets.Scripts.Mission.Logic;
 using static Assets.Scripts.Mission.Definitions.SkillData;
 namespace Assets.Scripts.UI.SkillWheelImplementation {
+    using Helpers = Assets.Scripts.Mission.Logic.Helpers;
     /// <summary>
     /// Shows the current assassin's wheel skills in small icons. Refreshes on activation, on
     /// assassin change, and when the skill wheel screen closes.

@@ -19,6 +19,7 @@ using Avatar = AcierProtocol.Assassin;
 
 namespace Assets.Scripts.UI.SkillWheelImplementation
 {
+	using Helpers = Assets.Scripts.Mission.Logic.Helpers;
 	public class SkillWheelUI : UIScreenChild 
 	{
 		/// <summary>

@@ -161,7 +161,7 @@ namespace Assets.Scripts.UI.SocialScreen
 			FriendAssassin friendAssassin = m_tabs[m_selection].Assassin;
 			long itemPower = friendAssassin.itemPower;
 
-			m_assassinNameLabel.text = friendAssassin.assassinName.ComputeAssassinName();
+			m_assassinNameLabel.text = AssassinExtensions.ComputeAssassinName(friendAssassin.assassinName);
 			m_assassinItemPowerLabel.text = Localization.LocalizationManager.Instance.GetInteger(itemPower);
 
 			FriendUtil.SetAssassinClassLabel(m_assassinClassLabel, friendAssassin.classTypeId, friendAssassin.extendedClassTypeId);

@@ -44,22 +44,22 @@ namespace Assets.Scripts.UI.SocialScreen
 
         public void Handle(AcierErrorException _error, UINetworkAdaptor.DataStoreRequest _request, AsyncCallback _callback, bool _isBlocked)
         {
-            AcierError acierError = _error.Error;
+            var acierError = _error.Error;
 
             // Errors outside the user-profile and session categories always get the default popup.
-            if (acierError.ErrorCategory != ErrorCategory.ErrorCategory_UserProfile && acierError.ErrorCategory != ErrorCategory.ErrorCategory_Session)
+            if (acierError.ErrorCategory != ErrorCategory.SERVER_USERPROFILE && acierError.ErrorCategory != ErrorCategory.SERVER_SESSION)
             {
-                Singleton<UIScreenManager>.Instance.ShowPopUpScreen(_error.GetDefaultPopUpConfiguration(m_callbackReopen));
+                Singleton<UIScreenManager>.Instance.ShowPopUpScreen(UIErrorHelper.GetDefaultPopUpConfiguration(_error, m_callbackReopen));
                 return;
             }
 
             switch (acierError.ErrorCode)
             {
-                case ErrorCode.ErrorCode_EnemyPlayerNotFound:
+                case ErrorCode.FRIEND_NOT_FOUND:
                     FriendUtil.PopUpGeneric(StringId.ENEMY_PLAYER_NOT_FOUND_TITLE, StringId.ENEMY_PLAYER_NOT_FOUND_DESCRIPTION, m_callbackProceed);
                     break;
 
-                case ErrorCode.ErrorCode_UserProfileIsAlreadyFriend:
+                case ErrorCode.MAIL_ALREADY_FRIENDS:
                     {
                         // AddedFriendHash must be set before the request so that this case can
                         // look up the name.
@@ -68,7 +68,7 @@ namespace Assets.Scripts.UI.SocialScreen
                         // notification.
                         if(friendUserName==null)
                         {
-                            Singleton<UIScreenManager>.Instance.ShowPopUpScreen(_error.GetDefaultPopUpConfiguration(m_callbackReopen));
+                            Singleton<UIScreenManager>.Instance.ShowPopUpScreen(UIErrorHelper.GetDefaultPopUpConfiguration(_error, m_callbackReopen));
                             break;
                         }
 
@@ -85,7 +85,7 @@ namespace Assets.Scripts.UI.SocialScreen
                     break;
 
                 default:
-                    Singleton<UIScreenManager>.Instance.ShowPopUpScreen(_error.GetDefaultPopUpConfiguration(m_callbackReopen));
+                    Singleton<UIScreenManager>.Instance.ShowPopUpScreen(UIErrorHelper.GetDefaultPopUpConfiguration(_error, m_callbackReopen));
                     break;
             }
         } //EO Handle

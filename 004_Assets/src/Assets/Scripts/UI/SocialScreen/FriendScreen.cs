@@ -14,10 +14,10 @@ using Assets.Scripts.UI.State;
 using SolraDor.Utils;
 using UnityEngine;
 using Assets.Scripts.UI.Utils;
-using Helpers = Assets.Scripts.Engine.Helpers;
 
 namespace Assets.Scripts.UI.SocialScreen
 {
+  using Helpers = Assets.Scripts.Engine.Helpers;
   /// <summary>
   /// Screen listing the player's friends. m_friendList also holds the player's own profile, so a
   /// count of 1 or less means "no friends" throughout.

@@ -12,6 +12,7 @@ using AcierProtocol;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.UI;
 using static AcierProtocol.Assassin;
+using ErrorPopup = Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using SolraDor.Utils;
 
 namespace Assets.Scripts.UI.SocialScreen
@@ -28,7 +29,7 @@ namespace Assets.Scripts.UI.SocialScreen
         public static bool IsFriendListFull()
         {
             UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
-            int counter = (int) profile.GetCounterAmountByType(ECounterType.Friends);
+            int counter = (int) profile.GetCounterAmountByType(ECounterType.NumFriendsInList);
             // Full once the counter reaches maxFriends, so adding stays blocked at equality too.
             return counter >= profile.maxFriends;
         }

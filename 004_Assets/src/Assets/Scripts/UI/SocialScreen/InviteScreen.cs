@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.ScreenManager;

@@ -307,7 +307,7 @@ namespace Assets.Scripts.UI.Tutorial
 
         public static GameObject CreateButtonHighlightPlain(GameObject _parent, Vector3 _offset, int _highlightLayer, int _highlightSortingOrder)
         {
-            UnityEngine.Object resource = Resources.Load("UI/Misc/ButtonHighlight");
+            UnityEngine.Object resource = UnityEngine.Resources.Load("UI/Misc/ButtonHighlight");
             GameObject effect = GameObject.Instantiate(resource) as GameObject;
 
             // A layer of zero or below keeps the prefab's own layer. The default of -1 from

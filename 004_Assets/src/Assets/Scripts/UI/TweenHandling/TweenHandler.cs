@@ -264,7 +264,7 @@ namespace Assets.Scripts.UI.TweenHandling
         /// Awake or the sort menu, rebuilds the group from the components on that tween's
         /// GameObject alone.
         /// </summary>
-        public void AddTweens(BBTargetedTween[] _connectedTweens, int _groupId, bool _ignoreOnFinish)
+        public void AddTweens(BBTargetedTween[] _connectedTweens, int _groupId, bool _ignoreOnFinish = false)
         {
             if (!(_connectedTweens != null && _connectedTweens.Length > 0))
             {

@@ -73,7 +73,7 @@ namespace Assets.Scripts.UI.Types
 		{
 			if (_statValue.ValueType == typeof(int) || _statValue.ValueType == typeof(float))
 			{
-				m_value = _stats.GetScaledRuleStatValue(_statValue.StatType, _hirelingLevel);
+				m_value = RulesHelper.GetScaledRuleStatValue(_stats, _statValue.StatType, _hirelingLevel);
 			}
 		}
 
@@ -84,8 +84,8 @@ namespace Assets.Scripts.UI.Types
 			// 10 shows 15.
 			if (m_statType == EStatType.Rule_BleedAmountRelative || m_statType == EStatType.Rule_BleedAmount)
 			{
-				float bleedDuration = m_stats.GetScaledRuleStatValue(EStatType.Rule_BleedDuration, m_hirelingLevel);
-				float bleedInterval = m_stats.GetScaledRuleStatValue(EStatType.Rule_BleedInterval, m_hirelingLevel);
+				float bleedDuration = RulesHelper.GetScaledRuleStatValue(m_stats, EStatType.Rule_BleedDuration, m_hirelingLevel);
+				float bleedInterval = RulesHelper.GetScaledRuleStatValue(m_stats, EStatType.Rule_BleedInterval, m_hirelingLevel);
 				value *= bleedDuration / bleedInterval;
 			}
 			if (m_statUnit == EStatUnit.Factor || m_statUnit == EStatUnit.Chance)

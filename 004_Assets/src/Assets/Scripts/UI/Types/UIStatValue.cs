@@ -29,7 +29,7 @@ namespace Assets.Scripts.UI.Types
 			m_factor = _factor;
 			// Values equal to three decimal places count as unbuffed.
 			m_buffed = !Precision.AlmostEqualInDecimalPlaces(_baseValue, _buffedValue, 3);
-			string @decimal = LocalizationManager.Instance.GetDecimal((!m_factor) ? _baseValue : _baseValue.FormatPercentValue());
+			string @decimal = LocalizationManager.Instance.GetDecimal((!m_factor) ? _baseValue : UIUtil.FormatPercentValue(_baseValue));
 			// Both "value" and "base_value" hold the base, so templates may use either
 			// placeholder.
 			m_context = new StringMapper
@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.Types
 					@decimal
 				}
 			};
-			string icuFormat = LocalizationManager.Instance.GetDecimal((!m_factor) ? _buffedValue : _buffedValue.FormatPercentValue());
+			string icuFormat = LocalizationManager.Instance.GetDecimal((!m_factor) ? _buffedValue : UIUtil.FormatPercentValue(_buffedValue));
 			if (m_buffed)
 			{
 				// A lower buffed value gets the negative color, a higher one the positive color.

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.Database;
 using Assets.Scripts.UI.State;
 using AcierProtocol;
@@ -46,7 +47,7 @@ namespace Assets.Scripts.UI.Utils
                 System.Array.Sort(unlockCosts.resources, UIUtil.SortResourcesByType);
                 return unlockCosts.resources[0].type;
             }
-            return EResourceType.ETT_SOFT;
+            return EResourceType.SoftCurrency;
         }
 
         public static LocationUnlockMappings.Entry GetMapping(EEra _era, ERegion _region, EMood _mood)

@@ -1,6 +1,8 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
+using ProfileManager = Assets.Scripts.UI.State.ProfileManager;
 
 namespace Assets.Scripts.UI.Utils
 {

@@ -229,9 +229,9 @@ namespace Assets.Scripts.UI.Utils
         private void SetupGamepadSelectable()
         {
             // The component is added only when a field differs from its defaults (priority 0,
-            // Hover mode, no widget). Otherwise the instance keeps whatever it has.
+            // Autodetect mode, no widget). Otherwise the instance keeps whatever it has.
             if (m_gamepadSelectablePriority != 0 ||
-                m_gamepadSelectableMode != UIGamepadSelectable.EMode.Hover ||
+                m_gamepadSelectableMode != UIGamepadSelectable.EMode.Autodetect ||
                 m_gamepadSelectableWidget != null)
             {
                 UIGamepadSelectable selectable = m_instance.AddComponentIfNotExist<UIGamepadSelectable>();

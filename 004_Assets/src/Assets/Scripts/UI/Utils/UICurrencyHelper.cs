@@ -22,7 +22,7 @@ namespace Assets.Scripts.UI.Utils
 			return false;
 		}
 
-        public static bool SetCurrenySymbol(UISprite _sprite, Resource _resource, bool _small)
+        public static bool SetCurrenySymbol(UISprite _sprite, Resource _resource, bool _small = false)
         {
             return SetCurrenySymbol(_sprite, _resource.type, _small);
         }

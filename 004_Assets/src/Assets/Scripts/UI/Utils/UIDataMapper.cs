@@ -1,5 +1,6 @@
 using AcierProtocol;
 using static AcierProtocol.Assassin;
+using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Localization;
 using Database;
 using System;
@@ -119,6 +120,7 @@ namespace Assets.Scripts.UI.Utils
 		public Dictionary<int, ErrorGroupDescription> ErrorGroupDescriptions = new Dictionary<int, ErrorGroupDescription>();
 		public Dictionary<int, FontConfig> FontConfigs = new Dictionary<int, FontConfig>();
 		public Dictionary<int, ForgeConfig> ForgeDescriptions = new Dictionary<int, ForgeConfig>();
+		public Dictionary<int, UIPath> FriendRelationSprite = new Dictionary<int, UIPath>();
 		public Dictionary<int, HeroicRankDescription> HeroicRankDescription = new Dictionary<int, HeroicRankDescription>();
 		public Dictionary<int, ItemCategoryDescription> ItemCategoryDescriptions = new Dictionary<int, ItemCategoryDescription>();
 		public Dictionary<int, MysteryBoxDescription> ItemMysteryBoxDescription = new Dictionary<int, MysteryBoxDescription>();
@@ -128,6 +130,7 @@ namespace Assets.Scripts.UI.Utils
 		public Dictionary<int, MoodDescription> MoodDescriptions = new Dictionary<int, MoodDescription>();
 		public Dictionary<int, NewsFeedDescription> NewsFeedDescription = new Dictionary<int, NewsFeedDescription>();
 		public Dictionary<int, ObjectiveDescription> ObjectiveDescriptions = new Dictionary<int, ObjectiveDescription>();
+		public Dictionary<int, UIPath> PlayerLevelSprite = new Dictionary<int, UIPath>();
 		public Dictionary<int, PushNotificationSwitchDescription> PushNotificationSwitchDescription = new Dictionary<int, PushNotificationSwitchDescription>();
 		public Dictionary<int, ResourceDescription> ResourceDescriptions = new Dictionary<int, ResourceDescription>();
 		public Dictionary<int, MysteryBoxDescription> ResourceMysteryBoxDescription = new Dictionary<int, MysteryBoxDescription>();

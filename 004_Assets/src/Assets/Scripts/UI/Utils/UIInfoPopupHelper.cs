@@ -79,7 +79,7 @@ namespace Assets.Scripts.UI.Utils
             // colorDefGuid wins; the preview colour is used only when it is null or empty.
             var colorOverride = !string.IsNullOrEmpty(_bundle.colorDefGuid) ? _bundle.colorDefGuid : _bundle.shopPreviewColorDefGuid;
             // Buttons stay hidden while the StudioBeheaded tutorial category is active.
-            var showClickButton = !Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.StudioBeheaded);
+            var showClickButton = !Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatGuideShop);
             
             var shopPreview = _bundle.shopPreview;
             var payout = _bundle.payout;
@@ -139,10 +139,10 @@ namespace Assets.Scripts.UI.Utils
                         // Only items get their equipped counterpart for comparison.
                         var reference = assassin.GetEquipedEquivalent(swapCandidate);
 
-                        ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, assassin, ItemInfoPopupHelper.EMode.None, swapCandidate, reference, targetTransform, showClickButton: true);
+                        ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, assassin, ItemInfoPopupHelper.EMode.None, swapCandidate, reference, targetTransform, _showCloseButton: true);
                     }
                     else if (swapCandidate.IsMysteryBox()) //Mystery box info popup
-                        ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, assassin, ItemInfoPopupHelper.EMode.None, swapCandidate, null, targetTransform, showClickButton: true);
+                        ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, assassin, ItemInfoPopupHelper.EMode.None, swapCandidate, null, targetTransform, _showCloseButton: true);
                     else if (swapCandidate.IsBlueprint()) //Blueprint info popup
                         BlueprintInfoPopupHelper.ShowBlueprintInfoPopup(_infoPopup, swapCandidate, new Button[0], true, targetTransform, string.Empty);
                     else if (swapCandidate.IsCustomLoot()) //Custom loot info popup
@@ -156,7 +156,7 @@ namespace Assets.Scripts.UI.Utils
                     if (_newRewardItem.UseItemQuality)
                         quality = Singleton<UIDataMapper>.Instance.ItemQualityDescriptions[(int)_newRewardItem.ItemQuality];
 
-                    ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, ItemInfoPopupHelper.EMode.None,  _newRewardItem.Resource, targetTransform, quality, showClickButton: true);
+                    ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, ItemInfoPopupHelper.EMode.None,  _newRewardItem.Resource, targetTransform, quality, _showCloseButton: true);
                 }
                 else if (_newRewardItem.LootTemplate != null)
                 {
@@ -168,7 +168,7 @@ namespace Assets.Scripts.UI.Utils
                     if(_newRewardItem.UseItemQuality)
                         quality = Singleton<UIDataMapper>.Instance.ItemQualityDescriptions[(int)_newRewardItem.ItemQuality];
 
-                    ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, ItemInfoPopupHelper.EMode.None,  _newRewardItem.ItemDef, _newRewardItem.LootFilter, _newRewardItem.ItemCategory, targetTransform, quality, showClickButton: true);
+                    ItemInfoPopupHelper.ShowInfoPopup(_infoPopup, ItemInfoPopupHelper.EMode.None,  _newRewardItem.ItemDef, _newRewardItem.LootFilter, _newRewardItem.ItemCategory, targetTransform, quality, _showCloseButton: true);
                 }
             }
             else

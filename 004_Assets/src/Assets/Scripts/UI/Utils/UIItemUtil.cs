@@ -28,6 +28,8 @@ namespace Assets.Scripts.UI.Utils
             EShopItem,
             ECtaShopItem,
             ELeaderboard,
+            EBGRpg,
+            EBanner = EBanner1x1,
         }
 
         /// <summary>
@@ -152,7 +154,7 @@ namespace Assets.Scripts.UI.Utils
             var uIDataMapper = Singleton<UIDataMapper>.Instance;
             var rank = uIDataMapper.PlayerLevelSprite;
             _texture.ClearTexture();
-            _texture.mainTexture = Resources.Load((UIStringType)rank[_avatarRank]) as Texture2D;
+            _texture.mainTexture = UnityEngine.Resources.Load((UIStringType)rank[_avatarRank]) as Texture2D;
         }
 
         /// <summary>
@@ -256,7 +258,7 @@ namespace Assets.Scripts.UI.Utils
         public static void UpdateModuleImage(string _moduleGuid, bool _turnBackgroundOff, UIPortraitTexture _itemTexture)
         {
             var moduleQualityMapping = Singleton<StateManager>.Instance.TemplateManager.Globals.moduleQualityMapping;
-            var mappedQuality = moduleQualityMapping.GetModuleDisplayItemQuality(AcierProtocol.Quality.EQuality.Orange);
+            var mappedQuality = moduleQualityMapping.GetModuleDisplayItemQuality(AcierProtocol.Quality.EQuality.Perfect);
 
             var colorDef = GetColorDefForQuality(mappedQuality);
             UpdateItemByColorDef(_moduleGuid, mappedQuality, _turnBackgroundOff, colorDef, _itemTexture);
@@ -342,7 +344,7 @@ namespace Assets.Scripts.UI.Utils
                 UpdateItemByColorDef(_lootTemplate.guid, blueprintColor.Color0,
                     _turnBackgroundOff, null, _itemTexture, true, _desaturation: desaturation);
             }
-            else if (_lootTemplate.IsCustomItemType(ECustomLootTemplateType.LockpickOrSecurityCard))
+            else if (_lootTemplate.IsCustomItemType(ECustomLootTemplateType.LockPick))
             {
                 var lockpickColor = GetColorDefForColorGuid(Singleton<GlobalGameIDs>.Instance.LockpicksGlowColor);
                 float desaturation = _desaturation;
@@ -637,7 +639,7 @@ namespace Assets.Scripts.UI.Utils
                     textureModel.Clear();
                     textureModel.Colors = colors;
                     // The background texture is loaded even when HideBackground is set.
-                    textureModel.MainTexture = Resources.Load<Texture>(bgTexturePath);
+                    textureModel.MainTexture = UnityEngine.Resources.Load<Texture>(bgTexturePath);
                     textureModel.MaskingTexture = itemMask;
                     textureModel.ForegroundTexture = itemTexture;
                     textureModel.HideBackground = _turnBackgroundOff;

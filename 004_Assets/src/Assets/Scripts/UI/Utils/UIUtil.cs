@@ -6,6 +6,7 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
+using ErrorPopup = Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
@@ -220,11 +221,11 @@ namespace Assets.Scripts.UI.Utils
         {
             switch (_type)
             {
-                case EResourceType.Silver:
+                case EResourceType.SoftCurrency:
                     return 2;
-                case EResourceType.Gold:
+                case EResourceType.HardCurrency:
                     return 0;
-                case EResourceType.TempestKeys:
+                case EResourceType.SocialCurrency:
                     return 1;
                 default:
                     return 3;
@@ -277,7 +278,7 @@ namespace Assets.Scripts.UI.Utils
                     {
                         _qualityColor = UIDataMapper.UITextColors.ShopNoQualityColor;
 
-                        if (_shopBundle.quality == Quality.EQuality.Trailblazing)
+                        if (_shopBundle.quality == Quality.EQuality.Perfect)
                         {
                             _qualityColor = UIItemUtil.GetItemTextQualityColor(_shopBundle.quality);
                         }
@@ -327,7 +328,7 @@ namespace Assets.Scripts.UI.Utils
                 {
                     _qualityColor = UIDataMapper.UITextColors.ShopNoQualityColor;
 
-                    if(_shopBundle.quality == Quality.EQuality.Trailblazing)
+                    if(_shopBundle.quality == Quality.EQuality.Perfect)
                     {
                         _qualityColor = UIItemUtil.GetItemTextQualityColor(_shopBundle.quality);
                     }
@@ -357,7 +358,7 @@ namespace Assets.Scripts.UI.Utils
                 {
                     _qualityColor = UIDataMapper.UITextColors.HeroicShopGlowColor;
                 }
-                else if (_shopBundle.quality == Quality.EQuality.Mundane && _shopBundle.IsBundleWithSoloItemType(Item.EItemCategory.OutfitInsigna))
+                else if (_shopBundle.quality == Quality.EQuality.Mundane && _shopBundle.IsBundleWithSoloItemType(Item.EItemCategory.Insignia))
                 {
                     _qualityColor = UIDataMapper.UITextColors.ShopMundaneInsigniaOverideColor;
                     if (_overlayImage != null)

@@ -107,7 +107,7 @@ namespace Assets.Scripts.UI.Widget
         }
 
 
-        public void Select(bool _selected, bool _instant = false)
+        public void Select(bool _selected = true, bool _instant = false)
         {
             // From/to are swapped by direction, so the tween end state always matches the
             // selection: opened when selected, closed otherwise.

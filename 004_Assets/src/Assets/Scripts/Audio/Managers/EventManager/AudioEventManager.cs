@@ -428,7 +428,7 @@ namespace Assets.Scripts.Audio.Managers.EventManager
             private const int c_MaxFires = 2;
             private const int c_MaxWaterSender = 1;
 
-            private BonFireSender[] m_bonFires;
+            private BonfireFindClass[] m_bonFires;
             private WaterPlaneSoundSender[] m_waterPlaneSender;
 
             /// <summary>
@@ -458,7 +458,7 @@ namespace Assets.Scripts.Audio.Managers.EventManager
 
             private void CollectBonfires()
             {
-                m_bonFires = UnityEngine.Object.FindObjectsOfType<BonFireSender>();
+                m_bonFires = UnityEngine.Object.FindObjectsOfType<BonfireFindClass>();
             }
 
 
@@ -497,7 +497,7 @@ namespace Assets.Scripts.Audio.Managers.EventManager
                         m_bonFireSounds[i].Load();
                     }
 
-                    foreach (BonFireSender bonFire in m_bonFires)
+                    foreach (BonfireFindClass bonFire in m_bonFires)
                     {
                         // add only once
                         var sender = bonFire.gameObject.AddMissingComponent<BonFireSoundEmitter>();
@@ -690,7 +690,7 @@ namespace Assets.Scripts.Audio.Managers.EventManager
                 {
                     for (int i = 0; i < m_bonFires.Length; ++i)
                     {
-                        BonFireSender sender = m_bonFires[i];
+                        BonfireFindClass sender = m_bonFires[i];
                         var emitter = sender.gameObject.GetComponent<BonFireSoundEmitter>();
 
                         if (emitter != null)
@@ -1562,14 +1562,14 @@ namespace Assets.Scripts.Audio.Managers.EventManager
 
             private void OnCombatEvent(CombatUiEvent _message)
             {
-                if (_message.Type != ECombatEventType.DamageReceived)
+                if (_message.Type != CombatUiEvent.EType.Hit)
                 {
                     return;
                 }
 
-                // ECombatEventFlags is tested as a bit mask, so the scream plays only for damage
-                // taken out of cover, whatever other flags are set.
-                if ((_message.Flags & ECombatEventFlags.OutOfCover) > 0)
+                // The flags are tested as a bit mask, so the scream plays for every hit that is fall
+                // damage, whatever other flags are set.
+                if ((_message.Flags & Mission.Logic.Components.LogicInterface.ECombatEventModifierFlags.FallDamage) > 0)
                 {
                     m_screamSound.Play(false);
                 }
@@ -1917,11 +1917,11 @@ namespace Assets.Scripts.Audio.Managers.EventManager
             {
                 switch (_message.InfoType)
                 {
-                    case EInfoEventType.EnterRestrictedArea:
+                    case EInfoEventType.RestrictedAreaEnter:
                         m_isInArea = true;
                         break;
 
-                    case EInfoEventType.LeaveRestrictedArea:
+                    case EInfoEventType.RestrictedAreaLeave:
                         m_isInArea = false;
                         break;
                 }
@@ -2365,7 +2365,7 @@ namespace Assets.Scripts.Audio.Managers.EventManager
             {
                 switch (_playerStateChangeEvent.PlayerState)
                 {
-                    case LogicInterface.EPlayerState.Combat:
+                    case Mission.UI.LogicInterface.EPlayerState.Combat:
                         m_combatHandler.Begin();
                         m_environmentMoodHandler.InCombat = true;
                         break;

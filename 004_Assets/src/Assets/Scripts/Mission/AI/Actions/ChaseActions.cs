@@ -129,7 +129,7 @@ namespace Assets.Scripts.Mission.AI.Actions
         {
             var behaviorReturnCode = BehaviorReturnCode.Failure;
 
-            AlarmedState.AlarmedPayload alarmedPayload = NpcCharacter.GetAlarmedPayload();
+            AlarmedState.AlarmedPayload alarmedPayload = AiHelper.GetAlarmedPayload(NpcCharacter);
             if (!alarmedPayload.LastKnownIsSet)
                 return BehaviorReturnCode.Failure;
 
@@ -207,7 +207,7 @@ namespace Assets.Scripts.Mission.AI.Actions
         /// </summary>
         public BehaviorReturnCode ActionTurnInLastKnownRotationY(BehaviorReturnCode _lastReturnCode)
         {
-            AlarmedState.AlarmedPayload alarmedPayload = NpcCharacter.GetAlarmedPayload();
+            AlarmedState.AlarmedPayload alarmedPayload = AiHelper.GetAlarmedPayload(NpcCharacter);
 
             NpcCharacter.Rotation = Quaternion.Euler(0.0f, alarmedPayload.LastKnownRotation, 0.0f);
             return BehaviorReturnCode.Success;
@@ -386,7 +386,7 @@ namespace Assets.Scripts.Mission.AI.Actions
         public BehaviorReturnCode ActionCollectHidingSpots(BehaviorReturnCode _lastReturnCode)
         {
             NpcCharacter npcCharacter = NpcCharacter;
-            NpcDefinition npcDefinition = npcCharacter.NpcDefinition;
+            Logic.Components.NpcDefinition npcDefinition = npcCharacter.NpcDefinition;
             float searchRange = npcDefinition.Definition.HidingSpotInspectionDistance;
             HidingSpotsInRange.Clear();
 
@@ -824,7 +824,7 @@ namespace Assets.Scripts.Mission.AI.Actions
         private bool OnEnterLookAroundOfLastKnownDirection(float _angle)
         {
             AnimationController animationController = NpcCharacter.UnityComponentCache.AnimationController;
-            AlarmedState.AlarmedPayload alarmedPayload = NpcCharacter.GetAlarmedPayload();
+            AlarmedState.AlarmedPayload alarmedPayload = AiHelper.GetAlarmedPayload(NpcCharacter);
 
             NpcRuntimeData.Chase.m_lookAroundEndAngle = alarmedPayload.LastKnownRotation + _angle;
 
@@ -872,7 +872,7 @@ namespace Assets.Scripts.Mission.AI.Actions
         {
             // filter things which would cause challenge failure  -> use criteria wish list
             var criterion = _npcCharacter.NpcDefinition.Definition.HidingSpotInspectionMask;
-            criterion &= ~(EHidingSpotFlags)LogicMain.PlayerEntity.PlayerStats.Get_int(Stats.StatTypes.EStatType.Player_GlitchHidingSpots); // filtering
+            criterion &= ~(EHidingSpotFlags)LogicMain.PlayerEntity.PlayerStats.Get_int(Logic.Stats.StatTypes.EStatType.Player_GlitchHidingSpots); // filtering
             if (criterion == EHidingSpotFlags.None)
                 return EHidingSpotFlags.None; // nothing to do
 

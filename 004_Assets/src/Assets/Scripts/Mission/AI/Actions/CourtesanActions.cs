@@ -54,7 +54,7 @@ namespace Assets.Scripts.Mission.AI.Actions
                 return BehaviorReturnCode.Running;
             }
 
-            return AiHelper.ActionGeneric(_lastReturnCode, NpcCharacter, PlaySeduceDance);
+            return AiHelper.ActionGeneric(_lastReturnCode, NpcCharacter, PlaySeduceDance, null);
         }
 
         public void CancelSeduceGuards()

@@ -128,7 +128,7 @@ namespace Assets.Scripts.Mission.AI.Actions
                 EnemyCharacter enemy = NpcCharacter as EnemyCharacter;
                 if ( enemy != null )
                 {
-                    enemy.EnterRoaming();
+                    EnemyHelper.EnterRoaming(enemy);
                 }
             }
 

@@ -21,6 +21,7 @@
 	
 	using Assets.Scripts.Audio;
 	using Assets.Scripts.Animation;
+	using Assets.Scripts.Animation.Tasks;
 	using Assets.Scripts.Mission.AI.Helper;
 	using Assets.Scripts.Mission.Definitions;
 	using Assets.Scripts.Mission.Logic;
@@ -331,7 +332,7 @@
 					
 					if(NpcCharacter.IsAttached)
 					{
-						var idleType = NpcCharacter.CharacterDefinition.Definition.GetIdleType(ENpcIdleCategory.Combat);
+						var idleType = NpcCharacter.CharacterDefinition.Definition.GetIdleType(ENpcIdleCategory.HighProfile);
 						var taskManager = NpcCharacter.UnityComponentCache.AnimationController.TaskManager;
 
 						// A running strafe is cancelled first so that the idle task replaces it on

@@ -15,6 +15,7 @@ namespace Assets.Scripts.Mission.AI.Actions
     using UI.LogicInterface;
     using UnityEngine;
     using Utilities;
+    using Patrol = global::Assets.Scripts.Mission.Logic.Entities.Patrol;
 
     public partial class SidetrackedActions : NpcBehaviorComponent
     {

@@ -30,6 +30,13 @@ namespace Assets.Scripts.Mission.AI.Combat
         Cooldown,
         SetGlobalSchedulerCooldownMultiplier,
         SetGlobalFleeChanceMultiplier,
+        BT_QueueActionWithWarning = QueueActionWithWarning,
+        BT_QueueAction = QueueAction,
+        BT_SetParry = SetParry,
+        BT_SetParryKillMove = SetParryKillMove,
+        BT_Cooldown = Cooldown,
+        BT_SetGlobalSchedulerCooldownMultiplier = SetGlobalSchedulerCooldownMultiplier,
+        BT_SetGlobalFleeChanceMultiplier = SetGlobalFleeChanceMultiplier,
     }
 
     /// <summary>
@@ -48,7 +55,18 @@ namespace Assets.Scripts.Mission.AI.Combat
         TargetFacingAngle,
         FleeRoll,
         AttackedByComboCount,
-        DodgeRollNoFeint
+        DodgeRollNoFeint,
+        BT_AllyCount = AllyCount,
+        BT_EnemyCount = EnemyCount,
+        BT_ActiveCombatBehavior = ActiveCombatBehavior,
+        BT_TargetActiveCombatBehavior = TargetActiveCombatBehavior,
+        BT_HPPercent = HPPercent,
+        BT_HPPercentTarget = HPPercentTarget,
+        BT_RandomChance = RandomChance,
+        BT_TargetFacingAngle = TargetFacingAngle,
+        BT_FleeRoll = FleeRoll,
+        BT_AttackedByComboCount = AttackedByComboCount,
+        BT_DodgeRollNoFeint = DodgeRollNoFeint,
     }
 
     /// <summary>
@@ -63,7 +81,15 @@ namespace Assets.Scripts.Mission.AI.Combat
         ConsumeAllyWasAttacked,
         ConsumeAllyWasComboKilled,
         ConsumeQueuedAllyDied,
-        ConsumeQueuedAllyFled
+        ConsumeQueuedAllyFled,
+        BT_Flee = Flee,
+        BT_QueueAction = QueueAction,
+        BT_CancelAction = CancelAction,
+        BT_EnableDodge = EnableDodge,
+        BT_ConsumeAllyWasAttacked = ConsumeAllyWasAttacked,
+        BT_ConsumeAllyWasComboKilled = ConsumeAllyWasComboKilled,
+        BT_ConsumeQueuedAllyDied = ConsumeQueuedAllyDied,
+        BT_ConsumeQueuedAllyFled = ConsumeQueuedAllyFled,
     }
 
     /// <summary>
@@ -76,7 +102,13 @@ namespace Assets.Scripts.Mission.AI.Combat
         IsAttacked,
         AttackedByKillMove,
         ActionQueued,
-        DodgeRoll
+        DodgeRoll,
+        BT_IsIdle = IsIdle,
+        BT_IsTaunting = IsTaunting,
+        BT_IsAttacked = IsAttacked,
+        BT_AttackedByKillMove = AttackedByKillMove,
+        BT_ActionQueued = ActionQueued,
+        BT_DodgeRoll = DodgeRoll,
     }
 
 }

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Mission.AI.Helper {
 		public abstract void Init(IDelegateHolder _delegateHolder, string _assetPath);
 
 		#region Inits
-		protected void InitInternal(IDelegateHolder _delegateHolder, string _assetPath, int _preStartActionIndex) {
+		protected void InitInternal(IDelegateHolder _delegateHolder, string _assetPath, int _preStartActionIndex = -1) {
 			Profiling.Start("AbstractTreeHolder::Init()");
 			this.DelegateHolder = _delegateHolder;
 

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 
 		public static BehaviorReturnCode ApproachSteeringTargetAi(this TargetApproacher _targetApproacher, GameEntity _targetGameEntity)
 		{
-			_targetApproacher.SetTarget(Helpers.GetSteeringTarget(_targetGameEntity));
+			_targetApproacher.SetTarget(global::Assets.Scripts.Mission.Logic.Helpers.GetSteeringTarget(_targetGameEntity));
 			return ApproachTargetAi(_targetApproacher);
 		}
 
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		}
 
 
-		public static BehaviorReturnCode ActionWait(NpcCharacter _character, BehaviorReturnCode _lastReturnCode)
+		public static BehaviorReturnCode ActionWait(this NpcCharacter _character, BehaviorReturnCode _lastReturnCode)
 		{
 			return ActionWait(_character, IdleType.Neutral, _lastReturnCode);
 		}
@@ -126,7 +126,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		/// Only the first tick (last code not Running) stops the character and starts the idle.
 		/// Later ticks just return Running, so this wait never ends by itself.
 		/// </summary>
-		public static BehaviorReturnCode ActionWait(NpcCharacter _character, IdleType _idleType, BehaviorReturnCode _lastReturnCode)
+		public static BehaviorReturnCode ActionWait(this NpcCharacter _character, IdleType _idleType, BehaviorReturnCode _lastReturnCode)
 		{
 			if (_lastReturnCode != BehaviorReturnCode.Running)
 			{
@@ -249,7 +249,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		/// The state machines must implement ICharacterAwarenessCarrier, because the cast result is
 		/// used without a check.
 		/// </summary>
-		public static AlarmedPayload GetAlarmedPayload(NpcCharacter _character)
+		public static AlarmedPayload GetAlarmedPayload(this NpcCharacter _character)
 		{
 			ICharacterAwarenessCarrier carrier = _character.StateMachines as ICharacterAwarenessCarrier;
 			AlarmedPayload payload = carrier.CharacterAwareness.GetPayload<AlarmedPayload>(EStateType.CharacterAwareness_Alarmed);
@@ -257,7 +257,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		}
 
 
-		public static void RestartAlarmedActivity(EnemyCharacter _enemy)
+		public static void RestartAlarmedActivity(this EnemyCharacter _enemy)
 		{
 			CharacterAwareness aware = _enemy.EnemyCharacterStateMachines.CharacterAwareness;
 
@@ -270,7 +270,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		/// A state change is requested only when the chosen state differs, so repeated calls
 		/// request nothing new.
 		/// </summary>
-		public static void UnsheathWeapon(NpcCharacter _character, CharacterDrawWeaponBase _drawWeapon, EWeaponCategory _weaponCategory, bool _cancelMovement)
+		public static void UnsheathWeapon(this NpcCharacter _character, CharacterDrawWeaponBase _drawWeapon, EWeaponCategory _weaponCategory, bool _cancelMovement)
 		{
 			if (_cancelMovement)
 			{
@@ -283,7 +283,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 		}
 
 
-		public static void SheathWeapon(NpcCharacter _character, CharacterDrawWeaponBase _drawWeapon, EWeaponCategory _weaponCategory, bool _cancelMovement)
+		public static void SheathWeapon(this NpcCharacter _character, CharacterDrawWeaponBase _drawWeapon, EWeaponCategory _weaponCategory, bool _cancelMovement)
 		{
 			if (_cancelMovement)
 			{
@@ -312,7 +312,7 @@ namespace Assets.Scripts.Mission.AI.Helper
 			return patrol != null && patrol.Add(ncpChar.Id);
 		}
 
-		public static void RemoveFromPatrol(NpcRuntimeData _npcRuntimeData, bool _lowPrio)
+		public static void RemoveFromPatrol(NpcRuntimeData _npcRuntimeData, bool _lowPrio = true)
 		{
 			NpcCharacter ncpChar = _npcRuntimeData.NpcCharacter;
 			Patrol patrol = ncpChar.Patrol;

@@ -2,6 +2,7 @@ using Assets.Scripts.Mission.AI.NpcBehavior;
 using Assets.Scripts.Mission.Logic;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 namespace Assets.Scripts.Mission.AI.Knowledge
 {
@@ -84,7 +85,7 @@ namespace Assets.Scripts.Mission.AI.Knowledge
 		{
 			ICharacterDrawRangedWeaponCarrier rangedWeaponCarrier = NpcCharacter.StateMachines as ICharacterDrawRangedWeaponCarrier;
 			return rangedWeaponCarrier != null && rangedWeaponCarrier.CharacterDrawRangedWeapon != null
-				&& rangedWeaponCarrier.CharacterDrawRangedWeapon.CurrentStateType == Helpers.ToStateType(_weaponState);
+				&& rangedWeaponCarrier.CharacterDrawRangedWeapon.CurrentStateType == global::Assets.Scripts.Mission.Logic.Helpers.ToStateType(_weaponState);
 		}
 
 

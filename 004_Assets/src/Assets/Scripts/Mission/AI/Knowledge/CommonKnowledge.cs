@@ -18,6 +18,7 @@ namespace Assets.Scripts.Mission.AI.Knowledge
 	using UI.LogicInterface;
    	using UnityEngine;
     using SharedBaseLib.System;
+    using Patrol = global::Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 	/// <summary>
 	/// Questions an NPC asks about its own state. Every member reads NpcCharacter, which comes from
@@ -252,7 +253,7 @@ namespace Assets.Scripts.Mission.AI.Knowledge
         {
             var container = _stateMachineParameters as StateMachineParameters;
             // Parameters of any other type make the check false.
-            return Helpers.Verify(container != null)
+            return global::Assets.Scripts.Engine.Helpers.Verify(container != null)
                        ? IsInteractionCharacterMainInState(container.State)
                        : false;
         }

@@ -270,7 +270,7 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
                 case EParametersType.TargetParameters:
                     return new TargetParameters();
                 case EParametersType.AnimationTaskParameters:
-                    return new AnimationTaskParameters();
+                    return new Actions.Parameters.AnimationTaskParameters();
                 case EParametersType.AngleParameters:
                     return new AngleParameters();
                 case EParametersType.VictimParameters:

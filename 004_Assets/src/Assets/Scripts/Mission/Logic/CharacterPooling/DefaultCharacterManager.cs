@@ -398,7 +398,7 @@ namespace Assets.Scripts.Mission.Logic.CharacterPooling
                 }
             }
 
-            Helpers.ClearIfNotEmpty(m_leftOvers);
+            Engine.Helpers.ClearIfNotEmpty(m_leftOvers);
 
             // Assign / Spawn (initial)
             count = m_IsVisible.Count;
@@ -539,7 +539,7 @@ namespace Assets.Scripts.Mission.Logic.CharacterPooling
             }
 
             // Non-null here, because Update only ranks while LogicAdapter.Active.
-            GameEntity playerEntity = LogicMain.PlayerEntity;
+            PlayerCharacter playerEntity = LogicMain.PlayerEntity;
             bool relevant = playerEntity.Vision.IsRelevant(_entity_data.Entity.Id);
             if (relevant)
             {

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
       AnimationController = Participant.GameEntity.UnityComponentCache.AnimationController;
       AnimatorDataController = Participant.Proxy.GameObject.GetComponent<AnimatorDataController>();
       Animator = Participant.GameEntity.UnityComponentCache.Animator;
-      CombatController = Assets.Scripts.Mission.Logic.Combat.CombatController.Instance;
+      CombatController = Assets.Scripts.Mission.Logic.CombatController.Instance;
       Agent = Participant.Agent;
     }
 

@@ -81,6 +81,9 @@ namespace Assets.Scripts.Mission.Logic.Combat
 		PlayerFlee = 2,
 		SmokeBomb = 3,
 		Disguise = 4,
-		EndOfCombatImminent = 5
+		EndOfCombatImminent = 5,
+
+		None = Invalid,
+		NotInProgress = Invalid,
 	}
 }

@@ -350,8 +350,8 @@ namespace Assets.Scripts.Mission.Logic.Combat
             // returns earlier, so it leaves these buffs in place.
             if (IsSet(_flags, EApplyDamageFlags.ApplySkills))
             {
-                _source.Buffs.RemoveBuffs(EBuffType.PiercingStrike);
-                _source.Buffs.RemoveBuffs(EBuffType.FastFingers);
+                _source.Buffs.RemoveBuffs(EBuffType.PiercingStrike, int.MaxValue);
+                _source.Buffs.RemoveBuffs(EBuffType.FastFingers, int.MaxValue);
             }
 
             if (hasKillMove)

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
     /// attack flags and scheduler data. It is also the runtime data of its combat behaviour tree,
     /// which Behave runs.
     /// </summary>
-    public class CombatParticipant : TreeRuntimeData
+    public class CombatParticipant : TreeRuntimeData, IPositionProvider
     {
         public enum EActionQueuedType
         {
@@ -75,7 +75,12 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         public bool IsPlayer { get { return Proxy.IsPlayer; } }
         public bool IsInCombat { get { return Proxy != null && Proxy.IsInCombat; } }
-        public bool IsDead { get { return CharacterHelper.GetDeadOrAboutToDie(Character); } }
+        private bool m_isDead;
+        public bool IsDead
+        {
+            get { return m_isDead || CharacterHelper.GetDeadOrAboutToDie(Character); }
+            set { m_isDead = value; }
+        }
         public bool KnowinglyInCombat { get; set; }
         public bool WantsToFlee { get; set; }
 
@@ -85,7 +90,17 @@ namespace Assets.Scripts.Mission.Logic.Combat
             set { Character.Position = value; }
         }
 
-        public Quaternion Rotation { get { return Character.Rotation; } }
+        public Quaternion Rotation
+        {
+            get { return Character.Rotation; }
+            set { Character.Rotation = value; }
+        }
+
+        public Vector3 Scale
+        {
+            get { return Character.Scale; }
+            set { Character.Scale = value; }
+        }
 
         /// <summary>
         /// Where the eyes are: the head bone while attached, otherwise eye height above the feet.

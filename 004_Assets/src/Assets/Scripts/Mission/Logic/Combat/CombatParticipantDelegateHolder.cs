@@ -380,7 +380,7 @@ namespace Assets.Scripts.Mission.Logic.Combat {
         return false;
       }
 
-      CharacterCondition charCond = Helpers.Cast<ICharacterConditionCarrier>(CombatParticipant.Character.CharacterStateMachines).CharacterCondition;
+      CharacterCondition charCond = Engine.Helpers.Cast<ICharacterConditionCarrier>(CombatParticipant.Character.CharacterStateMachines).CharacterCondition;
 
       if (!charCond.IsAnimationAllowed(CharacterCondition.EAnimAllowed.Dodge)) {
         return false;

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         public Character Character
         {
-            get { return Helpers.Cast<Character>(this.GameEntity); }
+            get { return Engine.Helpers.Cast<Character>(this.GameEntity); }
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
                 return false;
             }
 
-            CharacterCondition characterCondition = Helpers.Cast<ICharacterConditionCarrier>(participant.Character.CharacterStateMachines).CharacterCondition;
+            CharacterCondition characterCondition = Engine.Helpers.Cast<ICharacterConditionCarrier>(participant.Character.CharacterStateMachines).CharacterCondition;
             return characterCondition.IsActionAllowed(_action);
         }
 

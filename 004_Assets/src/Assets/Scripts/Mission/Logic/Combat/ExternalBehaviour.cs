@@ -49,7 +49,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
             }
 
             Character character = this.Participant.Character;
-            CharacterCondition charCond = Helpers.Cast<ICharacterConditionCarrier>(character.StateMachines).CharacterCondition;
+            CharacterCondition charCond = Engine.Helpers.Cast<ICharacterConditionCarrier>(character.StateMachines).CharacterCondition;
             return charCond.CurrentStateType != EStateType.CharacterCondition_Normal;
         }
 

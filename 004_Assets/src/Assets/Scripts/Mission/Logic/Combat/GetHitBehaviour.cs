@@ -51,7 +51,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
             IReactAnimation reactAnimation = (IReactAnimation)_params[1];
 
             Character character = this.Participant.Character;
-            CharacterCondition charCond = Helpers.Cast<ICharacterConditionCarrier>(character.CharacterStateMachines).CharacterCondition;
+            CharacterCondition charCond = Engine.Helpers.Cast<ICharacterConditionCarrier>(character.CharacterStateMachines).CharacterCondition;
 
             // Respect any combat animation cancel made by states of the CharacterCondition.
             if (!charCond.IsAnimationAllowed(CharacterCondition.EAnimAllowed.GetHit)) {

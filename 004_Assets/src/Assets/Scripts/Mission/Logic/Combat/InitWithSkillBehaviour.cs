@@ -85,7 +85,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
                 if (LogicMain.CurrentTurn > m_startTurn && hasWeaponForSkill) {
                     // Idle is entered before the skill is triggered.
                     this.Participant.SwitchBehaviour(ECombatBehaviourType.Idle);
-                    AssassinCharacter assassin = Helpers.Cast<AssassinCharacter>(this.Participant.Character);
+                    AssassinCharacter assassin = Engine.Helpers.Cast<AssassinCharacter>(this.Participant.Character);
                     assassin.Skills.Trigger(this.QueuedSkillType, new EntityIdSkillPayload(this.Participant.NextTarget.Character.Id));
                 }
                 else {

@@ -228,7 +228,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             }
 
             //-------------------------------------------------
-            if (_targetId.TryGetEntity<Patrol>() is { } patrol)
+            if (_targetId.TryGetEntity<Entities.Patrol>() is { } patrol)
             {
                 var reason = AssassinApproachingTarget.EvaluateInteractionReason(patrol.Id);
                 if (CanApproachPatrol(patrol.Id, reason))
@@ -302,7 +302,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             return _reason != EInteractionReason.Invalid &&
                 (CanInteractWithPatrol(_patrolId)) &&
-                (_patrolId.GetEntity<Patrol>().PatrolComponent.Formation.EntityAtHidingSpot == EntityId.InvalidId) &&
+                (_patrolId.GetEntity<Entities.Patrol>().PatrolComponent.Formation.EntityAtHidingSpot == EntityId.InvalidId) &&
                 CanReachEntity(_patrolId);
         }
 
@@ -326,7 +326,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             {
                 return AssassinCanInteractPeaceful(intCh) && intCh.CanInteract() ? true : false;
             }
-            else if (_npcId.TryGetEntity<Patrol>() is { } patrol)
+            else if (_npcId.TryGetEntity<Entities.Patrol>() is { } patrol)
             {
                 return CanInteractWithPatrol(patrol.Id);
             }
@@ -340,7 +340,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool CanInteractWithPatrol(EntityId _patrolId)
         {
-            var patrol = _patrolId.GetEntity<Patrol>();
+            var patrol = _patrolId.GetEntity<Entities.Patrol>();
 
             // Doctor patrols follow the peaceful rules. Every other patrol type follows the
             // default rules.
@@ -352,7 +352,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             // Helpers.Verify guards the precondition, and the interaction is refused when the npc
             // cannot be interacted with.
-            if (!Helpers.Verify(CanInteractWithNpc(_npcId)))
+            if (!Engine.Helpers.Verify(CanInteractWithNpc(_npcId)))
             {
                 return false;
             }
@@ -413,12 +413,12 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool EnterPatrol(EntityId _patrolId, EInteractionReason _reason)
         {
-            if (!Helpers.Verify(CanInteractWithPatrol(_patrolId)))
+            if (!Engine.Helpers.Verify(CanInteractWithPatrol(_patrolId)))
             {
                 return false;
             }
 
-            var patrol = _patrolId.GetEntity<Patrol>();
+            var patrol = _patrolId.GetEntity<Entities.Patrol>();
             switch (_reason)
             {
                 case EInteractionReason.FreeCapturedNpcs:
@@ -434,7 +434,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool ExitCodex()
         {
-            if (Helpers.Verify(PlayerMain.CurrentStateType == EStateType.PlayerMain_ObjectInteraction))
+            if (Engine.Helpers.Verify(PlayerMain.CurrentStateType == EStateType.PlayerMain_ObjectInteraction))
             {
                 // The codex entry is unlocked before the state change, because the entity id is
                 // read from the ObjectInteraction payload, which is needed before leaving that
@@ -450,7 +450,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             // The object must pass the interaction check, and a conspicuous action is registered
             // only when an interaction actually started.
-            if (!Helpers.Verify(CanInteractWithInteractableObject(_id)))
+            if (!Engine.Helpers.Verify(CanInteractWithInteractableObject(_id)))
             {
                 return false;
             }
@@ -487,7 +487,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool CanAbortObjectInteraction()
         {
-            if (Helpers.Verify(PlayerMain.CurrentStateType == EStateType.PlayerMain_ObjectInteraction))
+            if (Engine.Helpers.Verify(PlayerMain.CurrentStateType == EStateType.PlayerMain_ObjectInteraction))
             {
                 var interactionPayload = PlayerMain.GetPayload<PlayerMain.InteractingWithEntityState.InteractingWithEntityPayload>(EStateType.PlayerMain_ObjectInteraction);
                 return interactionPayload.EntityId.GetEntity<InteractableObject>().InteractableObjectDefinition.Definition.InteractionCanBeAborted;
@@ -497,7 +497,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool AbortObjectInteraction(bool _simulate = false)
         {
-            if (Helpers.Verify(CanAbortObjectInteraction()))
+            if (Engine.Helpers.Verify(CanAbortObjectInteraction()))
             {
                 var interactionPayload = PlayerMain.GetPayload<PlayerMain.InteractingWithEntityState.InteractingWithEntityPayload>(EStateType.PlayerMain_ObjectInteraction);
                 switch (interactionPayload.EntityId.Entity.Type)
@@ -717,9 +717,9 @@ namespace Assets.Scripts.Mission.Logic.Components
             return interactionStarted;
         }
 
-        public bool ApproachPatrol(Patrol _patrol, EInteractionReason _reason)
+        public bool ApproachPatrol(Entities.Patrol _patrol, EInteractionReason _reason)
         {
-            if (Helpers.Verify(CanApproachPatrol(_patrol.Id, _reason)))
+            if (Engine.Helpers.Verify(CanApproachPatrol(_patrol.Id, _reason)))
             {
                 // The approach is started with no locator, unlike objects, which pass their
                 // closest reachable locator.
@@ -729,7 +729,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             return false;
         }
 
-        public bool TryApproachPatrol(Patrol _patrol)
+        public bool TryApproachPatrol(Entities.Patrol _patrol)
         {
             var reason = AssassinApproachingTarget.EvaluateInteractionReason(_patrol.Id);
             // Evaluates the best reason for the patrol and approaches only when that reason allows
@@ -739,7 +739,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool ApproachNpc(EntityId _npcId, EInteractionReason _reason)
         {
-            if (!Helpers.Verify(CanApproachNpc(_npcId, _reason)))
+            if (!Engine.Helpers.Verify(CanApproachNpc(_npcId, _reason)))
             {
                 return false;
             }
@@ -748,7 +748,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public bool ApproachInteractableObject(InteractableObject _object, EInteractionReason _reason)
         {
-            if (Helpers.Verify(CanApproachInteractableObject(_object.Id, _reason)))
+            if (Engine.Helpers.Verify(CanApproachInteractableObject(_object.Id, _reason)))
             {
                 var targetLocator = GetClosestReachableLocator(_object);
 
@@ -815,7 +815,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             // Returns null for any entity that is not an InteractableObject.
             if (_id.Entity is InteractableObject)
             {
-                locator = GetClosestReachableLocator(Helpers.Cast<InteractableObject>(_id.Entity));
+                locator = GetClosestReachableLocator(Engine.Helpers.Cast<InteractableObject>(_id.Entity));
             }
             return locator;
         }
@@ -960,7 +960,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                     {
                         var element = profile.Inventory.elements[i];
                         if (element.customLootData != null &&
-                            element.customLootData.customLootType == ECustomLootTemplateType.Lockpick)
+                            element.customLootData.customLootType == ECustomLootTemplateType.LockPick)
                         {
                             // Lock picks are summed over every inventory stack whose custom loot
                             // type is Lockpick. Those consumed in this mission are then

@@ -22,12 +22,12 @@ namespace Assets.Scripts.Mission.Logic.Components
             : base(_entity)
         {
             // The entity must be a Patrol, or this cast throws.
-            m_Threatening = new Threatening((Patrol)_entity);
+            m_Threatening = new Threatening((Entities.Patrol)_entity);
         }
 
         public void Init(EntityId _victim, float _collectionRadius, int _enemyCountCap)
         {
-            this.m_Threatening.Init(_victim, _collectionRadius, _enemyCountCap, _useExecutionAnimation: false);
+            this.m_Threatening.Init(_victim, _collectionRadius, _enemyCountCap, false);
             // Counted here and decremented again in EndKillVictim when the captive is lost.
             LogicMain.MissionInfo.CaptiveCount++;
             LogicMain.PlayerEntity.Vision.AddEntity(_victim);
@@ -95,6 +95,11 @@ namespace Assets.Scripts.Mission.Logic.Components
             }
         }
 
+        public EnemyCharacter GetClosestEnemyInRange()
+        {
+            return this.m_Threatening.GetClosestEnemyInRange();
+        }
+
         public bool RegisterArrivedEnemy(EntityId _enemyId)
         {
             return this.m_Threatening.RegisterArrivedEnemy(_enemyId);
@@ -115,7 +120,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             this.m_Threatening.StartKillVictim(_source);
 
             var captive = m_Threatening.Victim.GetEntity<NpcCharacter>();
-            captive.Patrol.PatrolComponent.MissionData.SetMapIconType(AcierProtocol.EMapIconType.ReachableCaptive);
+            captive.Patrol.PatrolComponent.MissionData.SetMapIconType(AcierProtocol.EMapIconType.FreeCaptured_EMapIconType);
             // Kept out of the pool while the kill runs. EndKillVictim allows pooling again.
             captive.CanBePooled = false;
             // Removed from player vision here. The IsActive setter skips this removal once the
@@ -172,7 +177,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                 // is alarmed or the victim is attacked.
                 switch (enemyCharacter.EnemyCharacterStateMachines.CharacterAwareness.CurrentStateType)
                 {
-                    case StateMachines.EStateType.CharacterAwareness_Alarmed:
+                    case Logic.StateMachines.EStateType.CharacterAwareness_Alarmed:
                         return true;
                 }
 
@@ -191,7 +196,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
             if (this.m_Threatening.Victim.IsValid)
             {
-                Patrol captive = (Patrol) Entity;
+                Entities.Patrol captive = (Entities.Patrol) Entity;
 
                 // Checked once 30 or more turns have passed since Liberate and the captive's
                 // interaction is not triggered. A liberation at turn 100 is checked from turn 130.

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.Mission.Logic.Components
 {
+    using SolraDor.Utils;
     using Assets.Scripts.Database;
     using Assets.Scripts.Mission.Logic.Entities;
 
@@ -47,7 +48,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                 // NPCs are randomized from their humanoid definition first. A colour set that is
                 // found then overrides both colours.
                 var humanoidDef = Main.Instance.GameDB.GetItem<HumanoidDef>(npcDef.HumanoidGameID);
-                Singleton<HumanoidFactory>.Instance.RandomizeHumanoid(humanoidDef, this);
+                Singleton<HumanoidFactory>.Instance.RandomizeHumanoid(humanoidDef, this, false);
 
                 var colorDef = Main.Instance.GameDB.GetItem<ColorDef>(npcDef.ColorSet);
 
@@ -69,8 +70,8 @@ namespace Assets.Scripts.Mission.Logic.Components
                     if (Assets.Scripts.Engine.Helpers.Verify(GameID.IsValid(avatarDef.HeadGameID), "Player character without HEAD GUID!"))
                     {
                         HeadDefinition = Main.SafeGameDb.GetItem<HeadDef>(assassin.AvatarDefinition.Definition.HeadGameID);
-                        // Uses the non-player head materials even for the assassin.
-                        HeadMaterials = HeadDefinition.GetHeadMaterial(isPlayer: false);
+                        // The assassin wears the head's base material, not a random one.
+                        HeadMaterials = HeadDefinition.GetHeadMaterial(false);
 
                         // Without a colour set, the first entry of the humanoid's colour table is
                         // used.
@@ -98,7 +99,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                     else
                     {
                         var humanoidDef = Main.SafeGameDb.GetItem<HumanoidDef>(assassin.CharacterDefinition.Definition.HumanoidGameID);
-                        Singleton<HumanoidFactory>.Instance.RandomizeHumanoid(humanoidDef, this, isPlayer: true);
+                        Singleton<HumanoidFactory>.Instance.RandomizeHumanoid(humanoidDef, this, true);
                     }
 
                     // The accessory is set only when its prefab has a non-empty resource path.

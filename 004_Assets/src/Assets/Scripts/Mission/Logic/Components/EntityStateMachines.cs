@@ -34,7 +34,7 @@ namespace Assets.Scripts.Mission.Logic.Components
       PlayerAlertLevel = AddStateMachine(new PlayerAlertLevel((Entities.PlayerCharacter)_entity));
       // Unlike the hireling set, the player's approach machine takes the selection manager
       // singleton rather than a main state machine.
-      AssassinApproachingTarget = AddStateMachine(new AssassinApproachingTarget((Entities.PlayerCharacter)_entity, SolraDor.Utils.Singleton<Mission.Selection.SelectionManager>.Instance));
+      AssassinApproachingTarget = AddStateMachine(new AssassinApproachingTarget((Entities.PlayerCharacter)_entity, SolraDor.Utils.Singleton<Selection.SelectionManager>.Instance));
       CharacterVitality = (IStateMachine<ICharacterVitalityCarrierEntity>)AddStateMachine(new PlayerVitality((Entities.PlayerCharacter)_entity));
     }
 
@@ -64,7 +64,7 @@ namespace Assets.Scripts.Mission.Logic.Components
       // The array has one slot per hand slot up to Max. Only Melee is filled here, so Ranged stays
       // null unless OnRegistered fills it.
       CharacterDrawWeapon = new CharacterDrawWeaponBase[(int)EWeaponHandSlot.Max];
-      CharacterDrawWeapon[(int)EWeaponHandSlot.Melee] = AddStateMachine(new CharacterDrawWeaponMelee((Entities.EnemyCharacter)_entity, Common.EWeaponType.Sword));
+      CharacterDrawWeapon[(int)EWeaponHandSlot.Melee] = AddStateMachine(new CharacterDrawWeaponMelee((Entities.EnemyCharacter)_entity, EWeaponType.Sword));
     }
 
     public override void OnRegistered()
@@ -74,16 +74,16 @@ namespace Assets.Scripts.Mission.Logic.Components
       //       solved differently.
 
       var enemyEntity = (Entities.EnemyCharacter)Entity;
-      Mission.Definitions.NpcData.INpcDefinition npcDefinition = enemyEntity.NpcDefinition.Definition;
+      Definitions.NpcData.INpcDefinition npcDefinition = enemyEntity.NpcDefinition.Definition;
 
       // Enemies without a valid ranged weapon id get no ranged draw machine. The item's database
       // weapon type is mapped to the common weapon enum first.
-      if (Database.GameID.IsValid(npcDefinition.RangedWeaponGameID))
+      if (global::Database.GameID.IsValid(npcDefinition.RangedWeaponGameID))
       {
-        Database.ItemDef rangedWeaponItemDef = Assets.Scripts.Main.Instance.GameDB.GetItem<Database.ItemDef>(npcDefinition.RangedWeaponGameID);
-        Database.ItemDef.EWeaponTypes rangedWeaponType = rangedWeaponItemDef.WeaponType;
+        global::Database.ItemDef rangedWeaponItemDef = global::Main.Instance.GameDB.GetItem<global::Database.ItemDef>(npcDefinition.RangedWeaponGameID);
+        global::Database.ItemDef.EWeaponTypes rangedWeaponType = rangedWeaponItemDef.WeaponType;
         
-        Common.EWeaponType rangedWeaponCommonType = Common.WeaponHandler.WeaponTypesToType(rangedWeaponType);
+        EWeaponType rangedWeaponCommonType = global::WeaponHandler.WeaponTypesToType(rangedWeaponType);
 
         CharacterDrawWeapon[(int)EWeaponHandSlot.Ranged] = AddStateMachine(new CharacterDrawWeaponRanged(enemyEntity, rangedWeaponCommonType));
       }
@@ -134,14 +134,14 @@ namespace Assets.Scripts.Mission.Logic.Components
     public ObjectInteraction ObjectInteraction { get; private set; }
   }
 
-  public class ProjectileStateMachines : StateMachines, IProjectileFlightCarrier
+  public class ProjectileStateMachines : StateMachines, Logic.StateMachines.IProjectileFlightCarrier
   {
     public ProjectileStateMachines(IEntity _entity) : base(_entity)
     {
-      ProjectileFlight = AddStateMachine(new ProjectileFlight((Entities.Projectile)_entity));
+      ProjectileFlight = AddStateMachine(new Logic.StateMachines.ProjectileFlight((Entities.Projectile)_entity));
     }
 
-    public ProjectileFlight ProjectileFlight { get; private set; }
+    public Logic.StateMachines.ProjectileFlight ProjectileFlight { get; private set; }
   }
 
   public class PatrolStateMachines : StateMachines, IPatrolSeduceCarrier

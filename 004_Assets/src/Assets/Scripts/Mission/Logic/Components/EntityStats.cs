@@ -121,6 +121,36 @@ namespace Assets.Scripts.Mission.Logic.Components
       m_StatValueCollection.Set_Vector3(_dst, _value);
     }
 
+    public void Set(StatTypes.EStatType _dst, int _value)
+    {
+      Set_int(_dst, _value);
+    }
+
+    public void Set(StatTypes.EStatType _dst, Vector3 _value)
+    {
+      Set_Vector3(_dst, _value);
+    }
+
+    public void Set(StatTypes.EStatType _dst, bool _value)
+    {
+      Set_bool(_dst, _value);
+    }
+
+    /// <summary>
+    /// The typed getter for T: int, float, bool, Vector3, EntityId or string.
+    /// </summary>
+    public T Get<T>(StatTypes.EStatType _src)
+    {
+      object value;
+      if (typeof(T) == typeof(int)) value = Get_int(_src);
+      else if (typeof(T) == typeof(float)) value = Get_float(_src);
+      else if (typeof(T) == typeof(bool)) value = Get_bool(_src);
+      else if (typeof(T) == typeof(Vector3)) value = Get_Vector3(_src);
+      else if (typeof(T) == typeof(EntityId)) value = Get_EntityId(_src);
+      else value = Get_String(_src);
+      return (T)value;
+    }
+
     public float Get_float(StatTypes.EStatType _src)
     {
       return m_StatValueCollection.Get_float(_src);

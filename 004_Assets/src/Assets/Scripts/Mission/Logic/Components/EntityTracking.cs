@@ -177,9 +177,9 @@ namespace Assets.Scripts.Mission.Logic.Components
       return _left.distance.CompareTo(_right.distance);
     }
 
-    public bool IsCharacterInLineOfSight(EntityId _entityID, bool _restrictFOV, float _trackTime)
+    public bool IsCharacterInLineOfSight(EntityId _entityID, bool _restrictFOV = true, float _trackTime = 1f)
     {
-      if (!Helpers.Verify(_entityID.GameEntity is Character))
+      if (!Engine.Helpers.Verify(_entityID.GameEntity is Character))
       {
         return false;
       }

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             // The cast throws InvalidCastException unless the entity is a Patrol, so this
             // component can only be created on Patrol entities.
-            m_Threatening = new Threatening((Patrol)_entity);
+            m_Threatening = new Threatening((Entities.Patrol)_entity);
         }
 
         public void Init(

@@ -193,14 +193,14 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             // A duplicate add is rejected by Verify and changes nothing; the same goes for
             // removing an icon that is not in the list.
-            if (!Helpers.Verify(!m_customAttachments.Contains(_icon))) return;
+            if (!Engine.Helpers.Verify(!m_customAttachments.Contains(_icon))) return;
             _icon.HeadIcon = this;
             m_customAttachments.Add(_icon);
         }
 
         public void RemoveCustomIconAttachment(EntityIcon _icon)
         {
-            if (!Helpers.Verify(m_customAttachments.Contains(_icon))) return;
+            if (!Engine.Helpers.Verify(m_customAttachments.Contains(_icon))) return;
             _icon.HeadIcon = null;
             m_customAttachments.Remove(_icon);
         }

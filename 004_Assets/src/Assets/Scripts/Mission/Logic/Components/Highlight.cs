@@ -361,7 +361,11 @@ namespace Assets.Scripts.Mission.Logic.Components
             FX_NOISEGLOW,
             FX_HIGHLIGHT,
             FX_HIGHLIGHT_NOISEGLOW,
-            
+
+            NONE = FX_OFF,
+            FX = FX_NOISEGLOW,
+            SCANNER = FX_HIGHLIGHT,
+            SCANNER_MODE = FX_HIGHLIGHT_NOISEGLOW,
         };
         /// <summary>
         /// Each mode leaves exactly one of the three keywords enabled, except

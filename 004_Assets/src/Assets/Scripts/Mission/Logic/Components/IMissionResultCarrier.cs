@@ -140,7 +140,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 		/// <summary>
 		/// The same count, narrowed to targets of one NPC type.
 		/// </summary>
-		int GetSkillUsageCount(string _skillName, Mission.Definitions.NpcData.NpcType _targetNpcType);
+		int GetSkillUsageCount(string _skillName, Definitions.NpcData.NpcType _targetNpcType);
 
 		int GetUsedHotspotCount(EHotspot _hotspot);
 

@@ -17,7 +17,7 @@ using Assets.Scripts.Database;
 using SharedBaseLib.Core;
 using UnityEngine;
 using AcierProtocol;
-using CombatController = Assets.Scripts.Mission.Logic.Combat.CombatController;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {
@@ -295,15 +295,15 @@ namespace Assets.Scripts.Mission.Logic.Components
                 // Normal covers everything below 50.
                 if (notoriety > 99.0f )
                 {
-                    return EAlertLevel.Arrest;
+                    return EAlertLevel.Exposed;
                 }
 
                 if (notoriety >= 50.0f)
                 {
-                    return EAlertLevel.Suspicion;
+                    return EAlertLevel.Alerted;
                 }
                 
-                return EAlertLevel.Normal;
+                return EAlertLevel.Anonymous;
             }
         }
 
@@ -351,7 +351,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             // throwing.
             if (entity == null || entity.EntityStats == null)
             {
-                return EMapIconType.Invalid;
+                return EMapIconType.Invalid_EMapIconType;
             }
             // The stat stores the map icon type as an int.
             return (EMapIconType)entity.EntityStats.Get_int(StatTypes.EStatType.Entity_MapIconType);
@@ -1016,7 +1016,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                 // GetHashCode does. Distinct buffs can share a value.
                 Id = _buff.GetHashCode();
                 StartTime = _buff.StartTurn;
-                if(_buff.DurationType == DurationTypes.EDurationType.Timed)
+                if(_buff.DurationType == EBuffDurationType.Finite)
                 {
                     // Timed buffs end at start plus duration, so start turn 120 with duration 30
                     // ends at 150. Any other duration type gets int.MaxValue as its end turn.

@@ -251,7 +251,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 		public void IncreaseCriticalHitCount()
 		{
 			++CriticalHitCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_CriticalMoves, 1uL);
+			IncreaseAchievementCounter(ECounterType.CriticalHits, 1uL);
 		}
 
 		public void IncreaseGroundTurnCount()
@@ -270,25 +270,25 @@ namespace Assets.Scripts.Mission.Logic.Components
 		public void IncreaseEnterGroundCount()
 		{
 			++EnterGroundCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_CountGroundVisits, 1uL);
+			IncreaseAchievementCounter(ECounterType.EnteredGround, 1uL);
 		}
 
 		public void IncreaseEnterRooftopCount()
 		{
 			++EnterRoofCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_CountRooftopVisits, 1uL);
+			IncreaseAchievementCounter(ECounterType.EnteredRoofs, 1uL);
 		}
 		
 		public void IncreaseFledCounter()
 		{
 			++FledCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_YouCanRunButYouSureAsHell, 1uL);
+			IncreaseAchievementCounter(ECounterType.FleesFromCombat, 1uL);
 		}
 
 		public void IncreaseFlushedPigeons()
 		{
 			FlushedPigeonsCount++;
-			IncreaseAchievementCounter(ECounterType.CounterType_ReleaseThePigeons, 1uL);
+			IncreaseAchievementCounter(ECounterType.FlushedPigeons, 1uL);
 		}
 
 		public void IncreaseTreasureChestsOpenedInMission()
@@ -299,10 +299,10 @@ namespace Assets.Scripts.Mission.Logic.Components
 		public void IncreaseConsumedLockPicks(int _amount)
 		{
 			ConsumedLockPicks += _amount;
-			IncreaseAchievementCounter(ECounterType.CounterType_Locks, (ulong)_amount);
+			IncreaseAchievementCounter(ECounterType.LockPicksUsed, (ulong)_amount);
 		}
 
-		public void IncreaseReviveCount(bool _paidWithCurrency)
+		public void IncreaseReviveCount(bool _paidWithCurrency = true)
 		{
 			// The ad-revive count covers only revives not paid with currency. The achievement
 			// counts every revive.
@@ -311,7 +311,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 				++ReviveWithAdColonyCount;
 			}
 
-			IncreaseAchievementCounter(ECounterType.CounterType_RescuedFromTheBrink, 1uL);
+			IncreaseAchievementCounter(ECounterType.ReviveCount, 1uL);
 		}
 
 		public void IncreaseDoctorHealings()
@@ -354,7 +354,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			// applies to the seeker and frightened counters.
 			if (CausedSplinterBombBleedingTurnCount % 10 == 0)
 			{
-				IncreaseAchievementCounter(ECounterType.CounterType_InternationalBleedingDay, 1);
+				IncreaseAchievementCounter(ECounterType.BleedingSplinterBombSeconds, 1);
 			}
 		}
 
@@ -363,7 +363,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			++TracedBySeekersTurnCount;
 			if (TracedBySeekersTurnCount % 10 == 0)
 			{
-				IncreaseAchievementCounter(ECounterType.CounterType_PoweredByInvisibility, 1);
+				IncreaseAchievementCounter(ECounterType.SecondsTracedBySeekers, 1);
 			}
 		}
 
@@ -374,21 +374,21 @@ namespace Assets.Scripts.Mission.Logic.Components
 			switch (_hotspot)
 			{
 				case EHotspot.EHotspot_Bench:
-					IncreaseAchievementCounter(ECounterType.CounterType_CountHidingSpotUses, 1);
+					IncreaseAchievementCounter(ECounterType.UsedHidingSpots, 1);
 					break;
 				// A haystack counts both as a haystack visit and as a general hiding-spot use.
 				// ClosetWardrobe and the other hotspots only bump the per-hotspot count.
 				case EHotspot.EHotspot_Haystack:
-					IncreaseAchievementCounter(ECounterType.CounterType_CountHaystackVisits, 1);
-					IncreaseAchievementCounter(ECounterType.CounterType_CountHidingSpotUses, 1);
+					IncreaseAchievementCounter(ECounterType.HidingsInHaystacks, 1);
+					IncreaseAchievementCounter(ECounterType.UsedHidingSpots, 1);
 					break;
 				case EHotspot.EHotspot_RooftopGarden:
-					IncreaseAchievementCounter(ECounterType.CounterType_CountHidingSpotUses, 1);
+					IncreaseAchievementCounter(ECounterType.UsedHidingSpots, 1);
 					break;
 				case EHotspot.EHotspot_Chests:
 					break;
 				case EHotspot.EHotspot_Doctor:
-					IncreaseAchievementCounter(ECounterType.CounterType_DoctorStab, 1);
+					IncreaseAchievementCounter(ECounterType.UsedDoctorSpots, 1);
 					break;
 			}
 		}
@@ -396,7 +396,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 		public void IncreaseEnemiesShreddedCount()
 		{
 			++EnemiesShreddedCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_Shredder, 1);
+			IncreaseAchievementCounter(ECounterType.EnemiesShredded, 1);
 		}
 
 		public void IncreaseFrightenedTurnCount()
@@ -404,7 +404,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			++FrightenedTurnCount;
 			if (FrightenedTurnCount % 10 == 0)
 			{
-				IncreaseAchievementCounter(ECounterType.CounterType_ScareCrow, 1);
+				IncreaseAchievementCounter(ECounterType.FrightenedTimeInSeconds, 1);
 			}
 		}
 
@@ -661,33 +661,33 @@ namespace Assets.Scripts.Mission.Logic.Components
 			if (_interactObject is Haystack)
 			{
 				_hotspotType = EHotspot.EHotspot_Haystack;
-				_limitType = ELimitType.HidingHaystack;
+				_limitType = ELimitType.HotspotHaystack;
 				return true;
 			}
 
 			if (_interactObject is Bench)
 			{
 				_hotspotType = EHotspot.EHotspot_Bench;
-				_limitType = ELimitType.HidingBench;
+				_limitType = ELimitType.HotspotBench;
 				return true;
 			}
 
 			if (_interactObject is RooftopGarden)
 			{
 				_hotspotType = EHotspot.EHotspot_RooftopGarden;
-				_limitType = ELimitType.HidingRooftopGarden;
+				_limitType = ELimitType.HotspotRooftopGarden;
 				return true;
 			}
 
 			if (_interactObject is Pigeonry)
 			{
 				_hotspotType = EHotspot.EHotspot_PigeonCoup;
-				_limitType = ELimitType.HidingPigeon;
+				_limitType = ELimitType.HotspotPigeonCoup;
 				return true;
 			}
 
 			_hotspotType = EHotspot.EHotspot_Bench;
-			_limitType = ELimitType.HidingNotSpecifiedYet;
+			_limitType = ELimitType.Hiding;
 			return false;
 		}
 
@@ -701,20 +701,20 @@ namespace Assets.Scripts.Mission.Logic.Components
 			{
 				case EPatrolType.Courtesan:
 				{
-					_limitType = ELimitType.HidingCourtesan;
+					_limitType = ELimitType.HotspotCourtesans;
 					_hotspotType = EHotspot.EHotspot_Courtesans;
 					return true;
 				}
 				case EPatrolType.HidingPassive:
 				{
 					_hotspotType = EHotspot.EHotspot_CivilianCover;
-					_limitType = ELimitType.HidingPassive;
+					_limitType = ELimitType.HotspotCivilianCover;
 					return true;
 				}
 			}
 
 			_hotspotType = EHotspot.EHotspot_Bench;
-			_limitType = ELimitType.HidingNotSpecifiedYet;
+			_limitType = ELimitType.Hiding;
 			return false;
 		}
 
@@ -869,7 +869,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 				// One achievement step per 10 bench turns. For example, 35 turns give 3.
 				if (this.m_hotspotTurnDuration[(int)EHotspot.EHotspot_Bench] % 10 == 0)
 				{
-					IncreaseAchievementCounter(ECounterType.CounterType_OnYourSideOfTheBench, 1);
+					IncreaseAchievementCounter(ECounterType.RestOnBenchSeconds, 1);
 				}
 			}
 			else if (PlayerHelper.IsInRooftopGarden)
@@ -961,14 +961,14 @@ namespace Assets.Scripts.Mission.Logic.Components
 		private void OnNpcKilled(NPCKillEvent _message)
 		{
 			++EnemiesKilledCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_StrokeCount, 1uL);
+			IncreaseAchievementCounter(ECounterType.Kills, 1uL);
 			
 			// Kills while LogicMain.CurrentTime is below 600 count toward the within-10-minutes
 			// counters.
 			if (LogicMain.CurrentTime < 600f)
 			{
 				++EnemiesKilledWithin10MinutesCount;
-				IncreaseAchievementCounter(ECounterType.CounterType_JobWellDone, 1uL);
+				IncreaseAchievementCounter(ECounterType.KillingSpree10Minutes, 1uL);
 			}
 
 			var enemy = _message.LogicEntity as EnemyCharacter;
@@ -1002,7 +1002,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 				// of its bits.
 				if ((killType & EKillType.AssassinationRooftopGarden) != 0)
 				{
-					IncreaseAchievementCounter(ECounterType.CounterType_SkyIsTheLimit, 1);
+					IncreaseAchievementCounter(ECounterType.EnemyDragsIntoRoofgarden, 1);
 				}
 
 				if ((killType & EKillType.Skill) == EKillType.Skill)
@@ -1019,7 +1019,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 				if ((killType & EKillType.Assassination) != 0)
 				{
 					++AssassinationCount;
-					IncreaseAchievementCounter(ECounterType.CounterType_MightyNumber1, 1);
+					IncreaseAchievementCounter(ECounterType.AssassinationKills, 1);
 
 					int i = 0;
 					for (; i < m_KillObjectives.Count; ++i)
@@ -1069,7 +1069,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
 				if ((killType & EKillType.AssassinationAir) == EKillType.AssassinationAir)
 				{
-					IncreaseAchievementCounter(ECounterType.CounterType_AirCombat, 1);
+					IncreaseAchievementCounter(ECounterType.AirAssassinationKills, 1);
 				}
 
 				if ((killType & EKillType.Combat) == EKillType.Combat)
@@ -1101,13 +1101,13 @@ namespace Assets.Scripts.Mission.Logic.Components
 				switch (conditionState)
 				{
 					case EStateType.CharacterCondition_Greedy:
-						IncreaseAchievementCounter(ECounterType.CounterType_CashDash, 1);
+						IncreaseAchievementCounter(ECounterType.KillsWhileGrabingMoney, 1);
 						break;
 					case EStateType.CharacterCondition_Knockdowned:
-						IncreaseAchievementCounter(ECounterType.CounterType_KnockMeDown, 1);
+						IncreaseAchievementCounter(ECounterType.KillsWhileKnockedDown, 1);
 						break;
 					case EStateType.CharacterCondition_SmokeBombed:
-						IncreaseAchievementCounter(ECounterType.CounterType_AreYouShockedYet, 1);
+						IncreaseAchievementCounter(ECounterType.KillsOutOfSmokeBombCover, 1);
 						break;
 				}
 
@@ -1131,7 +1131,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			if (_message.To == EStateType.CharacterInteraction_OfferAccepted)
 			{
 				var interactionNpc = _message.StateMachine.Entity;
-				if (interactionNpc.NpcDefinition.Definition.InteractionType == NpcDefinition.ENpcInteractionType.Merchant)
+				if (interactionNpc.NpcDefinition.Definition.InteractionType == Definitions.NpcData.NpcDefinition.ENpcInteractionType.Merchant)
 				{
 				}
 			}
@@ -1146,15 +1146,15 @@ namespace Assets.Scripts.Mission.Logic.Components
 				{
 					switch (targetObject.InteractableObjectDefinition.Definition.SubCategory)
 					{
-						case EObjectSubCategory.Door:
+						case EObjectSubCategory.Chest:
 							// Disabled entrances are counted as hotspots: doors and skylights as
 							// ClosetWardrobe, and windows as Pigeonry.
 							this.IncreaseUsedHotspotCount(EHotspot.EHotspot_Chests);
 							break;
-						case EObjectSubCategory.Window:
+						case EObjectSubCategory.PigeonCoup:
 							this.IncreaseUsedHotspotCount(EHotspot.EHotspot_PigeonCoup);
 							break;
-						case EObjectSubCategory.SkylightEntrance:
+						case EObjectSubCategory.Elevated:
 							this.IncreaseUsedHotspotCount(EHotspot.EHotspot_Chests);
 							break;
 					}
@@ -1190,7 +1190,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 				if ((skillDefinition.ActivationType & ESkillActivationType.Slots) == skillDefinition.ActivationType)
 				{
 					++UsedSkillsCount;
-					IncreaseAchievementCounter(ECounterType.CounterType_OnceAgain, 1);
+					IncreaseAchievementCounter(ECounterType.UsedSkills, 1);
 				}
 
 				SkillUsageStats usageStats;
@@ -1227,10 +1227,10 @@ namespace Assets.Scripts.Mission.Logic.Components
 				switch (skillName)
 				{
 					case "Smoke_Bomb_01":
-						IncreaseAchievementCounter(ECounterType.CounterType_RevealTheSmoked, 1);
+						IncreaseAchievementCounter(ECounterType.UsedSmokeBombs, 1);
 						break;
 					case "Call_Hireling":
-						IncreaseAchievementCounter(ECounterType.CounterType_ForHire, 1);
+						IncreaseAchievementCounter(ECounterType.NumHirelingsUsed, 1);
 						break;
 				}
 			}
@@ -1256,10 +1256,10 @@ namespace Assets.Scripts.Mission.Logic.Components
 					switch (skillName)
 					{
 						case "Disguise_01":
-							IncreaseAchievementCounter(ECounterType.CounterType_Chameleon, fUsageTurnDuration);
+							IncreaseAchievementCounter(ECounterType.DisguiseTimeInSeconds, fUsageTurnDuration);
 							break;
 						case "Eagle_Vision":
-							IncreaseAchievementCounter(ECounterType.CounterType_EagleDryingEyes, fUsageTurnDuration);
+							IncreaseAchievementCounter(ECounterType.EagleVisionUsageInSeconds, fUsageTurnDuration);
 							break;
 					}
 				}
@@ -1335,7 +1335,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 					var hidingInPatrolPayload = _stateMachine.GetPayload<HidingInPatrolPayload>(_to);
 					if (!hidingInPatrolPayload.ShouldExit)
 					{
-						var hidingPatrol = hidingInPatrolPayload.PatrolId.GetEntity<Patrol>();
+						var hidingPatrol = hidingInPatrolPayload.PatrolId.GetEntity<Entities.Patrol>();
 						var patrolType = hidingPatrol.PatrolDefinition.Definition.Type;
 						EHotspot hotspotType;
 						ELimitType limitType;
@@ -1351,10 +1351,10 @@ namespace Assets.Scripts.Mission.Logic.Components
 				case EStateType.PlayerMain_NpcInteraction:
 					var interactionNpc = _stateMachine.GetPayload<InteractingWithEntityPayload>(_to).EntityId.GetEntity<InteractionCharacter>();
 
-					if (interactionNpc.NpcDefinition.Definition.InteractionType == NpcDefinition.ENpcInteractionType.Merchant)
+					if (interactionNpc.NpcDefinition.Definition.InteractionType == Definitions.NpcData.NpcDefinition.ENpcInteractionType.Merchant)
 					{
 					}
-					else if (interactionNpc.NpcDefinition.Definition.InteractionType == NpcDefinition.ENpcInteractionType.Mission)
+					else if (interactionNpc.NpcDefinition.Definition.InteractionType == Definitions.NpcData.NpcDefinition.ENpcInteractionType.Mission)
 					{
 						IncreaseMessagesDeliveredInMission();
 					}
@@ -1517,73 +1517,73 @@ namespace Assets.Scripts.Mission.Logic.Components
 		private void IncreaseEnemiesFledCounter()
 		{
 			++EnemiesFledCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_FastSickAndDead, 1);
+			IncreaseAchievementCounter(ECounterType.EnemyFleesFromCombat, 1);
 		}
 
 		private void IncreaseEnemiesKilledBySkillCount()
 		{
 			++KilledEnemiesBySkillCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_ArmsDealer, 1);
+			IncreaseAchievementCounter(ECounterType.KillsBySkills, 1);
 		}
 
 		private void IncreaseEnemiesOnRooftopsKilled()
 		{
 			++EnemiesOnRooftopsKilledCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_RooftopKiller, 1);
+			IncreaseAchievementCounter(ECounterType.KillsOnRooftops, 1);
 		}
 
 		private void IncreeaseKilledEnemiesFromCivilianCoverCount()
 		{
 			++KilledEnemiesFromCivilianCoverCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_InterCivilianRelations, 1);
+			IncreaseAchievementCounter(ECounterType.KillsOutOfCivilianCover, 1);
 		}
 
 		private void IncreaseEnemiesKilledWithLowPlayerHealth()
 		{
 			++EnemiesKilledWithLowPlayerHealthCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_IGotTheFlu, 1);
+			IncreaseAchievementCounter(ECounterType.KillsWith5PercentageHealth, 1);
 		}
 
 		private void IncreaseEnemiesKilledWithCombo()
 		{
 			++EnemiesKilledWithCombo;
-			IncreaseAchievementCounter(ECounterType.CounterType_ComboBreaker, 1);
+			IncreaseAchievementCounter(ECounterType.KillTokenComboKills, 1);
 		}
 
 		private void IncreaseEnemiesKilledWithBomb()
 		{
 			++EnemiesKilledWithBomb;
-			IncreaseAchievementCounter(ECounterType.CounterType_ExplosiveSummer, 1);
+			IncreaseAchievementCounter(ECounterType.EnemiesKilledByBomb, 1);
 		}
 
 		private void IncreaseCrowsKilledCount()
 		{
 			++CrowsKilledCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_MurderInTheRue, 1);
+			IncreaseAchievementCounter(ECounterType.CrowsKilled, 1);
 		}
 
 		private void IncreasePlayerDeathsCount()
 		{
 			++PlayerDeathsCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_FailFailFail, 1);
+			IncreaseAchievementCounter(ECounterType.DiesInMissions, 1);
 		}
 
 		private void IncreasePlayerDiedByOwnBombCount()
 		{
 			++PlayerDiedByOwnBombCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_ExplosiveWinter, 1);
+			IncreaseAchievementCounter(ECounterType.DieByYourOwnBomb, 1);
 		}
 
 		private void IncreaseSentCourtesanGroupsCount()
 		{
 			++SentCourtesanGroupsCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_Seductress, 1);
+			IncreaseAchievementCounter(ECounterType.Sendcourtesans, 1);
 		}
 
 		private void IncreaseCombatCounter()
 		{
 			++CombatCount;
-			IncreaseAchievementCounter(ECounterType.CounterType_CountCombats, 1);
+			IncreaseAchievementCounter(ECounterType.Combats, 1);
 		}
 
 		private void IncreaseNotorietyCounter(EAlertLevel _level)

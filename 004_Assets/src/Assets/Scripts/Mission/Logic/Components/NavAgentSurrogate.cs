@@ -165,7 +165,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             // Clears the surrogate path so only the agent steers while attached.
             ResetPath();
 
-            if (Helpers.Cast<NpcCharacter>(Entity).CharacterStateMachines is ICharacterConditionCarrier carrier &&
+            if (Engine.Helpers.Cast<NpcCharacter>(Entity).CharacterStateMachines is ICharacterConditionCarrier carrier &&
                 carrier.CharacterCondition.CurrentStateType == EStateType.CharacterCondition_OnBench) {
                 // No need to sample position as it's handled when they're off
                 return;

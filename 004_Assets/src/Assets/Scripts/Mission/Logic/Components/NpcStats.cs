@@ -107,8 +107,8 @@ namespace Assets.Scripts.Mission.Logic.Components
             }
 
             switch (npc.NpcDefinition.Definition.InteractionType) {
-                case NpcDefinition.ENpcInteractionType.Merchant:
-                case NpcDefinition.ENpcInteractionType.Mission:
+                case Definitions.NpcData.NpcDefinition.ENpcInteractionType.Merchant:
+                case Definitions.NpcData.NpcDefinition.ENpcInteractionType.Mission:
                     priority = 25;
                     break;
             }

@@ -37,6 +37,14 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public const int IterationDirectionUp = 1;
 
+        /// <summary>
+        /// Icon priorities for a patrol's head icon; approach icons use 5 like the other approach icons.
+        /// </summary>
+        public static class EIconMaterialPriority
+        {
+            public const int EIMP_HighPriority = 5;
+        }
+
         private const float CloseToWayPointDistanceSqrDefault = 1.0f;
 
         /// <summary>
@@ -183,7 +191,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                 // Needed because the CurrentWaypointIndex setter above copies the previous index
                 // into m_lastWaypointIndex.
                 m_lastWaypointIndex = 0;
-                ScheduleTurnUpdate();
+                ScheduleTurnUpdate(false);
 
                 // UpdateReferenceSpeed reads the default speed table, so it is skipped until that
                 // table exists.
@@ -225,7 +233,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         public void TriggerReloadMainRoute()
         {
             m_triggerReloadRoute = true;
-            ScheduleTurnUpdate();
+            ScheduleTurnUpdate(false);
         } // TriggerReloadMainRoute
 
         public override void OnRegistered()
@@ -345,7 +353,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                 // When someone is around the patrol we have priority over him for animations, so we should update periodically.
                 if (hasAttachedMembers)
                 {
-                    ScheduleTurnUpdate();
+                    ScheduleTurnUpdate(false);
                 }
                 else if (!arrivedAtWaypoint)
                 {
@@ -628,7 +636,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
                 if (MissionData.Data.Type == EPatrolType.Captured)
                 {
-                    var characterConditionSM = Helpers.Cast<ICharacterConditionCarrier>(character.CharacterStateMachines).CharacterCondition;
+                    var characterConditionSM = Engine.Helpers.Cast<ICharacterConditionCarrier>(character.CharacterStateMachines).CharacterCondition;
                     characterConditionSM.ExternalChange(Logic.StateMachines.EStateType.CharacterCondition_Captured, null);
                 }
             }
@@ -890,7 +898,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         private static float CloseToWayPointDistance(ENpcIdleCategory _idleCategory)
         {
             var idleCategory = _idleCategory;
-            if (idleCategory == ENpcIdleCategory.GuardNervousnessHigh)
+            if (idleCategory == ENpcIdleCategory.Shocked)
             {
                 // Npc shocked or react to starting movement of the Assasin
                 return CloseToWayPointDistanceSqrShocked;
@@ -912,7 +920,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             public Waypoint()
             {
                 ID = -1L;
-                IdleCategory = ENpcIdleCategory.GuardNervousnessLow;
+                IdleCategory = ENpcIdleCategory.NpcTypeDefault;
                 IdleTime = 0f;
                 RotationType = ERotationAtWaypoint.NoRotation;
                 MinSpeed = EMovementSpeed.ShuffleIndoors;

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
    		public override void DoFrameUpdate(float _deltaTime)
         {
-            var projectile = Helpers.Cast<Projectile>(Entity);
+            var projectile = Engine.Helpers.Cast<Projectile>(Entity);
             var projectileStats = projectile.ProjectileStats;
             var projectileFlight = projectile.ProjectileStateMachines.ProjectileFlight;
 

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
 		public RooftopGarden Owner
 		{
-			get { return Helpers.Cast<RooftopGarden>(Entity); }
+			get { return Engine.Helpers.Cast<RooftopGarden>(Entity); }
 		}
 
 		public override int Priority

@@ -90,7 +90,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             if (Icon != null)
             {
                 // Hidden by using the Invalid material, for all stances.
-                Icon.SetIcon(m_selected ? SelectionIconMaterial : IconMaterial.Invalid, StanceType.All);
+                Icon.SetIcon(m_selected ? SelectionIconMaterial : IconMaterial.Invalid, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.SelectionIcon);
             }
         }
 

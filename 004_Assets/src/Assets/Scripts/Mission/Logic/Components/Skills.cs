@@ -967,7 +967,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                 return false;
             }
 
-            ISkillDefinition definition = Singleton<SkillData>.Instance.GetDefinition(_type);
+            ISkillDefinition definition = Singleton<Definitions.SkillData>.Instance.GetDefinition(_type);
 
             // This is an equality test. Other passive activation types fall through to the later
             // checks.

@@ -69,7 +69,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
                 var component = child.gameObject.GetComponent<CollisionHandler>();
                 component.StalkingZoneComponent = null;
-                Object.Destroy(component);
+                UnityEngine.Object.Destroy(component);
             }
 
             m_Colliders.ClearIfNotEmpty();

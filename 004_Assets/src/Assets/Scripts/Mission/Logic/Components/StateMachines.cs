@@ -137,7 +137,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             PlayerProfile.InitPlayerProfile();
             PlayerStalkingZone.InitPlayerStalkingZone();
             PlayerVision.InitPlayerVision();
-            ProjectileFlight.InitProjectileFlight();
+            Logic.StateMachines.ProjectileFlight.InitProjectileFlight();
             CharacterCondition.InitCharacterCondition();
             HirelingMain.InitHirelingMain();
             CharacterDrawWeaponBase.InitCharacterDrawWeaponBase();

@@ -1,5 +1,7 @@
 using Assets.Scripts.Mission.Logic.Stats;
 using SharedBaseLib.Core;
+using SharedBaseLib.System.Extensions;
+using System.Linq;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         /// </summary>
         public readonly BBHashSet<EntityId> EnemiesArrived = new BBHashSet<EntityId>();
 
-        public readonly Patrol Patrol;
+        public readonly Entities.Patrol Patrol;
 
         public EntityId Victim { get; private set; }
         public float CollectionRadius { get; private set; }
@@ -37,7 +37,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         /// <summary>
         /// Victim and Killer stay invalid until Init and StartKillVictim set them.
         /// </summary>
-        public Threatening(Patrol _patrol)
+        public Threatening(Entities.Patrol _patrol)
         {
             Patrol = _patrol;
 
@@ -247,7 +247,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             }
             else
             {
-                threateningStarted = StartThreatening(_enemyCharacter);
+                threateningStarted = _enemyCharacter.StartThreatening(Victim);
                 if (threateningStarted && !EnemiesThreatening.Contains(_enemyCharacter))
                 {
                     EnemiesThreatening.Add(_enemyCharacter);
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         private static void RemoveBuffFromEnemy(EntityId _enemyId)
         {
             var enemy = _enemyId.Entity as EnemyCharacter;
-            enemy.Buffs.RemoveBuffs(LogicInterface.EBuffType.ThreatVictim);
+            enemy.Buffs.RemoveBuffs(UI.LogicInterface.EBuffType.ThreatVictim, int.MaxValue);
         }
     }
 }

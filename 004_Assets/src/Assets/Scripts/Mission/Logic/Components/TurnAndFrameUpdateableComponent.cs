@@ -92,7 +92,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			NextFrameUpdateTime = this.ComputeNextFrameUpdateTime();
 		}
 
-		public void ScheduleFrameUpdate(bool _resetLastFrameUpdateTime)
+		public void ScheduleFrameUpdate(bool _resetLastFrameUpdateTime = false)
 		{
 			// -1 matches what ComputeNextFrameUpdateTime returns for a non-positive interval.
 			NextFrameUpdateTime = -1;

@@ -252,7 +252,7 @@ namespace Assets.Scripts.Mission.Logic.Components
                     {
                         CrowdCharacter cc = _entity as CrowdCharacter;
 
-                        CharacterCondition condition = Helpers.Cast<ICharacterConditionCarrier>(cc.CharacterStateMachines).CharacterCondition;
+                        CharacterCondition condition = Engine.Helpers.Cast<ICharacterConditionCarrier>(cc.CharacterStateMachines).CharacterCondition;
 
                         // Crowd characters on a bench, or scheduled to be, show Friendly,
                         // replacing the Neutral-to-Enemy mode from NpcMode.

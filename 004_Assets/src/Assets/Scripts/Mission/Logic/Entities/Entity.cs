@@ -152,7 +152,7 @@ namespace Assets.Scripts.Mission.Logic.Entities
             // The match is on exact runtime type, so a subclass of an existing component is still
             // accepted. On a duplicate the existing instance is returned and nothing is added.
             var component = (T)m_components.FirstOrDefault(c => c.GetType() == _component.GetType());
-            if (Helpers.Verify(component == null))
+            if (Engine.Helpers.Verify(component == null))
             {
                 component = _component;
                 m_components.Add(component);

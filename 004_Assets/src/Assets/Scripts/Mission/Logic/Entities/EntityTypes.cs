@@ -35,6 +35,8 @@ namespace Assets.Scripts.Mission.Logic.Entities
             StaticObject,
             StalkingZone,
             Count,
+
+            None = Invalid,
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
             return ( _baseSet & _testSet ) == _testSet;
         }
 
-        public static ETriggerCategoryFlags Include( this ETriggerCategoryFlags _flags, ETriggerCategoryFlags _includes )
+        public static ETriggerCategoryFlags Include( this ETriggerCategoryFlags _flags, ETriggerCategoryFlags _includes = ETriggerCategoryFlags.None )
         {
             return (ETriggerCategoryFlags)( (int)_flags | ( 1792 & ~(int)_includes ) );
         }
@@ -214,7 +214,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
 
                         // Each rule fills the buffer from empty, so effects from the previous rule
                         // are not applied twice.
-                        Helpers.ClearIfNotEmpty( s_Effects );
+                        Engine.Helpers.ClearIfNotEmpty( s_Effects );
 
                         // The rule's stat values stay applied only while the handle is open.
                         // Effects are therefore applied inside this scope, so they read the buffed
@@ -411,7 +411,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
             {
                 // With no hireling definition the level is 0, so every processor returns its input
                 // value unchanged.
-                IAvatarDefinition hireling = Singleton<AvatarData>.Instance.GetHirelingDefinition();
+                IAvatarDefinition hireling = Singleton<Definitions.AvatarData>.Instance.GetHirelingDefinition();
                 return hireling != null ? hireling.Get_int( EStatType.Player_ItemPower ) : 0;
             }
         }

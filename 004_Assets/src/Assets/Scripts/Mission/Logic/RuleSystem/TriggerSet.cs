@@ -85,9 +85,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
             // Per-type lists are found through m_Triggers, so they must be cleared before
             // m_Triggers is emptied.
             for( int i = 0; i < m_Triggers.Count; ++i )
-                Helpers.ClearIfNotEmpty( GetTriggersByType( m_Triggers[i].Type ) );
+                Engine.Helpers.ClearIfNotEmpty( GetTriggersByType( m_Triggers[i].Type ) );
 
-            Helpers.ClearIfNotEmpty( m_Triggers );
+            Engine.Helpers.ClearIfNotEmpty( m_Triggers );
         }
 
         private readonly ReadOnlyCollection<ITrigger> m_TriggersAccess;

@@ -89,7 +89,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
 		Slots = TriggerSlot | SelectSlot,
 		Actives = Trigger | Slots,
 		Passives = Passive | PassiveHireling,
-		All = Actives | Passives
+		All = Actives | Passives,
+
+		Dynamic = Trigger,
 	}
 
 	public enum ETargetSource
@@ -160,7 +162,11 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
 		/// MainStates, so a mask can be split into its state part and its exclusion part with &amp;
 		/// and &amp;~.
 		/// </summary>
-		Exclusions = NonInteractive | NoSkillFired | NoBirth
+		Exclusions = NonInteractive | NoSkillFired | NoBirth,
+
+		// masks the rules take out of their categories; no category of this version carries them
+		Interruptable = None,
+		NoLock = None,
 	}
 
 	public enum ETriggerFrequency

@@ -10,6 +10,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 	using Assets.Scripts.Mission.Logic.Stats;
 	using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 	using SharedBaseLib.System;
+	using NpcDefinition = Assets.Scripts.Mission.Definitions.NpcData.NpcDefinition;
 	using UnityEngine;
 
 

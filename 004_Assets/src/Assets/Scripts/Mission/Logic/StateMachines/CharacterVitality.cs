@@ -77,7 +77,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 
 		public static void OnEnterDead ( IStateMachine <TEntity> _stateMachine, IPayload _payload, IState <TEntity> _prevState, IState <TEntity> _currentState )
 		{
-			CharacterHelper.KillCharacter ( _stateMachine.Entity );
+			CharacterHelper.KillCharacter ( _stateMachine.Entity, EKillType.None );
 			_stateMachine.Entity.CharacterStats.Set_int ( Stats.StatTypes.EStatType.Character_DeathTurn, LogicMain.CurrentTurn );
 
 			_stateMachine.Entity.InvokeCharacterDied ();

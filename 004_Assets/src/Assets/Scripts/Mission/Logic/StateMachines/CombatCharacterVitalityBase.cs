@@ -118,7 +118,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 
 			if ( hasZeroHealth == true)
 			{
-				CharacterHelper.AddKillTypeFlag ( Helpers.Cast<ICharacterVitalityCarrierEntity> ( _target ), EKillType.DoT );
+				CharacterHelper.AddKillTypeFlag ( Engine.Helpers.Cast<ICharacterVitalityCarrierEntity> ( _target ), EKillType.DoT );
 				GrantKillToken ( _damageStat );
 			}
 
@@ -142,7 +142,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 				AnimationTaskBase currentTask = animationTaskManager.GetCurrentTask ( AnimationTaskManager.ELayer.Base );
 				if ( currentTask != null && currentTask.TaskType == AnimationTaskType.Knockdowned )
 				{
-					Helpers.Cast<AnimationTaskKnockdowned> ( currentTask ).OnGotHit ();
+					Engine.Helpers.Cast<AnimationTaskKnockdowned> ( currentTask ).OnGotHit ();
 					// Adding 1 means the hit type enum value 0 is never picked.
 					animationTaskManager.CreateAnimationTaskGetHit ( (IPositionProvider) null, (AttackMeleeType) ( 1 + LogicMain.Random.Rand ( 0, 3 ) ) );
 				}

@@ -164,7 +164,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
         {
             // The block runs when the check fails, meaning the current state is a delay state that
             // is still active.
-            if (!Helpers.Verify(!IsDelayedState(_stateMachine, _stateMachine.CurrentStateType) || !_stateMachine.GetPayload<IDelayPayload>(_stateMachine.CurrentStateType).IsActive,
+            if (!Engine.Helpers.Verify(!IsDelayedState(_stateMachine, _stateMachine.CurrentStateType) || !_stateMachine.GetPayload<IDelayPayload>(_stateMachine.CurrentStateType).IsActive,
                 "Entity {0}, SM {1} is trying to enter delay state {2} although it is already in delay state {3}.",
                 _stateMachine.EntityBase.Id, _stateMachine.Type, _intendedType, _stateMachine.CurrentStateType))
             {
@@ -176,7 +176,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             }
             // A delay state that is scheduled but not yet entered is only reset, not cancelled, so
             // its cancelation target is not triggered.
-            if (!Helpers.Verify(_stateMachine.ScheduledStateType == EStateType.Invalid || !IsDelayedState(_stateMachine, _stateMachine.ScheduledStateType),
+            if (!Engine.Helpers.Verify(_stateMachine.ScheduledStateType == EStateType.Invalid || !IsDelayedState(_stateMachine, _stateMachine.ScheduledStateType),
                 "Entity {0}, SM {1} is trying to enter delay state {2} although it is already scheduled for delay state {3}.",
                 _stateMachine.EntityBase.Id, _stateMachine.Type, _intendedType, _stateMachine.ScheduledStateType))
             {

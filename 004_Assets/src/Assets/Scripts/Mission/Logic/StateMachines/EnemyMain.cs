@@ -4,6 +4,7 @@ using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using SolraDor.Messenger;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines
 {

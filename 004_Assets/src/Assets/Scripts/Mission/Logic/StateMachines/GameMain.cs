@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
         {
             base.OnRegistered();
 
-            Mission.Environment.PigeonSpawner.OnMissionLoaded();
+            Environment.PigeonSpawner.OnMissionLoaded();
         }
 
         private static void OnUpdateRunning(IStateMachine<GameLogic> stateMachine, IPayload payload, IState<GameLogic> currentState)

@@ -1,10 +1,10 @@
+using Assets.Scripts.Engine;
 using AcierProtocol;
 using Assets.Scripts.Mission.Environment;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
-using AnimationController = Assets.Scripts.Animation.Components.AnimationController;
 using UnityEngine;
 using Assets.Scripts.UI.Localization;
 using SolraDor;
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
         {
             // Quest givers keep the head icon visibility set elsewhere. Every other type shows the
             // icon only while the player can interact with it.
-            if (stateMachine.Entity.NpcDefinition.Definition.InteractionType != ENpcInteractionType.QuestGiver)
+            if (stateMachine.Entity.NpcDefinition.Definition.InteractionType != Definitions.NpcData.NpcDefinition.ENpcInteractionType.Mission)
             {
                 stateMachine.Entity.HeadIcon.IsVisible = PlayerHelper.AssassinInteraction.CanInteractWithNpc(stateMachine.Entity.Id);
             }
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             stateMachine.Entity.InteractionCharacterStateMachines.CharacterVitality.ScheduleStateChange(EStateType.Character_Alive);
             // Leaving Busy resets the icon material to Invalid, replacing the exposed icon set
             // during Busy.
-            stateMachine.Entity.HeadIcon.IconAttachment.SetIcon(IconMaterial.Invalid, (int)IconType.KnockedOut);
+            stateMachine.Entity.HeadIcon.IconAttachment.SetIcon(IconMaterial.Invalid, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.NpcInteraction);
             stateMachine.Entity.CharacterAi.IsActive = true;
         }
 
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                         // next update.
                         if (awareness.CurrentStateType == EStateType.CharacterAwareness_Alarmed)
                         {
-                            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.Character_MissionAlerted);
+                            LogicMain.LogicInterface.OnSendInfo(EInfoEventType.CharacterAlarmed);
                             ScheduleStateChange(EStateType.CharacterInteractionMain_MissionAlerted);
 
                             // FleeState.CreatePayload supplies this payload type, so the lookup
@@ -161,7 +161,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                     // If character doesn't have to flee on transgession we transition to busy state
                     else if (CurrentStateType == EStateType.CharacterInteractionMain_Idle)
                     {
-                        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.Character_Conspicuous);
+                        LogicMain.LogicInterface.OnSendInfo(EInfoEventType.CharacterRejects);
                         ScheduleStateChange(EStateType.CharacterInteractionMain_Busy);
                     }
                 }
@@ -170,7 +170,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                 else if (CurrentStateType == EStateType.CharacterInteractionMain_Busy)
                 {
                     Entity.HeadIcon.IsVisible = true;
-                    Entity.HeadIcon.IconAttachment.SetIcon(IconMaterial.InteractUnavailableExposed, (int)IconType.KnockedOut);
+                    Entity.HeadIcon.IconAttachment.SetIcon(IconMaterial.InteractUnavailableExposed, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.NpcInteraction);
                 }
             }
             // If character shouldn't flee on transgression and isn't triggered and current state is busy we transition to idle state

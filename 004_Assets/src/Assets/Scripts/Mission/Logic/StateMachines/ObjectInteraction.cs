@@ -73,7 +73,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             // Entering Disabled marks the object as triggered and removes its map icon. Nothing in
             // this machine restores either one on re-enable.
             stateMachine.Entity.InteractableObjectStats.Set_bool(EStatType.Interaction_Triggered, true);
-            stateMachine.Entity.InteractableObjectStats.Set_int(EStatType.Entity_MapIconType, (int)EMapIconType.Invalid);
+            stateMachine.Entity.InteractableObjectStats.Set_int(EStatType.Entity_MapIconType, (int)EMapIconType.Invalid_EMapIconType);
         }
 
         private static void OnUpdateDisabled(IStateMachine<InteractableObject> _stateMachine, IPayload _payload,

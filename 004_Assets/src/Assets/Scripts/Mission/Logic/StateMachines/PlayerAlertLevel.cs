@@ -144,17 +144,17 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 
 		private static void OnEnterAnonymous(IStateMachine<PlayerCharacter> _statemachine, IPayload _payload, IState<PlayerCharacter> _prevstate, IState<PlayerCharacter> _currentstate)
 		{
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EInfoEventType_Player_AwarenessLevelAnonymous);
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.AnonymousLevel);
 		}
 
 		private static void OnEnterAlerted(IStateMachine<PlayerCharacter> _statemachine, IPayload _payload, IState<PlayerCharacter> _prevstate, IState<PlayerCharacter> _currentstate)
 		{
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EInfoEventType_Player_AwarenessLevelObserved);
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.AlertedLevel);
 		}
 
 		private static void OnEnterExposed(IStateMachine<PlayerCharacter> _statemachine, IPayload _payload, IState<PlayerCharacter> _prevstate, IState<PlayerCharacter> _currentstate)
 		{
-			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.EInfoEventType_Player_AwarenessLevelExposed);
+			LogicMain.LogicInterface.OnSendInfo(AcierProtocol.EInfoEventType.ExposedLevel);
 		}
 
         private static void OnExitExposed(IStateMachine<PlayerCharacter> _statemachine, IPayload _payload, IState<PlayerCharacter> _currentstate, IState<PlayerCharacter> _nextstate)

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             AddState(EStateType.PlayerDisguise_Disguised, OnEnterDisguised, OnExitDisguised, OnUpdate);
             // Undisguised has no enter or exit callbacks, so restoring the normal mesh relies on
             // OnExitDisguised.
-            AddState<State<AssassinCharacter>>(EStateType.PlayerDisguise_Undisguised, OnUpdate:OnUpdate);
+            AddState<State<AssassinCharacter>>(EStateType.PlayerDisguise_Undisguised, _onUpdateHandler: OnUpdate);
             AddTransition(EStateType.PlayerDisguise_Undisguised, EStateType.PlayerDisguise_Disguised);
             AddTransition(EStateType.PlayerDisguise_Disguised, EStateType.PlayerDisguise_Undisguised);
         }

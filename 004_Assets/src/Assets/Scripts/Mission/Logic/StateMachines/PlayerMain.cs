@@ -13,6 +13,7 @@ using SolraDor;
 using SolraDor.Messenger;
 using SolraDor.Utils;
 using UnityEngine;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines
 {
@@ -1041,7 +1042,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
           // Casting to UnityEngine.Object uses Unity's overloaded equality, so a destroyed
           // controller counts as null here. Calling this twice, or before any registration, does
           // nothing.
-          if (this.AssassinCharacter == null || this.AssassinCharacter.UnityComponentCache == null || (Object) this.AssassinCharacter.UnityComponentCache.AnimationController == (Object) null || (Object) this.AssassinCharacter.UnityComponentCache.AnimationController.DataController == (Object) null)
+          if (this.AssassinCharacter == null || this.AssassinCharacter.UnityComponentCache == null || (UnityEngine.Object) this.AssassinCharacter.UnityComponentCache.AnimationController == (UnityEngine.Object) null || (UnityEngine.Object) this.AssassinCharacter.UnityComponentCache.AnimationController.DataController == (UnityEngine.Object) null)
             return;
           this.AssassinCharacter.UnityComponentCache.AnimationController.DataController.UnregisterEventListener((IAnimatorEventListener) this);
         }

@@ -134,7 +134,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                 // unless the player is using a dedicated approach skill.
                 if (Entity.GetIsApproachingTarget())
                 {
-                    IApproachSkillDefinition approachSkillDefinition = Singleton<SkillData>.Instance.GetBuffedApproachSkillDefinition(Entity.AssassinCharacterStateMachines.AssassinApproachingTarget.Reason, Entity);
+                    IApproachSkillDefinition approachSkillDefinition = Singleton<Definitions.SkillData>.Instance.GetBuffedApproachSkillDefinition(Entity.AssassinCharacterStateMachines.AssassinApproachingTarget.Reason, Entity);
                     return approachSkillDefinition != null;
                 }
 

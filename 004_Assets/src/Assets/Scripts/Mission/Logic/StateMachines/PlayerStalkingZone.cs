@@ -9,6 +9,8 @@ using Assets.Scripts.Mission.Selection;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using SolraDor.Utils;
+using Highlight = Assets.Scripts.Mission.Logic.Components.Highlight;
+using EMovementSpeed = AcierProtocol.EMovementSpeed;
 
 namespace Assets.Scripts.Mission.Logic.StateMachines
 {
@@ -144,7 +146,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             AnimationTaskBase currentTask = _stateMachine.Entity.UnityComponentCache.AnimationController.TaskManager.GetCurrentTask(AnimationTaskManager.ELayer.Base);
             if (currentTask != null && currentTask is AnimationTaskIdle)
             {
-                Helpers.Cast<AnimationTaskIdle>(currentTask).OnUpdateIdleType(_type, IdleType.Invalid);
+                Engine.Helpers.Cast<AnimationTaskIdle>(currentTask).OnUpdateIdleType(_type, IdleType.Invalid);
             }
         }
 

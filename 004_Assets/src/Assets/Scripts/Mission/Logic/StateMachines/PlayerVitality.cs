@@ -40,7 +40,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             Character entity = _stateMachine.Entity;
 
             // process character alive updates
-            entity.DecayKillTokenCount();
+            CombatHelper.DecayKillTokenCount(entity);
 
             // When the player is immortal he can't die because he's Invincible or because changing the skills
             // temporarily reset the player HP. However the Player should still be able to interact with possible
@@ -58,7 +58,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             Character entity = _stateMachine.Entity;
 
             // process character alive updates
-            entity.DecayKillTokenCount();
+            CombatHelper.DecayKillTokenCount(entity);
 
             // update interactive status
             _stateMachine.Entity.AssassinInteraction.Update(SelectionManager.Instance.SelectedEntityId);

@@ -93,7 +93,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 				// 0.
 				System.Diagnostics.Debug.Assert((uint)ETurnUpdateIntervals.IndependentOfBucket == 0);
 				// The entity id spreads updates of different entities over the interval.
-				return (int)Entity.Id;
+				return (int)(uint)Entity.Id;
 			}
 		}
 		public int LastTurnUpdateTurn { get; private set; }
@@ -319,7 +319,11 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 		{
 			m_CurrentStateType = _initStateType;
 		}
-		protected static void AddState<TState>(EStateType _stateType, State<T>.OnEnterHandler _onEnterHandler, State<T>.OnExitHandler _onExitHandler, State<T>.OnUpdateHandler _onUpdateHandler) where TState : State<T>
+		protected static void AddState(EStateType _stateType, State<T>.OnEnterHandler _onEnterHandler = null, State<T>.OnExitHandler _onExitHandler = null, State<T>.OnUpdateHandler _onUpdateHandler = null)
+		{
+			AddState<State<T>>(_stateType, _onEnterHandler, _onExitHandler, _onUpdateHandler);
+		}
+		protected static void AddState<TState>(EStateType _stateType, State<T>.OnEnterHandler _onEnterHandler = null, State<T>.OnExitHandler _onExitHandler = null, State<T>.OnUpdateHandler _onUpdateHandler = null) where TState : State<T>
 		{
 			// TState needs a public constructor taking the state type and the three handlers.
 			// Activator throws otherwise.
@@ -330,7 +334,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 		}
 		protected static void OverrideStateHandlers(EStateType _stateType, State<T>.OnEnterHandler _onEnterHandler, State<T>.OnExitHandler _onExitHandler, State<T>.OnUpdateHandler _onUpdateHandler)
 		{
-			if ( Helpers.Verify(s_States[(int) _stateType] != null) )
+			if ( Engine.Helpers.Verify(s_States[(int) _stateType] != null) )
 			{
 				s_States[(int) _stateType].OverrideStateHandlers(_onEnterHandler, _onExitHandler, _onUpdateHandler);
 			}
@@ -340,9 +344,9 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 		{
 			// Both states must already be added. A transition that already exists is rejected.
 			if (
-				Helpers.Verify(HasStateStatic(_from)) &&
-				Helpers.Verify(HasStateStatic(_to)) &&
-				Helpers.Verify(!HasTransitionStatic(_from, _to))
+				Engine.Helpers.Verify(HasStateStatic(_from)) &&
+				Engine.Helpers.Verify(HasStateStatic(_to)) &&
+				Engine.Helpers.Verify(!HasTransitionStatic(_from, _to))
 				)
 			{
 				s_Transitions[(int) _from, (int) _to].TransitionType = ETransitionType.Regular;
@@ -352,9 +356,9 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 		protected static void AddUndesiredTransition(EStateType _from, EStateType _to)
 		{
 			if (
-				Helpers.Verify(HasStateStatic(_from)) &&
-				Helpers.Verify(HasStateStatic(_to)) &&
-				Helpers.Verify(!HasTransitionStatic(_from, _to))
+				Engine.Helpers.Verify(HasStateStatic(_from)) &&
+				Engine.Helpers.Verify(HasStateStatic(_to)) &&
+				Engine.Helpers.Verify(!HasTransitionStatic(_from, _to))
 				)
 			{
 				s_Transitions[(int) _from, (int) _to].TransitionType = ETransitionType.Undesired;
@@ -433,7 +437,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 
 		private bool CheckScheduledState(EStateType _stateType)
 		{
-			return Helpers.Verify(
+			return Engine.Helpers.Verify(
 				m_ScheduledStateType == EStateType.Invalid,
 				"Entity {0} ({1}), state machine {2}: Must not change to state {3} because scheduled state is already {4} (was scheduled by state machine {5} in state {6}).",
 				Entity.Id, Entity.Type,

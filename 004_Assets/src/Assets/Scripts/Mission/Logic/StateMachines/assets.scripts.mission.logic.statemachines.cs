@@ -325,10 +325,31 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 		[Description("Dancing")]
 		PatrolSeduce_Dancing,
 
+		// states that rules and the mission result name but no state machine of this game enters
+		CharacterCondition_Swooning,
+		CharacterCondition_Watched,
+		CharacterCondition_Intimate,
+		CharacterCondition_Unconscious,
+		CharacterCondition_Drunk,
+		CharacterCondition_Frightened,
+		CharacterCondition_SplinterBombBleeding,
+		CharacterCondition_Distracted,
+		Movable_TestBeingAnimated,
+		Movable_BeingMoved,
+		Movable_BeingThrown,
+		PlayerMain_LeavingActionZone,
+		PlayerMain_ControlModeCut,
+		PlayerMain_CuttedControlExecuteAction,
+		PlayerMain_CuttedControlSwitchTargets,
+		PlayerMain_CuttedControlTraverseTarget,
+
 		/// <summary>
 		/// All values are implicit and follow declaration order. Inserting a state shifts every
 		/// value after it, which also moves this Count.
 		/// </summary>
-		Count
+		Count,
+
+		None = Invalid,
+		Undefined = Invalid,
 	}
 }

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         private bool m_Aborted;
 
         public EBuffType Type { get { return m_Type; } }
-        public IBuffDefinition Definition { get { return Singleton<BuffData>.Instance.GetDefinition(Type); } }
+        public IBuffDefinition Definition { get { return Singleton<Definitions.BuffData>.Instance.GetDefinition(Type); } }
         public EBuffDurationType DurationType { get { return m_DurationType; } }
         public StatTypes.EStatType StatType { get { return m_StatType; } }
         public int StartTurn { get { return m_StartTurn; } }

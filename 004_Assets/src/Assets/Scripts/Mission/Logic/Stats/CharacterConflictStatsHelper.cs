@@ -81,7 +81,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
             // The surprise armour factor counts only when skills apply, a target exists and at
             // least one piercing strike is queued.
             float pierceingSuprise = 0f;
-            if (_flags.IsSet(EApplyDamageFlags.ApplySkills) && _target != null)
+            if (CombatHelper.IsSet(_flags, EApplyDamageFlags.ApplySkills) && _target != null)
             {
                 if (_stats.Get_int(EStat.Character_Conflict_PiercingStrikeCount) > 0)
                 {

@@ -1,5 +1,6 @@
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Logic.StateMachines;
 using SharedBaseLib;
 using SharedBaseLib.System;
 using System.Diagnostics.CodeAnalysis;

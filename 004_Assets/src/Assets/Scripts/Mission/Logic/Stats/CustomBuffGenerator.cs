@@ -188,7 +188,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         /// <summary>
         /// The value rule stat is also recorded as ValueRuleStat on the base.
         /// </summary>
-        public CustomBuffGenerator_int(BuffFactory _factory, BuffedReadonlyStatValueCollection _ruleStatValueCollection, StatTypes.EStatType _ruleStatBuffDuration, StatTypes.EStatType _ruleStatBuffInterval, StatTypes.EStatType _ruleStatBuffValue, bool _useSuperStats)
+        public CustomBuffGenerator_int(BuffFactory _factory, BuffedReadonlyStatValueCollection _ruleStatValueCollection, StatTypes.EStatType _ruleStatBuffDuration, StatTypes.EStatType _ruleStatBuffInterval, StatTypes.EStatType _ruleStatBuffValue, bool _useSuperStats = true)
             : base(_ruleStatBuffValue)
         {
             m_Generator =
@@ -229,7 +229,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     /// </summary>
     public class CustomBuffGenerator_float : CustomBuffGenerator<float>
     {
-        public CustomBuffGenerator_float(BuffFactory _factory, BuffedReadonlyStatValueCollection _ruleStatValueCollection, StatTypes.EStatType _ruleStatBuffDuration, StatTypes.EStatType _ruleStatBuffInterval, StatTypes.EStatType _ruleStatBuffValue, bool _useSuperStats)
+        public CustomBuffGenerator_float(BuffFactory _factory, BuffedReadonlyStatValueCollection _ruleStatValueCollection, StatTypes.EStatType _ruleStatBuffDuration, StatTypes.EStatType _ruleStatBuffInterval, StatTypes.EStatType _ruleStatBuffValue, bool _useSuperStats = true)
             : base(_ruleStatBuffValue)
         {
             m_Generator =
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     /// </summary>
     public class CustomBuffGenerator_bool : CustomBuffGenerator<bool>
     {
-        public CustomBuffGenerator_bool(BuffFactory _factory, BuffedReadonlyStatValueCollection _ruleStatValueCollection, StatTypes.EStatType _ruleStatBuffDuration, StatTypes.EStatType _ruleStatBuffInterval, StatTypes.EStatType _ruleStatBuffValue, bool _useSuperStats)
+        public CustomBuffGenerator_bool(BuffFactory _factory, BuffedReadonlyStatValueCollection _ruleStatValueCollection, StatTypes.EStatType _ruleStatBuffDuration, StatTypes.EStatType _ruleStatBuffInterval, StatTypes.EStatType _ruleStatBuffValue, bool _useSuperStats = true)
             : base(_ruleStatBuffValue)
         {
             m_Generator =

@@ -12,5 +12,10 @@ namespace Assets.Scripts.Mission.Logic.Stats
         /// LevelIncrement defines the increment per scaling level.
         /// </summary>
         float LevelIncrement { get; set; }
+
+        /// <summary>
+        /// The effective number, the increment of the current level folded in.
+        /// </summary>
+        float Value_number { get; }
     }
 }

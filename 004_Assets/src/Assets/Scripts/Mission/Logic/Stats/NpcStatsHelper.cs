@@ -4,6 +4,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using Assets.Scripts.Mission.Logic.Entities;
     using System.Diagnostics.CodeAnalysis;
     using UnityEngine;
+    using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
     public class NpcStatsHelper : GenericStatsHelper.StatsHelper<NpcStatsHelper>
     {

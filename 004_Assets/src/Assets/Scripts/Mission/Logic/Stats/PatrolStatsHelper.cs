@@ -5,6 +5,8 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using Assets.Scripts.Mission.Logic.Entities;
     using System.Diagnostics.CodeAnalysis;
     using UnityEngine;
+    using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
+    using EPatrolType = AcierProtocol.EPatrolType;
 
     public class PatrolStatsHelper : GenericStatsHelper.StatsHelper<PatrolStatsHelper>
     {

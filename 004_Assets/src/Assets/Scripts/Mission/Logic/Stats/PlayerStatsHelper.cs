@@ -99,7 +99,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
                     // Only a PlayerCharacter entity sends the notice.
                     if (updateNotificationForPlayerOnly && _instanceCarrier.GameEntity is PlayerCharacter)
                     {
-                        LogicMain.LogicInterface.OnSendInfo(isInRestrictedArea ? AcierProtocol.EInfoEventType.EnterRestrictedArea : AcierProtocol.EInfoEventType.LeaveRestrictedArea);
+                        LogicMain.LogicInterface.OnSendInfo(isInRestrictedArea ? AcierProtocol.EInfoEventType.RestrictedAreaEnter : AcierProtocol.EInfoEventType.RestrictedAreaLeave);
                     }
                 }
             }

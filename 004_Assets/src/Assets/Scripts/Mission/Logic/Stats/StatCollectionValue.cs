@@ -3,6 +3,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     using System.Text;
     using SharedBaseLib.Core;
     using SharedBaseLib.System.Extensions;
+    using System.Linq;
     using Assets.Scripts.Mission.Utilities;
 
     /// <summary>

@@ -594,7 +594,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
 			EnumStatValueWrapper<AcierProtocol.EMapIconType>.Initialize(typeof(AcierProtocol.EMapIconType));
 			EnumStatValueWrapper<AcierProtocol.EFadeMode>.Initialize(typeof(AcierProtocol.EFadeMode));
 			EnumStatValueWrapper<EProjectileFlightType>.Initialize(typeof(EProjectileFlightType));
-			EnumStatValueWrapper<AcierProtocol.EClassTypeId>.Initialize(typeof(AcierProtocol.EClassTypeId));
+			EnumStatValueWrapper<AcierProtocol.Assassin.EClassTypeId>.Initialize(typeof(AcierProtocol.Assassin.EClassTypeId));
 
 			int count = (int)EStatType.Count;
 			s_Categories = new EStatCategory[count];
@@ -725,7 +725,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
 				case EStatType.Projectile_FlightType:
 					return new StatValueWithOwner<EnumStatValueWrapper<EProjectileFlightType>>(_type, null);
 				case EStatType.Rule_AssassinClassType:
-					return new StatValueWithOwner<EnumStatValueWrapper<AcierProtocol.EClassTypeId>>(_type, null);
+					return new StatValueWithOwner<EnumStatValueWrapper<AcierProtocol.Assassin.EClassTypeId>>(_type, null);
 				case EStatType.Character_Conflict_Health:
 					// Health never rises above the current maximum.
 					return new StatValueClampedByStats<StatValueWrapper_Float>(_type, null, EStatType.Invalid, EStatType.Character_Conflict_ActualMaxHealth);

@@ -260,7 +260,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
         {
             IReadonlyStatValueBase readonlyStatValueBase;
             Profiling.Start("StatValueCollection::Assign", float.MaxValue, new object[0]);
-            if (Helpers.Verify(this.AccessMode == EAccessMode.Initialization))
+            if (Engine.Helpers.Verify(this.AccessMode == EAccessMode.Initialization))
             {
                 readonlyStatValueBase = null;
                 for (int i = 0; i < this.m_StatValues.Length; i++)
@@ -380,7 +380,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
             IManagedStatValueBase statAt = this.GetStatAt(_statType);
             // Returns null, after Verify reports, when the current mode forbids writing this stat.
             // A missing stat also yields null.
-            if (!Helpers.Verify(this.IsWritingAllowed(_statType)))
+            if (!Engine.Helpers.Verify(this.IsWritingAllowed(_statType)))
             {
                 return null;
             }
@@ -395,7 +395,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
         public IStatCollectionValue GetStatCollectionValue(StatTypes.EStatType _statType)
         {
             IManagedStatValueBase statAt = this.GetStatAt(_statType);
-            if (!Helpers.Verify(this.IsWritingAllowed(_statType)))
+            if (!Engine.Helpers.Verify(this.IsWritingAllowed(_statType)))
             {
                 return null;
             }
@@ -431,7 +431,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                     }
                     // The owner must be an EntityStats. The message is sent even when nobody
                     // listens.
-                    Messenger.Instance.Broadcast(new StatValueChangedEvent(Helpers.Cast<EntityStats>(this.m_Owner).Entity, _statValue, _previousValueWrapper), SendMode.NoListenerRequired);
+                    Messenger.Instance.Broadcast(new StatValueChangedEvent(Engine.Helpers.Cast<EntityStats>(this.m_Owner).Entity, _statValue, _previousValueWrapper), SendMode.NoListenerRequired);
                 }
             }
         }
@@ -439,7 +439,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
         public void Reset()
         {
             // Only in Initialization mode. Empty slots are skipped.
-            if (Helpers.Verify(this.AccessMode == EAccessMode.Initialization))
+            if (Engine.Helpers.Verify(this.AccessMode == EAccessMode.Initialization))
             {
                 for (int i = 0; i < this.m_StatValues.Length; i++)
                 {
@@ -455,7 +455,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
         {
             // These passes do not change the mode themselves. The caller must set WriteComputed,
             // WriteComputedExplicit or Initialization first, or Verify fails and nothing runs.
-            if (Helpers.Verify((this.AccessMode == EAccessMode.WriteComputed) || (this.AccessMode == EAccessMode.Initialization)))
+            if (Engine.Helpers.Verify((this.AccessMode == EAccessMode.WriteComputed) || (this.AccessMode == EAccessMode.Initialization)))
             {
                 for (int i = 0; i < this.m_StatsHelpers.Length; i++)
                 {
@@ -466,7 +466,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
 
         public void UpdateComputedTurn(IStatValueCollection _stats, IInstanceCarrier _instanceCarrier, int _deltaTurns)
         {
-            if (Helpers.Verify((this.AccessMode == EAccessMode.WriteComputed) || (this.AccessMode == EAccessMode.Initialization)))
+            if (Engine.Helpers.Verify((this.AccessMode == EAccessMode.WriteComputed) || (this.AccessMode == EAccessMode.Initialization)))
             {
                 for (int i = 0; i < this.m_StatsHelpers.Length; i++)
                 {
@@ -477,7 +477,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
 
         public void UpdateComputedExplicit(IStatValueCollection _stats, IInstanceCarrier _instanceCarrier)
         {
-            if (Helpers.Verify((this.AccessMode == EAccessMode.WriteComputedExplicit) || (this.AccessMode == EAccessMode.Initialization)))
+            if (Engine.Helpers.Verify((this.AccessMode == EAccessMode.WriteComputedExplicit) || (this.AccessMode == EAccessMode.Initialization)))
             {
                 for (int i = 0; i < this.m_StatsHelpers.Length; i++)
                 {
@@ -486,9 +486,9 @@ namespace Assets.Scripts.Mission.Logic.Stats {
             }
         }
 
-        public void InitializeMutable(IStatValueCollection _stats, IInstanceCarrier _instanceCarrier)
+        public void InitializeMutable(IStatValueCollection _stats, IInstanceCarrier _instanceCarrier = null)
         {
-            if (Helpers.Verify(this.AccessMode == EAccessMode.WriteMutable))
+            if (Engine.Helpers.Verify(this.AccessMode == EAccessMode.WriteMutable))
             {
                 // Callable only from WriteMutable. The mode is raised to Initialization so that
                 // helpers may also set immutable and computed stats, then returned to

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
             // A null is replaced by InvalidId, so the getter never returns null.
             set
             {
-                if (!Helpers.Verify(value != null))
+                if (!Engine.Helpers.Verify(value != null))
                 {
                     value = EntityId.InvalidId;
                 }

@@ -83,7 +83,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
 		Type EnumType { get; }
 	}
 
-	public interface IManagedStatValueBase : IReadonlyStatValueBase, IStatValueBase
+	public interface IManagedStatValueBase : IReadonlyStatValueBase, IStatValueBase, SharedBaseLib.Serialization.IDataSerializable
 	{
 		void Reset();
 	}

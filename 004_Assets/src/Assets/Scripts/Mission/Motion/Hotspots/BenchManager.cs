@@ -75,7 +75,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 
                 EntityWrapperComponent entityWrapper = _go.AddComponentIfNotExist<EntityWrapperComponent>();
 
-                Bench entity = Helpers.CreateRegisterAttachEntity<Bench>(Singleton<InteractableObjectData>.Instance.GetDefinitionByName("Bench"), entityWrapper);
+                Bench entity = global::Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<Bench>(Singleton<Definitions.InteractableObjectData>.Instance.GetDefinitionByName("Bench"), entityWrapper);
                 entity.Position = inMissionPosition;
                 entity.Rotation = inMissionRotation;
 
@@ -167,7 +167,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
             // If no crowd type matched, the seat stays empty.
             if (m_npcTypes.Count > 0)
             {
-                var newEntity = Helpers.CreateEntity<CrowdCharacter>(GetRandomCrowdCharacterType());
+                var newEntity = global::Assets.Scripts.Mission.Logic.Helpers.CreateEntity<CrowdCharacter>(GetRandomCrowdCharacterType());
                 LogicMain.EntityManager.RegisterEntity(newEntity);
 
                 var crowdEntity = (CrowdCharacter) newEntity;

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
             Vector3 position = _go.transform.position;
             Quaternion rotation = _go.transform.rotation;
             EntityWrapperComponent entityWrapperComponent = _go.AddComponentIfNotExist<EntityWrapperComponent>();
-            Codex codex = Helpers.CreateRegisterAttachEntity<Codex>(InteractableObjectData.Instance.GetDefinitionByName("Codex"), entityWrapperComponent, null);
+            Codex codex = global::Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<Codex>(InteractableObjectData.Instance.GetDefinitionByName("Codex"), entityWrapperComponent, null);
             codex.Position = position;
             codex.Rotation = rotation;
             codex.OnActivate();

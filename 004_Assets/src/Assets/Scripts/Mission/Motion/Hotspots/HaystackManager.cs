@@ -50,7 +50,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
             Vector3 position = _go.transform.position;
             Quaternion rotation = _go.transform.rotation;
             EntityWrapperComponent entityWrapperComponent = _go.AddComponentIfNotExist<EntityWrapperComponent>();
-            Haystack haystack = Helpers.CreateRegisterAttachEntity<Haystack>(InteractableObjectData.Instance.GetDefinitionByName("Haystack"), entityWrapperComponent, null);
+            Haystack haystack = global::Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<Haystack>(InteractableObjectData.Instance.GetDefinitionByName("Haystack"), entityWrapperComponent, null);
             haystack.Position = position;
             haystack.Rotation = rotation;
             haystack.OnActivate();

@@ -6,6 +6,7 @@ using Database;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Mission.Motion.Hotspots
 {

@@ -125,8 +125,8 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 			OffMeshLinkMeta component = _link.GetComponent<OffMeshLinkMeta>();
 			switch (component.Type)
 			{
-			case OffMeshLinkMeta.eLinkType.JumpDown:
-			case OffMeshLinkMeta.eLinkType.DropAsset:
+			case eLinkType.JumpDown:
+			case eLinkType.DropAsset:
 			{
 				// This is the drop from start to end. For example, start y 10 and end y 6 gives 4,
 				// which is active only if the limit is at least 4. Upward links give a negative

@@ -44,7 +44,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 				Vector3 position = _go.transform.position;
 				Quaternion rotation = _go.transform.rotation;
 				EntityWrapperComponent entityWrapperComponent = _go.AddComponentIfNotExist<EntityWrapperComponent>();
-				RooftopGarden rooftopGarden = Helpers.CreateRegisterAttachEntity<RooftopGarden>(Singleton<InteractableObjectData>.Instance.GetDefinitionByName("RooftopGarden"), entityWrapperComponent);
+				RooftopGarden rooftopGarden = global::Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<RooftopGarden>(Singleton<InteractableObjectData>.Instance.GetDefinitionByName("RooftopGarden"), entityWrapperComponent);
 				rooftopGarden.Position = position;
 				rooftopGarden.Rotation = rotation;
 				rooftopGarden.OnActivate();

@@ -24,7 +24,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 			Vector3 position = _go.transform.position;
 			Quaternion rotation = _go.transform.rotation;
 			EntityWrapperComponent entityWrapperComponent = _go.AddComponentIfNotExist<EntityWrapperComponent>();
-			StalkingZone stalkingZone = Helpers.CreateEntity<StalkingZone>(EType.StalkingZone);
+			StalkingZone stalkingZone = global::Assets.Scripts.Mission.Logic.Helpers.CreateEntity<StalkingZone>(EType.StalkingZone);
 			LogicMain.EntityManager.RegisterEntity(stalkingZone);
 			stalkingZone.Position = position;
 			stalkingZone.Rotation = rotation;

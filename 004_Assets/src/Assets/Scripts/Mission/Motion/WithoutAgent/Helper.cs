@@ -4,6 +4,7 @@ using UnityEngine;
 using SolraDor;
 using Assets.Scripts.Mission.AI.Formations;
 using Assets.Scripts.Mission.Logic.Components;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Motion.WithoutAgent
 {       

@@ -6,6 +6,7 @@ using SolraDor.Utils;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.AI.Formations;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 
 namespace Assets.Scripts.Mission.Motion.WithoutAgent

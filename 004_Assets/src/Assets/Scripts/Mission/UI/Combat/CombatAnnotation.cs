@@ -12,9 +12,13 @@ using SolraDor.Utils;
 using UnityEngine;
 using Assets.Scripts.Network.Missions.Helpers;
 using Object = UnityEngine.Object;
+using Resources = UnityEngine.Resources;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 namespace Assets.Scripts.Mission.UI.Combat
 {
+	using Camera = UnityEngine.Camera;
+
 	/// <summary>
 	/// A pooled floating label that follows a game entity. It scales, drifts and fades over its
 	/// lifetime, then returns itself to the pool.
@@ -206,7 +210,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 
 		private static string GetLocalizedSkillName(CombatUiEvent _event)
 		{
-			return LocalizationManager.Instance.Get(Mission.Logic.Helpers.GetDefinition(_event.SkillType).NameLocaKey.Key);
+			return LocalizationManager.Instance.Get(global::Assets.Scripts.Mission.Logic.Helpers.GetDefinition(_event.SkillType).NameLocaKey.Key);
 		}
 
 		private static int GetNextBackgroundHitIndex()

@@ -19,7 +19,9 @@ using UnityEngine;
 
 namespace Assets.Scripts.Mission.UI.Combat
 {
-    public class CombatUI : IUISubSystemLayout
+    using Camera = UnityEngine.Camera;
+
+    public class CombatUI : IUiSubSystem
     {
         /// <summary>
         /// Overlap between stacked annotations is scaled by this, leaving a 20% gap between them.
@@ -358,7 +360,7 @@ namespace Assets.Scripts.Mission.UI.Combat
                 case CombatUiEvent.EType.Hit:
                     {
                         CombatAnnotation.Type type = CombatAnnotation.Type.Damage;
-                        if ((_event.Flags & CombatHitDescription.EHitFlags.EHF_CriticalHit) > 0)
+                        if ((_event.Flags & Logic.Components.LogicInterface.ECombatEventModifierFlags.Critical) > 0)
                         {
                             type = CombatAnnotation.Type.CriticalDamage;
                         }
@@ -399,7 +401,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 
                         // set state
                         m_ParticipantHandlers[m_ParticipantsInFight - 1].CombatParticipant =
-                            Helpers.Cast<IParticipantCarrier>(_event.Target).CombatParticipantProxy;
+                            global::Assets.Scripts.Engine.Helpers.Cast<IParticipantCarrier>(_event.Target).CombatParticipantProxy;
 
                         break;
                     }
@@ -457,7 +459,7 @@ namespace Assets.Scripts.Mission.UI.Combat
             if (cameraRoot == null)
                 return;
 
-            GameObject parent = cameraRoot.FindDirectChildByName(Constants.IconPoolTag);
+            GameObject parent = cameraRoot.FindDirectChildByName(global::Assets.Scripts.UI.Ingame.Constants.IconPoolTag);
 
             if (m_ComboCounter.Count > _amount)
             {

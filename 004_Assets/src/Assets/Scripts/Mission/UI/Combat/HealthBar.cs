@@ -7,6 +7,7 @@ using SolraDor;
 using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
+using CombatController = Assets.Scripts.Mission.Logic.CombatController;
 
 namespace Assets.Scripts.Mission.UI.Combat
 {
@@ -61,7 +62,7 @@ namespace Assets.Scripts.Mission.UI.Combat
         {
             Prefab = UnityEngine.Resources.Load("UI/Combat/HealthBar");
             GameObject uiCanvas = UnityEngine.GameObject.FindGameObjectWithTag("UiIconCamera");
-            Pool = uiCanvas.FindDirectChildByName(Constants.IconPoolTag);
+            Pool = uiCanvas.FindDirectChildByName(global::Assets.Scripts.UI.Ingame.Constants.IconPoolTag);
             int instanceCount = CombatController.Instance.MaxParticipantCount - 1; //-1 for "self" and since max.participants includes self this will result in one extra bar which is never used
             Instances = new BBList<HealthBar>(instanceCount);
             for (int i = 0; i < instanceCount; ++i)

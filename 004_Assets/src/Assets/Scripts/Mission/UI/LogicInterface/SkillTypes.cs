@@ -94,7 +94,7 @@ namespace Assets.Scripts.Mission.UI.LogicInterface
             }
             else if (_try == 2)
             {
-                _result = SkillData.FormatSkillName(_name);
+                _result = Definitions.SkillData.FormatSkillName(_name, 0);
                 return true;
             }
 

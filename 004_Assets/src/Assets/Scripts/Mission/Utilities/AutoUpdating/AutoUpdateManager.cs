@@ -27,7 +27,7 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
         {
             // Refused during UpdateFrame, since the loop expects the list to change only through
             // its own removals.
-            if (Helpers.Verify(!m_IsUpdating))
+            if (global::Assets.Scripts.Engine.Helpers.Verify(!m_IsUpdating))
             {
                 s_Updateables.Add(_updateable);
             }
@@ -35,7 +35,7 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
 
         public static void UnregisterUpdateable(IAutoUpdateable _updateable)
         {
-            if (Helpers.Verify(!m_IsUpdating))
+            if (global::Assets.Scripts.Engine.Helpers.Verify(!m_IsUpdating))
             {
                 s_Updateables.Remove(_updateable);
             }

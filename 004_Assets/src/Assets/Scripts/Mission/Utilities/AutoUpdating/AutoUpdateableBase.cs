@@ -26,7 +26,7 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
         public virtual void Start()
         {
             // Starting twice or stopping while not running is rejected by Verify.
-            if (Helpers.Verify(!IsRunning))
+            if (global::Assets.Scripts.Engine.Helpers.Verify(!IsRunning))
             {
                 m_IsRunning = true;
                 AutoUpdateManager.RegisterUpdateable(this);
@@ -35,7 +35,7 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
         
         public virtual void Stop()
         {
-            if (Helpers.Verify(IsRunning))
+            if (global::Assets.Scripts.Engine.Helpers.Verify(IsRunning))
             {
                 AutoUpdateManager.UnregisterUpdateable(this);
                 m_IsRunning = false;

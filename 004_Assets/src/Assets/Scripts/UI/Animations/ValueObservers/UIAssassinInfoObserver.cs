@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.Animations;
 using Assets.Scripts.UI.ScreenManager;
 

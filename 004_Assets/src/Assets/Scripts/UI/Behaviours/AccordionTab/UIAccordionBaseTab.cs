@@ -29,6 +29,14 @@ namespace Assets.Scripts.UI.Behaviours.AccordionTab
 			}
 		}
 
+		/// <summary>
+		/// The localized name the tab shows; empty before SetDisplayData.
+		/// </summary>
+		public string TabName
+		{
+			get { return ModelData != null ? LocalizationManager.Instance.Get(ModelData.NameId) : string.Empty; }
+		}
+
 		public virtual void Init(bool _isActivated)
 		{
 			IsActivated = _isActivated;

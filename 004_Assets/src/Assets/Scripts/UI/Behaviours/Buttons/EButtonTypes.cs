@@ -9,6 +9,9 @@ namespace Assets.Scripts.UI.Behaviours.Buttons
         Action,
         Image,
         List,
-        Event
+        Event,
+        Standard = Normal,
+        Suggested = Action,
+        AccentFilling = Action
     }
 }

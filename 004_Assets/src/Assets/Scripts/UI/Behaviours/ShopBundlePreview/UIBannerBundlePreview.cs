@@ -303,7 +303,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 				m_availableEndTimeValue = m_endTime;
 		    }
 
-		    DateTime targetDateTime = m_availableEndTimeValue.ToUtcTime();
+		    DateTime targetDateTime = ServerTimeManager.ToUtcTime(m_availableEndTimeValue);
 		    DateTime utcNow = StateManager.Instance.ServerTimeManager.UtcNow;
 
 		    double totalCdSeconds = (targetDateTime - utcNow).TotalSeconds;
@@ -316,7 +316,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 		    // Both 0 and the -1 end time clear the countdown.
 		    if (m_availableEndTimeValue > 0)
 		    {
-			    m_availableEndTimeInDateTime = m_availableEndTimeValue.ToUtcTime();
+			    m_availableEndTimeInDateTime = ServerTimeManager.ToUtcTime(m_availableEndTimeValue);
 		    }
 		    else
 		    {
@@ -475,7 +475,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
         {
             // Set the banner background texture.
             ShopBundle shopBundle = m_shopBundle;
-			Color itemColor = m_bannerTemplate.GlowLayerColorGameId.GetWidgetColor();
+			Color itemColor = UIItemUtil.GetWidgetColor(m_bannerTemplate.GlowLayerColorGameId);
 
 			// Without a valid background id, the texture and colour keep their previous values,
 			// and the tint copies that colour.

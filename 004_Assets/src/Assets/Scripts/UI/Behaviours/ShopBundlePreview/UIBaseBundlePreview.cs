@@ -425,8 +425,8 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
             // Store changes refresh the preview only while it is enabled. OnDisable removes the
             // same handlers.
             EventManager eventManager = StateManager.Instance.EventManager;
-            eventManager.GetEventManger(EEventType.StorePromotion).OnChanged += OnEventUpdatePopup;
-            eventManager.GetEventManger(EEventType.StoreItem).OnChanged += OnEventUpdatePopup;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage).OnChanged += OnEventUpdatePopup;
+            eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage).OnChanged += OnEventUpdatePopup;
 
             if (Singleton<UiMain>.IsAvailable && (UIScreenManager.Instance.SceneData.ShopDetails != null))
             {
@@ -451,8 +451,8 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
             // The event manager may be null during teardown, so removal is guarded.
             if (eventManager != null)
             {
-                eventManager.GetEventManger(EEventType.StorePromotion).OnChanged -= OnEventUpdatePopup;
-                eventManager.GetEventManger(EEventType.StoreItem).OnChanged -= OnEventUpdatePopup;
+                eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage).OnChanged -= OnEventUpdatePopup;
+                eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage).OnChanged -= OnEventUpdatePopup;
             }
 
             if (Singleton<UiMain>.IsAvailable && UIScreenManager.Instance.SceneData != null && UIScreenManager.Instance.SceneData.ShopDetails != null)

@@ -24,6 +24,7 @@ using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils.Extensions.Shop;
+using Development = Assets.Scripts.UI.Utils.Development;
 
 namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 {
@@ -133,7 +134,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 
         private bool IsForgeTutorialActive
         {
-            get { return SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.CRAFTED_WEAPON); }
+            get { return SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25Forge); }
         }
 
         #endregion
@@ -154,7 +155,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
             m_shopBundles = null;
         }
 
-        public void OpenPreviewForShopItemSelection(ShopBundle[] _bundles, string _title, string _description, bool _showBuyAnimation, bool _showBuyInventorySpace, bool _checkMailIsFull)
+        public void OpenPreviewForShopItemSelection(ShopBundle[] _bundles, string _title, string _description, bool _showBuyAnimation, bool _showBuyInventorySpace = false, bool _checkMailIsFull = true)
         {
             ResetValue();
             m_checkMailIsFull = _checkMailIsFull;
@@ -311,8 +312,8 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
             EventManager eventManager = Singleton<StateManager>.Instance.EventManager;
             // While the popup is open, changes to artifact or hotspot events rebuild the whole
             // preview.
-            eventManager.GetEventManger(EEventType.Artifact).OnChanged += OnEventUpdatePopup;
-            eventManager.GetEventManger(EEventType.HotSpot).OnChanged += OnEventUpdatePopup;
+            eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage).OnChanged += OnEventUpdatePopup;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage).OnChanged += OnEventUpdatePopup;
 
             if (SolraDor.Utils.Singleton<UiMain>.IsAvailable && Singleton<UIScreenManager>.Instance.SceneData.ShopDetails != null)
             {
@@ -346,8 +347,8 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
             EventManager eventManager = Singleton<StateManager>.Instance.EventManager;
             if (eventManager != null)
             {
-                eventManager.GetEventManger(EEventType.Artifact).OnChanged -= OnEventUpdatePopup;
-                eventManager.GetEventManger(EEventType.HotSpot).OnChanged -= OnEventUpdatePopup;
+                eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage).OnChanged -= OnEventUpdatePopup;
+                eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage).OnChanged -= OnEventUpdatePopup;
             }
 
             if (SolraDor.Utils.Singleton<UiMain>.IsAvailable && Singleton<UIScreenManager>.Instance.SceneData != null && Singleton<UIScreenManager>.Instance.SceneData.ShopDetails != null)
@@ -751,7 +752,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
                 }
                 else
                 {
-                    Resource finalCost = IsForgeTutorialActive ? new Resource { amount = 0, type = EResourceType.TOKEN } : m_currentSelectedShopBundle.GetFinalDiscountedResourceCost();
+                    Resource finalCost = IsForgeTutorialActive ? new Resource { amount = 0, type = EResourceType.SoftCurrency } : m_currentSelectedShopBundle.GetFinalDiscountedResourceCost();
                     UIUtil.SetupCurrencyWidgets(finalCost, m_newPrice, m_newPriceCurrencyIcon);
                     if (!isMultiBundelPreview)
                     {

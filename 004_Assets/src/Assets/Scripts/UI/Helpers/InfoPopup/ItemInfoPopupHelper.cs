@@ -85,7 +85,7 @@ namespace Assets.Scripts.UI.Helpers.InfoPopup
         {
             StringId nameId = UIDataMapper.Instance.ItemCategoryDescriptions[(int) _category].CategoryNameId;
             // Retrieve quality description
-            ItemQualityDescription qualityDescription = UIDataMapper.Instance.ItemQualityDescriptions[(int)Quality.EQuality.EQ_Common];
+            ItemQualityDescription qualityDescription = UIDataMapper.Instance.ItemQualityDescriptions[(int)Quality.EQuality.Common];
             ColorDef color = UIItemUtil.GetColorDefForColorGuid(qualityDescription.ColorGUID);
             ColorDef colorText = UIItemUtil.GetColorDefForColorGuid(qualityDescription.ColorTextGUID);
             _infoPopup.IndicatorTarget = _indicatorTarget;
@@ -137,7 +137,7 @@ namespace Assets.Scripts.UI.Helpers.InfoPopup
                 Data = new ItemInfoPopupContent.ItemInfoPopUpData
                 {
                     Assassin = _assassin,
-                    IsOutFit = _item.IsItem() && _item.itemData.category == Item.EItemCategory.EIC_Outfit,
+                    IsOutFit = _item.IsItem() && _item.itemData.category == Item.EItemCategory.Outfit,
                     IsMysteryBox = _item.mysteryBoxData != null,
                     Element = _item,
                     ItemColorOverride = _itemColorOverrride,
@@ -197,7 +197,7 @@ namespace Assets.Scripts.UI.Helpers.InfoPopup
         /// Unknown-reward popup. As with the resource overload, no item reaches the buttons, so
         /// mode buttons here have no effect.
         /// </summary>
-        public static void ShowInfoPopup(UIInfoPopup _infoPopup, EMode _modes, ItemDef _itemDef, LootFilter _lootFilter, Item.EItemCategory _category = Item.EItemCategory.EIC_Weapon, Transform _indicatorTarget = null, ItemQualityDescription _qualityDescription = null, bool _showCloseButton = true, int _itemPowerOverride = 0, string _itemColorOverrride = "")
+        public static void ShowInfoPopup(UIInfoPopup _infoPopup, EMode _modes, ItemDef _itemDef, LootFilter _lootFilter, Item.EItemCategory _category = Item.EItemCategory.None, Transform _indicatorTarget = null, ItemQualityDescription _qualityDescription = null, bool _showCloseButton = true, int _itemPowerOverride = 0, string _itemColorOverrride = "")
         {
             Color resultingItemColor = UIItemUtil.s_defaultShopItemColor;
             Color resultingTextColor = Color.white;
@@ -249,7 +249,7 @@ namespace Assets.Scripts.UI.Helpers.InfoPopup
                 nameMapper.Add("quality", LocalizationManager.Instance.Get(UIDataMapper.Instance.ItemQualityDescriptions[(int) _Quality].NameId));
 
                 // Weapons use a fixed type string rather than their category name.
-                if (_category == Item.EItemCategory.EIC_Weapon)
+                if (_category == Item.EItemCategory.None)
                 {
                     nameMapper.Add("type", LocalizationManager.Instance.Get(new StringId(7718)));
                 }
@@ -362,7 +362,7 @@ namespace Assets.Scripts.UI.Helpers.InfoPopup
                     ButtonType = PopUpButtonConfiguration.EButtonType.eNormal,
                     Label = LocalizationManager.Instance.Get(k_reRollId),
                     IsEnabled = true,
-                    Resource = _hideCurrencyIcons ? null : new Resource {amount = 0, type = EResourceType.ERT_FreeCoin},
+                    Resource = _hideCurrencyIcons ? null : new Resource {amount = 0, type = EResourceType.SoftCurrency},
                     OnButtonPressed = delegate(object _data) { OnModeButtonClicked(_infoPopup, EMode.ReRoll, _item); },
                     SoundIntent = EButtonIntent.Default
                 });

@@ -164,7 +164,7 @@ namespace Assets.Scripts.UI.Helpers.Shop
             }
 
             // A Resources holding only m_productCost.
-            var cost = new Resources();
+            var cost = new AcierProtocol.Resources();
             cost.resources = cost.resources.Add(m_productCost);
             
             UINetworkAdaptor.BlockedNetworkRequest(_result =>

@@ -57,7 +57,7 @@ namespace Assets.Scripts.UI.InfoPopup.Content
 
             public InventoryElement Element;
 
-            public Database.ColorDef ItemColordef;
+            public global::Database.ColorDef ItemColordef;
         }
     }
 }

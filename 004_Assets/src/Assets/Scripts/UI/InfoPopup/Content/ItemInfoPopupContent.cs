@@ -205,7 +205,7 @@ namespace Assets.Scripts.UI.InfoPopup.Content
 
             public bool IsMysteryBox;
 
-            public Item.EItemCategory Category = Item.EItemCategory.Weapon;
+            public Item.EItemCategory Category = AcierProtocol.Item.EItemCategory.Sword;
 
             public string ItemColorOverride = string.Empty;
 

@@ -71,7 +71,7 @@ namespace Assets.Scripts.UI.InfoPopup.Content
                 idString.Add("quality", LocalizationManager.Instance.Get(Singleton<UIDataMapper>.Instance.ItemQualityDescriptions[(int)_quality].NameId));
 
                 // Weapon uses a fixed type string rather than its category entry.
-                if (_category == Item.EItemCategory.Weapon)
+                if (_category == Item.EItemCategory.None)
                 {
                     idString.Add("type", LocalizationManager.Instance.Get((StringId)7718));
                 }
@@ -86,7 +86,7 @@ namespace Assets.Scripts.UI.InfoPopup.Content
             {
                 var type = _lootFilter.lootTypes.mysteryBoxTypes[0];
                 StringMapper idString = new StringMapper();
-                MysteryBoxExtensions.FillMysteryBoxStringMapper(type, _quality, ref idString);
+                Assets.Scripts.UI.Screens.MysteryBox.MysteryBoxExtensions.FillMysteryBoxStringMapper(type, _quality, ref idString);
 
                 StringId id = null;
                 MysteryBoxDescription desc = null;
@@ -134,7 +134,7 @@ namespace Assets.Scripts.UI.InfoPopup.Content
 
             public ItemDef ItemDefinition;
 
-            public Item.EItemCategory ItemCategory = Item.EItemCategory.Weapon;
+            public Item.EItemCategory ItemCategory = Item.EItemCategory.None;
 
             public ItemQualityDescription ItemQualityDescription;
 

@@ -8,6 +8,7 @@ using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Assets.Scripts.UI.Behaviours.Buttons;
+using AssassinInventoryScreen = Assets.Scripts.UI.Screens.AssassinInventoryScreen;
 
 namespace Assets.Scripts.UI.InfoPopup.Misc
 {
@@ -56,7 +57,7 @@ namespace Assets.Scripts.UI.InfoPopup.Misc
 	        // InitBaseValue shows it.
 	        List<Modification> mods = _item.UniqueModifiers(ref baseValue);
 	        List<Modification> otherMods = _other == null ? null : _other.UniqueModifiers(ref otherBaseValue);
-	        List<ItemExtensions.ModificationComparison> comparisons = mods.CompareWith(otherMods);
+	        List<ItemExtensions.ModificationComparison> comparisons = ItemExtensions.CompareWith(mods, otherMods);
 	        m_specialOutfitDescription.gameObject.SetActive(false);
 
 	        AssassinInventoryScreen.ModifierValueHandler mvh = null;

@@ -25,7 +25,7 @@ namespace Assets.Scripts.UI.InfoPopup.Misc
 		{
 		    m_nameLabel.text = _name;
 
-			string unitString = LocalizationManager.Instance.Get(UIDataMapper.Instance.UnitDescriptions[(int)EUnitType.PERCENTS].NameId, new StringMapper { { "value", _value } });
+			string unitString = LocalizationManager.Instance.Get(UIDataMapper.Instance.UnitDescriptions[(int)Mission.Logic.Stats.StatTypes.EStatUnit.Chance].NameId, new StringMapper { { "value", _value } });
 			Color color = Color.white;
 			
 			m_valueLabel.text = string.Format("{0}{1}", color.ToNGUIColorString(), unitString);

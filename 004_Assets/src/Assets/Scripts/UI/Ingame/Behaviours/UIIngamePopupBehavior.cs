@@ -35,12 +35,12 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
         {
             // Only popups that are active and fully shown are moved out. Popups still moving are
             // left as they are.
-            if (m_leftPopup != null && m_leftPopup.gameObject.activeSelf && m_leftPopup.State == UINotification.EState.eShown)
+            if (m_leftPopup != null && m_leftPopup.gameObject.activeSelf && m_leftPopup.State == UISlantedPopup.EState.OnScreen)
             {
                 m_leftPopup.MoveOut();
             }
 
-            if (m_rightPopup != null && m_rightPopup.gameObject.activeSelf && m_rightPopup.State == UINotification.EState.eShown)
+            if (m_rightPopup != null && m_rightPopup.gameObject.activeSelf && m_rightPopup.State == UISlantedPopup.EState.OnScreen)
             {
                 m_rightPopup.MoveOut();
             }

@@ -21,6 +21,7 @@ using SharedBaseLib.System.Extensions;
 using System;
 using System.Collections.Generic;
 using SolraDor.Utils;
+using AssassinExtensions = Assets.Scripts.UI.Utils.Extensions.AssassinExtensions;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Ingame.Behaviours
@@ -435,8 +436,8 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
 		private void UpdateExtraRewards()
 		{
-			UpdateRewardResourceFromData(ref this.m_numExtraREwards, EResourceType.EResourceType_SoftCurrency, this.m_missionResultData.SoftCurrencyExtra, this.m_extraRewardItems);
-			UpdateRewardResourceFromData(ref this.m_numExtraREwards, EResourceType.EResourceType_HeroicCurrency, this.m_missionResultData.HeroicCurrencyExtra, this.m_extraRewardItems);
+			UpdateRewardResourceFromData(ref this.m_numExtraREwards, EResourceType.SoftCurrency, this.m_missionResultData.SoftCurrencyExtra, this.m_extraRewardItems);
+			UpdateRewardResourceFromData(ref this.m_numExtraREwards, EResourceType.SocialCurrency, this.m_missionResultData.HeroicCurrencyExtra, this.m_extraRewardItems);
 			UpdateRewardItemsFromData(ref this.m_numExtraREwards, this.m_missionResultData.GetExtraItems(), this.m_extraRewardItems);
 			this.m_extraRewardsRow.transform.parent.gameObject.SetActive(this.m_numExtraREwards > 0);
 			UpdateVisibilityAndAnimations(this.m_extraRewardItems, this.m_numExtraREwards);
@@ -448,8 +449,8 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
 		private void UpdateChallengeRewards()
 		{
-			UpdateRewardResourceFromData(ref this.m_numChallengeRewards, EResourceType.EResourceType_SoftCurrency, this.m_missionResultData.SoftCurrencyChallenge, this.m_challengeRewardItems);
-			UpdateRewardResourceFromData(ref this.m_numChallengeRewards, EResourceType.EResourceType_HeroicCurrency, this.m_missionResultData.HeroicCurrencyChallenge, this.m_challengeRewardItems);
+			UpdateRewardResourceFromData(ref this.m_numChallengeRewards, EResourceType.SoftCurrency, this.m_missionResultData.SoftCurrencyChallenge, this.m_challengeRewardItems);
+			UpdateRewardResourceFromData(ref this.m_numChallengeRewards, EResourceType.SocialCurrency, this.m_missionResultData.HeroicCurrencyChallenge, this.m_challengeRewardItems);
 			UpdateRewardItemsFromData(ref this.m_numChallengeRewards, this.m_missionResultData.GetChallengeItems(), this.m_challengeRewardItems);
 			this.m_challengeRewardsRow.transform.parent.gameObject.SetActive(this.m_numChallengeRewards > 0);
 			UpdateVisibilityAndAnimations(this.m_challengeRewardItems, this.m_numChallengeRewards);
@@ -461,8 +462,8 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
 		private void UpdateMainRewards()
 		{
-			UpdateRewardResourceFromData(ref this.m_numMainRewards, EResourceType.EResourceType_SoftCurrency, this.m_missionResultData.SoftCurrencyMain, this.m_mainRewardItems);
-			UpdateRewardResourceFromData(ref this.m_numMainRewards, EResourceType.EResourceType_HeroicCurrency, this.m_missionResultData.HeroicCurrencyMain, this.m_mainRewardItems);
+			UpdateRewardResourceFromData(ref this.m_numMainRewards, EResourceType.SoftCurrency, this.m_missionResultData.SoftCurrencyMain, this.m_mainRewardItems);
+			UpdateRewardResourceFromData(ref this.m_numMainRewards, EResourceType.SocialCurrency, this.m_missionResultData.HeroicCurrencyMain, this.m_mainRewardItems);
 			UpdateRewardItemsFromData(ref this.m_numMainRewards, this.m_missionResultData.Elements, this.m_mainRewardItems);
 			this.m_mainRewardsRow.transform.parent.gameObject.SetActive(this.m_numMainRewards > 0);
 			UpdateVisibilityAndAnimations(this.m_mainRewardItems, this.m_numMainRewards);
@@ -514,7 +515,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			// dropped.
 			if (_amount > 0 && _numRewards < _rewardItems.Length)
 			{
-				_rewardItems[_numRewards].UpdateRewardByResource(_resType, (long)_amount, Quality.EQuality.EQuality_Normal, false);
+				_rewardItems[_numRewards].UpdateRewardByResource(_resType, (long)_amount, Quality.EQuality.Mundane, false);
 				_numRewards++;
 			}
 		}
@@ -547,7 +548,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			// The main goal tick follows MissionManager's state, not the _missionCompleted
 			// argument.
 			bool flag = SolraDor.Utils.Singleton<MissionManager>.Instance.MissionState == global::Mission.EMissionState.Success;
-			UICheckboxBehaviour.ECheckedState s_checkedState = (!flag) ? UICheckboxBehaviour.ECheckedState.Off : UICheckboxBehaviour.ECheckedState.On;
+			UICheckboxBehaviour.ECheckedState s_checkedState = (!flag) ? UICheckboxBehaviour.ECheckedState.Fail : UICheckboxBehaviour.ECheckedState.Success;
 			List<UIMissionGoals.GoalData> list = null;
 			List<UIMissionGoals.GoalData> list2 = null;
 			if (this.m_missionResultData.MissionGoals != null)

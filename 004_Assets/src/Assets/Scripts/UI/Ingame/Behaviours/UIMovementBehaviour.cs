@@ -1,3 +1,4 @@
+using LogicInterface = Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.Utilities;
 using Assets.Scripts.UI.Ingame.Behaviours.Skills;

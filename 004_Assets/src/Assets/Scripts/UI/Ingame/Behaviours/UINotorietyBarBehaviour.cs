@@ -94,10 +94,10 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
             string frameSprite = "minimap_notority_frame_01";
             // low uses frame 02, high uses frame 03, and any other level uses frame 01.
-            if (m_currentAlertLevel == EAlertLevel.low)
+            if (m_currentAlertLevel == EAlertLevel.Anonymous)
                 frameSprite = "minimap_notority_frame_02";
             else
-                if (m_currentAlertLevel == EAlertLevel.high)
+                if (m_currentAlertLevel == EAlertLevel.Exposed)
                 frameSprite = "minimap_notority_frame_03";
 
             NotorietyBar.spriteName = frameSprite;

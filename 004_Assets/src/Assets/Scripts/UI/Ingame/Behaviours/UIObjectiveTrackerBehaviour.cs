@@ -202,7 +202,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
             }
         }
 
-        public void UpdateTracker(bool _missionEndedForceOpen)
+        public void UpdateTracker(bool _missionEndedForceOpen = false)
         {
             // While inactive nothing is processed. Phases enqueued by ChangePhase remain queued
             // until a later call.

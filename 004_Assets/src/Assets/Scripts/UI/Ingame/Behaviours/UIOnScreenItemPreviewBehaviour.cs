@@ -83,11 +83,11 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
                 {
                     new ResourceFromTemplate()
                     {
-                        quality = Quality.EQuality.LEGENDARY,
+                        quality = Quality.EQuality.Perfect,
                         resource = new Resource
                         {
                             amount = 568,
-                            type = EResourceType.MONEY
+                            type = EResourceType.SoftCurrency
                         }
                     }
                 }
@@ -124,7 +124,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
             if (_queueItem.Item != null)
             {
                 Quality.EQuality lQuality = _queueItem.Item.GetItemDisplayQuality();
-                Database.ColorDef lColorDef = UIItemUtil.GetColorDefForQuality(lQuality);
+                global::Database.ColorDef lColorDef = UIItemUtil.GetColorDefForQuality(lQuality);
                 // Blueprint and custom loot replace the quality colour with fixed glow colours. If
                 // an item is both, the blueprint colour wins because it is checked first.
                 if (_queueItem.Item.IsBlueprint())

@@ -194,7 +194,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
             switch (_info.InfoType)
             {
-                case global::AcierProtocol.EInfoEventType.LOOT_LOST:
+                case global::AcierProtocol.EInfoEventType.TextAnnotation:
                     lHeader = lLocalizationMngr.Get((StringId) _info.HeaderTextId, _info.StringMapper);
                     break;
                 default:
@@ -236,7 +236,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
                 case global::AcierProtocol.EInfoEventType.NEW_GAME_PLUS_POINTS:
                     lMessage = lLocalizationMngr.Get((StringId) 4491);
                     break;
-                case global::AcierProtocol.EInfoEventType.LOOT_LOST:
+                case global::AcierProtocol.EInfoEventType.TextAnnotation:
                     if (_info.TextId != -1)
                     {
                         lMessage = lLocalizationMngr.Get((StringId) _info.TextId, _info.StringMapper);

@@ -215,7 +215,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
                     lIsReleased = false;
                     lStatusString = "down";
                     break;
-                case ESkillStatus.Ready:
+                case ESkillStatus.None:
                 default:
                     break;
             }

@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// <summary>
         /// Last tutorial category that is a part of basic tutorial.
         /// </summary>
-        private const ETutorialCategory LastBasicTutorialCategory = ETutorialCategory.START;
+        private const ETutorialCategory LastBasicTutorialCategory = ETutorialCategory.TutCatGuideEraSelect;
 
         private readonly BBDictionary<string, GameObject> m_ActiveHighlightFX = new BBDictionary<string, GameObject>();
         private readonly BBDictionary<string, GameObject> m_TutorialWidgets = new BBDictionary<string, GameObject>();
@@ -57,20 +57,21 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// </summary>
         private readonly TutorialCategory[] m_categories = new TutorialCategory[]
         {
-            new TutorialCategory(ETutorialCategory.Entitlement),      // Entitlement(Hirelings) is 1st category
-			new TutorialCategory(ETutorialCategory.UserCreateAssassin),
-            new TutorialCategory(ETutorialCategory.START),
-            new TutorialCategory(ETutorialCategory.Phone),
-            new TutorialCategory(ETutorialCategory.Type01FragmentEra),
-            new TutorialCategory(ETutorialCategory.SubtitleFury),
-            new TutorialCategory(ETutorialCategory.HangarAndSimu),
-            new TutorialCategory(ETutorialCategory.Subtitle),
-            new TutorialCategory(ETutorialCategory.Permadeath),
-            new TutorialCategory(ETutorialCategory.ForgeAndSkillTree),
-            new TutorialCategory(ETutorialCategory.ObjectivesRushTips),
-			new TutorialCategory(ETutorialCategory.FinalSimu),
-            new TutorialCategory(ETutorialCategory.SubtitleHint),
-            new TutorialCategory(ETutorialCategory.TutorialsCompleted)
+            new TutorialCategory(ETutorialCategory.TutCatIntroMission),      // the intro mission is the 1st category
+			new TutorialCategory(ETutorialCategory.TutCatAssassinCreation),
+            new TutorialCategory(ETutorialCategory.TutCatGuideEraSelect),
+            new TutorialCategory(ETutorialCategory.TutCatGuideShop),
+            new TutorialCategory(ETutorialCategory.TutCatMs25MysteryBox),
+            new TutorialCategory(ETutorialCategory.TutCatMs25Equip),
+            new TutorialCategory(ETutorialCategory.TutCatMs25SkillPoints),
+            new TutorialCategory(ETutorialCategory.TutCatMs25Forge),
+            new TutorialCategory(ETutorialCategory.TutCatMs26Codex),
+            new TutorialCategory(ETutorialCategory.TutCatMs26HeroicMode),
+            new TutorialCategory(ETutorialCategory.TutCatMs26Contracts),
+            new TutorialCategory(ETutorialCategory.TutCatMs26Modules),
+            new TutorialCategory(ETutorialCategory.TutCatMs26QuestIntro),
+            new TutorialCategory(ETutorialCategory.TutCatMs26QuestRewards),
+            new TutorialCategory(ETutorialCategory.TutCatMs26Hirelings)
         };
         /// <summary>
         /// These categories count as active as soon as the category before them is finished, even
@@ -78,12 +79,8 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// </summary>
         private readonly ETutorialCategory[] m_categoryWithDirectPredecessor = new ETutorialCategory[]
         {
-            ETutorialCategory.UserCreateAssassin,
-            ETutorialCategory.START,
-            ETutorialCategory.Phone,
-            ETutorialCategory.SubtitleFury,
-            ETutorialCategory.Subtitle,
-            ETutorialCategory.SubtitleHint,
+            ETutorialCategory.TutCatAssassinCreation,
+            ETutorialCategory.TutCatGuideEraSelect,
         };
 
         public UITutorialManager()
@@ -148,7 +145,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         public bool IsFirstContactGuideActive
         {
             // True while any category up to and including START is active.
-            get { return IsACategoryActive(ETutorialCategory.START); }
+            get { return IsACategoryActive(ETutorialCategory.TutCatGuideEraSelect); }
         }
 
         /// <summary>
@@ -158,7 +155,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// </summary>
         public bool IsEraSelectOrBeforeActive
         {
-            get { return IsACategoryActive(ETutorialCategory.START); }
+            get { return IsACategoryActive(ETutorialCategory.TutCatGuideEraSelect); }
         }
 
         /// <summary>
@@ -171,7 +168,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         {
             // HangarAndSimu must stay in m_categories, because the result of GetCategory is used
             // without a null check here.
-            get { return GetCategory(ETutorialCategory.HangarAndSimu).GetIsStepActive(); }
+            get { return GetCategory(ETutorialCategory.TutCatGuideShop).GetIsStepActive(); }
         }
 
         /// <summary>
@@ -183,7 +180,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         {
             get
             {
-                TutorialCategory category = GetCategory(ETutorialCategory.UserCreateAssassin);
+                TutorialCategory category = GetCategory(ETutorialCategory.TutCatAssassinCreation);
                 return category != null && category.Finished;
             }
         }
@@ -193,7 +190,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// </summary>
         public bool IsForgeActive
         {
-            get { return IsACategoryActive(ETutorialCategory.ForgeAndSkillTree); }
+            get { return IsACategoryActive(ETutorialCategory.TutCatMs25Forge); }
         }
 
         public void PurgeTutorial()
@@ -347,7 +344,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
             return stepReached;
         }
 
-        public void FinishCategory(ETutorialCategory _category, AsyncCallback _callback)
+        public void FinishCategory(ETutorialCategory _category, AsyncCallback _callback = null)
         {
             TutorialCategory _owningCategory = GetCategory(_category);
             if (_owningCategory != null)
@@ -545,7 +542,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
                             // is ignored until RemoveHighlight.
                             if (!m_ActiveHighlightFX.ContainsKey(evt.Path))
                             {
-                                var _prect = Resources.Load("UI/Misc/ButtonHighlight");
+                                var _prect = UnityEngine.Resources.Load("UI/Misc/ButtonHighlight");
                                 var effectPrefab = UnityEngine.Object.Instantiate(_prect) as GameObject;
                                 effectPrefab.SetLayerRecursively(Layers.UI3DLayer);
                                 var uiWidget = go.GetComponent<UIWidget>();
@@ -645,7 +642,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// <returns>flag whether the button should be visible</returns>
         public bool IsSettingsReturnToAnimusButtonVisible()
         {
-            TutorialCategory _category = GetCategory(ETutorialCategory.START);
+            TutorialCategory _category = GetCategory(ETutorialCategory.TutCatGuideEraSelect);
             return _category == null || _category.Finished;
         }
 
@@ -655,7 +652,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
         /// <returns>flag whether the button should be visible</returns>
         public bool IsDebriefingConfirmationVisible(bool _missionCompleted)
         {
-            TutorialCategory _category = GetCategory(ETutorialCategory.START);
+            TutorialCategory _category = GetCategory(ETutorialCategory.TutCatGuideEraSelect);
             // A missing START category hides the button unless the mission is completed, while
             // IsSettingsReturnToAnimusButtonVisible treats a missing START as visible.
             return (_category != null && _category.Finished) || _missionCompleted;
@@ -670,7 +667,7 @@ namespace Assets.Scripts.UI.Ingame.Implementation
 
         public bool IsHirelingTutorialActive()
         {
-            TutorialCategory _category = GetCategory(ETutorialCategory.START);
+            TutorialCategory _category = GetCategory(ETutorialCategory.TutCatGuideEraSelect);
             return _category != null && !_category.Finished;
         }
 

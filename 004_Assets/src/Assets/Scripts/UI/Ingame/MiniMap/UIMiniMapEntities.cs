@@ -9,6 +9,7 @@ using Assets.Scripts.Mission.Motion.WithoutAgent;
 using Assets.Scripts.Mission.UI;
 using SolraDor.Utils;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.UI.Ingame.MiniMap
 {
@@ -190,7 +191,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
             {
                 // Hiding spots show at Suspicious alert or higher, or whenever ShowHidingSpots is
                 // on.
-                updateVisibility = Singleton<UiMain>.Instance.LogicInterface.PlayerAlertLevel >= EAlertLevel.Suspicious
+                updateVisibility = Singleton<UiMain>.Instance.LogicInterface.PlayerAlertLevel >= EAlertLevel.Alerted
                     || Singleton<MissionManager>.Instance.ShowHidingSpots;
             }
             else if (_miniMapEntity.GameEntity is Codex)
@@ -238,7 +239,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
 
             // Removing first drops the old icon so the sprite matches the new type.
             // CreateMiniMapEntity re-queries the type and returns null when it is Unavailable.
-            if (RemoveEntityFromList(_event.Entity.Id) && _event.MapIconType == EMapIconType.Unavailable) return;
+            if (RemoveEntityFromList(_event.Entity.Id) && _event.MapIconType == EMapIconType.Invalid_EMapIconType) return;
 
             MiniMapEntity miniMapEntity = CreateMiniMapEntity(_event.Entity.Id);
 
@@ -289,7 +290,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
                 {
                     EMapIconType mapIconType = Singleton<UiMain>.Instance.LogicInterface.GetMapIconType(npcCharacter.Patrol.Id);
 
-                    if (mapIconType != EMapIconType.Unavailable)
+                    if (mapIconType != EMapIconType.Invalid_EMapIconType)
                     {
                         gameEntity = npcCharacter.Patrol;
                     }
@@ -306,7 +307,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
         /// </summary>
         private EMapIconType GetMapIconTypeFromEntity(IEntity _entity)
         {
-            EMapIconType mapIconType = EMapIconType.Unavailable;
+            EMapIconType mapIconType = EMapIconType.Invalid_EMapIconType;
 
             EntityId entityId = _entity.Id;
 
@@ -320,12 +321,12 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
                 }
             }
 
-            if (mapIconType == EMapIconType.Unavailable)
+            if (mapIconType == EMapIconType.Invalid_EMapIconType)
             {
                 // Patrol Check failed, so do the normal procedure
                 if (_entity.Type == EntityTypes.EType.StalkingZone)
                 {
-                    mapIconType = EMapIconType.World_StalkingZone;
+                    mapIconType = EMapIconType.Hide_EMapIconType;
                 }
                 else
                 {
@@ -348,7 +349,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
 
             EMapIconType mapIconType = GetMapIconTypeFromEntity(entity);
 
-            if (mapIconType == EMapIconType.Unavailable)
+            if (mapIconType == EMapIconType.Invalid_EMapIconType)
             {
                 return null;
             }
@@ -374,7 +375,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
                 UIMiniMapUtil.SetSpriteByMapIconType(mapIconType, sprite, false, isPlayer);
 
                 // Only body and hide-object icons rotate with their entity.
-                bool updateRotation = mapIconType == EMapIconType.Interactive_Body || mapIconType == EMapIconType.Interactive_Hide_Object;
+                bool updateRotation = mapIconType == EMapIconType.MovingCover_EMapIconType || mapIconType == EMapIconType.Hide_EMapIconType;
                 miniMapEntity = new MiniMapEntity(gameEntity.Id, entity, gameEntity, go, sprite.transform, updateRotation);
             }
 

@@ -78,7 +78,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
 
             foreach (IMissionBase missionNode in missionObjectives)
             {
-                if (missionNode.MapIcon == EMapIconType.Unavailable)
+                if (missionNode.MapIcon == EMapIconType.Invalid_EMapIconType)
                 {
                     continue;
                 }
@@ -202,7 +202,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
         /// </summary>
         private bool IsVisibleOnMap(IMissionBase _missionBase, Vector2 _mapSize, Vector2 _playerPosition)
         {
-            if (_missionBase.MapIcon == EMapIconType.Unavailable)
+            if (_missionBase.MapIcon == EMapIconType.Invalid_EMapIconType)
             {
                 return false;
             }
@@ -252,7 +252,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
 
         private GameObject AddMapIcon(EMapIconType _iconType)
         {
-            if (_iconType == EMapIconType.Unavailable)
+            if (_iconType == EMapIconType.Invalid_EMapIconType)
             {
                 return null;
             }
@@ -276,7 +276,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
                 return false;
             }
 
-            if (_miniMapMissionNode.MissionNode.MapIcon == EMapIconType.Unavailable)
+            if (_miniMapMissionNode.MissionNode.MapIcon == EMapIconType.Invalid_EMapIconType)
             {
                 return false;
             }
@@ -328,7 +328,7 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
                     return objectiveBase.TargetPositions;
                 }
 
-                if (MissionNode.MapIcon == EMapIconType.Unavailable)
+                if (MissionNode.MapIcon == EMapIconType.Invalid_EMapIconType)
                 {
                     return m_targetPositions;
                 }

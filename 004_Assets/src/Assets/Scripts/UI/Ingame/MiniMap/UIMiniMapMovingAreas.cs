@@ -7,6 +7,7 @@ using Assets.Scripts.Mission.Mission.Interfaces;
 using Assets.Scripts.Mission.Utilities;
 using SolraDor.Utils;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.UI.Ingame.MiniMap
 {

@@ -38,15 +38,15 @@ namespace Assets.Scripts.UI.Ingame.MiniMap
 		    int depth = _isObjective ? 3 : 2;
 		    switch( _type )
 		    {
-		    case EMapIconType.EMapIconType_Character:	depth = _isPlayerCharacter ? 4 : depth; break;
-		    case EMapIconType.EMapIconType_ExfiltrationPoint:	depth = 1; break;
+		    case EMapIconType.Player_EMapIconType:	depth = _isPlayerCharacter ? 4 : depth; break;
+		    case EMapIconType.Escape_EMapIconType:	depth = 1; break;
 		    }
 		    return depth;
 	    }
 
 	    public static void SetSpriteByMapIconType( EMapIconType _type, UISprite _sprite, bool _isObjective, bool _isPlayerCharacter )
 	    {
-		    if( _sprite == null || _type == EMapIconType.EMapIconType_None )
+		    if( _sprite == null || _type == EMapIconType.Invalid_EMapIconType )
 		    {
 			    return;
 		    }

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Assets.Scripts.UI.NGUIExtensions.Tweens
 {
 	/// <summary>
-	/// Tweens the local position of the target, on all axes or on X only.
+	/// Tweens the local (or world) position of the target, on all axes or on X only.
 	/// </summary>
 	public class BBTweenPosition : BBTargetedTween
 	{
@@ -25,10 +25,25 @@ namespace Assets.Scripts.UI.NGUIExtensions.Tweens
 			set { m_tweenType = value; }
 		}
 
+		/// <summary>
+		/// Tweens the world position instead of the local one.
+		/// </summary>
+		public bool worldSpace;
+
 		public Vector3 value
 		{
-			get { return Target.transform.localPosition; }
-			set { Target.transform.localPosition = value; }
+			get { return worldSpace ? Target.transform.position : Target.transform.localPosition; }
+			set
+			{
+				if (worldSpace)
+				{
+					Target.transform.position = value;
+				}
+				else
+				{
+					Target.transform.localPosition = value;
+				}
+			}
 		}
 
 		protected override void OnUpdate(float _factor, bool _isFinished)

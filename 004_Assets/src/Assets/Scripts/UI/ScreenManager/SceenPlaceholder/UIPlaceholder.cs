@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.ScreenManager.SceenPlaceholder
 {
+    using SolraDor.Utils;
     using Assets.Scripts.UI.EnvironmentBridge;
     using Assets.Scripts.UI.Utils;
     using UnityEngine;

@@ -19,6 +19,8 @@ namespace Assets.Scripts.UI.ScreenManager.SceenPlaceholder
             MysteryBox,
             Inventory,
             AssassinPreview,
+            Selection,
+            SelectionWithEllipse,
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.Screens.AchievementsScreen
 {
+    using SolraDor.Utils;
     using System;
     using System.Collections;
     using Assets.Scripts.Achievements;
@@ -478,12 +479,12 @@ namespace Assets.Scripts.UI.Screens.AchievementsScreen
             var progressMaxStringMapper = new UIAchievementGoal(progressMax, type);
 
             //Set Texts
-            m_infoText.SetLocalizationKey((StringId)m_achievementDBDef.DescriptionLocaKey.Key, new StringMapper().Add("goal", progressMaxStringMapper));
+            m_infoText.SetLocalizationKey((StringId)m_achievementDBDef.DescriptionLocaKey.Key, new StringMapper { { "goal", progressMaxStringMapper } });
 
             if (m_achievementState == EAchievementState.Claimed)
             {
                 var claimedDate = ServerTimeManager.ToLocalTime(m_unlockTimeInSeconds);
-                m_progressValue.SetLocalizationKey(StringId._5629, new StringMapper().Add("date", new UIDate(claimedDate, UIDate.EDisplayType.DateTime)));
+                m_progressValue.SetLocalizationKey(StringId._5629, new StringMapper { { "date", new UIDate(claimedDate, UIDate.EDisplayType.DateTime) } });
                 m_awardProgress.value = 1;
                 m_awardProgressThumb.alpha = 0;
                 m_awardProgress.gameObject.SetActive(true);
@@ -491,7 +492,7 @@ namespace Assets.Scripts.UI.Screens.AchievementsScreen
             }
             else
             {
-                m_progressValue.SetLocalizationKey(StringId._5630, new StringMapper().Add("value", progress).Add("max_value", progressMaxStringMapper));
+                m_progressValue.SetLocalizationKey(StringId._5630, new StringMapper { { "value", progress }, { "max_value", progressMaxStringMapper } });
                 m_awardProgress.value = (float)progressValue / (float)progressMax;
                 m_awardProgressThumb.alpha = m_awardProgress.value > 0 ? 1 : 0;
                 m_goldFrame.SetActive(false);

@@ -6,9 +6,9 @@ namespace Assets.Scripts.UI.Screens.AssassinInventoryScreen
   public class ModuleModifierValueHandler : UnityEngine.MonoBehaviour
   {
     [UnityEngine.SerializeField]
-    private NGUIExtensions.UIExtendedLabel m_nameLabel;
+    private global::UIExtendedLabel m_nameLabel;
     [UnityEngine.SerializeField]
-    private NGUIExtensions.UIExtendedLabel m_valueLabel;
+    private global::UIExtendedLabel m_valueLabel;
 
     public bool Enable
     {

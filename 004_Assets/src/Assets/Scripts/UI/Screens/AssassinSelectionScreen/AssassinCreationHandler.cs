@@ -79,7 +79,7 @@ namespace Assets.Scripts.UI.Screens.AssassinSelectionScreen
 
 			// The number of slots already bought selects the price tier. The same number is sent
 			// with the purchase request.
-			int numAlreadyPurchasedSlots = (int) profile.GetCounterAmountByType(ECounterType.AdditionalAssassinSlots);
+			int numAlreadyPurchasedSlots = (int) profile.GetCounterAmountByType(ECounterType.BoughtAssassinSlots);
 			Resource[] costArray = StateManager.Instance.TemplateManager.AssassinSlotsCostsMapping.GetCost(numAlreadyPurchasedSlots);
             // Sorting by type keeps the button order the same every time the popup opens.
             Array.Sort(costArray, UIUtil.SortResourcesByType);

@@ -127,7 +127,7 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
                 GetComponent<CodexNavigation>().Initialize(m_allTabs, m_eraTabs, m_categoryTabs, m_entryTabs,
                     RootContainer);
 
-                ProfileManager.EntitlementManager entitlementManager = Singleton<StateManager>.Instance.ProfileManager.EntitlementManager;
+                Assets.Scripts.UI.State.ProfileManager.EntitlementManager entitlementManager = Singleton<StateManager>.Instance.ProfileManager.EntitlementManager;
 
                 foreach (int eraKey in m_eraEntryDictionary.Keys)
                 {

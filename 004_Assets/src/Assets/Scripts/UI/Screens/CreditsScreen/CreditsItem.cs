@@ -33,7 +33,7 @@ namespace Assets.Scripts.UI.Screens.CreditsScreen
         /// write, the item must be non-null. The type is written first so a reader can construct
         /// the subclass before reading its fields.
         /// </summary>
-        public static CreditsItem Serialize(DataSerializerBase _s, CreditsItem _item)
+        public static CreditsItem Serialize(DataSerializerBase _s, CreditsItem _item = null)
         {
             _s.SerializeBeginNode("item");
 

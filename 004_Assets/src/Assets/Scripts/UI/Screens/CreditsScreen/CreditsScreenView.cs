@@ -475,7 +475,7 @@ namespace Assets.Scripts.UI.Screens.CreditsScreen
 
                 EEra Age = region.Age;
 
-                if (Age == EEra.Ancient1 || region.Status == DBEntry.EStatus.Obsolete)
+                if (Age == EEra.EEra_None || region.Status == DBEntry.EStatus.Obsolete)
                 {
                     continue;
                 }
@@ -535,7 +535,7 @@ namespace Assets.Scripts.UI.Screens.CreditsScreen
                 {
                     if (m_loadedTextures[i] != null)
                     {
-                        Resources.UnloadAsset(m_loadedTextures[i]);
+                        UnityEngine.Resources.UnloadAsset(m_loadedTextures[i]);
                         m_loadedTextures[i] = null;
                     }
                 }

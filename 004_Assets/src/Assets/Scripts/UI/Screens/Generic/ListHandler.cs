@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.Generic
 {
+	using Helpers = Assets.Scripts.Engine.Helpers;
 	/// <summary>
 	/// Base for lists built on a wrap content. It tracks at most one selected row and reports each
 	/// change through SelectionChange.

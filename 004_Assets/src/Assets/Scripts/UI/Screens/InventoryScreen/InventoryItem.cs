@@ -340,8 +340,8 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		{
 			EventManager eventManager = Singleton<StateManager>.Instance.EventManager;
 
-			eventManager.GetEventManger(EEventType.ItemPurchased).OnChanged += OnShopItemEventChanged;
-			eventManager.GetEventManger(EEventType.InventoryCategoryChanged).OnChanged += OnShopCategoryEventChanged;
+			eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility).OnChanged += OnShopItemEventChanged;
+			eventManager.GetEventManger(EEventType.Event_Shop_Category_Visibility).OnChanged += OnShopCategoryEventChanged;
 			// The purchase and category handlers stay attached only until the bundle preview
 			// reports it closed. RemoveBlueprintsEventsDelegates then detaches them and itself.
 			Singleton<UIScreenManager>.Instance.SceneData.ItemBundlePreview.OnPreviewCloseCallback += RemoveBlueprintsEventsDelegates;
@@ -375,8 +375,8 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		private void RemoveBlueprintsEventsDelegates()
 		{
 			EventManager eventManager = Singleton<StateManager>.Instance.EventManager;
-			eventManager.GetEventManger(EEventType.ItemPurchased).OnChanged -= OnShopItemEventChanged;
-			eventManager.GetEventManger(EEventType.InventoryCategoryChanged).OnChanged -= OnShopCategoryEventChanged;
+			eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility).OnChanged -= OnShopItemEventChanged;
+			eventManager.GetEventManger(EEventType.Event_Shop_Category_Visibility).OnChanged -= OnShopCategoryEventChanged;
 			Singleton<UIScreenManager>.Instance.SceneData.ItemBundlePreview.OnPreviewCloseCallback -= RemoveBlueprintsEventsDelegates;
 		}
 	}

@@ -263,7 +263,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
                 {
                     switch (test.Category)
                     {
-                        case Item.EItemCategory.EItemCategoryInsignia:
+                        case Item.EItemCategory.Insignia:
                             if (test.HasInsigniaEntitlement())
                             {
                                 Singleton<LocalStorage>.Instance.SetEntitlementShown(StaticEntitlementIds.EquipSlotInsigniaEntitlementGUID);
@@ -271,7 +271,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
                             break;
 
-                        case Item.EItemCategory.EItemCategoryOutfit:
+                        case Item.EItemCategory.Outfit:
                             if (test.HasOutfitEntitlement())
                             {
                                 Singleton<LocalStorage>.Instance.SetEntitlementShown(StaticEntitlementIds.EquipSlotOutfitEntitlementGUID);

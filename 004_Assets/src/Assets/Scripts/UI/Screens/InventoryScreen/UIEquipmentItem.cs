@@ -176,10 +176,10 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
         private void HandleChange(InventoryElement _newItem, InventoryElement _oldItem)
         {
-            if (m_category.AltersVisuals(_newItem, _oldItem))
+            if (ItemExtensions.AltersVisuals(m_category, _newItem, _oldItem))
             {
                 // The second argument is true only for the Body category.
-                AssassinSelection.UpdateAssassin(true, m_category == Item.EItemCategory.Body);
+                AssassinSelection.UpdateAssassin(true, m_category == Item.EItemCategory.Outfit);
             }
         }
 

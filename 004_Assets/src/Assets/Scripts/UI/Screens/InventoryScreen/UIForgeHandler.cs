@@ -120,7 +120,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
         private static bool IsForgeTutorialActive
         {
-            get { return Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.eFusionTuto); }
+            get { return Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25Forge); }
         }
 
         /// <summary>
@@ -494,7 +494,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
             AcierProtocol.Quality.EQuality outcomeQuality = m_data.ForgeOutcomeQuality;
             // When the outcome is known, the description is looked up by casting ForgeOutcomeType
             // to an index. Otherwise the unknown-outcome id is shown.
-            GameID gameID = m_data.IsOutcomeKnown ? Singleton<UIDataMapper>.Instance.ForgeDescriptions[(int)m_data.ForgeOutcomeType].GUID : Singleton<GlobalGameIDs>.Instance.m_unkownOutcomeGUID;
+            global::Database.GameID gameID = m_data.IsOutcomeKnown ? Singleton<UIDataMapper>.Instance.ForgeDescriptions[(int)m_data.ForgeOutcomeType].GUID : Singleton<GlobalGameIDs>.Instance.m_unkownOutcomeGUID;
 
             List<PopUpButtonConfiguration> buttonsConfigurations = new List<PopUpButtonConfiguration>();
             List<UIPopupResourcesContent.ResourceConfiguration> resourcesConfigurations = ForgeCostConfiguration;
@@ -601,7 +601,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
                 return;
             }
 
-            var moveToNextTutorialStep = Singleton<UiMain>.Instance.TutorialManager.NextStep(ETutorialCategory.eFusionTuto);
+            var moveToNextTutorialStep = Singleton<UiMain>.Instance.TutorialManager.NextStep(ETutorialCategory.TutCatMs25Forge);
 
             AsyncDataResult<AcierProtocol.ForgeDuringTutorialResponse> data = (AsyncDataResult<AcierProtocol.ForgeDuringTutorialResponse>)_ar;
             AcierProtocol.ForgeDuringTutorialResponse response = data.Result();
@@ -900,17 +900,12 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
             m_detailsPopup.transform.position = m_popupCenter.position;
             ItemInfoPopupHelper.ShowInfoPopup(
-                _popup: m_detailsPopup,
-                _profile: profile,
-                _mode: ItemInfoPopupHelper.EMode.ReRoll | ItemInfoPopupHelper.EMode.ForgeClaim,
-                _element: m_forgeResult,
-                _equivalentElement: equivalent, 
-                _source: null,
-                _onQualityPopUpClosed: null,
-                _isCurrentlyEquipped: false,
-                _boostShare: 0,
-                _boostKey: string.Empty,
-                _forceClaimMode: ReRollCostConfigurations[0].Resource.amount <= 0);
+                _infoPopup: m_detailsPopup,
+                _assassin: profile,
+                _modes: ItemInfoPopupHelper.EMode.ReRoll | ItemInfoPopupHelper.EMode.ForgeClaim,
+                _item: m_forgeResult,
+                _compareToItem: equivalent, 
+                _hideCurrencyIcons: ReRollCostConfigurations[0].Resource.amount <= 0);
         }
 
         private IEnumerator co_ShowForge()
@@ -1078,7 +1073,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
         private static List<UIPopupResourcesContent.ResourceConfiguration> CreateZeroCostConfiguration()
         {
             List<UIPopupResourcesContent.ResourceConfiguration> dummyResourceCost = new List<UIPopupResourcesContent.ResourceConfiguration>();
-            dummyResourceCost.Add(new UIPopupResourcesContent.ResourceConfiguration { HasEnoughResources = true, Resource = new AcierProtocol.Resource { amount = 0, type = EResourceType.Money } });
+            dummyResourceCost.Add(new UIPopupResourcesContent.ResourceConfiguration { HasEnoughResources = true, Resource = new AcierProtocol.Resource { amount = 0, type = EResourceType.SoftCurrency } });
             return dummyResourceCost;
         }
     }

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {
+	using SolraDor.Utils;
 	using System;
 
 	using Assets.Scripts.UI.Animations.ValueObservers;
@@ -273,7 +274,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		/// </summary>
 		private void OnItemAddedToForge(AcierProtocol.InventoryElement _inventoryElement, Int32 _i)
 		{
-            Database.GameID soundToPlay = _inventoryElement.GetEquipSoundGameIDByItemType();
+            global::Database.GameID soundToPlay = _inventoryElement.GetEquipSoundGameIDByItemType();
 
             AudioManager.Instance.Play(soundToPlay);
 
@@ -292,7 +293,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		}
 		private void OnItemRemovedFromForge(AcierProtocol.InventoryElement _inventoryElement, Int32 _i)
 		{
-            Database.GameID soundToPlay = _inventoryElement.GetEquipSoundGameIDByItemType();
+            global::Database.GameID soundToPlay = _inventoryElement.GetEquipSoundGameIDByItemType();
 
             AudioManager.Instance.Play(soundToPlay);
 
@@ -365,7 +366,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				this.m_emptyBackground.SetActive(false);
 				this.m_texture.gameObject.SetActive(true);
 
-				Database.GameID itemDescriptionGUID = GlobalGameIDs.Instance.m_unkownOutcomeGUID;
+				global::Database.GameID itemDescriptionGUID = GlobalGameIDs.Instance.m_unkownOutcomeGUID;
 
 				if (this.m_data.IsOutcomeKnown) 
 				{
@@ -375,8 +376,8 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 					itemDescriptionGUID = UIDataMapper.Instance.ForgeDescriptions[(Int32)this.m_data.ForgeOutcomeType].GUID;
 				}
 
-                Database.GameID colorGUID = UIDataMapper.Instance.ItemQualityDescriptions[(Int32)this.m_data.ForgeOutcomeQuality].ColorGUID;
-				var colorDef = colorGUID.GetColorDefForColorGuid();
+                global::Database.GameID colorGUID = UIDataMapper.Instance.ItemQualityDescriptions[(Int32)this.m_data.ForgeOutcomeQuality].ColorGUID;
+				var colorDef = UIItemUtil.GetColorDefForColorGuid(colorGUID);
 
 				var unknown = !this.m_data.IsOutcomeKnown;
 

@@ -40,7 +40,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			/// _faded and _animated only count on the first On. Nested calls do not change the
 			/// fade.
 			/// </summary>
-			public void On(Boolean _faded, Boolean _animated)
+			public void On(Boolean _faded = false, Boolean _animated = true)
 			{
 				this.m_activatedCounter++;
 
@@ -54,7 +54,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			/// <summary>
 			/// Each Off must pair with an earlier On.
 			/// </summary>
-			public void Off(Boolean _animated)
+			public void Off(Boolean _animated = true)
 			{
 				this.m_activatedCounter--;
 

@@ -44,10 +44,10 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			get
 			{
 				return
-					Singleton<Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.s_forge_level_unlocked) ||
-					Singleton<Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.s_equip_new_item) ||
-					Singleton<Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.s_baseball_equipment) ||
-					Singleton<Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.s_blueprint_unlocked_equip);
+					Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25Forge) ||
+					Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25Equip) ||
+					Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25MysteryBox) ||
+					Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs26Modules);
 			}
 		}
 

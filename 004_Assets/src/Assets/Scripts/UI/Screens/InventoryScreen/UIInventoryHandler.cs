@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,10 +19,10 @@ using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib.Core;
 using UnityEngine;
-using Animation = UnityEngine.Animation;
 
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Drives the inventory grid: it builds the item list from the profile, filters and sorts it,
     /// pads it with placeholder slots, and keeps the selection and details popup in step with the
@@ -129,7 +130,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
         {
             // Outside the Forge tutorial category this returns null, so the stored item is never
             // added to the list.
-            get { return !SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.Forge) ? null : m_tutorialItem; }
+            get { return !SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25Forge) ? null : m_tutorialItem; }
             set
             {
                 m_tutorialItem = value;
@@ -844,7 +845,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
                 UIInventoryItemView item = m_wrapper.Children[i].GetComponent<UIInventoryItemView>();
                 if (!item.gameObject.activeSelf)
                 {
-                    item.EmptyItem(AcierProtocol.Item.EItemCategory.Inventory);
+                    item.EmptyItem(AcierProtocol.Item.EItemCategory.None);
                 }
             }
 

@@ -13,6 +13,7 @@ using Assets.UI.Debriefing;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.Database;
 using SolraDor.Utils;
+using Development = Assets.Scripts.UI.Utils.Development;
 
 namespace Assets.Scripts.UI.Screens.InventoryScreen
 {
@@ -445,7 +446,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
         {
             ResetValues();
 
-            if (_category == Item.EItemCategory.Generic)
+            if (_category == Item.EItemCategory.None)
             {
                 m_backgroundIconFrame.gameObject.SetActive(false);
             }

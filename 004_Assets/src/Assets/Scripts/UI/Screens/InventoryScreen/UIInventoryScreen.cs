@@ -1,3 +1,5 @@
+using SolraDor.Utils;
+using Development = Assets.Scripts.UI.Utils.Development;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.UI.Utils;

@@ -188,7 +188,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			});
 			list.Add(new QualityRank
 			{
-				Quality = Quality.EQuality.Magic,
+				Quality = Quality.EQuality.Uncommon,
 				Rank = 2
 			});
 			list.Add(new QualityRank
@@ -198,12 +198,12 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			});
 			list.Add(new QualityRank
 			{
-				Quality = Quality.EQuality.Elite,
+				Quality = Quality.EQuality.Perfect,
 				Rank = 4
 			});
 			list.Add(new QualityRank
 			{
-				Quality = Quality.EQuality.Epic,
+				Quality = Quality.EQuality.Perfect,
 				Rank = 5
 			});
 			s_QualityRanks = list;
@@ -528,7 +528,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 					return new Resource
 					{
 						amount = 0L,
-						type = EResourceType.GOLDEN_LYKIA
+						type = EResourceType.SoftCurrency
 					};
 				}
 				ForgeMapping.ReRollCost[] array = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.reRollCosts;
@@ -542,7 +542,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				return new Resource
 				{
 					amount = 0L,
-					type = EResourceType.GOLDEN_LYKIA
+					type = EResourceType.SoftCurrency
 				};
 			}
 		}
@@ -638,7 +638,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				InventoryElement inventoryElement = m_forge.Find((InventoryElement _x) => _x != null && _x.IsItem());
 				// The first item in slot order sets the quality; Magic is assumed with no item,
 				// which also drives slot count and cost lookups.
-				return (inventoryElement != null) ? inventoryElement.quality : Quality.EQuality.Magic;
+				return (inventoryElement != null) ? inventoryElement.quality : Quality.EQuality.Uncommon;
 			}
 		}
 
@@ -711,7 +711,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			Resource result = new Resource
 			{
 				amount = 0L,
-				type = EResourceType.GOLDEN_LYKIA
+				type = EResourceType.SoftCurrency
 			};
 			if (entry != null)
 			{
@@ -735,7 +735,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			return new Resource
 			{
 				amount = 0L,
-				type = EResourceType.CORRUPTED_LYKIA
+				type = EResourceType.HardCurrency
 			};
 		}
 

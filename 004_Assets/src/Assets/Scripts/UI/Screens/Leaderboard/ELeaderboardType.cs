@@ -16,6 +16,7 @@ namespace Assets.Scripts.UI.Screens.Leaderboard
         GlobalHeroicRank,
         EventsHeader,
         EventsFriends,
-        EventsAll
+        EventsAll,
+        Overview = GlobalsHeader
     }
 }

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.UI.Localization;
@@ -350,7 +351,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 			// Resources. All others load the region banner asynchronously.
 			if (SolraDor.Utils.Singleton<UIDataMapper>.Instance.TutorialMissionDescription.TryGetValue(this.MissionInfo.baseName, out imagePath) && !string.IsNullOrEmpty(imagePath))
 			{
-				Texture2D textureAtlas = (Texture2D)Resources.Load(imagePath, typeof(Texture2D));
+				Texture2D textureAtlas = (Texture2D)UnityEngine.Resources.Load(imagePath, typeof(Texture2D));
 				this.m_texture.mainTexture = textureAtlas;
 			}
 			else

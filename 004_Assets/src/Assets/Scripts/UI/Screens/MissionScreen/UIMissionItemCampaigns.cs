@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission.UI;

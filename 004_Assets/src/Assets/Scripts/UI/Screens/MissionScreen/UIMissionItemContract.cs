@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission;
@@ -225,7 +226,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 					{
 						break;
 					}
-					GameID itemDefPreview = lootFilter.GetItemDefPreview(Quality.EQuality.STANDARD);
+					GameID itemDefPreview = lootFilter.GetItemDefPreview(Quality.EQuality.Mundane);
 					int heroicMissionRank = Singleton<StateManager>.Instance.MissionSelectionManager.HeroicMissionRank;
 					Quality.EQuality minQualityForHeroicRank = Singleton<StateManager>.Instance.TemplateManager.GetMinQualityForHeroicRank(heroicMissionRank, this.IsElite);
 					ColorDef colorDefForQuality = UIItemUtil.GetColorDefForQuality(minQualityForHeroicRank);
@@ -250,7 +251,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 			{
 				return;
 			}
-			Texture2D texture2D = (Texture2D)Resources.Load(missionKindDescription.BackgrounPath, typeof(Texture2D));
+			Texture2D texture2D = (Texture2D)UnityEngine.Resources.Load(missionKindDescription.BackgrounPath, typeof(Texture2D));
 			this.m_texture.mainTexture = texture2D;
 		}
 	}

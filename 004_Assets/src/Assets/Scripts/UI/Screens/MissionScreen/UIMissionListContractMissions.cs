@@ -300,7 +300,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
             // animates to it. The intro tutorial skips this.
             m_showNewMissionMessage = false;
 
-            bool playingTutorial = SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.IntroFlow);
+            bool playingTutorial = SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatGuideEraSelect);
             if (!playingTutorial)
             {
                 State.ProfileManager.LastProfileData lastProfileData = profileManager.LastProfileDataBeforeMission;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.EnvironmentBridge;
 using Assets.Scripts.UI.MissionDetailsScreen;
 using Assets.Scripts.UI.Screens.MissionScreen.EarthPins;

@@ -69,7 +69,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 
 		public void UpdateDateByEntitlement(EntitlementHighlightDescription _entitlementDesc, bool _wasCompletedAnimationShown, bool _isUnlocked)
 		{
-			m_entitlementDef = _entitlementDesc.EntitlementGUID.GetEntitlementByGUID();
+			m_entitlementDef = EntitlementExtensions.GetEntitlementByGUID(_entitlementDesc.EntitlementGUID);
 			
 
 			var entitlementName = LocalizationManager.Instance.Get((StringId)m_entitlementDef.NameLocaKey.Key);

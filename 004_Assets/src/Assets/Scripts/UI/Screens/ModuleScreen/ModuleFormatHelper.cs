@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using AcierProtocol;
 using Assets.Scripts.Mission.Definitions;
@@ -6,6 +7,7 @@ using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib.Core;
+using SkillData = Assets.Scripts.Mission.Definitions.SkillData;
 
 namespace Assets.Scripts.UI.Screens.ModuleScreen
 {
@@ -100,7 +102,7 @@ namespace Assets.Scripts.UI.Screens.ModuleScreen
 			switch (_modification.moduleModifier)
 			{
 				case EModuleModifier.DataBase:
-					var def = SolraDor.Utils.Singleton<SkillData>.Instance.GetDefinition(_modification.skillGuid);
+					var def = SolraDor.Utils.Singleton<SkillData>.Instance.GetDefinition(_modification.skillGuid, 1);
 					return (StringId)def.NameLocaKey.Key;
 				case EModuleModifier.DestroyChance:
 					return StringId.DESTRUCTION_CHANCE_UNIT_RAW;

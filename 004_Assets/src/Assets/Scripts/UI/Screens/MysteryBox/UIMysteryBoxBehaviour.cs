@@ -22,12 +22,12 @@ namespace Assets.Scripts.UI.Screens.MysteryBox
 		private string m_closeClip = "Close";
 
 		public EMysteryBoxType BoxType { get; private set; }
-		public LorviVan.Quality.EQuality Quality { get; private set; }
+		public AcierProtocol.Quality.EQuality Quality { get; private set; }
 
 		public bool IsAppearing { get { return IsPlaying(m_appearClip); } }
 		public bool IsOpening { get { return IsPlaying(m_openClip) || IsPlaying(m_openSpecialClip); } }
 
-		public void Activate(EMysteryBoxType _type, LorviVan.Quality.EQuality _quality)
+		public void Activate(EMysteryBoxType _type, AcierProtocol.Quality.EQuality _quality)
 		{
 			BoxType = _type;
 			Quality = _quality;
@@ -41,7 +41,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBox
 			gameObject.SetActive(false);
 		}
 
-		public void OpenBox(bool _special, LorviVan.Quality.EQuality _quality)
+		public void OpenBox(bool _special, AcierProtocol.Quality.EQuality _quality)
 		{
 			Quality = _quality;
 			Play(_special ? m_openSpecialClip : m_openClip);

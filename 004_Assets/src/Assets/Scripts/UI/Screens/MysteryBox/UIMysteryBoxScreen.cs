@@ -69,7 +69,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBox
         {
             get
             {
-                return Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.ShareReward);
+                return Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25MysteryBox);
             }
         }
 

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.Helpers.InfoPopup;
 using Assets.Scripts.UI.InfoPopup;

@@ -18,7 +18,8 @@ using SharedBaseLib.Core;
 using System.Collections;
 using SolraDor.Utils;
 using UnityEngine;
-using Screen = AcierProtocol.Screen;
+using Screen = UnityEngine.Screen;
+using MysteryBoxData = Assets.Scripts.UI.Screens.MysteryBox.MysteryBoxData;
 
 namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
 {
@@ -494,10 +495,10 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
             }
 
             UIRecivedItemManager _reciveItenMgr = Singleton<UIScreenManager>.Instance.SceneData.RecivedItemMgr;
-            EQuality tempQuality = EQuality.kCommon;
+            EQuality tempQuality = EQuality.Common;
             if (m_carriedLoot != null)
             {
-                tempQuality = m_carriedLoot.element != null ? m_carriedLoot.element.quality : EQuality.kCommon;
+                tempQuality = m_carriedLoot.element != null ? m_carriedLoot.element.quality : EQuality.Common;
             }
             _reciveItenMgr.StartReciveMysteryBoxToSlotAnimation(m_texture, m_startTarget, gameObject, tempQuality, new EventDelegate.Callback(OnLootAnimationFinished));
         }

@@ -2,6 +2,7 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens.MysteryBox;
 using Assets.Scripts.UI.Utils;
 using AcierProtocol;
+using MysteryBoxData = Assets.Scripts.UI.Screens.MysteryBox.MysteryBoxData;
 using Database;
 using SolraDor.Utils;
 using UnityEngine;
@@ -47,7 +48,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
             }
             else
             {
-                UINGUIFormattedText _formattedText = m_data.RewardQuality.GetFormattedColoredText();
+                UINGUIFormattedText _formattedText = UIItemUtil.GetFormattedColoredText(m_data.RewardQuality);
                 m_description.text = LocalizationManager.Instance.Get(StringId.ID_6691_MysteryBox_PreviewDescription, new StringMapper
                     {
                         { "color_Code", _formattedText }

@@ -135,8 +135,8 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
             Singleton<StateManager>.Instance.NewsFeedManager.OnFeedUpdated += OnFeedUpdated;
 
             // External shop events => update the news feed
-            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ShopAdvertisement).OnChanged += OnShopBannerEventChanged;
-            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.EventProgressionChallenge).OnChanged += OnProgressionEventChanged;
+            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner).OnChanged += OnShopBannerEventChanged;
+            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges).OnChanged += OnProgressionEventChanged;
 
             m_tweenHandler.ResetToBeginning();
             UpdateFeed();
@@ -146,8 +146,8 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
 
             Singleton<StateManager>.Instance.NewsFeedManager.OnFeedUpdated -= OnFeedUpdated;
 
-            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ShopAdvertisement).OnChanged -= OnShopBannerEventChanged;
-            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.EventProgressionChallenge).OnChanged -= OnProgressionEventChanged;
+            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner).OnChanged -= OnShopBannerEventChanged;
+            Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges).OnChanged -= OnProgressionEventChanged;
 
             Singleton<StateManager>.Instance.NewsFeedManager.Abandon();
             // Drops a reposition callback that is still pending, so a late table reposition does

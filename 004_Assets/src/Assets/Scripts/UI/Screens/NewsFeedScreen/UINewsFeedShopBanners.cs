@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.UI.MVC.Controllers.Banner;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
@@ -63,13 +64,13 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
         /// </summary>
         public bool HasBannersToShow {
             get {
-                var eventManager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.EventProgressionChallenge);
+                var eventManager = (EventProgressionChallengesManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
                 var eventProgression = eventManager.GetFirstValidEventProgressionEvent();
                 if ( eventProgression != null ) {
                     return true;
                 }
 
-                var advertisementManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ShopAdvertisement);
+                var advertisementManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
                 return advertisementManager.HasActiveNewsFeedAdvertisements();
             }
         }
@@ -131,14 +132,14 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
         }
 
         private void CreateProgressionChallengeBanners(ref int _spaceAvailable) {
-            EventManagerBase eventManagerBase = Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.EventProgressionChallenge);
+            EventManagerBase eventManagerBase = Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
 
             var eventManager = (EventProgressionChallengesManager)eventManagerBase;
 
             EventProgressionChallenges progressionChallenges = eventManager.GetFirstValidEventProgressionEvent();
             if ( progressionChallenges != null )
             {
-                EventShopAdvertisementsManager advertisementManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ShopAdvertisement);
+                EventShopAdvertisementsManager advertisementManager = (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
 
                 var bannerType = EBannerType.EventBanner1X2;
                 // Uses 1x1 whenever any ad is active, even if no ad fits later.
@@ -155,7 +156,7 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
             // More than one banner to show => use 1x1 banners
             bool shop1x2Prefered = GetBannersToShowCount() > 1;
 
-            var manager = ( EventShopAdvertisementsManager ) Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ShopAdvertisement);
+            var manager = ( EventShopAdvertisementsManager ) Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
 
             var newsFeedItems = manager.Events;
 
@@ -183,7 +184,7 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
 
         private static int GetBannersToShowCount() {
             var numberOfBannersToShow = 0;
-            EventManagerBase eventManagerBase = Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.EventProgressionChallenge);
+            EventManagerBase eventManagerBase = Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
 
             var eventManager = (EventProgressionChallengesManager)eventManagerBase;
 
@@ -192,7 +193,7 @@ namespace Assets.Scripts.UI.Screens.NewsFeedScreen {
             {
                 numberOfBannersToShow++;
             }
-            var advertisementManager = ( EventShopAdvertisementsManager ) Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.ShopAdvertisement);
+            var advertisementManager = ( EventShopAdvertisementsManager ) Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
             numberOfBannersToShow += advertisementManager.GetNumberOfActiveBannersInNewsFeed();
 
             return numberOfBannersToShow;

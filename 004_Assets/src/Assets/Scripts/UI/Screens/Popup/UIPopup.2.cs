@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections.Generic;
 using FensaZa;
@@ -539,7 +540,7 @@ namespace Assets.Scripts.UI.Screens.Popup
             // No registered path means no content is created and m_content stays null.
             if (!string.IsNullOrEmpty(text))
             {
-                GameObject gameObject = Resources.Load(text) as GameObject;
+                GameObject gameObject = UnityEngine.Resources.Load(text) as GameObject;
                 UIWidget component = this.m_contentBox.GetComponent<UIWidget>();
                 UIWidget component2 = gameObject.GetComponent<UIWidget>();
                 // The content box takes its width from the prefab's root widget before the prefab
@@ -654,7 +655,8 @@ namespace Assets.Scripts.UI.Screens.Popup
             TutorialMission,
             UserConfirmation,
             ChooseSecondClass,
-            RevivePlayerWithVideo
+            RevivePlayerWithVideo,
+            RememberPopup
         }
 
         public enum EContentAlignTarget

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Mission.UI;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 namespace Assets.Scripts.UI.Screens.ShopScreen
 {
     /// <summary>
@@ -171,7 +172,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
         {
             var eventMgr = Singleton<Assets.Scripts.UI.State.StateManager>.Instance.EventManager;
 
-			var eventCategoryPercentageManager = (Assets.Scripts.UI.State.EventManager.EventCategoryPercentageManager)eventMgr.GetEventManger(AcierProtocol.EEventType.EOtCategoryPercentage);
+			var eventCategoryPercentageManager = (Assets.Scripts.UI.State.EventManager.EventCategoryPercentageManager)eventMgr.GetEventManger(AcierProtocol.EEventType.Event_Shop_Category_Percentage);
 			var percentageCategoryList = eventCategoryPercentageManager.GetCategoryPercentageEventsByCategory(Category);
             foreach (var percentageCategoryEvent in percentageCategoryList)
             {
@@ -181,7 +182,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 }
             }
 
-			var eventShopBundlePercentageManager = (Assets.Scripts.UI.State.EventManager.EventShopBundlePercentageManager)eventMgr.GetEventManger(AcierProtocol.EEventType.EOtShopBundlePercentage);
+			var eventShopBundlePercentageManager = (Assets.Scripts.UI.State.EventManager.EventShopBundlePercentageManager)eventMgr.GetEventManger(AcierProtocol.EEventType.Event_Shop_Item_Percentage);
             for (int i = 0; i < m_itemEntries.Count; i++)
             {
                 ShopItemNode entry = m_itemEntries[i] as ShopItemNode;

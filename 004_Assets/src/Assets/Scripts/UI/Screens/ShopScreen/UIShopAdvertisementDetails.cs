@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Tracking;
@@ -97,7 +98,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             if (happyHour != null)
             {
                 EventShopAdvertisementsManager e = 
-                    (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.EEventShopAdvertisement);
+                    (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(AcierProtocol.EEventType.Event_Shop_Ad_Banner);
                 EventShopAdvertisement eventShopAdvertisement = e.GetHappyHourAdvertisementByCategory(_baseNode.ParentNode.Category);
                 //Has to always be false since HH ads are not being shown in ad banner in the shop
                 m_bannerShopAdertisementController.IsAllowedToBeTapped = false;
@@ -275,11 +276,11 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
         /// </summary>
         private void UpdateTexture()
         {
-            var backgroundNewsIconColor = m_shopEvent.Template.GlowLayerColorGameId.GetWidgetColor();
+            var backgroundNewsIconColor = UIItemUtil.GetWidgetColor(m_shopEvent.Template.GlowLayerColorGameId);
             var backgroundImageDatabaseId = m_shopEvent.Template.GetBackgroundGameId(m_bannerType);
             if (backgroundImageDatabaseId.Valid())
             {
-                backgroundImageDatabaseId.UpdateUITexture(m_backgroundTexture);
+                UIItemUtil.UpdateUITexture(backgroundImageDatabaseId, m_backgroundTexture);
                 var color = s_defaultbackgroundColor;
                 if (m_shopEvent.Template.IsUsingTintableBackground())
                 {

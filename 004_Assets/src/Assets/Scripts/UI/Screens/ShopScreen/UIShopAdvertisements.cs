@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Screens.ShopScreen.Advertisement;
@@ -84,7 +85,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             }
 
             EventShopAdvertisementsManager e =
-                    (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.EEventShopAdvertisement);
+                    (EventShopAdvertisementsManager)Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner);
             var events = e.Events;
             for (int i = 0; i < events.Count; i++)
             {

@@ -81,17 +81,17 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 // For HardcoreClasses only the payout bonus decides the banner, and it replaces
                 // the discount result. HeroicClasses shows the banner for either a discount or a
                 // bonus.
-                if (item.Category == AcierProtocol.EShopCategory.HardcoreClasses)
+                if (item.Category == AcierProtocol.EShopCategory.Shopcat_HcPackage)
                 {
-                    bool bonoactive = Assets.Scripts.UI.Utils.Extensions.Shop.ShopBundleExtension.IsPayoutIncreaseActForCategory(AcierProtocol.EShopCategory.HardcoreClasses);
+                    bool bonoactive = Assets.Scripts.UI.Utils.Extensions.Shop.ShopBundleExtension.IsPayoutIncreaseActForCategory(AcierProtocol.EShopCategory.Shopcat_HcPackage);
                     m_saleBanner.SetActive(bonoactive);
 
                     m_specialHeader.GetComponent<UISprite>().spriteName = m_hcHeaderSpriteName;
                     m_specialHeader.SetActive(true);
                 }
-                else if (item.Category == AcierProtocol.EShopCategory.HeroicClasses)
+                else if (item.Category == AcierProtocol.EShopCategory.Shopcat_Heroic)
                 {
-                    bool bonoactive = Assets.Scripts.UI.Utils.Extensions.Shop.ShopBundleExtension.IsPayoutIncreaseActForCategory(AcierProtocol.EShopCategory.HeroicClasses);
+                    bool bonoactive = Assets.Scripts.UI.Utils.Extensions.Shop.ShopBundleExtension.IsPayoutIncreaseActForCategory(AcierProtocol.EShopCategory.Shopcat_Heroic);
                     m_saleBanner.SetActive(m_saleBanner.activeSelf || bonoactive );
                     m_saleBackgroundSprite.spriteName = s_heroicSalebackground;
                     m_standardHeader.SetActive(true);
@@ -160,14 +160,14 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
         {
             // HardcoreClasses uses the special name label. All other categories use the standard
             // label, with the heroic colour for HeroicClasses.
-            if(_categoryNode.Category == AcierProtocol.EShopCategory.HardcoreClasses)
+            if(_categoryNode.Category == AcierProtocol.EShopCategory.Shopcat_HcPackage)
             {
                 m_specialCategoryName.LocalizationKey = _categoryNode.NameKey;
             }
             else
             {
                 m_categoryName.LocalizationKey = _categoryNode.NameKey;
-                if (_categoryNode.Category == AcierProtocol.EShopCategory.HeroicClasses)
+                if (_categoryNode.Category == AcierProtocol.EShopCategory.Shopcat_Heroic)
                 {
                     m_categoryName.color = Assets.Scripts.UI.Utils.UIDataMapper.UITextColors.HeroicShopCategoryNameColor;
                 }

@@ -223,12 +223,12 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             UIDirectPurchasesShopHelper directPurchasesShopHelper = UiMain.Instance.DirectPurchasesShopHelper;
             if (directPurchasesShopHelper.IsWaitingForNetworkCall)
             {
-                Singleton<UIScreenManager>.Instance.ShowLoadingOverlay();
+                Singleton<UIScreenManager>.Instance.ShowLoadingOverlay(LoadingOverlayConfiguration.Default);
             }
             else if (m_productPricings == null)
             {
                 directPurchasesShopHelper.UpdatePricingList(
-                    _showUserLoadingScreen:true, _showNetworkLoadingOverlay:false, _update:UINetworkAdaptor.ShopDirectPurchaseHandler);
+                    _checkItemsShownInShopOnly:true, _updateSilently:true, _errorHandler:UINetworkAdaptor.ShopDirectPurchaseHandler);
             }
             else
             {
@@ -582,13 +582,13 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             s_setFocusOnCategoryOnActivate = 0;
 
             EventManager eventManager = Singleton<StateManager>.Instance.EventManager;
-            eventManager.GetEventManger(EEventType.Item).OnChanged += OnShopItemEventChanged;
-            eventManager.GetEventManger(EEventType.Shop).OnChanged += OnShopCategoryEventChanged;
-            eventManager.GetEventManger(EEventType.Automatic).OnChanged += OnShopDiscountEventChanged;
-            eventManager.GetEventManger(EEventType.Manual).OnChanged += OnShopDiscountEventChanged;
-            eventManager.GetEventManger(EEventType.AdvertisementBanner).OnChanged += OnAdvertisementbannerEventChanged;
-            eventManager.GetEventManger(EEventType.HappyHour).OnChanged += OnHappyHourEventChanged;
-            eventManager.GetEventManger(EEventType.CategoryPayoutIncreased).OnChanged += OnCategoryPayoutIncreasedEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility).OnChanged += OnShopItemEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Visibility).OnChanged += OnShopCategoryEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage).OnChanged += OnShopDiscountEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage).OnChanged += OnShopDiscountEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner).OnChanged += OnAdvertisementbannerEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Hard_Currency_Payout_Increase).OnChanged += OnHappyHourEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Payout_Increase).OnChanged += OnCategoryPayoutIncreasedEventChanged;
 
             UIDirectPurchasesShopHelper directPurchasesShopHelper = UiMain.Instance.DirectPurchasesShopHelper;
             // Subscribe before requesting, so the reply is handled even if it arrives during the
@@ -597,7 +597,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             if (!directPurchasesShopHelper.IsWaitingForNetworkCall)
             {
                 directPurchasesShopHelper.UpdatePricingList(
-                    _showUserLoadingScreen: true, _showNetworkLoadingOverlay: true, _update: UINetworkAdaptor.ShopDirectPurchaseHandler);
+                    _checkItemsShownInShopOnly: true, _updateSilently: false, _errorHandler: UINetworkAdaptor.ShopDirectPurchaseHandler);
             }
 
             // Replaces the stored set with the CRC32 of every event currently known, for each
@@ -654,13 +654,13 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             OnDirectPurchasesItemUpdated.Clear();
 
             EventManager eventManager = Singleton<StateManager>.Instance.EventManager;
-            eventManager.GetEventManger(EEventType.Item).OnChanged -= OnShopItemEventChanged;
-            eventManager.GetEventManger(EEventType.Shop).OnChanged -= OnShopCategoryEventChanged;
-            eventManager.GetEventManger(EEventType.Automatic).OnChanged -= OnShopDiscountEventChanged;
-            eventManager.GetEventManger(EEventType.Manual).OnChanged -= OnShopDiscountEventChanged;
-            eventManager.GetEventManger(EEventType.AdvertisementBanner).OnChanged -= OnAdvertisementbannerEventChanged;
-            eventManager.GetEventManger(EEventType.HappyHour).OnChanged -= OnHappyHourEventChanged;
-            eventManager.GetEventManger(EEventType.CategoryPayoutIncreased).OnChanged -= OnCategoryPayoutIncreasedEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility).OnChanged -= OnShopItemEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Visibility).OnChanged -= OnShopCategoryEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage).OnChanged -= OnShopDiscountEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage).OnChanged -= OnShopDiscountEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Ad_Banner).OnChanged -= OnAdvertisementbannerEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Hard_Currency_Payout_Increase).OnChanged -= OnHappyHourEventChanged;
+            eventManager.GetEventManger(EEventType.Event_Shop_Category_Payout_Increase).OnChanged -= OnCategoryPayoutIncreasedEventChanged;
 
             if (UiMain.IsAvailable)
             {
@@ -711,7 +711,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 
             // The heroic shop has its own container and no branch title. Other categories show
             // their own name, or the default title when NameKey is null.
-            var shopBranch = _node.Category != EShopCategory.HeroicShop;
+            var shopBranch = _node.Category != EShopCategory.Shopcat_Heroic;
             if (shopBranch)
             {
                 StringId titleId = s_shopTitleName;

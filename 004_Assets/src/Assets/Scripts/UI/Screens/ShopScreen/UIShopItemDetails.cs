@@ -268,7 +268,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             int rank;
             // Heroic bundles with a rank only show the rank unlock overlay; the refresh, message
             // and receive animation are skipped.
-            if(m_itemNodeData.ShopBundle.category == EShopCategory.Heroic
+            if(m_itemNodeData.ShopBundle.category == EShopCategory.Shopcat_Heroic
                 && m_itemNodeData.ShopBundle.TryGetHeroicRank(out rank))
             {
                 StartHeroicRankUnlockAnimation(rank);
@@ -340,7 +340,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 m_shopItemScrollerParent.OnForceUpdateLayout(null);
             }
 
-            if (m_itemNodeData != null && m_itemNodeData.ParentNode.Category == EShopCategory.Heroic)
+            if (m_itemNodeData != null && m_itemNodeData.ParentNode.Category == EShopCategory.Shopcat_Heroic)
             {
                 AudioManager.Instance.Play(AudioGameIds.Instance.ac_sfx_ui_unlock_buymissionunlock);
             }

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections;
 using System.Text;
 using Assets.Scripts.Database;
@@ -253,7 +254,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                     {
                         if (!entitlementManager.HasEntitlement(entitlementGuids[i]))
                         {
-                            EntitlementDefinition entitlementToUnlock = entitlementGuids[i].GetEntitlementByGUID();
+                            EntitlementDefinition entitlementToUnlock = EntitlementExtensions.GetEntitlementByGUID(entitlementGuids[i]);
                             entitlementsToUnlock.AppendLine(localizationManager.Get(StringId.UNLOCK_CONDITION, new StringMapper
                                                                                                 { {
                                     "name", new UINGUIFormattedText(localizationManager.Get((StringId)entitlementToUnlock.NameLocaKey.Key))
@@ -426,7 +427,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 		            m_numOfItemCurrencyIcon.spriteName = currencyDescription.SmallIconName;
 	            }
             }	
-            else if (ShopBundle.payout.lootTemplates.GetFirstModuleTemplate() != null && ShopBundle.category == EShopCategory.TeamUp)
+            else if (ShopBundle.payout.lootTemplates.GetFirstModuleTemplate() != null && ShopBundle.category == EShopCategory.Shopcat_Modules)
             {
                 itemsCountIsSet = true;
                 m_numOfItems.UseLocalizedText = false;
@@ -498,7 +499,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             // Without a resource payout it falls back to credits.
             if (HappyHourTimeLeft > 0 && !ShopBundle.HasResourceCost())
             {
-                EResourceType resourceType = firstCurrencyPayout != null ? firstCurrencyPayout.type : EResourceType.Credit;
+                EResourceType resourceType = firstCurrencyPayout != null ? firstCurrencyPayout.type : EResourceType.HardCurrency;
                 long amount = ShopBundle.payout.lootTemplates.GetResourceAmountByType(resourceType);
                 m_oldHappyHourCost.text = LocalizationManager.Instance.GetInteger(amount);
                 m_happyHourValueLabel.text = LocalizationManager.Instance.GetInteger(ShopBundle.GetFinalHappyHourPayout());

@@ -144,7 +144,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                 m_updateTexturesOnUpdate = false;
 
                 //Update the textures
-                var gameDb = Acier.Core.Main.Instance.GameDB;
+                var gameDb = global::Main.Instance.GameDB;
                 var skillDef = gameDb.GetItem<SkillDefinition>(gameDb.FindGameIdFromGuid(m_skillData.SkillId));
 
                 m_icon.mainTexture = skillDef.IconUp.AccessObject<Texture2D>();

@@ -1,5 +1,6 @@
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using static Assets.Scripts.Mission.Definitions.SkillData;
+using SkillData = Assets.Scripts.Mission.Definitions.SkillData;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.Types;
@@ -68,7 +69,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
             // Read before any colour-coded text is set, so this is the label's own colour. It is
             // used as the default for rank and rule text.
             m_defaultColor = m_rank.color;
-            m_colorCode = UIDataMapper.UITextColors.SkillColor.ToNGUIColorString();
+            m_colorCode = ((Color)UIDataMapper.UITextColors.SkillColor).ToNGUIColorString();
         }
 
         private void OnDestroy()

@@ -11,6 +11,7 @@ using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using static Assets.Scripts.Mission.Definitions.SkillData;
+using SkillData = Assets.Scripts.Mission.Definitions.SkillData;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 using Assets.Scripts.UI.NGUIExtensions;

@@ -10,7 +10,10 @@ using UnityEngine;
 using req = Assets.Scripts.Mission.Definitions.RuleData;
 using SolraDor.Utils;
 using System.Collections.Generic;
-using s = Assets.Scripts.Mission.Definitions.SkillData.SkillData;
+using s = Assets.Scripts.Mission.Definitions.SkillData;
+using SkillData = Assets.Scripts.Mission.Definitions.SkillData;
+using SharedBaseLib.Core;
+using static AcierProtocol.Assassin;
 
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 {
@@ -108,7 +111,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
         {
             // Data changes rebuild only while shown and with a preview class set. Preview changes
             // always rebuild.
-            if (gameObject.activeSelf && m_data.PreviewClass != EClassTypeId.EClassTypeId_None)
+            if (gameObject.activeSelf && m_data.PreviewClass != Assassin.EClassTypeId.EClassTypeId_None)
             {
                 UpdateHandler();
             }
@@ -122,7 +125,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
         private void UpdateHandler()
         {
             DisableScreen();
-            if (m_data.PreviewClass == EClassTypeId.EClassTypeId_None)
+            if (m_data.PreviewClass == Assassin.EClassTypeId.EClassTypeId_None)
             {
                 return;
             }

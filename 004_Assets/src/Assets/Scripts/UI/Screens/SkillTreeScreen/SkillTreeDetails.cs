@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 {
+    using SolraDor.Utils;
     using AcierProtocol;
     using SkillClass = AcierProtocol.AssassinSkillInTraining.SkillClass;
     using AvatarClass = AcierProtocol.AvatarClassDefinitions.AvatarClass;
@@ -72,7 +73,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
         /// if a value was set. Stored values are kept and apply again once the category becomes
         /// active.
         /// </summary>
-        private static bool IsSkillPointsTutorialActive { get { return SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.SkillPoints); } }
+        private static bool IsSkillPointsTutorialActive { get { return SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatMs25SkillPoints); } }
 
         public TrainingCost TrainCostOverride { get { return IsSkillPointsTutorialActive ? m_trainCostOverride : null; } set { m_trainCostOverride = value; } }
 
@@ -241,7 +242,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                 if (_firstPassive.Level == 0 && _seconPassive.Level == 0)
                 {
                     var _lockedSkill = _firstPassive.SkillId == _skillData.SkillId ? _seconPassive : _firstPassive;
-                    var _lockedSkillDef = SolraDor.Utils.Singleton<MissionSkillData>.Instance.GetDefinition(_lockedSkill.SkillId); 
+                    var _lockedSkillDef = SolraDor.Utils.Singleton<MissionSkillData>.Instance.GetDefinition(_lockedSkill.SkillId.Value, 1); 
                     _mapper["lock_name"] = LocalizationManager.Instance.Get(_lockedSkillDef.NameLocaKey.Key);
                     _desc = StringId.UiScreenSkilltreeSkilltreeTrainSkillanddependencysubtitle;
                 }

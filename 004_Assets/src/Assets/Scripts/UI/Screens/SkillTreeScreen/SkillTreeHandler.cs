@@ -58,7 +58,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
             var classType = m_data.SelectedClass;
             // When AssaGunner is selected, Init returns after hooking the class change listener.
             // No tier is initialised or subscribed in that case.
-            if (classType == TorbevoProtocol.Assassin.EClassTypeId.AssaGunner)
+            if (classType == AcierProtocol.Assassin.EClassTypeId.AssaGunner)
             {
                 return;
             }

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;
@@ -21,7 +22,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 
         public int SkillPoints { get { return Assassin.skillPoints; } }
         public int PointsSpent { get { return Assassin.PointSpent(); } }
-        public TorbevoProtocol.Assassin Assassin { get { return Singleton<StateManager>.Instance.ProfileManager.CurrentAssassin; } }
+        public AcierProtocol.Assassin Assassin { get { return Singleton<StateManager>.Instance.ProfileManager.CurrentAssassin; } }
 
         #endregion        
     }    

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
@@ -46,7 +47,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
         private int m_tierIndex;
         private AssassinSkillInTraining.SkillType m_type;
         private bool m_oldLockedStatus;
-        private TorbevoProtocol.Assassin m_lastSelectedAssasin;
+        private AcierProtocol.Assassin m_lastSelectedAssasin;
         private bool m_visible;
 
         #region Interface

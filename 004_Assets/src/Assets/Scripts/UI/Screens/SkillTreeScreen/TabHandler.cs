@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using Assets.Scripts.UI.State;
 using AcierProtocol;
@@ -53,7 +54,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
             // second tab. OnFirstClicked and an assassin change reset it.
             if (m_gotoSecondClassOnInit)
             {
-                if (m_data.SecondaryClass != TorbevoProtocol.Assassin.EClassTypeId.AssaGunner)
+                if (m_data.SecondaryClass != AcierProtocol.Assassin.EClassTypeId.AssaGunner)
                 {
                     m_currentTab = m_secondClass;
                     m_data.SelectedClass = m_currentTab.ClassType;
@@ -147,7 +148,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                 m_tweener.StartTweeningReverse();                
                 m_data.SelectedClass = m_currentTab.ClassType;
                 // The preview class is cleared by setting it to AssaGunner.
-                m_data.PreviewClass = TorbevoProtocol.Assassin.EClassTypeId.AssaGunner;
+                m_data.PreviewClass = AcierProtocol.Assassin.EClassTypeId.AssaGunner;
                 EventDelegate.Execute(onSelectFirstClass);
             }
             // Set even when the click itself was ignored.
@@ -161,7 +162,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                 m_currentTab = m_secondClass; 
                 // If the second tab's class is AssaGunner, SelectedClass keeps its previous value
                 // even though the second tab is shown.
-                if (m_currentTab.ClassType != TorbevoProtocol.Assassin.EClassTypeId.AssaGunner)
+                if (m_currentTab.ClassType != AcierProtocol.Assassin.EClassTypeId.AssaGunner)
                 {
                     m_data.SelectedClass = m_currentTab.ClassType;
                 }

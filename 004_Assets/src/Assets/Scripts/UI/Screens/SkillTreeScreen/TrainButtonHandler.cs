@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.UI.Localization;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network.Support;

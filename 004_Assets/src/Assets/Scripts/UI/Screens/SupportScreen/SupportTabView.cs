@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Support;

@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI.State.EventManager
     {
         public override EEventType ManagerType
         {
-            get { return EEventType.ShopCategoryPercentage; }
+            get { return EEventType.Event_Shop_Category_Percentage; }
         }
 
         public override void ProcessEvent(Event _event)

@@ -10,7 +10,7 @@ namespace Assets.Scripts.UI.State.EventManager
     {
         public override EEventType ManagerType
         {
-            get { return EEventType.ShopCategoryVisibility; }
+            get { return EEventType.Event_Shop_Category_Visibility; }
         }
 
         public override void ProcessEvent(Event _event)

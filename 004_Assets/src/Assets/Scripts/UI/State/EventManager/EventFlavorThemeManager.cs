@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI.State.EventManager
     {
         public override EEventType ManagerType
         {
-            get { return EEventType.FlavorTheme; }
+            get { return EEventType.Event_Flavor; }
         }
 
         public override void ProcessEvent(Event _event)

@@ -38,9 +38,9 @@ namespace Assets.Scripts.UI.State.EventManager
 
         public static bool IsShopEventType(EEventType _type)
         {
-            if (_type == EEventType.ShopCategoryVisibility || _type == EEventType.ShopBundleVisibility
-                || _type == EEventType.ShopBundlePercentage  || _type == EEventType.ShopCategoryPercentage
-                || _type == EEventType.ShopAdvertisements || _type == EEventType.ShopBundleHappyHour || _type == EEventType.ShopCategoryHappyHour)
+            if (_type == EEventType.Event_Shop_Category_Visibility || _type == EEventType.Event_Shop_Item_Visibility
+                || _type == EEventType.Event_Shop_Item_Percentage  || _type == EEventType.Event_Shop_Category_Percentage
+                || _type == EEventType.Event_Shop_Ad_Banner || _type == EEventType.Event_Shop_Hard_Currency_Payout_Increase || _type == EEventType.Event_Shop_Category_Payout_Increase)
             {
                 return true;
             }
@@ -74,31 +74,31 @@ namespace Assets.Scripts.UI.State.EventManager
             {
                 switch (_type)
                 {
-                    case EEventType.ShopCategoryVisibility:
+                    case EEventType.Event_Shop_Category_Visibility:
                         eventManagerFound = new EventCategoryVisibilityManager();
                         break;
-                    case EEventType.ShopBundleVisibility:
+                    case EEventType.Event_Shop_Item_Visibility:
                         eventManagerFound = new EventShopBundleVisibilityManager();
                         break;
-                    case EEventType.ShopBundlePercentage:
+                    case EEventType.Event_Shop_Item_Percentage:
                         eventManagerFound = new EventShopBundlePercentageManager();
                         break;
-                    case EEventType.ShopCategoryPercentage:
+                    case EEventType.Event_Shop_Category_Percentage:
                         eventManagerFound = new EventCategoryPercentageManager();
                         break;
-                    case EEventType.ShopAdvertisements:
+                    case EEventType.Event_Shop_Ad_Banner:
                         eventManagerFound = new EventShopAdvertisementsManager();
                         break;
-                    case EEventType.ShopBundleHappyHour:
+                    case EEventType.Event_Shop_Hard_Currency_Payout_Increase:
                         eventManagerFound = new EventShopBundleHappyHourManager();
                         break;
-                    case EEventType.ShopCategoryHappyHour:
+                    case EEventType.Event_Shop_Category_Payout_Increase:
                         eventManagerFound = new EventShopCategoryHappyHourManager();
                         break;
-                    case EEventType.WeeklyEvents:
+                    case EEventType.Event_Progression_Challenges:
                         eventManagerFound = new EventProgressionChallengesManager();
                         break;
-                    case AcierProtocol.EEventType.FlavorTheme:
+                    case AcierProtocol.EEventType.Event_Flavor:
                         eventManagerFound = new EventFlavorThemeManager();
                         break;
                     default:

@@ -18,12 +18,12 @@ namespace Assets.Scripts.UI.State.EventManager
             get {
                 // Resolved through StateManager on every access. The manager is created if it does
                 // not exist yet.
-                return ((EventProgressionChallengesManager)(Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.WeeklyEvents)));
+                return ((EventProgressionChallengesManager)(Singleton<StateManager>.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges)));
             }
         }
         public override EEventType ManagerType
         {
-            get { return EEventType.WeeklyEvents; }
+            get { return EEventType.Event_Progression_Challenges; }
         }
 
         public override void ProcessEvent(Event _event)

@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI.State.EventManager
     {
         public override EEventType ManagerType
         {
-            get { return EEventType.ShopAdvertisements; }
+            get { return EEventType.Event_Shop_Ad_Banner; }
         }
 
         public override void ProcessEvent(Event _event)

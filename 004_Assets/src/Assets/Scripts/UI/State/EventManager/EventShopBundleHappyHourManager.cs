@@ -13,7 +13,7 @@ namespace Assets.Scripts.UI.State.EventManager
     {
         public override EEventType ManagerType
         {
-            get { return EEventType.ShopBundleHappyHour; }
+            get { return EEventType.Event_Shop_Hard_Currency_Payout_Increase; }
         }
 
         public override void ProcessEvent(Event _event)

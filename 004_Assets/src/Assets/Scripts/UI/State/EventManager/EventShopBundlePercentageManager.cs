@@ -13,7 +13,7 @@ namespace Assets.Scripts.UI.State.EventManager {
 
         #region Public Properties
 
-        public override EEventType ManagerType { get { return EEventType.etShopBundlePercentage; } }
+        public override EEventType ManagerType { get { return EEventType.Event_Shop_Item_Percentage; } }
 
         #endregion
 

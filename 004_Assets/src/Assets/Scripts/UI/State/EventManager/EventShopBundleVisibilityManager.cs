@@ -8,7 +8,7 @@ namespace Assets.Scripts.UI.State.EventManager {
 
         #region Methods
 
-        public override EEventType ManagerType { get { return EEventType.etShopBundleVisibility; } }
+        public override EEventType ManagerType { get { return EEventType.Event_Shop_Item_Visibility; } }
 
         #endregion
 

@@ -1,3 +1,5 @@
+using SolraDor.Utils;
+using System.Linq;
 using System.Collections.Generic;
 
 using AcierProtocol;

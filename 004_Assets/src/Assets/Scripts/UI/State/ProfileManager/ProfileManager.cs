@@ -369,7 +369,7 @@ namespace Assets.Scripts.UI.State.ProfileManager
 		{
 			get
 			{
-				Resource freeAssassinSlotsResource = Profile.resources.resources.Find( x => x.type == EResourceType.EXTRA_ASSASSIN_SLOTS );
+				Resource freeAssassinSlotsResource = Profile.resources.resources.Find( x => x.type == EResourceType.AssassinSlot );
 				// Returns 0 when the profile has no resource of this type.
 				if ( freeAssassinSlotsResource == null ) return 0;
 				return freeAssassinSlotsResource.amount;
@@ -568,7 +568,7 @@ namespace Assets.Scripts.UI.State.ProfileManager
 					// Only the first UnlockedAssassinCount assassins are scanned. That count must
 					// not exceed the array length, and each scanned assassin needs a non-null
 					// equippedElements.
-					for ( int assassinIndex = 0; assassinIndex < Profile.UnlockedAssassinCount(); ++assassinIndex )
+					for ( int assassinIndex = 0; assassinIndex < Profile.AssassinCount(); ++assassinIndex )
 					{
 						Assassin assassin = Profile.assassins.assassins[ assassinIndex ];
 						for ( int equipedElementIndex = 0; equipedElementIndex < assassin.equippedElements.Length; ++equipedElementIndex )
@@ -725,19 +725,19 @@ namespace Assets.Scripts.UI.State.ProfileManager
 			// fetch runs asynchronously, after this merge has returned.
 			if ( _userProfile.dirtyFlags != 0 )
 			{
-				if ((_userProfile.dirtyFlags & (int)EUserProfileChange.FRIENDS) != 0)
+				if ((_userProfile.dirtyFlags & (int)EDirtyFlag.DirtyFriends) != 0)
 				{
 					GetMyFriends(e => TriggerAction(OnProfileUpdate));
 				}
-				if ( ( _userProfile.dirtyFlags & (int)EUserProfileChange.MAIL ) != 0 )
+				if ( ( _userProfile.dirtyFlags & (int)EDirtyFlag.DirtyMailsCache ) != 0 )
 				{
 					MailCache.Clear();
 				}
-				if ((_userProfile.dirtyFlags & (int)EUserProfileChange.MAIL_HEADER) != 0)
+				if ((_userProfile.dirtyFlags & (int)EDirtyFlag.DirtyMails) != 0)
 				{
 					Singleton<StateManager>.Instance.MailManager.GetMailHeaders(headers => TriggerAction(OnProfileUpdate));
 				}
-				if ((_userProfile.dirtyFlags & (int)EUserProfileChange.COUNTERS) != 0)
+				if ((_userProfile.dirtyFlags & (int)EDirtyFlag.DirtyCounters) != 0)
 				{
 					// Requests only counters (the fifth flag). When it completes, OnProfileUpdate
 					// and onCountersUpdate are raised.
@@ -1274,7 +1274,7 @@ namespace Assets.Scripts.UI.State.ProfileManager
 				}, _callback, _scheduler );
 		}
 
-		public void	SimulateLootRoll( string _rollCode, bool _giveLoot, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null )
+		public void	SimulateLootRoll( string _rollCode, bool _giveLoot = false, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null )
 		{
 			GenericDataStoreCall<SimulateLootRollResponse>(
 				() =>
@@ -1598,14 +1598,14 @@ namespace Assets.Scripts.UI.State.ProfileManager
 					// A transport failure first checks reachability. If that names a concrete
 					// reason, the loop ends at once with that error wrapped around the original,
 					// and no further attempts are made.
-					if ( acierErrorException.Error.ErrorCode == ErrorCode.MoSync_NetworkError )
+					if ( acierErrorException.Error.ErrorCode == ErrorCode.WESConnectFailure )
 					{
 						ErrorState errorState = new ErrorState();
-						errorState.ErrorCode = ErrorCode.None;
-						errorState.ErrorGroup = ErrorCategory.NONE;
+						errorState.ErrorCode = ErrorCode.UnknownCode;
+						errorState.ErrorGroup = ErrorCategory.UnknownCategory;
 
 						yield return Main.Instance.StartCoroutine( errorState.DetermineReachabilityError( acierErrorException ) );
-						if ( errorState.ErrorCode != ErrorCode.None )
+						if ( errorState.ErrorCode != ErrorCode.UnknownCode )
 						{
 							error = new AcierErrorException( new Assets.Scripts.Network.Error.Error( errorState, -1 ), error );
 							break;
@@ -1653,14 +1653,14 @@ namespace Assets.Scripts.UI.State.ProfileManager
 					-1 ), error );
 				// check, if there is another reason
 				ErrorState errorState = new ErrorState();
-				errorState.ErrorCode = ErrorCode.None;
-				errorState.ErrorGroup = ErrorCategory.NONE;
+				errorState.ErrorCode = ErrorCode.UnknownCode;
+				errorState.ErrorGroup = ErrorCategory.UnknownCategory;
 
 				// Once attempts run out, the error is wrapped as RetryLimitReached. A reachability
 				// reason, when found, is wrapped on top of that, so it becomes the outermost
 				// error.
 				yield return Main.Instance.StartCoroutine( errorState.DetermineReachabilityError( (AcierErrorException)error ) );
-				if ( errorState.ErrorCode != ErrorCode.None )
+				if ( errorState.ErrorCode != ErrorCode.UnknownCode )
 				{
 					error = new AcierErrorException( new Assets.Scripts.Network.Error.Error( errorState, -1 ), error );
 				}
@@ -1861,7 +1861,7 @@ namespace Assets.Scripts.UI.State.ProfileManager
 				|| ForceErrorCount != _count
 				|| _forceErrorDuringSync != ForceErrorDuringSync )
 			{
-				ForceErrorCategory = _errorCategory < 0 ? (int)ErrorCategory.NONE : _errorCategory;
+				ForceErrorCategory = _errorCategory < 0 ? (int)ErrorCategory.UnknownCategory : _errorCategory;
 				ForceErrorCode = _errorCode;
 				ForceErrorCount = _count;
 				ForceErrorDuringSync = _forceErrorDuringSync;

@@ -17,5 +17,10 @@ namespace Assets.Scripts.UI.State.ProfileManager
 		{
 			Debug.Log("Local notification not available: " + _alertKey);
 		}
+
+		public static void ScheduleNotificationsForNewlyActivatedModule(string _assassinId, ModuleData _module)
+		{
+			Debug.Log("Module expiry notification not available: " + _assassinId);
+		}
 	}
 }

@@ -16,7 +16,8 @@ namespace Assets.Scripts.UI.State.ThemeManager
         {
             Standard = 0,
             Pirate,
-            ACM
+            ACM,
+            None = Standard
         }
 
         #region Public vars

@@ -29,7 +29,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             // The count of slots already bought is used as the index of the next purchase. For
             // example, 2 bought slots select the entry with purchaseIndex 2.
-            var purchaseCount = _profile.GetCounterAmountByType(ECounterType.EPurchasedHirelingSlots);
+            var purchaseCount = _profile.GetCounterAmountByType(ECounterType.BoughtAssassinSlots);
             var resource = _mapping.GetCost((int)purchaseCount);
             // Array.Sort reorders, in place, the array the mapping entry holds.
             Array.Sort(resource, UIUtil.SortResourcesByType);
@@ -38,7 +38,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
                 return resource[0].type;
             }
             // Silver is the fallback when no cost is defined for this purchase.
-            return EResourceType.ESilver;
+            return EResourceType.SoftCurrency;
         }
         #endregion Public Methods
     }

@@ -43,7 +43,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// A non-empty override name always takes precedence over the localized first and last
         /// names.
         /// </summary>
-        public static string ComputeAssassinName(AssassinName _assassinName)
+        public static string ComputeAssassinName(this AssassinName _assassinName)
         {
             if (string.IsNullOrEmpty(_assassinName.overrideName))
             {
@@ -556,7 +556,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static bool HasAssassinHeadAccessoryEquiped(this Assassin _assassin)
         {
-            var _item = _assassin.GetElementForCategory(Item.EItemCategory.HeadAccessory);
+            var _item = _assassin.GetElementForCategory(Item.EItemCategory.Insignia);
             if (_item != null)
             {
                 return _item.IsHeadAccessoryItem();

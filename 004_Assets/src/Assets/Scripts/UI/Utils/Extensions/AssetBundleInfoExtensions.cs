@@ -25,7 +25,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             }
             var update = new MissionProviderInput {AssetBundles = new BBHashSet<AssetBundleData.AssetBundleInfo> {_assetBundleInfo}};
             NetworkProvider.Instance.Request(
-                delegate(QueryResult _result, MissionData _type) 
+                delegate(QueryResult _result, FensaZa.Provider.MissionData _type) 
                 {
                     // Results that are not yet complete are ignored, so the callback fires only
                     // once the query completes.

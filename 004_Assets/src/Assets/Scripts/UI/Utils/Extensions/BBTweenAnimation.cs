@@ -62,8 +62,21 @@ namespace Assets.Scripts.UI.Utils.Extensions
 			StartCoroutine(co_Animate());
 		}
 
-		public void StopAnimationIfPlaying()
+		/// <summary>
+		/// With _includeChildren, the animation lists below this one stop too.
+		/// </summary>
+		public void StopAnimationIfPlaying(bool _includeChildren = false)
 		{
+			if (_includeChildren)
+			{
+				foreach (BBTweenAnimation child in GetComponentsInChildren<BBTweenAnimation>(true))
+				{
+					if (child != this)
+					{
+						child.StopAnimationIfPlaying();
+					}
+				}
+			}
 			if (!IsAnimating)
 			{
 				return;

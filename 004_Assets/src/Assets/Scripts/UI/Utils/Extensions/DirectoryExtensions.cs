@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// <summary>
         /// Does nothing if the directory does not exist.
         /// </summary>
-        public static void Clean( string _path, bool _keepFolders )
+        public static void Clean( string _path, bool _keepFolders = false )
         {
             DirectoryInfo dir = new DirectoryInfo( _path );
             if ( dir.Exists )

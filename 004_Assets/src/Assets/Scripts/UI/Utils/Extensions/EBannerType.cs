@@ -12,5 +12,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         Advertisement1X1,
         EventBanner1X2,
         EventBanner1X1,
+        EventBanner2X2,
+        EventBanner1X,
     }
 }

@@ -11,13 +11,13 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// <summary>
         /// The GUID is resolved to a GameID first, and the lookup is done on that.
         /// </summary>
-        public static EntitlementDefinition GetEntitlementByGUID(string _guid)
+        public static EntitlementDefinition GetEntitlementByGUID(this string _guid)
         {
 			global::Database.GameID gid = Main.Instance.GameDB.FindGameIdFromGuid( _guid );
             return GetEntitlementByGUID(gid);
         }
 
-        public static EntitlementDefinition GetEntitlementByGUID(global::Database.GameID _gameID)
+        public static EntitlementDefinition GetEntitlementByGUID(this global::Database.GameID _gameID)
         {
             return Main.Instance.GameDB.GetItem<EntitlementDefinition>(_gameID);
         }
@@ -136,7 +136,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		/// <summary>
 		/// The mapping is an array indexed by position. An index at or past its end gives null.
 		/// </summary>
-		public static HeroicRankMapping.Entry GetHeroicRankMapping( int _rankIndex )
+		public static HeroicRankMapping.Entry GetHeroicRankMapping( this int _rankIndex )
         {
             var dict = State.StateManager.Instance.TemplateManager.HeroicRankMapping;
             if( _rankIndex < dict.Length )

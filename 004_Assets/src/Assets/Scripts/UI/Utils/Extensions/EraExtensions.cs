@@ -15,13 +15,13 @@ namespace Assets.Scripts.UI.Utils.Extensions
             EEarthPin result = EEarthPin.Italy;
             switch (_era)
             {
-                case EEra.MIDDLE_AGE:
+                case EEra.Italy:
                     result = EEarthPin.Italy;
                     break;
-                case EEra.RENAISSANCE:
+                case EEra.America:
                     result = EEarthPin.Montreal;
                     break;
-                case EEra.LOST_GALLEON:
+                case EEra.Caribbean:
                     result = EEarthPin.Caribbean;
                     break;
             }

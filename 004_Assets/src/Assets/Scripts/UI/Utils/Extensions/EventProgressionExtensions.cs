@@ -2,6 +2,7 @@ using System;
 using AcierProtocol;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.State;
+using ProfileManager = Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.EventManager.Data;
 using Assets.Scripts.UI.Types;
@@ -84,7 +85,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         public static long GetChallengeCount( this EventsProgress.ChallengeEvent _challenge )
         {
             // The direct cast throws if the registered manager has a different type.
-            EventProgressionChallengesManager eventManager = (EventProgressionChallengesManager)StateManager.Instance.EventManager.GetEventManger(EEventType.EProgressionChallenges);
+            EventProgressionChallengesManager eventManager = (EventProgressionChallengesManager)StateManager.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
             EventProgressionChallenges currentEvent = eventManager.GetFirstValidEventProgressionEvent();
             if ( currentEvent != null)
             {
@@ -102,7 +103,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static long GetPreviousChallengeCount( this EventsProgress.ChallengeEvent _challenge, ProfileManager.LastProfileData _lastData )
         {
-            EventProgressionChallengesManager eventManager = (EventProgressionChallengesManager)StateManager.Instance.EventManager.GetEventManger(EEventType.EProgressionChallenges);
+            EventProgressionChallengesManager eventManager = (EventProgressionChallengesManager)StateManager.Instance.EventManager.GetEventManger(EEventType.Event_Progression_Challenges);
             EventProgressionChallenges currentEvent = eventManager.GetFirstValidEventProgressionEvent();
             if ( currentEvent != null)
             {

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using AcierProtocol;
 using static AcierProtocol.AvatarClassDefinitions;
@@ -24,14 +25,14 @@ namespace Assets.Scripts.UI.Utils.Extensions
             {
                 // A guid that resolves to a rule definition is skipped, so only abilities that are
                 // not rules are looked up as skills.
-                IRuleDefinition needCheck = SolraDor.Utils.Singleton<RuleData>.Instance.GetDefinition(hirelingAbilityGuid);
+                IRuleDefinition needCheck = SolraDor.Utils.Singleton<Assets.Scripts.Mission.Definitions.RuleData>.Instance.GetDefinition(hirelingAbilityGuid);
                 if (needCheck != null)
                 {
                     continue;
                 }
 
                 // Guids with no skill definition are dropped silently.
-                ISkillDefinition skillDef = SolraDor.Utils.Singleton<SkillData>.Instance.GetDefinition( hirelingAbilityGuid, 0 );
+                ISkillDefinition skillDef = SolraDor.Utils.Singleton<Assets.Scripts.Mission.Definitions.SkillData>.Instance.GetDefinition( hirelingAbilityGuid, 0 );
 
                 if (skillDef != null)
                 {

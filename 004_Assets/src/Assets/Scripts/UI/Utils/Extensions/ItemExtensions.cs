@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
     using Assets.Scripts.Database;
     using global::Database;
     using Assets.Scripts.Audio;
-    using SkillData = Assets.Scripts.Mission.Definitions.SkillData;
+    using MissionSkillData = Assets.Scripts.Mission.Definitions.SkillData;
     using Assets.Scripts.Mission.Logic.Stats;
     using Assets.Scripts.Mission.Utilities;
     using Item = AcierProtocol.Item;
@@ -36,9 +36,9 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// so removing one counts too. Other categories are checked against s_visualChangingItems.
         /// Either item may be null.
         /// </summary>
-        public static bool AltersVisuals(Item.EItemCategory _category, InventoryElement _newItem, InventoryElement _oldItem)
+        public static bool AltersVisuals(this Item.EItemCategory _category, InventoryElement _newItem, InventoryElement _oldItem)
         {
-            if (_category == Item.EItemCategory.Trinket)
+            if (_category == Item.EItemCategory.Insignia)
             {
                 if (_newItem != null && _newItem.IsHeadAccessoryItem())
                 {
@@ -92,7 +92,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             Quality.EQuality quality = _element.quality;
             if (_element.category == EInventoryElementCategory.EModule)
             {
-                ModuleQualityMapping mapping = global::Singleton<StateManager>.Instance.TemplateManager.Globals.moduleQualityMapping;
+                ModuleQualityMapping mapping = SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.Globals.moduleQualityMapping;
                 quality = mapping.GetModuleDisplayItemQuality(quality);
             }
             return quality;
@@ -240,7 +240,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static bool CanEquipItem(this InventoryElement _element, AcierProtocol.Assassin _assassin)
         {
-            return ((_element.IsItemEquippable(_assassin) && _element.EntitledToEquip()) && (!global::Singleton<StateManager>.Instance.ProfileManager.HasOverflowOfItemsInInventory || (_assassin.GetEquipedEquivalent(_element) == null)));
+            return ((_element.IsItemEquippable(_assassin) && _element.EntitledToEquip()) && (!SolraDor.Utils.Singleton<StateManager>.Instance.ProfileManager.HasOverflowOfItemsInInventory || (_assassin.GetEquipedEquivalent(_element) == null)));
         }
 
         public static bool CanSell(this InventoryElement _item)
@@ -259,7 +259,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             {
                 return null;
             }
-            ItemSellMapping itemSellMapping = global::Singleton<StateManager>.Instance.TemplateManager.ItemSellMapping;
+            ItemSellMapping itemSellMapping = SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.ItemSellMapping;
             ItemSellMapping.QualityMapping qualityMapping = itemSellMapping.qualityMapping.Find(delegate (ItemSellMapping.QualityMapping _x) {
                 return _x.quality == _item.quality;
             });
@@ -268,7 +268,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             });
             Resource resource = new Resource {
                 amount = levelMapping.amount,
-                type = EResourceType.Credits
+                type = EResourceType.SoftCurrency
             };
             return resource;
         }
@@ -281,7 +281,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             if (_item.IsModule())
             {
-                return global::Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.EquipSlotModuleEntitlementGUID);
+                return SolraDor.Utils.Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.EquipSlotModuleEntitlementGUID);
             }
             return (!_item.IsItem() || _item.itemData.category.EntitledToEquip());
         }
@@ -293,11 +293,11 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             switch (_category)
             {
-                case Item.EItemCategory.Trinket:
-                    return global::Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.EquipSlotInsigniaEntitlementGUID);
+                case Item.EItemCategory.Insignia:
+                    return SolraDor.Utils.Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.EquipSlotInsigniaEntitlementGUID);
 
                 case Item.EItemCategory.Outfit:
-                    return global::Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.EquipSlotOutfitEntitlementGUID);
+                    return SolraDor.Utils.Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.EquipSlotOutfitEntitlementGUID);
             }
             return true;
         }
@@ -309,7 +309,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             switch (_category)
             {
-                case Item.EItemCategory.Trinket:
+                case Item.EItemCategory.Insignia:
                     return Singleton<LocalStorage>.Instance.WasEntitlementShown(StaticEntitlementIds.EquipSlotInsigniaEntitlementGUID);
 
                 case Item.EItemCategory.Outfit:
@@ -379,7 +379,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             int power = 0;
             float weighting = 0f;
-            Globals globals = global::Singleton<StateManager>.Instance.TemplateManager.Globals;
+            Globals globals = SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.Globals;
             if (_item.category.IsWeaponCategory())
             {
                 weighting += (globals.itemModWeightWeaponDamage * _item.baseValue) * 1f;
@@ -399,10 +399,10 @@ namespace Assets.Scripts.UI.Utils.Extensions
                     GameID id = Main.Instance.GameDB.FindGameIdFromGuid(skillGuid);
                     if (id != GameID.Invalid)
                     {
-                        SkillData.SkillDefinition definition = Main.Instance.GameDB.GetItem<SkillData.SkillDefinition>(id);
+                        MissionSkillData.SkillDefinition definition = Main.Instance.GameDB.GetItem<MissionSkillData.SkillDefinition>(id);
                         // The skill definition is looked up by parsing its Name as a SkillTypes
                         // member, so the GameDB name must match that enum.
-                        SkillData.ISkillDefinition skillDefinition = Assets.Scripts.Mission.Logic.Helpers.GetDefinition(definition.Name.ToEnum<SkillTypes>());
+                        MissionSkillData.ISkillDefinition skillDefinition = Assets.Scripts.Mission.Logic.Helpers.GetDefinition(definition.Name.ToEnum<SkillTypes>());
                         float modWeight = skillDefinition.RuleDefinition.Get_float(StatTypes.EStatType.Rule_ItemModWeight);
                         if (_item.modifications[i].plainItemPower)
                         {
@@ -426,7 +426,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         public static int GetEquippableItemLevel(this ItemData _data)
         {
             int level = _data.level;
-            string itemLevelReductionSkillGuid = global::Singleton<StateManager>.Instance.TemplateManager.Globals.itemLevelReductionSkillGuid;
+            string itemLevelReductionSkillGuid = SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.Globals.itemLevelReductionSkillGuid;
             Modification levelReductionModification = _data.modifications.Find(x => x.skillGuid == itemLevelReductionSkillGuid);
             if (levelReductionModification != null)
             {
@@ -446,7 +446,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             for (int index = 0; index < _lhs.Count; index++)
             {
                 Modification leftMod = _lhs[index];
-                if ((!leftMod.skillGuid.StartsWith("_ColorVariation") && (leftMod.skillGuid != global::Singleton<StateManager>.Instance.TemplateManager.Globals.itemLevelReductionSkillGuid)) && (leftMod.skillGuid != global::Singleton<StateManager>.Instance.TemplateManager.Globals.itemPowerBonusSkillGuid))
+                if ((!leftMod.skillGuid.StartsWith("_ColorVariation") && (leftMod.skillGuid != SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.Globals.itemLevelReductionSkillGuid)) && (leftMod.skillGuid != SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.Globals.itemPowerBonusSkillGuid))
                 {
                     ModificationComparison item = null;
                     if (leftMod.moduleModifier == EModuleModifier.EClientModifier)
@@ -474,11 +474,11 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             GameDB gameDB = Main.Instance.GameDB;
             GameID id = gameDB.FindGameIdFromGuid(_leftMod.skillGuid);
-            SkillData.SkillDefinition skillDef = gameDB.GetItem<SkillData.SkillDefinition>(id);
+            MissionSkillData.SkillDefinition skillDef = gameDB.GetItem<MissionSkillData.SkillDefinition>(id);
             Modification rightMod = (_rhs == null) ? null : _rhs.Find(x => x.skillGuid == _leftMod.skillGuid);
-            SkillData data = Singleton<SkillData>.Instance;
-            SkillData.SkillPreview leftSkillPreview = data.GetSkillPreview(_leftMod.skillGuid, (float)_leftMod.effectValue, false);
-            SkillData.SkillPreview rightSkillPreview = (rightMod != null) ? data.GetSkillPreview(rightMod.skillGuid, (float)rightMod.effectValue, false) : null;
+            MissionSkillData data = Singleton<MissionSkillData>.Instance;
+            MissionSkillData.SkillPreview leftSkillPreview = data.GetSkillPreview(_leftMod.skillGuid, (float)_leftMod.effectValue, false);
+            MissionSkillData.SkillPreview rightSkillPreview = (rightMod != null) ? data.GetSkillPreview(rightMod.skillGuid, (float)rightMod.effectValue, false) : null;
             if (_twisted && ((leftSkillPreview != null) && (rightSkillPreview != null)))
             {
                 return null;
@@ -494,7 +494,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
                 Value = (_twisted || (leftSkillPreview == null)) ? 0f : leftSkillPreview.Magnitude,
                 Diff = (_rhs == null) ? 0f : (_twisted ? -leftSkillPreview.Magnitude : leftSkillPreview.CompareMagnitude(rightSkillPreview)),
                 StatType = (leftSkillPreview == null) ? rightSkillPreview.StatType : leftSkillPreview.StatType,
-                StatUnit = (leftSkillPreview == null) ? rightSkillPreview.RuleStatType.GetStatUnit() : leftSkillPreview.RuleStatType.GetStatUnit(),
+                StatUnit = (leftSkillPreview == null) ? StatTypes.GetStatUnit(rightSkillPreview.RuleStatType) : StatTypes.GetStatUnit(leftSkillPreview.RuleStatType),
                 ModuleModifierType = _leftMod.moduleModifier
             };
             return comparison;
@@ -913,12 +913,12 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             switch (_itemCategory)
             {
-                case Item.EItemCategory.Rifle:
-                case Item.EItemCategory.Pdw:
-                case Item.EItemCategory.SniperRifle:
-                case Item.EItemCategory.Pistol:
-                case Item.EItemCategory.Shotgun:
-                case Item.EItemCategory.MeleeWeapon:
+                case Item.EItemCategory.Blunt:
+                case Item.EItemCategory.Dagger:
+                case Item.EItemCategory.Polearm:
+                case Item.EItemCategory.TwoHanded:
+                case Item.EItemCategory.DualWield:
+                case Item.EItemCategory.Sword:
                     return true;
             }
             return false;
@@ -992,7 +992,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static bool IsCodexEntitlement(this LootTemplate _template)
         {
-            return ((_template.entitlementTemplate != null) && (global::Singleton<StateManager>.Instance.CodexManager.GetCodexDefinitionByEntitlementGuid(_template.entitlementTemplate.gameIdGuid) != null));
+            return ((_template.entitlementTemplate != null) && (SolraDor.Utils.Singleton<StateManager>.Instance.CodexManager.GetCodexDefinitionByEntitlementGuid(_template.entitlementTemplate.gameIdGuid) != null));
         }
 
         public static bool IsCustomItemType(this LootTemplate _template, ECustomLootTemplateType _type)
@@ -1180,22 +1180,22 @@ namespace Assets.Scripts.UI.Utils.Extensions
                 case EInventoryElementCategory.EItem:
                     switch (_item.itemData.category)
                     {
-                        case Item.EItemCategory.Rifle:
-                        case Item.EItemCategory.Pdw:
-                        case Item.EItemCategory.SniperRifle:
-                        case Item.EItemCategory.Pistol:
-                        case Item.EItemCategory.Shotgun:
-                        case Item.EItemCategory.MeleeWeapon:
+                        case Item.EItemCategory.Blunt:
+                        case Item.EItemCategory.Dagger:
+                        case Item.EItemCategory.Polearm:
+                        case Item.EItemCategory.TwoHanded:
+                        case Item.EItemCategory.DualWield:
+                        case Item.EItemCategory.Sword:
                             weaponEquipSoundGameID = Singleton<AudioGameIds>.Instance.ac_sfx_ui_inventory_equip_weapon;
                             break;
 
-                        case Item.EItemCategory.Body:
+                        case Item.EItemCategory.Chest:
                         case Item.EItemCategory.Legs:
-                        case Item.EItemCategory.Gloves:
+                        case Item.EItemCategory.Arms:
                             weaponEquipSoundGameID = Singleton<AudioGameIds>.Instance.ac_sfx_ui_inventory_equip_armour;
                             break;
 
-                        case Item.EItemCategory.Trinket:
+                        case Item.EItemCategory.Insignia:
                             if (_item.IsHeadAccessoryItem())
                             {
                                 weaponEquipSoundGameID = Singleton<AudioGameIds>.Instance.ac_sfx_ui_bf_inventory_equip_piratestuff;
@@ -1206,8 +1206,8 @@ namespace Assets.Scripts.UI.Utils.Extensions
                             }
                             break;
 
-                        case Item.EItemCategory.HeadAccessory:
-                        case Item.EItemCategory.Pauldrons:
+                        case Item.EItemCategory.None:
+                        case Item.EItemCategory.Shoulder:
                         case Item.EItemCategory.Outfit:
                             weaponEquipSoundGameID = Singleton<AudioGameIds>.Instance.ac_sfx_ui_inventory_equip_cloth;
                             break;
@@ -1238,7 +1238,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static LootFilter[] GetLootFiltersForContractMissionKind(this EMissionKind missionKind)
         {
-            foreach (MissionTypeLootMapping.Entry _entry in global::Singleton<StateManager>.Instance.TemplateManager.MissionTypeLootMapping.entries)
+            foreach (MissionTypeLootMapping.Entry _entry in SolraDor.Utils.Singleton<StateManager>.Instance.TemplateManager.MissionTypeLootMapping.entries)
             {
                 if (_entry.missionKind == missionKind)
                 {

@@ -35,12 +35,12 @@ namespace Assets.Scripts.UI.Utils.Extensions
                 switch (itemCategory)
                 {
                     // Every weapon variant, and Assistance too, shares the UnknownWeapon preview.
-                    case Item.EItemCategory.Weapons:
-                    case Item.EItemCategory.WeaponsNear:
-                    case Item.EItemCategory.WeaponsNearFrenzyBow:
-                    case Item.EItemCategory.WeaponsNearOneHand:
-                    case Item.EItemCategory.WeaponsFar:
-                    case Item.EItemCategory.Assistance:
+                    case Item.EItemCategory.Sword:
+                    case Item.EItemCategory.Blunt:
+                    case Item.EItemCategory.Dagger:
+                    case Item.EItemCategory.Polearm:
+                    case Item.EItemCategory.TwoHanded:
+                    case Item.EItemCategory.DualWield:
                         id = GlobalGameIDs.Instance.UnknownWeapon;
                         break;
                     case Item.EItemCategory.Boots:
@@ -52,7 +52,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
                     case Item.EItemCategory.Chest:
                         id = GlobalGameIDs.Instance.UnknownChest;
                         break;
-                    case Item.EItemCategory.Hiddenblade:
+                    case Item.EItemCategory.Arms:
                         id = GlobalGameIDs.Instance.UnknownHiddenblade;
                         break;
                     case Item.EItemCategory.Shoulder:
@@ -205,7 +205,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             // Assistance is returned for any filter that is not a single item category. That is
             // the same value a real Assistance filter returns.
-            Item.EItemCategory category = Item.EItemCategory.Assistance;    
+            Item.EItemCategory category = Item.EItemCategory.DualWield;    
             if (_lootFilter.lootTypes != null && _lootFilter.IsUniqeWeaponType())
             {
                 if (_lootFilter.lootTypes.itemCategories.Length > 0)

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using System.Collections.Generic;
 using AcierProtocol;
@@ -11,6 +12,7 @@ using Assets.Scripts.UI.Types;
 
 namespace Assets.Scripts.UI.Utils.Extensions
 {
+    using Helpers = Assets.Scripts.Engine.Helpers;
     /// <summary>
     /// Extension helpers that turn mail headers and bodies into display text and decide which
     /// actions are allowed.

@@ -11,6 +11,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.Utils.Extensions
 {
+    using Mission = AcierProtocol.Mission;
     
     /// <summary>
     /// Extension helpers that localize runtime Mission text and match location sets.

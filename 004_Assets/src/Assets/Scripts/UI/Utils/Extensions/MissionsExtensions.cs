@@ -7,6 +7,7 @@ using SharedBaseLib.Core;
 
 namespace Assets.Scripts.UI.Utils.Extensions
 {
+    using Mission = AcierProtocol.Mission;
     /// <summary>
     /// Extensions on missions
     /// </summary>

@@ -34,13 +34,13 @@ namespace Assets.Scripts.UI.Utils.Extensions
         {
             s_restartErrors = new List<int>
 			{
-				(int)ErrorCode.EC_MIGRATION_REQUIRED,
-				(int)ErrorCode.EC_NEED_RELOGIN
+				(int)ErrorCode.STATICS_VERSION_OUTDATED,
+				(int)ErrorCode.SESSION_OTHER_SESSION_EXISTS
 			};
 
             s_restartGroups = new List<int>
 			{
-				(int)ErrorCode.EC_MIGRATION_ERRORS
+				(int)ErrorCode.PROTOBUF_VERSION_NOT_MAPPED
 			};
         }
 
@@ -97,9 +97,9 @@ namespace Assets.Scripts.UI.Utils.Extensions
             // Only these three profile errors remove the mail, and every other code keeps it.
             switch (_ex.Error.ErrorCode)
             {
-                case ErrorCode.EC_PROFILE_GET_FAILED:
-                case ErrorCode.EC_PROFILE_CLAIM_REWARDS_FAILED:
-                case ErrorCode.EC_PROFILE_NICKNAME_CHANGE_FAILED:
+                case ErrorCode.MAIL_HEADER_NOT_FOUND:
+                case ErrorCode.MAIL_HAS_NO_ATTACHMENT:
+                case ErrorCode.MAIL_SENDER_ALREADY_CANCELED_REQUEST:
                 {
                     return true;
                 }

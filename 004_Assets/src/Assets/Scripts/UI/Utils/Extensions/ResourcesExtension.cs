@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using AcierProtocol;
 using Assets.Scripts.UI.Localization;
@@ -56,7 +57,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             // Relies on GOLD through SILVER being a contiguous enum range. A type with no template
             // still gets a 0 entry. Keys read as "<type name>_<suffix>", for example GOLD with
             // "cost" gives "GOLD_cost".
-            for (EResourceType eResourceType = EResourceType.GOLD; eResourceType <= EResourceType.SILVER; eResourceType++)
+            for (EResourceType eResourceType = EResourceType.HardCurrency; eResourceType <= EResourceType.SoftCurrency; eResourceType++)
             {
                 long resourceAmountByType = _lootTemplates.GetResourceAmountByType(eResourceType);
                 _stringMapper.Add(string.Format("{0}_{1}", eResourceType, _sufix), resourceAmountByType);
@@ -145,7 +146,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
 
         public static void FillResourceStringBuilder(this Resources _resources, ref StringMapper _stringMapper, string _sufix)
         {
-            for (EResourceType eResourceType = EResourceType.GOLD; eResourceType <= EResourceType.SILVER; eResourceType++)
+            for (EResourceType eResourceType = EResourceType.HardCurrency; eResourceType <= EResourceType.SoftCurrency; eResourceType++)
             {
                 long resourceAmountByType = _resources.GetResourceAmountByType(eResourceType);
                 _stringMapper.Add(string.Format("{0}_{1}", eResourceType, _sufix), resourceAmountByType);

@@ -16,7 +16,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// the stat's unit. Placeholders that don't parse, or whose stat has no IStatValue, stay
         /// unmapped.
         /// </summary>
-        public static StringMapper GetStringMapperForRules(this IRuleDefinition _def, StringId _ruleKey, int _hirelingLevel)
+        public static StringMapper GetStringMapperForRules(this IRuleDefinition _def, StringId _ruleKey, int _hirelingLevel = 0)
         {
             StringMapper stringMapper = new StringMapper();
             var inStringList = LocalizationManager.Instance.GetParametersInString(_ruleKey);

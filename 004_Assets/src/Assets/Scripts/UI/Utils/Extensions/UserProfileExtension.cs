@@ -46,6 +46,14 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		}
 
 		/// <summary>
+		/// The assassins the player has unlocked: every assassin the profile holds (a slot without one is still locked).
+		/// </summary>
+		public static int UnlockedAssassinCount(this UserProfile _profile)
+		{
+			return _profile.AssassinCount();
+		}
+
+		/// <summary>
 		/// Gets the assassin with the given id.
 		/// </summary>
 		/// <param name="_profile">The profile to look in.</param>
@@ -125,7 +133,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		{
 			// The number of cost entries is the number of slots that can be bought. With 3 entries
 			// and a counter of 3, no more slots can be bought.
-			long counters = _profile.GetCounterAmountByType(ECounterType.NumberOfAssassinSlots);
+			long counters = _profile.GetCounterAmountByType(ECounterType.BoughtAssassinSlots);
 			int slots = Singleton<StateManager>.Instance.TemplateManager.AssassinSlotsCostsMapping.entries.Length;
 			return counters < slots;
 		}
@@ -186,7 +194,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
 				for (int i = 0; i < _profile.progressionQuests.rankQuests.Length; ++i)
 				{
 					ProgressionQuests.RankQuests rankQuests = _profile.progressionQuests.rankQuests[i];
-					lowest = Math.Min(rankQuests.expiresAtTimeStamp, lowest);
+					lowest = Math.Min((long)rankQuests.expiresAtTimeStamp, lowest);
 				}
 				// The value only stays at long.MaxValue if every rank quest carries that
 				// timestamp. That case is reported as -1, like an empty list.
@@ -307,15 +315,15 @@ namespace Assets.Scripts.UI.Utils.Extensions
 				long currentAmount = _profile.resources.GetResourceAmountByType(_resource[i].type);
 				if (currentAmount < _resource[i].amount)
 				{
-					if (_resource[i].type == EResourceType.Hard)
+					if (_resource[i].type == EResourceType.HardCurrency)
 					{
 						UiMain.Instance.GetSubSystemByType<UIOnScreenMessage>().ShowMessage(LocalizationManager.Instance.Get(StringId.kMoneyStatsScreensNotEnoughSoftCurrencyDetailsHard));
 					}
-					else if (_resource[i].type == EResourceType.Soft)
+					else if (_resource[i].type == EResourceType.SoftCurrency)
 					{
 						UiMain.Instance.GetSubSystemByType<UIOnScreenMessage>().ShowMessage(LocalizationManager.Instance.Get(StringId.kMoneyStatsScreensNotEnoughSoftCurrencyDetailsSoft));
 					}
-					else if (_resource[i].type == EResourceType.Social)
+					else if (_resource[i].type == EResourceType.SocialCurrency)
 					{
 						UiMain.Instance.GetSubSystemByType<UIOnScreenMessage>().ShowMessage(LocalizationManager.Instance.Get(StringId.kMoneyStatsScreensNotEnoughSoftCurrencyDetailsSocial));
 					}
@@ -332,7 +340,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		{
 			uint expandableAmount = 0;
 			var inventoryExpensions = Singleton<StateManager>.Instance.TemplateManager.InventorySlotsCostsMapping.entries;
-			var nrTimesExpanded = _profile.GetCounterAmountByType(ECounterType.NumberOfInventoryRows);
+			var nrTimesExpanded = _profile.GetCounterAmountByType(ECounterType.BoughtInventorySlots);
 			for (int i = 0; i < inventoryExpensions.Length; ++i)
 			{
 				if (inventoryExpensions[i].purchaseIndex > nrTimesExpanded)
@@ -525,7 +533,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
 			InventoryElement[] inventory = _profile.Inventory.elements;
 			for (int i = 0; i < inventory.Length; ++i)
 			{
-				MysteryBoxData moduleData = inventory[i].mysteryBoxData;
+				AcierProtocol.MysteryBoxData moduleData = inventory[i].mysteryBoxData;
 				if (moduleData != null && moduleData.mysteryBoxType == _type && inventory[i].quality == _quality)
 				{
 					if (inventory[i].stackSize < maxStackSize)

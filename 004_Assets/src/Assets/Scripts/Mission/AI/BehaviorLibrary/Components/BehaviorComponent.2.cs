@@ -15,7 +15,8 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
         NotCalled = 0,
         Failure,
         Success,
-        Running
+        Running,
+        Ready = NotCalled
     }
     public interface IBehaviorRuntimeData
     {

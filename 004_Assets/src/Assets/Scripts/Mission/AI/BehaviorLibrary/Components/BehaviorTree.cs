@@ -316,7 +316,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
                                 while (reader.Read() && (reader.NodeType != XmlNodeType.Element || reader.Name != "Behavior")) ;
 
                                 // start to read first behavior
-                                if (Helpers.Verify(!reader.EOF, "Invalid Behaviourtree {0} - no Behavior node found!", _xmlFile.name))
+                                if (global::Assets.Scripts.Engine.Helpers.Verify(!reader.EOF, "Invalid Behaviourtree {0} - no Behavior node found!", _xmlFile.name))
                                 {
                                     // A root that is not a composite makes this cast yield null.
                                     TreeRoot = ReadBehavior(reader) as AbstractComposite;

@@ -41,6 +41,9 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
         Timer,
         Enforcer,
         Wait,
-        Prolongator
+        Prolongator,
+        Composite = BehaviorAction,
+        Action = BehaviorActionParameterized,
+        Conditional_Parameterized = ConditionalParameterized
     }
 }

@@ -110,7 +110,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             public bool OnAnimatorEvent(AnimatorEvent _event)
             {
                 // A call after deactivation returns true without triggering.
-                if (!Helpers.Verify(IsActive))
+                if (!Engine.Helpers.Verify(IsActive))
                 {
                     return true;
                 }

@@ -98,7 +98,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         {
             // Cloned per application so each listener has its own entity and stats. The template
             // m_Wrapper is never bound.
-            EffectsWrapper wrapper = Helpers.Cast<EffectsWrapper>(m_Wrapper.Clone());
+            EffectsWrapper wrapper = Engine.Helpers.Cast<EffectsWrapper>(m_Wrapper.Clone());
             wrapper.Entity = (_entity);
             wrapper.StatValueCollection = _stats.StatValueCollection;
 

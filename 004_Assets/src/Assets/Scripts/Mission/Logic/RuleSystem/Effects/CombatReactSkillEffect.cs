@@ -34,7 +34,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             // Acts only while the source participant is in SkillActBehaviour. Otherwise Verify
             // reports the mismatch and the event is not forwarded.
             SkillActBehaviour skillActBehaviour = SourceParticipant.ActiveBehaviour as SkillActBehaviour;
-            if (Helpers.Verify( skillActBehaviour != null, "Participant not in SkillActBehaviour as expected."))
+            if (Engine.Helpers.Verify( skillActBehaviour != null, "Participant not in SkillActBehaviour as expected."))
             {
                 skillActBehaviour.OnReactSkillEffectEvent( this );
             }

@@ -43,7 +43,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 
             // Each application works on its own clone, so the entity, payload and stats set below
             // are never shared between instances.
-            SkillEffectsWrapper wrapper = Helpers.Cast<SkillEffectsWrapper>(m_wrapper.Clone());
+            SkillEffectsWrapper wrapper = Engine.Helpers.Cast<SkillEffectsWrapper>(m_wrapper.Clone());
             wrapper.Entity = _entity;
             wrapper.Payload = Payload;
             wrapper.StatValueCollection = _stats.StatValueCollection;
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 
             public override bool Update(IRulesCarrier _entity)
             {
-                T entity = Helpers.Cast<T>(m_wrapper.Entity);
+                T entity = Engine.Helpers.Cast<T>(m_wrapper.Entity);
 
                 // The condition is checked on every update until it passes once; after that only
                 // the wrapped instances are updated.

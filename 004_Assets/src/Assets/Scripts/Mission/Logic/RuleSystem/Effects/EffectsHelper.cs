@@ -18,7 +18,6 @@ using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Components;
 using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 using Assets.Scripts.Mission.Logic.StateMachines;
-using Debug = SharedEnvironmentLib.Log.Debug;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 {
@@ -39,7 +38,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         {
             if (_knockdownTurns > 0)
             {
-                IBuff knockDownBuff = new AdditiveNumberBuff(LogicInterface.EBuffType.Knockdowned, _knockdownTurns);
+                IBuff knockDownBuff = new AdditiveNumberBuff(UI.LogicInterface.EBuffType.Knockdowned, _knockdownTurns);
                 _target.Buffs.AddBuff(knockDownBuff);  // causes Character.OnRuleEffectInstanceCreated to execute eventually
             }
 
@@ -53,7 +52,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                     Source = _source,
                     Target = _target
                 };
-                CharacterCondition condition = Helpers.Cast<ICharacterConditionCarrier>(_target.StateMachines).CharacterCondition;
+                CharacterCondition condition = Engine.Helpers.Cast<ICharacterConditionCarrier>(_target.StateMachines).CharacterCondition;
                 condition.ExternalChange(EStateType.CharacterCondition_Knockdowned, parameters);
             }
         }
@@ -66,11 +65,11 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         {
             if (_sandTurns > 0)
             {
-                IBuff sandBuff = new AdditiveNumberBuff(LogicInterface.EBuffType.Sanded, _sandTurns);
+                IBuff sandBuff = new AdditiveNumberBuff(UI.LogicInterface.EBuffType.Sanded, _sandTurns);
                 _target.Buffs.AddBuff(sandBuff);
             }
 
-            CharacterCondition condition = Helpers.Cast<ICharacterConditionCarrier>(_target.StateMachines).CharacterCondition;
+            CharacterCondition condition = Engine.Helpers.Cast<ICharacterConditionCarrier>(_target.StateMachines).CharacterCondition;
             condition.ExternalChange(EStateType.CharacterCondition_Sanded, null);  // no hard reswitch if already sanded
         }
 
@@ -87,7 +86,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 return;
             }
             AnimationTaskManager taskManager = _target.UnityComponentCache.AnimationController.TaskManager;
-            taskManager.CreateAnimationTaskGetHit(_source);
+            taskManager.CreateAnimationTaskGetHit(_source, AttackMeleeType.Invalid);
         }
 
         /// <summary>
@@ -107,7 +106,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             if (CharacterHelper.GetIsInParcour(_target)
                 || (_target.IsAttached && _target.UnityComponentCache.AnimationController.TaskManager.GetCurrentTask(AnimationTaskManager.ELayer.Base).IsParkourTask()))
             {
-                ParcourCancelEvent.ECancelType cancelType = wasHitDead ? ParcourCancelEvent.ECancelType.Dead : ParcourCancelEvent.ECancelType.Damaged;
+                ParcourCancelEvent.ECancelType cancelType = wasHitDead ? ParcourCancelEvent.ECancelType.Die : ParcourCancelEvent.ECancelType.Hit;
                 Messenger.Instance.Broadcast(new ParcourCancelEvent(_target.Id, cancelType), SendMode.NoListenerRequired);
                 if (wasHitDead)
                 {
@@ -164,8 +163,8 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             CrowdCharacter crowdCharacter = _target as CrowdCharacter;
             if (crowdCharacter != null)  // Also applies for InteractionCharacter which extends CrowdCharacter
             {
-                crowdCharacter.NpcStats.Set(EStatType.Npc_DidSeeBombExplosion, true);
-                crowdCharacter.NpcStats.Set(EStatType.Npc_FleeSourcePosition, _source.Position);
+                crowdCharacter.NpcStats.Set_bool(EStatType.Npc_DidSeeBombExplosion, true);
+                crowdCharacter.NpcStats.Set_Vector3(EStatType.Npc_FleeSourcePosition, _source.Position);
             }
 
 
@@ -189,7 +188,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             if (_target is InteractionCharacter)
             {
                 InteractionCharacterMain main =
-                    Helpers.Cast<InteractionCharacter>(_target).InteractionCharacterStateMachines.InteractionCharacterMain;
+                    Engine.Helpers.Cast<InteractionCharacter>(_target).InteractionCharacterStateMachines.InteractionCharacterMain;
 
                 if (main.ScheduledStateType != EStateType.Invalid ||
                     main.CurrentStateType != EStateType.CharacterInteractionMain_Idle)
@@ -239,13 +238,13 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 
         public static void CharacterConfused(Character _target, int _confusedDuration)
         {
-            _target.Buffs.AddBuff(new AdditiveNumberBuff(LogicInterface.EBuffType.Confused, _confusedDuration));
+            _target.Buffs.AddBuff(new AdditiveNumberBuff(UI.LogicInterface.EBuffType.Confused, _confusedDuration));
         }
 
         public static void CharacterBlackjacked(Character _target, int _stunDuration)
         {
-            _target.Buffs.AddBuff(new AdditiveNumberBuff(LogicInterface.EBuffType.Stunned, _stunDuration));
-            Helpers.Cast<ICharacterConditionCarrier>(_target.CharacterStateMachines).CharacterCondition.ExternalChange(EStateType.CharacterCondition_Blackjacked, null);
+            _target.Buffs.AddBuff(new AdditiveNumberBuff(UI.LogicInterface.EBuffType.Stunned, _stunDuration));
+            Engine.Helpers.Cast<ICharacterConditionCarrier>(_target.CharacterStateMachines).CharacterCondition.ExternalChange(EStateType.CharacterCondition_Blackjacked, null);
         }
 
         public static void CharacterBleeding(Character _target, int _duration, int _interval, float _amount)
@@ -259,7 +258,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 
             // The amount is absolute; CharacterBleedingRelative uses a separate buff type for a
             // relative amount.
-            _target.Buffs.AddBuff(new AdditiveNumberBuff(LogicInterface.EBuffType.Bleeding, EBuffDurationType.Finite, _duration, _interval, _amount));
+            _target.Buffs.AddBuff(new AdditiveNumberBuff(UI.LogicInterface.EBuffType.Bleeding, EBuffDurationType.Finite, _duration, _interval, _amount));
         }
 
         public static void CharacterBleedingRelative(Character _target, int _duration, int _interval, float _amountRelative)
@@ -270,7 +269,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 return;
             }
 
-            _target.Buffs.AddBuff(new AdditiveNumberBuff(LogicInterface.EBuffType.BleedingRelative, EBuffDurationType.Finite, _duration, _interval, _amountRelative));
+            _target.Buffs.AddBuff(new AdditiveNumberBuff(UI.LogicInterface.EBuffType.BleedingRelative, EBuffDurationType.Finite, _duration, _interval, _amountRelative));
         }
 
 
@@ -325,7 +324,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             {
                 return;
             }
-            _target.Buffs.AddBuff(new BooleanOrBuff(LogicInterface.EBuffType.Silenced, _silenceDuration, true));
+            _target.Buffs.AddBuff(new BooleanOrBuff(UI.LogicInterface.EBuffType.Silenced, _silenceDuration, true));
         }
 
 
@@ -336,7 +335,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 return;
             }
             //EBuffType.Blinded has no specific visual representation yet, but its preparation is advised
-            _target.Buffs.AddBuff(new MinimumNumberBuff(LogicInterface.EBuffType.Blinded, EBuffDurationType.Finite, _blindDuration, 0, 0f, _blindStartDelay));
+            _target.Buffs.AddBuff(new MinimumNumberBuff(UI.LogicInterface.EBuffType.Blinded, EBuffDurationType.Finite, _blindDuration, 0, 0f, _blindStartDelay));
 
             // Blinding also adds a dodge-chance buff with the same duration and start delay.
             _target.Buffs.AddBuff(new MaximumNumberBuff(EStatType.Character_Conflict_DodgeChance, EBuffDurationType.Finite, _blindDuration, 0, 1f, _blindStartDelay));
@@ -351,7 +350,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                                                                          EntityId _targetId,
                                                                          IBuffedStatsCollectionHandle _stats)
         {
-            int maxTargetsLeft = _stats.Get<int>(EStatType.Rule_ThrowTargets);
+            int maxTargetsLeft = _stats.Get_int(EStatType.Rule_ThrowTargets);
             var ret = new BBList<EnemyCharacter>(maxTargetsLeft);
             EnemyCharacter targetCharacter = _targetId.GetEntity<EnemyCharacter>();
             // The given target is added even when Rule_ThrowTargets is zero or less.
@@ -364,8 +363,8 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             }
 
             Targets.ClearIfNotEmpty();
-            float maxDistance = _stats.Get<float>(EStatType.Rule_ThrowRange);
-            float maxAngle = _stats.Get<float>(EStatType.Rule_ThrowAngle);
+            float maxDistance = _stats.Get_float(EStatType.Rule_ThrowRange);
+            float maxAngle = _stats.Get_float(EStatType.Rule_ThrowAngle);
             // The cone is halved because each direction is compared to its axis: 60 degrees gives
             // cos 30° ≈ 0.866.
             float cosHalfTheta = Mathf.Cos(maxAngle * Mathf.Deg2Rad * 0.5f);

@@ -36,7 +36,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 }
             }
 
-            float fearsomeFactor = _stats.Get<float>(EStatType.Rule_FearsomeFactor);
+            float fearsomeFactor = _stats.Get_float(EStatType.Rule_FearsomeFactor);
             if (fearsomeFactor <= 0f)
             {  // should not happen as the fearsome effect is then not mounted, just to be sure
                 return result;

@@ -44,7 +44,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         /// </summary>
         public static Vector3 ComputeZoneDirection()
         {
-            Camera mainCamera = Camera.main;
+            UnityEngine.Camera mainCamera = UnityEngine.Camera.main;
             Vector3 forward = mainCamera.transform.forward;
             forward.y = 0.0f;
 
@@ -137,7 +137,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 }
 
                 // scan for affected characters
-                Helpers.ClearIfNotEmpty(AffectedCharacters);
+                Engine.Helpers.ClearIfNotEmpty(AffectedCharacters);
 
                 // Candidates must have a valid id and stand inside the radius. They must also be
                 // allowed to turn greedy and be able to reach the area. Their path must be shorter

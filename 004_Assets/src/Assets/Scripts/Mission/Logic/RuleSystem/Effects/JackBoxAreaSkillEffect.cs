@@ -94,7 +94,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                 }
 
                 // scan for affected characters
-                Helpers.ClearIfNotEmpty(AffectedCharacters);
+                Engine.Helpers.ClearIfNotEmpty(AffectedCharacters);
 
                 int count = LogicMain.EntityManager.GetEntityCount(TargetType);
                 for (int i = 0; i < count; ++i)

@@ -21,7 +21,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         {
             base.Apply(_entity, _stats);
 
-            IAvatarDefinition hirelingDefinition = Singleton<AvatarData>.Instance.GetHirelingDefinition();
+            IAvatarDefinition hirelingDefinition = Singleton<Definitions.AvatarData>.Instance.GetHirelingDefinition();
             SpawnHelper.SpawnHireling(hirelingDefinition, LogicMain.Hireling, LogicMain.LogicInterface.SelectedEntityId);
 
             // Returns null, so the spawn is not tracked as an ongoing effect.

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
 
             Projectile projectile = ProjectileHelper.SpawnProjectile(m_projectileType, _entity, TargetEntityId, _stats);
             
-            ProjectileFlight flightState = projectile.ProjectileStateMachines.ProjectileFlight;
+            StateMachines.ProjectileFlight flightState = projectile.ProjectileStateMachines.ProjectileFlight;
             // Requires the payload to be an EntityIdSkillPayload, or the cast throws. Hit and
             // explode effects receive both that payload and the projectile.
             var entityIdProjectileSkillPayload = new EntityIdProjectileSkillPayload(((EntityIdSkillPayload)Payload), projectile);

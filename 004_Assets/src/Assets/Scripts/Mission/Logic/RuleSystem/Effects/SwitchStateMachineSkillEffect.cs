@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
             IEffectInstance result = base.Apply(_entity, _stats);
 
             // The target must be an IStateMachinesCarrier.
-            StateMachines stateMachines = TargetEntityId.GetEntity<IStateMachinesCarrier>().StateMachines;
+            Components.StateMachines stateMachines = TargetEntityId.GetEntity<IStateMachinesCarrier>().StateMachines;
             IStateMachine stateMachine = stateMachines.GetStateMachine(m_StateMachineType);
             // The payload is filled before the change is scheduled, from the skill's typed
             // payload.

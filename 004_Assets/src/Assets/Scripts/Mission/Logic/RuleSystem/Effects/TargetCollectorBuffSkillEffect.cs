@@ -20,7 +20,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         private readonly Predicate<IBuffsCarrier> m_ActivityPredicate;
 
         public TargetCollectorBuffSkillEffect(IRule _owner, ETargetSource _targetSource, TargetCollector _targetCollector,
-                                              IBuffGenerator _buffGenerator, Predicate<IBuffsCarrier> _activityPredicate )
+                                              IBuffGenerator _buffGenerator, Predicate<IBuffsCarrier> _activityPredicate = null )
             : base(EEffectType.Buff, _owner, _targetSource, _targetCollector)
         {
             m_BuffGenerator = _buffGenerator;

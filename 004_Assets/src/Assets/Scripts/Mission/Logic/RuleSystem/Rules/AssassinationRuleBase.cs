@@ -18,7 +18,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 	using SharedBaseLib.Core;
 	using SharedBaseLib.System;
 	using UnityEngine;
-	using TimeLib = SharedBaseLib.System.Time;
 
 	/// <summary>
 	/// The target must be a living enemy that is neither alarmed nor knocked down, and the assassin
@@ -64,14 +63,14 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
 			// SetTarget copies the payload's enemy and the interaction reason into the target
 			// state payload.
-			AddEffect(new SwitchStateMachineSkillEffect<AssassinCharacter, IEntityIdSkillPayload, TargetState.Payload>(this, ETargetSource.RuleOwner, EStateMachineType.PlayerMain, _playerMainTargetState, true, SetTarget));
+			AddEffect(new SwitchStateMachineSkillEffect<AssassinCharacter, IEntityIdSkillPayload, PlayerMain.TargetState.Payload>(this, ETargetSource.RuleOwner, EStateMachineType.PlayerMain, _playerMainTargetState, true, SetTarget));
 
 			AddEffect(HeartseekerRule.MakeEffect(this, ETargetSource.RuleOwner));
 
 			AddEffect(new TargetCollectorBuffSkillEffect<AssassinCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload, EnemiesInRangeCollector, BuffHelpers.MakeConfusedBuffGenerator(StatValueCollection)));
 		}
 
-		protected void SetTarget(TargetState.Payload _payload, IEntityIdSkillPayload _entityIdSkillPayload)
+		protected void SetTarget(PlayerMain.TargetState.Payload _payload, IEntityIdSkillPayload _entityIdSkillPayload)
 		{
 			_payload.Target = _entityIdSkillPayload.Id.GetEntity<EnemyCharacter>();
 			// This cast is to the concrete ApproachSkillDefinition, which is stricter than the
@@ -92,7 +91,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 				EntityId id = currentEnemy.Id;
 
 				// We don't want to check current target and detection failed enemies
-				if (id != _targetEntityId && currentEnemy.CharacterStats.Get_int(EStatType.Character_Detection_Range) < (int) EEntityDetectionState.DETECTION_FAILED)
+				if (id != _targetEntityId && currentEnemy.CharacterStats.Get_int(EStatType.Character_Detection_Range) < (int) EDetectionRange.FarAway)
 				{
 					_targetEntityIds.Add(id);
 				}

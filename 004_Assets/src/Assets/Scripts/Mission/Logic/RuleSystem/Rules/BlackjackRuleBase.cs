@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
                 {
                     new PickpocketSkillEffect<AssassinCharacter>(this, ETargetSource.Payload, StatTypes.EStatType.Rule_HirelingLevelFactor_2, StatTypes.EStatType.Rule_HirelingLevelFactor_3),
                     new ActionSkillEffect<AssassinCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload, OnHit),
-                    new AddCrowdHotspotSkillEffect<AssassinCharacter, IEntityIdSkillPayload>(this, ETargetSource.RuleOwner, 0f, 20f, 15f, true),
+                    new AddCrowdHotspotSkillEffect<AssassinCharacter, IEntityIdSkillPayload>(this, ETargetSource.RuleOwner, 0f, 20f, 15f, true, 0f, 0f, ReactionType.Invalid),
                 }, false,
                 AnimatorEventType.Hit));
         }
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             const float ALARM_RADIUS = 5f;
             // The radius is measured from the attacker, not the target. Only living enemies are
             // collected.
-            var enemies = LogicMain.EntityManager.CollectEntitiesInRadius<EnemyCharacter>(_assassin.Position, ALARM_RADIUS, e => e.FilterEnemyAlivePredicate());
+            var enemies = LogicMain.EntityManager.CollectEntitiesInRadius<EnemyCharacter>(_assassin.Position, ALARM_RADIUS, e => CharacterHelper.FilterEnemyAlivePredicate(e));
             // Attention! In contrast to other attacks, the guard who is getting knocked out does NOT get alarmed.
             foreach (var neighbour in enemies)
             {

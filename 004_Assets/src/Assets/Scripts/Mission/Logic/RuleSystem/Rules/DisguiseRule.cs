@@ -12,6 +12,7 @@ using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using SharedBaseLib.Core;
 using UnityEngine;
+using EMovementSpeed = AcierProtocol.EMovementSpeed;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {

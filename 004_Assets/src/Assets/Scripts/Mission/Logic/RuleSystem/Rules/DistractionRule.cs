@@ -12,6 +12,7 @@ using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using SharedBaseLib.Core;
 using UnityEngine;
+using Patrol = Assets.Scripts.Mission.Logic.Entities.Patrol;
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 {
@@ -184,7 +185,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
                     case EntityTypes.EType.RooftopGarden:
                         return IsSet(hidingSpots, EHidingSpotFlags.RooftopGarden);
                     default:
-                        Helpers.Verify(false, "Unknown hiding spot!");
+                        Engine.Helpers.Verify(false, "Unknown hiding spot!");
                         return false;
                 }
             }
@@ -231,7 +232,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
                     case EntityTypes.EType.RooftopGarden:
                     return true;
                     default:
-                        Helpers.Verify(false, "Unknown hiding spot!");
+                        Engine.Helpers.Verify(false, "Unknown hiding spot!");
                     return false;
                 }
             }
@@ -296,7 +297,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
         {
             if (_effect == m_sweetMusicEffect)
             {
-                ISkillEffect skillEffect = Helpers.Cast<ISkillEffect>(_effect);
+                ISkillEffect skillEffect = Engine.Helpers.Cast<ISkillEffect>(_effect);
                 using (IBuffedStatsCollectionHandle stats = StatValueCollection.Apply(_entity))
                 {
                     var attractionRange = stats.Get_float(StatTypes.EStatType.Rule_AttractionRange);

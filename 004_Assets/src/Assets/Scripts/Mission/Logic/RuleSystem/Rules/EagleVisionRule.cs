@@ -43,8 +43,8 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
             AddEffect(new BuffSkillEffect<PlayerCharacter, ISkillPayload>(this, ETargetSource.RuleOwner,
                 new BooleanOrBuffGenerator(EBuffType.EagleEye, StatValueCollection,
-                    StatTypes.EStatType.Rule_SkillDuration))
-                {Value = true});
+                    StatTypes.EStatType.Rule_SkillDuration, StatTypes.EStatType.Invalid, StatTypes.EStatType.Invalid)
+                {Value = true}));
         }
         
         /// <summary>

@@ -5,6 +5,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
   using static Definitions.RuleData;
 
   using Effects;
+  using Triggers;
 
   using Entities;
 

@@ -83,7 +83,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
     private bool StrikeCountPredicate(IRulesCarrier _rulesCarrier, IRule _rule, int _strike)
     {
-      ISuperBuffsStatsCarrier superBuffsStatsCarrier = Helpers.Cast<ISuperBuffsStatsCarrier>(_rulesCarrier);
+      ISuperBuffsStatsCarrier superBuffsStatsCarrier = Engine.Helpers.Cast<ISuperBuffsStatsCarrier>(_rulesCarrier);
       // Resolved against the carrier's super buffs, so each strike count is the carrier's own.
       int strikeCount = _rule.StatValueCollection.Get_int(EStatType.Rule_FastFingersStrikeCount, superBuffsStatsCarrier);
       return _strike < strikeCount;

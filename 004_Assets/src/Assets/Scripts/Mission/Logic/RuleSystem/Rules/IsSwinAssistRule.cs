@@ -42,7 +42,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
                                                                          new ActionSkillEffect<AssassinCharacter, IEntityIdProjectileSkillPayload>(this, ETargetSource.Payload, OnBombExplode)
                                                                      });
 
-            IList<IEffect> effects;
+            BBList<IEffect> effects;
 
             effects = new BBList<IEffect>
                       {
@@ -62,7 +62,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
         private static SkillEffectsWrapper WrapSkillEffect(IEffect _effect)
         {
-            IList<IEffect> effects = new BBList<IEffect>
+            BBList<IEffect> effects = new BBList<IEffect>
                                      {
                                          _effect,
                                      };
@@ -308,7 +308,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
         private static float GetEffectRadius(AssassinCharacter _assassin, IBuffedStatsCollectionHandle _ruleStats)
         {
             float effectRadius = _ruleStats.Get_float(StatTypes.EStatType.Rule_EffectRadius);
-            effectRadius = RulesHelper.LinearHirelingLevelValueProcessor3_float(_assassin, _ruleStats, effectRadius);
+            effectRadius = (float)RulesHelper.LinearHirelingLevelValueProcessor3_float(_assassin, _ruleStats, effectRadius);
             return effectRadius;
         }
 
@@ -350,14 +350,14 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             AddMandatoryTrigger(new CombatTargetMatchPayloadSkillTrigger<IEntityIdSkillPayload>(this));
             AddEffect(new CombatTargetedSkillEffect(this, this));
 
-            IList<IEffect> hitEffects = new BBList<IEffect>
+            BBList<IEffect> hitEffects = new BBList<IEffect>
             {
                 new GeneralDamageSkillEffect<PlayerCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload, EApplyDamageFlags.SkillNormal, true),
                 new BuffSkillEffect<PlayerCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload, BuffHelpers.MakeStunningBuffGenerator(StatValueCollection)) { IsAbortable = false },
                 new CombatReactSkillEffect(this, AnimatorEventType.Hit, true, CharacterCondition.EAnimAllowed.StunReaction, EStateType.CharacterCondition_StunningStrike)
             };
 
-            IList<IEffect> effects = new BBList<IEffect>
+            BBList<IEffect> effects = new BBList<IEffect>
             {
                 new CombatReactSkillEffect(this, AnimatorEventType.ReactionStart, false, CharacterCondition.EAnimAllowed.StunReaction, EStateType.Invalid),
                 new AnimatorListeningSkillEffectsWrapper<PlayerCharacter, IEntityIdSkillPayload>(this, ETargetSource.RuleOwner, hitEffects, false, AnimatorEventType.Hit)

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
             // Run on ProjectileStart. The spawned projectile carries the area-hit wrapper, so the
             // explosion logic only exists once the box is launched.
-            IList<IEffect> wEffectsToSpawn = new BBList<IEffect>
+            BBList<IEffect> wEffectsToSpawn = new BBList<IEffect>
             {
                 new SpawnProjectileSkillEffect<PlayerCharacter, IEntityIdSkillPayload>(
                     this,
@@ -58,7 +58,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             };
 
             // Run on the Hit animator event, separately from the projectile explosion.
-            IList<IEffect> wDelayedEffectsHit = WrapEffect(
+            BBList<IEffect> wDelayedEffectsHit = WrapEffect(
                 new JackBoxAreaSkillEffect<PlayerCharacter, ISkillPayload>(
                     this,
                     ETargetSource.RuleOwner)

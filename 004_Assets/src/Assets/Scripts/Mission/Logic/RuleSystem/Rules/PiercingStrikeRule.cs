@@ -41,7 +41,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             AddTrigger(new CombatActiveSkillTrigger<PlayerCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload));
 
             // Create the buff that will grant the bonuses.
-            int piercingStrikeCount = Definition.Get<int>(EStatType.Rule_PiercingStrikeCount);
+            int piercingStrikeCount = Definition.Get_int(EStatType.Rule_PiercingStrikeCount);
             // One generator instance is shared by every buff effect added below, and each effect
             // uses Value 1. With a count of 3 the rule registers three identical buff effects, so
             // one application pushes the buff three times. A count of 0 or less registers none,
@@ -75,7 +75,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
         /// </summary>
         private bool ActivityPredicate(PlayerCharacter _entity, IBuffedStatsCollectionHandle _stats, EntityId _entityId)
         {
-            return _entityId.GetEntity<PlayerCharacter>().PlayerStats.Get<int>(EStatType.Character_Conflict_PiercingStrikeCount) > 0;
+            return _entityId.GetEntity<PlayerCharacter>().PlayerStats.Get_int(EStatType.Character_Conflict_PiercingStrikeCount) > 0;
         }
     }
 }

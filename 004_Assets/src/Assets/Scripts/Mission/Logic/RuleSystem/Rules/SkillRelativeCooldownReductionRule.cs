@@ -14,7 +14,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             base(_ruleDefinition, _parameters)
         {
             // The owner class is read from a rule stat and cast to the class enum.
-            EClassTypeId ownerClass = (EClassTypeId)StatValueCollection.Get_int(EStatType.Rule_AssassinClassType);
+            EClassTypeId ownerClass = (EClassTypeId)StatValueCollection.Get_int(EStatType.Rule_AssassinClassType, (Stats.ISuperBuffStats)null);
 
             // C0_Grenadier gets no class trigger, so the rule is then not limited to one avatar
             // class. The buff is added in both cases.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Engine;
 using static Assets.Scripts.Mission.Definitions.RuleData;
 using static Assets.Scripts.Mission.Definitions.SkillData;
@@ -82,7 +83,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 		public void ActivateCategoryCheckDuringActivity(Engine.Predicate<ITrigger, IRulesCarrier, IBuffedStatsCollectionHandle> _predicate = null)
 		{
 			// Runs only while exactly one category trigger exists, so a second call adds nothing.
-			if (!Helpers.Verify(MandatoryTriggers.Count(t => t is CategorySkillTrigger<T>) == 1))
+			if (!Engine.Helpers.Verify(MandatoryTriggers.Count(t => t is CategorySkillTrigger<T>) == 1))
 				return;
 			var predicate = AddMandatoryTrigger(new CategorySkillTrigger<T>(this, SkillFrequency, RulesHelper.Include(SkillCategories, ETriggerCategoryFlags.None))
 			{

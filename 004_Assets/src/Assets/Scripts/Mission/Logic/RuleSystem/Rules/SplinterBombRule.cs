@@ -37,7 +37,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 		public SplinterBombRule(IRuleDefinition _definition, IList<float> _parameters)
 			: base(_definition, _parameters)
 		{
-			AddTrigger(new CombatIdleDelayedSkillTrigger<AssassinCharacter, ISkillPayload>(this));
+			AddTrigger(new CombatIdleDelayedSkillTrigger<AssassinCharacter, ISkillPayload>(this, ETargetSource.RuleOwner));
 
 			AddTrigger(new CombatActiveSkillTrigger<AssassinCharacter, IEntityIdSkillPayload>((IRule)this, ETargetSource.Payload));
 
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 							this,
 							ETargetSource.Payload,
 							TargetCollector,
-							multipleTargetsSkillEffect),
+							multipleTargetsSkillEffect, RulesHelper.CategoryMatchingEffectPredicate),
 						new SpawnFxSkillEffect<AssassinCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload, Vector3.zero),
 						new ActionSkillEffect<AssassinCharacter, IEntityIdProjectileSkillPayload>(
 							this,

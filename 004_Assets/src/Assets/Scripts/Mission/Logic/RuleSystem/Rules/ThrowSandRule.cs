@@ -11,6 +11,7 @@ using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.Logic.Stats;
+using static Assets.Scripts.Mission.Logic.Stats.StatTypes;
 
 
 namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules

@@ -95,7 +95,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             // animation and then returns to roaming.
             if (!CharacterHelper.GetIsInCombat(_entity))
             {
-                StateMachines.DelayState.EnterCallbackDelayState(_entity.AssassinCharacterStateMachines.PlayerMain, StateMachines.EStateType.Generic_WaitingForAnim, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, Animation.Tasks.AnimationTaskType.SplinterBomb, Animation.Tasks.AnimationTaskManager.ELayer.UpperBody);
+                Logic.StateMachines.DelayState.EnterCallbackDelayState(_entity.AssassinCharacterStateMachines.PlayerMain, Logic.StateMachines.EStateType.Generic_WaitingForAnim, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, AnimationTaskType.SplinterBomb, AnimationTaskManager.ELayer.UpperBody);
             }
 
             return null;

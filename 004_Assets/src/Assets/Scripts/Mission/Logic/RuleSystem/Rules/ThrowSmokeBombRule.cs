@@ -57,7 +57,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             _entity.UnityComponentCache.AnimationController.TaskManager.CreateAnimationTaskThrowSmokeBomb();
             if (!CharacterHelper.GetIsInCombat(_entity))
             {
-                StateMachines.DelayState.EnterCallbackDelayState(_entity.AssassinCharacterStateMachines.PlayerMain, StateMachines.EStateType.Generic_WaitingForAnim, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, Animation.Tasks.AnimationTaskType.ThrowSmokeBomb, Animation.Tasks.AnimationTaskManager.ELayer.UpperBody);
+                Logic.StateMachines.DelayState.EnterCallbackDelayState(_entity.AssassinCharacterStateMachines.PlayerMain, Logic.StateMachines.EStateType.Generic_WaitingForAnim, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, Assets.Scripts.Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming, AnimationTaskType.ThrowSmokeBomb, AnimationTaskManager.ELayer.UpperBody);
             }
 
             return null;

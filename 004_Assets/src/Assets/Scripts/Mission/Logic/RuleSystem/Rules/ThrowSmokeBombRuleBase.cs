@@ -61,7 +61,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
                 if (carrier != null)
                 {
                     // Each target remembers the bomb centre as the hero's last-known area.
-                    var payload = carrier.CharacterCondition.GetPayload<States.LastKnownAreaState.Payload>(StateMachines.EStateType.CharacterCondition_SmokeBombed);
+                    var payload = carrier.CharacterCondition.GetPayload<States.LastKnownAreaState.Payload>(Logic.StateMachines.EStateType.CharacterCondition_SmokeBombed);
                     payload.Set(center, mosaicRadius);
                 }
             }
@@ -109,7 +109,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             /// <summary>
             /// The hotspot settings are fixed for every smoke bomb and are not read from stats.
             /// </summary>
-            public AddCrowdHotspotEffect(IRule _owner, ETargetSource _targetSource) : base(_owner, _targetSource, 0f, 15f, 20f, true, 7.5f, 5f, Animation.ReactionType.SmokeBombReaction)
+            public AddCrowdHotspotEffect(IRule _owner, ETargetSource _targetSource) : base(_owner, _targetSource, 0f, 15f, 20f, true, 7.5f, 5f, Assets.Scripts.Animation.ReactionType.SmokeBombReaction)
             {
             }
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.Animation.Tasks;
 using static Assets.Scripts.Mission.Definitions.ProjectileData;
+using static Assets.Scripts.Mission.Definitions.RuleData;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
@@ -63,9 +64,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
         {
             _assassin.UnityComponentCache.AnimationController.TaskManager.CreateAnimationTaskDeployBomb();
 
-            _assassin.PlayerCharacterStateMachines.PlayerMain.EnterCallbackDelayState(Mission.Logic.StateMachines.EStateType.Generic_WaitingForAnim,
-                                                         Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming,
-                                                         Mission.Logic.StateMachines.EStateType.CombatCharacterMain_Roaming,
+            _assassin.PlayerCharacterStateMachines.PlayerMain.EnterCallbackDelayState(Logic.StateMachines.EStateType.Generic_WaitingForAnim,
+                                                         Logic.StateMachines.EStateType.CombatCharacterMain_Roaming,
+                                                         Logic.StateMachines.EStateType.CombatCharacterMain_Roaming,
                                                          AnimationTaskType.DeployBomb, AnimationTaskManager.ELayer.Base, false);
 
             return null;
@@ -98,8 +99,8 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 
             // Spawn FX
 
-            Database.GameID gameIDCollisionFX = Main.Instance.GameDB.FindGameIdFromGuid(sCollisionFxID);
-            Database.EffectHelper.SpawnEffectInWorld(gameIDCollisionFX, hitpos);
+            global::Database.GameID gameIDCollisionFX = Main.Instance.GameDB.FindGameIdFromGuid(sCollisionFxID);
+            global::Database.EffectHelper.SpawnEffectInWorld(gameIDCollisionFX, hitpos);
 
             //damage and effects
             int bleedduration = _ruleStats.Get_int(EStatType.Rule_BleedDuration);

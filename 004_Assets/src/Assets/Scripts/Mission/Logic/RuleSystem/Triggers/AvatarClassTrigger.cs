@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.Stats;
 using Assets.Scripts.UI.State;

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
     {
         public int[] StateTypes { get; private set; }
 
-        public CharacterMainStateTrigger(IRule _owner, ETriggerFrequency _frequency, ETriggerCategoryFlags _categories, ETargetSource _targetSource, int[] _stateTypes)
+        public CharacterMainStateTrigger(IRule _owner, ETriggerFrequency _frequency, ETriggerCategoryFlags _categories, ETargetSource _targetSource, params int[] _stateTypes)
             : base(ETriggerType.MainStateMachineState, _owner, _frequency, _categories, _targetSource)
         {
             StateTypes = _stateTypes;

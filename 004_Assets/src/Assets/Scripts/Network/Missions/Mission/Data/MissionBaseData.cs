@@ -10,6 +10,15 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
     public abstract class MissionBaseData
     {
         public long ID;
+
+        /// <summary>
+        /// The ID as text.
+        /// </summary>
+        public string IDStr
+        {
+            get { return ID.ToString(); }
+        }
+
         public long ActivateAtId = -2;
         public long RemoveAtId = -2;
         public EMapIconType MapIcon;

@@ -10,7 +10,9 @@ public class UICheckboxBehaviour : MonoBehaviour
         None,
         Fail,
         Success,
-        Dot
+        Dot,
+        Checked = Success,
+        Unchecked = None
     }
 
     public UILabel   Text;

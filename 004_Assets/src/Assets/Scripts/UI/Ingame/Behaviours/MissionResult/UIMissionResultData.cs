@@ -173,11 +173,11 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
                             m_extraInventoryElements = m_extraInventoryElements.AddRange(goalLoot.elements.elements);
                             for (int j = 0; j < goalLoot.resources.Length; j++)
                             {
-                                if (goalLoot.resources[j].resource.type == EResourceType.EARNED_CURRENCY)
+                                if (goalLoot.resources[j].resource.type == EResourceType.SoftCurrency)
                                 {
                                     SoftCurrencyExtra += (int)goalLoot.resources[j].resource.amount;
                                 }
-                                else if(goalLoot.resources[j].resource.type == EResourceType.HEROIC_CURRENCY)
+                                else if(goalLoot.resources[j].resource.type == EResourceType.SocialCurrency)
                                 {
                                     HeroicCurrencyExtra += (int)goalLoot.resources[j].resource.amount;
                                 }
@@ -188,11 +188,11 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
                             m_challengeInventoryElements = m_challengeInventoryElements.AddRange(goalLoot.elements.elements);
                             for (int j = 0; j < goalLoot.resources.Length; j++)
                             {
-                                if (goalLoot.resources[j].resource.type == EResourceType.EARNED_CURRENCY)
+                                if (goalLoot.resources[j].resource.type == EResourceType.SoftCurrency)
                                 {
                                     SoftCurrencyChallenge += (int)goalLoot.resources[j].resource.amount;
                                 }
-                                else if(goalLoot.resources[j].resource.type == EResourceType.HEROIC_CURRENCY)
+                                else if(goalLoot.resources[j].resource.type == EResourceType.SocialCurrency)
                                 {
                                     HeroicCurrencyChallenge += (int)goalLoot.resources[j].resource.amount;
                                 }
@@ -230,11 +230,11 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
                 Resource resource = m_missionRewardData.resources[i].resource;
                 if (resource != null)
                 {
-                    if(resource.type == EResourceType.HEROIC_CURRENCY)
+                    if(resource.type == EResourceType.SocialCurrency)
                     {
                         HeroicCurrencyExtra += (int)resource.amount;
                     }
-                    else if (resource.type == EResourceType.EARNED_CURRENCY)
+                    else if (resource.type == EResourceType.SoftCurrency)
                     {
                         SoftCurrencyExtra += (int)resource.amount;
                     }                

@@ -73,7 +73,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
         private void Awake()
         {
             UpdateNewIcon(false);
-            UpdateItemBackgroundIcon(Item.EItemCategory.INVALID);
+            UpdateItemBackgroundIcon(Item.EItemCategory.None);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
             {
                 defaultColor = UIDataMapper.UITextColors.BluePrintQualityColor;
             }
-            else if (_shopBundle.IsCustomLootItemType(ECustomLootTemplateType.LOCKPICK, true))
+            else if (_shopBundle.IsCustomLootItemType(ECustomLootTemplateType.LockPick, true))
             {
                 defaultColor = UIDataMapper.UITextColors.LockPickQualityColor;
             }
@@ -133,7 +133,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
         /// _useItemQuality is true; otherwise the default shop item colour is used, whatever
         /// _quality holds.
         /// </summary>
-        public void UpdateRewardByResource(EResourceType _resourceType, Int64 _amount, Quality.EQuality _quality = Quality.EQuality.INVALID, Boolean _useItemQuality = false)
+        public void UpdateRewardByResource(EResourceType _resourceType, Int64 _amount, Quality.EQuality _quality = Quality.EQuality.Mundane, Boolean _useItemQuality = false)
         {
             ResetValues();
 
@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
         /// Same as the overload above, but keeps the given Resource instance. _resource is read
         /// directly, so it must not be null.
         /// </summary>
-        public void UpdateRewardByResource(Resource _resource, Quality.EQuality _quality = Quality.EQuality.INVALID, Boolean _useItemQuality = false)
+        public void UpdateRewardByResource(Resource _resource, Quality.EQuality _quality = Quality.EQuality.Mundane, Boolean _useItemQuality = false)
         {
             ResetValues();
 
@@ -221,7 +221,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
         /// The slot stays active with its content container hidden. INVALID also hides the category
         /// background.
         /// </summary>
-        public void ShowEmptyItemContainer(Item.EItemCategory _category = Item.EItemCategory.INVALID)
+        public void ShowEmptyItemContainer(Item.EItemCategory _category = Item.EItemCategory.None)
         {
             PrepareEmptyIcon();
             UpdateItemBackgroundIcon(_category);
@@ -282,7 +282,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
 
         private void UpdateItemBackgroundIcon(Item.EItemCategory _category)
         {
-            if (_category == Item.EItemCategory.INVALID)
+            if (_category == Item.EItemCategory.None)
             {
                 m_backgroundIconSprite.gameObject.SetActive(false);
             }
@@ -313,7 +313,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
             InventoryElement = null;
             Resource = null;
             LootTemplate = null;
-            ItemQuality = Quality.EQuality.INVALID;
+            ItemQuality = Quality.EQuality.Mundane;
             UseItemQuality = true;
             m_compareItemHandler.State = CompareItemHandler.EState.Neutral;
         }

@@ -110,7 +110,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.Skills
         /// SetSkillState(None) first leaves any previous status. Leaving CoolDown this way also
         /// fires OnCoolDownCompleted.
         /// </summary>
-        public void Init(Enum<SkillTypes> _skillType, Boolean _isEnabled)
+        public void Init(Enum<SkillTypes> _skillType, Boolean _isEnabled = true)
         {
             SkillType = _skillType;
             IsSkillEnabled = _isEnabled;            

@@ -1,4 +1,5 @@
 using Assets.Scripts.UI.MVC.Models.Accordion;
+using Assets.Scripts.UI.Behaviours.AccordionTab;
 using Assets.Scripts.UI.MVC.UIView.Accordion;
 using System;
 using System.Collections;

@@ -69,33 +69,33 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
       switch (m_equipmentSlot)
       {
       case EInventorySlot.EInventorySlot_DecayRune:
-        return Item.EItemCategory.EItemCategory_DecayRune;
+        return Item.EItemCategory.Insignia;
 
       // DecayType slots use the Consumable category icon.
       case EInventorySlot.EInventorySlot_DecayType:
-        return Item.EItemCategory.EItemCategory_Consumable;
+        return Item.EItemCategory.Shoulder;
 
       case EInventorySlot.EInventorySlot_Bearing1:
-        return Item.EItemCategory.EItemCategory_Bearing_1;
+        return Item.EItemCategory.Boots;
 
       case EInventorySlot.EInventorySlot_Bearing2:
-        return Item.EItemCategory.EItemCategory_Bearing_2;
+        return Item.EItemCategory.Legs;
 
       case EInventorySlot.EInventorySlot_Bearing3:
-        return Item.EItemCategory.EItemCategory_Bearing_3;
+        return Item.EItemCategory.Chest;
 
       case EInventorySlot.EInventorySlot_Bearing4:
-        return Item.EItemCategory.EItemCategory_Bearing_4;
+        return Item.EItemCategory.Arms;
 
       case EInventorySlot.EInventorySlot_Gear1:
-        return Item.EItemCategory.EItemCategory_MeleWeapon;
+        return Item.EItemCategory.Sword;
 
       case EInventorySlot.EInventorySlot_Gear2:
-        return Item.EItemCategory.EItemCategory_RangeWeapon;
+        return Item.EItemCategory.Outfit;
       }
 
       // Any slot not listed above uses the DecayRune category.
-      return Item.EItemCategory.EItemCategory_DecayRune;
+      return Item.EItemCategory.Insignia;
     }
   }
 }

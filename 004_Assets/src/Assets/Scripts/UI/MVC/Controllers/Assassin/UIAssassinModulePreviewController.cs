@@ -14,6 +14,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
     using SolraDor.Utils;
     using SolraDor.Utils.Extensions;
     using UnityEngine;
+    using Main = global::Main;
 
     /// <summary>
     /// Shows a rotatable 3D preview of the assassin under Placeholder. The static fields carry
@@ -172,7 +173,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                 s_assassinRotation = Quaternion.identity;
             }
 
-            Database.HumanoidData.PreloadAdditionalPrefab(Singleton<GlobalGameIDs>.Instance.m_animatorPlayerAnimus);
+            global::Database.HumanoidData.PreloadAdditionalPrefab(Singleton<GlobalGameIDs>.Instance.m_animatorPlayerAnimus);
 
             this.SetupAvatars(this.AllowTransition, false);
         }
@@ -249,7 +250,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
             {
                 if (m_isWaitingToSetupAvatars == false)
                 {
-                    Main.Instance.StartCoroutine(this.QueueSetupAvatars(_transition));
+                    global::Main.Instance.StartCoroutine(this.QueueSetupAvatars(_transition));
                 }
 
                 return;
@@ -350,7 +351,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
 
             if (_handle.IsPlaceHolder == true)
             {
-                humanoidToUse = Main.Instance.GameDB.GetItem<global::Database.HumanoidDef>(Singleton<GlobalGameIDs>.Instance.m_silhouette);
+                humanoidToUse = global::Main.Instance.GameDB.GetItem<global::Database.HumanoidDef>(Singleton<GlobalGameIDs>.Instance.m_silhouette);
             }
             else
             {
@@ -363,7 +364,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                     {
                         // Runs on Main.Instance, so the load keeps going if this component is
                         // disabled.
-                        Main.Instance.StartCoroutine(this.LoadEquipedItems(_success, _handle, humanoidToUse, _transition));
+                        global::Main.Instance.StartCoroutine(this.LoadEquipedItems(_success, _handle, humanoidToUse, _transition));
                     });
         }
 
@@ -378,7 +379,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                 bool isWaitingForSword = false;
                 bool isWaitingForInsignia = false;
 
-                var db = Main.Instance.GameDB;
+                var db = global::Main.Instance.GameDB;
 
                 var insigniaItem = _handle.RawAssassin.equippedElements.Find(_item => _item.slot == AcierProtocol.EInventorySlot.SlotInsignia);
                 if (insigniaItem != null)
@@ -387,7 +388,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                     if (insigniaGuid.Valid == true)
                     {
                         var itemId = db.FindGameIdFromGuid(insigniaGuid);
-                        var itemDef = Main.Instance.GameDB.GetItem<Database.ItemDef>(itemId);
+                        var itemDef = global::Main.Instance.GameDB.GetItem<global::Database.ItemDef>(itemId);
 
                         isWaitingForInsignia = true;
                         itemDef.AssetBundleInfo.Provide(_successItemDef =>
@@ -405,7 +406,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                     if (swordGuid.Valid == true)
                     {
                         var itemId = db.FindGameIdFromGuid(swordGuid);
-                        var itemDef = Main.Instance.GameDB.GetItem<Database.ItemDef>(itemId);
+                        var itemDef = global::Main.Instance.GameDB.GetItem<global::Database.ItemDef>(itemId);
 
                         isWaitingForSword = true;
                         itemDef.AssetBundleInfo.Provide(_successItemDef => {
@@ -433,7 +434,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
             // requests are not blocked forever. A closed screen also drops its avatar.
             if (_success == true && IsActive == true)
             {
-                Main.Instance.StartCoroutine(this.InstanciateAssassinAsync(_handle, _humanoidDef, _transition, m_assassinLoadedCallback));
+                global::Main.Instance.StartCoroutine(this.InstanciateAssassinAsync(_handle, _humanoidDef, _transition, m_assassinLoadedCallback));
             }
             else
             {
@@ -452,7 +453,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
         {
             // Preloading finishes before instantiation. IsCreatingAssassin is cleared only after
             // the callback has set m_currentAvatar, so a queued setup sees the new avatar.
-            yield return Main.Instance.StartCoroutine(HumanoidFactory.Instance.PreloadHumanoidFromDefinitionAsync(_def, _handle.Appearance));
+            yield return global::Main.Instance.StartCoroutine(HumanoidFactory.Instance.PreloadHumanoidFromDefinitionAsync(_def, _handle.Appearance));
 
             GameObject obj = null;
             if (IsActive == true)
@@ -502,8 +503,8 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
 
                         if (element.slot == AcierProtocol.EInventorySlot.SlotWeapon)
                         {
-                            var itemId = Main.SafeGameDb.FindGameIdFromGuid(element.element.guid);
-                            var itemDef = Main.Instance.GameDB.GetItem<Database.ItemDef>(itemId);
+                            var itemId = global::Main.SafeGameDb.FindGameIdFromGuid(element.element.guid);
+                            var itemDef = global::Main.Instance.GameDB.GetItem<global::Database.ItemDef>(itemId);
 
                             var weaponHandler = obj.AddComponentIfNotExist<WeaponHandler>();
                             weaponHandler.Initialize(itemDef);

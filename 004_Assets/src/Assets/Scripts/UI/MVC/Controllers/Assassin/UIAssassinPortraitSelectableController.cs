@@ -88,19 +88,19 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
 
             if (_assassinModel.Assassin != null)
             {
-                global::Database.GameID headId;
-                global::Database.GameID humanoidId;
-                global::Database.GameID colorId;
-                global::Database.GameID itemId;
+                global::Database.GameID headId = global::Database.GameID.Invalid;
+                global::Database.GameID humanoidId = global::Database.GameID.Invalid;
+                global::Database.GameID colorId = global::Database.GameID.Invalid;
+                global::Database.GameID itemId = global::Database.GameID.Invalid;
 
-                _assassinModel.GetAssasssinPortraitData(out headId, out humanoidId, out colorId, out itemId);
+                _assassinModel.GetAssasssinPortraitData(ref headId, ref humanoidId, ref colorId, ref itemId);
 
                 UIPortraitUtil.UpdatePortraitByColorDef(
                     headId,
                     humanoidId,
                     colorId,
                     itemId,
-                    m_assassinPortraitView.AssassinPortrait, _uv: s_portraitUV);
+                    m_assassinPortraitView.AssassinPortrait, _customUV: s_portraitUV);
             }
 
             SetSelectedIntantly(_isSelected);

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using Assets.Scripts.UI.MVC.Controllers.Events;
 using Assets.Scripts.UI.MVC.UIView.Banner;

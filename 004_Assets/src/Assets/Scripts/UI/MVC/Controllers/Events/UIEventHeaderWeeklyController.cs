@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.State.EventManager.Data;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.MVC.Controllers.Misc;
@@ -13,6 +14,7 @@ using UnityEngine;
 
 namespace Assets.Scripts.UI.MVC.Controllers.Events
 {
+    using Animation = UnityEngine.Animation;
     /// <summary>
     /// Weekly event header. It shows the score and a bar toward the next main reward, and animates
     /// score gains in steps that stop at each reward marker.

@@ -42,7 +42,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Misc
             UpdateController(_model, _instant);
         }
 
-        public void UpdateController(UIProgressBarModel _model, bool _instant)
+        public void UpdateController(UIProgressBarModel _model, bool _instant = false)
         {
             Model = _model;
 

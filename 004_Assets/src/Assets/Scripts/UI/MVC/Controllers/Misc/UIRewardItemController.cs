@@ -13,6 +13,8 @@ using Assets.Scripts.UI.MVC.UIView.Misc;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
+using static Assets.Scripts.UI.State.EventManager.Data.EventProgressionChallenges;
+using AssassinInventoryScreen = Assets.Scripts.UI.Screens.AssassinInventoryScreen;
 using static Assets.Scripts.UI.State.EventManager.Data.EventProgressionChallenges.EventProgression;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.MVC.Controllers.Rankings
 {
+  using SolraDor.Utils;
   using Assets.Scripts.Network;
   using Assets.Scripts.UI.MVC.Models.Rankings;
   using Assets.Scripts.UI.MVC.UIView.Rankings;
@@ -42,7 +43,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Rankings
     /// Every view field is overwritten on each refill, so nothing from the entry the row showed
     /// before remains.
     /// </summary>
-    public void UpdateRankController(UIRankEntryBaseModel _rankModel, int _index)
+    public void UpdateRankController(UIRankEntryBaseModel _rankModel, int _index = 0)
     {
       m_rankModel = _rankModel;
       EntryIndex = _index;

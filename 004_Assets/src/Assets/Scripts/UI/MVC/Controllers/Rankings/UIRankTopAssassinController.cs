@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.MVC.Controllers.Rankings
 {
+  using SolraDor.Utils;
   using System;
   using Assets.Scripts.UI.MVC.UIView.Rankings;
   using Assets.Scripts.UI.State;

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.MVC.Models.DailyQuest
 {
+  using SolraDor.Utils;
   using AcierProtocol;
   using Assets.Scripts.UI.Localization;
   using Assets.Scripts.UI.MVC.Controllers.Misc;

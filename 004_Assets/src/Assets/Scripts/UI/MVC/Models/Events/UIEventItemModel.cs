@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using AcierProtocol;
 using Assets.Scripts.Engine;
@@ -34,9 +35,9 @@ namespace Assets.Scripts.UI.MVC.Models.Events
         /// <summary>
         /// Stays 0 until UpdateData has found the challenge in the profile.
         /// </summary>
-        public override int CurrentValue => m_eventChallenge != null ? m_eventChallenge.GetChallengeCount() : 0;
+        public override int CurrentValue => m_eventChallenge != null ? (int)m_eventChallenge.GetChallengeCount() : 0;
 
-        public override int MaxValue => m_eventChallenge != null ? m_eventChallenge.GetFormatedTimesToCompleteVaule() :  0;
+        public override int MaxValue => m_eventChallenge != null ? (int)m_eventChallenge.GetFormatedTimesToCompleteVaule() :  0;
 
         public override bool IsClaimed => m_eventChallenge != null && m_eventChallenge.status == EEventChallengeStatus.Challenge_Claimed;
 

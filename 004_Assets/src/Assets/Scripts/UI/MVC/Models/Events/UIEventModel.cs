@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.MVC.Models.Misc;
 using Assets.Scripts.UI.State;

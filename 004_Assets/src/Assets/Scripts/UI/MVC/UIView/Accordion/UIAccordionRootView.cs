@@ -1,3 +1,4 @@
+using Assets.Scripts.UI.Behaviours.AccordionTab;
 using Assets.Scripts.UI.NGUIExtensions.Tweens;
 using Assets.Scripts.UI.Utils.Development;
 using Assets.Scripts.UI.Utils.Extensions;

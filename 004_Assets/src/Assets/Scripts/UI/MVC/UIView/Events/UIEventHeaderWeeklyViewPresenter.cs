@@ -19,12 +19,12 @@ namespace Assets.Scripts.UI.MVC.UIView.Events
         [CheckAssigned]  [SerializeField] private BBTweenTickingCounterText               m_eventScoreTween;
         [CheckAssigned]  [SerializeField] private Animation                               m_eventScoreAnimation;
         public GameObject EventScoreTarget                                                => m_eventScoreTarget;
-        public int        CurrentEventScore                                               => m_eventScoreTween.value;
+        public int        CurrentEventScore                                               => (int)m_eventScoreTween.value;
         /// <summary>
         /// The amount still to count. For example, tweening 100 to 250 with the value at 180 leaves
         /// 70.
         /// </summary>
-        public int        EventScoreValueLeftToTween                                      => (int)m_eventScoreTween.to - m_eventScoreTween.value;
+        public int        EventScoreValueLeftToTween                                      => (int)m_eventScoreTween.to - (int)m_eventScoreTween.value;
         public Animation  EventScoreAnimation                                             => m_eventScoreAnimation;
 
         /// <summary>

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.Screens.MissionScreen.EarthPins
 {
+    using SolraDor.Utils;
     using Assets.Scripts.Database;
     using Assets.Scripts.UI.EnvironmentBridge;
     using Assets.Scripts.UI.Loading;
@@ -152,7 +153,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen.EarthPins
         /// <summary>
         /// _region must be non-null; its appearance option, label and image are all read from it.
         /// </summary>
-        public void SetTargetRegion(RegionDefinition _region, string _optionalAppearanceName)
+        public void SetTargetRegion(RegionDefinition _region, string _optionalAppearanceName = "")
         {
             m_regionDefinition = _region;
             m_appearanceOption = _region.GetRegionAppearanceOption(_optionalAppearanceName);

@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen.EarthPins
             m_objectCache.ReleaseAll(null);
         }
 
-        public EarthPinBase GetUsedPinByEarthPinLocaKey(RegionDefinition _regiondef, string _regionAppearanceOption)
+        public EarthPinBase GetUsedPinByEarthPinLocaKey(RegionDefinition _regiondef, string _regionAppearanceOption = "")
         {
             EarthPinBase cityPin = null;
             string id = GeneratedEarthPinKey(_regiondef, _regionAppearanceOption);

@@ -237,7 +237,7 @@ namespace Assets.Scripts.UI.Screens.Popup.CallToActionPopup
             _definition.ShowPopup();
 		}
 
-		public static void Proceed(CTADefinitionBase _definition, bool _accept, bool _closed)
+		public static void Proceed(CTADefinitionBase _definition, bool _accept, bool _closed = false)
 		{
             TrackingManager.AddCallToActionTrackPoint(_definition.Name, _accept, _closed);
 
@@ -265,11 +265,11 @@ namespace Assets.Scripts.UI.Screens.Popup.CallToActionPopup
 		    // played by a player who has already won at least one mission.
 		    m_lastMissionWasStoryFirstTry =
 		        Main.Instance.SceneLoader.CurrentMissionDescription.ObjectiveType == EObjectiveType.eBriefing_Story
-		        && !missionName.HasStoryMissionBeenWonBefore()
+		        && !MissionsExtensions.HasStoryMissionBeenWonBefore(missionName)
                 && UiMain.Instance.HasSucceededMissionOnce;
 
             LocalStorage storage = LocalStorage.Instance;
-            MissionResult missionResult = LogicMain.MissionResult;
+            Assets.Scripts.Mission.Logic.Components.MissionResult missionResult = LogicMain.MissionResult;
 
             // Mission Counter
 			int missionCounter = storage.CTACounterAdd(LocalStorage.CTACounterMission);

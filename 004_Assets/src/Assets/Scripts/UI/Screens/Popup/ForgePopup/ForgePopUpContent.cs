@@ -7,7 +7,7 @@ using Assets.Scripts.UI.Localization;
 using AcierProtocol;
 using Assets.Scripts.UI.Utils;
 using System.Collections.Generic;
-using UiPopupResources = UIPopupResourcesContent;
+using UiPopupResources = Assets.Scripts.UI.Screens.Popup.UIPopupResourcesContent;
 
 namespace Assets.Scripts.UI.Screens.Popup.ForgePopup
 {
@@ -34,7 +34,9 @@ namespace Assets.Scripts.UI.Screens.Popup.ForgePopup
                 Invalid = -1,
                 ForgeFull,
                 ForgeOverspend,
-                ReRoll
+                ReRoll,
+                Forge = ForgeFull,
+                Merge = ForgeOverspend
             }
 
             public override bool HasResourceContentDisplay
@@ -105,7 +107,7 @@ namespace Assets.Scripts.UI.Screens.Popup.ForgePopup
 
         private void UpdateCost(ForgePopUpData _data)
         {
-            this.m_uiPopupResources.ConfigurateItemsCost(_data.Cost);
+            this.m_uiPopupResources.ConfigurateItemsCost(_data.Cost, false);
         }
 
         private void UpdateLabel(ForgePopUpData _data)

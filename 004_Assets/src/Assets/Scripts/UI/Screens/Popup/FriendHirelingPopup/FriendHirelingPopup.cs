@@ -7,6 +7,7 @@ using System;
 using Assets.Scripts.UI.Network;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Types;
+using Assets.Scripts.UI.Utils.Extensions;
 
 namespace Assets.Scripts.UI.Screens.Popup.FriendHirelingPopup
 {

@@ -2,7 +2,7 @@ using Assets.Scripts.UI.NGUIExtensions;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Utils.Development;
 using System.Collections.Generic;
-using UiPopupResources = UIPopupResourcesContent;
+using UiPopupResources = Assets.Scripts.UI.Screens.Popup.UIPopupResourcesContent;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.Popup.InventorySpace

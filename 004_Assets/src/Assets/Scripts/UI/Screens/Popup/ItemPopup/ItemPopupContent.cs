@@ -4,7 +4,7 @@ using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.ScreenManager.Popup.Widgets;
 using System.Collections.Generic;
 using AcierProtocol;
-using UiPopupResources = UIPopupResourcesContent;
+using UiPopupResources = Assets.Scripts.UI.Screens.Popup.UIPopupResourcesContent;
 
 namespace Assets.Scripts.UI.Screens.Popup.ItemPopup
 {

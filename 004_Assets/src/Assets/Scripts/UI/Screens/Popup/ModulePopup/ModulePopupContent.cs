@@ -3,7 +3,7 @@ using AcierProtocol;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.Utils;
 using System.Collections.Generic;
-using UiPopupResources = UIPopupResourcesContent;
+using UiPopupResources = Assets.Scripts.UI.Screens.Popup.UIPopupResourcesContent;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Screens.Popup.ModulePopup

@@ -1,5 +1,6 @@
 namespace Assets.Scripts.UI.Screens.Popup.RevivePlayer
 {
+    using SolraDor.Utils;
     using System.Collections.Generic;
     using UI.NGUIExtensions;
     using UI.Utils;

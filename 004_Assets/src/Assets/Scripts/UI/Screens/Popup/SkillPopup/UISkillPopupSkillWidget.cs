@@ -20,7 +20,7 @@ namespace Assets.Scripts.UI.Screens.Popup.SkillPopup
         {
             // The colour prefix is built once. supportEncoding must be on so the label parses the
             // prefix as a colour instead of printing it.
-            m_colorCode = UIDataMapper.UITextColors.SkillColor.ToNGUIColorString();
+            m_colorCode = ((Color)UIDataMapper.UITextColors.SkillColor).ToNGUIColorString();
             m_label.supportEncoding = true;
         }
 

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Text;
 using AcierProtocol;
 using SharedBaseLib.Core;

@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI.State.EventManager.HppyCourCategoryManager {
 
         #region Methods
 
-        public override EEventType ManagerType { get { return EEventType.etShopBundleHappyHour ; } }
+        public override EEventType ManagerType { get { return EEventType.Event_Shop_Hard_Currency_Payout_Increase ; } }
 
         #endregion
 

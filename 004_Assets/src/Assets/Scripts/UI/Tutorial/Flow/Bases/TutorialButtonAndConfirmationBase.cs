@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System.Collections.Generic;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Screens.Popup;

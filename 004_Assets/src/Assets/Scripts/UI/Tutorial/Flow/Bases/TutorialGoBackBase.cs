@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.ScreenManager;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.MissionManager;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;

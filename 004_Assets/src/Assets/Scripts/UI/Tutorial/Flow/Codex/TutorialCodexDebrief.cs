@@ -1,3 +1,4 @@
+using Assets.Scripts.Mission.UI;
 using AcierProtocol;
 using Assets.Scripts.UI.Tutorial.Flow.Bases;
 using Assets.Scripts.UI.Tutorial.Flow;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 using AcierProtocol;
 using Assets.Scripts.UI.Ingame.Helpers;

@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using AcierProtocol;
 using Assets.Scripts.UI.Ingame.Behaviours.MissionResult;
 using Assets.Scripts.UI.Localization;

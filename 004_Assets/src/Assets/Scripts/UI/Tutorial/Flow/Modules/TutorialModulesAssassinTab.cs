@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using System;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.Modules

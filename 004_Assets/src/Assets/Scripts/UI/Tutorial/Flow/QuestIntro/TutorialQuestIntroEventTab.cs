@@ -1,3 +1,4 @@
+using SolraDor.Utils;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Tutorial.Flow.Bases;
 using AcierProtocol;

@@ -1,3 +1,4 @@
+using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.Screens.Popup;

@@ -11,7 +11,6 @@ using SolraDor.Utils;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Utils.Extensions;
-using Profile = Assets.Scripts.UI.State.ProfileManager.Profile;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
 {
@@ -37,7 +36,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
             details.TrainCostOverride.Resources = new Resource[1];
             Resource res = new Resource();
             res.amount = 0;
-            res.type = EResourceType.TRAINING;
+            res.type = EResourceType.SoftCurrency;
             details.TrainCostOverride.Resources[0] = res;
         }
 

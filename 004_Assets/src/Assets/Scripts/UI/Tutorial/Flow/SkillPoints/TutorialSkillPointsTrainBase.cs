@@ -9,7 +9,6 @@ using SolraDor.Utils;
 using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Utils.Extensions;
-using Profile = Assets.Scripts.UI.State.ProfileManager.Profile;
 
 namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
 {

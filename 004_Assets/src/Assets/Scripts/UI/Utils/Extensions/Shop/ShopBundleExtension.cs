@@ -72,7 +72,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             bool shownInShop = true;
 
             EventManager eventManager = StateManager.Instance.EventManager;
-            EventCategoryVisibilityManager categoryVisibilityManager = (EventCategoryVisibilityManager)eventManager.GetEventManger(EEventType.CategoryVisibility);
+            EventCategoryVisibilityManager categoryVisibilityManager = (EventCategoryVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Visibility);
             // With no visibility manager, or no event hiding this category, the category is shown.
             if (categoryVisibilityManager != null)
              {
@@ -114,7 +114,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
 
         public static bool IsHeroicBundle(this ShopBundle _shopBundle)
         {
-            return _shopBundle.category == AcierProtocol.EShopCategory.Heroics;
+            return _shopBundle.category == AcierProtocol.EShopCategory.Shopcat_Heroic;
         }
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             bool enabled = _shopBundle.enabled;
 
             EventManager eventManager = StateManager.Instance.EventManager;
-            EventShopBundleVisibilityManager shopBundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.ShopBundleVisibility);
+            EventShopBundleVisibilityManager shopBundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility);
             if (shopBundleVisibilityManager != null)
             {
                 EventShopBundleVisibility visible = shopBundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.name);
@@ -309,7 +309,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             }
             else
             {
-                EventShopBundleVisibilityManager shopBundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.ShopBundleVisibility);
+                EventShopBundleVisibilityManager shopBundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility);
                 if (shopBundleVisibilityManager != null)
                 {
                     EventShopBundleVisibility visible = shopBundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.id);
@@ -451,7 +451,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             long earliestEndTime = long.MaxValue;
 
             EventManager eventManager = StateManager.Instance.EventManager;
-            EventCategoryPercentageManager categoryPercentageManager = (EventCategoryPercentageManager)eventManager.GetEventManger(EEventType.CategoryPercentage);
+            EventCategoryPercentageManager categoryPercentageManager = (EventCategoryPercentageManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage);
 
             BBList<EventCategoryPercentage> events = categoryPercentageManager.GetCategoryPercentageEventsByCategory(_category);
             for (int i = 0; i < events.Count; ++i )
@@ -494,7 +494,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 // stays long.MaxValue.
                 validEvent = _shopBundle.category.GetShopCategoryDiscountData(out earliestEndTime, out discountValue);
 
-                EventShopBundlePercentageManager bundlePercentageManager = (EventShopBundlePercentageManager)eventManager.GetEventManger(EEventType.ShopBundlePercentage);
+                EventShopBundlePercentageManager bundlePercentageManager = (EventShopBundlePercentageManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage);
                 BBList<EventShopBundlePercentage> events = bundlePercentageManager.GetShopBundlePercentageEvents(_shopBundle.id);
                 for (int i = 0; i < events.Count; ++i)
                 {
@@ -524,7 +524,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
 
             EventManager eventManager = StateManager.Instance.EventManager;
 
-            EventShopBundlePercentageManager bundlePercentageManager = (EventShopBundlePercentageManager)eventManager.GetEventManger(EEventType.ShopBundlePercentage);
+            EventShopBundlePercentageManager bundlePercentageManager = (EventShopBundlePercentageManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage);
             BBList<EventShopBundlePercentage> bundlePercents = bundlePercentageManager.GetShopBundlePercentageEvents(_shopBundle.name);
             for (int i = 0; i < bundlePercents.Count; ++i)
             {
@@ -535,7 +535,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 }
             }
 
-            EventCategoryPercentageManager categoryPercentageManager = (EventCategoryPercentageManager)eventManager.GetEventManger(EEventType.CategoryPercentage);
+            EventCategoryPercentageManager categoryPercentageManager = (EventCategoryPercentageManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Percentage);
             BBList<EventCategoryPercentage> categoryPercents = categoryPercentageManager.GetCategoryPercentageEventsByCategory(_shopBundle.category);
             for (int i = 0; i < categoryPercents.Count; ++i)
             {
@@ -546,14 +546,14 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 }
             }
 
-            EventShopBundleVisibilityManager bundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.ShopBundleVisibility);
+            EventShopBundleVisibilityManager bundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility);
             EventShopBundleVisibility bundleVisibility = bundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.name);
             if (bundleVisibility != null && bundleVisibility.LastValidState)
             {
                 endTimeUTC = System.Math.Min(bundleVisibility.Event.endTimeUTC, endTimeUTC);
             }
 
-            EventCategoryVisibilityManager categoryVisibilityManager = (EventCategoryVisibilityManager)eventManager.GetEventManger(EEventType.CategoryVisibility);
+            EventCategoryVisibilityManager categoryVisibilityManager = (EventCategoryVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Visibility);
             EventCategoryVisibility categoryVisibility = categoryVisibilityManager.GetCategoryVisibilityEvent(_shopBundle.category);
             if (categoryVisibility != null && categoryVisibility.LastValidState)
             {
@@ -590,7 +590,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             {
                 validEvent = _shopBundle.category.GetShopCategoryHappyHourData(out earliestEndTime, out bonusValue);
 
-                EventShopCategoryHappyHourManager categoryPercentageManager = (EventShopCategoryHappyHourManager)eventManager.GetEventManger(EEventType.ShopCategoryHappyHour);
+                EventShopCategoryHappyHourManager categoryPercentageManager = (EventShopCategoryHappyHourManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Payout_Increase);
                 BBList<EventShopCategoryHappyHour> events = categoryPercentageManager.GetHappyHourEvents(_shopBundle.name);
                 for (int i = 0; i < events.Count; ++i)
                 {
@@ -619,7 +619,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             // Only reports whether a live category happy hour exists. Bundle-level happy hours are
             // not checked here.
             EventManager eventManager = StateManager.Instance.EventManager;
-            var categoryPercentageManager = (EventShopCategoryHappyHourManager)eventManager.GetEventManger(EEventType.ShopCategoryHappyHour);
+            var categoryPercentageManager = (EventShopCategoryHappyHourManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Payout_Increase);
             BBList<EventShopCategoryHappyHour> events = categoryPercentageManager.GetHappyHourEventsbyByCategory(_category);
             for (int i = 0; i < events.Count; ++i)
             {
@@ -649,7 +649,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             long earliestEndTime = long.MaxValue;
 
             EventManager eventManager = StateManager.Instance.EventManager;
-            EventShopCategoryHappyHourManager categoryPercentageManager = (EventShopCategoryHappyHourManager)eventManager.GetEventManger(EEventType.ShopCategoryHappyHour);
+            EventShopCategoryHappyHourManager categoryPercentageManager = (EventShopCategoryHappyHourManager)eventManager.GetEventManger(EEventType.Event_Shop_Category_Payout_Increase);
 
             BBList<EventShopCategoryHappyHour> events = categoryPercentageManager.GetHappyHourEventsbyByCategory(_category);
             for (int i = 0; i < events.Count; ++i)
@@ -734,7 +734,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             {
                 // Bundles with no resource cost return a zero Freemium resource, so this method
                 // never returns null.
-                resourceCost = new Resource { amount = 0, type = EResourceType.Freemium };
+                resourceCost = new Resource { amount = 0, type = EResourceType.SoftCurrency };
             }
 
             // Without a discount this is the same Resource object held in the bundle's costs, not
@@ -868,9 +868,9 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             // payouts in the bundle do not matter.
             _shopBundle.payout.lootTemplates.DoForResourceTemplates(_template =>
                 {
-                    if (_template.minResource.type == EResourceType.WalletBackup
-                        || _template.minResource.type == EResourceType.WalletPrimary
-                        || _template.minResource.type == EResourceType.Freemium)
+                    if (_template.minResource.type == EResourceType.SocialCurrency
+                        || _template.minResource.type == EResourceType.HardCurrency
+                        || _template.minResource.type == EResourceType.SoftCurrency)
                     {
                         result = true;
                     }
@@ -1005,7 +1005,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                     lootTemplateItem.resourceTemplate == null &&
                     lootTemplateItem.mysteryBoxTemplate == null &&
                     lootTemplateItem.customTemplate == null &&
-                    _shopBundle.category != EShopCategory.Gear &&
+                    _shopBundle.category != EShopCategory.Shopcat_Items &&
                     (lootTemplateItem.itemTemplate == null || lootTemplateItem.itemTemplate.category != EItemCategory.Outfit);
             }
 
@@ -1071,7 +1071,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 return mapping.GetModuleDisplayItemQuality(firstModuleTemplate.quality);
             }
             // With no module payout this falls back to EQuality.Second.
-            return AcierProtocol.Quality.EQuality.Second;
+            return AcierProtocol.Quality.EQuality.Common;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
         {
             Dictionary<string, int> _overridedIds = new Dictionary<string, int>();
             EventManager _eventManager = Singleton<StateManager>.Instance.EventManager;
-            EventShopBundleVisibilityManager _itemManager = (EventShopBundleVisibilityManager)_eventManager.GetEventManger(EEventType.SHOP_BUNDLE_VISIBILITY);
+            EventShopBundleVisibilityManager _itemManager = (EventShopBundleVisibilityManager)_eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility);
             // With no visibility manager, the override map stays empty and every item sorts by its
             // table position.
             if (_itemManager != null)
@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 _overridedIds = _itemManager.GetItemOverrideSortIds();
             }
             ShopCategoryNode _root = new ShopCategoryNode();
-            bool _isShopTutorialActive = Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.ETutorial_Shop);
+            bool _isShopTutorialActive = Singleton<UiMain>.Instance.TutorialManager.IsTutorialCategoryActive(ETutorialCategory.TutCatGuideShop);
             for (int i = 0; i < _shopTable.bundles.Length; ++i)
             {
                 ShopBundle _bundle = _shopTable.bundles[i];
@@ -195,7 +195,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
         public static ShopBaseNode GetHeroicRankShopBundleByEntitlement(this ShopCategoryNode _rootNode, string _entitlement)
         {
             // Look for heroic items categories
-            ShopCategoryNode _heroicRank = _rootNode.GetShopCategoryByType(EShopCategory._PLATINUM);
+            ShopCategoryNode _heroicRank = _rootNode.GetShopCategoryByType(EShopCategory.Shopcat_Heroic);
             if (_heroicRank != null)
             {
                 if (!string.IsNullOrEmpty(_entitlement))
@@ -223,7 +223,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
         /// </summary>
         private static void UpdateHeroicShop(ShopCategoryNode _root)
         {
-            ShopCategoryNode heroicRank = _root.GetShopCategoryByType(EShopCategory._PLATINUM);
+            ShopCategoryNode heroicRank = _root.GetShopCategoryByType(EShopCategory.Shopcat_Heroic);
             if (heroicRank != null)
             {
                 int _offset = 0;
@@ -253,6 +253,24 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
 
                 // The index list is rebuilt once, after all padding is done.
                 heroicRank.ForceUpdateIndexList();
+            }
+        }
+
+        /// <summary>
+        /// Each category with a running happy hour gets its banner at the top.
+        /// </summary>
+        private static void UpdateHappyHourBanners(ShopCategoryNode _root)
+        {
+            BBList<ShopBaseNode> entries = _root.RawItemEntriesList;
+            for (int i = 0; i < entries.Count; ++i)
+            {
+                ShopCategoryNode category = entries[i] as ShopCategoryNode;
+                long endTime;
+                float bonus;
+                if (category != null && category.Category.GetShopCategoryHappyHourData(out endTime, out bonus))
+                {
+                    category.InsertNode(new ShopHappyHour { ParentNode = category });
+                }
             }
         }
     }

@@ -3,6 +3,7 @@ using Assets.Scripts.Animation;
 using Assets.Scripts.Audio;
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Engine;
+using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Components;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
@@ -18,7 +19,7 @@ using SolraDor.Utils;
 using SolraDor.Utils.Extensions;
 using UnityEngine;
 
-namespace Assets.Scripts.Mission.Logic.Combat
+namespace Assets.Scripts.Mission.Logic
 {
     public class CombatController : MonoBehaviour, IEntityRemovedFromListHandler
     {
@@ -265,7 +266,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         public static void Initialize()
         {
-            m_GameObject = Helpers.Instantiate("Combat", false);
+            m_GameObject = Assets.Scripts.Mission.Helpers.Instantiate("Combat", false);
             Instance = m_GameObject.GetComponent<CombatController>();
         }
 
@@ -1228,7 +1229,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
             CombatParticipant lWinner = null;
             float lCandidateDistance = float.PositiveInfinity;
 
-            Ray lRay = Camera.main.ScreenPointToRay(_screenPosition);
+            Ray lRay = UnityEngine.Camera.main.ScreenPointToRay(_screenPosition);
             for (int i = 0, c = m_participants.Count; i < c; ++i)
             {
                 CombatParticipant lParticipant = m_participants[i];
@@ -1242,7 +1243,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
                     RaycastHit lHit;
                     if (lCollider.Raycast(lRay, out lHit, float.PositiveInfinity))
                     {
-                        Vector3 lPoint = Camera.main.WorldToScreenPoint(lCollider.bounds.center);
+                        Vector3 lPoint = UnityEngine.Camera.main.WorldToScreenPoint(lCollider.bounds.center);
 
                         Vector2 lPointPlane = new Vector2((lPoint.x - _screenPosition.x), (lPoint.y - _screenPosition.y));
                         float lDist = lPointPlane.sqrMagnitude;
