@@ -82,7 +82,7 @@ public class MissionLoaderProvider : IProvider
                     {
                         Result = new QueryResult(RequestResult.Status.Failed);
                     }
-
+                    else
                     query.FullMissionProto = Assets.Scripts.Network.Missions.Mission.Serialization.MissionSerializer.ReadBinaryStream<MissionFile>(stream);
                 }
                 catch (MobileNetException mobileNetException)
