@@ -63,6 +63,8 @@ namespace UnityEngine
 		/// <summary>A blank asset for what has no file here: a prefab (with the component asked for), or blank art.</summary>
 		internal static Object Placeholder(string name, Type want)
 		{
+			// An untyped load of a settings asset (EveryplaySettings): the ScriptableObject class of that name.
+			if (want == typeof(Object)) want = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null && typeof(ScriptableObject).IsAssignableFrom(t)) ?? want;
 			if (want == typeof(Object) || want == typeof(GameObject)) return new GameObject(name, true);
 			if (typeof(Component).IsAssignableFrom(want))
 			{
