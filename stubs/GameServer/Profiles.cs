@@ -21,6 +21,9 @@ namespace GameServer
 
 	public partial class GameServer
 	{
+		/// <summary>The tracking events the client sent with its registrations and logins, in order.</summary>
+		public readonly List<TrackingEvent> TrackingEvents = new List<TrackingEvent>();
+
 		private DiscoveryServiceResponse Discovery()
 		{
 			return new DiscoveryServiceResponse { cdnUrl = BaseUrl, serverUrl = BaseUrl + "api", userGeoIPCountry = "", qualitySettings = m_quality, qualitySettingsName = "Default" };
@@ -41,6 +44,7 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.USER_ALREADY_EXISTS);
 			_player = new Player { Identity = _request.username, Password = _request.password };
 			_player.Profile = NewProfile();
+			TrackingEvents.AddRange(_request.trackingEvents);
 			m_byIdentity[_player.Identity] = _player;
 			NewSession(_player);
 			return new RegisterUserResponse { identity = _player.Identity };
@@ -52,6 +56,7 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.ACCOUNT_DOES_NOT_EXIST);
 			if (_player.Password != _request.password)
 				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.WRONG_USERID_PASSWORD_COMBINATION);
+			TrackingEvents.AddRange(_request.trackingEvents);
 			NewSession(_player);
 			return new AuthAccountResponse { identity = _player.Identity };
 		}
