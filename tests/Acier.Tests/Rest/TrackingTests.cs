@@ -34,5 +34,19 @@ namespace Acier.Tests.Rest
 			Assert.Empty(TrackingManager.GetFullReport().Events);
 			Assert.True(Pump(() => new FileInfo(TrackingFile()).Length < stored));
 		}
+
+		[Fact]
+		public void ALoginThatFailsKeepsThePointsForTheNextOne()
+		{
+			TrackingManager.InitAsync();
+			Assert.True(Pump(() => TrackingManager.Initialized));
+			Run("RetrieveDiscoveryService");
+			Run("DoStaticRequests");
+			Run("DoLicenseCheckRequest");
+			Server.Stop();
+			Run("DoAccountRequests");
+			Assert.False(Main.IsNetworkEnabled);
+			Assert.Contains(TrackingManager.GetFullReport().Events, e => e.eventType == ETrackingEventType.AppLaunch);
+		}
 	}
 }
