@@ -21,9 +21,10 @@ namespace Acier.Tests.Rest
 			Assert.True(Pump(() => TrackingManager.Initialized));
 			Run("RetrieveDiscoveryService");
 			TrackingManager.AddGamePadTrackPoint("Mission", true);
-			Assert.True(Pump(() => File.Exists(TrackingFile())));
 			Assert.EndsWith("/track/tracking.bin", TrackingFile());
-			long stored = new FileInfo(TrackingFile()).Length;
+			// The saves run on a worker thread: the stored size is the one that holds over two frames.
+			long stored = -1, seen = 0;
+			Assert.True(Pump(() => { long now = File.Exists(TrackingFile()) ? new FileInfo(TrackingFile()).Length : 0; bool held = now > 0 && now == seen; stored = seen = now; return held; }));
 
 			Run("DoStaticRequests");
 			Run("DoLicenseCheckRequest");
