@@ -129,7 +129,8 @@ namespace UnityEngine
 		Layer L(int i)
 		{
 			if (i < 0) i = 0;
-			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f });
+			// Like a controller's default state, a layer plays one from the start (its entry), so it never reports no state.
+			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f, current = NewState(StringToHash((layers.Count == 0 ? "Base Layer" : "Layer " + layers.Count) + ".Entry"), 0f) });
 			return layers[i];
 		}
 		public float GetLayerWeight(int layerIndex) => L(layerIndex).weight;
