@@ -26,7 +26,6 @@ namespace UnityEngine
 			{
 				Vector3 to = agent.steeringTarget - transform.position;
 				float distance = to.magnitude;
-				if (agent.steeringTarget == agent.pathEndPosition) distance = Mathf.Max(0f, distance - agent.stoppingDistance);
 				float factor = parameters.ContainsKey(speedParameter) ? GetFloat(speedParameter) : 1f;
 				if (distance > 0f) deltaPosition = to / to.magnitude * Mathf.Min(distance, agent.speed * factor * dt);
 				Vector3 flat = new Vector3(to.x, 0f, to.z);
