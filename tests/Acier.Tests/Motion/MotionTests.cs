@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.Scripts.Animation.Tasks;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Entities;
+using SolraDor.Utils;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.Motion
+{
+	/// <summary>Characters as the game's humanoid prefab holds them: agent, animator, the animation layer and the entity wrapper.</summary>
+	[Collection("Engine")]
+	public class MotionTests
+	{
+		public MotionTests()
+		{
+			string dir = AppContext.BaseDirectory;
+			while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "004_Assets")))
+				dir = System.IO.Path.GetDirectoryName(dir);
+			EngineHost.Reset();
+			EngineHost.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "motion-tests");
+			EngineHost.ResourcesFolder = System.IO.Path.Combine(dir, "004_Assets", "Resources");
+			Timer.Shutdown();
+			Timer.Initialize();
+		}
+
+		static uint s_slot;
+
+		static GameObject Body(GameEntity _entity, Vector3 _at)
+		{
+			var go = new GameObject("Character");
+			go.transform.position = _at;
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<Animator>();
+			var data = go.AddComponent<AnimatorDataController>();
+			var index = new AnimatorDataIndex();
+			Set(index, "m_data", new List<AnimatorData>());
+			Set(data, "m_dataIndex", index);
+			go.AddComponent<AnimationController>();
+			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
+			go.AddComponent<EntityWrapperComponent>().Entity = _entity;
+			return go;
+		}
+
+		static void Set(object _o, string _field, object _value) => _o.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_o, _value);
+
+		static void Frames(int _n)
+		{
+			for (int i = 0; i < _n; i++)
+			{
+				Timer.Instance.Step();
+				EngineHost.Step();
+			}
+		}
+
+		[Fact]
+		public void PlayerMoveTaskTakesTheCharacterToItsDestination()
+		{
+			var go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			var path = new NavMeshPath();
+			NavMesh.CalculatePath(Vector3.zero, new Vector3(5f, 0f, 0f), NavMesh.AllAreas, path);
+			controller.TaskManager.CreateAnimationTaskPlayerMoveTo(path, 1f);
+			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+			Frames(300);
+			Assert.True(Vector3.Distance(go.transform.position, new Vector3(5f, 0f, 0f)) < 1f, go.transform.position.ToString());
+			Assert.Equal(0, controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base));
+		}
+	}
+}
