@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Animation.Tasks;
+using Assets.Scripts.Crowd;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using SolraDor.Utils;
@@ -46,13 +47,17 @@ namespace Acier.Tests.Motion
 
 		static void Set(object _o, string _field, object _value) => _o.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_o, _value);
 
-		static void Frames(int _n)
+		static void Frames(int _n) => Until(() => false, _n);
+
+		/// <summary>Runs frames as the game does (its clock, then the engine's) until done or out of frames.</summary>
+		static bool Until(Func<bool> _done, int _frames)
 		{
-			for (int i = 0; i < _n; i++)
+			for (int i = 0; i < _frames && !_done(); i++)
 			{
 				Timer.Instance.Step();
 				EngineHost.Step();
 			}
+			return _done();
 		}
 
 		[Fact]
@@ -68,6 +73,32 @@ namespace Acier.Tests.Motion
 			Frames(300);
 			Assert.True(Vector3.Distance(go.transform.position, new Vector3(5f, 0f, 0f)) < 1f, go.transform.position.ToString());
 			Assert.Equal(0, controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base));
+		}
+	
+		[Fact]
+		public void CrowdNpcWalksFromOneNodeOfItsGraphToTheNext()
+		{
+			new GameObject("Rendering").AddComponent<Rendering>();
+			var from = new CrowdGraph.CrowdNode { CenterPosition = Vector3.zero, Radius = 2f, Neighbors = { 1 }, Flows = { new CrowdGraph.CrowdNode.Flow { Direction = Vector3.right, NormalizedWeight = 1 } } };
+			var to = new CrowdGraph.CrowdNode { CenterPosition = new Vector3(10f, 0f, 0f), Radius = 2f, Neighbors = { 0 }, Flows = { new CrowdGraph.CrowdNode.Flow { Direction = Vector3.left, NormalizedWeight = 1 } } };
+			CrowdGraph.Instance.CrowdNodes.AddRange(new[] { from, to });
+			Crowd.Instance.Initialize();
+			// What the crowd manager takes from the camera each frame while a mission runs.
+			Crowd.Instance.LastCameraFrustum = GeometryUtility.CalculateFrustumPlanes(new GameObject("Camera").AddComponent<Camera>());
+			var go = new GameObject("Npc");
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "crowd_male" };
+			var npc = go.AddComponent<CrowdBehavior>();
+			npc.BehaviorTreeXMLPath = "AI/BehaviorTrees/Crowd/CrowdBehavior";
+			Frames(1);
+			npc.Enable();
+			bool randomize = CrowdSettings.RandomizeOnWarp;
+			CrowdSettings.RandomizeOnWarp = false;
+			try { npc.Warp(Crowd.Instance.CrowdNodes[0], from.Flows[0], from.CenterPosition); }
+			finally { CrowdSettings.RandomizeOnWarp = randomize; }
+			Assert.True(Until(() => Vector3.Distance(go.transform.position, to.CenterPosition) < to.Radius, 300), go.transform.position.ToString());
+			// There it takes the node as its own and sets off for the next.
+			Assert.True(Until(() => npc.CrowdFollowCrowdGraph.NodeData.Node == to, 30));
 		}
 	}
 }
