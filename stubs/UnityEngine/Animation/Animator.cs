@@ -109,8 +109,8 @@ namespace UnityEngine
 		public Vector3 rootPosition { get => transform.position; set => transform.position = value; }
 		public Quaternion rootRotation { get => transform.rotation; set => transform.rotation = value; }
 		public bool isMatchingTarget => match != null;
-		/// <summary>The base layer: no controller asset can be read here to name more (other layers still keep what is played on them).</summary>
-		public int layerCount => 1;
+		/// <summary>The game's controller has three layers, which its code indexes (AnimationTaskManager.ELayer: base, upper body, special); no asset can be read here to say otherwise.</summary>
+		public int layerCount => 3;
 
 		/// <summary>Unity's hash of a state or parameter name (CRC-32 of its UTF-8 bytes).</summary>
 		public static int StringToHash(string name)
