@@ -32,16 +32,17 @@ namespace Acier.Tests.Motion
 		static GameObject Body(GameEntity _entity, Vector3 _at)
 		{
 			var go = new GameObject("Character");
-			go.transform.position = _at;
 			go.AddComponent<NavMeshAgent>();
 			go.AddComponent<Animator>();
 			var data = go.AddComponent<AnimatorDataController>();
+			// The event index the prefab's asset gives it (serialized fields): here no clip has events.
 			var index = new AnimatorDataIndex();
 			Set(index, "m_data", new List<AnimatorData>());
 			Set(data, "m_dataIndex", index);
 			go.AddComponent<AnimationController>();
 			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
 			go.AddComponent<EntityWrapperComponent>().Entity = _entity;
+			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
 			return go;
 		}
 
@@ -74,7 +75,7 @@ namespace Acier.Tests.Motion
 			Assert.True(Vector3.Distance(go.transform.position, new Vector3(5f, 0f, 0f)) < 1f, go.transform.position.ToString());
 			Assert.Equal(0, controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base));
 		}
-	
+
 		[Fact]
 		public void CrowdNpcWalksFromOneNodeOfItsGraphToTheNext()
 		{
@@ -99,6 +100,43 @@ namespace Acier.Tests.Motion
 			Assert.True(Until(() => Vector3.Distance(go.transform.position, to.CenterPosition) < to.Radius, 300), go.transform.position.ToString());
 			// There it takes the node as its own and sets off for the next.
 			Assert.True(Until(() => npc.CrowdFollowCrowdGraph.NodeData.Node == to, 30));
+		}
+
+		/// <summary>
+		/// The killer's half of a stealth kill, as far as code alone takes it: the animator controller's transitions into
+		/// the kill (and the kill's event table and state graph) are engine assets that are not here.
+		/// </summary>
+		[Fact]
+		public void StealthKillTaskPlacesTheKillerBehindItsVictimAndAsksForTheKill()
+		{
+			var killer = Body(new PlayerCharacter(), Vector3.zero);
+			var victim = Body(new PlayerCharacter(), new Vector3(0f, 0f, 3f));
+			Frames(1);
+			var victimController = victim.GetComponent<AnimationController>();
+			victimController.TaskManager.CreateAnimationTaskAssassinateStealthTarget(killer.GetComponent<EntityWrapperComponent>().GetEntity<Character>(), victimController.Character);
+			var controller = killer.GetComponent<AnimationController>();
+			controller.TaskManager.CreateAnimationTaskAssassinateStealthInstigator(killer, victim);
+
+			Assert.True(Until(() => controller.Animator.GetCurrentActionType() == Assets.Scripts.Animation.ActionType.AssassinateStealth, 60));
+			Assert.Equal(new Vector3(0.1f, 0f, 2.2f), killer.transform.position);
+			Assert.True(Vector3.Dot(killer.transform.forward, (victim.transform.position - killer.transform.position).normalized) > 0.99f);
+			Assert.Equal(AnimationTaskType.AssassinateStealthTarget, victimController.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+		}
+
+		[Fact]
+		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalks()
+		{
+			var go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			var path = new NavMeshPath();
+			NavMesh.CalculatePath(Vector3.zero, new Vector3(5f, 0f, 0f), NavMesh.AllAreas, path);
+			controller.TaskManager.CreateAnimationTaskPlayerMoveTo(path, 1f);
+			controller.TaskManager.CreateAnimationTaskThrowSmokeBomb();
+			Frames(2);
+			Assert.Equal(AnimationTaskType.ThrowSmokeBomb, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.UpperBody));
+			Assert.Equal(Assets.Scripts.Animation.ActionTypeUpperBody.ThrowSmokeBomb, controller.Animator.GetCurrentActionTypeUpperBody());
+			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
 		}
 	}
 }
