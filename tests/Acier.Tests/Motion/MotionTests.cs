@@ -29,15 +29,17 @@ namespace Acier.Tests.Motion
 
 		static uint s_slot;
 
-		static GameObject Body(GameEntity _entity, Vector3 _at)
+		static GameObject Body(GameEntity _entity, Vector3 _at, params AnimatorData.MotionData[] _clips)
 		{
 			var go = new GameObject("Character");
 			go.AddComponent<NavMeshAgent>();
 			go.AddComponent<Animator>();
 			var data = go.AddComponent<AnimatorDataController>();
-			// The event index the prefab's asset gives it (serialized fields): here no clip has events.
+			// The event tables the prefab's assets give it (serialized fields).
+			var table = new AnimatorData();
+			Set(table, "m_motionData", new List<AnimatorData.MotionData>(_clips));
 			var index = new AnimatorDataIndex();
-			Set(index, "m_data", new List<AnimatorData>());
+			Set(index, "m_data", new List<AnimatorData> { table });
 			Set(data, "m_dataIndex", index);
 			go.AddComponent<AnimationController>();
 			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
@@ -137,6 +139,23 @@ namespace Acier.Tests.Motion
 			Assert.Equal(AnimationTaskType.ThrowSmokeBomb, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.UpperBody));
 			Assert.Equal(Assets.Scripts.Animation.ActionTypeUpperBody.ThrowSmokeBomb, controller.Animator.GetCurrentActionTypeUpperBody());
 			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+		}
+	
+		[Fact]
+		public void AnimationEventOfTheClipReachesTheGameOnceWhenItsTimeIsPassed()
+		{
+			var walk = new AnimatorData.MotionData("h_walk") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } };
+			var go = Body(new PlayerCharacter(), Vector3.zero, walk);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			controller.Animator.Play("Base.locomotion.h_walk");
+			Frames(10);
+			Assert.False(controller.GetRightFoot());
+			Frames(10);
+			Assert.True(controller.GetRightFoot());
+			controller.SetRightFoot(false);
+			Frames(10);
+			Assert.False(controller.GetRightFoot());
 		}
 	}
 }
