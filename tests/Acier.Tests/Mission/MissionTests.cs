@@ -77,8 +77,6 @@ namespace Acier.Tests.Mission
 		/// <summary>One frame as Main.LateUpdate runs the mission, then the engine's frame.</summary>
 		private static void Frame()
 		{
-			if (StateManager.IsAvailable)
-				StateManager.Instance.ProfileManager.Update();
 			TimeScaleManager.Step();
 			Timer.Instance.Step();
 			AutoUpdateManager.UpdateFrame(Timer.Instance.deltaTime);
@@ -91,7 +89,7 @@ namespace Acier.Tests.Mission
 			for (int i = 0; i < _frames && !_done(); i++)
 			{
 				Frame();
-				System.Threading.Thread.Sleep(5); // the server's replies come in real time
+				System.Threading.Thread.Sleep(2); // the server's replies come in real time
 			}
 			Assert.True(_done());
 		}
@@ -104,7 +102,7 @@ namespace Acier.Tests.Mission
 			SceneLoader loader = Main.Instance.SceneLoader;
 			loader.OnStep += _step => m_step = _step;
 			loader.PrepareScene(_url, false);
-			Until(() => m_step != SceneLoader.ELoadingStep.LoadingStart, 1000);
+			Until(() => m_step != SceneLoader.ELoadingStep.LoadingStart, 300);
 			return loader;
 		}
 
@@ -131,34 +129,27 @@ namespace Acier.Tests.Mission
 			Assert.Equal(SceneLoader.ELoadingStep.LoadingFailed, m_step);
 			Assert.Null(loader.LoadedMissionData);
 		}
+	}
 
-		/// <summary>The ending as UiMain reports it: the mission opened on the server, then ended won with the logic's MissionResult counters.</summary>
+	/// <summary>The ending as UiMain reports it, after the game's own start steps logged in: the mission opened on the server, then ended won with the logic's MissionResult counters.</summary>
+	[Collection("Engine")]
+	public class MissionEndTests : Rest.GameLogin
+	{
 		[Fact]
 		public void TheEndOfAMissionSendsItsResultAndTheRewardReachesTheProfile()
 		{
-			BootGame("MonteRiggioni_DayTime");
-			Timer.Initialize();
-			Assets.Scripts.UI.State.ProfileManager.ProfileManager profiles = StateManager.Instance.ProfileManager;
-			var store = new Assets.Scripts.Network.NetworkDataStore(m_server.BaseUrl + "api");
-			profiles.SetDataStore(store);
-			bool done = false;
-			Exception err = null;
-			profiles.GetStatics(_r => { done = true; err = (_r as Assets.Scripts.Network.AsyncErrorResult)?.Exception; });
-			Until(() => done, 1000);
-			Assert.Null(err);
-			store.FirstLogin();
-			Until(() => store.State() != Assets.Scripts.Network.Session.ESessionState.SessionStateOpening, 1000);
-			Assert.Equal(Assets.Scripts.Network.Session.ESessionState.SessionStateOpen, store.State());
-			string assassin = profiles.Profile.assassins.assassins[0].id;
+			Login();
+			typeof(Main).GetProperty("PerformanceTracker").SetValue(Main, Main.gameObject.AddComponent<Assets.Scripts.Network.Useable.PerformanceTracker>());
+			var profiles = StateManager.Instance.ProfileManager;
 			long coins = profiles.Profile.resources.GetResourceAmountByType(EResourceType.SoftCurrency);
-			done = false;
-			profiles.OpenMission("mission_0001", assassin, null, "campaign_01", 1, false, _r => done = true);
-			Until(() => done, 1000);
+			bool opened = false;
+			profiles.OpenMission("mission_0001", profiles.Profile.assassins.assassins[0].id, null, "campaign_01", 1, false, _r => opened = true);
+			Assert.True(Pump(() => opened));
 			Assert.Equal("mission_0001", profiles.MissionToken.missionFile.RootNode.Name);
 
 			MissionReward reward = null;
 			profiles.EndMission(LogicMain.MissionResult.ToProtobuf(), profiles.MissionTicket.Value, true, _r => reward = ((Assets.Scripts.Network.IAsyncDataResult<EndMissionResponse>)_r).Result().missionReward);
-			Until(() => reward != null, 1000);
+			Assert.True(Pump(() => reward != null));
 			Assert.Equal(150, reward.finalXp);
 			Assert.Equal(120, reward.finalSc);
 			Assert.Equal(coins + 120, profiles.Profile.resources.GetResourceAmountByType(EResourceType.SoftCurrency));
