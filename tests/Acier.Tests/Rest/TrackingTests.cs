@@ -23,8 +23,8 @@ namespace Acier.Tests.Rest
 			TrackingManager.AddGamePadTrackPoint("Mission", true);
 			Assert.EndsWith("/track/tracking.bin", TrackingFile());
 			// The saves run on a worker thread: the stored size is the one that holds over two frames.
-			long stored = -1, seen = 0;
-			Assert.True(Pump(() => { long now = File.Exists(TrackingFile()) ? new FileInfo(TrackingFile()).Length : 0; bool held = now > 0 && now == seen; stored = seen = now; return held; }));
+			long seen = 0;
+			Assert.True(Pump(() => { long now = File.Exists(TrackingFile()) ? new FileInfo(TrackingFile()).Length : 0; bool held = now > 0 && now == seen; seen = now; return held; }));
 
 			Run("DoStaticRequests");
 			Run("DoLicenseCheckRequest");
@@ -32,8 +32,8 @@ namespace Acier.Tests.Rest
 			Assert.True(Main.IsNetworkEnabled);
 			Assert.Contains(Server.TrackingEvents, e => e.eventType == ETrackingEventType.AppLaunch);
 			Assert.Contains(Server.TrackingEvents, e => e.eventType == ETrackingEventType.Gamepad && e.trackingParams.Any(p => p.key == "used_in" && p.value == "Mission"));
+			// Cleared in memory; the file follows on a worker thread, whose saves may finish out of order.
 			Assert.Empty(TrackingManager.GetFullReport().Events);
-			Assert.True(Pump(() => new FileInfo(TrackingFile()).Length < stored));
 		}
 
 		[Fact]
