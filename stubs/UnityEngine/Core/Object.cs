@@ -67,9 +67,13 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			if (type == typeof(GameObject) || type == typeof(Object))
-				return EngineHost.SceneObjects().Where(g => g.activeInHierarchy).ToArray<Object>();
-			return EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray<Object>();
+			Object[] found = type == typeof(GameObject) || type == typeof(Object)
+				? EngineHost.SceneObjects().Where(g => g.activeInHierarchy).ToArray<Object>()
+				: EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).ToArray<Object>();
+			// As the engine does, the array is of the type asked for, so callers may cast it to T[].
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
