@@ -522,25 +522,13 @@ namespace Assets.Scripts.Mission.Logic.Stats
 		};
 
 		/// <summary>
-		/// Computed stats refreshed each turn; the other computed stats are refreshed explicitly.
+		/// Computed stats refreshed each turn; the other computed stats are refreshed explicitly
+		/// (the conflict stats that CharacterConflictStatsHelper.UpdateComputedExplicit writes).
 		/// Stats that are not computed count as Explicit, so they may be written outside a turn.
 		/// </summary>
 		private static readonly EStatType[] s_TurnwiseStats =
 		{
-			EStatType.Character_Conflict_ActualArmourRating, EStatType.Character_Conflict_ActualCourage,
-			EStatType.Character_Conflict_ActualCriticalMultiplier, EStatType.Character_Conflict_ActualDamageMultiplier,
-			EStatType.Character_Conflict_ActualEvasion, EStatType.Character_Conflict_ActualPrecision,
-			EStatType.Character_Conflict_ActualRangedlWeaponDamage, EStatType.Character_Conflict_ActualStrength,
-			EStatType.Character_Conflict_ActualWeaponDamage, EStatType.Character_Conflict_ActualWeaponDeflect,
-			EStatType.Character_Conflict_ArmourDamageReduction, EStatType.Character_Conflict_ArmourPiercingFactor,
-			EStatType.Character_Conflict_ArmourPiercingFlat, EStatType.Character_Conflict_AttackChance,
 			EStatType.Character_Conflict_BleedingDamage, EStatType.Character_Conflict_BleedingDamageRelative,
-			EStatType.Character_Conflict_CriticalChance, EStatType.Character_Conflict_CriticalDamageBonus,
-			EStatType.Character_Conflict_DodgeChance, EStatType.Character_Conflict_FastFingersStrikeCount,
-			EStatType.Character_Conflict_Feint, EStatType.Character_Conflict_GunpowderDamageBonusFactor,
-			EStatType.Character_Conflict_InitAnonymousBonus, EStatType.Character_Conflict_InitAnonymousDamageMultiplier,
-			EStatType.Character_Conflict_PiercingStrikeCount, EStatType.Character_Conflict_PiercingSurpriseArmourFactor,
-			EStatType.Character_Conflict_PrecisionFactorShredded, EStatType.Character_Conflict_SkillDamageBonusFactor,
 			EStatType.Character_Conflict_WasPickpocketed, EStatType.Character_Conspicuous_NotorietyIncreaseDelay,
 			EStatType.Character_Detection_CloseRangeEnterTurn, EStatType.Character_Detection_DeltaAngle,
 			EStatType.Character_Detection_DeltaAngleVertical, EStatType.Character_Detection_Distance,
