@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Assets.Scripts.Mission;
+using Assets.Scripts.Mission.Definitions;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Combat;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Selection;
+using Database;
+using SolraDor.Utils;
+using UnityEngine;
+
+namespace Acier.Tests.MissionLogic
+{
+	/// <summary>
+	/// The least of a loaded mission that the logic core needs: a game definition, a player and one guard, read from
+	/// GameDB entries by the game's serializer, registered and attached as the mission's spawners do
+	/// (Helpers.CreateRegisterAttachEntity), with what MissionManager and LogicMain set when a mission loads.
+	/// </summary>
+	public class MissionLogicFixture : IDisposable
+	{
+		private const string Humanoid = "22222222-0000-0000-0000-000000000001";
+
+		public PlayerCharacter Player { get; private set; }
+		public EnemyCharacter Guard { get; private set; }
+
+		private static string Entry(string _type, string _id, string _name, string _attributes, string _stats, string _after = "")
+		{
+			string[] stats = _stats.Split(';', StringSplitOptions.RemoveEmptyEntries);
+			string body = "";
+			foreach (string stat in stats)
+			{
+				string[] pair = stat.Split('=');
+				string[] values = pair[1].Split('|');
+				body += values.Length == 1
+					? "<Element StatType=\"" + pair[0] + "\" Type=\"StatValue`1\"><Value value=\"" + pair[1] + "\" levelIncrement=\"0\" /></Element>"
+					: "<Element StatType=\"" + pair[0] + "\" Type=\"StatCollectionValue`1\"><CollectionValues ItemCount=\"" + values.Length + "\"><Value value=\""
+						+ string.Join("\" /><Value value=\"", values) + "\" /></CollectionValues></Element>";
+			}
+			return "<RuntimeAsset Type=\"" + _type + ", Assembly-CSharp\" GameID=\"" + _id + "\" Name=\"" + _name + "\" Status=\"Production\" " + _attributes + ">"
+				+ "<StatValueCollection ItemCount=\"" + stats.Length + "\">" + body + "</StatValueCollection>" + _after + "</RuntimeAsset>";
+		}
+
+		public MissionLogicFixture(string _playerStats, string _guardStats)
+		{
+			EngineHost.Reset();
+			// A new run of the game: the last one's Main said it was shutting down when the host destroyed it.
+			SharedMain.IsShuttingDown = false;
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "004_Assets")))
+				dir = Path.GetDirectoryName(dir);
+			EngineHost.ResourcesFolder = Path.Combine(dir, "004_Assets", "Resources");
+			Singleton<GameData>.Initialize();
+
+			string resource = " ResourcePath=\"\" Guid=\"\" ";
+			string humanoid = "<RuntimeAsset Type=\"Database.HumanoidDef, Assembly-CSharp\" GameID=\"" + Humanoid + "\" Name=\"Humanoid\" Status=\"Production\" Head=\"\" ColorTable=\"\" AccessoryTable=\"\">"
+				+ "<Body" + resource + "/><BodyPortrait" + resource + "/><BodyPortraitMask" + resource + "/><BodyPortraitOrgSize />"
+				+ "<BodyItemImage" + resource + "/><BodyItemImageMask" + resource + "/><BodyItemImageOrgSize />"
+				+ "<BodyItemShopImage" + resource + "/><BodyItemShopImageMask" + resource + "/><BodyItemShopImageOrgSize />"
+				+ "<ShopItemOffset /><ShopItemUVPosition /><BannerUVPosition /><BodyColor0 /><BodyColor1 /><BodyAtlasMaterials ItemCount=\"0\" /></RuntimeAsset>";
+			string xml = "<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"4\">" + humanoid
+				+ Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1")
+				+ Entry("Assets.Scripts.Mission.Definitions.AvatarData+AvatarDefinition", "33333333-0000-0000-0000-000000000001", "Assassin",
+					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"PlayerCharacter\" WeaponGameID=\"\" HeadGameID=\"\"", _playerStats)
+				+ Entry("Assets.Scripts.Mission.Definitions.NpcData+NpcDefinition", "11111111-0000-0000-0000-000000000001", "Guard",
+					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"EnemyCharacter\"", "Npc_BehaviorTreePath=AI/BehaviorTrees/DoNothing;CharacterDetection_DetectionDistances=5|10|20;"
+						+ "CharacterDetection_DetectionAngles=180|120|60;CharacterDetection_DetectionAnglesVertical=90|60|30;" + _guardStats,
+					"<IdleTypes><Pairs ItemCount=\"0\" /></IdleTypes>")
+				+ "</Variations></root>";
+			GameDBSerializer.ReadGameDBFromString(xml, out List<DBEntry> entries, out _);
+
+			// What the boot and MissionManager.PreInitMissionSystem set before LogicMain.OnMissionLoad.
+			string db = Path.Combine(Path.GetTempPath(), "logic3." + Guid.NewGuid().ToString("N") + ".bin");
+			var deps = new Dictionary<DBEntry, GameDBSerializer.AssetBundleDep>();
+			foreach (DBEntry entry in entries)
+				deps[entry] = new GameDBSerializer.AssetBundleDep { OwnAssetBundleID = -1, DepAssetBundleID = new short[0] };
+			GameDBSerializer.WriteGameDB(db, "Win", new MultiMap<short, AssetBundleData.AssetBundleInfo>(), deps);
+			typeof(Main).GetProperty("GameDB").SetValue(Main.Instance, new GameDB(db, global::AcierProtocol.EQualityAssetBundle.High));
+			File.Delete(db);
+			typeof(MissionManager).GetProperty("AreaManager").SetValue(Singleton<MissionManager>.Instance, new Assets.Scripts.Mission.Utilities.AreaManager());
+
+			// What LogicMain.OnMissionLoad does for the logic core.
+			typeof(LogicMain).GetProperty("Random").SetValue(null, new global::SharedBaseLib.System.Random32(1));
+			LogicMain.EntityManager.OnMissionLoad();
+			var gameLogic = (GameLogic)typeof(LogicMain).GetField("m_gameLogic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			gameLogic.GameDefinition.Definition = GameData.Instance.Definition;
+
+			// AvatarData.PrepareMission: the player's rule collection, from its definition's skills and rules.
+			var avatar = (AvatarData.AvatarDefinition)entries[2];
+			avatar.InitializePass1();
+			avatar.InitializePass2();
+			typeof(CharacterData.CharacterDefinition).GetMethod("BuildRulesCollection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(avatar, null);
+
+			// The scene's main camera.
+			new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+
+			// The humanoid prefab's parts that the entities attach to.
+			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(avatar, Body("Player"));
+			LogicMain.InitPlayer(Player.GameObject);
+			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>((NpcData.NpcDefinition)entries[3], Body("Guard"));
+			LogicMain.EntityManager.DoHouseKeeping();
+			Player.OnActivate();
+			Guard.OnActivate();
+
+			// LogicMain.OnMissionLoad/OnMissionLoaded: the selection and the combat controller (the "Combat" prefab holds it).
+			SelectionManager.Initialize();
+			var combat = new GameObject("Combat").AddComponent<CombatController>();
+			typeof(LogicMain).GetField("m_CombatController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, combat);
+			combat.LoadMission();
+			typeof(LogicMain).GetProperty("IsRunning").SetValue(null, true);
+		}
+
+		private static EntityWrapperComponent Body(string _name)
+		{
+			var go = new GameObject(_name);
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<Animator>();
+			go.AddComponent<AnimationController>();
+			return go.AddComponent<EntityWrapperComponent>();
+		}
+
+		public void Dispose()
+		{
+			typeof(LogicMain).GetProperty("IsRunning").SetValue(null, false);
+			CombatController.Instance.UnloadMission();
+			SelectionManager.Shutdown();
+			LogicMain.EntityManager.UnregisterEntities();
+			LogicMain.EntityManager.DoHouseKeeping();
+			EngineHost.Reset();
+		}
+	}
+}
