@@ -9,6 +9,7 @@ using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Selection;
 using Database;
+using SharedBaseLib.Core;
 using SolraDor.Utils;
 using UnityEngine;
 
@@ -52,7 +53,7 @@ namespace Acier.Tests.MissionLogic
 			while (!Directory.Exists(Path.Combine(dir, "004_Assets")))
 				dir = Path.GetDirectoryName(dir);
 			EngineHost.ResourcesFolder = Path.Combine(dir, "004_Assets", "Resources");
-			Singleton<GameData>.Initialize();
+			DefinitionManager.Initialize();
 
 			string resource = " ResourcePath=\"\" Guid=\"\" ";
 			string humanoid = "<RuntimeAsset Type=\"Database.HumanoidDef, Assembly-CSharp\" GameID=\"" + Humanoid + "\" Name=\"Humanoid\" Status=\"Production\" Head=\"\" ColorTable=\"\" AccessoryTable=\"\">"
@@ -87,10 +88,10 @@ namespace Acier.Tests.MissionLogic
 			var gameLogic = (GameLogic)typeof(LogicMain).GetField("m_gameLogic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			gameLogic.GameDefinition.Definition = GameData.Instance.Definition;
 
-			// AvatarData.PrepareMission: the player's rule collection, from its definition's skills and rules.
-			var avatar = (AvatarData.AvatarDefinition)entries[2];
-			avatar.InitializePass1();
-			avatar.InitializePass2();
+			// The boot's DefinitionManager pass over what was read, then AvatarData.PrepareMission: the player's rule
+			// collection, from its definition's skills and rules.
+			DefinitionManager.Instance.InitializeDefinitions();
+			var avatar = Main.Instance.GameDB.GetItem<AvatarData.AvatarDefinition>(new GameID("33333333-0000-0000-0000-000000000001", null));
 			typeof(CharacterData.CharacterDefinition).GetMethod("BuildRulesCollection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(avatar, null);
 
 			// The scene's main camera.
@@ -99,7 +100,7 @@ namespace Acier.Tests.MissionLogic
 			// The humanoid prefab's parts that the entities attach to.
 			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(avatar, Body("Player"));
 			LogicMain.InitPlayer(Player.GameObject);
-			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>((NpcData.NpcDefinition)entries[3], Body("Guard"));
+			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>(Main.Instance.GameDB.GetItem<NpcData.NpcDefinition>(new GameID("11111111-0000-0000-0000-000000000001", null)), Body("Guard"));
 			LogicMain.EntityManager.DoHouseKeeping();
 			Player.OnActivate();
 			Guard.OnActivate();
