@@ -10,7 +10,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
     /// A list-valued stat. T needs a parameterless constructor because the Add methods create a
     /// wrapper with a single field set.
     /// </summary>
-    public class StatCollectionValue<T> : StatValueBase<T>, IStatCollectionValue where T : class, IStatValueWrapper, new()
+    public class StatCollectionValue<T> : StatValueBase<T>, IStatCollectionValue, IManagedStatValueBase where T : class, IStatValueWrapper, new()
     {
         protected BBSimpleList<T> m_Collection = new BBSimpleList<T>(0);
 
