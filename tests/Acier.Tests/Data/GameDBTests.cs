@@ -32,6 +32,9 @@ namespace Acier.Tests.Data
 				var hireling = db.GetItem<AvatarData.AvatarDefinition>(db.FindGameIdFromGuid("7BC3176F-6562-31A0-9498-30F1EE2032DC"));
 				Assert.Equal(EntityTypes.EType.HirelingCharacter, hireling.EntityType);
 				Assert.Equal("Item_Sword_Starter", db.GetItem<ItemDef>(hireling.WeaponGameID).Name);
+				// The Berserker class's outfit, down to the colours an assassin's look falls back to.
+				var outfit = db.GetItem<HumanoidDef>(db.FindGameIdFromGuid("de4ea1c3-3976-48e9-aee4-1e48ad8cb249"));
+				Assert.NotNull(db.GetItem<ColorDef>(db.GetItem<ColorTableDef>(outfit.ColorTable).Colors[0]));
 				// The first tier's active skill of the Berserker class in the statics.
 				var skill = db.GetItem<SkillData.SkillDefinition>(db.FindGameIdFromGuid("4529fe08-5f96-4ff6-a1e6-9341d9045697"));
 				Assert.Equal(500, skill.NameLocaKey.Key);
