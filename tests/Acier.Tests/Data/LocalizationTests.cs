@@ -1,5 +1,6 @@
 using System.IO;
 using Assets.Scripts.UI.Localization;
+using SolraDor.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +9,7 @@ namespace Acier.Tests.Data
 	[Collection("Engine")]
 	public class LocalizationTests
 	{
+		/// <summary>The startup language: LocalizationManager's first use loads the file the data build made from Localization/en_GB.json.</summary>
 		[Fact]
 		public void TheBuiltTranslationsLoadAndAStringIdTranslatesWithItsPlaceholderFilled()
 		{
@@ -16,16 +18,24 @@ namespace Acier.Tests.Data
 			server.Start(0, serverData);
 			server.Stop();
 			EngineHost.Reset();
-			EngineHost.DataFolder = Directory.CreateTempSubdirectory("loca").FullName;
-			EngineHost.ResourcesFolder = Path.Combine(serverData, "..", "Resources");
 			EngineHost.Platform = RuntimePlatform.Android;
-			Assert.NotNull(Main.Instance);
-			EngineHost.Step();
+			EngineHost.ResourcesFolder = Path.Combine(serverData, "..", "Resources");
+			SharedMain.IsShuttingDown = false;
+			try
+			{
+				Main.Instance.enabled = false;	// Main's boot is not under test; the build definition is what it makes first
+				typeof(Main).GetProperty("BuildDefinition").SetValue(Main.Instance, new BuildDefinition());
 
-			LocalizationManager loca = LocalizationManager.Instance;
-			Assert.Equal("No thanks", loca.Get(StringId.UIButtonNoThanks));
-			Assert.Equal("Level 7", loca.Get(StringId.UI_CS_CONTRACT_MISSION_LEVEL, new StringMapper { { "unlock_level", 7 } }));
-			Assert.Equal(string.Empty, loca.Get(new StringId(99999)));
+				LocalizationManager loca = LocalizationManager.Instance;
+				Assert.Equal("No thanks", loca.Get(StringId.UIButtonNoThanks));
+				Assert.Equal("Level 7", loca.Get(StringId.UI_CS_CONTRACT_MISSION_LEVEL, new StringMapper { { "unlock_level", 7 } }));
+				Assert.Equal(string.Empty, loca.Get(new StringId(99999)));
+			}
+			finally
+			{
+				EngineHost.Reset();
+				EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+			}
 		}
 	}
 }
