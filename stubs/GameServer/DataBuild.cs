@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using AcierProtocol;
@@ -90,6 +91,21 @@ namespace GameServer
 			_stream.Write(bytes, 0, bytes.Length);
 		}
 
+		private static readonly FieldInfo s_internal = typeof(UnityResource).GetField("m_internalResource", BindingFlags.Instance | BindingFlags.NonPublic);
+		private static readonly FieldInfo s_path = typeof(UnityResource).GetField("m_resourcePath", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		/// <summary>
+		/// UnityResource reads ".../Resources/Localization/en_GB.bytes" as "Localization/en_GB" and writes that short form, which
+		/// the client would then take for a bundle asset: an entry's Resources assets get the long form back before it is written.
+		/// </summary>
+		private static void RestoreResourcePaths(DBEntry _entry)
+		{
+			for (Type type = _entry.GetType(); type != null; type = type.BaseType)
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (field.GetValue(_entry) is UnityResource resource && (bool)s_internal.GetValue(resource))
+						s_path.SetValue(resource, "Assets/Resources/" + s_path.GetValue(resource) + ".asset");
+		}
+
 		/// <summary>Every entry without a bundle of its own. A source whose entry types the client build does not hold yet is left out, with a message.</summary>
 		private static void WriteGameDB(string[] _sources, string _target)
 		{
@@ -104,7 +120,10 @@ namespace GameServer
 					continue;
 				}
 				foreach (DBEntry entry in read)
+				{
+					RestoreResourcePaths(entry);
 					entries[entry] = new GameDBSerializer.AssetBundleDep { OwnAssetBundleID = -1, DepAssetBundleID = new short[0] };
+				}
 			}
 			GameDBSerializer.WriteGameDB(_target, "Win", new MultiMap<short, AssetBundleInfo>(), entries);
 		}
