@@ -1,5 +1,10 @@
 using System.IO;
+using System.Linq;
+using System.Net.Http;
+using AcierProtocol;
+using Assets.Scripts.Database;
 using Assets.Scripts.UI.Localization;
+using Database;
 using SolraDor.Utils;
 using UnityEngine;
 using Xunit;
@@ -9,13 +14,18 @@ namespace Acier.Tests.Data
 	[Collection("Engine")]
 	public class LocalizationTests
 	{
-		/// <summary>The startup language: LocalizationManager's first use loads the file the data build made from Localization/en_GB.json.</summary>
+		/// <summary>
+		/// The translations the data build makes from Localization/en_GB.json: loaded at LocalizationManager's first use, then
+		/// again as Main's boot switches to the final language named by the served GameDB's TranslationsDef.
+		/// </summary>
 		[Fact]
 		public void TheBuiltTranslationsLoadAndAStringIdTranslatesWithItsPlaceholderFilled()
 		{
 			string serverData = MissionFileTests.ServerData();
 			var server = new GameServer.GameServer();
 			server.Start(0, serverData);
+			string file = Path.GetTempFileName();
+			File.WriteAllBytes(file, new HttpClient().GetByteArrayAsync(server.BaseUrl + "GameDB_Win.bin").Result);
 			server.Stop();
 			EngineHost.Reset();
 			EngineHost.Platform = RuntimePlatform.Android;
@@ -30,11 +40,21 @@ namespace Acier.Tests.Data
 				Assert.Equal("No thanks", loca.Get(StringId.UIButtonNoThanks));
 				Assert.Equal("Level 7", loca.Get(StringId.UI_CS_CONTRACT_MISSION_LEVEL, new StringMapper { { "unlock_level", 7 } }));
 				Assert.Equal(string.Empty, loca.Get(new StringId(99999)));
+
+				var translation = (TranslationsDef)new GameDB(file, EQualityAssetBundle.High).GetSubDB(typeof(TranslationsDef)).Data.Single().Value;
+				var change = loca.ChangeLanguageAsync(translation);
+				var clock = System.Diagnostics.Stopwatch.StartNew();
+				while (change.MoveNext() && clock.ElapsedMilliseconds < 10000)
+					System.Threading.Thread.Sleep(1);	// the file is read on the thread pool
+				Assert.True(loca.IsFinalLanguageInitilized && LocalizationManager.LanguageLoaded);
+				Assert.Equal(ELanguages.en_GB, loca.CurrentLanguage);
+				Assert.Equal("No thanks", loca.Get(StringId.UIButtonNoThanks));
 			}
 			finally
 			{
 				EngineHost.Reset();
 				EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+				File.Delete(file);
 			}
 		}
 	}
