@@ -26,7 +26,9 @@ namespace GameServer
 			if (_profile.Inventory.elements.Length >= _profile.Inventory.maxSize)
 				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_FULL_INVENTORY);
 			Pay(_profile, bundle.costs != null ? bundle.costs.resources : null, ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
-			AddElement(_profile, new InventoryElement { guid = bundle.itemDefGuid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, langKey = bundle.nameLangKey, descriptionlangKey = bundle.descLangKey });
+			LootTemplate loot = bundle.payout != null ? bundle.payout.lootTemplates.FirstOrDefault() : null;
+			AddElement(_profile, new InventoryElement { guid = bundle.itemDefGuid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, quality = bundle.quality, isEquipable = true, langKey = bundle.nameLangKey, descriptionlangKey = bundle.descLangKey,
+				itemData = loot == null || loot.itemTemplate == null ? null : new ItemData { category = loot.itemTemplate.category, level = loot.level, baseValue = loot.itemTemplate.minBaseStatValue } });
 			return new PurchaseInGameItemResponse();
 		}
 
