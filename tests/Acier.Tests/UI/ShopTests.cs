@@ -1,0 +1,30 @@
+using AcierProtocol;
+using Assets.Scripts.UI.Helpers.Shop;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Utils.Extensions;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J23: a shop bundle bought through the shop's purchase helper.</summary>
+	public class ShopTests : UITestBase
+	{
+		[Fact]
+		public void BuyingABundlePaysItsPriceAndPutsItsItemInTheInventory()
+		{
+			OpenUI();
+			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles[0];
+			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
+			var helper = new UIBuyShopItemHelper();
+			helper.Init();
+			bool ended = false;
+			helper.OnBuyProcessEnded = () => ended = true;
+
+			helper.BuyItem(bundle, bundle.costs.resources[0]);
+			Pump(() => ended);
+
+			Assert.Equal(coins - 200, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+			Assert.Contains(Profiles.Profile.Inventory.elements, _e => _e.guid == bundle.itemDefGuid);
+		}
+	}
+}

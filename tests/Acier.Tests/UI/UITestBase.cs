@@ -1,0 +1,235 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Assets.Scripts.Network;
+using Assets.Scripts.Network.Session;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.State.ProfileManager;
+using SolraDor.Utils;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens;
+using Assets.Scripts.UI.Screens.Popup;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>
+	/// The state the screens find once Main's boot is through: the engine host, the server stand-in, and the game's
+	/// data store logged in as Main does it (version check, statics, first login). Main's object is there for its
+	/// coroutines; its own Start (the boot) is left out by keeping the component disabled.
+	/// </summary>
+	[Collection("Engine")]
+	public abstract class UITestBase : IDisposable
+	{
+		protected readonly GameServer.GameServer Server = new GameServer.GameServer();
+		protected readonly string Temp = Path.Combine(Path.GetTempPath(), "ui3." + Guid.NewGuid().ToString("N"));
+		protected NetworkDataStore Store;
+
+		protected static ProfileManager Profiles { get { return StateManager.Instance.ProfileManager; } }
+
+		protected UITestBase()
+		{
+			string root = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "004_Assets")))
+				root = Path.GetDirectoryName(root);
+			EngineHost.Reset();
+			EngineHost.DataFolder = Temp;
+			EngineHost.Platform = RuntimePlatform.Android;
+			EngineHost.ResourcesFolder = Path.Combine(root, "004_Assets", "Resources");
+			ShutdownSingletons();
+			Server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
+
+			// What Main's boot sets up before the screens run (Co_Initialize_Startup, DoStaticRequests, DoAccountRequests).
+			SharedMain.IsShuttingDown = false;
+			Main main = new GameObject("__Main").AddComponent<Main>();
+			main.enabled = false;
+			Set(main, "BuildDefinition", new BuildDefinition());
+			Set(main, "SceneLoader", new Assets.Scripts.Mission.SceneLoader());
+			var gameDb = new Database.GameDB(Path.Combine(root, "004_Assets", "ServerData", "GameDB_Win.bin"), global::AcierProtocol.EQualityAssetBundle.High);
+			Set(main, "GameDB", gameDb);
+			GlobalGameIDs.Initialize();
+			GlobalGameIDs.Instance.InitializeIDs(gameDb);
+			GameObject audio = new GameObject("AudioManager");
+			Wire(audio.AddComponent<Assets.Scripts.Audio.AudioManagerInspector>());
+			audio.AddComponent<Assets.Scripts.Audio.AudioManagerCoroutineHelper>();
+			Assets.Scripts.Audio.AudioManager.Init();
+
+			Exception error = null;
+			Store = new NetworkDataStore(Server.BaseUrl + "api", true, _e => error = _e);
+			Pump(() => Store.VersionChecked || error != null);
+			Assert.Null(error);
+			Profiles.SetDataStore(Store);
+			Call(_cb => Profiles.GetStatics(_cb));
+			// Each test's server is new: the device keeps no account from an earlier one.
+			Assets.Scripts.Native.NativeTools.DeleteStringFromKeyChain("credentials");
+			Store.FirstLogin();
+			Pump(() => Store.State() != ESessionState.SessionStateOpening);
+			Assert.Equal(ESessionState.SessionStateOpen, Store.State());
+			Set(main, "IsNetworkEnabled", true);
+		}
+
+		public virtual void Dispose()
+		{
+			EngineHost.Reset();
+			ShutdownSingletons();
+			Server.Stop();
+			try { Directory.Delete(Temp, true); } catch (IOException) { }
+		}
+
+		/// <summary>
+		/// What the UI scenes and Main's boot give the screen manager: the shared UI root with the scene data, the
+		/// menu bars with the wallet, the loading overlay and popup screens, then UIScreenManager.Initialize as Main calls it.
+		/// </summary>
+		protected UISceneData OpenUI(params UIScreen[] _screens)
+		{
+			GameObject root = new GameObject("UI Root");
+			root.tag = "UISharedRoot";
+			root.AddComponent<UIRoot>();
+			UISceneData sceneData = root.AddComponent<UISceneData>();
+			UIMenubars bars = Child<UIMenubars>(root, "Bars");
+			Set(bars, "m_walletHandler", Wire(Child<UIWalletHandler>(bars.gameObject, "Wallet")));
+			Set(sceneData, "m_uiMenuBars", bars);
+			Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
+			foreach (EScreenID id in new[] { EScreenID.UIPopUp, EScreenID.UIPopUpBare })
+			{
+				// The heading label sits in its container widget, the anchor target of the header.
+				UIPopup popup = Screen<UIPopup>(root, id);
+				Get<UILabel>(popup, "Header").transform.parent = Get<UIWidget>(popup, "HeaderContainer").transform;
+				Set(popup, "m_buttonPrefab", ButtonPrefab(popup.gameObject));
+			}
+			foreach (UIScreen screen in _screens)
+				screen.transform.parent = root.transform;
+			UIScreenManager.Instance.SceneData = sceneData;
+			UIScreenManager.Instance.Initialize();
+			return sceneData;
+		}
+
+		protected static T Child<T>(GameObject _parent, string _name) where T : Component
+		{
+			return (T)Child(_parent, _name, typeof(T));
+		}
+
+		private static Component Child(GameObject _parent, string _name, Type _type)
+		{
+			GameObject go = new GameObject(_name);
+			go.transform.parent = _parent.transform;
+			if (_type == typeof(Transform))
+				return go.transform;
+			if (!typeof(Assets.Scripts.UI.Utils.UIPrefabProxy).IsAssignableFrom(_type))
+				return go.AddComponent(_type);
+			// A prefab proxy (a button of a popup) instantiates its prefab when it wakes: a button prefab.
+			go.SetActive(false);
+			Component proxy = go.AddComponent(_type);
+			Set(proxy, "m_prefab", ButtonPrefab(go));
+			go.SetActive(true);
+			return proxy;
+		}
+
+		/// <summary>The button prefab of the popups: a widget with the game's button.</summary>
+		private static GameObject ButtonPrefab(GameObject _parent)
+		{
+			GameObject prefab = new GameObject("ButtonPrefab");
+			prefab.transform.parent = _parent.transform;
+			prefab.AddComponent<UIWidget>();
+			Wire(prefab.AddComponent<Assets.Scripts.UI.UIExtendedButton>());
+			Wire(prefab.AddComponent<Assets.Scripts.UI.Behaviours.Buttons.UIButtonLabelHandler>());
+			return prefab;
+		}
+
+		/// <summary>
+		/// Gives a component the objects its scene or prefab links in its inspector fields: each empty [SerializeField]
+		/// field of a concrete component type (or GameObject) gets a child object of its own.
+		/// </summary>
+		protected static T Wire<T>(T _component) where T : Component
+		{
+			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+			for (Type t = _component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+				foreach (var field in t.GetFields(flags))
+				{
+					if (field.GetCustomAttributes(typeof(SerializeField), true).Length == 0 && !field.IsPublic || field.GetValue(_component) != null)
+						continue;
+					if (field.FieldType == typeof(GameObject))
+						field.SetValue(_component, Child(_component.gameObject, field.Name, typeof(Transform)).gameObject);
+					else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+						field.SetValue(_component, Child(_component.gameObject, field.Name, field.FieldType));
+				}
+			return _component;
+		}
+
+		protected static T Screen<T>(GameObject _parent, EScreenID _id) where T : UIScreen
+		{
+			T screen = Wire(Child<T>(_parent, _id.ToString()));
+			Set(screen, "m_id", _id);
+			return screen;
+		}
+
+		protected static T Get<T>(object _target, string _field)
+		{
+			for (Type t = _target.GetType(); t != null; t = t.BaseType)
+			{
+				var field = t.GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				if (field != null)
+					return (T)field.GetValue(_target);
+			}
+			throw new MissingMemberException(_target.GetType().Name, _field);
+		}
+
+		/// <summary>Sets a field or property as the scene (an inspector field) or Main's boot does.</summary>
+		protected static void Set(object _target, string _name, object _value)
+		{
+			for (Type t = _target.GetType(); t != null; t = t.BaseType)
+			{
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+				var field = t.GetField(_name, flags);
+				if (field != null) { field.SetValue(_target, _value); return; }
+				var prop = t.GetProperty(_name, flags);
+				if (prop != null) { prop.SetValue(_target, _value); return; }
+			}
+			throw new MissingMemberException(_target.GetType().Name, _name);
+		}
+
+		/// <summary>A tap on a button of the popup screen now shown, as its button's click handler passes it on.</summary>
+		protected static void TapPopupButton(int _index)
+		{
+			UIButton button = ((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).GetButton(_index);
+			UIButton.current = button;
+			EventDelegate.Execute(button.onClick);
+			UIButton.current = null;
+		}
+
+		private static void ShutdownSingletons()
+		{
+			Singleton<StateManager>.Shutdown();
+			Singleton<UIScreenManager>.Shutdown();
+			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
+			Singleton<SolraDor.Utils.Timer>.Shutdown();
+			typeof(Assets.Scripts.Audio.AudioManager).GetProperty("Instance").SetValue(null, null);
+		}
+
+		/// <summary>Runs frames as Main's Update does (the store pumped each frame) until done.</summary>
+		protected void Pump(Func<bool> _done, int _ms = 10000)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!_done())
+			{
+				Assert.True(clock.ElapsedMilliseconds < _ms, "timed out");
+				EngineHost.Step();
+				SolraDor.Utils.Timer.Instance.Step();
+				if (Store != null)
+					Store.Update();
+				Thread.Sleep(1);
+			}
+		}
+
+		/// <summary>Starts a ProfileManager call and pumps until its callback ran; returns the result.</summary>
+		protected IAsyncResult Call(Action<AsyncCallback> _start)
+		{
+			IAsyncResult result = null;
+			_start(_r => result = _r);
+			Pump(() => result != null);
+			return result;
+		}
+	}
+}
