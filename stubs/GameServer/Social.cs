@@ -100,10 +100,13 @@ namespace GameServer
 		{
 			return new FriendProfiles
 			{
-				friendProfiles = _player.Friends.Select(f => new FriendProfile
+				// The player's own entry comes with the list: the friends screen finds the player in it.
+				friendProfiles = new[] { _player }.Concat(_player.Friends).Select(f => new FriendProfile
 				{
 					id = f.Profile.id, userIdHash = f.Profile.userIdHash, userName = f.Profile.userName, level = f.Profile.level,
 					numAssassins = f.Profile.assassins.assassins.Length, friendType = EFriendType.FriendTypeBidirectional,
+					friendAssassin = f.Profile.assassins.assassins.Select(a => new FriendAssassin { id = a.id, classTypeId = a.classTypeId, extendedClassTypeId = a.extendedClassTypeId, assassinName = a.assassinName,
+						headGuid = a.headGuid, humanoidGuid = a.humanoidGuid, colorSetting = a.colorSetting }).ToArray(),
 				}).ToArray(),
 			};
 		}
