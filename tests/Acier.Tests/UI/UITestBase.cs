@@ -88,9 +88,10 @@ namespace Acier.Tests.UI
 			root.tag = "UISharedRoot";
 			root.AddComponent<UIRoot>();
 			UISceneData sceneData = root.AddComponent<UISceneData>();
-			UIMenubars bars = Child<UIMenubars>(root, "Bars");
-			Set(bars, "m_walletHandler", Wire(Child<UIWalletHandler>(bars.gameObject, "Wallet")));
+			UIMenubars bars = Child<UIMenubars>(root, "Bars", 0);
+			Set(bars, "m_walletHandler", Child<UIWalletHandler>(bars.gameObject, "Wallet"));
 			Set(sceneData, "m_uiMenuBars", bars);
+			Set(sceneData, "m_assassinContainer", Child<Assets.Scripts.UI.Behaviours.UIAssassinContainer>(root, "AssassinContainer", 0));
 			Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			foreach (EScreenID id in new[] { EScreenID.UIPopUp, EScreenID.UIPopUpBare })
 			{
@@ -106,25 +107,26 @@ namespace Acier.Tests.UI
 			return sceneData;
 		}
 
-		protected static T Child<T>(GameObject _parent, string _name) where T : Component
+		protected static T Child<T>(GameObject _parent, string _name, int _depth = 1) where T : Component
 		{
-			return (T)Child(_parent, _name, typeof(T));
+			return (T)Child(_parent, _name, typeof(T), _depth);
 		}
 
-		private static Component Child(GameObject _parent, string _name, Type _type)
+		/// <summary>A child object with the component, its own linked objects in place before it wakes, as in a prefab.</summary>
+		private static Component Child(GameObject _parent, string _name, Type _type, int _depth)
 		{
 			GameObject go = new GameObject(_name);
 			go.transform.parent = _parent.transform;
 			if (_type == typeof(Transform))
 				return go.transform;
-			if (!typeof(Assets.Scripts.UI.Utils.UIPrefabProxy).IsAssignableFrom(_type))
-				return go.AddComponent(_type);
-			// A prefab proxy (a button of a popup) instantiates its prefab when it wakes: a button prefab.
 			go.SetActive(false);
-			Component proxy = go.AddComponent(_type);
-			Set(proxy, "m_prefab", ButtonPrefab(go));
+			Component component = go.AddComponent(_type);
+			if (typeof(Assets.Scripts.UI.Utils.UIPrefabProxy).IsAssignableFrom(_type))
+				Set(component, "m_prefab", ButtonPrefab(go)); // a prefab proxy (a button) instantiates its button prefab when it wakes
+			if (_depth > 0)
+				Wire(component, _depth - 1);
 			go.SetActive(true);
-			return proxy;
+			return component;
 		}
 
 		/// <summary>The button prefab of the popups: a widget with the game's button.</summary>
@@ -140,9 +142,10 @@ namespace Acier.Tests.UI
 
 		/// <summary>
 		/// Gives a component the objects its scene or prefab links in its inspector fields: each empty [SerializeField]
-		/// field of a concrete component type (or GameObject) gets a child object of its own.
+		/// field of a concrete component type (or GameObject) gets a child object of its own; an array field, as the engine
+		/// loads it, is empty rather than null.
 		/// </summary>
-		protected static T Wire<T>(T _component) where T : Component
+		protected static T Wire<T>(T _component, int _depth = 0) where T : Component
 		{
 			var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
 			for (Type t = _component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
@@ -150,17 +153,19 @@ namespace Acier.Tests.UI
 				{
 					if (field.GetCustomAttributes(typeof(SerializeField), true).Length == 0 && !field.IsPublic || field.GetValue(_component) != null)
 						continue;
-					if (field.FieldType == typeof(GameObject))
-						field.SetValue(_component, Child(_component.gameObject, field.Name, typeof(Transform)).gameObject);
+					if (field.FieldType.IsArray)
+						field.SetValue(_component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					else if (field.FieldType == typeof(GameObject))
+						field.SetValue(_component, Child(_component.gameObject, field.Name, typeof(Transform), 0).gameObject);
 					else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
-						field.SetValue(_component, Child(_component.gameObject, field.Name, field.FieldType));
+						field.SetValue(_component, Child(_component.gameObject, field.Name, field.FieldType, _depth));
 				}
 			return _component;
 		}
 
 		protected static T Screen<T>(GameObject _parent, EScreenID _id) where T : UIScreen
 		{
-			T screen = Wire(Child<T>(_parent, _id.ToString()));
+			T screen = Child<T>(_parent, _id.ToString());
 			Set(screen, "m_id", _id);
 			return screen;
 		}
