@@ -2,6 +2,7 @@ using AcierProtocol;
 using Assets.Scripts.UI.Helpers.Shop;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
+using UnityEngine;
 using Xunit;
 
 namespace Acier.Tests.UI
@@ -25,6 +26,22 @@ namespace Acier.Tests.UI
 
 			Assert.Equal(coins - 200, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
 			Assert.Contains(Profiles.Profile.Inventory.elements, _e => _e.guid == bundle.itemDefGuid);
+		}
+
+		[Fact]
+		public void APriceAboveTheWalletSendsNoPurchase()
+		{
+			OpenUI();
+			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles[0];
+			var helper = new UIBuyShopItemHelper();
+			helper.Init();
+
+			helper.BuyItem(bundle, new Resource { type = EResourceType.SoftCurrency, amount = 5000 });
+			EngineHost.RunFrames(10);
+
+			Assert.False(helper.IsBuyingItem);
+			Assert.Equal(1000, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+			Assert.Empty(Profiles.Profile.Inventory.elements);
 		}
 	}
 }
