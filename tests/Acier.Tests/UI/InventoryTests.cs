@@ -29,7 +29,12 @@ namespace Acier.Tests.UI
 		/// <summary>Taps the info popup's button for one mode, as UIButton does while a click runs.</summary>
 		private void Tap(ItemInfoPopupHelper.EMode _mode)
 		{
-			PopUpButtonConfiguration button = ItemInfoPopupHelper.CreateButtons(m_infoPopup, _mode, m_sword).Single();
+			Tap(_mode, m_sword);
+		}
+
+		private void Tap(ItemInfoPopupHelper.EMode _mode, InventoryElement _item)
+		{
+			PopUpButtonConfiguration button = ItemInfoPopupHelper.CreateButtons(m_infoPopup, _mode, _item).Single();
 			Assert.True(button.IsEnabled);
 			UIButton.current = new GameObject("Button").AddComponent<UIButton>();
 			UIButton.current.isEnabled = button.IsEnabled;
@@ -38,7 +43,7 @@ namespace Acier.Tests.UI
 		}
 
 		[Fact]
-		public void EquipMovesTheItemOntoTheCurrentAssassin()
+		public void EquipMovesTheItemOntoTheCurrentAssassinAndUnequipBack()
 		{
 			bool equipped = false;
 			global::SharedBaseLib.Core.SimpleDelegate.CallbackFunction onEquipped = _args => equipped = (bool)_args[3];
@@ -50,6 +55,10 @@ namespace Acier.Tests.UI
 
 			Assert.Contains(Profiles.CurrentAssassin.equippedElements, _e => _e.element.id == m_sword.id);
 			Assert.Empty(Profiles.Profile.Inventory.elements);
+
+			Tap(ItemInfoPopupHelper.EMode.Unequip, Profiles.CurrentAssassin.equippedElements.Single(_e => _e.element.id == m_sword.id).element);
+			Pump(() => Profiles.Profile.Inventory.elements.Length == 1);
+			Assert.DoesNotContain(Profiles.CurrentAssassin.equippedElements, _e => _e.element.id == m_sword.id);
 		}
 
 		[Fact]
