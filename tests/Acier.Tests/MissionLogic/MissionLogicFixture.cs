@@ -115,11 +115,7 @@ namespace Acier.Tests.MissionLogic
 
 		private static EntityWrapperComponent Body(string _name)
 		{
-			var go = new GameObject(_name);
-			go.AddComponent<NavMeshAgent>();
-			go.AddComponent<Animator>();
-			go.AddComponent<AnimationController>();
-			return go.AddComponent<EntityWrapperComponent>();
+			return Acier.Tests.Motion.CharacterBody.Create(_name).AddComponent<EntityWrapperComponent>();
 		}
 
 		public void Dispose()

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Mission.Logic;
@@ -31,24 +29,12 @@ namespace Acier.Tests.Motion
 
 		static GameObject Body(GameEntity _entity, Vector3 _at, params AnimatorData.MotionData[] _clips)
 		{
-			var go = new GameObject("Character");
-			go.AddComponent<NavMeshAgent>();
-			go.AddComponent<Animator>();
-			var data = go.AddComponent<AnimatorDataController>();
-			// The event tables the prefab's assets give it (serialized fields).
-			var table = new AnimatorData();
-			Set(table, "m_motionData", new List<AnimatorData.MotionData>(_clips));
-			var index = new AnimatorDataIndex();
-			Set(index, "m_data", new List<AnimatorData> { table });
-			Set(data, "m_dataIndex", index);
-			go.AddComponent<AnimationController>();
+			var go = CharacterBody.Create("Character", _clips);
 			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
 			go.AddComponent<EntityWrapperComponent>().Entity = _entity;
 			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
 			return go;
 		}
-
-		static void Set(object _o, string _field, object _value) => _o.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_o, _value);
 
 		static void Frames(int _n) => Until(() => false, _n);
 
