@@ -60,6 +60,8 @@ namespace Acier.Tests.MissionLogic
 				Assert.Equal(ECombatBehaviourType.Die, f.Guard.CombatParticipantProxy.CombatParticipant.ActiveBehaviour.BehaviourType);
 				Assert.Equal(EKillType.Combat | EKillType.Meelee, (EKillType)f.Guard.EntityStats.Get_int(EStat.Character_Conflict_KillTypeFlags));
 				Assert.True(f.Guard.CombatParticipantProxy.CombatParticipant.IsDead);
+				f.Frames(40);
+				Assert.Equal(EStateType.Character_Dead, f.Guard.StateMachines.GetStateMachine(EStateMachineType.EnemyVitality).CurrentStateType);
 			}
 		}
 	}

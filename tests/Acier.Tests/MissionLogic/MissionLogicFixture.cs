@@ -54,6 +54,11 @@ namespace Acier.Tests.MissionLogic
 				dir = Path.GetDirectoryName(dir);
 			EngineHost.ResourcesFolder = Path.Combine(dir, "004_Assets", "Resources");
 			DefinitionManager.Initialize();
+			// The rest of what Main's start does for the logic (its clock, the state machines' tables), Main kept from booting.
+			Main.Instance.enabled = false;
+			Timer.Shutdown();
+			Timer.Initialize();
+			Assets.Scripts.Mission.Logic.Components.StateMachines.InitStateMachines();
 
 			string resource = " ResourcePath=\"\" Guid=\"\" ";
 			string humanoid = "<RuntimeAsset Type=\"Database.HumanoidDef, Assembly-CSharp\" GameID=\"" + Humanoid + "\" Name=\"Humanoid\" Status=\"Production\" Head=\"\" ColorTable=\"\" AccessoryTable=\"\">"
@@ -61,14 +66,19 @@ namespace Acier.Tests.MissionLogic
 				+ "<BodyItemImage" + resource + "/><BodyItemImageMask" + resource + "/><BodyItemImageOrgSize />"
 				+ "<BodyItemShopImage" + resource + "/><BodyItemShopImageMask" + resource + "/><BodyItemShopImageOrgSize />"
 				+ "<ShopItemOffset /><ShopItemUVPosition /><BannerUVPosition /><BodyColor0 /><BodyColor1 /><BodyAtlasMaterials ItemCount=\"0\" /></RuntimeAsset>";
-			string xml = "<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"4\">" + humanoid
-				+ Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1")
+			string xml = "<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"6\">" + humanoid
+				+ Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1;Game_NotoritiesContinuous=0|0|0|-0.5")
 				+ Entry("Assets.Scripts.Mission.Definitions.AvatarData+AvatarDefinition", "33333333-0000-0000-0000-000000000001", "Assassin",
 					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"PlayerCharacter\" WeaponGameID=\"\" HeadGameID=\"\"", _playerStats)
 				+ Entry("Assets.Scripts.Mission.Definitions.NpcData+NpcDefinition", "11111111-0000-0000-0000-000000000001", "Guard",
 					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"EnemyCharacter\"", "Npc_BehaviorTreePath=AI/BehaviorTrees/DoNothing;CharacterDetection_DetectionDistances=5|10|20;"
 						+ "CharacterDetection_DetectionAngles=180|120|60;CharacterDetection_DetectionAnglesVertical=90|60|30;" + _guardStats,
 					"<IdleTypes><Pairs ItemCount=\"0\" /></IdleTypes>")
+				// A passive skill of one rank and its rule: 10 armour rating.
+				+ "<RuntimeAsset Type=\"Assets.Scripts.Mission.Definitions.SkillData+SkillDefinition, Assembly-CSharp\" GameID=\"55555555-0000-0000-0000-000000000001\" Name=\"Tough_Skin\" Status=\"Production\" ActivationType=\"Passive\" Categories=\"MainStates\" Priority=\"0\" Abortable=\"False\" ForceSkillWheel=\"False\" Blocking=\"False\" MaxRank=\"1\" NameLocaKey=\"0\" DescriptionLocaKey=\"0\">"
+					+ "<IconUp" + resource + "/><IconDown" + resource + "/></RuntimeAsset>"
+				+ Entry("Assets.Scripts.Mission.Definitions.RuleData+RuleDefinition", "55555555-0000-0000-0000-000000000002", "Skill_Tough_Skin",
+					"EffectPackageGameID=\"\" ClassType=\"Assets.Scripts.Mission.Logic.RuleSystem.Rules.ArmorRatingBonusRule, Assembly-CSharp\"", "Rule_ArmourRatingBonus=10")
 				+ "</Variations></root>";
 			GameDBSerializer.ReadGameDBFromString(xml, out List<DBEntry> entries, out _);
 
@@ -88,14 +98,18 @@ namespace Acier.Tests.MissionLogic
 			var gameLogic = (GameLogic)typeof(LogicMain).GetField("m_gameLogic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			gameLogic.GameDefinition.Definition = GameData.Instance.Definition;
 
-			// The boot's DefinitionManager pass over what was read, then AvatarData.PrepareMission: the player's rule
-			// collection, from its definition's skills and rules.
-			DefinitionManager.Instance.InitializeDefinitions();
+			// AvatarData.PrepareMission: the player's rule collection, from its definition's skills and rules (the GameDB
+			// made its DefinitionManager pass when it read them).
 			var avatar = Main.Instance.GameDB.GetItem<AvatarData.AvatarDefinition>(new GameID("33333333-0000-0000-0000-000000000001", null));
 			typeof(CharacterData.CharacterDefinition).GetMethod("BuildRulesCollection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(avatar, null);
 
-			// The scene's main camera.
+			// The scene's main camera, and the move decals the mission's input handler makes.
 			new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			// (The target indicator prefab holds the effect that the decals pause, with its two emitters.)
+			var indicator = Resources.Load<GameObject>("Environment/Indicators/MoveInterpreter/TargetIndicator/Prefabs/target_indicator");
+			var effect = indicator.AddComponent<IndicatorEffect>();
+			effect.MainEmitter = effect.SubEmitter = indicator.AddComponent<ParticleSystem>();
+			SolraDor.Acier.MoveInterpreterDecals.Create();
 
 			// The humanoid prefab's parts that the entities attach to.
 			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(avatar, Body("Player"));
@@ -113,6 +127,17 @@ namespace Acier.Tests.MissionLogic
 			typeof(LogicMain).GetProperty("IsRunning").SetValue(null, true);
 		}
 
+		/// <summary>Frames as MissionManager.Update runs them while a mission is in progress: the clock, the engine, the logic's turn loop.</summary>
+		public void Frames(int _n)
+		{
+			for (int i = 0; i < _n; i++)
+			{
+				Timer.Instance.Step();
+				EngineHost.Step();
+				LogicMain.UpdateFrame(Timer.Instance.deltaTime);
+			}
+		}
+
 		private static EntityWrapperComponent Body(string _name)
 		{
 			return Acier.Tests.Motion.CharacterBody.Create(_name).AddComponent<EntityWrapperComponent>();
@@ -120,12 +145,10 @@ namespace Acier.Tests.MissionLogic
 
 		public void Dispose()
 		{
-			typeof(LogicMain).GetProperty("IsRunning").SetValue(null, false);
-			CombatController.Instance.UnloadMission();
-			SelectionManager.Shutdown();
-			LogicMain.EntityManager.UnregisterEntities();
-			LogicMain.EntityManager.DoHouseKeeping();
+			// The scene goes first (its bodies' animator data, an engine asset, is not here to reset), then the logic's
+			// mission unload.
 			EngineHost.Reset();
+			LogicMain.OnMissionUnloaded();
 		}
 	}
 }
