@@ -83,6 +83,7 @@ namespace GameServer
 				userSettings = new UserSettings(),
 				tutorial = new Tutorial(),
 				friends = new FriendProfiles(),
+				entitlementInventory = new EntitlementInventory(),
 			};
 			AvatarClassDefinitions.AvatarClass first = m_statics.avatarClassDefinitions != null ? m_statics.avatarClassDefinitions.classes.FirstOrDefault() : null;
 			if (first != null)
