@@ -63,7 +63,8 @@ namespace UnityEngine
 		/// <summary>A blank asset for what has no file here: a prefab (with the component asked for), or blank art.</summary>
 		internal static Object Placeholder(string name, Type want)
 		{
-			if (want == typeof(Object) || want == typeof(GameObject)) return new GameObject(name, true);
+			if (want == typeof(Object) && SettingsAsset(name) is Type asset) want = asset;
+			else if (want == typeof(Object) || want == typeof(GameObject)) return new GameObject(name, true);
 			if (typeof(Component).IsAssignableFrom(want))
 			{
 				var go = new GameObject(name, true);
@@ -74,6 +75,10 @@ namespace UnityEngine
 			o.name = name;
 			return o;
 		}
+
+		/// <summary>An untyped load of a settings asset: a ScriptableObject kept under its class's name (e.g. EveryplaySettings).</summary>
+		static Type SettingsAsset(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name, false))
+			.FirstOrDefault(t => t != null && !t.IsAbstract && typeof(ScriptableObject).IsAssignableFrom(t));
 
 		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
