@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Application (paths under the host's folders, platform, quit) and scene loading, which completes with no objects.
+// Part of the Unity engine stand-in: Application (paths under the host's folders, platform, quit) and scene loading, which completes with the objects the host gives for that scene (EngineHost.Scenes), else none.
 using System.IO;
 using System.Linq;
 
@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) => Load(name, -1, true);
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) => Load(null, index, true);
 
-		/// <summary>Scenes are not written: a load ends next frame with no new objects; a single load first destroys what is not kept.</summary>
+		/// <summary>Scenes are not written: a load ends next frame with the host's objects for it, if any; a single load first destroys what is not kept.</summary>
 		static AsyncOperation Load(string name, int index, bool additive)
 		{
 			var op = new AsyncOperation();
@@ -56,6 +56,7 @@ namespace UnityEngine
 				foreach (var go in EngineHost.SceneObjects().Where(g => g.transform.parent == null && !g.keepOnLoad)) Object.Destroy(go);
 			EngineHost.OnNextFrame(() =>
 			{
+				if (name != null && EngineHost.Scenes.TryGetValue(name, out var content)) content();
 				if (!additive)
 				{
 					levelName = name ?? "Level" + index;
