@@ -26,10 +26,12 @@ namespace GameServer
 			return new DiscoveryServiceResponse { cdnUrl = BaseUrl, serverUrl = BaseUrl + "api", userGeoIPCountry = "", qualitySettings = m_quality, qualitySettingsName = "Default" };
 		}
 
-		private static CheckVersionResponse CheckVersion(CheckVersionRequest _request)
+		/// <summary>The protocol version the server speaks; a client of another gets the protocol's refusal (needClientUpdate).</summary>
+		public uint ProtocolVersion { get; set; } = (uint)AcierProtocolVersion.ACIER_PROTOCOL_VERSION_CURRENT;
+
+		private CheckVersionResponse CheckVersion(CheckVersionRequest _request)
 		{
-			const uint version = (uint)AcierProtocolVersion.ACIER_PROTOCOL_VERSION_CURRENT;
-			return new CheckVersionResponse { serverVersion = version, needClientUpdate = _request.protocolVersion != version };
+			return new CheckVersionResponse { serverVersion = ProtocolVersion, needClientUpdate = _request.protocolVersion != ProtocolVersion };
 		}
 
 		/// <summary>A new player: one assassin of the first class in the statics, the starting currency and inventory of the statics' globals.</summary>
