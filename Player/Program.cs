@@ -1,6 +1,8 @@
 // The short host example: does the engine's part and no more (the data folders, the first scene's __Main, the frame loop).
 using System;
 using System.IO;
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.Screens.Popup;
 using UnityEngine;
 
 namespace Player
@@ -24,18 +26,39 @@ namespace Player
 			EngineHost.DataFolder = Path.GetFullPath(data ?? Path.Combine(Path.GetTempPath(), "acier-player"));
 			EngineHost.ResourcesFolder = Path.Combine(assets, "Resources");
 			EngineHost.StreamingAssetsPath = Path.Combine(assets, "StreamingAssets");
+			EngineHost.Platform = RuntimePlatform.Android;	// the game's platform: its native tools, keychain and licence check
 
-			// The game's start component, once it is in the build (Assembly-CSharp).
-			var main = Type.GetType("Main, Assembly-CSharp");
-			if (main == null)
+			Scenes.Add();
+			// The first scene's one object.
+			new GameObject("__Main").AddComponent<global::Main>();
+			// Frames at the pace of the clock, so that the server's answers come in game time as on a device.
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			int run = 0;
+			for (; run < frames && !EngineHost.QuitRequested; run++)
 			{
-				Console.WriteLine("Player: the game's Main component is not in the build yet.");
-				return 1;
+				EngineHost.Step();
+				if (run % 30 == 29) TapPopup();
+				int wait = (int)((run + 1) * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds);
+				if (wait > 0) System.Threading.Thread.Sleep(wait);
 			}
-			new GameObject("__Main").AddComponent(main);
-			int run = EngineHost.RunFrames(frames);
 			Console.WriteLine("Player: ran " + run + " frames (" + Time.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s)" + (EngineHost.QuitRequested ? ", the game quit." : "."));
 			return 0;
+		}
+
+		/// <summary>What a user does with the game's popups: reads for a second, then taps the first button. Gives the popup tapped, if any.</summary>
+		public static UIPopup TapPopup()
+		{
+			foreach (var button in UnityEngine.Object.FindObjectsOfType<UIExtendedButton>())
+			{
+				var popup = button.GetComponentInParent<UIPopup>();
+				if (button.isEnabled && popup != null)
+				{
+					Console.WriteLine("Player: taps '" + button.name + "' on " + popup.name);
+					EventDelegate.Execute(button.onClick);
+					return popup;
+				}
+			}
+			return null;
 		}
 
 		/// <summary>The game's 004_Assets folder, found upward from the working folder or the program's.</summary>
