@@ -1,0 +1,115 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using AcierProtocol;
+using Assets.Scripts.Network.Error;
+using LORNEREX.Mobile.Net;
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.Popup;
+using Assets.Scripts.UI.State;
+using SolraDor.Utils;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.Boot
+{
+	/// <summary>
+	/// The first scene's Main run on the engine loop as Player runs it, against the in-process server stand-in, which
+	/// the game finds through its own copy of BuildDefintion.xml pointing at the server's free port.
+	/// </summary>
+	[Collection("Engine")]
+	public class BootTests : IDisposable
+	{
+		private readonly GameServer.GameServer m_server = new GameServer.GameServer();
+		private readonly string m_temp = Path.Combine(Path.GetTempPath(), "boot." + Guid.NewGuid().ToString("N"));
+
+		public BootTests()
+		{
+			string root = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "004_Assets")))
+				root = Path.GetDirectoryName(root);
+			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
+			string resources = Path.Combine(m_temp, "Resources");
+			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(root, "004_Assets", "Resources"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			File.WriteAllText(Path.Combine(resources, "BuildDefintion.xml"), "<root uriType=\"Custom\" url=\"" + m_server.BaseUrl + "discovery\" buildname=\"test\" serverEnvironment=\"Trunk\" />");
+
+			EngineHost.Reset();
+			Singleton<StateManager>.Shutdown();
+			EngineHost.DataFolder = Path.Combine(m_temp, "data");
+			EngineHost.ResourcesFolder = resources;
+			EngineHost.Platform = RuntimePlatform.Android;
+			Player.Scenes.Add();
+		}
+
+		/// <summary>A second boot in the process starts as a new one: the game's singletons that outlive its objects go with them.</summary>
+		public void Dispose()
+		{
+			EngineHost.Reset();
+			SharedMain.IsShuttingDown = false;
+			Singleton<StateManager>.Shutdown();
+			Singleton<UIScreenManager>.Shutdown();
+			Singleton<UIScreenWidgetManager>.Shutdown();
+			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			if (pins.Value != null) CertificateValidator.Deregister(pins.Value);
+			var policy = (InterlockedObject<OverrideCertificatePolicyErrors>)typeof(CertificateValidator).GetField("mPolicyErrorOverride", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			if (policy.Value != null) CertificateValidator.Deregister(policy.Value);
+			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+			m_server.Stop();
+			try { Directory.Delete(m_temp, true); } catch (IOException) { }
+		}
+
+		/// <summary>Frames with the clock running, as Player runs them, until done (false after 20 s).</summary>
+		private static bool Run(Func<bool> _done)
+		{
+			var clock = Stopwatch.StartNew();
+			while (!_done())
+			{
+				if (clock.ElapsedMilliseconds > 20000) return false;
+				EngineHost.Step();
+				Thread.Sleep(1);
+			}
+			return true;
+		}
+
+		private static ErrorState BootError()
+		{
+			return (ErrorState)typeof(Main).GetField("m_errorState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Main.Instance);
+		}
+
+		[Fact]
+		public void TheBootRegistersWithTheServerAndShowsTheLicenceVerdict()
+		{
+			new GameObject("__Main").AddComponent<Main>();
+			UIPopup tapped = null;
+			Assert.True(Run(() => (tapped = Player.Program.TapPopup()) != null));
+
+			UserProfile profile = StateManager.Instance.ProfileManager.Profile;
+			Assert.NotNull(profile);
+			Assert.True(profile.pirate);
+			Assert.True(Main.Instance.IsNetworkEnabled);
+			Assert.Null(BootError());
+			Assert.Equal(EScreenID.UIPopUpBare, tapped.ScreenId);
+		}
+
+		[Fact]
+		public void AServerThatRefusesTheVersionStopsTheBootAtTheGamesError()
+		{
+			m_server.ProtocolVersion = AcierProtocolConstants.protocolVersion + 1;
+			new GameObject("__Main").AddComponent<Main>();
+			UIPopup shown = null;
+			Assert.True(Run(() => (shown = Player.Program.TapPopup()) != null));
+
+			Assert.Equal(EScreenID.UIPopUp, shown.ScreenId);
+			Assert.Equal(ErrorCode.NetworkProtocolVersionMismatch, BootError().ErrorCode);
+			Assert.Null(StateManager.Instance.ProfileManager.Profile);
+		}
+	}
+}
