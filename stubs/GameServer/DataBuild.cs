@@ -17,7 +17,7 @@ namespace GameServer
 	{
 		/// <summary>
 		/// Missions/&lt;name&gt;.json (a MissionFile written as JSON) becomes Missions/&lt;name&gt;.bin (the protocol's serializer);
-		/// GameDB/*.xml (GameDBSerializer's Variations layout) become GameDB_Win.bin (GameDBSerializer, zlib);
+		/// GameDB/*.xml (GameDBSerializer's Variations layout) become GameDB_Win.bin and GameDB_AndroidDXT.bin (GameDBSerializer, zlib);
 		/// the client's Resources/Localization/&lt;language&gt;.json (id: text), in the Resources folder beside the data folder, becomes
 		/// &lt;language&gt;.bytes there (the count, then id and text pairs, by DataBinarySerializer), which the game loads at start and
 		/// GameDB's TranslationsDef names; charset.bytes there gets a bit for each character the texts use (one bit per glyph id).
@@ -35,8 +35,9 @@ namespace GameServer
 			if (languages.Length > 0)
 				Make(languages, Path.Combine(Path.GetDirectoryName(languages[0]), "charset.bytes"), stream => WriteCharset(stream, languages));
 			string[] gameDb = Sources("GameDB", "*.xml");
-			if (gameDb.Length > 0)
-				Make(gameDb, Path.Combine(DataDir, "GameDB_Win.bin"), null);
+			foreach (string target in new[] { "Win", "AndroidDXT" })	// the Windows build's, and the game's own (Android; the stand-in device takes DXT textures)
+				if (gameDb.Length > 0)
+					Make(gameDb, Path.Combine(DataDir, "GameDB_" + target + ".bin"), null);
 		}
 
 		private string[] Sources(string _folder, string _pattern)
