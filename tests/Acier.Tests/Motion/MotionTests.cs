@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Assets.Scripts.Animation.Tasks;
+using Assets.Scripts.Crowd;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Entities;
+using SolraDor.Utils;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.Motion
+{
+	/// <summary>Characters as the game's humanoid prefab holds them: agent, animator, the animation layer and the entity wrapper.</summary>
+	[Collection("Engine")]
+	public class MotionTests
+	{
+		public MotionTests()
+		{
+			string dir = AppContext.BaseDirectory;
+			while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "004_Assets")))
+				dir = System.IO.Path.GetDirectoryName(dir);
+			EngineHost.Reset();
+			EngineHost.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "motion-tests");
+			EngineHost.ResourcesFolder = System.IO.Path.Combine(dir, "004_Assets", "Resources");
+			Timer.Shutdown();
+			Timer.Initialize();
+		}
+
+		static uint s_slot;
+
+		static GameObject Body(GameEntity _entity, Vector3 _at, params AnimatorData.MotionData[] _clips)
+		{
+			var go = new GameObject("Character");
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<Animator>();
+			var data = go.AddComponent<AnimatorDataController>();
+			// The event tables the prefab's assets give it (serialized fields).
+			var table = new AnimatorData();
+			Set(table, "m_motionData", new List<AnimatorData.MotionData>(_clips));
+			var index = new AnimatorDataIndex();
+			Set(index, "m_data", new List<AnimatorData> { table });
+			Set(data, "m_dataIndex", index);
+			go.AddComponent<AnimationController>();
+			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
+			go.AddComponent<EntityWrapperComponent>().Entity = _entity;
+			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
+			return go;
+		}
+
+		static void Set(object _o, string _field, object _value) => _o.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_o, _value);
+
+		static void Frames(int _n) => Until(() => false, _n);
+
+		/// <summary>Runs frames as the game does (its clock, then the engine's) until done or out of frames.</summary>
+		static bool Until(Func<bool> _done, int _frames)
+		{
+			for (int i = 0; i < _frames && !_done(); i++)
+			{
+				Timer.Instance.Step();
+				EngineHost.Step();
+			}
+			return _done();
+		}
+
+		[Fact]
+		public void PlayerMoveTaskTakesTheCharacterToItsDestination()
+		{
+			var go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			var path = new NavMeshPath();
+			NavMesh.CalculatePath(Vector3.zero, new Vector3(5f, 0f, 0f), NavMesh.AllAreas, path);
+			controller.TaskManager.CreateAnimationTaskPlayerMoveTo(path, 1f);
+			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+			Frames(300);
+			Assert.True(Vector3.Distance(go.transform.position, new Vector3(5f, 0f, 0f)) < 1f, go.transform.position.ToString());
+			Assert.Equal(0, controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base));
+		}
+
+		[Fact]
+		public void CrowdNpcWalksFromOneNodeOfItsGraphToTheNext()
+		{
+			new GameObject("Rendering").AddComponent<Rendering>();
+			var from = new CrowdGraph.CrowdNode { CenterPosition = Vector3.zero, Radius = 2f, Neighbors = { 1 }, Flows = { new CrowdGraph.CrowdNode.Flow { Direction = Vector3.right, NormalizedWeight = 1 } } };
+			var to = new CrowdGraph.CrowdNode { CenterPosition = new Vector3(10f, 0f, 0f), Radius = 2f, Neighbors = { 0 }, Flows = { new CrowdGraph.CrowdNode.Flow { Direction = Vector3.left, NormalizedWeight = 1 } } };
+			CrowdGraph.Instance.CrowdNodes.AddRange(new[] { from, to });
+			Crowd.Instance.Initialize();
+			// What the crowd manager takes from the camera each frame while a mission runs.
+			Crowd.Instance.LastCameraFrustum = GeometryUtility.CalculateFrustumPlanes(new GameObject("Camera").AddComponent<Camera>());
+			var go = new GameObject("Npc");
+			go.AddComponent<NavMeshAgent>();
+			go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "crowd_male" };
+			var npc = go.AddComponent<CrowdBehavior>();
+			npc.BehaviorTreeXMLPath = "AI/BehaviorTrees/Crowd/CrowdBehavior";
+			Frames(1);
+			npc.Enable();
+			bool randomize = CrowdSettings.RandomizeOnWarp;
+			CrowdSettings.RandomizeOnWarp = false;
+			try { npc.Warp(Crowd.Instance.CrowdNodes[0], from.Flows[0], from.CenterPosition); }
+			finally { CrowdSettings.RandomizeOnWarp = randomize; }
+			Assert.True(Until(() => Vector3.Distance(go.transform.position, to.CenterPosition) < to.Radius, 300), go.transform.position.ToString());
+			// There it takes the node as its own and sets off for the next.
+			Assert.True(Until(() => npc.CrowdFollowCrowdGraph.NodeData.Node == to, 30));
+		}
+
+		/// <summary>
+		/// The killer's half of a stealth kill, as far as code alone takes it: the animator controller's transitions into
+		/// the kill (and the kill's event table and state graph) are engine assets that are not here.
+		/// </summary>
+		[Fact]
+		public void StealthKillTaskPlacesTheKillerBehindItsVictimAndAsksForTheKill()
+		{
+			var killer = Body(new PlayerCharacter(), Vector3.zero);
+			var victim = Body(new PlayerCharacter(), new Vector3(0f, 0f, 3f));
+			Frames(1);
+			var victimController = victim.GetComponent<AnimationController>();
+			victimController.TaskManager.CreateAnimationTaskAssassinateStealthTarget(killer.GetComponent<EntityWrapperComponent>().GetEntity<Character>(), victimController.Character);
+			var controller = killer.GetComponent<AnimationController>();
+			controller.TaskManager.CreateAnimationTaskAssassinateStealthInstigator(killer, victim);
+
+			Assert.True(Until(() => controller.Animator.GetCurrentActionType() == Assets.Scripts.Animation.ActionType.AssassinateStealth, 60));
+			Assert.Equal(new Vector3(0.1f, 0f, 2.2f), killer.transform.position);
+			Assert.True(Vector3.Dot(killer.transform.forward, (victim.transform.position - killer.transform.position).normalized) > 0.99f);
+			Assert.Equal(AnimationTaskType.AssassinateStealthTarget, victimController.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+		}
+
+		[Fact]
+		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalks()
+		{
+			var go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			var path = new NavMeshPath();
+			NavMesh.CalculatePath(Vector3.zero, new Vector3(5f, 0f, 0f), NavMesh.AllAreas, path);
+			controller.TaskManager.CreateAnimationTaskPlayerMoveTo(path, 1f);
+			controller.TaskManager.CreateAnimationTaskThrowSmokeBomb();
+			Frames(2);
+			Assert.Equal(AnimationTaskType.ThrowSmokeBomb, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.UpperBody));
+			Assert.Equal(Assets.Scripts.Animation.ActionTypeUpperBody.ThrowSmokeBomb, controller.Animator.GetCurrentActionTypeUpperBody());
+			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+		}
+	
+		[Fact]
+		public void AnimationEventOfTheClipReachesTheGameOnceWhenItsTimeIsPassed()
+		{
+			var walk = new AnimatorData.MotionData("h_walk") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } };
+			var go = Body(new PlayerCharacter(), Vector3.zero, walk);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			controller.Animator.Play("Base.locomotion.h_walk");
+			Frames(10);
+			Assert.False(controller.GetRightFoot());
+			Frames(10);
+			Assert.True(controller.GetRightFoot());
+			controller.SetRightFoot(false);
+			Frames(10);
+			Assert.False(controller.GetRightFoot());
+		}
+	}
+}
