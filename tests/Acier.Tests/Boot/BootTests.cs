@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using AcierProtocol;
+using Assets.Scripts.Native;
 using Assets.Scripts.Network.Error;
 using LORNEREX.Mobile.Net;
 using Assets.Scripts.UI;
@@ -41,29 +42,36 @@ namespace Acier.Tests.Boot
 			}
 			File.WriteAllText(Path.Combine(resources, "BuildDefintion.xml"), "<root uriType=\"Custom\" url=\"" + m_server.BaseUrl + "discovery\" buildname=\"test\" serverEnvironment=\"Trunk\" />");
 
-			EngineHost.Reset();
-			Singleton<StateManager>.Shutdown();
+			Clean();
 			EngineHost.DataFolder = Path.Combine(m_temp, "data");
 			EngineHost.ResourcesFolder = resources;
 			EngineHost.Platform = RuntimePlatform.Android;
+			NativeTools.DeleteStringFromKeyChain("credentials");	// a first start: the device holds no account of an earlier server
 			Player.Scenes.Add();
 		}
 
-		/// <summary>A second boot in the process starts as a new one: the game's singletons that outlive its objects go with them.</summary>
 		public void Dispose()
+		{
+			Clean();
+			EngineHost.Scenes.Clear();
+			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+			m_server.Stop();
+			try { Directory.Delete(m_temp, true); } catch (IOException) { }
+		}
+
+		/// <summary>A boot in a process where the game ran before starts as a new one: the game's objects, the singletons and registrations that outlive them go.</summary>
+		private static void Clean()
 		{
 			EngineHost.Reset();
 			SharedMain.IsShuttingDown = false;
 			Singleton<StateManager>.Shutdown();
 			Singleton<UIScreenManager>.Shutdown();
 			Singleton<UIScreenWidgetManager>.Shutdown();
+			Singleton<SolraDor.Utils.Timer>.Shutdown();
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (pins.Value != null) CertificateValidator.Deregister(pins.Value);
 			var policy = (InterlockedObject<OverrideCertificatePolicyErrors>)typeof(CertificateValidator).GetField("mPolicyErrorOverride", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (policy.Value != null) CertificateValidator.Deregister(policy.Value);
-			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-			m_server.Stop();
-			try { Directory.Delete(m_temp, true); } catch (IOException) { }
 		}
 
 		/// <summary>Frames with the clock running, as Player runs them, until done (false after 20 s).</summary>
@@ -91,11 +99,11 @@ namespace Acier.Tests.Boot
 			UIPopup tapped = null;
 			Assert.True(Run(() => (tapped = Player.Program.TapPopup()) != null));
 
+			Assert.Null(BootError());
 			UserProfile profile = StateManager.Instance.ProfileManager.Profile;
 			Assert.NotNull(profile);
 			Assert.True(profile.pirate);
 			Assert.True(Main.Instance.IsNetworkEnabled);
-			Assert.Null(BootError());
 			Assert.Equal(EScreenID.UIPopUpBare, tapped.ScreenId);
 		}
 
