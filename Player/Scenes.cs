@@ -1,4 +1,4 @@
-// The saved objects of the game's scenes that the start loads, as the game's code finds them (scenes are not written as files).
+// The saved objects of the game's scenes and prefabs that the start loads, as the game's code finds them (scenes are not written as files).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +12,7 @@ namespace Player
 {
 	public static class Scenes
 	{
-		/// <summary>Gives the engine stand-in each scene's root: its tag, its UIRoot, and its widgets and screens.</summary>
+		/// <summary>Gives the engine stand-in each scene's root (its tag, its UIRoot, its widgets and screens) and the prefabs the start instantiates.</summary>
 		public static void Add()
 		{
 			EngineHost.Scenes["UIShared"] = () => Root("UISharedRoot", root =>
@@ -23,6 +23,7 @@ namespace Player
 				Popup(root, EScreenID.UIPopUpBare);
 				Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			});
+			EngineHost.Prefabs["UI/GamepadHandler/UIGamepadHandler"] = () => { GameObject p = EngineHost.Prefab("UIGamepadHandler"); p.AddComponent<UIGamepadHandler>(); return p; };
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root => Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>());
 		}
 
