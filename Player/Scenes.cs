@@ -1,4 +1,4 @@
-// The saved objects of the game's scenes and prefabs that the start loads, as the game's code finds them (scenes are not written as files).
+// The saved objects of the game's scenes and prefabs that the start loads, as the game's code finds them (scenes and prefabs are not written as files).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -57,10 +57,7 @@ namespace Player
 		static UIPopup Popup(GameObject _parent, EScreenID _id)
 		{
 			UIPopup popup = Screen<UIPopup>(_parent, _id);
-			var prefabs = new GameObject("Prefabs");
-			prefabs.SetActive(false);
-			var button = new GameObject("Button");
-			button.transform.parent = prefabs.transform;
+			GameObject button = EngineHost.Prefab("Button");
 			button.AddComponent<UIWidget>();
 			Wire(button.AddComponent<UIExtendedButton>());
 			Wire(button.AddComponent<UIButtonLabelHandler>());
