@@ -91,6 +91,7 @@ namespace GameServer
 				tutorial = new Tutorial(),
 				friends = new FriendProfiles(),
 				entitlementInventory = new EntitlementInventory(),
+				achievements = new Achievements(),
 			};
 			AvatarClassDefinitions.AvatarClass first = m_statics.avatarClassDefinitions != null ? m_statics.avatarClassDefinitions.classes.FirstOrDefault() : null;
 			if (first != null)
