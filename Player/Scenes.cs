@@ -2,6 +2,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Assets.Scripts.Audio;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
@@ -23,7 +24,8 @@ namespace Player
 				Popup(root, EScreenID.UIPopUpBare);
 				Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			});
-			EngineHost.Prefabs["UI/GamepadHandler/UIGamepadHandler"] = () => { GameObject p = EngineHost.Prefab("UIGamepadHandler"); p.AddComponent<UIGamepadHandler>(); return p; };
+			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler");
+			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root => Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>());
 		}
 
@@ -51,6 +53,18 @@ namespace Player
 			screen.gameObject.AddComponent<UIPanel>();
 			typeof(UIScreen).GetField("m_id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, _id);
 			return screen;
+		}
+
+		/// <summary>A prefab of its component (and those beside it), its references wired.</summary>
+		static void Prefab<T>(string _path, params Type[] _beside) where T : Component
+		{
+			EngineHost.Prefabs[_path] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab(typeof(T).Name);
+				Wire(prefab.AddComponent<T>());
+				foreach (Type t in _beside) prefab.AddComponent(t);
+				return prefab;
+			};
 		}
 
 		/// <summary>A popup's button prefab: a button widget with its label handler.</summary>
