@@ -72,11 +72,12 @@ namespace GameServer
 		private UserProfile NewProfile()
 		{
 			Globals globals = m_statics.globals ?? new Globals();
-			string id = Guid.NewGuid().ToString("N");
+			// The client's forms: "USER::<code>::<flavor>" for the id, the ten-hex-digit code with the same flavor for the hash.
+			string code = Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
 			var profile = new UserProfile
 			{
-				id = id,
-				userIdHash = id.Substring(0, 16),
+				id = "USER::" + code + "::A",
+				userIdHash = code + "::A",
 				userName = "",
 				level = 1,
 				pirate = true,
