@@ -144,5 +144,17 @@ namespace Assets.Scripts.UI.Utils
 		public List<TutorialEntitlementDescription> TutorialEntitlementDescription = new List<TutorialEntitlementDescription>();
 		public Dictionary<string, string> TutorialMissionDescription = new Dictionary<string, string>();
 		public Dictionary<int, UnitDescription> UnitDescriptions = new Dictionary<int, UnitDescription>();
+
+		/// <summary>
+		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
+		/// the localization has no rank names.
+		/// </summary>
+		public UIDataMapper()
+		{
+			GlobalGameIDs ids = GlobalGameIDs.Instance;
+			GameID[] portraits = { ids.HeroicRank0PortraitItem, ids.HeroicRank1PortraitItem, ids.HeroicRank2PortraitItem, ids.HeroicRank3PortraitItem, ids.HeroicRank4PortraitItem, ids.HeroicRank5PortraitItem };
+			for (int rank = 0; rank < portraits.Length; rank++)
+				HeroicRankDescription[rank] = new HeroicRankDescription { NameId = StringId.Invalid, PortraitItem = portraits[rank] };
+		}
 	}
 }
