@@ -96,6 +96,7 @@ namespace GameServer
 				if (q.getMailBodyRequest != null) r.getMailBodyResponse = new GetMailBodyResponse { mailBody = FindMail(p, q.getMailBodyRequest.mailId).Body };
 				if (q.processMailRequest != null) r.processMailResponse = ProcessMail(p, q.processMailRequest);
 				if (q.deleteMailsRequest != null) r.deleteMailsResponse = DeleteMails(p, q.deleteMailsRequest);
+				if (q.sendMailRequest != null) r.sendMailResponse = SendMail(p, q.sendMailRequest);
 				if (q.sendFriendRequestRequest != null) r.sendFriendRequestResponse = SendFriendRequest(p, q.sendFriendRequestRequest);
 				if (q.getMyFriendsRequest != null) r.getMyFriendsResponse = new GetMyFriendsResponse { friends = FriendProfiles(p) };
 				if (q.removeFriendRequest != null) r.removeFriendResponse = RemoveFriend(p, q.removeFriendRequest);

@@ -83,6 +83,17 @@ namespace GameServer
 			return new DeleteMailsResponse { failedIds = failed };
 		}
 
+		/// <summary>A mail to a friend arrives in the friend's box with its subject and text.</summary>
+		private static SendMailResponse SendMail(Player _player, SendMailRequest _request)
+		{
+			Player friend = _player.Friends.FirstOrDefault(f => f.Profile.id == _request.receiverId);
+			if (friend == null)
+				throw new Fault(ErrorCategory.SERVER_MAIL, ErrorCode.MAIL_RECEIVER_NOT_FRIEND);
+			Deliver(friend, _player, EMailAttachmentType.MailAttachmentTypeNone, null, _request.subject);
+			friend.Mails.Last().Body.body = _request.body;
+			return new SendMailResponse();
+		}
+
 		/// <summary>The request arrives as a mail with a friend-request attachment in the other player's box.</summary>
 		private SendFriendRequestResponse SendFriendRequest(Player _player, SendFriendRequestRequest _request)
 		{
