@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Linq;
+using AcierProtocol;
+using Assets.Scripts.UI.Interaction;
+using Assets.Scripts.UI.Localization;
+using Assets.Scripts.UI.Mail;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.SocialScreen;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J28 and J26: a friend request by the code the friends screen shows, a mail written to a friend.</summary>
+	public class SocialTests : UITestBase
+	{
+		private readonly GameServer.Player m_other;
+
+		public SocialTests()
+		{
+			// A second player on the server, as another device would register it.
+			object[] args = { new RegisterUserRequest { username = "friend", password = "pw" }, null };
+			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
+			m_other = (GameServer.Player)args[1];
+		}
+
+		[Fact]
+		public void AddingAFriendByTheShownCodeSendsHimAFriendRequest()
+		{
+			GameServer.Player other = m_other;
+			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.FriendsListScreen);
+			FriendScreen friends = new GameObject("FriendScreen").AddComponent<FriendScreen>();
+			// The list sits in a scroll view's panel, as in the screen's scene.
+			GameObject view = new GameObject("ScrollView");
+			view.AddComponent<UIPanel>();
+			view.AddComponent<UIWrapScrollView>().movement = UIScrollView.Movement.Vertical;
+			view.transform.parent = friends.transform;
+			UIExtendedWrapContent content = Child<UIExtendedWrapContent>(view, "Content", 0);
+			// Its row prefab: a widget with the friend's tab.
+			GameObject tab = new GameObject("FriendTab");
+			tab.AddComponent<UIWidget>().width = tab.GetComponent<UIWidget>().height = 100;
+			Wire(tab.AddComponent<FriendTab>());
+			Set(content, "m_childPrefab", tab);
+			Set(friends, "m_contentWrapper", content);
+			Wire(friends, 1);
+			friends.transform.parent = screen.transform;
+			EventDelegate.Add(screen.onInit, friends.ScreenInit);
+			OpenUI(screen);
+			UIScreenManager.Instance.ChangeScreen(EScreenID.FriendsListScreen);
+			// The list answered: the screen has found the player in it.
+			Pump(() => Get<FriendProfile>(friends, "m_player") != null);
+
+			friends.RequestAddFriend(FriendUtil.ToHumanReadableUserHash(other.Profile.userIdHash));
+			Pump(() => other.Mails.Count == 1);
+
+			Assert.Equal(Profiles.Profile.id, other.Mails[0].Body.attachment.friendRequest.userId);
+		}
+
+		[Fact]
+		public void AMailWrittenToAFriendArrivesInHisBox()
+		{
+			// The two players are friends (the request accepted on the other device).
+			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
+			GameServer.Player me = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id);
+			me.Friends.Add(m_other);
+			m_other.Friends.Add(me);
+			OpenUI();
+			SendMailController form = Wire(new GameObject("SendMail").AddComponent<SendMailController>());
+			string sentTo = null;
+			form.Show(new SendMailConfiguration { RecieverId = m_other.Profile.id, RecieverName = "friend", OnMailSent = _id => sentTo = _id });
+
+			Get<UIInput>(form, "m_subject").value = "Hello";
+			Get<UIInput>(form, "m_body").value = "See you on the roofs.";
+			form.Send();
+			Pump(() => sentTo != null);
+
+			Assert.False(form.gameObject.activeSelf);
+			Assert.Equal("See you on the roofs.", m_other.Mails.Single().Body.body);
+			Assert.Equal(Profiles.Profile.id, m_other.Mails[0].Header.senderId);
+		}
+	}
+}
