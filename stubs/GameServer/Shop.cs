@@ -79,7 +79,7 @@ namespace GameServer
 			return new SellItemResponse();
 		}
 
-		/// <summary>The elements melt into one of the first one's kind, one level up; the statics' cost for that quality and level is paid.</summary>
+		/// <summary>The elements melt into one of the first one's kind, at their average level times the statics' level factor (as the client shows it); the statics' cost for that quality and level is paid.</summary>
 		private InventoryElement Forge(Player _player, string[] _elementIds)
 		{
 			UserProfile profile = _player.Profile;
@@ -88,7 +88,8 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_FORGE, elements.Count == 0 ? ErrorCode.FORGE_NEED_AT_LEAST_ONE_ITEM : ErrorCode.ITEM_NOT_FOUND);
 			if (elements.Any(e => e.quality != elements[0].quality))
 				throw new Fault(ErrorCategory.SERVER_FORGE, ErrorCode.FORGE_QUALITIES_DO_NOT_MATCH);
-			int level = elements.Max(e => e.itemData != null ? e.itemData.level : 0) + 1;
+			double factor = m_statics.forgeMapping != null ? m_statics.forgeMapping.levelReferenceFactor : 1;
+			int level = Math.Max(1, (int)Math.Round(elements.Average(e => e.itemData != null ? e.itemData.level : 0) * factor, MidpointRounding.AwayFromZero));
 			var cost = m_statics.forgeMapping == null || m_statics.forgeMapping.costData == null ? null : m_statics.forgeMapping.costData.entries.FirstOrDefault(c => c.quality == elements[0].quality && c.level == level);
 			Pay(profile, cost != null && cost.cost != null ? new[] { cost.cost } : null, ErrorCategory.SERVER_FORGE, ErrorCode.NOT_ENOUGH_RESOURCES);
 			foreach (InventoryElement element in elements)
