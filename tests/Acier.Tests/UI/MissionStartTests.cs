@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.IO;
+using Assets.Scripts.UI.Helpers;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Utils.Extensions;
+using SharedBaseLib.Serialization;
+using Manager = global::SharedBaseLib.System.Cache.Manager;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J09: the selected campaign mission's start, its scene at hand, opens the mission on the server.</summary>
+	public class MissionStartTests : UITestBase
+	{
+		[Fact]
+		public void StartingTheSelectedMissionSendsTheOpenMissionRequest()
+		{
+			OpenUI();
+			// The scene dictionary Startup reads during boot from the environment dictionary the server serves.
+			Startup startup = Main.Instance.gameObject.AddComponent<Startup>();
+			startup.enabled = false;
+			var scenes = new List<AssetBundleData.SceneAssetBundle>();
+			using (Stream file = File.OpenRead(Path.Combine(Server.DataDir, "AssetBundleDict_Win.xml")))
+			using (DataSerializerBase ser = new DataXmlSerializer(file, EMode.LOAD))
+			{
+				ser.SerializeBeginNode("root");
+				scenes = ser.SerializeList("Scenes", scenes);
+				ser.SerializeEndNode();
+			}
+			var dictionary = new global::SharedBaseLib.Core.BBDictionary<string, AssetBundleData.SceneAssetBundle>();
+			foreach (var scene in scenes)
+				dictionary.Add(scene.Name, scene);
+			Set(startup, "SceneDictionary", dictionary);
+			Set(Main.Instance, "Startup", startup);
+			Set(Main.Instance, "BaseURL", Server.BaseUrl); // the discovery reply's cdnUrl
+			StateManager.Instance.MissionSelectionManager.CampaignMission = StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001");
+			// The mission's scene was downloaded before: its bundle is in the cache.
+			var bundle = startup.GetSceneBundle("MonteRiggioni_DayTime");
+			string url = SolraDor.Helpers.GameFolders.GetAcierDataURL(Server.BaseUrl, bundle.URL);
+			Main.Instance.StartCoroutine(Manager.Instance.PrepareFile(url, (uint)bundle.BuildNumber, false, Manager.GetCacheItemType(bundle), 0));
+			Pump(() => Manager.Instance.GetEntry(url, (uint)bundle.BuildNumber, true) != null);
+
+			UIMissionHelper.StartCurrentSelectedMission();
+			Pump(() => Profiles.MissionToken != null);
+
+			Assert.Equal("mission_0001", Profiles.MissionToken.missionId);
+		}
+	}
+}
