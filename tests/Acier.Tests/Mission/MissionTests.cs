@@ -143,7 +143,7 @@ namespace Acier.Tests.Mission
 			var profiles = StateManager.Instance.ProfileManager;
 			long coins = profiles.Profile.resources.GetResourceAmountByType(EResourceType.SoftCurrency);
 			bool opened = false;
-			profiles.OpenMission("mission_0001", profiles.Profile.assassins.assassins[0].id, null, "campaign_01", 1, false, _r => opened = true);
+			profiles.OpenMission("mission_0001", profiles.Profile.assassins.assassins[0].id, null, "campaign_01", 0, false, _r => opened = true);
 			Assert.True(Pump(() => opened));
 			Assert.Equal("mission_0001", profiles.MissionToken.missionFile.RootNode.Name);
 
