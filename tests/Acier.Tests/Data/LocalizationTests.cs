@@ -41,7 +41,7 @@ namespace Acier.Tests.Data
 				Assert.Equal("Level 7", loca.Get(StringId.UI_CS_CONTRACT_MISSION_LEVEL, new StringMapper { { "unlock_level", 7 } }));
 				Assert.Equal(string.Empty, loca.Get(new StringId(99999)));
 
-				var translation = (TranslationsDef)new GameDB(file, EQualityAssetBundle.High).GetSubDB(typeof(TranslationsDef)).Data.Single().Value;
+				var translation = new GameDB(file, EQualityAssetBundle.High).GetSubDB(typeof(TranslationsDef)).Data.Select(d => (TranslationsDef)d.Value).Single(t => t.Language == ELanguages.en_GB);
 				var change = loca.ChangeLanguageAsync(translation);
 				var clock = System.Diagnostics.Stopwatch.StartNew();
 				while (change.MoveNext() && clock.ElapsedMilliseconds < 10000)
