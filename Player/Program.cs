@@ -29,8 +29,8 @@ namespace Player
 			EngineHost.Platform = RuntimePlatform.Android;	// the game's platform: its native tools, keychain and licence check
 
 			Scenes.Add();
-			// The first scene's one object.
-			new GameObject("__Main").AddComponent<global::Main>();
+			// The first scene's one object, tagged as there: the mission load finds it by its tag.
+			new GameObject("__Main") { tag = "Main" }.AddComponent<global::Main>();
 			// Frames at the pace of the clock, so that the server's answers come in game time as on a device.
 			var clock = System.Diagnostics.Stopwatch.StartNew();
 			int run = 0;

@@ -95,7 +95,7 @@ namespace Acier.Tests.Boot
 		[Fact]
 		public void TheBootRegistersWithTheServerAndShowsTheLicenceVerdict()
 		{
-			new GameObject("__Main").AddComponent<Main>();
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
 			UIPopup tapped = null;
 			Assert.True(Run(() => (tapped = Player.Program.TapPopup()) != null));
 
@@ -111,7 +111,7 @@ namespace Acier.Tests.Boot
 		public void AServerThatRefusesTheVersionStopsTheBootAtTheGamesError()
 		{
 			m_server.ProtocolVersion = AcierProtocolConstants.protocolVersion + 1;
-			new GameObject("__Main").AddComponent<Main>();
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
 			UIPopup shown = null;
 			Assert.True(Run(() => (shown = Player.Program.TapPopup()) != null));
 
