@@ -8,6 +8,7 @@ using Assets.Scripts.Native;
 using Assets.Scripts.Network.Error;
 using LORNEREX.Mobile.Net;
 using Assets.Scripts.UI;
+using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.State;
@@ -68,6 +69,7 @@ namespace Acier.Tests.Boot
 			Singleton<UIScreenManager>.Shutdown();
 			Singleton<UIScreenWidgetManager>.Shutdown();
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
+			typeof(LocalizationManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);	// its final language is set once
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (pins.Value != null) CertificateValidator.Deregister(pins.Value);
 			var policy = (InterlockedObject<OverrideCertificatePolicyErrors>)typeof(CertificateValidator).GetField("mPolicyErrorOverride", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -105,6 +107,8 @@ namespace Acier.Tests.Boot
 			Assert.True(profile.pirate);
 			Assert.True(Main.Instance.IsNetworkEnabled);
 			Assert.Equal(EScreenID.UIPopUpBare, tapped.ScreenId);
+			// Past the popup: the first-contact file, the GameDB and the translations the game asks for (en_US), loaded.
+			Assert.True(Run(() => Main.Instance.Startup.Translation != null && LocalizationManager.Instance.IsFinalLanguageInitilized && LocalizationManager.LanguageLoaded && LocalizationManager.Instance.CurrentLanguage == ELanguages.en_US));
 		}
 
 		[Fact]
