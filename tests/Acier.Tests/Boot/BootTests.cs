@@ -8,6 +8,7 @@ using Assets.Scripts.Native;
 using Assets.Scripts.Network.Error;
 using LORNEREX.Mobile.Net;
 using Assets.Scripts.UI;
+using Assets.Scripts.UI.Localization;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.State;
@@ -68,6 +69,7 @@ namespace Acier.Tests.Boot
 			Singleton<UIScreenManager>.Shutdown();
 			Singleton<UIScreenWidgetManager>.Shutdown();
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
+			typeof(LocalizationManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);	// its final language is set once
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (pins.Value != null) CertificateValidator.Deregister(pins.Value);
 			var policy = (InterlockedObject<OverrideCertificatePolicyErrors>)typeof(CertificateValidator).GetField("mPolicyErrorOverride", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -95,7 +97,7 @@ namespace Acier.Tests.Boot
 		[Fact]
 		public void TheBootRegistersWithTheServerAndShowsTheLicenceVerdict()
 		{
-			new GameObject("__Main").AddComponent<Main>();
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
 			UIPopup tapped = null;
 			Assert.True(Run(() => (tapped = Player.Program.TapPopup()) != null));
 
@@ -105,13 +107,15 @@ namespace Acier.Tests.Boot
 			Assert.True(profile.pirate);
 			Assert.True(Main.Instance.IsNetworkEnabled);
 			Assert.Equal(EScreenID.UIPopUpBare, tapped.ScreenId);
+			// Past the popup: the first-contact file, the GameDB and the translations the game asks for (en_US), loaded.
+			Assert.True(Run(() => Main.Instance.Startup.Translation != null && LocalizationManager.Instance.IsFinalLanguageInitilized && LocalizationManager.LanguageLoaded && LocalizationManager.Instance.CurrentLanguage == ELanguages.en_US));
 		}
 
 		[Fact]
 		public void AServerThatRefusesTheVersionStopsTheBootAtTheGamesError()
 		{
 			m_server.ProtocolVersion = AcierProtocolConstants.protocolVersion + 1;
-			new GameObject("__Main").AddComponent<Main>();
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
 			UIPopup shown = null;
 			Assert.True(Run(() => (shown = Player.Program.TapPopup()) != null));
 
