@@ -57,7 +57,17 @@ namespace Assets.Scripts.UI.Utils
 	{
 		public string GUID;
 		public StringId NameId;
-		public GameID PortraitItem;
+		/// <summary>The rank's frame item, read from GlobalGameIDs when asked (they are set once the GameDB is in).</summary>
+		public int Rank;
+		public GameID PortraitItem
+		{
+			get
+			{
+				GlobalGameIDs ids = GlobalGameIDs.Instance;
+				GameID[] portraits = { ids.HeroicRank0PortraitItem, ids.HeroicRank1PortraitItem, ids.HeroicRank2PortraitItem, ids.HeroicRank3PortraitItem, ids.HeroicRank4PortraitItem, ids.HeroicRank5PortraitItem };
+				return portraits[Rank];
+			}
+		}
         public string NormalIcon;
         public string DisabledIcon;
     }
@@ -151,10 +161,10 @@ namespace Assets.Scripts.UI.Utils
 		/// </summary>
 		public UIDataMapper()
 		{
-			GlobalGameIDs ids = GlobalGameIDs.Instance;
-			GameID[] portraits = { ids.HeroicRank0PortraitItem, ids.HeroicRank1PortraitItem, ids.HeroicRank2PortraitItem, ids.HeroicRank3PortraitItem, ids.HeroicRank4PortraitItem, ids.HeroicRank5PortraitItem };
-			for (int rank = 0; rank < portraits.Length; rank++)
-				HeroicRankDescription[rank] = new HeroicRankDescription { NameId = StringId.Invalid, PortraitItem = portraits[rank] };
+			// GlobalGameIDs is not touched here: UiMain makes this mapper before the GameDB is in, and a
+			// GlobalGameIDs made then would make Main skip its InitializeIDs.
+			for (int rank = 0; rank < 6; rank++)
+				HeroicRankDescription[rank] = new HeroicRankDescription { NameId = StringId.Invalid, Rank = rank };
 		}
 	}
 }
