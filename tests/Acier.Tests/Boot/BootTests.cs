@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using AcierProtocol;
+using Database;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network.Error;
 using LORNEREX.Mobile.Net;
@@ -69,6 +70,9 @@ namespace Acier.Tests.Boot
 			Singleton<UIScreenManager>.Shutdown();
 			Singleton<UIScreenWidgetManager>.Shutdown();
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
+			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
+			Singleton<Assets.Scripts.UI.Utils.UIDataMapper>.Shutdown();
+			Singleton<GlobalGameIDs>.Shutdown();	// Main resolves the global ids only where none exist yet
 			typeof(LocalizationManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);	// its final language is set once
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (pins.Value != null) CertificateValidator.Deregister(pins.Value);
@@ -109,6 +113,9 @@ namespace Acier.Tests.Boot
 			Assert.Equal(EScreenID.UIPopUpBare, tapped.ScreenId);
 			// Past the popup: the first-contact file, the GameDB and the translations the game asks for (en_US), loaded.
 			Assert.True(Run(() => Main.Instance.Startup.Translation != null && LocalizationManager.Instance.IsFinalLanguageInitilized && LocalizationManager.LanguageLoaded && LocalizationManager.Instance.CurrentLanguage == ELanguages.en_US));
+			// The global ids come from the loaded GameDB (the intro's scene load asks for the alternative character mesh).
+			Assert.True(Run(() => GlobalGameIDs.IsAvailable && GameID.IsValid(GlobalGameIDs.Instance.m_alternativeCharacterMesh)));
+			Assert.NotNull(Main.Instance.GameDB.GetItem<HumanoidDef>(GlobalGameIDs.Instance.m_alternativeCharacterMesh));
 		}
 
 		[Fact]
