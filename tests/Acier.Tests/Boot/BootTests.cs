@@ -31,9 +31,7 @@ namespace Acier.Tests.Boot
 
 		public BootTests()
 		{
-			string root = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(root, "004_Assets")))
-				root = Path.GetDirectoryName(root);
+			string root = Repo.Root;
 			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
 			string resources = Path.Combine(m_temp, "Resources");
 			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))

@@ -11,9 +11,7 @@ namespace Acier.Tests.Data
 	{
 		public static string ServerData()
 		{
-			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "004_Assets")))
-				dir = Path.GetDirectoryName(dir);
+			string dir = Repo.Root;
 			return Path.Combine(dir, "004_Assets", "ServerData");
 		}
 

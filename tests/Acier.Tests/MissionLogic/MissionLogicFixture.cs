@@ -49,9 +49,7 @@ namespace Acier.Tests.MissionLogic
 			EngineHost.Reset();
 			// A new run of the game: the last one's Main said it was shutting down when the host destroyed it.
 			SharedMain.IsShuttingDown = false;
-			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "004_Assets")))
-				dir = Path.GetDirectoryName(dir);
+			string dir = Repo.Root;
 			EngineHost.ResourcesFolder = Path.Combine(dir, "004_Assets", "Resources");
 			DefinitionManager.Initialize();
 			// The rest of what Main's start does for the logic (its clock, the state machines' tables), Main kept from booting.

@@ -15,9 +15,7 @@ namespace Acier.Tests.Motion
 	{
 		public MotionTests()
 		{
-			string dir = AppContext.BaseDirectory;
-			while (!System.IO.Directory.Exists(System.IO.Path.Combine(dir, "004_Assets")))
-				dir = System.IO.Path.GetDirectoryName(dir);
+			string dir = Repo.Root;
 			EngineHost.Reset();
 			EngineHost.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "motion-tests");
 			EngineHost.ResourcesFolder = System.IO.Path.Combine(dir, "004_Assets", "Resources");

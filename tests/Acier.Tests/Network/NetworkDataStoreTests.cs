@@ -30,9 +30,7 @@ namespace Acier.Tests.Network
 
 		public NetworkDataStoreTests()
 		{
-			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "004_Assets")))
-				dir = Path.GetDirectoryName(dir);
+			string dir = Repo.Root;
 			m_serverData = Path.Combine(dir, "004_Assets", "ServerData");
 			m_server.Start(0, m_serverData);
 

@@ -21,9 +21,7 @@ namespace Acier.Tests.Rest
 
 		protected GameLogin()
 		{
-			string dir = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(dir, "004_Assets")))
-				dir = Path.GetDirectoryName(dir);
+			string dir = Repo.Root;
 			EngineHost.Reset();
 			SharedMain.IsShuttingDown = false;
 			EngineHost.Platform = RuntimePlatform.Android;

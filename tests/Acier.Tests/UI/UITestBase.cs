@@ -31,9 +31,7 @@ namespace Acier.Tests.UI
 
 		protected UITestBase()
 		{
-			string root = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(root, "004_Assets")))
-				root = Path.GetDirectoryName(root);
+			string root = Repo.Root;
 			EngineHost.Reset();
 			EngineHost.DataFolder = Temp;
 			EngineHost.Platform = RuntimePlatform.Android;
