@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib.Core;
 using SolraDor.Utils;
 using AchievementDefinition = Assets.Scripts.Database.AchievementDefinition;
@@ -141,12 +142,7 @@ namespace Assets.Scripts.Achievements
 		public long GetCounterValue(ECounterType _counterType)
 		{
 			UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
-			if (profile == null || profile.counters == null)
-			{
-				return 0;
-			}
-			Counter counter = profile.counters.counters.FirstOrDefault(_c => _c.ECounterTypeOrdinal == (long)_counterType);
-			return counter == null ? 0 : counter.num;
+			return profile == null ? 0 : profile.GetCounterAmountByType(_counterType);
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.Mission.Utilities;
 using UnityEngine;
+using SolraDor.Utils.Extensions;
 
 namespace Assets.Scripts.Mission.Logic.Combat
 {
@@ -431,9 +432,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         private float DistanceToNextTarget()
         {
-            Vector3 offset = NextTarget.Position - Position;
-            offset.y = 0;
-            return offset.magnitude;
+            return Position.DistanceXZ(NextTarget.Position);
         }
     }
 }

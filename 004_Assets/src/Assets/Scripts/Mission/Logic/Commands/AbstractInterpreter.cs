@@ -10,8 +10,6 @@ namespace Assets.Scripts.Mission.Logic.Commands
     /// </summary>
     public abstract class AbstractInterpreter : IInterpreter
     {
-        protected RaycastHit m_raycastHit;
-
         public virtual bool InputEnabled { get; set; } = true;
 
         public float InputPriority { get; set; }

@@ -565,7 +565,7 @@ namespace Assets.Scripts.UI.State.ProfileManager
 				List<EquippedElement> previousEquippedElements = new List<EquippedElement>();
 				if ( Profile.assassins != null && Profile.assassins.assassins != null )
 				{
-					// Only the first UnlockedAssassinCount assassins are scanned. That count must
+					// Only the first AssassinCount() assassins are scanned. That count must
 					// not exceed the array length, and each scanned assassin needs a non-null
 					// equippedElements.
 					for ( int assassinIndex = 0; assassinIndex < Profile.AssassinCount(); ++assassinIndex )

@@ -46,14 +46,6 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		}
 
 		/// <summary>
-		/// The assassins the player has unlocked: every assassin the profile holds (a slot without one is still locked).
-		/// </summary>
-		public static int UnlockedAssassinCount(this UserProfile _profile)
-		{
-			return _profile.AssassinCount();
-		}
-
-		/// <summary>
 		/// Gets the assassin with the given id.
 		/// </summary>
 		/// <param name="_profile">The profile to look in.</param>

@@ -265,9 +265,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             for (int i = 0; i < entries.Count; ++i)
             {
                 ShopCategoryNode category = entries[i] as ShopCategoryNode;
-                long endTime;
-                float bonus;
-                if (category != null && category.Category.GetShopCategoryHappyHourData(out endTime, out bonus))
+                if (category != null && ShopBundleExtension.IsPayoutIncreaseActForCategory(category.Category))
                 {
                     category.InsertNode(new ShopHappyHour { ParentNode = category });
                 }
