@@ -13,12 +13,12 @@ namespace SolraDor
 
         public static float Clamp(float _value, float _min, float _max)
         {
-            return _value < _min ? _min : (_value > _max ? _max : _value);
+            return UnityEngine.Mathf.Clamp(_value, _min, _max);
         }
 
         public static int Clamp(int _value, int _min, int _max)
         {
-            return _value < _min ? _min : (_value > _max ? _max : _value);
+            return UnityEngine.Mathf.Clamp(_value, _min, _max);
         }
     }
 }

@@ -23,10 +23,7 @@ namespace SharedBaseLib.Core
 
         public T FirstOrDefault(Func<T, bool> _predicate)
         {
-            foreach (T item in this)
-                if (_predicate(item))
-                    return item;
-            return default(T);
+            return Find(_item => _predicate(_item));
         }
 
         /// <summary>

@@ -14,14 +14,7 @@ namespace SolraDor.Utils.Extensions
 
         public static LayerMask AddLayers(LayerMask _mask, params string[] _layerNames)
         {
-            int value = _mask.value;
-            foreach (string name in _layerNames)
-            {
-                int layer = LayerMask.NameToLayer(name);
-                if (layer >= 0)
-                    value |= 1 << layer;
-            }
-            _mask.value = value;
+            _mask.value |= LayerMask.GetMask(_layerNames);
             return _mask;
         }
     }
