@@ -13,7 +13,7 @@ namespace GameServer
 
 	public partial class GameServer
 	{
-		private static void Deliver(Player _to, Player _from, EMailAttachmentType _type, MailAttachment _attachment, string _subject)
+		private static void Deliver(Player _to, Player _from, EMailAttachmentType _type, MailAttachment _attachment, string _subject, string _body = "")
 		{
 			string id = Guid.NewGuid().ToString("N");
 			_to.Mails.Add(new Mail
@@ -24,7 +24,7 @@ namespace GameServer
 					folder = EMailFolder.MailFolderSocial, type = EMailType.MailTypePlayer2Player, subject = _subject, creationDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
 					expirationDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeMilliseconds(), hasAttachment = _attachment != null, attachmentType = _type,
 				},
-				Body = new MailBody { bodyId = id, body = "", attachment = _attachment },
+				Body = new MailBody { bodyId = id, body = _body, attachment = _attachment },
 			});
 		}
 
@@ -89,8 +89,7 @@ namespace GameServer
 			Player friend = _player.Friends.FirstOrDefault(f => f.Profile.id == _request.receiverId);
 			if (friend == null)
 				throw new Fault(ErrorCategory.SERVER_MAIL, ErrorCode.MAIL_RECEIVER_NOT_FRIEND);
-			Deliver(friend, _player, EMailAttachmentType.MailAttachmentTypeNone, null, _request.subject);
-			friend.Mails.Last().Body.body = _request.body;
+			Deliver(friend, _player, EMailAttachmentType.MailAttachmentTypeNone, null, _request.subject, _request.body);
 			return new SendMailResponse();
 		}
 
