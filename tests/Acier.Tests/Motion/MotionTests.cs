@@ -47,15 +47,23 @@ namespace Acier.Tests.Motion
 			return _done();
 		}
 
-		[Fact]
-		public void PlayerMoveTaskTakesTheCharacterToItsDestination()
+		/// <summary>A player body, one frame old, given the move task to 5 m along x.</summary>
+		private static AnimationController WalkFiveMetres(out GameObject _go)
 		{
-			var go = Body(new PlayerCharacter(), Vector3.zero);
+			_go = Body(new PlayerCharacter(), Vector3.zero);
 			Frames(1);
-			var controller = go.GetComponent<AnimationController>();
+			var controller = _go.GetComponent<AnimationController>();
 			var path = new NavMeshPath();
 			NavMesh.CalculatePath(Vector3.zero, new Vector3(5f, 0f, 0f), NavMesh.AllAreas, path);
 			controller.TaskManager.CreateAnimationTaskPlayerMoveTo(path, 1f);
+			return controller;
+		}
+
+		[Fact]
+		public void PlayerMoveTaskTakesTheCharacterToItsDestination()
+		{
+			GameObject go;
+			var controller = WalkFiveMetres(out go);
 			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
 			Frames(300);
 			Assert.True(Vector3.Distance(go.transform.position, new Vector3(5f, 0f, 0f)) < 1f, go.transform.position.ToString());
@@ -112,12 +120,8 @@ namespace Acier.Tests.Motion
 		[Fact]
 		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalks()
 		{
-			var go = Body(new PlayerCharacter(), Vector3.zero);
-			Frames(1);
-			var controller = go.GetComponent<AnimationController>();
-			var path = new NavMeshPath();
-			NavMesh.CalculatePath(Vector3.zero, new Vector3(5f, 0f, 0f), NavMesh.AllAreas, path);
-			controller.TaskManager.CreateAnimationTaskPlayerMoveTo(path, 1f);
+			GameObject go;
+			var controller = WalkFiveMetres(out go);
 			controller.TaskManager.CreateAnimationTaskThrowSmokeBomb();
 			Frames(2);
 			Assert.Equal(AnimationTaskType.ThrowSmokeBomb, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.UpperBody));
