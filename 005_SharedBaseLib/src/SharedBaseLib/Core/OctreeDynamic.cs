@@ -25,8 +25,13 @@ namespace SharedBaseLib.Core
 
         private bool Holds(IOctreeDynamicEntity _entity)
         {
+            return Holds(m_bounds, _entity);
+        }
+
+        private static bool Holds(Bounds _bounds, IOctreeDynamicEntity _entity)
+        {
             Vector3 extent = Vector3.one * _entity.Radius;
-            return m_bounds.Contains(_entity.Center - extent) && m_bounds.Contains(_entity.Center + extent);
+            return _bounds.Contains(_entity.Center - extent) && _bounds.Contains(_entity.Center + extent);
         }
 
         public void Add(IOctreeDynamicEntity _entity)
@@ -40,13 +45,14 @@ namespace SharedBaseLib.Core
                 OctreeDynamic child = m_children[index];
                 if (child == null)
                 {
+                    // The child's cell is made only once an entity fits it whole.
                     Vector3 quarter = m_bounds.size * 0.25f;
                     Vector3 center = new Vector3(c.x + ((index & 1) != 0 ? quarter.x : -quarter.x), c.y + ((index & 2) != 0 ? quarter.y : -quarter.y), c.z + ((index & 4) != 0 ? quarter.z : -quarter.z));
-                    child = new OctreeDynamic(m_bounds.size.x * 0.5f, m_minNodeSize, m_depthLeft - 1, center);
+                    if (Holds(new Bounds(center, Vector3.one * (m_bounds.size.x * 0.5f)), _entity))
+                        child = m_children[index] = new OctreeDynamic(m_bounds.size.x * 0.5f, m_minNodeSize, m_depthLeft - 1, center);
                 }
-                if (child.Holds(_entity))
+                if (child != null && child.Holds(_entity))
                 {
-                    m_children[index] = child;
                     child.Add(_entity);
                     return;
                 }
