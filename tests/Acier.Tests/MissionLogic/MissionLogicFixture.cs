@@ -44,7 +44,8 @@ namespace Acier.Tests.MissionLogic
 				+ "<StatValueCollection ItemCount=\"" + stats.Length + "\">" + body + "</StatValueCollection>" + _after + "</RuntimeAsset>";
 		}
 
-		public MissionLogicFixture(string _playerStats, string _guardStats)
+		/// <param name="_guardYaw">Where the guard stands (6 m from the player along z) and faces, when given.</param>
+		public MissionLogicFixture(string _playerStats, string _guardStats, float? _guardYaw = null)
 		{
 			EngineHost.Reset();
 			// A new run of the game: the last one's Main said it was shutting down when the host destroyed it.
@@ -113,6 +114,8 @@ namespace Acier.Tests.MissionLogic
 			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(avatar, Body("Player"));
 			LogicMain.InitPlayer(Player.GameObject);
 			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>(Main.Instance.GameDB.GetItem<NpcData.NpcDefinition>(new GameID("11111111-0000-0000-0000-000000000001", null)), Body("Guard"));
+			if (_guardYaw.HasValue)
+				Assets.Scripts.Mission.Helpers.SetTransformAndActivate(Guard.GameObject, new Vector3(0f, 0f, 6f), Quaternion.Euler(0f, _guardYaw.Value, 0f));
 			LogicMain.EntityManager.DoHouseKeeping();
 			Player.OnActivate();
 			Guard.OnActivate();

@@ -1,0 +1,58 @@
+using Acier.Tests.MissionLogic;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.StateMachines;
+using UnityEngine;
+using Xunit;
+using EStat = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;
+
+namespace Acier.Tests.Mission
+{
+	/// <summary>A guard's sight of the player, turn by turn through the logic's turn loop, and the player's alert level it raises.</summary>
+	[Collection("Engine")]
+	public class DetectionTests
+	{
+		// Per ENotorietyNpcContinuous (walk/run in low/high awareness, restricted area, combat) and per EInteractionReason.
+		private const string Guard = "CharacterDetection_NotoritiesContinuous=0.6|0.7|0.8|0.9|0.9|1;"
+			+ "CharacterDetection_NotoritiesInteractions=1|1|1|1|0.5|0.5|0.5|0.5|0.5|1|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5;CharacterDetection_StayAlarmedMinTime=5;Character_Conflict_BaseHealth=60";
+
+		/// <summary>The guard 6 m from the player along z, turned by _yaw (180: facing the player).</summary>
+		private static MissionLogicFixture GuardAt6m(float _yaw)
+		{
+			var f = new MissionLogicFixture("", Guard, _yaw);
+			// What the HUD's CombatUI preloads as the mission loads: the head icons' display, from its prefab, pooled under the icon camera.
+			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); return p; };
+			var camera = new GameObject("Camera Icon UI") { tag = "UiIconCamera" };
+			new GameObject("IconPool").transform.parent = camera.transform;
+			IconDisplay.Preload();
+			f.Frames(30);
+			return f;
+		}
+
+		private static EStateType State(Assets.Scripts.Mission.Logic.Entities.Character _e, EStateMachineType _type) => _e.StateMachines.GetStateMachine(_type).CurrentStateType;
+
+		[Fact]
+		public void AGuardWhoSeesThePlayerRaisesTheAlertLevel()
+		{
+			using (var f = GuardAt6m(180f))
+			{
+				Assert.Equal(EDetectionRange.Normal, (EDetectionRange)f.Guard.EntityStats.Get_int(EStat.Character_Detection_Range));
+				// Each notice of the walking player adds its notoriety (the game definition sets no interval between
+				// notices) until the player is exposed, and a guard who sees an exposed player is alarmed.
+				Assert.True(f.Player.EntityStats.Get_float(EStat.Character_Conspicuous_Notoriety) > 0.99f);
+				Assert.Equal(EStateType.CharacterAlertLevel_Exposed, State(f.Player, EStateMachineType.PlayerAlertLevel));
+				Assert.Equal(EStateType.CharacterAwareness_Alarmed, State(f.Guard, EStateMachineType.CharacterAwareness));
+			}
+		}
+
+		[Fact]
+		public void AGuardFacingAwaySeesNothing()
+		{
+			using (var f = GuardAt6m(0f))
+			{
+				Assert.Equal(EDetectionRange.FarAway, (EDetectionRange)f.Guard.EntityStats.Get_int(EStat.Character_Detection_Range));
+				Assert.Equal(EStateType.CharacterAwareness_Unaware, State(f.Guard, EStateMachineType.CharacterAwareness));
+				Assert.Equal(EStateType.CharacterAlertLevel_Anonymous, State(f.Player, EStateMachineType.PlayerAlertLevel));
+			}
+		}
+	}
+}
