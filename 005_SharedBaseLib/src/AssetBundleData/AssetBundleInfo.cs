@@ -14,8 +14,9 @@ namespace AssetBundleData
             ED_Direct,
             ED_LoadedFromCacheOnDemand,
             ED_LoadedFromCacheOnDemandNoUnload,
-            RuntimeAssets,
-            SoundContainer,
+            // The cache keeps these two kinds zipped, and the bundle manager loads exactly the on-demand ones from a zipped item.
+            RuntimeAssets = ED_LoadedFromCacheOnDemand,
+            SoundContainer = ED_LoadedFromCacheOnDemandNoUnload,
             Sound = SoundContainer,
         }
 
