@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Animator. With no controller asset, it keeps parameters and the states set by Play/CrossFade, advances them on the clock, matches targets; each state reports a clip named after it, so the game's own event tables fire.
+// Part of the Unity engine stand-in: Animator. It keeps parameters and states, advances them on the clock, matches targets; each state reports its clip (named after it, unless the controller says), so the game's own event tables fire. With a controller's content (Extra/humanoid.cs), its layers start in their default states, take the controller's transitions, and play only its states; with none, any state Play/CrossFade names.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -73,12 +73,14 @@ namespace UnityEngine
 			public int fullPath, shortName;
 			public float time;
 			public AnimationClip clip;
+			public RuntimeAnimatorController.State data;
 		}
 
 		sealed class Layer
 		{
 			public State current, next;
 			public float weight, fadeTime, fadeLength;
+			public int transition;
 		}
 
 		sealed class Match
@@ -109,8 +111,8 @@ namespace UnityEngine
 		public Vector3 rootPosition { get => transform.position; set => transform.position = value; }
 		public Quaternion rootRotation { get => transform.rotation; set => transform.rotation = value; }
 		public bool isMatchingTarget => match != null;
-		/// <summary>The game's controller has three layers, which its code indexes (AnimationTaskManager.ELayer: base, upper body, special); no asset can be read here to say otherwise.</summary>
-		public int layerCount => 3;
+		/// <summary>The controller's layers; without its content, the game's three, which its code indexes (AnimationTaskManager.ELayer: base, upper body, special).</summary>
+		public int layerCount => Graph != null ? Graph.Layers.Count : 3;
 
 		/// <summary>Unity's hash of a state or parameter name (CRC-32 of its UTF-8 bytes).</summary>
 		public static int StringToHash(string name)
@@ -130,7 +132,7 @@ namespace UnityEngine
 		{
 			if (i < 0) i = 0;
 			// Like a controller's default state, a layer plays one from the start (its entry), so it never reports no state.
-			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f, current = NewState(StringToHash((layers.Count == 0 ? "Base Layer" : "Layer " + layers.Count) + ".Entry"), 0f) });
+			while (layers.Count <= i) layers.Add(new Layer { weight = layers.Count == 0 ? 1f : 0f, current = NewState(layers.Count, StringToHash(Graph != null && layers.Count < Graph.Layers.Count ? Graph.Layers[layers.Count].Name : (layers.Count == 0 ? "Base Layer" : "Layer " + layers.Count) + ".Entry"), 0f) });
 			return layers[i];
 		}
 		public float GetLayerWeight(int layerIndex) => L(layerIndex).weight;
@@ -162,8 +164,9 @@ namespace UnityEngine
 		public bool IsParameterControlledByCurve(string name) => false;
 		public bool IsParameterControlledByCurve(int id) => false;
 
-		State NewState(int hash, float time)
+		State NewState(int layer, int hash, float time)
 		{
+			if (Graph != null) return ControllerState(layer, hash, time);
 			string n;
 			lock (names) names.TryGetValue(hash, out n);
 			string shortName = n == null ? "State " + hash : n.Substring(n.LastIndexOf('.') + 1);
@@ -176,7 +179,9 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			var l = L(layer);
-			l.current = NewState(stateNameHash, normalizedTime);
+			var s = NewState(layer < 0 ? 0 : layer, stateNameHash, normalizedTime);
+			if (s == null) return;
+			l.current = s;
 			l.next = null;
 		}
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => CrossFade(StringToHash(stateName), transitionDuration, layer, normalizedTime);
@@ -184,7 +189,10 @@ namespace UnityEngine
 		{
 			var l = L(layer);
 			if (l.current == null || transitionDuration <= 0f) { Play(stateNameHash, layer, normalizedTime); return; }
-			l.next = NewState(stateNameHash, normalizedTime);
+			var s = NewState(layer < 0 ? 0 : layer, stateNameHash, normalizedTime);
+			if (s == null) return;
+			l.next = s;
+			l.transition = l.current.fullPath ^ s.fullPath;
 			l.fadeTime = 0f;
 			l.fadeLength = transitionDuration * (l.current.clip.length > 0f ? l.current.clip.length : 1f);
 		}
@@ -197,7 +205,7 @@ namespace UnityEngine
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex)
 		{
 			var l = L(layerIndex);
-			return l.next == null ? default(AnimatorTransitionInfo) : new AnimatorTransitionInfo { m_FullPath = l.current.fullPath ^ l.next.fullPath, m_Time = l.fadeLength > 0f ? l.fadeTime / l.fadeLength : 1f };
+			return l.next == null ? default(AnimatorTransitionInfo) : new AnimatorTransitionInfo { m_FullPath = l.transition, m_Time = l.fadeLength > 0f ? l.fadeTime / l.fadeLength : 1f };
 		}
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
 		{
@@ -261,8 +269,10 @@ namespace UnityEngine
 		void EngineHost.ITicking.Tick(float dt)
 		{
 			float step = dt * speed;
+			L(layerCount - 1);
 			foreach (var l in layers)
 			{
+				if (l.next == null) Transit(l);
 				Advance(l.current, step);
 				if (l.next == null) continue;
 				Advance(l.next, step);
