@@ -3,14 +3,19 @@ extern alias game;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using AcierProtocol;
 using AssetBundleData;
 using game::Database;
+using SharedBaseLib.Core;
 using SharedBaseLib.Serialization;
+using UnityEngine;
+using Graph = game::AnimatorStateMachineStatic;
 
 namespace GameServer
 {
@@ -35,10 +40,86 @@ namespace GameServer
 				Make(new[] { source }, Path.ChangeExtension(source, ".bytes"), stream => WriteTranslations(stream, ReadTranslations(source)));
 			if (languages.Length > 0)
 				Make(languages, Path.Combine(Path.GetDirectoryName(languages[0]), "charset.bytes"), stream => WriteCharset(stream, languages));
+			string bundles = Path.Combine(DataDir, "Bundles");
+			foreach (string folder in Directory.Exists(bundles) ? Directory.GetDirectories(bundles) : new string[0])
+				Make(Directory.GetFiles(folder), folder + ".unity3d", stream => WriteBundle(stream, folder));
 			string[] gameDb = Sources("GameDB", "*.xml");
 			foreach (string target in new[] { "Win", "AndroidDXT" })	// the Windows build's, and the game's own (Android; the stand-in device takes DXT textures)
 				if (gameDb.Length > 0)
 					Make(gameDb, Path.Combine(DataDir, "GameDB_" + target + ".bin"), null);
+		}
+
+		/// <summary>
+		/// Bundles/&lt;name&gt;/ (its assets, readable) becomes Bundles/&lt;name&gt;.unity3d: the engine stand-in's bundle (a zip of the assets, and for
+		/// each animator controller the game's state graph of it, named as AnimatorStateMachineStatic loads it), served zipped, as the
+		/// cache keeps runtime-asset bundles.
+		/// </summary>
+		private static void WriteBundle(Stream _stream, string _folder)
+		{
+			var bundle = new MemoryStream();
+			using (var zip = new ZipArchive(bundle, ZipArchiveMode.Create, true))
+				foreach (string file in Directory.GetFiles(_folder).OrderBy(f => f, StringComparer.Ordinal))
+				{
+					using (Stream entry = zip.CreateEntry(Path.GetFileName(file)).Open())
+					using (Stream source = File.OpenRead(file))
+						source.CopyTo(entry);
+					if (Path.GetExtension(file) != ".controller")
+						continue;
+					RuntimeAnimatorController controller;
+					using (Stream source = File.OpenRead(file))
+						controller = RuntimeAnimatorController.Read(source);
+					using (Stream entry = zip.CreateEntry(Graph.CreateFileName(controller.name, true, false)).Open())
+						WriteStateGraph(entry, controller);
+				}
+			using (var served = new ZipArchive(_stream, ZipArchiveMode.Create, true))
+			using (Stream entry = served.CreateEntry(Path.GetFileName(_folder) + ".unity3d").Open())
+				bundle.WriteTo(entry);
+		}
+
+		/// <summary>
+		/// The controller's graph as the game holds it (its machines, states, transitions and parameters by name hash), written by the game's
+		/// own Serialize without names, as its constructor reads it. The graph's parts are made as that constructor would leave them.
+		/// </summary>
+		private static void WriteStateGraph(Stream _stream, RuntimeAnimatorController _controller)
+		{
+			var graph = (Graph)RuntimeHelpers.GetUninitializedObject(typeof(Graph));
+			foreach (FieldInfo f in typeof(Graph).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType.IsGenericType))
+				f.SetValue(graph, Activator.CreateInstance(f.FieldType));
+			foreach (RuntimeAnimatorController.Parameter p in _controller.Parameters)
+			{
+				var parameter = (Graph.Parameter)RuntimeHelpers.GetUninitializedObject(typeof(Graph.Parameter));
+				parameter.Name = p.Name;
+				parameter.NameHash = Animator.StringToHash(p.Name);
+				parameter.Type = p.Type == "Int" ? Graph.Parameter.EType.Integer : (Graph.Parameter.EType)Enum.Parse(typeof(Graph.Parameter.EType), p.Type);
+				parameter.ValueBool = p.Default != 0f;
+				parameter.ValueFloat = p.Default;
+				parameter.ValueInteger = (int)p.Default;
+				graph.DefaultParameters.Add(parameter.NameHash, parameter);
+			}
+			var layers = (BBList<Graph.Layer>)typeof(Graph).GetField("m_Layer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(graph);
+			foreach (RuntimeAnimatorController.Machine root in _controller.Layers)
+			{
+				var layer = (Graph.Layer)RuntimeHelpers.GetUninitializedObject(typeof(Graph.Layer));
+				layer.StateMachine = Machine(graph, _controller, root, null);
+				layers.Add(layer);
+			}
+			using (var s = new DataBinarySerializer(_stream, EMode.Write))
+				graph.Serialize(s, false);
+		}
+
+		private static Graph.StateMachine Machine(Graph _graph, RuntimeAnimatorController _controller, RuntimeAnimatorController.Machine _m, Graph.StateMachine _parent)
+		{
+			var machine = new Graph.StateMachine(_graph, _m.Name, Animator.StringToHash(_m.Name), _parent, Animator.StringToHash(_controller.Find(_m.Name).Name));
+			foreach (RuntimeAnimatorController.Machine child in _m.Machines)
+				machine.StateMachines.Add(Machine(_graph, _controller, child, machine));
+			foreach (RuntimeAnimatorController.State s in _m.States)
+			{
+				var state = new Graph.State(_graph, s.Name, Animator.StringToHash(s.Name), machine);
+				foreach (RuntimeAnimatorController.Transition t in s.Transitions)
+					state.Transitions.Add(new Graph.Transition(state, t.Name, Animator.StringToHash(t.Name), t.Atomic, Animator.StringToHash(_controller.Find(t.Destination).Name)));
+				machine.States.Add(state);
+			}
+			return machine;
 		}
 
 		private string[] Sources(string _folder, string _pattern)
@@ -107,26 +188,33 @@ namespace GameServer
 						s_path.SetValue(resource, "Assets/Resources/" + s_path.GetValue(resource) + ".asset");
 		}
 
-		/// <summary>Every entry without a bundle of its own. A source whose entry types the client build does not hold yet is left out, with a message.</summary>
+		/// <summary>
+		/// A source's entries live in the bundle its root names (AssetBundleAvailable with its AssetBundleInfo), else in none.
+		/// A source whose entry types the client build does not hold yet is left out, with a message.
+		/// </summary>
 		private static void WriteGameDB(string[] _sources, string _target)
 		{
 			var entries = new Dictionary<DBEntry, GameDBSerializer.AssetBundleDep>();
+			var bundles = new MultiMap<short, AssetBundleInfo>();
 			foreach (string source in _sources)
 			{
 				List<DBEntry> read;
-				try { read = GameDBSerializer.ReadGameDB(source); }
+				AssetBundleInfo bundle;
+				try { GameDBSerializer.ReadGameDBFromFile(source, out read, out bundle); }
 				catch (Exception e)
 				{
 					Console.Error.WriteLine("GameServer: " + Path.GetFileName(source) + " left out of the GameDB (an entry type the client build does not hold yet?): " + (e.InnerException ?? e).Message);
 					continue;
 				}
+				if (bundle != null)
+					bundles.Add((short)bundle.BundleId, bundle);
 				foreach (DBEntry entry in read)
 				{
 					RestoreResourcePaths(entry);
-					entries[entry] = new GameDBSerializer.AssetBundleDep { OwnAssetBundleID = -1, DepAssetBundleID = new short[0] };
+					entries[entry] = new GameDBSerializer.AssetBundleDep { OwnAssetBundleID = (short)(bundle == null ? -1 : bundle.BundleId), DepAssetBundleID = new short[0] };
 				}
 			}
-			GameDBSerializer.WriteGameDB(_target, "Win", new MultiMap<short, AssetBundleInfo>(), entries);
+			GameDBSerializer.WriteGameDB(_target, "Win", bundles, entries);
 		}
 	}
 }
