@@ -27,6 +27,7 @@ namespace Player
 			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler");
 			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root => Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>());
+			Humanoids.Add();
 		}
 
 		/// <summary>The scene is made inactive and woken once whole, as a loaded scene's objects wake with their references set.</summary>

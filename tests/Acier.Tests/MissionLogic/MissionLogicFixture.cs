@@ -138,7 +138,8 @@ namespace Acier.Tests.MissionLogic
 
 		private static EntityWrapperComponent Body(string _name)
 		{
-			return Acier.Tests.Motion.CharacterBody.Create(_name).AddComponent<EntityWrapperComponent>();
+			GameObject body = UnityEngine.Object.Instantiate(global::Player.Humanoids.Create(_name, HumanoidDef.ECharType.Player));
+			return body.AddComponent<EntityWrapperComponent>();
 		}
 
 		public void Dispose()

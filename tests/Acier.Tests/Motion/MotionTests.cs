@@ -9,42 +9,18 @@ using Xunit;
 
 namespace Acier.Tests.Motion
 {
-	/// <summary>Characters as the game's humanoid prefab holds them: agent, animator, the animation layer and the entity wrapper.</summary>
+	/// <summary>Characters on the game's humanoid prefab (agent, animator with the bundle's controller, the animation layer) and the entity wrapper.</summary>
 	[Collection("Engine")]
-	public class MotionTests
+	public class MotionTests : HumanoidScene
 	{
-		public MotionTests()
+		[Fact]
+		public void TheSceneLoadPreloadsTheHumanoidWhoseAnimatorStartsInTheStateGraphsIdle()
 		{
-			string dir = Repo.Root;
-			EngineHost.Reset();
-			EngineHost.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "motion-tests");
-			EngineHost.ResourcesFolder = System.IO.Path.Combine(dir, "004_Assets", "Resources");
-			Timer.Shutdown();
-			Timer.Initialize();
-		}
-
-		static uint s_slot;
-
-		static GameObject Body(GameEntity _entity, Vector3 _at, params AnimatorData.MotionData[] _clips)
-		{
-			var go = CharacterBody.Create("Character", _clips);
-			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
-			go.AddComponent<EntityWrapperComponent>().Entity = _entity;
-			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
-			return go;
-		}
-
-		static void Frames(int _n) => Until(() => false, _n);
-
-		/// <summary>Runs frames as the game does (its clock, then the engine's) until done or out of frames.</summary>
-		static bool Until(Func<bool> _done, int _frames)
-		{
-			for (int i = 0; i < _frames && !_done(); i++)
-			{
-				Timer.Instance.Step();
-				EngineHost.Step();
-			}
-			return _done();
+			GameObject go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			Assert.True(controller.StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
+			Assert.Equal(Assets.Scripts.Animation.AnimationStateHashes.State_HighProfile_Idle_Footl.NameHash, controller.StateMachine.GetCurrentState());
 		}
 
 		/// <summary>A player body, one frame old, given the move task to 5 m along x.</summary>
@@ -132,11 +108,10 @@ namespace Acier.Tests.Motion
 		[Fact]
 		public void AnimationEventOfTheClipReachesTheGameOnceWhenItsTimeIsPassed()
 		{
-			var walk = new AnimatorData.MotionData("h_walk") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } };
-			var go = Body(new PlayerCharacter(), Vector3.zero, walk);
+			var go = Body(new PlayerCharacter(), Vector3.zero);
 			Frames(1);
 			var controller = go.GetComponent<AnimationController>();
-			controller.Animator.Play("Base.locomotion.h_walk");
+			controller.Animator.SetCurrentMovementState(Assets.Scripts.Animation.MovementState.Movement);
 			Frames(10);
 			Assert.False(controller.GetRightFoot());
 			Frames(10);

@@ -1,0 +1,70 @@
+// The game's humanoid prefabs (the AnimatorDefs' animator prefabs in the animators bundle, GameDB/Animators.xml), as the host gives them: what the prefab holds, built in code (prefabs are not written as files).
+using System.Collections.Generic;
+using System.Reflection;
+using Database;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Humanoids
+	{
+		/// <summary>The animators bundle's controller (Bundles/animators/humanoid.controller); the female bodies play it through an override of that name.</summary>
+		public const string Controller = "humanoid";
+
+		/// <summary>Gives the engine each AnimatorDef's prefab under its path in the bundle.</summary>
+		public static void Add()
+		{
+			Prefab("Player", HumanoidDef.ECharType.Player);
+			Prefab("PlayerAnimus", HumanoidDef.ECharType.Player);
+			Prefab("Courtesan", HumanoidDef.ECharType.Courtesan, true);
+			Prefab("Doctor", HumanoidDef.ECharType.Doctor);
+			Prefab("Enemy", HumanoidDef.ECharType.Enemy);
+			Prefab("Female", HumanoidDef.ECharType.Female, true);
+			Prefab("Male", HumanoidDef.ECharType.Male);
+			Prefab("NoncombatNpc", HumanoidDef.ECharType.Male);
+		}
+
+		static void Prefab(string _name, HumanoidDef.ECharType _type, bool _female = false)
+		{
+			EngineHost.Prefabs["Assets/RuntimeAssets/Character/Animators/Animator_" + _name + ".prefab"] = () => Create("Animator_" + _name, _type, _female);
+		}
+
+		/// <summary>
+		/// A humanoid as the prefab holds it: its collider, body and agent, the Animator with its controller (named; the bundle that
+		/// holds the prefab gives its content), the event tables of its clips, the animation layer, its effects and its voice.
+		/// </summary>
+		public static GameObject Create(string _name, HumanoidDef.ECharType _type, bool _female = false)
+		{
+			GameObject go = EngineHost.Prefab(_name);
+			var capsule = go.AddComponent<CapsuleCollider>();
+			capsule.height = 1.8f;
+			capsule.radius = 0.3f;
+			capsule.center = new Vector3(0f, 0.9f, 0f);
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			var agent = go.AddComponent<NavMeshAgent>();
+			agent.radius = 0.3f;
+			agent.height = 1.8f;
+			agent.speed = 3.5f;
+			agent.angularSpeed = 360f;
+			var controller = new RuntimeAnimatorController { name = Controller };
+			go.AddComponent<Animator>().runtimeAnimatorController = _female ? new AnimatorOverrideController { name = Controller + "_female", runtimeAnimatorController = controller } : controller;
+			var table = new AnimatorData();
+			Set(table, "m_motionData", new List<AnimatorData.MotionData>
+			{
+				// The walk cycle: the right foot takes the lead halfway.
+				new AnimatorData.MotionData("walk_run_blendtreee_footl") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } },
+				// The stealth kill: the victim's reaction starts as the blade goes in.
+				new AnimatorData.MotionData("AssassinationStealth") { m_events = { new AnimatorData.Event(0.3f, AnimatorEventType.ReactionStart, 1, null), new AnimatorData.Event(0.9f, AnimatorEventType.CameraEnd, 1, null) } },
+			});
+			var index = new AnimatorDataIndex();
+			Set(index, "m_data", new List<AnimatorData> { table });
+			Set(go.AddComponent<AnimatorDataController>(), "m_dataIndex", index);
+			go.AddComponent<AnimationController>();
+			go.AddComponent<EffectController>().CharType = _type;
+			go.AddComponent<AudioSource>();
+			return go;
+		}
+
+		static void Set(object _o, string _field, object _value) => _o.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_o, _value);
+	}
+}
