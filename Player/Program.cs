@@ -51,7 +51,7 @@ namespace Player
 			foreach (var button in UnityEngine.Object.FindObjectsOfType<UIExtendedButton>())
 			{
 				var popup = button.GetComponentInParent<UIPopup>();
-				if (button.isEnabled && popup != null)
+				if (button.isEnabled && popup != null && popup == Assets.Scripts.UI.ScreenManager.UIScreenManager.Instance.CurrentModalScreen)
 				{
 					Console.WriteLine("Player: taps '" + button.name + "' on " + popup.name);
 					EventDelegate.Execute(button.onClick);

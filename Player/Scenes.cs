@@ -7,6 +7,7 @@ using Assets.Scripts.UI;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
+using Assets.Scripts.UI.Utils;
 using UnityEngine;
 
 namespace Player
@@ -18,6 +19,7 @@ namespace Player
 		{
 			EngineHost.Scenes["UIShared"] = () => Root("UISharedRoot", root =>
 			{
+				root.AddComponent<DontDestroy>();
 				Widget<UILayoutManager>(root);
 				Widget<UISceneData>(root);
 				Popup(root, EScreenID.UIPopUp);
@@ -67,16 +69,22 @@ namespace Player
 			};
 		}
 
-		/// <summary>A popup's button prefab: a button widget with its label handler.</summary>
+		/// <summary>A popup with its button prefab.</summary>
 		static UIPopup Popup(GameObject _parent, EScreenID _id)
 		{
 			UIPopup popup = Screen<UIPopup>(_parent, _id);
+			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, Button());
+			return popup;
+		}
+
+		/// <summary>A button prefab: a button widget with its label handler.</summary>
+		static GameObject Button()
+		{
 			GameObject button = EngineHost.Prefab("Button");
 			button.AddComponent<UIWidget>();
 			Wire(button.AddComponent<UIExtendedButton>());
 			Wire(button.AddComponent<UIButtonLabelHandler>());
-			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, button);
-			return popup;
+			return button;
 		}
 
 		/// <summary>The inspector references of a scene object: each [SerializeField] object or engine/NGUI component (or the game's kind of one) gets a blank one of its own under it (a widget inside a frame of its own); the game's own sub-widgets stay unset.</summary>
@@ -94,6 +102,8 @@ namespace Player
 						if (typeof(UIRect).IsAssignableFrom(f.FieldType))
 							(holder = Child(holder, f.Name + "Frame")).AddComponent<UIWidget>();
 						Component value = Child(holder, f.Name).AddComponent(f.FieldType);
+						if (value is UIPrefabProxy)	// a proxy shows its button prefab
+							typeof(UIPrefabProxy).GetField("m_prefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(value, Button());
 						f.SetValue(_c, value);
 					}
 				}
