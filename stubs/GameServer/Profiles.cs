@@ -128,9 +128,14 @@ namespace GameServer
 			return new SetTutorialStepResponse();
 		}
 
-		private static SetTutorialFinishedResponse SetTutorialFinished(UserProfile _profile, SetTutorialFinishedRequest _request)
+		/// <summary>The category is finished, and the profile gets the entitlements the statics' mapping grants for it (what the client reads as finished).</summary>
+		private SetTutorialFinishedResponse SetTutorialFinished(UserProfile _profile, SetTutorialFinishedRequest _request)
 		{
 			TutorialCategory(_profile, _request.category).finished = true;
+			TutorialCategoryMapping.Entry mapping = m_statics.tutorialCategoryMapping?.entries.FirstOrDefault(e => e.tutorialCategory == _request.category);
+			foreach (string granted in mapping != null ? mapping.grantedEntitlements : new string[0])
+				if (!_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == granted))
+					_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = granted }).ToArray();
 			return new SetTutorialFinishedResponse();
 		}
 
