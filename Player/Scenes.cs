@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Audio;
 using Assets.Scripts.UI;
+using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
@@ -28,7 +29,30 @@ namespace Player
 			});
 			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler");
 			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
-			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root => Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>());
+			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root =>
+			{
+				root.AddComponent<DontDestroy>();
+				Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>();
+			});
+			Globe();
+		}
+
+		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
+		static void Globe()
+		{
+			EngineHost.Scenes["UI"] = () => Root("Untagged", root =>
+			{
+				UISceneData data = Widget<UISceneData>(root);
+				Link(data, "m_assassinContainer", Widget<UIAssassinContainer>(root));
+				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
+			});
+			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+		}
+
+		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
+		static void Link(Component _c, string _field, Component _value)
+		{
+			_c.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_c, _value);
 		}
 
 		/// <summary>The scene is made inactive and woken once whole, as a loaded scene's objects wake with their references set.</summary>
