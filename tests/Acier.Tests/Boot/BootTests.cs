@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using AcierProtocol;
 using Database;
+using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Native;
 using Assets.Scripts.Network.Error;
 using LORNEREX.Mobile.Net;
@@ -40,7 +41,8 @@ namespace Acier.Tests.Boot
 				Directory.CreateDirectory(Path.GetDirectoryName(copy));
 				File.Copy(file, copy);
 			}
-			File.WriteAllText(Path.Combine(resources, "BuildDefintion.xml"), "<root uriType=\"Custom\" url=\"" + m_server.BaseUrl + "discovery\" buildname=\"test\" serverEnvironment=\"Trunk\" />");
+			string build = Path.Combine(resources, "BuildDefintion.xml");
+			File.WriteAllText(build, File.ReadAllText(build).Replace("http://127.0.0.1:8330/", m_server.BaseUrl));
 
 			Clean();
 			EngineHost.DataFolder = Path.Combine(m_temp, "data");
@@ -70,12 +72,14 @@ namespace Acier.Tests.Boot
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
 			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
 			Singleton<Assets.Scripts.UI.Utils.UIDataMapper>.Shutdown();
+			Singleton<AnimationMain>.Shutdown();	// the scene load's humanoid data starts it
 			Singleton<GlobalGameIDs>.Shutdown();	// Main resolves the global ids only where none exist yet
 			typeof(LocalizationManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);	// its final language is set once
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (pins.Value != null) CertificateValidator.Deregister(pins.Value);
 			var policy = (InterlockedObject<OverrideCertificatePolicyErrors>)typeof(CertificateValidator).GetField("mPolicyErrorOverride", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 			if (policy.Value != null) CertificateValidator.Deregister(policy.Value);
+			((InterlockedObject<Func<bool>>)typeof(NetworkMonitor).GetField("mRepairConnection", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Exchange(null);	// Main's proxy monitor registers once per process
 		}
 
 		/// <summary>Frames with the clock running, as Player runs them, until done (false after 20 s).</summary>
@@ -114,6 +118,31 @@ namespace Acier.Tests.Boot
 			// The global ids come from the loaded GameDB (the intro's scene load asks for the alternative character mesh).
 			Assert.True(Run(() => GlobalGameIDs.IsAvailable && GameID.IsValid(GlobalGameIDs.Instance.m_alternativeCharacterMesh)));
 			Assert.NotNull(Main.Instance.GameDB.GetItem<HumanoidDef>(GlobalGameIDs.Instance.m_alternativeCharacterMesh));
+		}
+
+		[Fact]
+		public void AReturningPlayerWhoFinishedTheIntroBootsToTheMainMenu()
+		{
+			// A first start registers; the player finishes the intro through the game's own request, as the intro's end sends it.
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
+			Assert.True(Run(() => Main.Instance.IsNetworkEnabled && UiMain.IsAvailable));
+			string player = StateManager.Instance.ProfileManager.Profile.id;
+			bool finished = false;
+			UiMain.Instance.TutorialManager.FinishCategory(ETutorialCategory.TutCatIntroMission, _ar => finished = true);
+			Assert.True(Run(() => finished));
+
+			// The second start logs in with the saved account, loads the globe and its UI scenes, and shows the startup screen.
+			Clean();
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
+			Assert.True(Run(() =>
+			{
+				Player.Program.TapPopup();
+				return UIScreenManager.IsAvailable && UIScreenManager.Instance.CurrentScreenId == EScreenID.Mission && UIDownloadScreen.Instance.State == UIDownloadScreen.EState.Hide;
+			}));
+			Assert.Equal("AnimusGlobe", Application.loadedLevelName);
+			Assert.True(UIScreenManager.Instance.CurrentScreen.IsActivated);
+			Assert.Equal(player, StateManager.Instance.ProfileManager.Profile.id);
+			Assert.True(UiMain.Instance.TutorialManager.GetCategory(ETutorialCategory.TutCatIntroMission).Finished);
 		}
 
 		[Fact]
