@@ -36,6 +36,7 @@ namespace Player
 			});
 			Humanoids.Add();
 			Globe();
+			Mission();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -48,6 +49,16 @@ namespace Player
 				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
 			});
 			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+		}
+
+		/// <summary>The mission's character bodies, the humanoid definitions' Body models (a rigged model: its Animator, which the humanoid factory gives the animator prefab's controller).</summary>
+		static void Mission()
+		{
+			Prefab<Animator>("Characters/Bodies/enemy");
+			Prefab<Animator>("Characters/Bodies/player_class_beginner_outfit");
+			Prefab<Assets.Scripts.Mission.Logic.CombatController>("Combat");
+			// The intro's scene: its map scenario (the player's spawn reads its lighting settings).
+			EngineHost.Scenes["TutorialScene_01"] = () => new GameObject("MapScenario");
 		}
 
 		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
