@@ -26,10 +26,11 @@ namespace Assets.Scripts.Mission.Logic.Stats
             // Only NpcCharacter entities get these defaults. The carrier must not be null here.
             if(_instanceCarrier.GameEntity is NpcCharacter)
             {
-                if (_instanceCarrier.GameEntity.GameObjectParent != null)
+                // A formation's member has its MissionNpcFormation (whose entity is a Patrol) on the parent; a mission's
+                // own NPC spawn is its parent and carries none.
+                MissionNpcFormation formation = _instanceCarrier.GameEntity.GameObjectParent != null ? _instanceCarrier.GameEntity.GameObjectParent.GetComponent<MissionNpcFormation>() : null;
+                if (formation != null)
                 {
-                    // The parent object must carry a MissionNpcFormation whose entity is a Patrol.
-                    MissionNpcFormation formation = _instanceCarrier.GameEntity.GameObjectParent.GetComponent<MissionNpcFormation>();
                     EntityId patrolId = formation.EntityID.GetEntity<Patrol>().Id;
                     _stats.Set_EntityId(StatTypes.EStatType.Npc_PatrolId, patrolId);
                 }
