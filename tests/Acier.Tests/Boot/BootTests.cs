@@ -62,7 +62,7 @@ namespace Acier.Tests.Boot
 		}
 
 		/// <summary>A boot in a process where the game ran before starts as a new one: the game's objects, the singletons and registrations that outlive them go.</summary>
-		private static void Clean()
+		internal static void Clean()
 		{
 			EngineHost.Reset();
 			SharedMain.IsShuttingDown = false;
