@@ -59,6 +59,64 @@ namespace Player
 			Prefab<Assets.Scripts.Mission.Logic.CombatController>("Combat");
 			// The intro's scene: its map scenario (the player's spawn reads its lighting settings).
 			EngineHost.Scenes["TutorialScene_01"] = () => new GameObject("MapScenario");
+			// The in-game HUD that CombatUI preloads: its pools' prefabs and the in-game UI scene's annotation pool.
+			Pooled<IconDisplay>("UI/Combat/IconDisplay");
+			Pooled<MissionTargetIndicatorRenderer>("UI/Combat/MissionTargetIndicator");
+			Pooled<Assets.Scripts.Mission.UI.Combat.HealthBar>("UI/Combat/HealthBar");
+			EngineHost.Prefabs["UI/Combat/FloatingAnnotation"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("FloatingAnnotation");
+				var annotation = prefab.AddComponent<Assets.Scripts.Mission.UI.Combat.CombatAnnotation>();
+				annotation.m_container = Child(prefab, "Container").AddComponent<UIWidget>();
+				annotation.m_label = Child(prefab, "Label").AddComponent<UIExtendedLabel>();
+				return prefab;
+			};
+			EngineHost.Scenes["UIInGame"] = () => Root("Untagged", root =>
+			{
+				Child(root, "CombatAnnotationPool").AddComponent<UIPanel>();
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIPlayerUnitFrameBehaviour>(root);
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIEnemyUnitFrameBehaviour>(root);
+			});
+			// The touch feedback control: two sprites of each kind.
+			EngineHost.Prefabs["UI/TouchFeedback/TouchFeedback"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("TouchFeedback");
+				var touch = prefab.AddComponent<TouchFeedbackBehavior>();
+				SpriteRenderer[] Sprites(string _name) => new[] { Child(prefab, _name).AddComponent<SpriteRenderer>(), Child(prefab, _name).AddComponent<SpriteRenderer>() };
+				touch.TouchSprite = Sprites("Touch");
+				touch.SelectSprite = Sprites("Select");
+				touch.StickDeadzoneSprite = Sprites("StickDeadzone");
+				touch.StickSizeSprite = Sprites("StickSize");
+				touch.StickSprite = Sprites("Stick");
+				return prefab;
+			};
+		}
+
+		/// <summary>A HUD widget: its inspector references, public fields as well (blank components, empty lists).</summary>
+		static T HudWidget<T>(GameObject _root) where T : Component
+		{
+			T widget = Widget<T>(_root);
+			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(widget) == null))
+			{
+				if (f.FieldType.IsArray)
+					f.SetValue(widget, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+					f.SetValue(widget, Child(widget.gameObject, f.Name).AddComponent(f.FieldType));
+			}
+			return widget;
+		}
+
+		/// <summary>A pool's prefab, saved inactive (the pools take an inactive copy as free): its component and its renderer.</summary>
+		static void Pooled<T>(string _path) where T : Component
+		{
+			EngineHost.Prefabs[_path] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab(typeof(T).Name);
+				prefab.SetActive(false);
+				prefab.AddComponent<MeshRenderer>();
+				Wire(prefab.AddComponent<T>());
+				return prefab;
+			};
 		}
 
 		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
