@@ -71,11 +71,14 @@ namespace Player
 				annotation.m_label = Child(prefab, "Label").AddComponent<UIExtendedLabel>();
 				return prefab;
 			};
-			EngineHost.Scenes["UIInGame"] = () => Root("Untagged", root =>
+			EngineHost.Scenes["UIInGame"] = () => Root("UI InGame Root", root =>
 			{
+				root.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
 				Child(root, "CombatAnnotationPool").AddComponent<UIPanel>();
 				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIPlayerUnitFrameBehaviour>(root);
 				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIEnemyUnitFrameBehaviour>(root);
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIIngamePopupBehavior>(root);
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIObjectiveTrackerBehaviour>(root);
 			});
 			// The touch feedback control: two sprites of each kind.
 			EngineHost.Prefabs["UI/TouchFeedback/TouchFeedback"] = () =>
