@@ -24,7 +24,7 @@ namespace Acier.Tests.Mission
 			var camera = new GameObject("Camera Icon UI") { tag = "UiIconCamera" };
 			new GameObject("IconPool").transform.parent = camera.transform;
 			IconDisplay.Preload();
-			f.Frames(30);
+			f.Frames(90);
 			return f;
 		}
 
@@ -36,8 +36,8 @@ namespace Acier.Tests.Mission
 			using (var f = GuardAt6m(180f))
 			{
 				Assert.Equal(EDetectionRange.Normal, (EDetectionRange)f.Guard.EntityStats.Get_int(EStat.Character_Detection_Range));
-				// Each notice of the walking player adds its notoriety (the game definition sets no interval between
-				// notices) until the player is exposed, and a guard who sees an exposed player is alarmed.
+				// Each notice of the walking player (one per notoriety interval, at most a second) adds 0.6 notoriety
+				// until the player is exposed, and a guard who sees an exposed player is alarmed.
 				Assert.True(f.Player.EntityStats.Get_float(EStat.Character_Conspicuous_Notoriety) > 0.99f);
 				Assert.Equal(EStateType.CharacterAlertLevel_Exposed, State(f.Player, EStateMachineType.PlayerAlertLevel));
 				Assert.Equal(EStateType.CharacterAwareness_Alarmed, State(f.Guard, EStateMachineType.CharacterAwareness));

@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Assets.Scripts.Mission;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.UI;
+using Assets.Scripts.Native;
+using Assets.Scripts.UI.State;
+using SolraDor.Utils;
+using UnityEngine;
+using Xunit;
+using MissionState = global::Mission.EMissionState;
+
+namespace Acier.Tests.Mission
+{
+	/// <summary>
+	/// The game as Player runs it (Main on the engine loop, the host's scenes and prefabs, a user tapping popups) against the
+	/// in-process server: a new player's boot loads the tutorial mission and the mission manager starts it.
+	/// </summary>
+	[Collection("Engine")]
+	public class TutorialMissionTests : IDisposable
+	{
+		private readonly GameServer.GameServer m_server = new GameServer.GameServer();
+		private readonly string m_temp = Path.Combine(Path.GetTempPath(), "tutorial." + Guid.NewGuid().ToString("N"));
+
+		public TutorialMissionTests()
+		{
+			string root = Repo.Root;
+			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
+			// The game's resources, with its build definition pointing at the server's free port.
+			string resources = Path.Combine(m_temp, "Resources");
+			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(root, "004_Assets", "Resources"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			string build = Path.Combine(resources, "BuildDefintion.xml");
+			File.WriteAllText(build, File.ReadAllText(build).Replace("http://127.0.0.1:8330/", m_server.BaseUrl));
+			Boot.BootTests.Clean();
+			Singleton<MissionManager>.Shutdown();
+			EngineHost.DataFolder = Path.Combine(m_temp, "data");
+			EngineHost.ResourcesFolder = resources;
+			EngineHost.Platform = RuntimePlatform.Android;
+			NativeTools.DeleteStringFromKeyChain("credentials");
+			Player.Scenes.Add();
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
+		}
+
+		public void Dispose()
+		{
+			Boot.BootTests.Clean();
+			EngineHost.Scenes.Clear();
+			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+			m_server.Stop();
+			try { Directory.Delete(m_temp, true); } catch (IOException) { }
+		}
+
+		/// <summary>Frames at the clock's pace, popups tapped after a second as Player does, until done (false after 30 s).</summary>
+		private static bool Run(Func<bool> _done)
+		{
+			var clock = Stopwatch.StartNew();
+			for (int frame = 0; !_done(); frame++)
+			{
+				if (clock.ElapsedMilliseconds > 30000) return false;
+				EngineHost.Step();
+				if (frame % 30 == 29) Player.Program.TapPopup();
+				Thread.Sleep(1);
+			}
+			return true;
+		}
+
+		/// <summary>The new player's boot loads the tutorial; the user taps the download screen that covers the load, and the mission starts.</summary>
+		private static MissionPhase Start()
+		{
+			Assert.True(Run(() => MissionManager.IsAvailable && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
+			typeof(UIDownloadScreen).GetMethod("OnTapScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UIDownloadScreen.Instance, null);
+			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
+			return MissionManager.Instance.Phase;
+		}
+
+		private static T Entity<T>(MissionPhase _phase, string _node) where T : class
+		{
+			return _phase.Root.GetComponentsInChildren<MissionNpcSpawn>().Single(s => s.name == _node).EntityID.GameEntity as T;
+		}
+
+		[Fact]
+		public void TheTutorialLoadsAndCreatesItsPlayerAndNpcs()
+		{
+			MissionPhase phase = Start();
+			Assert.False(LogicMain.PlayerEntity.GetIsDead());
+			Assert.NotNull(LogicMain.PlayerEntity.GameObject);
+			Assert.NotNull(Entity<EnemyCharacter>(phase, "Guard"));
+			Assert.NotNull(Entity<EnemyCharacter>(phase, "Target"));
+			// The kill objective is the phase's; reaching the tower waits for its success.
+			Assert.Single(phase.MissionObjectives.OfType<ObjectiveKill>());
+			Assert.Empty(phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>());
+		}
+	}
+}
