@@ -57,8 +57,9 @@ namespace Player
 			Prefab<Animator>("Characters/Bodies/enemy");
 			Prefab<Animator>("Characters/Bodies/player_class_beginner_outfit");
 			Prefab<Assets.Scripts.Mission.Logic.CombatController>("Combat");
-			// The intro's scene: its map scenario (the player's spawn reads its lighting settings).
-			EngineHost.Scenes["TutorialScene_01"] = () => new GameObject("MapScenario");
+			// The intro's scene: its environment's map scenario with the map data (the player's spawn reads its lighting
+			// settings, the mini map its corners).
+			EngineHost.Scenes["TutorialScene_01"] = () => Child(new GameObject("EnvScenario"), "MapScenario").AddComponent<UIMapData>();
 			// The in-game HUD that CombatUI preloads: its pools' prefabs and the in-game UI scene's annotation pool.
 			Pooled<IconDisplay>("UI/Combat/IconDisplay");
 			Pooled<MissionTargetIndicatorRenderer>("UI/Combat/MissionTargetIndicator");
@@ -78,8 +79,24 @@ namespace Player
 				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIPlayerUnitFrameBehaviour>(root);
 				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIEnemyUnitFrameBehaviour>(root);
 				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIIngamePopupBehavior>(root);
-				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIObjectiveTrackerBehaviour>(root);
+				var tracker = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIObjectiveTrackerBehaviour>(root);
+				tracker.ModifiersWidget.gameObject.AddComponent<TweenScale>();
+				tracker.ModifierListWidget.gameObject.AddComponent<TweenAlpha>();
+				tracker.QuickInfoContainer.gameObject.AddComponent<TweenAlpha>();
+				var map = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIMiniMapBehaviour>(root);
+				map.gameObject.AddComponent<UIWidget>();
+				map.Background.material = new Material((Shader)null);
+				map.RestrictedOverlay.material = new Material((Shader)null);
 			});
+			// The move interpreter's target indicator (its effect and emitters) and its appear effect.
+			EngineHost.Prefabs["Environment/Indicators/MoveInterpreter/TargetIndicator/Prefabs/target_indicator"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("target_indicator");
+				var effect = prefab.AddComponent<IndicatorEffect>();
+				effect.MainEmitter = effect.SubEmitter = prefab.AddComponent<ParticleSystem>();
+				return prefab;
+			};
+			Prefab<ParticleSystem>("Environment/Indicators/MoveInterpreter/TargetIndicator/Prefabs/target_indicator_appear");
 			// The touch feedback control: two sprites of each kind.
 			EngineHost.Prefabs["UI/TouchFeedback/TouchFeedback"] = () =>
 			{
