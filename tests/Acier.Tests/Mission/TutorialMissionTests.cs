@@ -53,6 +53,9 @@ namespace Acier.Tests.Mission
 
 		public void Dispose()
 		{
+			// The logic's part of the mission unload (MissionManager.DeInitMissionSystem), then the game's objects go.
+			MissionManager.Instance.CharacterManager?.OnMissionUnloaded();
+			LogicMain.OnMissionUnloaded();
 			Boot.BootTests.Clean();
 			EngineHost.Scenes.Clear();
 			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
