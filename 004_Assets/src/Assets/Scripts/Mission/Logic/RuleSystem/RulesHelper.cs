@@ -179,6 +179,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
         public static void ApplyRules( IRulesCarrier _entity, ETriggerFrequency _frequency, BBList<IEffectInstance> _effectInstances )
         {
             RulesCollection rulesCollection = _entity.Rules.RulesCollection;
+            // Rule types are added as definitions are read, so the table grows with them.
+            if (s_RulesSet.Length < Enum<RuleTypes>.Count)
+                s_RulesSet = new bool[Enum<RuleTypes>.Count];
 
             // Reset effects set flag
             for ( int i = 0; i < s_RulesList.Count; ++i )
@@ -430,6 +433,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
         /// <summary>
         /// Indexed by rule type, so the array must cover every RuleTypes value.
         /// </summary>
-        private static readonly bool[] s_RulesSet = new bool[Enum<RuleTypes>.Count];
+        private static bool[] s_RulesSet = new bool[Enum<RuleTypes>.Count];
     }
 }
