@@ -7,6 +7,7 @@ using System.Threading;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Native;
 using Assets.Scripts.UI.State;
@@ -21,13 +22,12 @@ namespace Acier.Tests.Mission
 	/// The game as Player runs it (Main on the engine loop, the host's scenes and prefabs, a user tapping popups) against the
 	/// in-process server: a new player's boot loads the tutorial mission and the mission manager starts it.
 	/// </summary>
-	[Collection("Engine")]
-	public class TutorialMissionTests : IDisposable
+	public abstract class TutorialMission : IDisposable
 	{
 		private readonly GameServer.GameServer m_server = new GameServer.GameServer();
 		private readonly string m_temp = Path.Combine(Path.GetTempPath(), "tutorial." + Guid.NewGuid().ToString("N"));
 
-		public TutorialMissionTests()
+		protected TutorialMission()
 		{
 			string root = Repo.Root;
 			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
@@ -64,7 +64,7 @@ namespace Acier.Tests.Mission
 		}
 
 		/// <summary>Frames at the clock's pace, popups tapped after a second as Player does, until done (false after 30 s).</summary>
-		private static bool Run(Func<bool> _done)
+		protected static bool Run(Func<bool> _done)
 		{
 			var clock = Stopwatch.StartNew();
 			for (int frame = 0; !_done(); frame++)
@@ -78,7 +78,7 @@ namespace Acier.Tests.Mission
 		}
 
 		/// <summary>The new player's boot loads the tutorial; the user taps the download screen that covers the load, and the mission starts.</summary>
-		private static MissionPhase Start()
+		protected static MissionPhase Start()
 		{
 			Assert.True(Run(() => MissionManager.IsAvailable && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
 			typeof(UIDownloadScreen).GetMethod("OnTapScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UIDownloadScreen.Instance, null);
@@ -86,11 +86,15 @@ namespace Acier.Tests.Mission
 			return MissionManager.Instance.Phase;
 		}
 
-		private static T Entity<T>(MissionPhase _phase, string _node) where T : class
+		protected static T Entity<T>(MissionPhase _phase, string _node) where T : class
 		{
 			return _phase.Root.GetComponentsInChildren<MissionNpcSpawn>().Single(s => s.name == _node).EntityID.GameEntity as T;
 		}
+	}
 
+	[Collection("Engine")]
+	public class TutorialMissionTests : TutorialMission
+	{
 		[Fact]
 		public void TheTutorialLoadsAndCreatesItsPlayerAndNpcs()
 		{
@@ -102,6 +106,23 @@ namespace Acier.Tests.Mission
 			// The kill objective is the phase's; reaching the tower waits for its success.
 			Assert.Single(phase.MissionObjectives.OfType<ObjectiveKill>());
 			Assert.Empty(phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>());
+		}
+	}
+
+	[Collection("Engine")]
+	public class KillObjectiveTests : TutorialMission
+	{
+		/// <summary>The target killed as a stealth assassination ends (PlayerMain's exit of the assassination state).</summary>
+		[Fact]
+		public void TheTargetsDeathFulfilsTheKillObjectiveAndLeadsToTheTower()
+		{
+			MissionPhase phase = Start();
+			ObjectiveKill kill = phase.MissionObjectives.OfType<ObjectiveKill>().Single();
+			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
+			Assert.True(Run(() => phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Any()));
+			Assert.Equal(global::Mission.EObjectiveResult.Fulfilled, kill.Result);
+			Assert.DoesNotContain(kill, phase.MissionObjectives);
+			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
 		}
 	}
 }
