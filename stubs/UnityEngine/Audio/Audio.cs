@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: audio. Nothing is heard; a playing source counts down its clip's length on the clock.
+// Part of the Unity engine stand-in: audio. Nothing is heard; a playing source counts down its clip's length on the clock (a looping one plays on).
 namespace UnityEngine
 {
 	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
@@ -62,7 +62,7 @@ namespace UnityEngine
 			time += dt * Mathf.Abs(pitch);
 			float len = clip != null ? clip.length : 0f;
 			if (time < len) return;
-			if (loop && len > 0f) time %= len; else Stop();
+			if (!loop || clip == null) Stop(); else if (len > 0f) time %= len;
 		}
 	}
 }
