@@ -94,6 +94,13 @@ namespace Acier.Tests.Audio
 			return go.AddComponent<T>();
 		}
 
+		private static T Asleep<T>() where T : Component
+		{
+			var go = new GameObject(typeof(T).Name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
+		}
+
 		/// <summary>The music channel that plays, if any.</summary>
 		private static AudioSource Music()
 		{
@@ -108,10 +115,9 @@ namespace Acier.Tests.Audio
 		{
 			UIScreen screen = new GameObject("UISoundOptionsScreen").AddComponent<UIScreen>();
 			SoundMenuNavigation menu = screen.gameObject.AddComponent<SoundMenuNavigation>();
-			Set(menu, "m_backButton", Child<UIExtendedButton>(screen.gameObject, "Back"));
-			GameObject reset = new GameObject("Reset");
-			reset.SetActive(false);	// a prefab proxy: its button is not needed here
-			Set(menu, "m_resetButton", reset.AddComponent<UIButtonProxy>());
+			// The screen's buttons, asleep: only their click lists are used here.
+			Set(menu, "m_backButton", Asleep<UIExtendedButton>());
+			Set(menu, "m_resetButton", Asleep<UIButtonProxy>());
 			Set(menu, "m_background", Child<UISprite>(screen.gameObject, "Background"));
 			var sliders = new Dictionary<ELayer, UISlider>();
 			var toggles = new List<SoundMenuNavigation.UISoundSliderMapEntry>();
