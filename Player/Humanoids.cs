@@ -54,7 +54,7 @@ namespace Player
 				// The walk cycle: the right foot takes the lead halfway.
 				new AnimatorData.MotionData("walk_run_blendtreee_footl") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } },
 				// The stealth kill: the victim's reaction starts as the blade goes in.
-				new AnimatorData.MotionData("AssassinationStealth") { m_events = { new AnimatorData.Event(0.3f, AnimatorEventType.ReactionStart, 1, null), new AnimatorData.Event(0.9f, AnimatorEventType.CameraEnd, 1, null) } },
+				new AnimatorData.MotionData("AssassinationStealth") { m_events = { new AnimatorData.Event(0.3f, AnimatorEventType.ReactionStart, 1, null), new AnimatorData.Event(0.9f, AnimatorEventType.CameraEnd, 2, null) } },
 			});
 			var index = new AnimatorDataIndex();
 			Set(index, "m_data", new List<AnimatorData> { table });
