@@ -73,12 +73,14 @@ namespace Acier.Tests.Motion
 		}
 
 		/// <summary>
-		/// The killer's half of a stealth kill, as far as code alone takes it: the animator controller's transitions into
-		/// the kill (and the kill's event table and state graph) are engine assets that are not here.
+		/// A stealth kill as PlayerMain starts it (the victim's task, then the killer's): the killer steps behind its victim and
+		/// asks for the kill, its kill clip's event starts the victim's reaction, both tasks end when their animations do.
 		/// </summary>
 		[Fact]
-		public void StealthKillTaskPlacesTheKillerBehindItsVictimAndAsksForTheKill()
+		public void StealthKillFiresTheReactionEventAndTheVictimDiesAsTheKillerFinishes()
 		{
+			// The mission's combat controller: its settings ease the dying body onto the nav mesh.
+			new GameObject("Combat").AddComponent<Assets.Scripts.Mission.Logic.CombatController>();
 			var killer = Body(new PlayerCharacter(), Vector3.zero);
 			var victim = Body(new PlayerCharacter(), new Vector3(0f, 0f, 3f));
 			Frames(1);
@@ -90,7 +92,14 @@ namespace Acier.Tests.Motion
 			Assert.True(Until(() => controller.Animator.GetCurrentActionType() == Assets.Scripts.Animation.ActionType.AssassinateStealth, 60));
 			Assert.Equal(new Vector3(0.1f, 0f, 2.2f), killer.transform.position);
 			Assert.True(Vector3.Dot(killer.transform.forward, (victim.transform.position - killer.transform.position).normalized) > 0.99f);
-			Assert.Equal(AnimationTaskType.AssassinateStealthTarget, victimController.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+
+			Assert.True(Until(() => victimController.StateMachine.GetCurrentStateMachineHash() == Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_GetAssassinatedStealth.NameHash, 90));
+			Assert.Equal(AnimationTaskType.AssassinateStealthInstigator, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+			bool done = Until(() => controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base) == 0 && victimController.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base) == 0, 150);
+			Assert.True(done);
+			// The victim stays in its death.
+			Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_GetAssassinatedStealth.NameHash, victimController.StateMachine.GetCurrentStateMachineHash());
+			Assert.True(controller.StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
 		}
 
 		[Fact]
