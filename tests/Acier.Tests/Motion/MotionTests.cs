@@ -103,7 +103,7 @@ namespace Acier.Tests.Motion
 		}
 
 		[Fact]
-		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalks()
+		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalksAndEnds()
 		{
 			GameObject go;
 			var controller = WalkFiveMetres(out go);
@@ -112,6 +112,9 @@ namespace Acier.Tests.Motion
 			Assert.Equal(AnimationTaskType.ThrowSmokeBomb, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.UpperBody));
 			Assert.Equal(Assets.Scripts.Animation.ActionTypeUpperBody.ThrowSmokeBomb, controller.Animator.GetCurrentActionTypeUpperBody());
 			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+			// The throw ends as its upper-body state is left.
+			Assert.True(Until(() => controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.UpperBody) == 0, 90));
+			Assert.Equal(0f, controller.Animator.GetLayerWeight(1));
 		}
 	
 		[Fact]
