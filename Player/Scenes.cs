@@ -34,6 +34,7 @@ namespace Player
 				root.AddComponent<DontDestroy>();
 				Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>();
 			});
+			Humanoids.Add();
 			Globe();
 		}
 
