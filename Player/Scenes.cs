@@ -102,11 +102,12 @@ namespace Player
 			return popup;
 		}
 
-		/// <summary>A button prefab: a button widget with its label handler.</summary>
+		/// <summary>A button prefab: a button widget with its collider and label handler.</summary>
 		static GameObject Button()
 		{
 			GameObject button = EngineHost.Prefab("Button");
 			button.AddComponent<UIWidget>();
+			button.AddComponent<BoxCollider>();	// a button's touch area, which its collision rescaling sizes
 			Wire(button.AddComponent<UIExtendedButton>());
 			Wire(button.AddComponent<UIButtonLabelHandler>());
 			return button;
