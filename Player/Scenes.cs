@@ -27,7 +27,7 @@ namespace Player
 				Popup(root, EScreenID.UIPopUpBare);
 				Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			});
-			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler");
+			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler", typeof(SelectionEffectManager));
 			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root =>
 			{
@@ -48,6 +48,18 @@ namespace Player
 				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
 			});
 			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+		}
+
+		/// <summary>A component's inspector field of the kind of a component beside it points at that one; the gamepad handler's selection frames get their corner prefab.</summary>
+		static void Link(Component _c, Component _beside)
+		{
+			FieldInfo f = _c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.FieldType == _beside.GetType());
+			f?.SetValue(_c, _beside);
+			if (_beside is SelectionEffectManager frames)
+			{
+				frames.CornerPrefab = EngineHost.Prefab("Corner");
+				frames.CornerPrefab.AddComponent<MeshRenderer>();
+			}
 		}
 
 		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
@@ -88,8 +100,9 @@ namespace Player
 			EngineHost.Prefabs[_path] = () =>
 			{
 				GameObject prefab = EngineHost.Prefab(typeof(T).Name);
-				Wire(prefab.AddComponent<T>());
-				foreach (Type t in _beside) prefab.AddComponent(t);
+				T c = prefab.AddComponent<T>();
+				Wire(c);
+				foreach (Type t in _beside) Link(c, prefab.AddComponent(t));
 				return prefab;
 			};
 		}
