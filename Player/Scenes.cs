@@ -8,6 +8,7 @@ using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
+using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.Utils;
 using UnityEngine;
 
@@ -27,6 +28,7 @@ namespace Player
 				Popup(root, EScreenID.UIPopUpBare);
 				Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			});
+			Prefab<ErrorContent>("UI/Popup/ErrorContent", typeof(UIWidget));
 			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler", typeof(SelectionEffectManager));
 			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root =>
@@ -107,11 +109,13 @@ namespace Player
 			};
 		}
 
-		/// <summary>A popup with its button prefab.</summary>
+		/// <summary>A popup with its button prefab and its text content's prefab.</summary>
 		static UIPopup Popup(GameObject _parent, EScreenID _id)
 		{
 			UIPopup popup = Screen<UIPopup>(_parent, _id);
 			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, Button());
+			popup[UIPopup.EContentType.ErrorMessage] = "UI/Popup/ErrorContent";	// the text the start's popups show
+			((GameObject)typeof(UIPopup).GetField("m_contentParent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).AddComponent<UIWidget>();	// its frame, sized to the content
 			return popup;
 		}
 
