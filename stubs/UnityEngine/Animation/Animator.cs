@@ -138,7 +138,7 @@ namespace UnityEngine
 		public float GetLayerWeight(int layerIndex) => L(layerIndex).weight;
 		public void SetLayerWeight(int layerIndex, float weight) => L(layerIndex).weight = weight;
 
-		T Get<T>(int id) => parameters.TryGetValue(id, out var v) && v is T t ? t : default(T);
+		T Get<T>(int id) => (parameters.TryGetValue(id, out var v) ? v : ControllerDefault(id)) is T t ? t : default(T);
 		public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
 		public void SetFloat(int id, float value) => parameters[id] = value;
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(StringToHash(name), value, dampTime, deltaTime);

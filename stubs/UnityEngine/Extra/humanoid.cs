@@ -180,7 +180,8 @@ namespace UnityEngine
 			foreach (var t in root.AnyState.Where(t => Graph.Find(t.Destination) != _l.current.data).Concat(_l.current.data.Transitions))
 			{
 				if ((t.ExitTime.HasValue && _l.current.time < t.ExitTime.Value) || !t.Conditions.All(Holds)) continue;
-				foreach (var c in t.Conditions) if (parameters.TryGetValue(StringToHash(c.Parameter), out var v) && v is bool && Graph.Parameters.Any(p => p.Name == c.Parameter && p.Type == "Trigger")) parameters[StringToHash(c.Parameter)] = false;
+				foreach (var c in t.Conditions)
+					if (Graph.Parameters.Any(p => p.Name == c.Parameter && p.Type == "Trigger")) parameters[StringToHash(c.Parameter)] = false;
 				int layer = layers.IndexOf(_l);
 				_l.next = ControllerState(layer, StringToHash(Graph.Find(t.Destination).Name), 0f);
 				_l.transition = StringToHash(t.Name);
@@ -190,11 +191,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A parameter not set yet has the controller's default value.</summary>
+		object ControllerDefault(int _id) => Graph?.Parameters.Where(p => StringToHash(p.Name) == _id)
+			.Select(p => p.Type == "Float" ? (object)p.Default : p.Type == "Int" ? (object)(int)p.Default : p.Default != 0f).FirstOrDefault();
+
 		bool Holds(RuntimeAnimatorController.Condition _c)
 		{
 			int id = StringToHash(_c.Parameter);
-			parameters.TryGetValue(id, out var v);
-			if (v == null) v = Graph.Parameters.Where(p => p.Name == _c.Parameter).Select(p => p.Type == "Float" ? (object)p.Default : p.Type == "Int" ? (object)(int)p.Default : p.Default != 0f).FirstOrDefault();
+			if (!parameters.TryGetValue(id, out var v)) v = ControllerDefault(id);
 			float value = v is bool b ? (b ? 1f : 0f) : v is int i ? i : v is float f ? f : 0f;
 			switch (_c.Mode)
 			{
