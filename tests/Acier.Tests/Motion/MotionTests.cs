@@ -3,6 +3,7 @@ using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
+using Database;
 using SolraDor.Utils;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,8 @@ namespace Acier.Tests.Motion
 			var controller = go.GetComponent<AnimationController>();
 			Assert.True(controller.StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
 			Assert.Equal(Assets.Scripts.Animation.AnimationStateHashes.State_HighProfile_Idle_Footl.NameHash, controller.StateMachine.GetCurrentState());
+			// Parameters the game has not set yet read as the controller's defaults.
+			Assert.Equal(Assets.Scripts.Animation.ReactionType.Invalid, controller.Animator.GetCurrentReactionType());
 		}
 
 		/// <summary>A player body, one frame old, given the move task to 5 m along x.</summary>
@@ -56,9 +59,7 @@ namespace Acier.Tests.Motion
 			Crowd.Instance.Initialize();
 			// What the crowd manager takes from the camera each frame while a mission runs.
 			Crowd.Instance.LastCameraFrustum = GeometryUtility.CalculateFrustumPlanes(new GameObject("Camera").AddComponent<Camera>());
-			var go = new GameObject("Npc");
-			go.AddComponent<NavMeshAgent>();
-			go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "crowd_male" };
+			GameObject go = HumanoidData.GetInfo(HumanoidDef.ECharType.Male).GetPrefab();
 			var npc = go.AddComponent<CrowdBehavior>();
 			npc.BehaviorTreeXMLPath = "AI/BehaviorTrees/Crowd/CrowdBehavior";
 			Frames(1);
