@@ -1,4 +1,4 @@
-// The game's humanoid prefabs (the AnimatorDefs' animator prefabs in the animators bundle, GameDB/Animators.xml), as the host gives them: what the prefab holds, built in code (prefabs are not written as files).
+// The game's humanoid prefabs (the AnimatorDefs' animator prefabs in the animators bundle, GameDB/Animators.xml) and the body the HumanoidDefs name, as the host gives them: what the prefabs hold, built in code (prefabs are not written as files).
 using System.Collections.Generic;
 using System.Reflection;
 using Database;
@@ -11,7 +11,7 @@ namespace Player
 		/// <summary>The animators bundle's controller (Bundles/animators/humanoid.controller); the female bodies play it through an override of that name.</summary>
 		public const string Controller = "humanoid";
 
-		/// <summary>Gives the engine each AnimatorDef's prefab under its path in the bundle.</summary>
+		/// <summary>Gives the engine each AnimatorDef's prefab under its path in the bundle, and the body the HumanoidDefs name.</summary>
 		public static void Add()
 		{
 			Prefab("Player", HumanoidDef.ECharType.Player);
@@ -22,6 +22,14 @@ namespace Player
 			Prefab("Female", HumanoidDef.ECharType.Female, true);
 			Prefab("Male", HumanoidDef.ECharType.Male);
 			Prefab("NoncombatNpc", HumanoidDef.ECharType.Male);
+			// The humanoids' body (HumanoidDef.Body; its meshes are art, blank here): the rig, with the Animator that the animator
+			// prefab's settings are copied onto when a humanoid is built.
+			EngineHost.Prefabs["Character/Bodies/Body"] = () =>
+			{
+				GameObject body = EngineHost.Prefab("Body");
+				body.AddComponent<Animator>();
+				return body;
+			};
 		}
 
 		static void Prefab(string _name, HumanoidDef.ECharType _type, bool _female = false)

@@ -26,6 +26,17 @@ namespace Acier.Tests.Motion
 			Assert.Equal(Assets.Scripts.Animation.ReactionType.Invalid, controller.Animator.GetCurrentReactionType());
 		}
 
+		[Fact]
+		public void AHumanoidBuiltFromItsDefinitionWearsItsAnimatorPrefabOnItsBody()
+		{
+			var def = Main.Instance.GameDB.GetItem<HumanoidDef>(Main.Instance.GameDB.FindGameIdFromGuid("15c667c9-4ec9-4044-84c7-965cf31ba7d7"));
+			GameObject go = Singleton<Humanoids.HumanoidFactory>.Instance.CreateHumanoidFromDefinition(def, false, null, "Npc");
+			Frames(1);
+			Assert.NotNull(go.GetComponent<NavMeshAgent>());
+			Assert.Equal(HumanoidDef.ECharType.Male, go.GetComponent<EffectController>().CharType);
+			Assert.True(go.GetComponent<AnimationController>().StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
+		}
+
 		/// <summary>A player body, one frame old, given the move task to 5 m along x.</summary>
 		private static AnimationController WalkFiveMetres(out GameObject _go)
 		{
