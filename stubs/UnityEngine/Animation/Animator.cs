@@ -178,8 +178,9 @@ namespace UnityEngine
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
+			layer = LayerOf(layer, stateNameHash);
 			var l = L(layer);
-			var s = NewState(layer < 0 ? 0 : layer, stateNameHash, normalizedTime);
+			var s = NewState(layer, stateNameHash, normalizedTime);
 			if (s == null) return;
 			l.current = s;
 			l.next = null;
@@ -187,9 +188,10 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => CrossFade(StringToHash(stateName), transitionDuration, layer, normalizedTime);
 		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
+			layer = LayerOf(layer, stateNameHash);
 			var l = L(layer);
 			if (l.current == null || transitionDuration <= 0f) { Play(stateNameHash, layer, normalizedTime); return; }
-			var s = NewState(layer < 0 ? 0 : layer, stateNameHash, normalizedTime);
+			var s = NewState(layer, stateNameHash, normalizedTime);
 			if (s == null) return;
 			l.next = s;
 			l.transition = l.current.fullPath ^ s.fullPath;

@@ -191,6 +191,9 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The layer asked for; for none (-1), the first whose controller has the state, as Unity looks it up.</summary>
+		int LayerOf(int _layer, int _hash) => _layer >= 0 || Graph == null ? System.Math.Max(_layer, 0) : Enumerable.Range(0, Graph.Layers.Count).FirstOrDefault(l => Graph.FindState(l, _hash) != null);
+
 		/// <summary>A parameter not set yet has the controller's default value.</summary>
 		object ControllerDefault(int _id) => Graph?.Parameters.Where(p => StringToHash(p.Name) == _id)
 			.Select(p => p.Type == "Float" ? (object)p.Default : p.Type == "Int" ? (object)(int)p.Default : p.Default != 0f).FirstOrDefault();
