@@ -118,6 +118,8 @@ namespace Acier.Tests.Boot
 			// The global ids come from the loaded GameDB (the intro's scene load asks for the alternative character mesh).
 			Assert.True(Run(() => GlobalGameIDs.IsAvailable && GameID.IsValid(GlobalGameIDs.Instance.m_alternativeCharacterMesh)));
 			Assert.NotNull(Main.Instance.GameDB.GetItem<HumanoidDef>(GlobalGameIDs.Instance.m_alternativeCharacterMesh));
+			// A new player has not finished the intro: the start enters the intro's scene, not the globe.
+			Assert.True(Run(() => Application.loadedLevelName == "TutorialScene_01"));
 		}
 
 		[Fact]
