@@ -30,7 +30,7 @@ namespace GameServer
 			{
 				// Asked before a session exists.
 				if (q.discoveryServiceRequest != null) r.discoveryServiceResponse = Discovery();
-				if (q.getTwitterTimelineRequest != null) r.getTwitterTimelineResponse = new GetTwitterTimelineResponse { twitterFeed = new TwitterFeed() };
+				if (q.getTwitterTimelineRequest != null) r.getTwitterTimelineResponse = new GetTwitterTimelineResponse { twitterFeed = m_timeline };
 				if (q.checkVersionRequest != null) r.checkVersionResponse = CheckVersion(q.checkVersionRequest);
 				if (q.getStaticsRequest != null) r.getStaticsResponse = new GetStaticsResponse { statics = m_statics };
 				if (q.getQualitySettingsRequest != null) r.getQualitySettingsResponse = new GetQualitySettingsResponse { qualitySettings = m_quality, qualitySettingsName = "Default" };

@@ -17,6 +17,7 @@ namespace GameServer
 		private HttpListener m_listener;
 		private Statics m_statics;
 		private QualitySettings m_quality;
+		private TwitterFeed m_timeline;
 
 		public int Port { get; private set; }
 		public string DataDir { get; private set; }
@@ -36,6 +37,7 @@ namespace GameServer
 			DataDir = Path.GetFullPath(dataDir);
 			m_statics = ReadData<Statics>("Statics.json") ?? new Statics();
 			m_quality = ReadData<QualitySettings>("QualitySettings.json") ?? new QualitySettings();
+			m_timeline = ReadData<TwitterFeed>("TwitterTimeline.json") ?? new TwitterFeed();
 			BuildData();
 			m_listener = new HttpListener();
 			m_listener.Prefixes.Add(BaseUrl);
