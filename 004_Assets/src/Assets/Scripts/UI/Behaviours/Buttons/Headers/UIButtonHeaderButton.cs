@@ -63,13 +63,10 @@ namespace Assets.Scripts.UI.Behaviours.Buttons.Headers
 		/// </summary>
 		public override void ChangeLockedState(bool _isUnlocked, bool _changeInstantly, bool _forceUpdate = false)
 		{
-			bool changed = m_isUnlocked != _isUnlocked;
 			m_isUnlocked = _isUnlocked;
 			UpdateButton();
-			if (changed || _forceUpdate)
-			{
-				EventDelegate.Execute(m_unlockChangeCompleted);
-			}
+			// The change is instant: it completes at once, changed or not (the flow handler and the tab-unlock step wait for each evaluated button).
+			EventDelegate.Execute(m_unlockChangeCompleted);
 		}
 
 		private void UpdateButton()
