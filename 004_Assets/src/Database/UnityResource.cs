@@ -25,7 +25,7 @@ namespace Database
         private bool m_internalResource = false;
         private AssetBundleInfo m_bundleInfo;
         private string m_assetGuid;
-        private string m_resourcePath;
+        private string m_resourcePath = string.Empty;
         private AsyncLoadResult<Object> m_asyncLoadResult = null;
 
         public void ClearCache()
