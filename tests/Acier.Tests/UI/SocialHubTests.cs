@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.UI.Helpers;
+using Assets.Scripts.UI.ScreenManager;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J27: the social hub's delete-profile popups, from the warning to the server's reset and the restart.</summary>
+	public class SocialHubTests : UITestBase
+	{
+		private GameServer.Player Me()
+		{
+			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
+			return players.Values.Single(_p => _p.Profile.userIdHash == Profiles.Profile.userIdHash);
+		}
+
+		[Fact]
+		public void DeletingTheProfileResetsItOnTheServerAndAsksForARestart()
+		{
+			UIScreen social = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.SocialSelectionScreen);
+			OpenUI(social);
+			GameServer.Player me = Me();
+			string id = me.Profile.id;
+
+			UIResetProfileHelper.OpenResetProfilePopup();
+			TapPopupButton(0); // delete
+			TapPopupButton(1); // not linked to a social account: delete anyway
+			TapPopupButton(0); // delete for good
+			Pump(() => Header() == "Restart");
+
+			Assert.NotEqual(id, me.Profile.id);
+			TapPopupButton(0); // restart
+			Assert.False(UIScreenManager.Instance.IsPopupOpen());
+		}
+
+		private static string Header()
+		{
+			return Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text;
+		}
+
+		[Fact]
+		public void AProfileNotLinkedToASocialAccountIsOfferedTheSocialHubFirst()
+		{
+			UIScreen social = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.SocialSelectionScreen);
+			OpenUI(social);
+			string id = Me().Profile.id;
+
+			UIResetProfileHelper.OpenResetProfilePopup();
+			TapPopupButton(0); // delete
+			Assert.Equal("Reset profile", Header());
+			TapPopupButton(0); // link the profile first
+			Pump(() => social.IsActivated);
+
+			Assert.False(UIScreenManager.Instance.IsPopupOpen());
+			Assert.Equal(id, Me().Profile.id);
+		}
+	}
+}
