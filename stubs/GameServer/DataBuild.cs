@@ -115,7 +115,11 @@ namespace GameServer
 			foreach (RuntimeAnimatorController.State s in _m.States)
 			{
 				var state = new Graph.State(_graph, s.Name, Animator.StringToHash(s.Name), machine);
-				foreach (RuntimeAnimatorController.Transition t in s.Transitions)
+				RuntimeAnimatorController.Machine root = _m;
+				while (root.Parent != null)
+					root = root.Parent;
+				// The layer's Any State transitions go with its default state (the graph keeps transitions by state; the game looks them up by name).
+				foreach (RuntimeAnimatorController.Transition t in _controller.Find(root.Name) == s ? s.Transitions.Concat(root.AnyState) : s.Transitions)
 					state.Transitions.Add(new Graph.Transition(state, t.Name, Animator.StringToHash(t.Name), t.Atomic, Animator.StringToHash(_controller.Find(t.Destination).Name)));
 				machine.States.Add(state);
 			}
