@@ -15,7 +15,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
     /// attack flags and scheduler data. It is also the runtime data of its combat behaviour tree,
     /// which Behave runs.
     /// </summary>
-    public class CombatParticipant : TreeRuntimeData, IPositionProvider
+    public class CombatParticipant : TreeRuntimeData, IPositionProvider, IAnimatorEventListener
     {
         public enum EActionQueuedType
         {
@@ -227,6 +227,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
             DesiredPosition = DesiredPositionUndisturbed = Position;
             DesiredTargetDistance = DesiredTargetDistanceInternal = CombatController.EnemyBestAttackDistance;
             m_treeHolder = Proxy.RequestBehaviorTreeHolder();
+            ListenToAnimator(true);
 
             CombatController.FindClosestTarget(this);
             switch (_mode)
@@ -263,6 +264,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
             if (behaviour != null)
                 behaviour.End();
             Proxy.IsInCombat = false;
+            ListenToAnimator(false);
             CancelAction();
             LookAtDisable();
             NextTarget = null;
@@ -428,6 +430,63 @@ namespace Assets.Scripts.Mission.Logic.Combat
             AnimationController controller = Character.UnityComponentCache.AnimationController;
             if (controller != null)
                 controller.SetLookAtWeight(0.0f);
+        }
+
+        /// <summary>
+        /// While in combat the body's animator drives the active behaviour: its state graph's transitions and entered states and
+        /// machines, and the clip events (hit, combo, dodge, parry, reaction start, allow react) its data controller fires.
+        /// </summary>
+        private void ListenToAnimator(bool _listen)
+        {
+            AnimationController controller = Character.UnityComponentCache.AnimationController;
+            AnimatorDataController events = Proxy.GameObject.GetComponent<AnimatorDataController>();
+            if (controller == null || controller.StateMachine == null || events == null)
+                return;
+            controller.StateMachine.TransitionStarted -= OnAnimatorTransitionStarted;
+            controller.StateMachine.StateEntered -= OnAnimatorStateEntered;
+            controller.StateMachine.StateMachineEntered -= OnAnimatorStateMachineEntered;
+            events.UnregisterEventListener(this);
+            if (!_listen)
+                return;
+            controller.StateMachine.TransitionStarted += OnAnimatorTransitionStarted;
+            controller.StateMachine.StateEntered += OnAnimatorStateEntered;
+            controller.StateMachine.StateMachineEntered += OnAnimatorStateMachineEntered;
+            events.RegisterEventListener(this);
+        }
+
+        private void OnAnimatorTransitionStarted(object _sender, AnimatorStateMachine.TransitionEventArgs _transition)
+        {
+            if (ActiveBehaviour != null)
+                ActiveBehaviour.OnAnimatorTransitionStarted(_sender, _transition);
+        }
+
+        private void OnAnimatorStateEntered(object _sender, AnimatorStateMachine.StateEventArgs _state)
+        {
+            if (ActiveBehaviour != null)
+                ActiveBehaviour.OnAnimatorStateEntered(_sender, _state);
+        }
+
+        private void OnAnimatorStateMachineEntered(object _sender, AnimatorStateMachine.StateMachineEventArgs _machine)
+        {
+            if (ActiveBehaviour != null)
+                ActiveBehaviour.OnAnimatorStateMachineEntered(_sender, _machine);
+        }
+
+        public bool OnAnimatorEvent(AnimatorEvent _event)
+        {
+            CombatBehaviour behaviour = ActiveBehaviour;
+            if (behaviour == null)
+                return false;
+            switch (_event.Type)
+            {
+                case AnimatorEventType.Hit: behaviour.OnHitEvent(_event); break;
+                case AnimatorEventType.Combo: behaviour.OnComboEvent(_event); break;
+                case AnimatorEventType.Dodge: behaviour.OnDodgeEvent(_event); break;
+                case AnimatorEventType.Parry: behaviour.OnParryEvent(_event); break;
+                case AnimatorEventType.ReactionStart: behaviour.OnReactionStartEvent(_event); break;
+                case AnimatorEventType.AllowReact: behaviour.OnAllowReactEvent(_event); break;
+            }
+            return false;
         }
 
         private float DistanceToNextTarget()
