@@ -44,6 +44,8 @@ namespace Acier.Tests.MissionLogic
 				+ "<StatValueCollection ItemCount=\"" + stats.Length + "\">" + body + "</StatValueCollection>" + _after + "</RuntimeAsset>";
 		}
 
+		private static readonly string Game = Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1;Game_NotoritiesContinuous=0|0|0|-0.5");
+
 		public MissionLogicFixture(string _playerStats, string _guardStats)
 		{
 			EngineHost.Reset();
@@ -65,7 +67,7 @@ namespace Acier.Tests.MissionLogic
 				+ "<BodyItemShopImage" + resource + "/><BodyItemShopImageMask" + resource + "/><BodyItemShopImageOrgSize />"
 				+ "<ShopItemOffset /><ShopItemUVPosition /><BannerUVPosition /><BodyColor0 /><BodyColor1 /><BodyAtlasMaterials ItemCount=\"0\" /></RuntimeAsset>";
 			string xml = "<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"6\">" + humanoid
-				+ Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1;Game_NotoritiesContinuous=0|0|0|-0.5")
+				+ Game
 				+ Entry("Assets.Scripts.Mission.Definitions.AvatarData+AvatarDefinition", "33333333-0000-0000-0000-000000000001", "Assassin",
 					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"PlayerCharacter\" WeaponGameID=\"\" HeadGameID=\"\"", _playerStats)
 				+ Entry("Assets.Scripts.Mission.Definitions.NpcData+NpcDefinition", "11111111-0000-0000-0000-000000000001", "Guard",
@@ -88,31 +90,50 @@ namespace Acier.Tests.MissionLogic
 			GameDBSerializer.WriteGameDB(db, "Win", new MultiMap<short, AssetBundleData.AssetBundleInfo>(), deps);
 			typeof(Main).GetProperty("GameDB").SetValue(Main.Instance, new GameDB(db, global::AcierProtocol.EQualityAssetBundle.High));
 			File.Delete(db);
+			Start(Main.Instance.GameDB.GetItem<AvatarData.AvatarDefinition>(new GameID("33333333-0000-0000-0000-000000000001", null)),
+				Main.Instance.GameDB.GetItem<NpcData.NpcDefinition>(new GameID("11111111-0000-0000-0000-000000000001", null)), GameData.Instance.Definition, Body("Player"), Body("Guard"));
+		}
+
+		/// <summary>
+		/// The logic on the bodies a scene load gives (Motion.HumanoidScene, which read the served GameDB): the player and the guard are
+		/// the served definitions of these ids; the game's rules are the logic tests' own.
+		/// </summary>
+		public MissionLogicFixture(string _avatar, string _npc, GameObject _playerBody, GameObject _guardBody)
+		{
+			Assets.Scripts.Mission.Logic.Components.StateMachines.InitStateMachines();
+			GameDB gameDB = Main.Instance.GameDB;
+			GameDBSerializer.ReadGameDBFromString("<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"1\">" + Game + "</Variations></root>", out List<DBEntry> game, out _);
+			Start(gameDB.GetItem<AvatarData.AvatarDefinition>(gameDB.FindGameIdFromGuid(_avatar)), gameDB.GetItem<NpcData.NpcDefinition>(gameDB.FindGameIdFromGuid(_npc)), (GameData.IGameDefinition)game[0],
+				_playerBody.AddComponent<EntityWrapperComponent>(), _guardBody.AddComponent<EntityWrapperComponent>());
+		}
+
+		private void Start(AvatarData.AvatarDefinition _avatar, NpcData.NpcDefinition _npc, GameData.IGameDefinition _game, EntityWrapperComponent _playerBody, EntityWrapperComponent _guardBody)
+		{
 			typeof(MissionManager).GetProperty("AreaManager").SetValue(Singleton<MissionManager>.Instance, new Assets.Scripts.Mission.Utilities.AreaManager());
 
 			// What LogicMain.OnMissionLoad does for the logic core.
 			typeof(LogicMain).GetProperty("Random").SetValue(null, new global::SharedBaseLib.System.Random32(1));
 			LogicMain.EntityManager.OnMissionLoad();
 			var gameLogic = (GameLogic)typeof(LogicMain).GetField("m_gameLogic", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			gameLogic.GameDefinition.Definition = GameData.Instance.Definition;
+			gameLogic.GameDefinition.Definition = _game;
 
 			// AvatarData.PrepareMission: the player's rule collection, from its definition's skills and rules (the GameDB
 			// made its DefinitionManager pass when it read them).
-			var avatar = Main.Instance.GameDB.GetItem<AvatarData.AvatarDefinition>(new GameID("33333333-0000-0000-0000-000000000001", null));
-			typeof(CharacterData.CharacterDefinition).GetMethod("BuildRulesCollection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(avatar, null);
+			typeof(CharacterData.CharacterDefinition).GetMethod("BuildRulesCollection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_avatar, null);
 
-			// The scene's main camera, and the move decals the mission's input handler makes.
+			// The scene's main camera, and the mission's input handler: its move decals and its combat interpreter (AcierInputHandler.OnMissionLoaded).
 			new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 			// (The target indicator prefab holds the effect that the decals pause, with its two emitters.)
 			var indicator = Resources.Load<GameObject>("Environment/Indicators/MoveInterpreter/TargetIndicator/Prefabs/target_indicator");
 			var effect = indicator.AddComponent<IndicatorEffect>();
 			effect.MainEmitter = effect.SubEmitter = indicator.AddComponent<ParticleSystem>();
 			SolraDor.Acier.MoveInterpreterDecals.Create();
+			typeof(AcierInputHandler).GetProperty("CombatInterpreter").SetValue(new GameObject("Input").AddComponent<AcierInputHandler>(), new CombatInterpreter());
 
 			// The humanoid prefab's parts that the entities attach to.
-			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(avatar, Body("Player"));
+			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(_avatar, _playerBody);
 			LogicMain.InitPlayer(Player.GameObject);
-			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>(Main.Instance.GameDB.GetItem<NpcData.NpcDefinition>(new GameID("11111111-0000-0000-0000-000000000001", null)), Body("Guard"));
+			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>(_npc, _guardBody);
 			LogicMain.EntityManager.DoHouseKeeping();
 			Player.OnActivate();
 			Guard.OnActivate();

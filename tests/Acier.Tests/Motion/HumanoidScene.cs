@@ -34,6 +34,9 @@ namespace Acier.Tests.Motion
 			global::Player.Humanoids.Add();
 			Timer.Shutdown();
 			Timer.Initialize();
+			// As Main's start, before the GameDB is read: the stat types and the definitions' tables.
+			Assets.Scripts.Mission.Logic.Stats.StatTypes.Initialize();
+			Assets.Scripts.Mission.Definitions.DefinitionManager.Initialize();
 
 			string db = Path.Combine(dir, "GameDB_Win.bin");
 			File.WriteAllBytes(db, new HttpClient().GetByteArrayAsync(m_server.BaseUrl + "GameDB_Win.bin").Result);

@@ -1,0 +1,65 @@
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Combat;
+using Database;
+using UnityEngine;
+using Xunit;
+using EStat = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;
+
+namespace Acier.Tests.MissionLogic
+{
+	/// <summary>Combat on the humanoid bodies the scene load gives: the controller's states and the clips' events drive the fight.</summary>
+	[Collection("Engine")]
+	public class CombatSceneTests : Motion.HumanoidScene
+	{
+		// GameDB/Combat.xml.
+		private const string Fighter = "c0ba7000-0001-4c3e-8a51-000000000001";
+		private const string SparringGuard = "c0ba7000-0002-4c3e-8a51-000000000002";
+
+		private static GameObject At(Vector3 _at)
+		{
+			GameObject go = HumanoidData.GetInfo(HumanoidDef.ECharType.Player).GetPrefab();
+			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
+			return go;
+		}
+
+		private static bool Until(MissionLogicFixture _f, System.Func<bool> _done, int _frames)
+		{
+			for (int i = 0; i < _frames && !_done(); i++)
+				_f.Frames(1);
+			return _done();
+		}
+
+		[Fact]
+		public void AttackLandsOnItsClipsHitEventTheGuardReactsAndTheSecondAttackKillsIt()
+		{
+			using (var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, 1.5f))))
+			{
+				// What the HUD's CombatUI preloads as the mission loads: the head icons' display, pooled under the icon camera.
+				EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); return p; };
+				new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
+				IconDisplay.Preload();
+				SolraDor.Utils.Singleton<IconManager>.Initialize();
+				f.Frames(1);
+				CombatController combat = CombatController.Instance;
+				combat.EnterCombat();
+				Assert.True(combat.AddParticipant(f.Guard, EnterCombatMode.Normal));
+				CombatParticipant player = combat.PlayerParticipant;
+				CombatParticipant guard = f.Guard.CombatParticipantProxy.CombatParticipant;
+				player.NextTarget = guard;
+				player.SwitchBehaviour(ECombatBehaviourType.Attack, false);
+
+				Assert.True(Until(f, () => f.Guard.EntityStats.Get_float(EStat.Character_Conflict_Health) < 40f, 60));
+				Assert.Equal(8f, f.Guard.EntityStats.Get_float(EStat.Character_Conflict_Health));
+				Assert.Equal(ECombatBehaviourType.GetHit, guard.ActiveBehaviour.BehaviourType);
+				// The guard's reaction plays out and it stands on guard again, as does the attacker.
+				Assert.True(Until(f, () => guard.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle && player.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle, 120));
+
+				player.SwitchBehaviour(ECombatBehaviourType.Attack, false);
+				// The second hit kills: the guard dies, and leaves the fight as its death state is entered.
+				Assert.True(Until(f, () => !guard.IsInCombat, 120));
+				Assert.True(f.Guard.GetHasZeroHealth());
+				Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_Die.NameHash, f.Guard.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash());
+			}
+		}
+	}
+}
