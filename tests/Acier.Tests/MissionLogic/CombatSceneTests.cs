@@ -1,5 +1,6 @@
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Combat;
+using Assets.Scripts.Mission.Logic.StateMachines;
 using Database;
 using UnityEngine;
 using Xunit;
@@ -59,6 +60,31 @@ namespace Acier.Tests.MissionLogic
 				Assert.True(Until(f, () => !guard.IsInCombat, 120));
 				Assert.True(f.Guard.GetHasZeroHealth());
 				Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_Die.NameHash, f.Guard.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash());
+			}
+		}
+
+		[Fact]
+		public void StealthAssassinationKillsTheVictimAsThePlayersKillEndsAndItsCorpseIsLaterGivenUp()
+		{
+			using (var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, 3f))))
+			{
+				f.Frames(1);
+				// As the assassination rule's effect switches PlayerMain: the target in the state's payload, the change forced.
+				var main = f.Player.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
+				var payload = main.GetPayload<PlayerMain.TargetState.Payload>(EStateType.PlayerMain_AssassinationStealth);
+				payload.Target = f.Guard;
+				payload.InteractionReason = Assets.Scripts.Mission.Logic.EInteractionReason.AssassinationStealth;
+				main.ScheduleStateChangeForced(EStateType.PlayerMain_AssassinationStealth);
+				Assert.True(Until(f, () => main.CurrentStateType == EStateType.PlayerMain_AssassinationStealth, 10));
+				// The kill lands as the player's kill ends and it roams again: the victim dies of it, in its death on the ground.
+				Assert.True(Until(f, () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 150));
+				Assert.True(f.Guard.GetHasZeroHealth());
+				Assert.Equal(EKillType.AssassinationStealth, (EKillType)f.Guard.EntityStats.Get_int(EStat.Character_Conflict_KillTypeFlags));
+				Assert.True(Until(f, () => f.Guard.StateMachines.GetStateMachine(EStateMachineType.EnemyVitality).CurrentStateType == EStateType.Character_Dead, 5));
+				Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_GetAssassinatedStealth.NameHash, f.Guard.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash());
+				// The corpse is held from the character pool for 70 turns, then given up.
+				Assert.False(f.Guard.CanBePooled);
+				Assert.True(Until(f, () => f.Guard.CanBePooled, 250));
 			}
 		}
 	}
