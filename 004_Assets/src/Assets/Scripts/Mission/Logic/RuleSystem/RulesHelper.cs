@@ -180,6 +180,10 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
         {
             RulesCollection rulesCollection = _entity.Rules.RulesCollection;
 
+            // Rule types read after the table was made (a later GameDB's) widen it.
+            if (s_RulesSet.Length < Enum<RuleTypes>.Count)
+                System.Array.Resize(ref s_RulesSet, Enum<RuleTypes>.Count);
+
             // Reset effects set flag
             for ( int i = 0; i < s_RulesList.Count; ++i )
             {
@@ -430,6 +434,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
         /// <summary>
         /// Indexed by rule type, so the array must cover every RuleTypes value.
         /// </summary>
-        private static readonly bool[] s_RulesSet = new bool[Enum<RuleTypes>.Count];
+        private static bool[] s_RulesSet = new bool[Enum<RuleTypes>.Count];
     }
 }
