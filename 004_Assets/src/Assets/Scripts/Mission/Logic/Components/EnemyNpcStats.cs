@@ -6,7 +6,7 @@ using SharedBaseLib.System.Extensions;
 
 namespace Assets.Scripts.Mission.Logic.Components
 {
-	public class EnemyNpcStats : NpcStats, IEnemyStats
+	public class EnemyNpcStats : NpcStats, IEnemyStats, ICharacterConditionStats, ICharacterConflictStatsCarrier, ICharacterDetectionStats
 	{
 		public EnemyNpcStats(IEntity _entity) : base(_entity, StatsHelpers)
 		{
