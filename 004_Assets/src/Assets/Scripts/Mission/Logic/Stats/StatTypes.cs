@@ -470,7 +470,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
 			EStatType.Rule_FrightenedDuration, EStatType.Rule_GlitchHidingSpots, EStatType.Rule_JackBoxStartDelay,
 			EStatType.Rule_PiercingStrikeCount, EStatType.Rule_ProjectileDelay, EStatType.Rule_ProjectileTriggerDelay,
 			EStatType.Rule_SkillCooldownDuration, EStatType.Rule_SkillDuration, EStatType.Rule_SweetMusicHidingSpots,
-			EStatType.Rule_ThrowTargets
+			EStatType.Rule_ThrowTargets, EStatType.Rule_StunDuration
 		};
 
 		private static readonly EStatType[] s_BoolStats =
