@@ -1,6 +1,8 @@
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.StateMachines;
+using Assets.Scripts.Mission.Utilities;
+using Assets.Scripts.Mission.UI.LogicInterface;
 using Database;
 using UnityEngine;
 using Xunit;
@@ -23,6 +25,19 @@ namespace Acier.Tests.MissionLogic
 			return go;
 		}
 
+		/// <summary>The fighter at the origin and the sparring guard _guardZ ahead, one frame into the mission.</summary>
+		private static MissionLogicFixture Fight(float _guardZ)
+		{
+			var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, _guardZ)));
+			// What the HUD's CombatUI preloads as the mission loads: the head icons' display, pooled under the icon camera.
+			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); return p; };
+			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
+			IconDisplay.Preload();
+			SolraDor.Utils.Singleton<IconManager>.Initialize();
+			f.Frames(1);
+			return f;
+		}
+
 		private static bool Until(MissionLogicFixture _f, System.Func<bool> _done, int _frames)
 		{
 			for (int i = 0; i < _frames && !_done(); i++)
@@ -33,14 +48,8 @@ namespace Acier.Tests.MissionLogic
 		[Fact]
 		public void AttackLandsOnItsClipsHitEventTheGuardReactsAndTheSecondAttackKillsIt()
 		{
-			using (var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, 1.5f))))
+			using (var f = Fight(1.5f))
 			{
-				// What the HUD's CombatUI preloads as the mission loads: the head icons' display, pooled under the icon camera.
-				EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); return p; };
-				new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
-				IconDisplay.Preload();
-				SolraDor.Utils.Singleton<IconManager>.Initialize();
-				f.Frames(1);
 				CombatController combat = CombatController.Instance;
 				combat.EnterCombat();
 				Assert.True(combat.AddParticipant(f.Guard, EnterCombatMode.Normal));
@@ -66,9 +75,8 @@ namespace Acier.Tests.MissionLogic
 		[Fact]
 		public void StealthAssassinationKillsTheVictimAsThePlayersKillEndsAndItsCorpseIsLaterGivenUp()
 		{
-			using (var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, 3f))))
+			using (var f = Fight(3f))
 			{
-				f.Frames(1);
 				// As the assassination rule's effect switches PlayerMain: the target in the state's payload, the change forced.
 				var main = f.Player.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
 				var payload = main.GetPayload<PlayerMain.TargetState.Payload>(EStateType.PlayerMain_AssassinationStealth);
@@ -85,6 +93,28 @@ namespace Acier.Tests.MissionLogic
 				// The corpse is held from the character pool for 70 turns, then given up.
 				Assert.False(f.Guard.CanBePooled);
 				Assert.True(Until(f, () => f.Guard.CanBePooled, 250));
+			}
+		}
+
+		[Fact]
+		public void SmokeBombThrownInPlaySmokeBombsTheGuardNearbyAndThePlayerIsNotChased()
+		{
+			using (var f = Fight(3f))
+			{
+				var condition = f.Guard.StateMachines.GetStateMachine(EStateMachineType.CharacterCondition);
+				var main = f.Player.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
+				// The skill wheel's trigger (GameDB/Combat.xml: the fighter's skill and its ThrowSmokeBombRule, radius 5, 50 turns).
+				Assert.True(LogicMain.LogicInterface.Trigger(SkillTypes.Smoke_Bomb.ToEnum<SkillTypes>()));
+				// The bomb goes off on the throw clip's ReactionStart event: the guard 3 m away is smoke-bombed for the rule's turns
+				// and the player's notoriety drops to the bomb's.
+				Assert.True(Until(f, () => condition.CurrentStateType == EStateType.CharacterCondition_SmokeBombed, 60));
+				Assert.InRange(f.Guard.Buffs.GetLatestBuffDurationEnd(EBuffType.SmokeBombed) - LogicMain.CurrentTurn, 48, 50);
+				Assert.Equal(0.5f, f.Player.EntityStats.Get_float(EStat.Character_Conspicuous_Notoriety));
+				// The throw ends; the blinded guard does not chase the player, who roams on.
+				Assert.True(Until(f, () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 60));
+				f.Frames(30);
+				Assert.Equal(EStateType.CombatCharacterMain_Roaming, main.CurrentStateType);
+				Assert.Equal(EStateType.CharacterCondition_SmokeBombed, condition.CurrentStateType);
 			}
 		}
 	}

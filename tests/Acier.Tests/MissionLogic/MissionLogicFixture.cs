@@ -109,6 +109,9 @@ namespace Acier.Tests.MissionLogic
 
 		private void Start(AvatarData.AvatarDefinition _avatar, NpcData.NpcDefinition _npc, GameData.IGameDefinition _game, EntityWrapperComponent _playerBody, EntityWrapperComponent _guardBody)
 		{
+			// The build's settings, which the boot reads on the game's platform (the rules ask them for the hireling).
+			EngineHost.Platform = RuntimePlatform.Android;
+			typeof(Main).GetProperty("BuildDefinition").SetValue(Main.Instance, new BuildDefinition());
 			typeof(MissionManager).GetProperty("AreaManager").SetValue(Singleton<MissionManager>.Instance, new Assets.Scripts.Mission.Utilities.AreaManager());
 
 			// What LogicMain.OnMissionLoad does for the logic core.
@@ -143,6 +146,8 @@ namespace Acier.Tests.MissionLogic
 			var combat = new GameObject("Combat").AddComponent<CombatController>();
 			typeof(LogicMain).GetField("m_CombatController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, combat);
 			combat.LoadMission();
+			// Of the game logic's activation (LogicMain.OnMissionLoaded), the logic interface the UI triggers skills through.
+			gameLogic.LogicInterface.OnActivate();
 			typeof(LogicMain).GetProperty("IsRunning").SetValue(null, true);
 		}
 
