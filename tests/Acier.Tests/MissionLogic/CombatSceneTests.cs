@@ -29,8 +29,9 @@ namespace Acier.Tests.MissionLogic
 		private static MissionLogicFixture Fight(float _guardZ)
 		{
 			var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, _guardZ)));
-			// What the HUD's CombatUI preloads as the mission loads: the head icons' display, pooled under the icon camera.
-			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); return p; };
+			// What the HUD's CombatUI preloads as the mission loads: the head icons' display (saved inactive: the pool takes an
+			// inactive copy as free), pooled under the icon camera.
+			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
 			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
 			IconDisplay.Preload();
 			SolraDor.Utils.Singleton<IconManager>.Initialize();
