@@ -48,7 +48,7 @@ namespace UnityEngine
 			string name = Path.GetFileName(path);
 			if (file != null && textExtensions.Contains(Path.GetExtension(file).ToLowerInvariant()))
 				return want.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset { name = name, m_Bytes = File.ReadAllBytes(file) } : null;
-			if (file == null && EngineHost.Prefabs.TryGetValue(path, out var prefab)) return prefab();
+			if (file == null && EngineHost.Prefabs.TryGetValue(path, out var prefab)) return typeof(Component).IsAssignableFrom(want) ? prefab().GetComponent(want) : prefab();
 			return Placeholder(name, want);
 		}
 
