@@ -37,6 +37,7 @@ namespace Acier.Tests.UI
 			EngineHost.Platform = RuntimePlatform.Android;
 			EngineHost.ResourcesFolder = Path.Combine(root, "004_Assets", "Resources");
 			ShutdownSingletons();
+			EngineHost.Prefabs[LoadAnimationPrefab] = LoadAnimation;
 			Server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
 
 			// What Main's boot sets up before the screens run (Co_Initialize_Startup, DoStaticRequests, DoAccountRequests).
@@ -68,8 +69,22 @@ namespace Acier.Tests.UI
 			Set(main, "IsNetworkEnabled", true);
 		}
 
+		private const string LoadAnimationPrefab = "UI/Animus/Widgets/LoadAnimationManager";
+
+		/// <summary>The spinners' prefab: one fading spinner widget for loading widgets of any size.</summary>
+		private static GameObject LoadAnimation()
+		{
+			GameObject prefab = EngineHost.Prefab("LoadAnimationManager");
+			UIWidget spinner = Child<UIWidget>(prefab, "Spinner", 0);
+			spinner.gameObject.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
+			var manager = prefab.AddComponent<Assets.Scripts.UI.Loading.LoadAnimationManager>();
+			Set(manager, "m_prefabDefs", new System.Collections.Generic.List<Assets.Scripts.UI.Loading.LoadAnimationDefinition> { new Assets.Scripts.UI.Loading.LoadAnimationDefinition(spinner, 0) });
+			return prefab;
+		}
+
 		public virtual void Dispose()
 		{
+			EngineHost.Prefabs.Remove(LoadAnimationPrefab);
 			EngineHost.Reset();
 			ShutdownSingletons();
 			Server.Stop();

@@ -157,7 +157,7 @@ namespace Assets.Scripts.UI.Utils
 
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
-		/// the localization has no rank names.
+		/// the localization has no rank names. The four assassin classes with their name and three description texts.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -165,6 +165,12 @@ namespace Assets.Scripts.UI.Utils
 			// GlobalGameIDs made then would make Main skip its InitializeIDs.
 			for (int rank = 0; rank < 6; rank++)
 				HeroicRankDescription[rank] = new HeroicRankDescription { NameId = StringId.Invalid, Rank = rank };
+			StringId[] names = { StringId.m_CharacterBerserkHeader, StringId.m_CharacterShadowbladeHeader, StringId.m_CharacterTricksterHeader, StringId.m_CharacterThiefHeader };
+			for (EClassTypeId type = EClassTypeId.Berserker; type <= EClassTypeId.Thief; type++)
+			{
+				int first = 21100 + 3 * (type - EClassTypeId.Berserker);
+				AssassinClassDescriptions[(int)type] = new ClassDescription { Type = type, NameId = names[type - EClassTypeId.Berserker], DescriptionId = new[] { first, first + 1, first + 2 } };
+			}
 		}
 	}
 }
