@@ -155,8 +155,8 @@ namespace Acier.Tests.UI
 
 		/// <summary>
 		/// Gives a component the objects its scene or prefab links in its inspector fields: each empty [SerializeField]
-		/// field of a concrete component type (or GameObject) gets a child object of its own; an array field, as the engine
-		/// loads it, is empty rather than null.
+		/// field of a concrete component type (or GameObject) gets a child object of its own; an array or list field, as the
+		/// engine loads it, is empty rather than null.
 		/// </summary>
 		protected static T Wire<T>(T _component, int _depth = 0) where T : Component
 		{
@@ -168,6 +168,8 @@ namespace Acier.Tests.UI
 						continue;
 					if (field.FieldType.IsArray)
 						field.SetValue(_component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+						field.SetValue(_component, Activator.CreateInstance(field.FieldType));
 					else if (field.FieldType == typeof(GameObject))
 						field.SetValue(_component, Child(_component.gameObject, field.Name, typeof(Transform), 0).gameObject);
 					else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
