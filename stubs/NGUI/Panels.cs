@@ -198,6 +198,7 @@ public partial class UICamera : MonoBehaviour
 	protected virtual void OnDisable() { list.Remove(this); }
 }
 
+[RequireComponent(typeof(UIPanel))]
 public partial class UIScrollView : MonoBehaviour
 {
 	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
