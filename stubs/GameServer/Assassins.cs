@@ -7,6 +7,7 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
+		/// <summary>A level-1 assassin of the class, with the skill points the statics give up to level 1.</summary>
 		private void AddAssassin(UserProfile _profile, AvatarClassDefinitions.AvatarClass _class, string _headGuid, AssassinName _name)
 		{
 			var assassin = new Assassin
@@ -27,13 +28,15 @@ namespace GameServer
 				colorSetting = _class.colorSetting,
 				assassinName = _name,
 				baseClassskillTiers = SkillTiers(_class),
+				extendedClassskillTiers = new AssassinSkillTiers(), // no second class yet: its tree is empty
+				skillPoints = m_statics.levelSkillPointMapping == null ? 0 : m_statics.levelSkillPointMapping.skillPointsPerLevel.Where(e => e.level <= 1).Sum(e => e.skillPoint),
 			};
 			_profile.assassins.assassins = _profile.assassins.assassins.Append(assassin).ToArray();
 			_profile.lastUserAssassionId = assassin.id;
 			Count(_profile, ECounterType.CreatedAssassins, 1);
 		}
 
-		/// <summary>The class's tiers from the statics, every skill at level 0; the first tier is open.</summary>
+		/// <summary>The class's tiers from the statics, every skill at level 0; the first tier is open, the others stay locked (a point remaining) until unlocked.</summary>
 		private static AssassinSkillTiers SkillTiers(AvatarClassDefinitions.AvatarClass _class)
 		{
 			return new AssassinSkillTiers
@@ -41,6 +44,7 @@ namespace GameServer
 				skillTiers = _class.tiers.Select((t, i) => new AssassinSkillTier_
 				{
 					tier = t.id,
+					pointsRemaining = i == 0 ? 0 : 1,
 					skills = new AssassinSkills
 					{
 						activeSkill = new AssassinSkill { unlocked = i == 0 },
