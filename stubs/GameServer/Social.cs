@@ -21,8 +21,8 @@ namespace GameServer
 				Header = new MailHeader
 				{
 					headerId = id, senderName = _from.Profile.userName, senderId = _from.Profile.id, receiverName = _to.Profile.userName, receiverId = _to.Profile.id,
-					folder = EMailFolder.MailFolderSocial, type = EMailType.MailTypePlayer2Player, subject = _subject, creationDate = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
-					expirationDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeMilliseconds(), hasAttachment = _attachment != null, attachmentType = _type,
+					folder = EMailFolder.MailFolderSocial, type = EMailType.MailTypePlayer2Player, subject = _subject, creationDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+					expirationDate = DateTimeOffset.UtcNow.AddDays(30).ToUnixTimeSeconds(), hasAttachment = _attachment != null, attachmentType = _type,
 				},
 				Body = new MailBody { bodyId = id, body = _body, attachment = _attachment },
 			});
