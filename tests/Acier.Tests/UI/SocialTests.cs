@@ -30,18 +30,11 @@ namespace Acier.Tests.UI
 			GameServer.Player other = m_other;
 			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.FriendsListScreen);
 			FriendScreen friends = new GameObject("FriendScreen").AddComponent<FriendScreen>();
-			// The list sits in a scroll view's panel, as in the screen's scene.
-			GameObject view = new GameObject("ScrollView");
-			view.AddComponent<UIPanel>();
-			view.AddComponent<UIWrapScrollView>().movement = UIScrollView.Movement.Vertical;
-			view.transform.parent = friends.transform;
-			UIExtendedWrapContent content = Child<UIExtendedWrapContent>(view, "Content", 0);
-			// Its row prefab: a widget with the friend's tab.
+			// The list's row prefab: a widget with the friend's tab.
 			GameObject tab = new GameObject("FriendTab");
 			tab.AddComponent<UIWidget>().width = tab.GetComponent<UIWidget>().height = 100;
 			Wire(tab.AddComponent<FriendTab>());
-			Set(content, "m_childPrefab", tab);
-			Set(friends, "m_contentWrapper", content);
+			Set(friends, "m_contentWrapper", ScrollList(friends, tab));
 			Wire(friends, 1);
 			friends.transform.parent = screen.transform;
 			EventDelegate.Add(screen.onInit, friends.ScreenInit);

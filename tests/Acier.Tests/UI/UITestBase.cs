@@ -84,6 +84,7 @@ namespace Acier.Tests.UI
 
 		public virtual void Dispose()
 		{
+			Assets.Scripts.UI.Mail.MailCache.Clear(); // the mail cache lives as long as the process; the next test's player has no mail
 			EngineHost.Prefabs.Remove(LoadAnimationPrefab);
 			EngineHost.Reset();
 			ShutdownSingletons();
@@ -176,6 +177,17 @@ namespace Acier.Tests.UI
 						field.SetValue(_component, Child(_component.gameObject, field.Name, field.FieldType, _depth));
 				}
 			return _component;
+		}
+
+		/// <summary>A list as the screens' scenes hold it: a vertical scroll view (with its panel) under the parent, its wrap content, and the row prefab the content copies.</summary>
+		protected static Assets.Scripts.UI.Interaction.UIExtendedWrapContent ScrollList(Component _parent, GameObject _row)
+		{
+			GameObject view = new GameObject("ScrollView");
+			view.AddComponent<Assets.Scripts.UI.Interaction.UIWrapScrollView>().movement = UIScrollView.Movement.Vertical;
+			view.transform.parent = _parent.transform;
+			var content = Child<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(view, "Content", 0);
+			Set(content, "m_childPrefab", _row);
+			return content;
 		}
 
 		protected static T Screen<T>(GameObject _parent, EScreenID _id) where T : UIScreen
