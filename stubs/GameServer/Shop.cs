@@ -55,7 +55,7 @@ namespace GameServer
 		{
 			if (_request.alreadyPurchasedInventorySlots != CounterValue(_profile, ECounterType.BoughtInventorySlots))
 				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SLOTS_AMOUNT_MISMATCH);
-			var entry = m_statics.inventorySlotCostsMapping == null ? null : m_statics.inventorySlotCostsMapping.entries.FirstOrDefault(e => e.purchaseIndex == _request.alreadyPurchasedInventorySlots);
+			var entry = m_statics.inventorySlotCostsMapping == null ? null : m_statics.inventorySlotCostsMapping.entries.FirstOrDefault(e => e.purchaseIndex == _request.alreadyPurchasedInventorySlots + 1); // 1-based, as the client reads it
 			if (entry == null)
 				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INVENTORY_SLOTS_MAXIMUM_REACHED);
 			Pay(_profile, entry.costs.resources.Where(c => c.type == _request.paymentResource), ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
