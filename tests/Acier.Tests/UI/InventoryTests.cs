@@ -3,6 +3,7 @@ using AcierProtocol;
 using Assets.Scripts.UI.Helpers.InfoPopup;
 using Assets.Scripts.UI.InfoPopup;
 using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.InventoryScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
@@ -10,7 +11,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J15 and J17: the item info popup's Equip and Sell buttons on an item of the inventory.</summary>
+	/// <summary>J15 and J17: the item info popup's Equip and Sell buttons on an item of the inventory, and the grid's tile that buys inventory space.</summary>
 	public class InventoryTests : UITestBase
 	{
 		private readonly UIInfoPopup m_infoPopup;
@@ -18,7 +19,7 @@ namespace Acier.Tests.UI
 
 		public InventoryTests()
 		{
-			OpenUI();
+			OpenUI(Screen<UIScreen>(new GameObject("Scenes"), EScreenID.ShopScreen)); // where a short wallet is sent
 			m_infoPopup = Wire(new GameObject("InfoPopup").AddComponent<UIInfoPopup>());
 			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles[0];
 			Assert.False(Call(_cb => Profiles.PurchaseInGameShopItem(bundle.costs, bundle.id, _cb)).IsError());
@@ -72,6 +73,38 @@ namespace Acier.Tests.UI
 			Pump(() => Profiles.Profile.Inventory.elements.Length == 0);
 
 			Assert.Equal(coins + m_sword.SellValue().amount, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+		}
+
+		[Fact]
+		public void TheBuySpaceTileExpandsTheInventoryForItsPrice()
+		{
+			int size = Profiles.Profile.Inventory.maxSize;
+			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
+
+			new BuyInventorySlot(new UIInventoryScreenData()).Clicked(null);
+			TapPopupButton(0);
+			Pump(() => Profiles.Profile.Inventory.maxSize != size);
+
+			Assert.Equal(size + 5, Profiles.Profile.Inventory.maxSize);
+			Assert.Equal(coins - 500, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+		}
+
+		[Fact]
+		public void AnExpansionAboveTheWalletSendsNothingAndOpensTheShop()
+		{
+			new BuyInventorySlot(new UIInventoryScreenData()).Clicked(null);
+			TapPopupButton(0);
+			Pump(() => Profiles.Profile.Inventory.maxSize > 20);
+			int size = Profiles.Profile.Inventory.maxSize;
+
+			// The next expansion costs 1000 coins; 300 are left.
+			new BuyInventorySlot(new UIInventoryScreenData()).Clicked(null);
+			TapPopupButton(0);
+			Pump(() => UIScreenManager.Instance.CurrentScreenId == EScreenID.ShopScreen);
+			int frames = 0;
+			Pump(() => ++frames > 60);
+
+			Assert.Equal(size, Profiles.Profile.Inventory.maxSize);
 		}
 	}
 }
