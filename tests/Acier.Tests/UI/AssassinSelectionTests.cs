@@ -1,0 +1,54 @@
+using AcierProtocol;
+using Assets.Scripts.Network;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.AssassinSelectionScreen;
+using Assets.Scripts.UI.Utils.Extensions;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J04: the assassin selection screen's empty slot beyond the owned ones offers a slot for sale.</summary>
+	public class AssassinSelectionTests : UITestBase
+	{
+		private readonly AssassinCreationHandler m_creation;
+
+		public AssassinSelectionTests()
+		{
+			OpenUI(Screen<UIScreen>(new GameObject("Scenes"), EScreenID.ShopScreen)); // where a short wallet is sent
+			m_creation = Child<AssassinCreationHandler>(new GameObject("AssassinSelection"), "Creation", 2);
+			EngineHost.Step(); // it hooks its buy button when it starts
+			m_creation.EnableHandler(true, 1); // the second slot is shown: the player owns one assassin and no free slot
+		}
+
+		private void TapBuySlot()
+		{
+			EventDelegate.Execute(Get<UIButton>(m_creation, "m_buySlotButton").onClick);
+			TapPopupButton(0);
+		}
+
+		[Fact]
+		public void BuyingASlotPaysItsPriceAndGivesAFreeSlot()
+		{
+			// The player has earned the slot's 2000 coins (here through the cheat page's request).
+			Assert.False(Call(_cb => Profiles.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, "", new CheatParameters { Param1 = 1000, Param2 = (int)EResourceType.SoftCurrency }, _cb)).IsError());
+
+			TapBuySlot();
+			Pump(() => Profiles.FreeAssassinSlots == 1);
+
+			Assert.Equal(0, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+		}
+
+		[Fact]
+		public void ASlotAboveTheWalletSendsNothingAndOpensTheShop()
+		{
+			TapBuySlot();
+			Pump(() => UIScreenManager.Instance.CurrentScreenId == EScreenID.ShopScreen);
+			int frames = 0;
+			Pump(() => ++frames > 60);
+
+			Assert.Equal(0, Profiles.FreeAssassinSlots);
+			Assert.Equal(1000, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+		}
+	}
+}
