@@ -157,7 +157,8 @@ namespace Assets.Scripts.UI.Utils
 
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
-		/// the localization has no rank names. The four assassin classes with their name and three description texts.
+		/// the localization has no rank names. The four assassin classes with their name and three description texts;
+		/// the friend relations' icons.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -171,6 +172,8 @@ namespace Assets.Scripts.UI.Utils
 				int first = 21100 + 3 * (type - EClassTypeId.Berserker);
 				AssassinClassDescriptions[(int)type] = new ClassDescription { Type = type, NameId = names[type - EClassTypeId.Berserker], DescriptionId = new[] { first, first + 1, first + 2 } };
 			}
+			foreach (EFriendType relation in new[] { EFriendType.FriendTypeBidirectional, EFriendType.FriendTypeUnidirectional })
+				FriendRelationSprite[(int)relation] = relation.ToString(); // the relation's icon, by its name
 		}
 	}
 }
