@@ -24,10 +24,18 @@ namespace Acier.Tests.UI
 			m_other = (GameServer.Player)args[1];
 		}
 
-		[Fact]
-		public void AddingAFriendByTheShownCodeSendsHimAFriendRequest()
+		/// <summary>The two players are friends (the request accepted on the other device).</summary>
+		private void BeFriends()
 		{
-			GameServer.Player other = m_other;
+			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
+			GameServer.Player me = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id);
+			me.Friends.Add(m_other);
+			m_other.Friends.Add(me);
+		}
+
+		/// <summary>The friends screen with its list (rows of friend tabs), opened; the list has answered once the screen found the player in it.</summary>
+		private FriendScreen OpenFriendsScreen()
+		{
 			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.FriendsListScreen);
 			FriendScreen friends = new GameObject("FriendScreen").AddComponent<FriendScreen>();
 			// The list's row prefab: a widget with the friend's tab.
@@ -40,8 +48,26 @@ namespace Acier.Tests.UI
 			EventDelegate.Add(screen.onInit, friends.ScreenInit);
 			OpenUI(screen);
 			UIScreenManager.Instance.ChangeScreen(EScreenID.FriendsListScreen);
-			// The list answered: the screen has found the player in it.
 			Pump(() => Get<FriendProfile>(friends, "m_player") != null);
+			return friends;
+		}
+
+		[Fact]
+		public void EachRowShowsItsAssassinsPortraitInTheClassColoursWithTheRanksFrame()
+		{
+			BeFriends();
+			FriendScreen friends = OpenFriendsScreen();
+
+			// Both rows (the friend and the player) show their assassin's portrait in the colours of its class's colour setting.
+			var color = new Color(0.9f, 0.9f, 0.85f, 1f);
+			Pump(() => friends.GetComponentsInChildren<FriendTab>().Count(_t => Get<UIHeroicPortraitTexture>(_t, "m_heroicPortrait").BodyColor1 == color) == 2);
+		}
+
+		[Fact]
+		public void AddingAFriendByTheShownCodeSendsHimAFriendRequest()
+		{
+			GameServer.Player other = m_other;
+			FriendScreen friends = OpenFriendsScreen();
 
 			friends.RequestAddFriend(FriendUtil.ToHumanReadableUserHash(other.Profile.userIdHash));
 			Pump(() => other.Mails.Count == 1);
@@ -50,13 +76,24 @@ namespace Acier.Tests.UI
 		}
 
 		[Fact]
+		public void TheOwnCodeIsRefusedByTheScreensOwnPopup()
+		{
+			FriendScreen friends = OpenFriendsScreen();
+
+			friends.RequestAddFriend(FriendUtil.ToHumanReadableUserHash(Profiles.Profile.userIdHash));
+			int frames = 0;
+			Pump(() => ++frames > 60);
+
+			var popup = (Assets.Scripts.UI.Screens.Popup.UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp);
+			Assert.Equal(LocalizationManager.Instance.Get((StringId)StringConstants.Get_R5TO6_TILE_ADDFRIENDFAILED), Get<UILabel>(popup, "Header").text);
+			Assert.Empty(m_other.Mails);
+			Assert.Empty(Profiles.Profile.friends.friendProfiles.Where(_f => _f.id != Profiles.Profile.id));
+		}
+
+		[Fact]
 		public void AMailWrittenToAFriendArrivesInHisBox()
 		{
-			// The two players are friends (the request accepted on the other device).
-			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			GameServer.Player me = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id);
-			me.Friends.Add(m_other);
-			m_other.Friends.Add(me);
+			BeFriends();
 			OpenUI();
 			SendMailController form = Wire(new GameObject("SendMail").AddComponent<SendMailController>());
 			string sentTo = null;

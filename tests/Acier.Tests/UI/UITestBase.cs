@@ -48,6 +48,10 @@ namespace Acier.Tests.UI
 			Set(main, "SceneLoader", new Assets.Scripts.Mission.SceneLoader());
 			var gameDb = new Database.GameDB(Path.Combine(root, "004_Assets", "ServerData", "GameDB_Win.bin"), global::AcierProtocol.EQualityAssetBundle.High);
 			Set(main, "GameDB", gameDb);
+			// The providers that bring asset bundles, on the object Main's boot makes for them.
+			GameObject provider = new GameObject("AsyncProvider");
+			provider.transform.parent = main.transform;
+			global::FensaZa.NetworkProvider.Instance.Initialize(provider, Server.BaseUrl);
 			GlobalGameIDs.Initialize();
 			GlobalGameIDs.Instance.InitializeIDs(gameDb);
 			GameObject audio = new GameObject("AudioManager");
