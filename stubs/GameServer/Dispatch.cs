@@ -106,6 +106,7 @@ namespace GameServer
 				if (q.getLeaderBoardsRequest != null) r.getLeaderBoardsResponse = LeaderBoards(p);
 				if (q.cheatRequest != null) r.cheatResponse = Cheat(u, q.cheatRequest);
 
+				Achieve(p.Profile);
 				p.Profile.pirate = true; // the licence verdict is always 'refused'
 				p.Profile.friends = FriendProfiles(p);
 				r.sessionToken = p.Token;

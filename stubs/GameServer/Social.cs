@@ -130,6 +130,25 @@ namespace GameServer
 			friend.Friends.Remove(_player);
 			return new RemoveFriendResponse();
 		}
+		/// <summary>Each rank of the statics' achievements whose counter conditions the profile meets (all, or one of them) becomes claimable.</summary>
+		private void Achieve(UserProfile _profile)
+		{
+			if (m_statics.achievementMapping == null)
+				return;
+			foreach (AchievementMapping.Definition definition in m_statics.achievementMapping.achievements)
+				foreach (AchievementMapping.RankDefinition rank in definition.ranks)
+				{
+					Func<AchievementMapping.Condition, bool> met = c => CounterValue(_profile, c.counterType) >= c.goal;
+					if (!(rank.combinationType == EAchievementConditionCombinationType.CombinationTypeAll ? rank.conditions.All(met) : rank.conditions.Any(met)))
+						continue;
+					Achievement achievement = _profile.achievements.entries.FirstOrDefault(a => a.definitionId == definition.id);
+					if (achievement == null)
+						_profile.achievements.entries = _profile.achievements.entries.Append(achievement = new Achievement { definitionId = definition.id }).ToArray();
+					if (!achievement.ranks.Any(r => r.idx == rank.idx))
+						achievement.ranks = achievement.ranks.Append(new AchievementRank { idx = rank.idx, state = EAchievementState.AchievementClaimable }).ToArray();
+				}
+		}
+
 		/// <summary>A claimable rank of the profile's achievement becomes claimed.</summary>
 		private static ClaimAchievementResponse ClaimAchievement(UserProfile _profile, ClaimAchievementRequest _request)
 		{
