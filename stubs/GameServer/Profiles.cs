@@ -128,9 +128,13 @@ namespace GameServer
 			return new SetTutorialStepResponse();
 		}
 
-		private static SetTutorialFinishedResponse SetTutorialFinished(UserProfile _profile, SetTutorialFinishedRequest _request)
+		/// <summary>The category is finished and the profile owns the entitlements the statics grant for it.</summary>
+		private SetTutorialFinishedResponse SetTutorialFinished(UserProfile _profile, SetTutorialFinishedRequest _request)
 		{
 			TutorialCategory(_profile, _request.category).finished = true;
+			var granted = m_statics.tutorialCategoryMapping == null ? Enumerable.Empty<string>() : m_statics.tutorialCategoryMapping.entries.Where(e => e.tutorialCategory == _request.category).SelectMany(e => e.grantedEntitlements);
+			foreach (string guid in granted.Where(g => !_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == g)).ToList())
+				_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = guid }).ToArray();
 			return new SetTutorialFinishedResponse();
 		}
 
