@@ -1,10 +1,12 @@
+using AcierProtocol;
+using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.ScreenManager;
 using UnityEngine;
 using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J38: a tab's screen change through the screen manager's two stacks.</summary>
+	/// <summary>J38: a tab's screen change through the screen manager's two stacks; a tab not yet unlocked stays closed.</summary>
 	public class NavigationTests : UITestBase
 	{
 		[Fact]
@@ -21,6 +23,27 @@ namespace Acier.Tests.UI
 			Pump(() => codex.IsActivated && !shop.IsActivated);
 
 			Assert.Equal(EScreenID.CodexScreen, UIScreenManager.Instance.CurrentScreenId);
+		}
+
+		[Fact]
+		public void ATabNotUnlockedYetIsNotEntered()
+		{
+			GameObject scene = new GameObject("Scenes");
+			UIScreen mission = Screen<UIScreen>(scene, EScreenID.Mission);
+			UIScreen shop = Screen<UIScreen>(scene, EScreenID.ShopScreen);
+			OpenUI(mission, shop);
+			// The player has made his first assassin: from now on each tab needs its entitlement (the shop's is not owned).
+			bool finished = false;
+			UiMain.Instance.TutorialManager.FinishCategory(ETutorialCategory.TutCatAssassinCreation, _ar => finished = true);
+			Pump(() => finished && UiMain.Instance.TutorialManager.HasCompletedAssassinCreation);
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			Pump(() => mission.IsActivated);
+
+			UIScreenManager.Instance.ChangeScreen(EScreenID.ShopScreen);
+			EngineHost.RunFrames(10);
+
+			Assert.Equal(EScreenID.Mission, UIScreenManager.Instance.CurrentScreenId);
+			Assert.False(shop.IsActivated);
 		}
 	}
 }
