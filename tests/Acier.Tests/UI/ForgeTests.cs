@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J18: three items of a quality forged into a new one.</summary>
+	/// <summary>J18: three items of a quality forged into a new one, and the result rerolled.</summary>
 	public class ForgeTests : UITestBase
 	{
 		private UIForgeHandler m_forge;
@@ -32,24 +32,48 @@ namespace Acier.Tests.UI
 			return data;
 		}
 
-		[Fact]
-		public void ForgingAFullForgePaysTheCostAndGivesTheRolledItem()
+		/// <summary>Three bought items put in the forge and forged through its button and cost popup.</summary>
+		private InventoryElement[] Forge(UIInventoryScreenData _data)
 		{
-			UIInventoryScreenData data = OpenForge();
 			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles[0];
 			for (int i = 0; i < 3; i++)
 				Assert.False(Call(_cb => Profiles.PurchaseInGameShopItem(bundle.costs, bundle.id, _cb)).IsError());
 			InventoryElement[] items = Profiles.Profile.Inventory.elements.ToArray();
 			foreach (InventoryElement item in items)
-				data.AddToForge(item);
-			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
-
+				_data.AddToForge(item);
 			EventDelegate.Execute(m_button.onClick);
 			TapPopupButton(0);
 			Pump(() => Profiles.Profile.Inventory.elements.Length == 1);
+			return items;
+		}
+
+		[Fact]
+		public void ForgingAFullForgePaysTheCostAndGivesTheRolledItem()
+		{
+			UIInventoryScreenData data = OpenForge();
+
+			InventoryElement[] items = Forge(data);
 
 			Assert.DoesNotContain(items, _i => _i.id == Profiles.Profile.Inventory.elements[0].id);
-			Assert.Equal(coins - 50, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+			Assert.Equal(1000 - 3 * 200 - 50, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency)); // the wallet, less three swords and the forge
+		}
+
+		[Fact]
+		public void RerollingTheResultPaysTheRerollCostAndReplacesIt()
+		{
+			UIInventoryScreenData data = OpenForge();
+			Forge(data);
+			InventoryElement result = Profiles.Profile.Inventory.elements.Single();
+			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
+
+			// The result's info popup offers Reroll; its popup's second button confirms.
+			var info = Wire(new GameObject("InfoPopup").AddComponent<Assets.Scripts.UI.InfoPopup.UIInfoPopup>());
+			var reroll = Assets.Scripts.UI.Helpers.InfoPopup.ItemInfoPopupHelper.CreateButtons(info, Assets.Scripts.UI.Helpers.InfoPopup.ItemInfoPopupHelper.EMode.ReRoll, result).Single();
+			reroll.OnButtonPressed(reroll.Data);
+			TapPopupButton(1);
+			Pump(() => Profiles.Profile.Inventory.elements.Single().id != result.id);
+
+			Assert.Equal(coins - 100, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
 		}
 
 		[Fact]
