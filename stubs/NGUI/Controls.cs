@@ -191,6 +191,18 @@ public partial class UIProgressBar : UIWidgetContainer
 		set { if (foregroundWidget != null) foregroundWidget.alpha = value; }
 	}
 
+	// Reports its starting value once when it starts, as NGUI's bar does.
+	protected virtual void Start()
+	{
+		if (current == null)
+		{
+			current = this;
+			EventDelegate.Execute(onChange);
+			current = null;
+		}
+		ForceUpdate();
+	}
+
 	// Shows the value on the foreground widget (a filled sprite's fill amount).
 	public virtual void ForceUpdate()
 	{
