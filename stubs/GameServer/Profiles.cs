@@ -88,7 +88,7 @@ namespace GameServer
 				resources = new Resources { resources = new[] { new Resource { type = EResourceType.SoftCurrency, amount = globals.initialSoftCurrency } } },
 				counters = new Counters(),
 				missionCollection = new MissionCollection(),
-				userSettings = new UserSettings(),
+				userSettings = new UserSettings { pushNotificationSettings = Enum.GetValues(typeof(EPushNotificationGroup)).Cast<EPushNotificationGroup>().Distinct().Select(g => new PushNotificationSetting { pushNotificationGroup = g, value = true }).ToArray() }, // every notification group on
 				tutorial = new Tutorial(),
 				friends = new FriendProfiles(),
 				entitlementInventory = new EntitlementInventory(),
