@@ -46,9 +46,7 @@ namespace Acier.Tests.UI
 
 		private const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
 
-		/// <summary>The player on the server, and another player there, as another device registers him.</summary>
-		private GameServer.Player Me { get { return ((System.Collections.Generic.Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", Private).GetValue(Server)).Values.Single(_p => _p.Profile.id == Profiles.Profile.id); } }
-
+		/// <summary>Another player on the server, as another device registers him.</summary>
 		private GameServer.Player Other()
 		{
 			object[] args = { new RegisterUserRequest { username = "friend", password = "pw" }, null };

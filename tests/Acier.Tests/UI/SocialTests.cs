@@ -27,8 +27,7 @@ namespace Acier.Tests.UI
 		/// <summary>The two players are friends (the request accepted on the other device).</summary>
 		private void BeFriends()
 		{
-			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			GameServer.Player me = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id);
+			GameServer.Player me = Me;
 			me.Friends.Add(m_other);
 			m_other.Friends.Add(me);
 		}

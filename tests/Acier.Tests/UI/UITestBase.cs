@@ -29,6 +29,16 @@ namespace Acier.Tests.UI
 
 		protected static ProfileManager Profiles { get { return StateManager.Instance.ProfileManager; } }
 
+		/// <summary>The player as the server stand-in keeps him.</summary>
+		protected GameServer.Player Me
+		{
+			get
+			{
+				var players = (System.Collections.Generic.Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
+				return System.Linq.Enumerable.Single(players.Values, _p => _p.Profile.id == Profiles.Profile.id);
+			}
+		}
+
 		protected UITestBase()
 		{
 			string root = Repo.Root;
