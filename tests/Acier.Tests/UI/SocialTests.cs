@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.UI.Interaction;
