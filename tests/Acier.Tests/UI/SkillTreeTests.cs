@@ -1,4 +1,5 @@
 using AcierProtocol;
+using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.SkillTreeScreen;
 using UnityEngine;
@@ -6,7 +7,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J20: a skill of the current assassin's tree trained through the skill tree screen.</summary>
+	/// <summary>J20 and J21: a skill of the current assassin's tree trained through the skill tree screen; a second class chosen there.</summary>
 	public class SkillTreeTests : UITestBase
 	{
 		private SkillTreeDetails m_details;
@@ -24,6 +25,10 @@ namespace Acier.Tests.UI
 				Child<Animation>(effect, "Animation", 0).clip = new AnimationClip();
 				Set(value, "m_effectPrefab", effect);
 			}
+			// The second-class chooser's card of the Shadowblade class.
+			SelectClassHandler card = Child<SelectClassHandler>(m_details.gameObject, "Shadowblade", 1);
+			Set(card, "m_type", Assassin.EClassTypeId.Shadowblade);
+			Set(Get<SecondClassHandler>(m_details, "m_classHandler"), "m_classes", new[] { card });
 			EventDelegate.Add(screen.onInit, m_details.ScreenInit);
 			OpenUI(screen);
 			UIScreenManager.Instance.ChangeScreen(EScreenID.AssassinSkillTree);
@@ -66,6 +71,22 @@ namespace Acier.Tests.UI
 
 			Assert.False(Get<UIButton>(Train, "m_button").isEnabled);
 			Assert.True(Get<UILabel>(Train, "m_tierLockedInfo").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ChoosingASecondClassPaysItsPriceAndGivesTheAssassinItsTree()
+		{
+			OpenSkillTree();
+			// The player has the 5000 coins the first second class costs (here through the cheat page's request).
+			Assert.False(Call(_cb => Profiles.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, "", new Assets.Scripts.Network.CheatParameters { Param1 = 4000, Param2 = (int)EResourceType.SoftCurrency }, _cb)).IsError());
+
+			// The second tab shows the chooser, its first card previewed; its Buy opens the price popup.
+			EventDelegate.Execute(Get<ClassTabHandler>(Get<TabHandler>(m_details, "m_tabHandler"), "m_secondClass").onClick);
+			EventDelegate.Execute(Get<UIButton>(m_details, "m_buyButton").onClick);
+			TapPopupButton(0);
+			Pump(() => Profiles.CurrentAssassin.extendedClassTypeId == Assassin.EClassTypeId.Shadowblade);
+
+			Assert.NotEmpty(Profiles.CurrentAssassin.extendedClassskillTiers.skillTiers);
 		}
 	}
 }
