@@ -2,13 +2,14 @@ using AcierProtocol;
 using Assets.Scripts.Network;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.AssassinSelectionScreen;
+using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J04: the assassin selection screen's empty slot beyond the owned ones offers a slot for sale.</summary>
+	/// <summary>J04: the assassin selection screen's empty slot beyond the owned ones offers a slot for sale; its Delete removes the current assassin.</summary>
 	public class AssassinSelectionTests : UITestBase
 	{
 		private readonly AssassinCreationHandler m_creation;
@@ -49,6 +50,41 @@ namespace Acier.Tests.UI
 
 			Assert.Equal(0, Profiles.FreeAssassinSlots);
 			Assert.Equal(1000, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
+		}
+
+		private UIButton DeleteButton()
+		{
+			var delete = Child<Assets.Scripts.UI.Behaviours.UIDeleteAssassin>(new GameObject("AssassinDetails"), "Delete", 2);
+			return Get<Assets.Scripts.UI.Utils.UIButtonProxy>(delete, "m_button").Button;
+		}
+
+		[Fact]
+		public void DeletingTheCurrentAssassinAfterConfirmationLeavesTheOther()
+		{
+			// The player has made a second assassin.
+			var berserker = StateManager.Instance.TemplateManager.AvatarDefinition.GetDefinitionByType(Assassin.EClassTypeId.Berserker);
+			Assert.False(Call(_cb => Profiles.CreateAssassin(Assassin.EClassTypeId.Berserker, berserker.heads.headGuid, "Second", 1, 34, _cb)).IsError());
+			string current = Profiles.CurrentAssassin.id;
+
+			EventDelegate.Execute(DeleteButton().onClick);
+			TapPopupButton(0);
+			Pump(() => Profiles.Profile.assassins.assassins.Length == 1);
+
+			Assert.NotEqual(current, Profiles.Profile.assassins.assassins[0].id);
+			Assert.Equal(Profiles.Profile.assassins.assassins[0].id, Profiles.CurrentAssassin.id);
+		}
+
+		[Fact]
+		public void TheLastAssassinCannotBeDeleted()
+		{
+			UIButton delete = DeleteButton();
+			Assert.False(delete.isEnabled);
+
+			EventDelegate.Execute(delete.onClick);
+			EngineHost.RunFrames(10);
+
+			Assert.False(UIScreenManager.Instance.IsPopupOpen());
+			Assert.Single(Profiles.Profile.assassins.assassins);
 		}
 	}
 }
