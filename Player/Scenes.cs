@@ -4,9 +4,12 @@ using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Audio;
 using Assets.Scripts.UI;
+using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
+using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
+using Assets.Scripts.UI.Utils;
 using UnityEngine;
 
 namespace Player
@@ -18,15 +21,53 @@ namespace Player
 		{
 			EngineHost.Scenes["UIShared"] = () => Root("UISharedRoot", root =>
 			{
+				root.AddComponent<DontDestroy>();
 				Widget<UILayoutManager>(root);
 				Widget<UISceneData>(root);
 				Popup(root, EScreenID.UIPopUp);
 				Popup(root, EScreenID.UIPopUpBare);
 				Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			});
-			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler");
+			Prefab<ErrorContent>("UI/Popup/ErrorContent", typeof(UIWidget));
+			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler", typeof(SelectionEffectManager));
 			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
-			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root => Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>());
+			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root =>
+			{
+				root.AddComponent<DontDestroy>();
+				Widget<UIDownloadScreenDetails>(root).gameObject.AddComponent<BoxCollider>();
+			});
+			Humanoids.Add();
+			Globe();
+		}
+
+		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
+		static void Globe()
+		{
+			EngineHost.Scenes["UI"] = () => Root("Untagged", root =>
+			{
+				UISceneData data = Widget<UISceneData>(root);
+				Link(data, "m_assassinContainer", Widget<UIAssassinContainer>(root));
+				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
+			});
+			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+		}
+
+		/// <summary>A component's inspector field of the kind of a component beside it points at that one; the gamepad handler's selection frames get their corner prefab.</summary>
+		static void Link(Component _c, Component _beside)
+		{
+			FieldInfo f = _c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.FieldType == _beside.GetType());
+			f?.SetValue(_c, _beside);
+			if (_beside is SelectionEffectManager frames)
+			{
+				frames.CornerPrefab = EngineHost.Prefab("Corner");
+				frames.CornerPrefab.AddComponent<MeshRenderer>();
+			}
+		}
+
+		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
+		static void Link(Component _c, string _field, Component _value)
+		{
+			_c.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_c, _value);
 		}
 
 		/// <summary>The scene is made inactive and woken once whole, as a loaded scene's objects wake with their references set.</summary>
@@ -61,22 +102,32 @@ namespace Player
 			EngineHost.Prefabs[_path] = () =>
 			{
 				GameObject prefab = EngineHost.Prefab(typeof(T).Name);
-				Wire(prefab.AddComponent<T>());
-				foreach (Type t in _beside) prefab.AddComponent(t);
+				T c = prefab.AddComponent<T>();
+				Wire(c);
+				foreach (Type t in _beside) Link(c, prefab.AddComponent(t));
 				return prefab;
 			};
 		}
 
-		/// <summary>A popup's button prefab: a button widget with its label handler.</summary>
+		/// <summary>A popup with its button prefab and its text content's prefab.</summary>
 		static UIPopup Popup(GameObject _parent, EScreenID _id)
 		{
 			UIPopup popup = Screen<UIPopup>(_parent, _id);
+			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, Button());
+			popup[UIPopup.EContentType.ErrorMessage] = "UI/Popup/ErrorContent";	// the text the start's popups show
+			((GameObject)typeof(UIPopup).GetField("m_contentParent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).AddComponent<UIWidget>();	// its frame, sized to the content
+			return popup;
+		}
+
+		/// <summary>A button prefab: a button widget with its collider and label handler.</summary>
+		static GameObject Button()
+		{
 			GameObject button = EngineHost.Prefab("Button");
 			button.AddComponent<UIWidget>();
+			button.AddComponent<BoxCollider>();	// a button's touch area, which its collision rescaling sizes
 			Wire(button.AddComponent<UIExtendedButton>());
 			Wire(button.AddComponent<UIButtonLabelHandler>());
-			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, button);
-			return popup;
+			return button;
 		}
 
 		/// <summary>The inspector references of a scene object: each [SerializeField] object or engine/NGUI component (or the game's kind of one) gets a blank one of its own under it (a widget inside a frame of its own); the game's own sub-widgets stay unset.</summary>
@@ -94,6 +145,8 @@ namespace Player
 						if (typeof(UIRect).IsAssignableFrom(f.FieldType))
 							(holder = Child(holder, f.Name + "Frame")).AddComponent<UIWidget>();
 						Component value = Child(holder, f.Name).AddComponent(f.FieldType);
+						if (value is UIPrefabProxy)	// a proxy shows its button prefab
+							typeof(UIPrefabProxy).GetField("m_prefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(value, Button());
 						f.SetValue(_c, value);
 					}
 				}

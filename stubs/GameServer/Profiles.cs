@@ -128,13 +128,14 @@ namespace GameServer
 			return new SetTutorialStepResponse();
 		}
 
-		/// <summary>The category is finished and the profile owns the entitlements the statics grant for it.</summary>
+		/// <summary>The category is finished, and the profile gets the entitlements the statics' mapping grants for it (what the client reads as finished).</summary>
 		private SetTutorialFinishedResponse SetTutorialFinished(UserProfile _profile, SetTutorialFinishedRequest _request)
 		{
 			TutorialCategory(_profile, _request.category).finished = true;
-			var granted = m_statics.tutorialCategoryMapping == null ? Enumerable.Empty<string>() : m_statics.tutorialCategoryMapping.entries.Where(e => e.tutorialCategory == _request.category).SelectMany(e => e.grantedEntitlements);
-			foreach (string guid in granted.Where(g => !_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == g)).ToList())
-				_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = guid }).ToArray();
+			TutorialCategoryMapping.Entry mapping = m_statics.tutorialCategoryMapping?.entries.FirstOrDefault(e => e.tutorialCategory == _request.category);
+			foreach (string granted in mapping != null ? mapping.grantedEntitlements : new string[0])
+				if (!_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == granted))
+					_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = granted }).ToArray();
 			return new SetTutorialFinishedResponse();
 		}
 

@@ -3,48 +3,38 @@ using Assets.Scripts.Animation.Tasks;
 using Assets.Scripts.Crowd;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
+using Database;
 using SolraDor.Utils;
 using UnityEngine;
 using Xunit;
 
 namespace Acier.Tests.Motion
 {
-	/// <summary>Characters as the game's humanoid prefab holds them: agent, animator, the animation layer and the entity wrapper.</summary>
+	/// <summary>Characters on the game's humanoid prefab (agent, animator with the bundle's controller, the animation layer) and the entity wrapper.</summary>
 	[Collection("Engine")]
-	public class MotionTests
+	public class MotionTests : HumanoidScene
 	{
-		public MotionTests()
+		[Fact]
+		public void TheSceneLoadPreloadsTheHumanoidWhoseAnimatorStartsInTheStateGraphsIdle()
 		{
-			string dir = Repo.Root;
-			EngineHost.Reset();
-			EngineHost.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "motion-tests");
-			EngineHost.ResourcesFolder = System.IO.Path.Combine(dir, "004_Assets", "Resources");
-			Timer.Shutdown();
-			Timer.Initialize();
+			GameObject go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			Assert.True(controller.StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
+			Assert.Equal(Assets.Scripts.Animation.AnimationStateHashes.State_HighProfile_Idle_Footl.NameHash, controller.StateMachine.GetCurrentState());
+			// Parameters the game has not set yet read as the controller's defaults.
+			Assert.Equal(Assets.Scripts.Animation.ReactionType.Invalid, controller.Animator.GetCurrentReactionType());
 		}
 
-		static uint s_slot;
-
-		static GameObject Body(GameEntity _entity, Vector3 _at, params AnimatorData.MotionData[] _clips)
+		[Fact]
+		public void AHumanoidBuiltFromItsDefinitionWearsItsAnimatorPrefabOnItsBody()
 		{
-			var go = CharacterBody.Create("Character", _clips);
-			_entity.Id = EntityId.GetOrCreateEntityId(++s_slot, 0, _entity);
-			go.AddComponent<EntityWrapperComponent>().Entity = _entity;
-			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
-			return go;
-		}
-
-		static void Frames(int _n) => Until(() => false, _n);
-
-		/// <summary>Runs frames as the game does (its clock, then the engine's) until done or out of frames.</summary>
-		static bool Until(Func<bool> _done, int _frames)
-		{
-			for (int i = 0; i < _frames && !_done(); i++)
-			{
-				Timer.Instance.Step();
-				EngineHost.Step();
-			}
-			return _done();
+			var def = Main.Instance.GameDB.GetItem<HumanoidDef>(Main.Instance.GameDB.FindGameIdFromGuid("15c667c9-4ec9-4044-84c7-965cf31ba7d7"));
+			GameObject go = Singleton<Humanoids.HumanoidFactory>.Instance.CreateHumanoidFromDefinition(def, false, null, "Npc");
+			Frames(1);
+			Assert.NotNull(go.GetComponent<NavMeshAgent>());
+			Assert.Equal(HumanoidDef.ECharType.Male, go.GetComponent<EffectController>().CharType);
+			Assert.True(go.GetComponent<AnimationController>().StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
 		}
 
 		/// <summary>A player body, one frame old, given the move task to 5 m along x.</summary>
@@ -80,9 +70,7 @@ namespace Acier.Tests.Motion
 			Crowd.Instance.Initialize();
 			// What the crowd manager takes from the camera each frame while a mission runs.
 			Crowd.Instance.LastCameraFrustum = GeometryUtility.CalculateFrustumPlanes(new GameObject("Camera").AddComponent<Camera>());
-			var go = new GameObject("Npc");
-			go.AddComponent<NavMeshAgent>();
-			go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { name = "crowd_male" };
+			GameObject go = HumanoidData.GetInfo(HumanoidDef.ECharType.Male).GetPrefab();
 			var npc = go.AddComponent<CrowdBehavior>();
 			npc.BehaviorTreeXMLPath = "AI/BehaviorTrees/Crowd/CrowdBehavior";
 			Frames(1);
@@ -97,12 +85,14 @@ namespace Acier.Tests.Motion
 		}
 
 		/// <summary>
-		/// The killer's half of a stealth kill, as far as code alone takes it: the animator controller's transitions into
-		/// the kill (and the kill's event table and state graph) are engine assets that are not here.
+		/// A stealth kill as PlayerMain starts it (the victim's task, then the killer's): the killer steps behind its victim and
+		/// asks for the kill, its kill clip's event starts the victim's reaction, both tasks end when their animations do.
 		/// </summary>
 		[Fact]
-		public void StealthKillTaskPlacesTheKillerBehindItsVictimAndAsksForTheKill()
+		public void StealthKillFiresTheReactionEventAndTheVictimDiesAsTheKillerFinishes()
 		{
+			// The mission's combat controller: its settings ease the dying body onto the nav mesh.
+			new GameObject("Combat").AddComponent<Assets.Scripts.Mission.Logic.CombatController>();
 			var killer = Body(new PlayerCharacter(), Vector3.zero);
 			var victim = Body(new PlayerCharacter(), new Vector3(0f, 0f, 3f));
 			Frames(1);
@@ -114,11 +104,18 @@ namespace Acier.Tests.Motion
 			Assert.True(Until(() => controller.Animator.GetCurrentActionType() == Assets.Scripts.Animation.ActionType.AssassinateStealth, 60));
 			Assert.Equal(new Vector3(0.1f, 0f, 2.2f), killer.transform.position);
 			Assert.True(Vector3.Dot(killer.transform.forward, (victim.transform.position - killer.transform.position).normalized) > 0.99f);
-			Assert.Equal(AnimationTaskType.AssassinateStealthTarget, victimController.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+
+			Assert.True(Until(() => victimController.StateMachine.GetCurrentStateMachineHash() == Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_GetAssassinatedStealth.NameHash, 90));
+			Assert.Equal(AnimationTaskType.AssassinateStealthInstigator, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+			bool done = Until(() => controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base) == 0 && victimController.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.Base) == 0, 150);
+			Assert.True(done);
+			// The victim stays in its death.
+			Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_GetAssassinatedStealth.NameHash, victimController.StateMachine.GetCurrentStateMachineHash());
+			Assert.True(controller.StateMachine.GetCurrentStateMachine().CompareNameHash(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_HighLowProfileWait));
 		}
 
 		[Fact]
-		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalks()
+		public void SmokeBombThrowRunsOnTheUpperBodyWhileTheCharacterWalksAndEnds()
 		{
 			GameObject go;
 			var controller = WalkFiveMetres(out go);
@@ -127,16 +124,18 @@ namespace Acier.Tests.Motion
 			Assert.Equal(AnimationTaskType.ThrowSmokeBomb, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.UpperBody));
 			Assert.Equal(Assets.Scripts.Animation.ActionTypeUpperBody.ThrowSmokeBomb, controller.Animator.GetCurrentActionTypeUpperBody());
 			Assert.Equal(AnimationTaskType.PlayerMoveTo, controller.TaskManager.GetCurrentTaskType(AnimationTaskManager.ELayer.Base));
+			// The throw ends as its upper-body state is left.
+			Assert.True(Until(() => controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.UpperBody) == 0, 90));
+			Assert.Equal(0f, controller.Animator.GetLayerWeight(1));
 		}
 	
 		[Fact]
 		public void AnimationEventOfTheClipReachesTheGameOnceWhenItsTimeIsPassed()
 		{
-			var walk = new AnimatorData.MotionData("h_walk") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } };
-			var go = Body(new PlayerCharacter(), Vector3.zero, walk);
+			var go = Body(new PlayerCharacter(), Vector3.zero);
 			Frames(1);
 			var controller = go.GetComponent<AnimationController>();
-			controller.Animator.Play("Base.locomotion.h_walk");
+			controller.Animator.SetCurrentMovementState(Assets.Scripts.Animation.MovementState.Movement);
 			Frames(10);
 			Assert.False(controller.GetRightFoot());
 			Frames(10);
