@@ -72,7 +72,7 @@ namespace Acier.Tests.Boot
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
 			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
 			Singleton<Assets.Scripts.UI.Utils.UIDataMapper>.Shutdown();
-			Singleton<AnimationMain>.Shutdown();	// the scene load's humanoid data starts it
+			global::Database.HumanoidData.OnSceneUnload();	// the scene load's humanoid data (with AnimationMain, which it starts)
 			Singleton<GlobalGameIDs>.Shutdown();	// Main resolves the global ids only where none exist yet
 			typeof(LocalizationManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);	// its final language is set once
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
