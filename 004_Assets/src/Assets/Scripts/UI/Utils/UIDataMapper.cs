@@ -157,7 +157,8 @@ namespace Assets.Scripts.UI.Utils
 
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
-		/// the localization has no rank names.
+		/// the localization has no rank names. The four assassin classes with their name and three description texts;
+		/// the friend relations' icons.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -165,6 +166,14 @@ namespace Assets.Scripts.UI.Utils
 			// GlobalGameIDs made then would make Main skip its InitializeIDs.
 			for (int rank = 0; rank < 6; rank++)
 				HeroicRankDescription[rank] = new HeroicRankDescription { NameId = StringId.Invalid, Rank = rank };
+			StringId[] names = { StringId.m_CharacterBerserkHeader, StringId.m_CharacterShadowbladeHeader, StringId.m_CharacterTricksterHeader, StringId.m_CharacterThiefHeader };
+			for (EClassTypeId type = EClassTypeId.Berserker; type <= EClassTypeId.Thief; type++)
+			{
+				int first = 21100 + 3 * (type - EClassTypeId.Berserker);
+				AssassinClassDescriptions[(int)type] = new ClassDescription { Type = type, NameId = names[type - EClassTypeId.Berserker], DescriptionId = new[] { first, first + 1, first + 2 } };
+			}
+			foreach (EFriendType relation in new[] { EFriendType.FriendTypeBidirectional, EFriendType.FriendTypeUnidirectional })
+				FriendRelationSprite[(int)relation] = relation.ToString(); // the relation's icon, by its name
 		}
 	}
 }
