@@ -8,6 +8,7 @@ using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Behaviours.Buttons;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.Popup;
+using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.Utils;
 using UnityEngine;
 
@@ -27,7 +28,8 @@ namespace Player
 				Popup(root, EScreenID.UIPopUpBare);
 				Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			});
-			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler");
+			Prefab<ErrorContent>("UI/Popup/ErrorContent", typeof(UIWidget));
+			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler", typeof(SelectionEffectManager));
 			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root =>
 			{
@@ -51,11 +53,9 @@ namespace Player
 			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
 		}
 
-		/// <summary>The mission's character bodies, the humanoid definitions' Body models (a rigged model: its Animator, which the humanoid factory gives the animator prefab's controller).</summary>
+		/// <summary>The mission's scene, its Combat prefab and its in-game HUD.</summary>
 		static void Mission()
 		{
-			Prefab<Animator>("Characters/Bodies/enemy");
-			Prefab<Animator>("Characters/Bodies/player_class_beginner_outfit");
 			Prefab<Assets.Scripts.Mission.Logic.CombatController>("Combat");
 			// The intro's scene: its environment's map scenario with the map data (the player's spawn reads its lighting
 			// settings, the mini map its corners).
@@ -139,6 +139,18 @@ namespace Player
 			};
 		}
 
+		/// <summary>A component's inspector field of the kind of a component beside it points at that one; the gamepad handler's selection frames get their corner prefab.</summary>
+		static void Link(Component _c, Component _beside)
+		{
+			FieldInfo f = _c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.FieldType == _beside.GetType());
+			f?.SetValue(_c, _beside);
+			if (_beside is SelectionEffectManager frames)
+			{
+				frames.CornerPrefab = EngineHost.Prefab("Corner");
+				frames.CornerPrefab.AddComponent<MeshRenderer>();
+			}
+		}
+
 		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
 		static void Link(Component _c, string _field, Component _value)
 		{
@@ -177,25 +189,29 @@ namespace Player
 			EngineHost.Prefabs[_path] = () =>
 			{
 				GameObject prefab = EngineHost.Prefab(typeof(T).Name);
-				Wire(prefab.AddComponent<T>());
-				foreach (Type t in _beside) prefab.AddComponent(t);
+				T c = prefab.AddComponent<T>();
+				Wire(c);
+				foreach (Type t in _beside) Link(c, prefab.AddComponent(t));
 				return prefab;
 			};
 		}
 
-		/// <summary>A popup with its button prefab.</summary>
+		/// <summary>A popup with its button prefab and its text content's prefab.</summary>
 		static UIPopup Popup(GameObject _parent, EScreenID _id)
 		{
 			UIPopup popup = Screen<UIPopup>(_parent, _id);
 			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, Button());
+			popup[UIPopup.EContentType.ErrorMessage] = "UI/Popup/ErrorContent";	// the text the start's popups show
+			((GameObject)typeof(UIPopup).GetField("m_contentParent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).AddComponent<UIWidget>();	// its frame, sized to the content
 			return popup;
 		}
 
-		/// <summary>A button prefab: a button widget with its label handler.</summary>
+		/// <summary>A button prefab: a button widget with its collider and label handler.</summary>
 		static GameObject Button()
 		{
 			GameObject button = EngineHost.Prefab("Button");
 			button.AddComponent<UIWidget>();
+			button.AddComponent<BoxCollider>();	// a button's touch area, which its collision rescaling sizes
 			Wire(button.AddComponent<UIExtendedButton>());
 			Wire(button.AddComponent<UIButtonLabelHandler>());
 			return button;

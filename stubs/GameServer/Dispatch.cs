@@ -30,7 +30,7 @@ namespace GameServer
 			{
 				// Asked before a session exists.
 				if (q.discoveryServiceRequest != null) r.discoveryServiceResponse = Discovery();
-				if (q.getTwitterTimelineRequest != null) r.getTwitterTimelineResponse = new GetTwitterTimelineResponse { twitterFeed = new TwitterFeed() };
+				if (q.getTwitterTimelineRequest != null) r.getTwitterTimelineResponse = new GetTwitterTimelineResponse { twitterFeed = m_timeline };
 				if (q.checkVersionRequest != null) r.checkVersionResponse = CheckVersion(q.checkVersionRequest);
 				if (q.getStaticsRequest != null) r.getStaticsResponse = new GetStaticsResponse { statics = m_statics };
 				if (q.getQualitySettingsRequest != null) r.getQualitySettingsResponse = new GetQualitySettingsResponse { qualitySettings = m_quality, qualitySettingsName = "Default" };
@@ -106,6 +106,7 @@ namespace GameServer
 				if (q.getLeaderBoardsRequest != null) r.getLeaderBoardsResponse = LeaderBoards(p);
 				if (q.cheatRequest != null) r.cheatResponse = Cheat(u, q.cheatRequest);
 
+				Achieve(p.Profile);
 				p.Profile.pirate = true; // the licence verdict is always 'refused'
 				p.Profile.friends = FriendProfiles(p);
 				r.sessionToken = p.Token;

@@ -138,7 +138,7 @@ namespace UnityEngine
 		public float GetLayerWeight(int layerIndex) => L(layerIndex).weight;
 		public void SetLayerWeight(int layerIndex, float weight) => L(layerIndex).weight = weight;
 
-		T Get<T>(int id) => parameters.TryGetValue(id, out var v) && v is T t ? t : default(T);
+		T Get<T>(int id) => (parameters.TryGetValue(id, out var v) ? v : ControllerDefault(id)) is T t ? t : default(T);
 		public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
 		public void SetFloat(int id, float value) => parameters[id] = value;
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(StringToHash(name), value, dampTime, deltaTime);
@@ -178,8 +178,9 @@ namespace UnityEngine
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
+			layer = LayerOf(layer, stateNameHash);
 			var l = L(layer);
-			var s = NewState(layer < 0 ? 0 : layer, stateNameHash, normalizedTime);
+			var s = NewState(layer, stateNameHash, normalizedTime);
 			if (s == null) return;
 			l.current = s;
 			l.next = null;
@@ -187,9 +188,10 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => CrossFade(StringToHash(stateName), transitionDuration, layer, normalizedTime);
 		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
+			layer = LayerOf(layer, stateNameHash);
 			var l = L(layer);
 			if (l.current == null || transitionDuration <= 0f) { Play(stateNameHash, layer, normalizedTime); return; }
-			var s = NewState(layer < 0 ? 0 : layer, stateNameHash, normalizedTime);
+			var s = NewState(layer, stateNameHash, normalizedTime);
 			if (s == null) return;
 			l.next = s;
 			l.transition = l.current.fullPath ^ s.fullPath;

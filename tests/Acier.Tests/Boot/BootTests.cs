@@ -72,7 +72,7 @@ namespace Acier.Tests.Boot
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
 			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
 			Singleton<Assets.Scripts.UI.Utils.UIDataMapper>.Shutdown();
-			Singleton<AnimationMain>.Shutdown();	// the scene load's humanoid data starts it
+			global::Database.HumanoidData.OnSceneUnload();	// the scene load's humanoid data (with AnimationMain, which it starts)
 			Singleton<GlobalGameIDs>.Shutdown();	// Main resolves the global ids only where none exist yet
 			typeof(LocalizationManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);	// its final language is set once
 			var pins = (InterlockedObject<HostPinsetStore>)typeof(CertificateValidator).GetField("mHostPinsets", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
@@ -118,6 +118,8 @@ namespace Acier.Tests.Boot
 			// The global ids come from the loaded GameDB (the intro's scene load asks for the alternative character mesh).
 			Assert.True(Run(() => GlobalGameIDs.IsAvailable && GameID.IsValid(GlobalGameIDs.Instance.m_alternativeCharacterMesh)));
 			Assert.NotNull(Main.Instance.GameDB.GetItem<HumanoidDef>(GlobalGameIDs.Instance.m_alternativeCharacterMesh));
+			// A new player has not finished the intro: the start enters the intro's scene, not the globe.
+			Assert.True(Run(() => Application.loadedLevelName == "TutorialScene_01"));
 		}
 
 		[Fact]

@@ -29,6 +29,16 @@ namespace Acier.Tests.UI
 
 		protected static ProfileManager Profiles { get { return StateManager.Instance.ProfileManager; } }
 
+		/// <summary>The player as the server stand-in keeps him.</summary>
+		protected GameServer.Player Me
+		{
+			get
+			{
+				var players = (System.Collections.Generic.Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
+				return System.Linq.Enumerable.Single(players.Values, _p => _p.Profile.id == Profiles.Profile.id);
+			}
+		}
+
 		protected UITestBase()
 		{
 			string root = Repo.Root;
@@ -37,6 +47,7 @@ namespace Acier.Tests.UI
 			EngineHost.Platform = RuntimePlatform.Android;
 			EngineHost.ResourcesFolder = Path.Combine(root, "004_Assets", "Resources");
 			ShutdownSingletons();
+			EngineHost.Prefabs[LoadAnimationPrefab] = LoadAnimation;
 			Server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
 
 			// What Main's boot sets up before the screens run (Co_Initialize_Startup, DoStaticRequests, DoAccountRequests).
@@ -47,6 +58,10 @@ namespace Acier.Tests.UI
 			Set(main, "SceneLoader", new Assets.Scripts.Mission.SceneLoader());
 			var gameDb = new Database.GameDB(Path.Combine(root, "004_Assets", "ServerData", "GameDB_Win.bin"), global::AcierProtocol.EQualityAssetBundle.High);
 			Set(main, "GameDB", gameDb);
+			// The providers that bring asset bundles, on the object Main's boot makes for them.
+			GameObject provider = new GameObject("AsyncProvider");
+			provider.transform.parent = main.transform;
+			global::FensaZa.NetworkProvider.Instance.Initialize(provider, Server.BaseUrl);
 			GlobalGameIDs.Initialize();
 			GlobalGameIDs.Instance.InitializeIDs(gameDb);
 			GameObject audio = new GameObject("AudioManager");
@@ -68,8 +83,23 @@ namespace Acier.Tests.UI
 			Set(main, "IsNetworkEnabled", true);
 		}
 
+		private const string LoadAnimationPrefab = "UI/Animus/Widgets/LoadAnimationManager";
+
+		/// <summary>The spinners' prefab: one fading spinner widget for loading widgets of any size.</summary>
+		private static GameObject LoadAnimation()
+		{
+			GameObject prefab = EngineHost.Prefab("LoadAnimationManager");
+			UIWidget spinner = Child<UIWidget>(prefab, "Spinner", 0);
+			spinner.gameObject.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
+			var manager = prefab.AddComponent<Assets.Scripts.UI.Loading.LoadAnimationManager>();
+			Set(manager, "m_prefabDefs", new System.Collections.Generic.List<Assets.Scripts.UI.Loading.LoadAnimationDefinition> { new Assets.Scripts.UI.Loading.LoadAnimationDefinition(spinner, 0) });
+			return prefab;
+		}
+
 		public virtual void Dispose()
 		{
+			Assets.Scripts.UI.Mail.MailCache.Clear(); // the mail cache lives as long as the process; the next test's player has no mail
+			EngineHost.Prefabs.Remove(LoadAnimationPrefab);
 			EngineHost.Reset();
 			ShutdownSingletons();
 			Server.Stop();
@@ -140,8 +170,8 @@ namespace Acier.Tests.UI
 
 		/// <summary>
 		/// Gives a component the objects its scene or prefab links in its inspector fields: each empty [SerializeField]
-		/// field of a concrete component type (or GameObject) gets a child object of its own; an array field, as the engine
-		/// loads it, is empty rather than null.
+		/// field of a concrete component type (or GameObject) gets a child object of its own; an array or list field, as the
+		/// engine loads it, is empty rather than null.
 		/// </summary>
 		protected static T Wire<T>(T _component, int _depth = 0) where T : Component
 		{
@@ -153,12 +183,25 @@ namespace Acier.Tests.UI
 						continue;
 					if (field.FieldType.IsArray)
 						field.SetValue(_component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+					else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+						field.SetValue(_component, Activator.CreateInstance(field.FieldType));
 					else if (field.FieldType == typeof(GameObject))
 						field.SetValue(_component, Child(_component.gameObject, field.Name, typeof(Transform), 0).gameObject);
 					else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
 						field.SetValue(_component, Child(_component.gameObject, field.Name, field.FieldType, _depth));
 				}
 			return _component;
+		}
+
+		/// <summary>A list as the screens' scenes hold it: a vertical scroll view (with its panel) under the parent, its wrap content, and the row prefab the content copies.</summary>
+		protected static Assets.Scripts.UI.Interaction.UIExtendedWrapContent ScrollList(Component _parent, GameObject _row)
+		{
+			GameObject view = new GameObject("ScrollView");
+			view.AddComponent<Assets.Scripts.UI.Interaction.UIWrapScrollView>().movement = UIScrollView.Movement.Vertical;
+			view.transform.parent = _parent.transform;
+			var content = Child<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(view, "Content", 0);
+			Set(content, "m_childPrefab", _row);
+			return content;
 		}
 
 		protected static T Screen<T>(GameObject _parent, EScreenID _id) where T : UIScreen
