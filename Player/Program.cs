@@ -1,6 +1,7 @@
 // The short host example: does the engine's part and no more (the data folders, the first scene's __Main, the frame loop).
 using System;
 using System.IO;
+using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Screens.Popup;
 using UnityEngine;
@@ -37,7 +38,7 @@ namespace Player
 			for (; run < frames && !EngineHost.QuitRequested; run++)
 			{
 				EngineHost.Step();
-				if (run % 30 == 29) TapPopup();
+				if (run % 30 == 29 && TapPopup() == null) TapDownloadScreen();
 				int wait = (int)((run + 1) * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds);
 				if (wait > 0) System.Threading.Thread.Sleep(wait);
 			}
@@ -59,6 +60,17 @@ namespace Player
 				}
 			}
 			return null;
+		}
+
+		/// <summary>What a user does when the download screen over a loaded mission asks for a tap: taps it (NGUI sends the touched collider OnClick).</summary>
+		static void TapDownloadScreen()
+		{
+			UIDownloadScreen screen = UIDownloadScreen.Instance;
+			if (screen != null && screen.State == UIDownloadScreen.EState.WaitForTap)
+			{
+				Console.WriteLine("Player: taps the download screen");
+				screen.Details.gameObject.SendMessage("OnClick");
+			}
 		}
 
 		/// <summary>The game's 004_Assets folder, found upward from the working folder or the program's.</summary>

@@ -183,10 +183,6 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
             if (s_RulesSet.Length < Enum<RuleTypes>.Count)
                 s_RulesSet = new bool[Enum<RuleTypes>.Count];
 
-            // Rule types read after the table was made (a later GameDB's) widen it.
-            if (s_RulesSet.Length < Enum<RuleTypes>.Count)
-                System.Array.Resize(ref s_RulesSet, Enum<RuleTypes>.Count);
-
             // Reset effects set flag
             for ( int i = 0; i < s_RulesList.Count; ++i )
             {
