@@ -1,7 +1,12 @@
+using System.IO;
+using System.Reflection;
+using MissionFile = AcierProtocol.MissionFile;
+using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
+using Assets.Scripts.Network.Missions.Mission.Serialization;
 using Database;
 using UnityEngine;
 using Xunit;
@@ -25,17 +30,24 @@ namespace Acier.Tests.MissionLogic
 			return go;
 		}
 
-		/// <summary>A chest as the scene places it, 2 m ahead of the player: its middle and one locator on the player's side, facing it.</summary>
-		private static InteractableMissionObject PlaceChest()
+		/// <summary>A chest's geometry: its middle, and one locator 1 m before it on the player's side, facing it.</summary>
+		private static GameObject Geometry()
 		{
-			var go = new GameObject("Chest");
-			go.transform.position = new Vector3(0f, 0f, 2f);
+			var go = new GameObject("TreasureChest");
 			new GameObject("Middle").transform.SetParent(go.transform, false);
 			var locators = new GameObject("Locators");
 			locators.transform.SetParent(go.transform, false);
 			var front = new GameObject("Front_locator_footl");
 			front.transform.SetParent(locators.transform, false);
 			front.transform.localPosition = new Vector3(0f, 0f, -1f);
+			return go;
+		}
+
+		/// <summary>A chest as the scene places it, 2 m ahead of the player.</summary>
+		private static InteractableMissionObject PlaceChest()
+		{
+			GameObject go = Geometry();
+			go.transform.position = new Vector3(0f, 0f, 2f);
 			GameDB db = Main.Instance.GameDB;
 			var chest = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<InteractableMissionObject>(
 				db.GetItem<InteractableObjectData.InteractableObjectDefinition>(db.FindGameIdFromGuid(Chest)), go.AddComponent<EntityWrapperComponent>());
@@ -44,26 +56,38 @@ namespace Acier.Tests.MissionLogic
 			return chest;
 		}
 
+		/// <summary>The fighter at the origin (the guard far behind), the head icons' display as CombatUI preloads it (see CombatSceneTests).</summary>
+		private static MissionLogicFixture Start()
+		{
+			var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, -40f)));
+			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
+			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
+			IconDisplay.Preload();
+			SolraDor.Utils.Singleton<IconManager>.Initialize();
+			return f;
+		}
+
+		/// <summary>The player's interaction with the chest, as its head icon's tap asks it, through to its end.</summary>
+		private static void Open(MissionLogicFixture _f, InteractableObject _chest, System.Action _frame)
+		{
+			var main = _f.Player.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
+			Assert.True(_chest.CanInteract());
+			Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(_chest.Id, null));
+			Assert.True(Until(_frame, () => main.CurrentStateType == EStateType.PlayerMain_ObjectInteraction, 30));
+			Assert.True(Until(_frame, () => _f.Player.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash()
+				== Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_LootChest.NameHash, 90));
+			// The loot plays out and the player roams again.
+			Assert.True(Until(_frame, () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 120));
+		}
+
 		[Fact]
 		public void PlayerOpensTheChestItsLootAnimationPlaysAndTheChestIsTriggered()
 		{
-			using (var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, -40f))))
+			using (var f = Start())
 			{
-				// The head icons' display, as CombatUI preloads it (see CombatSceneTests): the chest shows the interaction icon.
-				EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
-				new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
-				IconDisplay.Preload();
-				SolraDor.Utils.Singleton<IconManager>.Initialize();
 				InteractableMissionObject chest = PlaceChest();
 				f.Frames(1);
-				var main = f.Player.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
-				Assert.True(chest.CanInteract());
-				Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
-				Assert.True(Until(f, () => main.CurrentStateType == EStateType.PlayerMain_ObjectInteraction, 30));
-				Assert.True(Until(f, () => f.Player.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash()
-					== Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_LootChest.NameHash, 90));
-				// The loot plays out; the player roams again and the chest is spent.
-				Assert.True(Until(f, () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 120));
+				Open(f, chest, () => f.Frames(1));
 				f.Frames(1);
 				Assert.Equal(EStateType.Object_Disabled, chest.InteractableObjectStateMachines.ObjectInteraction.CurrentStateType);
 				Assert.True(chest.EntityStats.Get_bool(EStat.Interaction_Triggered));
@@ -71,10 +95,60 @@ namespace Acier.Tests.MissionLogic
 			}
 		}
 
-		private static bool Until(MissionLogicFixture _f, System.Func<bool> _done, int _frames)
+		[Fact]
+		public void TheMissionsLootObjectiveCountsTheChestThePlayerOpensAndIsFulfilled()
+		{
+			using (var f = Start())
+			{
+				// The mission's chest (Missions/mission_0001.json, 3 m ahead) and its loot objective, read as the mission loader
+				// reads the served file, then deserialized, pre-activated and activated as MissionLoader and MissionPhase.Load do.
+				EngineHost.Prefabs["Environment/Props/TreasureChest"] = Geometry;
+				// (The boot's scene loader, which the mission UI listens to, and of the UI's OnMissionLoad the logic interface its icons ask.)
+				typeof(Main).GetProperty("SceneLoader").SetValue(Main.Instance, new SceneLoader());
+				typeof(Assets.Scripts.Mission.UI.UiMain).GetProperty("LogicInterface").SetValue(SolraDor.Utils.Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance, LogicMain.LogicInterface);
+				// (Of the input handler's OnMissionLoaded, the move interpreter the chest's approach icon asks.)
+				typeof(AcierInputHandler).GetProperty("MoveInterpreter").SetValue(AcierInputHandler.Instance, new SolraDor.Acier.MoveInterpreter());
+				SerializedNode mission;
+				using (var stream = File.OpenRead(Path.Combine(Data.MissionFileTests.ServerData(), "Missions", "mission_0001.bin")))
+					mission = MissionSerializer.Convert(MissionSerializer.ReadBinaryStream<MissionFile>(stream));
+				var root = new GameObject("MissionRoot");
+				foreach (string node in new[] { "TreasureChest", "LootTheChest" })
+					MissionLoader.BuildTree(mission.Children.Find(_n => _n.Name == node), root, false);
+				MissionMonoBehaviour[] entries = root.GetComponentsInChildren<MissionMonoBehaviour>();
+				foreach (MissionMonoBehaviour entry in entries)
+					Assert.True(entry.OnDeserialized());
+				foreach (MissionMonoBehaviour entry in entries)
+					entry.OnPreActivate();
+				foreach (MissionMonoBehaviour entry in entries)
+					entry.OnActivate();
+				var loot = root.GetComponentInChildren<ObjectiveLoot>();
+				var chest = (InteractableMissionObject)root.GetComponentInChildren<MissionSpawnObject>().GameEntity;
+				// Frames as MissionManager runs them while the mission is in progress, with the mission phase's update of its objectives.
+				FieldInfo state = typeof(MissionManager).GetField("m_missionState", BindingFlags.NonPublic | BindingFlags.Instance);
+				object before = state.GetValue(MissionManager.Instance);
+				state.SetValue(MissionManager.Instance, global::Mission.EMissionState.InProgress);
+				try
+				{
+					System.Action frame = () => { f.Frames(1); loot.UpdateFrame(); };
+					frame();
+					Assert.Equal(0, loot.Value);
+
+					Open(f, chest, frame);
+					Assert.True(Until(frame, () => loot.Value == 1, 5));
+					Assert.Equal(1, loot.TotalCount);
+					Assert.Equal(global::Mission.EObjectiveResult.Fulfilled, loot.Result);
+				}
+				finally
+				{
+					state.SetValue(MissionManager.Instance, before);
+				}
+			}
+		}
+
+		private static bool Until(System.Action _frame, System.Func<bool> _done, int _frames)
 		{
 			for (int i = 0; i < _frames && !_done(); i++)
-				_f.Frames(1);
+				_frame();
 			return _done();
 		}
 	}
