@@ -232,12 +232,10 @@ namespace Assets.Scripts.Mission.Definitions
         /// </summary>
         static CharacterData()
         {
-            m_idleStateHashes[(int)IdleType.Neutral] = AnimationStateHashes.State_HighProfile_Idle_Footl;
+            m_idleStateHashes[(int)IdleType.HighProfile] = AnimationStateHashes.State_HighProfile_Idle_Footl;
             m_idleStateHashes[(int)IdleType.Strained] = AnimationStateHashes.State_LowProfile_Idle_Footm;
-            m_idleStateHashes[(int)IdleType.Legs] = AnimationStateHashes.State_LowProfile_Idle_Footm;
-            // Count is stored here like any other idle type. The table length does not come from
-            // it.
-            m_idleStateHashes[(int)IdleType.Count] = AnimationStateHashes.State_Npc_Idle_Count;
+            m_idleStateHashes[(int)IdleType.Neutral] = AnimationStateHashes.State_LowProfile_Idle_Footm;
+            m_idleStateHashes[(int)IdleType.CountingMale] = AnimationStateHashes.State_Npc_Idle_Count;
 
             m_idleStateHashes[(int)IdleType.SittingCrossedLeg] = AnimationStateHashes.State_Npc_Idle_Sit_Crossed_Legs;
             m_idleStateHashes[(int)IdleType.StandingAndWaitingMale] = AnimationStateHashes.State_Npc_Idle_StandAndWaitMale_01;
