@@ -96,6 +96,26 @@ namespace Acier.Tests.MissionLogic
 		}
 
 		[Fact]
+		public void AnAbortedLootLeavesTheChestClosedAndItCanBeOpenedAfter()
+		{
+			using (var f = Start())
+			{
+				InteractableMissionObject chest = PlaceChest();
+				f.Frames(1);
+				var main = f.Player.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
+				Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
+				Assert.True(Until(() => f.Frames(1), () => main.CurrentStateType == EStateType.PlayerMain_ObjectInteraction, 30));
+				// The player breaks off on the way (a chest's interaction can be aborted): it roams, the chest is neither spent nor triggered.
+				Assert.True(PlayerHelper.AssassinInteraction.AbortInteractions());
+				Assert.True(Until(() => f.Frames(1), () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 30));
+				f.Frames(2);
+				Assert.Equal(EStateType.Object_Enabled, chest.InteractableObjectStateMachines.ObjectInteraction.CurrentStateType);
+				Assert.False(chest.EntityStats.Get_bool(EStat.Interaction_Triggered));
+				Open(f, chest, () => f.Frames(1));
+			}
+		}
+
+		[Fact]
 		public void TheMissionsLootObjectiveCountsTheChestThePlayerOpensAndIsFulfilled()
 		{
 			using (var f = Start())
