@@ -38,6 +38,7 @@ namespace Player
 			});
 			Humanoids.Add();
 			Globe();
+			Mission();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -50,6 +51,92 @@ namespace Player
 				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
 			});
 			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+		}
+
+		/// <summary>The mission's scene, its Combat prefab and its in-game HUD.</summary>
+		static void Mission()
+		{
+			Prefab<Assets.Scripts.Mission.Logic.CombatController>("Combat");
+			// The intro's scene: its environment's map scenario with the map data (the player's spawn reads its lighting
+			// settings, the mini map its corners).
+			EngineHost.Scenes["TutorialScene_01"] = () => Child(new GameObject("EnvScenario"), "MapScenario").AddComponent<UIMapData>();
+			// The in-game HUD that CombatUI preloads: its pools' prefabs and the in-game UI scene's annotation pool.
+			Pooled<IconDisplay>("UI/Combat/IconDisplay");
+			Pooled<MissionTargetIndicatorRenderer>("UI/Combat/MissionTargetIndicator");
+			Pooled<Assets.Scripts.Mission.UI.Combat.HealthBar>("UI/Combat/HealthBar");
+			EngineHost.Prefabs["UI/Combat/FloatingAnnotation"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("FloatingAnnotation");
+				var annotation = prefab.AddComponent<Assets.Scripts.Mission.UI.Combat.CombatAnnotation>();
+				annotation.m_container = Child(prefab, "Container").AddComponent<UIWidget>();
+				annotation.m_label = Child(prefab, "Label").AddComponent<UIExtendedLabel>();
+				return prefab;
+			};
+			EngineHost.Scenes["UIInGame"] = () => Root("UI InGame Root", root =>
+			{
+				root.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
+				Child(root, "CombatAnnotationPool").AddComponent<UIPanel>();
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIPlayerUnitFrameBehaviour>(root);
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIEnemyUnitFrameBehaviour>(root);
+				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIIngamePopupBehavior>(root);
+				var tracker = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIObjectiveTrackerBehaviour>(root);
+				tracker.ModifiersWidget.gameObject.AddComponent<TweenScale>();
+				tracker.ModifierListWidget.gameObject.AddComponent<TweenAlpha>();
+				tracker.QuickInfoContainer.gameObject.AddComponent<TweenAlpha>();
+				var map = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIMiniMapBehaviour>(root);
+				map.gameObject.AddComponent<UIWidget>();
+				map.Background.material = new Material((Shader)null);
+				map.RestrictedOverlay.material = new Material((Shader)null);
+			});
+			// The move interpreter's target indicator (its effect and emitters) and its appear effect.
+			EngineHost.Prefabs["Environment/Indicators/MoveInterpreter/TargetIndicator/Prefabs/target_indicator"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("target_indicator");
+				var effect = prefab.AddComponent<IndicatorEffect>();
+				effect.MainEmitter = effect.SubEmitter = prefab.AddComponent<ParticleSystem>();
+				return prefab;
+			};
+			Prefab<ParticleSystem>("Environment/Indicators/MoveInterpreter/TargetIndicator/Prefabs/target_indicator_appear");
+			// The touch feedback control: two sprites of each kind.
+			EngineHost.Prefabs["UI/TouchFeedback/TouchFeedback"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("TouchFeedback");
+				var touch = prefab.AddComponent<TouchFeedbackBehavior>();
+				SpriteRenderer[] Sprites(string _name) => new[] { Child(prefab, _name).AddComponent<SpriteRenderer>(), Child(prefab, _name).AddComponent<SpriteRenderer>() };
+				touch.TouchSprite = Sprites("Touch");
+				touch.SelectSprite = Sprites("Select");
+				touch.StickDeadzoneSprite = Sprites("StickDeadzone");
+				touch.StickSizeSprite = Sprites("StickSize");
+				touch.StickSprite = Sprites("Stick");
+				return prefab;
+			};
+		}
+
+		/// <summary>A HUD widget: its inspector references, public fields as well (blank components, empty lists).</summary>
+		static T HudWidget<T>(GameObject _root) where T : Component
+		{
+			T widget = Widget<T>(_root);
+			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(widget) == null))
+			{
+				if (f.FieldType.IsArray)
+					f.SetValue(widget, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+					f.SetValue(widget, Child(widget.gameObject, f.Name).AddComponent(f.FieldType));
+			}
+			return widget;
+		}
+
+		/// <summary>A pool's prefab, saved inactive (the pools take an inactive copy as free): its component and its renderer.</summary>
+		static void Pooled<T>(string _path) where T : Component
+		{
+			EngineHost.Prefabs[_path] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab(typeof(T).Name);
+				prefab.SetActive(false);
+				prefab.AddComponent<MeshRenderer>();
+				Wire(prefab.AddComponent<T>());
+				return prefab;
+			};
 		}
 
 		/// <summary>A component's inspector field of the kind of a component beside it points at that one; the gamepad handler's selection frames get their corner prefab.</summary>

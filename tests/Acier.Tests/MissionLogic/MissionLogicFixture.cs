@@ -46,8 +46,12 @@ namespace Acier.Tests.MissionLogic
 
 		private static readonly string Game = Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1;Game_NotoritiesContinuous=0|0|0|-0.5");
 
-		public MissionLogicFixture(string _playerStats, string _guardStats)
+		/// <summary>Where the guard stands (6 m from the player along z) and faces, when given.</summary>
+		private readonly float? m_guardYaw;
+
+		public MissionLogicFixture(string _playerStats, string _guardStats, float? _guardYaw = null)
 		{
+			m_guardYaw = _guardYaw;
 			EngineHost.Reset();
 			// A new run of the game: the last one's Main said it was shutting down when the host destroyed it.
 			SharedMain.IsShuttingDown = false;
@@ -137,6 +141,8 @@ namespace Acier.Tests.MissionLogic
 			Player = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<PlayerCharacter>(_avatar, _playerBody);
 			LogicMain.InitPlayer(Player.GameObject);
 			Guard = Assets.Scripts.Mission.Logic.Helpers.CreateRegisterAttachEntity<EnemyCharacter>(_npc, _guardBody);
+			if (m_guardYaw.HasValue)
+				Assets.Scripts.Mission.Helpers.SetTransformAndActivate(Guard.GameObject, new Vector3(0f, 0f, 6f), Quaternion.Euler(0f, m_guardYaw.Value, 0f));
 			LogicMain.EntityManager.DoHouseKeeping();
 			Player.OnActivate();
 			Guard.OnActivate();

@@ -179,6 +179,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
         public static void ApplyRules( IRulesCarrier _entity, ETriggerFrequency _frequency, BBList<IEffectInstance> _effectInstances )
         {
             RulesCollection rulesCollection = _entity.Rules.RulesCollection;
+            // Rule types are added as definitions are read, so the table grows with them.
+            if (s_RulesSet.Length < Enum<RuleTypes>.Count)
+                s_RulesSet = new bool[Enum<RuleTypes>.Count];
 
             // Rule types read after the table was made (a later GameDB's) widen it.
             if (s_RulesSet.Length < Enum<RuleTypes>.Count)
