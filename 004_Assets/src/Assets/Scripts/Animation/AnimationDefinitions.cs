@@ -80,7 +80,6 @@ namespace Assets.Scripts.Animation {
         Idle = Neutral,
         Walk = LowProfile,
         Strained = LowProfile,
-        Legs = LowProfile,
         StandAndNodInactiveMale = LowProfile,
         StandAndNodInactiveFemale = LowProfile,
         SittingCrossedLeg = SittingOnGroundMale,

@@ -227,7 +227,7 @@ namespace Assets.Scripts.Mission.Definitions
         private static readonly AnimatorStateMachineStatic.StateHashValue[] m_idleStateHashes = new AnimatorStateMachineStatic.StateHashValue[108];
 
         /// <summary>
-        /// Several idle types share a state on purpose. Strained, Legs and both StandAndNodInactive
+        /// Several idle types share a state on purpose. Strained, Neutral and both StandAndNodInactive
         /// types all use State_LowProfile_Idle_Footm.
         /// </summary>
         static CharacterData()
