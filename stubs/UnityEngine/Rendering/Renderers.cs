@@ -73,7 +73,7 @@ namespace UnityEngine
 
 	public partial class LineRenderer : Renderer
 	{
-		Vector3[] positions = new Vector3[0];
+		Vector3[] positions = new Vector3[2];	// a new line renderer has two points
 		public bool useWorldSpace { get; set; } = true;
 		public void SetVertexCount(int count) => Array.Resize(ref positions, count);
 		public void SetPosition(int index, Vector3 position) => positions[index] = position;
