@@ -50,6 +50,27 @@ namespace Player
 				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
 			});
 			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+			EngineHost.Scenes["AnimusGlobe"] = AnimusGlobe;
+		}
+
+		/// <summary>The globe scene's objects that its environment bridge finds by path (the Italy pin with Monteriggioni's city pin), the main camera, and the bridge.</summary>
+		public static void AnimusGlobe()
+		{
+			EngineHost.Prefabs["UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"] = () => EngineHost.Prefab("AssassinPreviewFloorPlane");
+			var env = new GameObject("EnvScenario");
+			foreach (string path in new[] { "AnimusLensflare", "Directional light", "AnimusFloorIslands/IslandFloorStatic", "Menu Objects/Object Shop (Dummy)", "Menu Objects/Object Social (Dummy)",
+				"Menu Objects/Object Assassins (Dummy)", "Menu Objects/Object Earth/skROOT_Globe/EarthPins/EarthPin_Italy/Monteriggioni", "Menu Objects/Object Earth/CamSpace/LiftRotate/LookAt", "Menu Objects/Object Earth/OuterAim" })
+			{
+				GameObject at = env;
+				foreach (string name in path.Split('/'))
+					at = at.transform.Find(name)?.gameObject ?? Child(at, name);
+			}
+			env.transform.Find("Menu Objects/Object Earth/skROOT_Globe/EarthPins/EarthPin_Italy").gameObject.AddComponent<Assets.Scripts.UI.Screens.MissionScreen.EarthPins.EarthPinOffset>();
+			new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+			var bridge = new GameObject("EnvironmentBridge");
+			bridge.SetActive(false);
+			Wire(bridge.AddComponent<Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain>());
+			bridge.SetActive(true);
 		}
 
 		/// <summary>A component's inspector field of the kind of a component beside it points at that one; the gamepad handler's selection frames get their corner prefab.</summary>

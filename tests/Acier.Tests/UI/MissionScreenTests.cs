@@ -1,0 +1,82 @@
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.MissionDetailsScreen;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.MissionScreen;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.State.MissionManager;
+using Assets.Scripts.UI.Utils.Extensions;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J05/J06: the mission screen on the Animus globe (the host's globe scene): the campaign list, a campaign's missions, a mission's details.</summary>
+	public class MissionScreenTests : UITestBase
+	{
+		private readonly UIMissionManager m_manager;
+
+		public MissionScreenTests()
+		{
+			new Assets.Scripts.Mission.UI.UILoadingScreen(); // UiMain's loading screen, hidden
+			Player.Scenes.AnimusGlobe();
+			UIScreen screen = Screen<UIScreen>(new GameObject("UIMissionsScreen"), EScreenID.Mission);
+			m_manager = Child<UIMissionManager>(screen.gameObject, "Missions", 4);
+			// The details' labels that show or hide with their row sit in a row of their own.
+			var details = Get<MissionDetailsData>(m_manager, "m_missionDetailsData");
+			foreach (string label in new[] { "m_LongDescription", "m_missionXPReward", "m_challengeXPReward" })
+				Get<UILabel>(details, label).transform.parent = Child<Transform>(details.gameObject, label + "Row");
+			GameObject pin = EngineHost.Prefab("EarthPin");
+			Wire(pin.AddComponent<Assets.Scripts.UI.Screens.MissionScreen.EarthPins.EarthPinBase>());
+			Set(Get<Component>(m_manager, "m_earthPinManager"), "m_earthPinPrefab", pin);
+			List<UIMissionItemCampaigns>("m_missionListCampaigns");
+			List<UIMissionItemCampaign>("m_missionListCampaignMissions");
+			List<UIMissionItemContract>("m_missionListContractMissions");
+			EventDelegate.Add(screen.onInit, m_manager.ScreenInit);
+			UISceneData data = OpenUI(screen);
+			// The rank display over the screen, its heroic rank drop-down a panel of its own.
+			var display = new GameObject("RankDisplay");
+			display.transform.parent = data.AssassinContainer.transform;
+			display.SetActive(false);
+			var rank = display.AddComponent<Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay>();
+			var dropDown = new GameObject("RankDropDown");
+			dropDown.transform.parent = display.transform;
+			dropDown.SetActive(false);
+			dropDown.AddComponent<UIPanel>();
+			GameObject item = EngineHost.Prefab("RankItem");
+			Wire(item.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDownItem>());
+			var rankDropDown = dropDown.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDown>();
+			Set(rankDropDown, "m_listItem", item);
+			Set(rank, "m_rankDropDown", Wire(rankDropDown));
+			Wire(rank);
+			dropDown.SetActive(true);
+			display.SetActive(true);
+			Set(data.AssassinContainer, "m_display", rank);
+			Set(data, "m_backButton", Child<GenericBackButton>(data.gameObject, "BackButton"));
+		}
+
+		/// <summary>A list's scroll view and its row prefab.</summary>
+		private void List<TRow>(string _field) where TRow : UIMissionItemBase
+		{
+			var list = Get<UIMissionListBase>(m_manager, _field);
+			var row = EngineHost.Prefab("Row");
+			row.AddComponent<UIWidget>();
+			var content = ScrollList(list, Wire(row.AddComponent<TRow>(), 1).gameObject);
+			content.gameObject.AddComponent<Assets.Scripts.UI.Utils.UIFocusChildInScrollView>();
+			Set(list, "m_wrapperContainer", content);
+			Set(list, "m_itemAnchorTarget", Child<UIWidget>(list.gameObject, "AnchorTarget", 0));
+		}
+
+		private static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
+
+		[Fact]
+		public void AMissionsDetailsShowItsRewardFromTheServer()
+		{
+			Selection.CampaignId = "campaign_01";
+			Selection.CampaignMission = StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001");
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignDetails;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			UILabel xp = Get<UILabel>(Get<MissionDetailsData>(m_manager, "m_missionDetailsData"), "m_missionXPReward");
+			Pump(() => xp.text == "150");
+		}
+	}
+}
