@@ -2,6 +2,7 @@ using Assets.Scripts.UI;
 using Assets.Scripts.UI.MissionDetailsScreen;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens.MissionScreen;
+using Assets.Scripts.UI.Screens.MissionScreen.EarthPins;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.MissionManager;
 using Assets.Scripts.UI.Utils.Extensions;
@@ -18,6 +19,7 @@ namespace Acier.Tests.UI
 		public MissionScreenTests()
 		{
 			new Assets.Scripts.Mission.UI.UILoadingScreen(); // UiMain's loading screen, hidden
+			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager(); // as the UI scene's start-up does
 			Player.Scenes.AnimusGlobe();
 			UIScreen screen = Screen<UIScreen>(new GameObject("UIMissionsScreen"), EScreenID.Mission);
 			m_manager = Child<UIMissionManager>(screen.gameObject, "Missions", 4);
@@ -43,6 +45,7 @@ namespace Acier.Tests.UI
 			dropDown.SetActive(false);
 			dropDown.AddComponent<UIPanel>();
 			GameObject item = EngineHost.Prefab("RankItem");
+			item.AddComponent<UIWidget>();
 			Wire(item.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDownItem>());
 			var rankDropDown = dropDown.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDown>();
 			Set(rankDropDown, "m_listItem", item);
@@ -52,6 +55,7 @@ namespace Acier.Tests.UI
 			display.SetActive(true);
 			Set(data.AssassinContainer, "m_display", rank);
 			Set(data, "m_backButton", Child<GenericBackButton>(data.gameObject, "BackButton"));
+			Set(data, "m_loadAnimationManager", Assets.Scripts.UI.Loading.LoadAnimationManager.CreateNewInstance(data.transform)); // the pins' images load with it
 		}
 
 		/// <summary>A list's scroll view and its row prefab.</summary>
@@ -67,6 +71,36 @@ namespace Acier.Tests.UI
 		}
 
 		private static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
+
+		/// <summary>A tap on the list's primary action button, as its click handler passes it on.</summary>
+		private void TapPrimary(string _list)
+		{
+			UIButton button = Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, _list), "m_actionButtonBar").GetButtonByType(UIMissionActionButtonBar.EButtonType.Primary);
+			UIButton.current = button;
+			EventDelegate.Execute(button.onClick);
+			UIButton.current = null;
+		}
+
+		[Fact]
+		public void TheCampaignListLeadsToTheChosenCampaignsMissionsAndTheirDetails()
+		{
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.Campaigns;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			var campaigns = Get<UIMissionListCampaigns>(m_manager, "m_missionListCampaigns");
+			Pump(() => campaigns.CurrentSelected != null);
+			Assert.Equal(1, Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(campaigns, "m_wrapperContainer").ItemCount);
+
+			TapPrimary("m_missionListCampaigns");
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
+			Assert.Equal("campaign_01", Selection.CampaignId);
+			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
+			Pump(() => missions.CurrentSelected != null);
+			Assert.Equal(2, Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(missions, "m_wrapperContainer").ItemCount);
+
+			TapPrimary("m_missionListCampaignMissions");
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignDetails, Selection.SubMenuType);
+			Assert.Equal(missions.CurrentSelectedId, Selection.MissionId);
+		}
 
 		[Fact]
 		public void AMissionsDetailsShowItsRewardFromTheServer()
