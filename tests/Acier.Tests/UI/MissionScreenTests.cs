@@ -103,6 +103,28 @@ namespace Acier.Tests.UI
 		}
 
 		[Fact]
+		public void AMissionThePlayerHasNotUnlockedOpensNoDetails()
+		{
+			// mission_0001 asks for the finished intro, which this new player lacks.
+			Selection.CampaignId = "campaign_01";
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignMissions;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
+			Pump(() => missions.CurrentSelected != null);
+			Assert.Equal("tutorial_0001", missions.CurrentSelectedId); // the list opens on the unlocked mission
+
+			UIMissionItemBase locked = null;
+			foreach (Transform row in Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(missions, "m_wrapperContainer").Children)
+				if (row.GetComponent<UIMissionItemBase>().ItemId == "mission_0001")
+					locked = row.GetComponent<UIMissionItemBase>();
+			locked.OnItemClickedCallback(locked);
+			TapPrimary("m_missionListCampaignMissions");
+
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
+			Assert.Null(Selection.CampaignMission);
+		}
+
+		[Fact]
 		public void AMissionsDetailsShowItsRewardFromTheServer()
 		{
 			Selection.CampaignId = "campaign_01";
