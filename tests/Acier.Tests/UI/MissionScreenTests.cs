@@ -28,7 +28,7 @@ namespace Acier.Tests.UI
 			foreach (string label in new[] { "m_LongDescription", "m_missionXPReward", "m_challengeXPReward" })
 				Get<UILabel>(details, label).transform.parent = Child<Transform>(details.gameObject, label + "Row");
 			GameObject pin = EngineHost.Prefab("EarthPin");
-			Wire(pin.AddComponent<Assets.Scripts.UI.Screens.MissionScreen.EarthPins.EarthPinBase>());
+			Wire(pin.AddComponent<EarthPinBase>());
 			Set(Get<Component>(m_manager, "m_earthPinManager"), "m_earthPinPrefab", pin);
 			List<UIMissionItemCampaigns>("m_missionListCampaigns");
 			List<UIMissionItemCampaign>("m_missionListCampaignMissions");
@@ -56,6 +56,12 @@ namespace Acier.Tests.UI
 			Set(data.AssassinContainer, "m_display", rank);
 			Set(data, "m_backButton", Child<GenericBackButton>(data.gameObject, "BackButton"));
 			Set(data, "m_loadAnimationManager", Assets.Scripts.UI.Loading.LoadAnimationManager.CreateNewInstance(data.transform)); // the pins' images load with it
+		}
+
+		public override void Dispose()
+		{
+			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
+			base.Dispose();
 		}
 
 		/// <summary>A list's scroll view and its row prefab.</summary>
