@@ -1,0 +1,144 @@
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.MissionDetailsScreen;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.MissionScreen;
+using Assets.Scripts.UI.Screens.MissionScreen.EarthPins;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.State.MissionManager;
+using Assets.Scripts.UI.Utils.Extensions;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J05/J06: the mission screen on the Animus globe (the host's globe scene): the campaign list, a campaign's missions, a mission's details.</summary>
+	public class MissionScreenTests : UITestBase
+	{
+		private readonly UIMissionManager m_manager;
+
+		public MissionScreenTests()
+		{
+			new Assets.Scripts.Mission.UI.UILoadingScreen(); // UiMain's loading screen, hidden
+			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager(); // as the UI scene's start-up does
+			Player.Scenes.AnimusGlobe();
+			UIScreen screen = Screen<UIScreen>(new GameObject("UIMissionsScreen"), EScreenID.Mission);
+			m_manager = Child<UIMissionManager>(screen.gameObject, "Missions", 4);
+			// The details' labels that show or hide with their row sit in a row of their own.
+			var details = Get<MissionDetailsData>(m_manager, "m_missionDetailsData");
+			foreach (string label in new[] { "m_LongDescription", "m_missionXPReward", "m_challengeXPReward" })
+				Get<UILabel>(details, label).transform.parent = Child<Transform>(details.gameObject, label + "Row");
+			GameObject pin = EngineHost.Prefab("EarthPin");
+			Wire(pin.AddComponent<EarthPinBase>());
+			Set(Get<Component>(m_manager, "m_earthPinManager"), "m_earthPinPrefab", pin);
+			List<UIMissionItemCampaigns>("m_missionListCampaigns");
+			List<UIMissionItemCampaign>("m_missionListCampaignMissions");
+			List<UIMissionItemContract>("m_missionListContractMissions");
+			EventDelegate.Add(screen.onInit, m_manager.ScreenInit);
+			UISceneData data = OpenUI(screen);
+			// The rank display over the screen, its heroic rank drop-down a panel of its own.
+			var display = new GameObject("RankDisplay");
+			display.transform.parent = data.AssassinContainer.transform;
+			display.SetActive(false);
+			var rank = display.AddComponent<Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay>();
+			var dropDown = new GameObject("RankDropDown");
+			dropDown.transform.parent = display.transform;
+			dropDown.SetActive(false);
+			dropDown.AddComponent<UIPanel>();
+			GameObject item = EngineHost.Prefab("RankItem");
+			item.AddComponent<UIWidget>();
+			Wire(item.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDownItem>());
+			var rankDropDown = dropDown.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDown>();
+			Set(rankDropDown, "m_listItem", item);
+			Set(rank, "m_rankDropDown", Wire(rankDropDown));
+			Wire(rank);
+			dropDown.SetActive(true);
+			display.SetActive(true);
+			Set(data.AssassinContainer, "m_display", rank);
+			Set(data, "m_backButton", Child<GenericBackButton>(data.gameObject, "BackButton"));
+			Set(data, "m_loadAnimationManager", Assets.Scripts.UI.Loading.LoadAnimationManager.CreateNewInstance(data.transform)); // the pins' images load with it
+		}
+
+		public override void Dispose()
+		{
+			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
+			base.Dispose();
+		}
+
+		/// <summary>A list's scroll view and its row prefab.</summary>
+		private void List<TRow>(string _field) where TRow : UIMissionItemBase
+		{
+			var list = Get<UIMissionListBase>(m_manager, _field);
+			var row = EngineHost.Prefab("Row");
+			row.AddComponent<UIWidget>();
+			var content = ScrollList(list, Wire(row.AddComponent<TRow>(), 1).gameObject);
+			content.gameObject.AddComponent<Assets.Scripts.UI.Utils.UIFocusChildInScrollView>();
+			Set(list, "m_wrapperContainer", content);
+			Set(list, "m_itemAnchorTarget", Child<UIWidget>(list.gameObject, "AnchorTarget", 0));
+		}
+
+		private static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
+
+		/// <summary>A tap on the list's primary action button, as its click handler passes it on.</summary>
+		private void TapPrimary(string _list)
+		{
+			UIButton button = Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, _list), "m_actionButtonBar").GetButtonByType(UIMissionActionButtonBar.EButtonType.Primary);
+			UIButton.current = button;
+			EventDelegate.Execute(button.onClick);
+			UIButton.current = null;
+		}
+
+		[Fact]
+		public void TheCampaignListLeadsToTheChosenCampaignsMissionsAndTheirDetails()
+		{
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.Campaigns;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			var campaigns = Get<UIMissionListCampaigns>(m_manager, "m_missionListCampaigns");
+			Pump(() => campaigns.CurrentSelected != null);
+			Assert.Equal(1, Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(campaigns, "m_wrapperContainer").ItemCount);
+
+			TapPrimary("m_missionListCampaigns");
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
+			Assert.Equal("campaign_01", Selection.CampaignId);
+			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
+			Pump(() => missions.CurrentSelected != null);
+			Assert.Equal(2, Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(missions, "m_wrapperContainer").ItemCount);
+
+			TapPrimary("m_missionListCampaignMissions");
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignDetails, Selection.SubMenuType);
+			Assert.Equal(missions.CurrentSelectedId, Selection.MissionId);
+		}
+
+		[Fact]
+		public void AMissionThePlayerHasNotUnlockedOpensNoDetails()
+		{
+			// mission_0001 asks for the finished intro, which this new player lacks.
+			Selection.CampaignId = "campaign_01";
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignMissions;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
+			Pump(() => missions.CurrentSelected != null);
+			Assert.Equal("tutorial_0001", missions.CurrentSelectedId); // the list opens on the unlocked mission
+
+			UIMissionItemBase locked = null;
+			foreach (Transform row in Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(missions, "m_wrapperContainer").Children)
+				if (row.GetComponent<UIMissionItemBase>().ItemId == "mission_0001")
+					locked = row.GetComponent<UIMissionItemBase>();
+			locked.OnItemClickedCallback(locked);
+			TapPrimary("m_missionListCampaignMissions");
+
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
+			Assert.Null(Selection.CampaignMission);
+		}
+
+		[Fact]
+		public void AMissionsDetailsShowItsRewardFromTheServer()
+		{
+			Selection.CampaignId = "campaign_01";
+			Selection.CampaignMission = StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001");
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignDetails;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			UILabel xp = Get<UILabel>(Get<MissionDetailsData>(m_manager, "m_missionDetailsData"), "m_missionXPReward");
+			Pump(() => xp.text == "150");
+		}
+	}
+}
