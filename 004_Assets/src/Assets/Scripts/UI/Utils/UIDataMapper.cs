@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.Utils
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
 		/// the localization has no rank names. The four assassin classes with their name and three description texts;
-		/// the friend relations' icons.
+		/// the friend relations' icons; the leaderboards' score.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -174,6 +174,9 @@ namespace Assets.Scripts.UI.Utils
 			}
 			foreach (EFriendType relation in new[] { EFriendType.FriendTypeBidirectional, EFriendType.FriendTypeUnidirectional })
 				FriendRelationSprite[(int)relation] = relation.ToString(); // the relation's icon, by its name
+			// Every board ranks by the score the server keeps (the event score); the localization has no name for it.
+			foreach (Screens.Leaderboard.ELeaderboardType type in Enum.GetValues(typeof(Screens.Leaderboard.ELeaderboardType)))
+				LeaderboardTypeDescription[(int)type] = new LeaderboardTypeDescription { ScoreType = StringId.Invalid, ScoreTypeIcon = "aUI_icon_event" };
 		}
 	}
 }
