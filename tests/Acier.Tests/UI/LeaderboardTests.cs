@@ -1,0 +1,88 @@
+using System.Linq;
+using AcierProtocol;
+using Assets.Scripts.UI.Behaviours.AccordionTab;
+using Assets.Scripts.UI.MVC.Controllers.Accordion;
+using Assets.Scripts.UI.MVC.Controllers.Leaderboard;
+using Assets.Scripts.UI.MVC.UIView.Accordion;
+using Assets.Scripts.UI.MVC.Models.Accordion;
+using Assets.Scripts.UI.MVC.Models.Rankings;
+using Assets.Scripts.UI.MVC.Controllers.Rankings;
+using Assets.Scripts.UI.MVC.UIView.Rankings;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.Leaderboard;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J29: the leaderboard screen loads the boards on opening and shows them in its accordion.</summary>
+	public class LeaderboardTests : UITestBase
+	{
+		private UILeaderboardScreenChild OpenLeaderboard()
+		{
+			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.LeaderboardScreen);
+			UILeaderboardScreenChild child = new GameObject("Leaderboard").AddComponent<UILeaderboardScreenChild>();
+			// One accordion in the scene, linked from the screen and from the leaderboard's accordion controller; its tab prefabs are buttons.
+			var view = new GameObject("AccordionView").AddComponent<UIAccordionRootView>();
+			view.transform.parent = child.transform;
+			Set(view, "m_categoryTabPrefab", Tab<UIAccordionLeaderboardCategoryTab>(view));
+			Set(view, "m_entryTabPrefab", Tab<UIAccordionLeaderboardEntryTab>(view));
+			Wire(view);
+			var root = Child<UIAccordionRootController>(child.gameObject, "Accordion", 0);
+			Set(root, "m_accordionRootView", view);
+			Set(child, "m_accordionRootController", root);
+			Set(Child<UILeaderboardAccordionController>(child.gameObject, "AccordionController", 0), "m_accordionRootController", root);
+			Set(child, "m_leaderboardAccordionController", child.GetComponentInChildren<UILeaderboardAccordionController>());
+			Wire(child, 4);
+			// Each view of the scene sits on its widget, its view root; the anchor targets the views name are widgets.
+			foreach (var v in child.GetComponentsInChildren<Assets.Scripts.UI.MVC.UIView.UIViewPresenterBase>(true))
+			{
+				if (v.ViewRoot == null)
+					Set(v, "m_view", v.gameObject.AddComponent<UIWidget>());
+				foreach (var f in v.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+					if (f.FieldType == typeof(UIRect) && f.GetValue(v) == null)
+						f.SetValue(v, Child<UIWidget>(v.gameObject, f.Name));
+			}
+			// The ranks list: rows of rank entries.
+			GameObject row = new GameObject("RankEntry");
+			row.AddComponent<UIWidget>().width = row.GetComponent<UIWidget>().height = 100;
+			Set(row.AddComponent<UIRankEntryController>(), "m_rankEntryView", Wire(row.AddComponent<UIRankEntryView>()));
+			var list = child.GetComponentInChildren<UIRankEntriesWrapperView>();
+			Set(list, "m_wrapperContainer", ScrollList(list, row));
+			child.transform.parent = screen.transform;
+			EventDelegate.Add(screen.onInit, child.ScreenInit);
+			OpenUI(screen);
+			UIScreenManager.Instance.ChangeScreen(EScreenID.LeaderboardScreen);
+			Pump(() => Get<GetLeaderBoardsResponse>(child, "m_leaderboardResult") != null);
+			return child;
+		}
+
+		private static T Tab<T>(Component _parent) where T : UIAccordionBaseTab
+		{
+			GameObject tab = new GameObject(typeof(T).Name);
+			tab.transform.parent = _parent.transform;
+			tab.AddComponent<UIWidget>();
+			tab.AddComponent<UIButton>();
+			return Wire(tab.AddComponent<T>());
+		}
+
+		[Fact]
+		public void OpeningLoadsTheBoardsAndTheFriendsTabListsThePlayer()
+		{
+			UILeaderboardScreenChild child = OpenLeaderboard();
+			var root = Get<UIAccordionRootController>(child, "m_accordionRootController");
+			// With no event running the events header is locked: the globals header is the one selected.
+			var header = (UIAccordionCategoryLeaderboardModel)root.CurrentSelectedTab.ModelData;
+			Assert.Equal(ELeaderboardType.GlobalsHeader, header.Type);
+
+			UIAccordionBaseTab friends = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.GlobalFriends);
+			UIButton.current = friends.GetComponent<UIButton>();
+			EventDelegate.Execute(UIButton.current.onClick);
+			UIButton.current = null;
+
+			var entries = Get<UIRankEntryBaseModel[]>(child.GetComponentInChildren<UIRankEntriesWrapperController>(), "m_rankEntries");
+			Assert.Equal(Profiles.Profile.userName, entries.Single().Name);
+			Assert.Equal(1, entries.Single().Position);
+		}
+	}
+}
