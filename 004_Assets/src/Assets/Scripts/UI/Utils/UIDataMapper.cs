@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.Utils
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
 		/// the localization has no rank names. The four assassin classes with their name and three description texts;
-		/// the friend relations' icons; the item qualities and stat units; the leaderboards' score.
+		/// the friend relations' icons; the item qualities, categories and stat units; the leaderboards' score.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -177,6 +177,9 @@ namespace Assets.Scripts.UI.Utils
 			// The item qualities, without names, all in the one quality colour of the GameDB.
 			foreach (Quality.EQuality quality in Enum.GetValues(typeof(Quality.EQuality)))
 				ItemQualityDescriptions[(int)quality] = new ItemQualityDescription { NameId = StringId.Invalid, Quality = quality, ColorGUID = new GameID("c0a1b2c3-0003-4d5e-8f90-a1b2c3d4e5f6", null), ColorTextGUID = new GameID("c0a1b2c3-0003-4d5e-8f90-a1b2c3d4e5f6", null) };
+			// The item categories, by their names (as icons), without texts.
+			foreach (Item.EItemCategory category in Enum.GetValues(typeof(Item.EItemCategory)))
+				ItemCategoryDescriptions[(int)category] = new ItemCategoryDescription { IconName = category.ToString(), ValueUnitIdNormalCase = StringId.Invalid, ValueUnitIdUpperCase = StringId.Invalid, HelpTextId = StringId.Invalid, CategoryNameId = StringId.Invalid, MissingEntitlementMessage = StringId.Invalid };
 			// The stat units (EStatUnit) and the module modifiers' unit (6, read by ModuleModifierValueHandler), without names.
 			for (int unit = 0; unit <= 6; unit++)
 				UnitDescriptions[unit] = new UnitDescription { Unit = (Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatUnit)unit, NameId = StringId.Invalid, NameShortId = StringId.Invalid };
