@@ -14,39 +14,10 @@ namespace Acier.Tests.UI
 		private readonly UIInfoPopup m_infoPopup;
 		private readonly InventoryElement m_module;
 
-		private const string ContentPrefab = "UI/InfoPopup/ModuleContent";
-
-		public override void Dispose()
-		{
-			EngineHost.Prefabs.Remove(ContentPrefab);
-			base.Dispose();
-		}
-
 		public ModuleTests()
 		{
 			OpenUI();
-			GameObject popup = new GameObject("InfoPopup");
-			popup.AddComponent<UIPanel>();
-			m_infoPopup = Wire(popup.AddComponent<UIInfoPopup>(), 1);
-			Get<UIExtendedLabel>(m_infoPopup, "m_headerText").transform.parent = Get<UIWidget>(m_infoPopup, "m_headerContainer").transform; // the heading sits in its container
-			// The popup's content prefab for modules, loaded from its resource path.
-			var handle = System.Activator.CreateInstance(typeof(UIInfoPopup).GetNestedType("PrefabHandle", System.Reflection.BindingFlags.NonPublic));
-			Set(handle, "Type", UIInfoPopup.EContentType.Module);
-			Set(handle, "PrefabPath", ContentPrefab);
-			Get<System.Collections.IList>(m_infoPopup, "m_prefabs").Add(handle);
-			EngineHost.Prefabs[ContentPrefab] = () =>
-			{
-				GameObject content = EngineHost.Prefab("ModuleContent");
-				content.AddComponent<UIWidget>();
-				var view = Wire(content.AddComponent<Assets.Scripts.UI.InfoPopup.Content.ModuleInfoPopupContent>(), 1);
-				GameObject row = new GameObject("StatRow"); // a row of the stats list: a widget with its value handler
-				row.transform.parent = content.transform;
-				row.AddComponent<UIWidget>();
-				Wire(row.AddComponent<Assets.Scripts.UI.Screens.AssassinInventoryScreen.ModuleModifierValueHandler>());
-				Set(Get<Assets.Scripts.UI.InfoPopup.Misc.ModuleStatsListHandler>(view, "m_moduleStatsListHandler"), "m_statItemPrefab", row);
-				return content;
-			};
-			Get<Assets.Scripts.UI.Utils.UIButtonProxy>(m_infoPopup, "m_singleButton").Button.gameObject.AddComponent<Assets.Scripts.UI.Behaviours.Buttons.UIButtonSounds>();
+			m_infoPopup = InfoPopup<Assets.Scripts.UI.InfoPopup.Content.ModuleInfoPopupContent, Assets.Scripts.UI.Screens.AssassinInventoryScreen.ModuleModifierValueHandler>(UIInfoPopup.EContentType.Module);
 			// A module in the player's inventory on the server, as a reward would leave it; the client reads the profile.
 			Me.Profile.Inventory.elements = new[] { new InventoryElement { id = "module1", category = EInventoryElementCategory.InventoryModule, isEquipable = true, langKey = new LangKey(), moduleData = new ModuleData { duration = 3600, modifications = new[] { new Modification { effectValue = 10, moduleModifier = EModuleModifier.HealAmount } } } } };
 			Call(_cb => Profiles.UpdateUserProfile(_cb));

@@ -10,6 +10,7 @@ using SolraDor.Utils;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.Screens;
 using Assets.Scripts.UI.Screens.Popup;
+using Assets.Scripts.UI.InfoPopup;
 using UnityEngine;
 using Xunit;
 
@@ -243,6 +244,35 @@ namespace Acier.Tests.UI
 			UIButton.current = button;
 			EventDelegate.Execute(button.onClick);
 			UIButton.current = null;
+		}
+
+		/// <summary>
+		/// The info popup as its prefab has it (its panel, the heading in its container, its buttons with their sounds),
+		/// with the content view of one type already loaded under its content parent, its list rows made of the given row component.
+		/// </summary>
+		protected static UIInfoPopup InfoPopup<TContent, TRow>(UIInfoPopup.EContentType _type) where TContent : Assets.Scripts.UI.InfoPopup.InfoPopUpContentView where TRow : Component
+		{
+			GameObject go = new GameObject("InfoPopup");
+			go.AddComponent<UIPanel>();
+			UIInfoPopup popup = Wire(go.AddComponent<UIInfoPopup>(), 1);
+			Get<UIExtendedLabel>(popup, "m_headerText").transform.parent = Get<UIWidget>(popup, "m_headerContainer").transform;
+			foreach (string button in new[] { "m_singleButton", "m_primaryButton", "m_secondaryButton" })
+				Get<Assets.Scripts.UI.Utils.UIButtonProxy>(popup, button).Button.gameObject.AddComponent<Assets.Scripts.UI.Behaviours.Buttons.UIButtonSounds>();
+			GameObject content = new GameObject(_type + "Content");
+			content.transform.parent = Get<UIWidget>(popup, "m_contentParent").transform;
+			content.AddComponent<UIWidget>();
+			TContent view = Wire(content.AddComponent<TContent>(), 1);
+			GameObject row = new GameObject("StatRow"); // a row of the content's stats list: a widget with its value handler
+			row.transform.parent = content.transform;
+			row.AddComponent<UIWidget>();
+			Wire(row.AddComponent<TRow>());
+			Set(view.GetComponentInChildren<Assets.Scripts.UI.InfoPopup.Misc.InfoStatsListHandler>(true), "m_statItemPrefab", row);
+			var handle = Activator.CreateInstance(typeof(UIInfoPopup).GetNestedType("PrefabHandle", System.Reflection.BindingFlags.NonPublic));
+			Set(handle, "Type", _type);
+			Set(handle, "PrefabPath", "UI/InfoPopup/" + _type);
+			Set(handle, "CachedInstance", content);
+			Get<System.Collections.IList>(popup, "m_prefabs").Add(handle);
+			return popup;
 		}
 
 		private static void ShutdownSingletons()
