@@ -206,7 +206,7 @@ namespace GameServer
 		{
 			LeaderBoardUser[] board = _player.Friends.Append(_player).OrderByDescending(f => Score(f)).Select((f, i) => new LeaderBoardUser
 			{
-				position = i + 1, userName = f.Profile.userName, userIdHash = f.Profile.userIdHash, score = Score(f), rank = f.Profile.maxRankIdx,
+				position = i + 1, userName = f.Profile.userName, userId = f.Profile.id, userIdHash = f.Profile.userIdHash, score = Score(f), rank = f.Profile.maxRankIdx,
 				friend = f != _player, currentUser = f == _player,
 			}).ToArray();
 			return new GetLeaderBoardsResponse { globalLeaderBoardResult = new GlobalLeaderBoardResult { friendsleaderBoards = board }, lastUpdatedSince = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
