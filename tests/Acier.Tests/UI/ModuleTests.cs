@@ -46,6 +46,7 @@ namespace Acier.Tests.UI
 			Pump(() => Profiles.Profile.Inventory.elements.Length == 0);
 
 			Assert.Contains(Profiles.CurrentAssassin.equippedElements, _e => _e.element.id == m_module.id);
+			Pump(() => m_infoPopup.IsClosing || !m_infoPopup.IsEnabled); // the popup closes on the reply
 		}
 
 		[Fact]
