@@ -27,9 +27,34 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_FULL_INVENTORY);
 			Pay(_profile, bundle.costs != null ? bundle.costs.resources : null, ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
 			LootTemplate loot = bundle.payout != null ? bundle.payout.lootTemplates.FirstOrDefault() : null;
-			AddElement(_profile, new InventoryElement { guid = bundle.itemDefGuid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, quality = bundle.quality, isEquipable = true, langKey = bundle.nameLangKey, descriptionlangKey = bundle.descLangKey,
-				itemData = loot == null || loot.itemTemplate == null ? null : new ItemData { category = loot.itemTemplate.category, level = loot.level, baseValue = loot.itemTemplate.minBaseStatValue } });
+			InventoryElement element = Element(loot, bundle.quality, bundle.itemDefGuid, bundle.nameLangKey, bundle.descLangKey);
+			AddElement(_profile, element);
 			return new PurchaseInGameItemResponse();
+		}
+
+		/// <summary>The element a loot template pays out: a box of its type, or an item of its category at its level.</summary>
+		private static InventoryElement Element(LootTemplate _loot, Quality.EQuality _quality, string _guid, LangKey _name, LangKey _desc)
+		{
+			if (_loot != null && _loot.mysteryBoxTemplate != null)
+				return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryMysteryBox, stackSize = 1, quality = _quality, langKey = _name, descriptionlangKey = _desc, mysteryBoxData = new MysteryBoxData { mysteryBoxType = _loot.mysteryBoxTemplate.type } };
+			return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, quality = _quality, isEquipable = true, langKey = _name, descriptionlangKey = _desc,
+				itemData = _loot == null || _loot.itemTemplate == null ? null : new ItemData { category = _loot.itemTemplate.category, level = _loot.level, baseValue = _loot.itemTemplate.minBaseStatValue } };
+		}
+
+		private static readonly Random s_random = new Random();
+
+		/// <summary>One of the statics' loot templates (the shop bundles' payouts) that the filter names, by template name or item category, picked at random.</summary>
+		private InventoryElement Roll(LootFilter _filter)
+		{
+			var templates = new[] { m_statics.shopTable, m_statics.hcShopTable }.Where(t => t != null).SelectMany(t => t.bundles).Where(b => b.payout != null)
+				.SelectMany(b => b.payout.lootTemplates.Select(l => new { b, l })).Where(x => x.l.itemTemplate != null && _filter != null
+					&& (x.l.name == _filter.lootTemplateName || _filter.lootTypes != null && _filter.lootTypes.itemCategories.Contains(x.l.itemTemplate.category))).ToList();
+			if (templates.Count == 0)
+				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_NOT_FOUND);
+			var pick = templates[s_random.Next(templates.Count)];
+			InventoryElement element = Element(pick.l, pick.l.quality, pick.l.guid, pick.b.nameLangKey, pick.b.descLangKey);
+			element.id = Guid.NewGuid().ToString("N");
+			return element;
 		}
 
 		private static long CounterValue(UserProfile _profile, ECounterType _type)
@@ -122,27 +147,51 @@ namespace GameServer
 			return _player.Forged;
 		}
 
-		/// <summary>Opens the box element named (paying the statics' overspending cost when asked); the chain stays open until claimed.</summary>
+		/// <summary>Opens the box element named (or, overspending, none, paying the statics' overspending cost); each open rolls one slot from the box table's loot filter; the chain stays open until claimed.</summary>
 		private MysteryBoxChain OpenMysteryBox(Player _player, OpenMysteryBoxRequest _request)
 		{
 			UserProfile profile = _player.Profile;
-			InventoryElement box = profile.Inventory.elements.FirstOrDefault(e => e.id == _request.itemId && e.category == EInventoryElementCategory.InventoryMysteryBox);
-			if (box == null)
+			var entry = m_statics.mysteryBoxMapping == null ? null : m_statics.mysteryBoxMapping.entries.FirstOrDefault(e => e.quality == _request.quality && e.type == _request.mysteryBoxType);
+			if (entry == null)
 				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_NOT_FOUND);
+			MysteryBoxChain chain = _request.startChain || _player.MysteryBoxChain == null ? new MysteryBoxChain { mysteryBoxType = entry.type, quality = entry.quality, bonus = LootSlot(Roll(entry.bonusLootFilter)) } : _player.MysteryBoxChain;
+			chain.bonus.rolledLoot[0].element.quality = entry.bonusQuality;
+			if (chain.slots.Length >= entry.chainLength)
+				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_CHAIN_NOT_FOUND);
 			if (_request.overspending)
+				Pay(profile, entry.overspendingCost != null ? new[] { entry.overspendingCost } : null, ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.NOT_ENOUGH_RESOURCES);
+			else
 			{
-				var entry = m_statics.mysteryBoxMapping == null ? null : m_statics.mysteryBoxMapping.entries.FirstOrDefault(e => e.quality == _request.quality && e.type == _request.mysteryBoxType);
-				Pay(profile, entry != null && entry.overspendingCost != null ? new[] { entry.overspendingCost } : null, ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.NOT_ENOUGH_RESOURCES);
+				InventoryElement box = profile.Inventory.elements.FirstOrDefault(e => e.id == _request.itemId && e.category == EInventoryElementCategory.InventoryMysteryBox);
+				if (box == null)
+					throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_NOT_FOUND);
+				TakeElement(profile, box.id);
+				chain.lastUsedInventoryElementId = box.id;
 			}
-			TakeElement(profile, box.id);
-			_player.MysteryBoxChain = new MysteryBoxChain();
-			return _player.MysteryBoxChain;
+			InventoryElement rolled = Roll(entry.lootFilter);
+			chain.slots = chain.slots.Append(LootSlot(rolled)).ToArray();
+			_player.MysteryBoxChain = chain;
+			return chain;
 		}
 
-		private static ClaimMysteryBoxResponse ClaimMysteryBox(Player _player)
+		private static MysteryBoxChain.Slot LootSlot(InventoryElement _element)
 		{
-			if (_player.MysteryBoxChain == null)
+			return new MysteryBoxChain.Slot { rolledLoot = new[] { new MysteryBoxChain.RolledLoot { element = _element } } };
+		}
+
+		/// <summary>The chain's rolled elements go to the inventory, with the bonus (rolled when the chain began) once the whole chain is opened.</summary>
+		private ClaimMysteryBoxResponse ClaimMysteryBox(Player _player)
+		{
+			MysteryBoxChain chain = _player.MysteryBoxChain;
+			if (chain == null)
 				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_CHAIN_NOT_FOUND);
+			var entry = m_statics.mysteryBoxMapping.entries.First(e => e.quality == chain.quality && e.type == chain.mysteryBoxType);
+			foreach (MysteryBoxChain.Slot slot in chain.slots.Concat(chain.slots.Length >= entry.chainLength ? new[] { chain.bonus } : new MysteryBoxChain.Slot[0]))
+				foreach (MysteryBoxChain.RolledLoot loot in slot.rolledLoot.Where(l => l.element != null))
+				{
+					AddElement(_player.Profile, loot.element);
+					loot.inInventory = true;
+				}
 			_player.MysteryBoxChain = null;
 			return new ClaimMysteryBoxResponse();
 		}
