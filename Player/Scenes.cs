@@ -76,13 +76,21 @@ namespace Player
 			{
 				root.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
 				Child(root, "CombatAnnotationPool").AddComponent<UIPanel>();
-				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIPlayerUnitFrameBehaviour>(root);
+				Public(HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIPlayerUnitFrameBehaviour>(root).NotorietyBar);
 				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIEnemyUnitFrameBehaviour>(root);
-				HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIIngamePopupBehavior>(root);
+				// The in-game popup's slanted popups, one per side (a popup's background sprite beside its swipe).
+				var popups = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIIngamePopupBehavior>(root);
+				foreach (string side in new[] { "m_leftPopup", "m_rightPopup" })
+				{
+					var popup = Widget<UISlantedPopup>(popups.gameObject);
+					((GameObject)typeof(UISlantedPopup).GetField("m_background", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).AddComponent<UISprite>();
+					Link(popups, side, popup);
+				}
 				var tracker = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIObjectiveTrackerBehaviour>(root);
 				tracker.ModifiersWidget.gameObject.AddComponent<TweenScale>();
 				tracker.ModifierListWidget.gameObject.AddComponent<TweenAlpha>();
 				tracker.QuickInfoContainer.gameObject.AddComponent<TweenAlpha>();
+				tracker.gameObject.SetActive(false);	// saved hidden: it shows once the HUD has initialised it
 				var map = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIMiniMapBehaviour>(root);
 				map.gameObject.AddComponent<UIWidget>();
 				map.Background.material = new Material((Shader)null);
@@ -110,20 +118,41 @@ namespace Player
 				touch.StickSprite = Sprites("Stick");
 				return prefab;
 			};
+			// The camera setup (AcierCameraController.Initialize): the global values the camera states fall back on and the
+			// roaming state's template with its field of view, each value at its class's default; and the raycast values.
+			EngineHost.Prefabs["Camera/CameraSetup"] = () =>
+			{
+				GameObject setup = EngineHost.Prefab("CameraSetup");
+				var values = setup.AddComponent<Assets.Scripts.Mission.MissionCore.CameraValues>();
+				values.m_zoomAndRotateValues = setup.AddComponent<ZoomAndRotateValues>();
+				values.m_deadValues = setup.AddComponent<DeadValues>();
+				values.m_orbitValues = setup.AddComponent<OrbitValues>();
+				values.m_raycastValues = values.m_climbRaycastValues = setup.AddComponent<RaycastValues>();
+				values.m_roamingValues = setup.AddComponent<RoamingValues>();
+				values.m_roamingValues.overrideRaycastOffsetWhileClimbing = values.m_orbitValues;
+				values.m_roamingValues.m_alignmentSpeedInPatrol = setup.AddComponent<CameraAnimationCurve>();
+				var fieldOfView = setup.AddComponent<FieldOfViewValues>();
+				fieldOfView.fieldOfView = 60f;
+				Link(setup.AddComponent<CameraStateRoaming>(), "m_fieldOfViewValues", fieldOfView);
+				return setup;
+			};
+			Prefab<RaycastValues>("Camera/Values/Raycast");
 		}
 
-		/// <summary>A HUD widget: its inspector references, public fields as well (blank components, empty lists).</summary>
-		static T HudWidget<T>(GameObject _root) where T : Component
+		/// <summary>A HUD widget: its inspector references, public fields as well.</summary>
+		static T HudWidget<T>(GameObject _root) where T : Component => Public(Widget<T>(_root));
+
+		/// <summary>A widget's public inspector fields: blank components, empty lists.</summary>
+		static T Public<T>(T _widget) where T : Component
 		{
-			T widget = Widget<T>(_root);
-			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(widget) == null))
+			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.GetValue(_widget) == null))
 			{
 				if (f.FieldType.IsArray)
-					f.SetValue(widget, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+					f.SetValue(_widget, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 				else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-					f.SetValue(widget, Child(widget.gameObject, f.Name).AddComponent(f.FieldType));
+					f.SetValue(_widget, Child(_widget.gameObject, f.Name).AddComponent(f.FieldType));
 			}
-			return widget;
+			return _widget;
 		}
 
 		/// <summary>A pool's prefab, saved inactive (the pools take an inactive copy as free): its component and its renderer.</summary>
