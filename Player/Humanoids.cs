@@ -28,6 +28,9 @@ namespace Player
 			{
 				GameObject body = EngineHost.Prefab("Body");
 				body.AddComponent<Animator>();
+				GameObject head = EngineHost.Prefab("Head");	// the rig's head bone, where the head's parts hang
+				head.transform.parent = body.transform;
+				head.transform.localPosition = new Vector3(0f, 1.7f, 0f);
 				return body;
 			};
 		}
