@@ -61,11 +61,11 @@ namespace Player
 			{
 				// The walk cycle: the right foot takes the lead halfway.
 				new AnimatorData.MotionData("walk_run_blendtreee_footl") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } },
-				// The stealth kill: the victim's reaction starts as the blade goes in.
 				// A melee attack: the blade lands on its Hit event.
 				new AnimatorData.MotionData("attack_melee") { m_events = { new AnimatorData.Event(0.4f, AnimatorEventType.Hit, 1, null) } },
 				// The smoke bomb's throw: the bomb leaves the hand (its effects start).
 				new AnimatorData.MotionData("ThrowSmokeBomb") { m_events = { new AnimatorData.Event(0.4f, AnimatorEventType.ReactionStart, 1, null) } },
+				// The stealth kill: the victim's reaction starts as the blade goes in.
 				new AnimatorData.MotionData("AssassinationStealth") { m_events = { new AnimatorData.Event(0.3f, AnimatorEventType.ReactionStart, 1, null), new AnimatorData.Event(0.9f, AnimatorEventType.CameraEnd, 2, null) } },
 			});
 			var index = new AnimatorDataIndex();
