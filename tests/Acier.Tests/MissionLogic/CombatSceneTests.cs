@@ -26,7 +26,7 @@ namespace Acier.Tests.MissionLogic
 		}
 
 		/// <summary>The fighter at the origin and the sparring guard _guardZ ahead, one frame into the mission.</summary>
-		private static MissionLogicFixture Fight(float _guardZ)
+		internal static MissionLogicFixture Fight(float _guardZ)
 		{
 			var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, _guardZ)));
 			// What the HUD's CombatUI preloads as the mission loads: the head icons' display (saved inactive: the pool takes an

@@ -18,17 +18,8 @@ namespace Acier.Tests.MissionLogic
 	[Collection("Engine")]
 	public class LootTests : Motion.HumanoidScene
 	{
-		// GameDB/Combat.xml, GameDB/Loot.xml.
-		private const string Fighter = "c0ba7000-0001-4c3e-8a51-000000000001";
-		private const string SparringGuard = "c0ba7000-0002-4c3e-8a51-000000000002";
+		// GameDB/Loot.xml; the fighter and the sparring guard 40 m behind him: CombatSceneTests.Fight.
 		private const string Chest = "c0ba7000-0101-4c3e-8a51-000000000101";
-
-		private static GameObject At(Vector3 _at)
-		{
-			GameObject go = HumanoidData.GetInfo(HumanoidDef.ECharType.Player).GetPrefab();
-			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);
-			return go;
-		}
 
 		/// <summary>A chest's geometry: its middle, and one locator 1 m before it on the player's side, facing it.</summary>
 		private static GameObject Geometry()
@@ -56,17 +47,6 @@ namespace Acier.Tests.MissionLogic
 			return chest;
 		}
 
-		/// <summary>The fighter at the origin (the guard far behind), the head icons' display as CombatUI preloads it (see CombatSceneTests).</summary>
-		private static MissionLogicFixture Start()
-		{
-			var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, -40f)));
-			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
-			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
-			IconDisplay.Preload();
-			SolraDor.Utils.Singleton<IconManager>.Initialize();
-			return f;
-		}
-
 		/// <summary>The player's interaction with the chest, as its head icon's tap asks it, through to its end.</summary>
 		private static void Open(MissionLogicFixture _f, InteractableObject _chest, System.Action _frame)
 		{
@@ -83,7 +63,7 @@ namespace Acier.Tests.MissionLogic
 		[Fact]
 		public void PlayerOpensTheChestItsLootAnimationPlaysAndTheChestIsTriggered()
 		{
-			using (var f = Start())
+			using (var f = CombatSceneTests.Fight(-40f))
 			{
 				InteractableMissionObject chest = PlaceChest();
 				f.Frames(1);
@@ -98,7 +78,7 @@ namespace Acier.Tests.MissionLogic
 		[Fact]
 		public void AnAbortedLootLeavesTheChestClosedAndItCanBeOpenedAfter()
 		{
-			using (var f = Start())
+			using (var f = CombatSceneTests.Fight(-40f))
 			{
 				InteractableMissionObject chest = PlaceChest();
 				f.Frames(1);
@@ -118,7 +98,7 @@ namespace Acier.Tests.MissionLogic
 		[Fact]
 		public void TheMissionsLootObjectiveCountsTheChestThePlayerOpensAndIsFulfilled()
 		{
-			using (var f = Start())
+			using (var f = CombatSceneTests.Fight(-40f))
 			{
 				// The mission's chest (Missions/mission_0001.json, 3 m ahead) and its loot objective, read as the mission loader
 				// reads the served file, then deserialized, pre-activated and activated as MissionLoader and MissionPhase.Load do.
