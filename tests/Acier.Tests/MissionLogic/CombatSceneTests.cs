@@ -39,13 +39,6 @@ namespace Acier.Tests.MissionLogic
 			return f;
 		}
 
-		private static bool Until(MissionLogicFixture _f, System.Func<bool> _done, int _frames)
-		{
-			for (int i = 0; i < _frames && !_done(); i++)
-				_f.Frames(1);
-			return _done();
-		}
-
 		[Fact]
 		public void AttackLandsOnItsClipsHitEventTheGuardReactsAndTheSecondAttackKillsIt()
 		{
@@ -59,15 +52,15 @@ namespace Acier.Tests.MissionLogic
 				player.NextTarget = guard;
 				player.SwitchBehaviour(ECombatBehaviourType.Attack, false);
 
-				Assert.True(Until(f, () => f.Guard.EntityStats.Get_float(EStat.Character_Conflict_Health) < 40f, 60));
+				Assert.True(Until(() => f.Frames(1), () => f.Guard.EntityStats.Get_float(EStat.Character_Conflict_Health) < 40f, 60));
 				Assert.Equal(8f, f.Guard.EntityStats.Get_float(EStat.Character_Conflict_Health));
 				Assert.Equal(ECombatBehaviourType.GetHit, guard.ActiveBehaviour.BehaviourType);
 				// The guard's reaction plays out and it stands on guard again, as does the attacker.
-				Assert.True(Until(f, () => guard.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle && player.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle, 120));
+				Assert.True(Until(() => f.Frames(1), () => guard.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle && player.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle, 120));
 
 				player.SwitchBehaviour(ECombatBehaviourType.Attack, false);
 				// The second hit kills: the guard dies, and leaves the fight as its death state is entered.
-				Assert.True(Until(f, () => !guard.IsInCombat, 120));
+				Assert.True(Until(() => f.Frames(1), () => !guard.IsInCombat, 120));
 				Assert.True(f.Guard.GetHasZeroHealth());
 				Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_Die.NameHash, f.Guard.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash());
 			}
@@ -84,16 +77,16 @@ namespace Acier.Tests.MissionLogic
 				payload.Target = f.Guard;
 				payload.InteractionReason = Assets.Scripts.Mission.Logic.EInteractionReason.AssassinationStealth;
 				main.ScheduleStateChangeForced(EStateType.PlayerMain_AssassinationStealth);
-				Assert.True(Until(f, () => main.CurrentStateType == EStateType.PlayerMain_AssassinationStealth, 10));
+				Assert.True(Until(() => f.Frames(1), () => main.CurrentStateType == EStateType.PlayerMain_AssassinationStealth, 10));
 				// The kill lands as the player's kill ends and it roams again: the victim dies of it, in its death on the ground.
-				Assert.True(Until(f, () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 150));
+				Assert.True(Until(() => f.Frames(1), () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 150));
 				Assert.True(f.Guard.GetHasZeroHealth());
 				Assert.Equal(EKillType.AssassinationStealth, (EKillType)f.Guard.EntityStats.Get_int(EStat.Character_Conflict_KillTypeFlags));
-				Assert.True(Until(f, () => f.Guard.StateMachines.GetStateMachine(EStateMachineType.EnemyVitality).CurrentStateType == EStateType.Character_Dead, 5));
+				Assert.True(Until(() => f.Frames(1), () => f.Guard.StateMachines.GetStateMachine(EStateMachineType.EnemyVitality).CurrentStateType == EStateType.Character_Dead, 5));
 				Assert.Equal(Assets.Scripts.Animation.AnimationStateMachineHashes.StateMachine_GetAssassinatedStealth.NameHash, f.Guard.UnityComponentCache.AnimationController.StateMachine.GetCurrentStateMachineHash());
 				// The corpse is held from the character pool for 70 turns, then given up.
 				Assert.False(f.Guard.CanBePooled);
-				Assert.True(Until(f, () => f.Guard.CanBePooled, 250));
+				Assert.True(Until(() => f.Frames(1), () => f.Guard.CanBePooled, 250));
 			}
 		}
 
@@ -108,11 +101,11 @@ namespace Acier.Tests.MissionLogic
 				Assert.True(LogicMain.LogicInterface.Trigger(SkillTypes.Smoke_Bomb.ToEnum<SkillTypes>()));
 				// The bomb goes off on the throw clip's ReactionStart event: the guard 3 m away is smoke-bombed for the rule's turns
 				// and the player's notoriety drops to the bomb's.
-				Assert.True(Until(f, () => condition.CurrentStateType == EStateType.CharacterCondition_SmokeBombed, 60));
+				Assert.True(Until(() => f.Frames(1), () => condition.CurrentStateType == EStateType.CharacterCondition_SmokeBombed, 60));
 				Assert.InRange(f.Guard.Buffs.GetLatestBuffDurationEnd(EBuffType.SmokeBombed) - LogicMain.CurrentTurn, 48, 50);
 				Assert.Equal(0.5f, f.Player.EntityStats.Get_float(EStat.Character_Conspicuous_Notoriety));
 				// The throw ends; the blinded guard does not chase the player, who roams on.
-				Assert.True(Until(f, () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 60));
+				Assert.True(Until(() => f.Frames(1), () => main.CurrentStateType == EStateType.CombatCharacterMain_Roaming, 60));
 				f.Frames(30);
 				Assert.Equal(EStateType.CombatCharacterMain_Roaming, main.CurrentStateType);
 				Assert.Equal(EStateType.CharacterCondition_SmokeBombed, condition.CurrentStateType);

@@ -144,12 +144,5 @@ namespace Acier.Tests.MissionLogic
 				}
 			}
 		}
-
-		private static bool Until(System.Action _frame, System.Func<bool> _done, int _frames)
-		{
-			for (int i = 0; i < _frames && !_done(); i++)
-				_frame();
-			return _done();
-		}
 	}
 }

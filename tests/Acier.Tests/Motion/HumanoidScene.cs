@@ -73,13 +73,13 @@ namespace Acier.Tests.Motion
 		protected static void Frames(int _n) => Until(() => false, _n);
 
 		/// <summary>Runs frames as the game does (its clock, then the engine's) until done or out of frames.</summary>
-		protected static bool Until(Func<bool> _done, int _frames)
+		protected static bool Until(Func<bool> _done, int _frames) => Until(() => { Timer.Instance.Step(); EngineHost.Step(); }, _done, _frames);
+
+		/// <summary>Runs the frame given until done or out of frames.</summary>
+		protected static bool Until(Action _frame, Func<bool> _done, int _frames)
 		{
 			for (int i = 0; i < _frames && !_done(); i++)
-			{
-				Timer.Instance.Step();
-				EngineHost.Step();
-			}
+				_frame();
 			return _done();
 		}
 	}
