@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.Database;
@@ -26,8 +25,7 @@ namespace Acier.Tests.UI
 			LocalStorage.Instance.BuildIndices();
 			StateManager.Instance.CodexManager.Initialize();
 			// A mission gave the mentor's entry (its entitlement on the server); the next reply brings it.
-			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			UserProfile mine = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id).Profile;
+			UserProfile mine = Me.Profile;
 			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = "c4d2e8a1-0031-4f6b-9a3c-1e5d00000031" }).ToArray();
 			Call(_cb => Profiles.SetTutorialFinished(ETutorialCategory.TutCatIntroMission, _cb));
 

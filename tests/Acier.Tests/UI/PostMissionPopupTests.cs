@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.Mission.UI;
@@ -38,8 +37,7 @@ namespace Acier.Tests.UI
 		/// <summary>Gives the player an entitlement on the server; the next reply brings it.</summary>
 		private void Grant(string _entitlement)
 		{
-			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			UserProfile mine = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id).Profile;
+			UserProfile mine = Me.Profile;
 			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = _entitlement }).ToArray();
 			Call(_cb => Profiles.SetTutorialFinished(ETutorialCategory.TutCatIntroMission, _cb));
 		}

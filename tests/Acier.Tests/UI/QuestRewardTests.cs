@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.MVC.Controllers.Events;
@@ -36,8 +34,7 @@ namespace Acier.Tests.UI
 		/// <summary>The rank's quest chain the server keeps for the player (one quest of 3 kills, its reward 100 coins); the next reply brings it.</summary>
 		private Quest GiveQuest(uint _progress)
 		{
-			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			UserProfile mine = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id).Profile;
+			UserProfile mine = Me.Profile;
 			var quest = new Quest
 			{
 				progress = _progress, numberOfTimesToPerform = 3, status = _progress < 3 ? EQuestStatus.Open : EQuestStatus.Finished,

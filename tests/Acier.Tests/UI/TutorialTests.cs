@@ -65,8 +65,7 @@ namespace Acier.Tests.UI
 		public void TheCodexStepsLeadThroughTheScreenToTheCategoryFinished()
 		{
 			// The codex tab is unlocked on the server (its entitlement); the intro played and an assassin created, as the game reports them.
-			var players = (System.Collections.Generic.Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			UserProfile mine = players.Values.Single(_p => _p.Profile.id == Profiles.Profile.id).Profile;
+			UserProfile mine = Me.Profile;
 			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.CodexTabEntitlementGUID }).ToArray();
 			foreach (ETutorialCategory done in new[] { ETutorialCategory.TutCatIntroMission, ETutorialCategory.TutCatAssassinCreation })
 				Call(_cb => Profiles.SetTutorialFinished(done, _cb));
