@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using Assets.Scripts.UI.Helpers;
 using Assets.Scripts.UI.ScreenManager;
 using UnityEngine;
@@ -10,18 +8,12 @@ namespace Acier.Tests.UI
 	/// <summary>J27: the social hub's delete-profile popups, from the warning to the server's reset and the restart.</summary>
 	public class SocialHubTests : UITestBase
 	{
-		private GameServer.Player Me()
-		{
-			var players = (Dictionary<string, GameServer.Player>)Server.GetType().GetField("m_byIdentity", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Server);
-			return players.Values.Single(_p => _p.Profile.userIdHash == Profiles.Profile.userIdHash);
-		}
-
 		[Fact]
 		public void DeletingTheProfileResetsItOnTheServerAndAsksForARestart()
 		{
 			UIScreen social = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.SocialSelectionScreen);
 			OpenUI(social);
-			GameServer.Player me = Me();
+			GameServer.Player me = Me;
 			string id = me.Profile.id;
 
 			UIResetProfileHelper.OpenResetProfilePopup();
@@ -45,7 +37,7 @@ namespace Acier.Tests.UI
 		{
 			UIScreen social = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.SocialSelectionScreen);
 			OpenUI(social);
-			string id = Me().Profile.id;
+			string id = Me.Profile.id;
 
 			UIResetProfileHelper.OpenResetProfilePopup();
 			TapPopupButton(0); // delete
@@ -54,7 +46,7 @@ namespace Acier.Tests.UI
 			Pump(() => social.IsActivated);
 
 			Assert.False(UIScreenManager.Instance.IsPopupOpen());
-			Assert.Equal(id, Me().Profile.id);
+			Assert.Equal(id, Me.Profile.id);
 		}
 	}
 }
