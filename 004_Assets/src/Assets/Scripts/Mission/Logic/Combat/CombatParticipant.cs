@@ -440,6 +440,8 @@ namespace Assets.Scripts.Mission.Logic.Combat
         {
             AnimationController controller = Character.UnityComponentCache.AnimationController;
             AnimatorDataController events = Proxy.GameObject.GetComponent<AnimatorDataController>();
+            if (controller == null || controller.StateMachine == null || events == null)
+                return;
             controller.StateMachine.TransitionStarted -= OnAnimatorTransitionStarted;
             controller.StateMachine.StateEntered -= OnAnimatorStateEntered;
             controller.StateMachine.StateMachineEntered -= OnAnimatorStateMachineEntered;
