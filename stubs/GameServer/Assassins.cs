@@ -27,6 +27,7 @@ namespace GameServer
 				headGuid = _headGuid,
 				colorSetting = _class.colorSetting,
 				assassinName = _name,
+				hirelingAssassins = new HirelingAssassins(),
 				baseClassskillTiers = SkillTiers(_class),
 				extendedClassskillTiers = new AssassinSkillTiers(), // no second class yet: its tree is empty
 				skillPoints = m_statics.levelSkillPointMapping == null ? 0 : m_statics.levelSkillPointMapping.skillPointsPerLevel.Where(e => e.level <= 1).Sum(e => e.skillPoint),
