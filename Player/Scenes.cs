@@ -39,6 +39,7 @@ namespace Player
 			Humanoids.Add();
 			Globe();
 			Mission();
+			MissionScreens();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -131,6 +132,34 @@ namespace Player
 				touch.StickSprite = Sprites("Stick");
 				return prefab;
 			};
+		}
+
+		/// <summary>The in-mission screens: the shared root's loading screen (a restart's), the pause button in the HUD, the end result scene's tutorial result, the options scene's menu, and the mission end effect.</summary>
+		static void MissionScreens()
+		{
+			Action shared = EngineHost.Scenes["UIShared"];
+			EngineHost.Scenes["UIShared"] = () =>
+			{
+				shared();
+				var loading = HudWidget<Assets.Scripts.UI.LoadingScreen.UILoadingScreenDetails>(GameObject.FindGameObjectWithTag("UISharedRoot"));
+				loading.gameObject.AddComponent<BoxCollider>();
+				loading.Tweener = loading.gameObject.AddComponent<TweenAlpha>();
+				loading.gameObject.SetActive(false);	// shown when opened
+			};
+			Action inGame = EngineHost.Scenes["UIInGame"];
+			EngineHost.Scenes["UIInGame"] = () =>
+			{
+				inGame();
+				Widget<Assets.Scripts.UI.Ingame.Behaviours.UIPauseBehaviour>(GameObject.Find("UI InGame Root"));
+			};
+			EngineHost.Scenes["UIEndResultScreen"] = () => Root("Untagged", root =>
+			{
+				Component result = Child(root, "UITutorialResultBehaviour").AddComponent(typeof(Main).Assembly.GetType("Assets.Scripts.UI.Ingame.Behaviours.UITutorialResultBehaviour"));	// internal to the game
+				Wire(result);
+				result.gameObject.SetActive(false);
+			});
+			EngineHost.Scenes["UIOptionsScreen"] = () => Root("Untagged", root => Widget<OptionsMenuNavigation>(Screen<UIScreen>(root, EScreenID.OptionsMenu).gameObject));
+			Prefab<MissionEndEffect>("Effects/Prefabs/MissionEndEffect");
 		}
 
 		/// <summary>A HUD widget: its inspector references, public fields as well (blank components, empty lists).</summary>
