@@ -118,6 +118,8 @@ namespace GameServer
 
 		private static RemoveHirelingAndMissionResponse RemoveMission(UserProfile _profile, RemoveHirelingAndMissionRequest _request)
 		{
+			if (string.IsNullOrEmpty(_request.missionId) || !string.IsNullOrEmpty(_request.campaignId))
+				return new RemoveHirelingAndMissionResponse();	// a mission left unwon (the game names none) or a campaign's: no contract to remove
 			MissionCollection.AssassinMissions own = _profile.missionCollection.assassinMissions.FirstOrDefault(a => a.assassinId == _request.assassinId);
 			MissionCollection.RankMissions rank = own == null ? null : own.rankMissions.FirstOrDefault(r => r.missions.Any(m => m.id == _request.missionId));
 			if (rank == null)
