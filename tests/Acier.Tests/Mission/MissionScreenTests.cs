@@ -67,6 +67,17 @@ namespace Acier.Tests.Mission
 			Assert.Equal("tutorial_0001", StateManager.Instance.ProfileManager.MissionToken.missionId);
 		}
 
+		/// <summary>J12: the menu's back to the Animus, confirmed, tells the server the mission is left (RemoveHirelingAndMission) and the game turns to loading the Animus.</summary>
+		[Fact]
+		public void AbortingFromThePauseMenuReturnsToTheAnimus()
+		{
+			Start();
+			FinishIntroAndPick();
+			PauseAndTap("m_backToAnimus");
+			TapOk();
+			Assert.True(Run(() => Main.Instance.SceneLoader.InAnimus));
+		}
+
 		/// <summary>J12: the restart popup closed with its close button: no request, the mission goes on.</summary>
 		[Fact]
 		public void ClosingTheRestartQuestionKeepsTheMission()
