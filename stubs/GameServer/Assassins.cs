@@ -33,6 +33,8 @@ namespace GameServer
 			};
 			_profile.assassins.assassins = _profile.assassins.assassins.Append(assassin).ToArray();
 			_profile.lastUserAssassionId = assassin.id;
+			foreach (HeroicRankMapping.Entry rank in m_statics.heroicRankMapping != null ? m_statics.heroicRankMapping.entries : new HeroicRankMapping.Entry[0])
+				Contracts(_profile, assassin.id, rank.rankIdx);
 			Count(_profile, ECounterType.CreatedAssassins, 1);
 		}
 

@@ -88,7 +88,7 @@ namespace GameServer
 				if (q.openMissionRequest != null) r.openMissionResponse = OpenMission(p, q.openMissionRequest);
 				if (q.endMissionRequest != null) r.endMissionResponse = EndMission(p, q.endMissionRequest);
 				if (q.reviveRequest != null) r.reviveResponse = Revive(p, q.reviveRequest);
-				if (q.refreshMissionListRequest != null) r.refreshMissionListResponse = new RefreshMissionListResponse();
+				if (q.refreshMissionListRequest != null) r.refreshMissionListResponse = RefreshMissions(u, q.refreshMissionListRequest);
 				if (q.removeHirelingAndMissionRequest != null) r.removeHirelingAndMissionResponse = RemoveMission(u, q.removeHirelingAndMissionRequest);
 
 				// Mail, friends, achievements, quests, events, leaderboards.
