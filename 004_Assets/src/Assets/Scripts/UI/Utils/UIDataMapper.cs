@@ -170,7 +170,8 @@ namespace Assets.Scripts.UI.Utils
 			for (EClassTypeId type = EClassTypeId.Berserker; type <= EClassTypeId.Thief; type++)
 			{
 				int first = 21100 + 3 * (type - EClassTypeId.Berserker);
-				AssassinClassDescriptions[(int)type] = new ClassDescription { Type = type, NameId = names[type - EClassTypeId.Berserker], DescriptionId = new[] { first, first + 1, first + 2 } };
+				AssassinClassDescriptions[(int)type] = new ClassDescription { Type = type, NameId = names[type - EClassTypeId.Berserker], DescriptionId = new[] { first, first + 1, first + 2 },
+					HirelingDescriptionData = new ClassDescription.HirelingDescription { ActiveNameId = StringId.Invalid, PassiveNameId = StringId.Invalid, ActiveDescriptionId = StringId.Invalid, PassiveDescriptionId = StringId.Invalid } }; // no hireling skill texts
 			}
 			foreach (EFriendType relation in new[] { EFriendType.FriendTypeBidirectional, EFriendType.FriendTypeUnidirectional })
 				FriendRelationSprite[(int)relation] = relation.ToString(); // the relation's icon, by its name
