@@ -68,7 +68,7 @@ namespace GameServer
 				if (q.resetSkillTreeRequest != null) r.resetSkillTreeResponse = ResetSkillTree(u, q.resetSkillTreeRequest);
 				if (q.setExtendedClassTypeRequest != null) r.setExtendedClassTypeResponse = SetExtendedClass(u, q.setExtendedClassTypeRequest);
 				if (q.updateSkillWheelRequest != null) r.updateSkillWheelResponse = UpdateSkillWheel(u, q.updateSkillWheelRequest);
-				if (q.getForeignAssassinRequest != null) r.getForeignAssassinResponse = ForeignAssassin(q.getForeignAssassinRequest);
+				if (q.getForeignAssassinRequest != null) r.getForeignAssassinResponse = q.getForeignAssassinRequest.type == EForeignAssassinType.FOREIGN_ASSASSIN_TYPE_BY_HIRELING ? Hireling(u, q.getForeignAssassinRequest) : ForeignAssassin(q.getForeignAssassinRequest);
 
 				// Shop, inventory and forge.
 				if (q.purchaseInGameItemRequest != null) r.purchaseInGameItemResponse = Purchase(u, q.purchaseInGameItemRequest);
@@ -109,6 +109,7 @@ namespace GameServer
 				Achieve(p.Profile);
 				p.Profile.pirate = true; // the licence verdict is always 'refused'
 				p.Profile.friends = FriendProfiles(p);
+				Hirelings(p);
 				r.sessionToken = p.Token;
 				r.userProfile = p.Profile;
 			}
