@@ -16,6 +16,7 @@ namespace Acier.Tests.UI
 	public class ContractTests : UITestBase
 	{
 		private readonly UIMissionManager m_manager;
+		private Assets.Scripts.UI.HirelingScreen.HirelingData m_hirelings;
 
 		public ContractTests()
 		{
@@ -35,7 +36,7 @@ namespace Acier.Tests.UI
 			List<UIMissionItemCampaign>("m_missionListCampaignMissions");
 			List<UIMissionItemContract>("m_missionListContractMissions");
 			EventDelegate.Add(screen.onInit, m_manager.ScreenInit);
-			UISceneData data = OpenUI(screen, Screen<UIScreen>(new GameObject("UIShopScreen"), EScreenID.ShopScreen)); // the shop: where a short wallet is sent
+			UISceneData data = OpenUI(screen, Screen<UIScreen>(new GameObject("UIShopScreen"), EScreenID.ShopScreen), HirelingScreen()); // the shop: where a short wallet is sent
 			// The rank display over the screen, its heroic rank drop-down a panel of its own.
 			var display = new GameObject("RankDisplay");
 			display.transform.parent = data.AssassinContainer.transform;
@@ -63,6 +64,26 @@ namespace Acier.Tests.UI
 		{
 			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
 			base.Dispose();
+		}
+
+		/// <summary>The hireling screen: its hireling list and navigation on one object, the tab prefab the list copies.</summary>
+		private UIScreen HirelingScreen()
+		{
+			UIScreen screen = Screen<UIScreen>(new GameObject("UIMissionsHirelingScreen"), EScreenID.MissionHireling);
+			var go = new GameObject("Hireling");
+			go.transform.parent = screen.transform;
+			go.SetActive(false);
+			m_hirelings = go.AddComponent<Assets.Scripts.UI.HirelingScreen.HirelingData>();
+			var navigation = go.AddComponent<Assets.Scripts.UI.HirelingScreen.HirelingNavigation>();
+			Set(navigation, "m_hirelingData", m_hirelings);
+			GameObject tab = EngineHost.Prefab("HirelingTab");
+			tab.AddComponent<UIWidget>();
+			Set(m_hirelings, "m_hirelingTabPrefab", Wire(tab.AddComponent<Assets.Scripts.UI.HirelingScreen.HirelingTab>(), 1).gameObject);
+			Wire(m_hirelings, 1);
+			Wire(navigation, 1);
+			go.SetActive(true);
+			EventDelegate.Add(screen.onInit, m_hirelings.ScreenInit);
+			return screen;
 		}
 
 		/// <summary>A list's scroll view and its row prefab.</summary>
@@ -168,6 +189,26 @@ namespace Acier.Tests.UI
 			Assert.Equal(50, Coins);
 			Assert.Equal(before, Contracts(0));
 			Assert.Equal(before, Shown(list));
+		}
+
+		[Fact]
+		public void AFriendsAssassinIsTheHirelingPickedAndIsFetchedByItsHirelingId()
+		{
+			// A friend (another device's player, the request accepted there).
+			object[] args = { new global::AcierProtocol.RegisterUserRequest { username = "friend", password = "pw" }, null };
+			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
+			var friend = (GameServer.Player)args[1];
+			Me.Friends.Add(friend);
+			friend.Friends.Add(Me);
+			Call(_cb => Profiles.UpdateUserProfile(_cb));
+			string hireling = friend.Profile.assassins.assassins[0].id;
+
+			UIScreenManager.Instance.ChangeScreen(EScreenID.MissionHireling);
+			Pump(() => Profiles.LastSelectedHirelingId != null && (string)(Assets.Scripts.UI.Types.UIStringType)Profiles.LastSelectedHirelingId == hireling);
+
+			// The preview's request: the friend's assassin by its hireling id, for the player's assassin.
+			var result = (Assets.Scripts.Network.IAsyncDataResult<global::AcierProtocol.GetForeignAssassinResponse>)Call(_cb => Profiles.GetForeignAssassinByHirelingId(hireling, Profiles.CurrentAssassin.id, _cb));
+			Assert.Equal(hireling, result.Result().assassin.id);
 		}
 	}
 }
