@@ -12,59 +12,13 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J05, the contract side: the assassin's contracts on the mission screen (the set-up of MissionScreenTests), its heroic rank switch and paid refresh.</summary>
-	public class ContractTests : UITestBase
+	/// <summary>J05, the contract side: the assassin's contracts on the mission screen (MissionScreenBase), its heroic rank switch and paid refresh.</summary>
+	public class ContractTests : MissionScreenBase
 	{
-		private readonly UIMissionManager m_manager;
 		private Assets.Scripts.UI.HirelingScreen.HirelingData m_hirelings;
 
-		public ContractTests()
-		{
-			new Assets.Scripts.Mission.UI.UILoadingScreen(); // UiMain's loading screen, hidden
-			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager(); // as the UI scene's start-up does
-			Player.Scenes.AnimusGlobe();
-			UIScreen screen = Screen<UIScreen>(new GameObject("UIMissionsScreen"), EScreenID.Mission);
-			m_manager = Child<UIMissionManager>(screen.gameObject, "Missions", 4);
-			// The details' labels that show or hide with their row sit in a row of their own.
-			var details = Get<MissionDetailsData>(m_manager, "m_missionDetailsData");
-			foreach (string label in new[] { "m_LongDescription", "m_missionXPReward", "m_challengeXPReward" })
-				Get<UILabel>(details, label).transform.parent = Child<Transform>(details.gameObject, label + "Row");
-			GameObject pin = EngineHost.Prefab("EarthPin");
-			Wire(pin.AddComponent<EarthPinBase>());
-			Set(Get<Component>(m_manager, "m_earthPinManager"), "m_earthPinPrefab", pin);
-			List<UIMissionItemCampaigns>("m_missionListCampaigns");
-			List<UIMissionItemCampaign>("m_missionListCampaignMissions");
-			List<UIMissionItemContract>("m_missionListContractMissions");
-			EventDelegate.Add(screen.onInit, m_manager.ScreenInit);
-			UISceneData data = OpenUI(screen, Screen<UIScreen>(new GameObject("UIShopScreen"), EScreenID.ShopScreen), HirelingScreen()); // the shop: where a short wallet is sent
-			// The rank display over the screen, its heroic rank drop-down a panel of its own.
-			var display = new GameObject("RankDisplay");
-			display.transform.parent = data.AssassinContainer.transform;
-			display.SetActive(false);
-			var rank = display.AddComponent<Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay>();
-			var dropDown = new GameObject("RankDropDown");
-			dropDown.transform.parent = display.transform;
-			dropDown.SetActive(false);
-			dropDown.AddComponent<UIPanel>();
-			GameObject item = EngineHost.Prefab("RankItem");
-			item.AddComponent<UIWidget>();
-			Wire(item.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDownItem>());
-			var rankDropDown = dropDown.AddComponent<Assets.Scripts.UI.Behaviours.UIDropDown>();
-			Set(rankDropDown, "m_listItem", item);
-			Set(rank, "m_rankDropDown", Wire(rankDropDown));
-			Wire(rank);
-			dropDown.SetActive(true);
-			display.SetActive(true);
-			Set(data.AssassinContainer, "m_display", rank);
-			Set(data, "m_backButton", Child<GenericBackButton>(data.gameObject, "BackButton"));
-			Set(data, "m_loadAnimationManager", Assets.Scripts.UI.Loading.LoadAnimationManager.CreateNewInstance(data.transform)); // the pins' images load with it
-		}
-
-		public override void Dispose()
-		{
-			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
-			base.Dispose();
-		}
+		/// <summary>The shop (where a short wallet is sent) and the hireling screen.</summary>
+		protected override UIScreen[] OtherScreens() => new[] { Screen<UIScreen>(new GameObject("UIShopScreen"), EScreenID.ShopScreen), HirelingScreen() };
 
 		/// <summary>The hireling screen: its hireling list and navigation on one object, the tab prefab the list copies.</summary>
 		private UIScreen HirelingScreen()
@@ -84,29 +38,6 @@ namespace Acier.Tests.UI
 			go.SetActive(true);
 			EventDelegate.Add(screen.onInit, m_hirelings.ScreenInit);
 			return screen;
-		}
-
-		/// <summary>A list's scroll view and its row prefab.</summary>
-		private void List<TRow>(string _field) where TRow : UIMissionItemBase
-		{
-			var list = Get<UIMissionListBase>(m_manager, _field);
-			var row = EngineHost.Prefab("Row");
-			row.AddComponent<UIWidget>();
-			var content = ScrollList(list, Wire(row.AddComponent<TRow>(), 1).gameObject);
-			content.gameObject.AddComponent<Assets.Scripts.UI.Utils.UIFocusChildInScrollView>();
-			Set(list, "m_wrapperContainer", content);
-			Set(list, "m_itemAnchorTarget", Child<UIWidget>(list.gameObject, "AnchorTarget", 0));
-		}
-
-		private static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
-
-		/// <summary>A tap on the list's primary action button, as its click handler passes it on.</summary>
-		private void TapPrimary(string _list)
-		{
-			UIButton button = Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, _list), "m_actionButtonBar").GetButtonByType(UIMissionActionButtonBar.EButtonType.Primary);
-			UIButton.current = button;
-			EventDelegate.Execute(button.onClick);
-			UIButton.current = null;
 		}
 
 		private static string[] Shown(UIMissionListContractMissions _list)

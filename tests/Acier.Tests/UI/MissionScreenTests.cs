@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.MissionDetailsScreen;
 using Assets.Scripts.UI.ScreenManager;
@@ -11,12 +12,12 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J05/J06: the mission screen on the Animus globe (the host's globe scene): the campaign list, a campaign's missions, a mission's details.</summary>
-	public class MissionScreenTests : UITestBase
+	/// <summary>The mission screen on the Animus globe (the host's globe scene), opened with the other screens a test needs.</summary>
+	public abstract class MissionScreenBase : UITestBase
 	{
-		private readonly UIMissionManager m_manager;
+		protected readonly UIMissionManager m_manager;
 
-		public MissionScreenTests()
+		protected MissionScreenBase()
 		{
 			new Assets.Scripts.Mission.UI.UILoadingScreen(); // UiMain's loading screen, hidden
 			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager(); // as the UI scene's start-up does
@@ -34,7 +35,7 @@ namespace Acier.Tests.UI
 			List<UIMissionItemCampaign>("m_missionListCampaignMissions");
 			List<UIMissionItemContract>("m_missionListContractMissions");
 			EventDelegate.Add(screen.onInit, m_manager.ScreenInit);
-			UISceneData data = OpenUI(screen);
+			UISceneData data = OpenUI(new[] { screen }.Concat(OtherScreens()).ToArray());
 			// The rank display over the screen, its heroic rank drop-down a panel of its own.
 			var display = new GameObject("RankDisplay");
 			display.transform.parent = data.AssassinContainer.transform;
@@ -76,10 +77,13 @@ namespace Acier.Tests.UI
 			Set(list, "m_itemAnchorTarget", Child<UIWidget>(list.gameObject, "AnchorTarget", 0));
 		}
 
-		private static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
+		/// <summary>The screens opened beside the mission screen.</summary>
+		protected virtual UIScreen[] OtherScreens() => new UIScreen[0];
+
+		protected static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
 
 		/// <summary>A tap on the list's primary action button, as its click handler passes it on.</summary>
-		private void TapPrimary(string _list)
+		protected void TapPrimary(string _list)
 		{
 			UIButton button = Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, _list), "m_actionButtonBar").GetButtonByType(UIMissionActionButtonBar.EButtonType.Primary);
 			UIButton.current = button;
@@ -87,6 +91,11 @@ namespace Acier.Tests.UI
 			UIButton.current = null;
 		}
 
+	}
+
+	/// <summary>J05/J06: the campaign list, a campaign's missions, a mission's details.</summary>
+	public class MissionScreenTests : MissionScreenBase
+	{
 		[Fact]
 		public void TheCampaignListLeadsToTheChosenCampaignsMissionsAndTheirDetails()
 		{
