@@ -34,15 +34,7 @@ namespace Acier.Tests.Boot
 		{
 			string root = Repo.Root;
 			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
-			string resources = Path.Combine(m_temp, "Resources");
-			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(root, "004_Assets", "Resources"), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
-			string build = Path.Combine(resources, "BuildDefintion.xml");
-			File.WriteAllText(build, File.ReadAllText(build).Replace("http://127.0.0.1:8330/", m_server.BaseUrl));
+			string resources = Resources(m_temp, m_server.BaseUrl);
 
 			Clean();
 			EngineHost.DataFolder = Path.Combine(m_temp, "data");
@@ -59,6 +51,22 @@ namespace Acier.Tests.Boot
 			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 			m_server.Stop();
 			try { Directory.Delete(m_temp, true); } catch (IOException) { }
+		}
+
+		/// <summary>The game's resources copied to _temp/Resources, with its build definition pointing at the server at _baseUrl.</summary>
+		internal static string Resources(string _temp, string _baseUrl)
+		{
+			string root = Repo.Root;
+			string resources = Path.Combine(_temp, "Resources");
+			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(root, "004_Assets", "Resources"), file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			string build = Path.Combine(resources, "BuildDefintion.xml");
+			File.WriteAllText(build, File.ReadAllText(build).Replace("http://127.0.0.1:8330/", _baseUrl));
+			return resources;
 		}
 
 		/// <summary>A boot in a process where the game ran before starts as a new one: the game's objects, the singletons and registrations that outlive them go.</summary>

@@ -32,15 +32,7 @@ namespace Acier.Tests.Mission
 			string root = Repo.Root;
 			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
 			// The game's resources, with its build definition pointing at the server's free port.
-			string resources = Path.Combine(m_temp, "Resources");
-			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(root, "004_Assets", "Resources"), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
-			string build = Path.Combine(resources, "BuildDefintion.xml");
-			File.WriteAllText(build, File.ReadAllText(build).Replace("http://127.0.0.1:8330/", m_server.BaseUrl));
+			string resources = Boot.BootTests.Resources(m_temp, m_server.BaseUrl);
 			Boot.BootTests.Clean();
 			Singleton<MissionManager>.Shutdown();
 			EngineHost.DataFolder = Path.Combine(m_temp, "data");
