@@ -19,11 +19,7 @@ namespace Acier.Tests.Mission
 		private static MissionLogicFixture GuardAt6m(float _yaw)
 		{
 			var f = new MissionLogicFixture("", Guard, _yaw);
-			// What the HUD's CombatUI preloads as the mission loads: the head icons' display, from its prefab, pooled under the icon camera.
-			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); return p; };
-			var camera = new GameObject("Camera Icon UI") { tag = "UiIconCamera" };
-			new GameObject("IconPool").transform.parent = camera.transform;
-			IconDisplay.Preload();
+			CombatSceneTests.HeadIcons();
 			f.Frames(90);
 			return f;
 		}

@@ -25,15 +25,22 @@ namespace Acier.Tests.MissionLogic
 			return go;
 		}
 
+		/// <summary>
+		/// What the HUD's CombatUI preloads as the mission loads: the head icons' display (saved inactive: the pool takes an
+		/// inactive copy as free), pooled under the icon camera.
+		/// </summary>
+		internal static void HeadIcons()
+		{
+			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
+			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
+			IconDisplay.Preload();
+		}
+
 		/// <summary>The fighter at the origin and the sparring guard _guardZ ahead, one frame into the mission.</summary>
 		internal static MissionLogicFixture Fight(float _guardZ)
 		{
 			var f = new MissionLogicFixture(Fighter, SparringGuard, At(Vector3.zero), At(new Vector3(0f, 0f, _guardZ)));
-			// What the HUD's CombatUI preloads as the mission loads: the head icons' display (saved inactive: the pool takes an
-			// inactive copy as free), pooled under the icon camera.
-			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
-			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
-			IconDisplay.Preload();
+			HeadIcons();
 			SolraDor.Utils.Singleton<IconManager>.Initialize();
 			f.Frames(1);
 			return f;
