@@ -10,6 +10,7 @@ using Assets.Scripts.UI.Utils;
 using SolraDor.Utils;
 using UnityEngine;
 using Xunit;
+using static Acier.Tests.UI.UITestBase;
 
 namespace Acier.Tests.Audio
 {
@@ -34,11 +35,7 @@ namespace Acier.Tests.Audio
 			EngineHost.ResourcesFolder = Path.Combine(root, "004_Assets", "Resources");
 			EngineHost.Platform = RuntimePlatform.Android;
 			Player.Scenes.Add();
-			Main main = new GameObject("__Main").AddComponent<Main>();
-			main.enabled = false;
-			Set(main, "BuildDefinition", new BuildDefinition());
-			Set(main, "SceneLoader", new Assets.Scripts.Mission.SceneLoader());
-			Set(main, "GameDB", new Database.GameDB(Path.Combine(root, "004_Assets", "ServerData", "GameDB_Win.bin"), global::AcierProtocol.EQualityAssetBundle.High));
+			Main main = DisabledMain();
 			// Main's boot, once the GameDB is in.
 			AudioManager.Init();
 			AudioManager.Instance.EventManager.ConnectEvents();
@@ -79,21 +76,6 @@ namespace Acier.Tests.Audio
 			typeof(AudioResourceManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		}
 
-		private static void Set(object _target, string _name, object _value)
-		{
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			FieldInfo field = _target.GetType().GetField(_name, flags);
-			if (field != null) field.SetValue(_target, _value);
-			else _target.GetType().GetProperty(_name, flags).SetValue(_target, _value);
-		}
-
-		private static T Child<T>(GameObject _parent, string _name) where T : Component
-		{
-			var go = new GameObject(_name);
-			go.transform.parent = _parent.transform;
-			return go.AddComponent<T>();
-		}
-
 		private static T Asleep<T>() where T : Component
 		{
 			var go = new GameObject(typeof(T).Name);
@@ -118,17 +100,17 @@ namespace Acier.Tests.Audio
 			// The screen's buttons, asleep: only their click lists are used here.
 			Set(menu, "m_backButton", Asleep<UIExtendedButton>());
 			Set(menu, "m_resetButton", Asleep<UIButtonProxy>());
-			Set(menu, "m_background", Child<UISprite>(screen.gameObject, "Background"));
+			Set(menu, "m_background", Child<UISprite>(screen.gameObject, "Background", 0));
 			var sliders = new Dictionary<ELayer, UISlider>();
 			var toggles = new List<SoundMenuNavigation.UISoundSliderMapEntry>();
 			foreach (ELayer layer in new[] { ELayer.Master, ELayer.Music, ELayer.UI })
 			{
-				UISlider slider = Child<UISlider>(screen.gameObject, layer.ToString());
+				UISlider slider = Child<UISlider>(screen.gameObject, layer.ToString(), 0);
 				slider.gameObject.AddComponent<BoxCollider>();
 				GenericToggleHighlighter highlighter = slider.gameObject.AddComponent<GenericToggleHighlighter>();
 				highlighter.Slider = slider;
-				highlighter.SliderBackground = Child<UIWidget>(slider.gameObject, "Background");
-				highlighter.SliderThumb = Child<UIWidget>(slider.gameObject, "Thumb");
+				highlighter.SliderBackground = Child<UIWidget>(slider.gameObject, "Background", 0);
+				highlighter.SliderThumb = Child<UIWidget>(slider.gameObject, "Thumb", 0);
 				EventDelegate.Add(slider.onChange, () => menu.OnToggle(slider));
 				toggles.Add(new SoundMenuNavigation.UISoundSliderMapEntry { Slider = slider, ControlledChannel = layer, GenericToggleHighlighter = highlighter });
 				sliders[layer] = slider;

@@ -53,18 +53,13 @@ namespace Acier.Tests.UI
 
 			// What Main's boot sets up before the screens run (Co_Initialize_Startup, DoStaticRequests, DoAccountRequests).
 			SharedMain.IsShuttingDown = false;
-			Main main = new GameObject("__Main").AddComponent<Main>();
-			main.enabled = false;
-			Set(main, "BuildDefinition", new BuildDefinition());
-			Set(main, "SceneLoader", new Assets.Scripts.Mission.SceneLoader());
-			var gameDb = new Database.GameDB(Path.Combine(root, "004_Assets", "ServerData", "GameDB_Win.bin"), global::AcierProtocol.EQualityAssetBundle.High);
-			Set(main, "GameDB", gameDb);
+			Main main = DisabledMain();
 			// The providers that bring asset bundles, on the object Main's boot makes for them.
 			GameObject provider = new GameObject("AsyncProvider");
 			provider.transform.parent = main.transform;
 			global::FensaZa.NetworkProvider.Instance.Initialize(provider, Server.BaseUrl);
 			GlobalGameIDs.Initialize();
-			GlobalGameIDs.Instance.InitializeIDs(gameDb);
+			GlobalGameIDs.Instance.InitializeIDs(main.GameDB);
 			GameObject audio = new GameObject("AudioManager");
 			Wire(audio.AddComponent<Assets.Scripts.Audio.AudioManagerInspector>());
 			audio.AddComponent<Assets.Scripts.Audio.AudioManagerCoroutineHelper>();
@@ -82,6 +77,17 @@ namespace Acier.Tests.UI
 			Pump(() => Store.State() != ESessionState.SessionStateOpening);
 			Assert.Equal(ESessionState.SessionStateOpen, Store.State());
 			Set(main, "IsNetworkEnabled", true);
+		}
+
+		/// <summary>Main's object, its Start (the boot) kept from running, with what the boot gives it: the build definition, the scene loader and the served GameDB.</summary>
+		internal static Main DisabledMain()
+		{
+			Main main = new GameObject("__Main").AddComponent<Main>();
+			main.enabled = false;
+			Set(main, "BuildDefinition", new BuildDefinition());
+			Set(main, "SceneLoader", new Assets.Scripts.Mission.SceneLoader());
+			Set(main, "GameDB", new Database.GameDB(Path.Combine(Repo.Root, "004_Assets", "ServerData", "GameDB_Win.bin"), global::AcierProtocol.EQualityAssetBundle.High));
+			return main;
 		}
 
 		private const string LoadAnimationPrefab = "UI/Animus/Widgets/LoadAnimationManager";
@@ -136,7 +142,7 @@ namespace Acier.Tests.UI
 			return sceneData;
 		}
 
-		protected static T Child<T>(GameObject _parent, string _name, int _depth = 1) where T : Component
+		protected internal static T Child<T>(GameObject _parent, string _name, int _depth = 1) where T : Component
 		{
 			return (T)Child(_parent, _name, typeof(T), _depth);
 		}
@@ -224,7 +230,7 @@ namespace Acier.Tests.UI
 		}
 
 		/// <summary>Sets a field or property as the scene (an inspector field) or Main's boot does.</summary>
-		protected static void Set(object _target, string _name, object _value)
+		protected internal static void Set(object _target, string _name, object _value)
 		{
 			for (Type t = _target.GetType(); t != null; t = t.BaseType)
 			{
