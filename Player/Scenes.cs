@@ -183,6 +183,8 @@ namespace Player
 			{
 				Component result = Child(root, "UITutorialResultBehaviour").AddComponent(typeof(Main).Assembly.GetType("Assets.Scripts.UI.Ingame.Behaviours.UITutorialResultBehaviour"));	// internal to the game
 				Wire(result);
+				Link(result, "m_onScreenMessage", Widget<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(result.gameObject));
+				result.gameObject.AddComponent<UIPanel>();
 				result.gameObject.SetActive(false);
 			});
 			EngineHost.Scenes["UIOptionsScreen"] = () => Root("Untagged", root => Widget<OptionsMenuNavigation>(Screen<UIScreen>(root, EScreenID.OptionsMenu).gameObject));
