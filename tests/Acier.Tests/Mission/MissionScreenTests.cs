@@ -5,6 +5,9 @@ using System.Reflection;
 using AcierProtocol;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
+using Assets.Scripts.Mission.Logic;
+using Assets.Scripts.Mission.Logic.Entities;
+using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.ScreenManager;
@@ -45,6 +48,8 @@ namespace Acier.Tests.Mission
 			navigation.GetActivated(new List<GenericOptionsTab> { tab }, null);
 			EventDelegate.Execute(((UIButton)typeof(OptionsMenuNavigation).GetField(_button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(navigation)).onClick);
 		}
+
+		static long SoftCurrency() => StateManager.Instance.ProfileManager.Profile.resources.resources.Where(r => r.type == EResourceType.SoftCurrency).Sum(r => r.amount);
 
 		/// <summary>The user taps the popup's first button in its button bar (its OK; the close button stands beside the bar).</summary>
 		static void TapOk()
@@ -90,6 +95,36 @@ namespace Acier.Tests.Mission
 			Assert.Null(UIScreenManager.Instance.CurrentModalScreen);
 			Assert.Null(StateManager.Instance.ProfileManager.MissionTicket);
 			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
+		}
+
+		/// <summary>J11: the tutorial won (its target killed, the tower reached) sends EndMission with the server's ticket; the reward comes back and the tutorial's result screen shows.</summary>
+		[Fact]
+		public void WinningTheTutorialEndsTheMissionAndShowsItsResult()
+		{
+			// The server's ticket for the picked tutorial, asked as the mission screen asks it, before the mission starts (opening mutes the mission until its go).
+			Assert.True(Run(() => MissionManager.IsAvailable && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
+			FinishIntroAndPick();
+			var selection = StateManager.Instance.MissionSelectionManager;
+			var profile = StateManager.Instance.ProfileManager;
+			bool opened = false;
+			long coins = SoftCurrency();
+			profile.OpenMission(selection.MissionId, profile.CurrentAssassinId, profile.LastSelectedHirelingId, selection.CurrentSelectedMissionCampaignId, selection.HeroicMissionRank, false, _ar => opened = true);
+			Assert.True(Run(() => opened && profile.MissionTicket != null));
+			var phase = Start();
+
+			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
+			Assert.True(Run(() => phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Any()));
+			// The player's arrival at the tower: its objective's result set as its range check sets it.
+			ObjectiveGetInRangeStatic tower = phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Single();
+			tower.GetType().GetProperty("Result").SetValue(tower, global::Mission.EObjectiveResult.Fulfilled);
+			Assert.True(Run(() => MissionManager.Instance.MissionState == MissionState.Success));
+			Assert.True(Run(() => UiMain.Instance.MissionEnded));
+			// MissionEnded is set only on the server's reply to EndMission; then the tutorial's own result screen shows.
+			Component result = UiMain.Instance.GetSubSystemByType<UIMissionResult>().Details;
+			Assert.Equal("UITutorialResultBehaviour", result.GetType().Name);
+			Assert.True(Run(() => result.gameObject.activeInHierarchy));
+			// The statics' completion reward of the tutorial (50 soft currency) is in the profile.
+			Assert.Equal(coins + 50, SoftCurrency());
 		}
 	}
 }
