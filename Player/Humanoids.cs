@@ -1,6 +1,5 @@
 // The game's humanoid prefabs (the AnimatorDefs' animator prefabs in the animators bundle, GameDB/Animators.xml) and the body the HumanoidDefs name, as the host gives them: what the prefabs hold, built in code (prefabs are not written as files).
 using System.Collections.Generic;
-using System.Reflection;
 using Database;
 using UnityEngine;
 
@@ -60,7 +59,7 @@ namespace Player
 			var controller = new RuntimeAnimatorController { name = Controller };
 			go.AddComponent<Animator>().runtimeAnimatorController = _female ? new AnimatorOverrideController { name = Controller + "_female", runtimeAnimatorController = controller } : controller;
 			var table = new AnimatorData();
-			Set(table, "m_motionData", new List<AnimatorData.MotionData>
+			Scenes.Link(table, "m_motionData", new List<AnimatorData.MotionData>
 			{
 				// The walk cycle: the right foot takes the lead halfway.
 				new AnimatorData.MotionData("walk_run_blendtreee_footl") { m_events = { new AnimatorData.Event(0.5f, AnimatorEventType.SwitchToRightFoot, 1, null) } },
@@ -72,14 +71,12 @@ namespace Player
 				new AnimatorData.MotionData("AssassinationStealth") { m_events = { new AnimatorData.Event(0.3f, AnimatorEventType.ReactionStart, 1, null), new AnimatorData.Event(0.9f, AnimatorEventType.CameraEnd, 2, null) } },
 			});
 			var index = new AnimatorDataIndex();
-			Set(index, "m_data", new List<AnimatorData> { table });
-			Set(go.AddComponent<AnimatorDataController>(), "m_dataIndex", index);
+			Scenes.Link(index, "m_data", new List<AnimatorData> { table });
+			Scenes.Link(go.AddComponent<AnimatorDataController>(), "m_dataIndex", index);
 			go.AddComponent<AnimationController>();
 			go.AddComponent<EffectController>().CharType = _type;
 			go.AddComponent<AudioSource>();
 			return go;
 		}
-
-		static void Set(object _o, string _field, object _value) => _o.GetType().GetField(_field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_o, _value);
 	}
 }

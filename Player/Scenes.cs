@@ -232,8 +232,8 @@ namespace Player
 			}
 		}
 
-		/// <summary>A scene object's inspector reference to another of the game's behaviours.</summary>
-		static void Link(Component _c, string _field, Component _value)
+		/// <summary>A saved object's private inspector field: a reference to another of the game's behaviours, or its data.</summary>
+		internal static void Link(object _c, string _field, object _value)
 		{
 			_c.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_c, _value);
 		}
