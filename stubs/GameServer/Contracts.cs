@@ -7,7 +7,6 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
-		private static readonly Random s_contractRandom = new Random();
 		private MissionCatalog m_missionCatalog;
 
 		/// <summary>Replaces the assassin's contracts of that rank with the statics' count of missions of that rank, drawn without repeats.</summary>
@@ -17,7 +16,7 @@ namespace GameServer
 				m_missionCatalog = (ReadData<UpdateStaticsRequest>("Statics.json") ?? new UpdateStaticsRequest()).missionCatalog ?? new MissionCatalog();
 			int count = m_statics.globals != null ? m_statics.globals.missionsInContractList : 3;
 			Mission[] missions = m_missionCatalog.missions.SelectMany(l => l.missions.Where(m => m.rank == _rank).Select(m => new { l.location, m }))
-				.OrderBy(x => s_contractRandom.Next()).Take(count).Select(x => new Mission
+				.OrderBy(x => s_random.Next()).Take(count).Select(x => new Mission
 			{
 				id = Guid.NewGuid().ToString("N"), type = ERuntimeMissionType.RandomMission, baseName = x.m.baseName, rank = _rank, locationSet = x.location,
 				objectiveBaseType = x.m.objectiveBaseType, objectiveType = x.m.objective, objectiveLangKey = x.m.objectiveLangKey, missionKind = x.m.missionKind, difficulty = x.m.difficulty,
