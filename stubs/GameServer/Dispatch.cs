@@ -82,6 +82,7 @@ namespace GameServer
 				if (q.openMysteryBoxRequest != null) r.openMysteryBoxResponse = new OpenMysteryBoxResponse { mysteryBoxChain = OpenMysteryBox(p, q.openMysteryBoxRequest) };
 				if (q.claimMysteryBoxRequest != null) r.claimMysteryBoxResponse = ClaimMysteryBox(p);
 				if (q.getMysteryBoxInfoRequest != null) r.getMysteryBoxInfoResponse = new GetMysteryBoxInfoResponse { mysteryBoxChain = p.MysteryBoxChain };
+				if (q.collectAdRewardsRequest != null) r.collectAdRewardsResponse = CollectAdRewards(u);
 
 				// Missions.
 				if (q.getMissionInfoRequest != null) r.getMissionInfoResponse = MissionInfo(u, q.getMissionInfoRequest);

@@ -18,6 +18,7 @@ namespace GameServer
 		private Statics m_statics;
 		private QualitySettings m_quality;
 		private TwitterFeed m_timeline;
+		private AdColonyRewardMapping m_adRewards;
 
 		public int Port { get; private set; }
 		public string DataDir { get; private set; }
@@ -38,6 +39,7 @@ namespace GameServer
 			m_statics = ReadData<Statics>("Statics.json") ?? new Statics();
 			m_quality = ReadData<QualitySettings>("QualitySettings.json") ?? new QualitySettings();
 			m_timeline = ReadData<TwitterFeed>("TwitterTimeline.json") ?? new TwitterFeed();
+			m_adRewards = ReadData<AdColonyRewardMapping>("AdColonyRewardMapping.json") ?? new AdColonyRewardMapping(); // a server-side table: the client's statics don't carry it
 			BuildData();
 			m_listener = new HttpListener();
 			m_listener.Prefixes.Add(BaseUrl);
