@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.Utils
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
 		/// the localization has no rank names. The four assassin classes with their name and three description texts;
-		/// the friend relations' icons; the item qualities, categories and stat units; the leaderboards' score.
+		/// the friend relations' icons; the item qualities, categories and stat units; the shop categories; the leaderboards' score.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -184,6 +184,9 @@ namespace Assets.Scripts.UI.Utils
 			// The stat units (EStatUnit) and the module modifiers' unit (6, read by ModuleModifierValueHandler), without names.
 			for (int unit = 0; unit <= 6; unit++)
 				UnitDescriptions[unit] = new UnitDescription { Unit = (Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatUnit)unit, NameId = StringId.Invalid, NameShortId = StringId.Invalid };
+			// The shop categories in their order, their names as icons, without texts.
+			foreach (EShopCategory category in Enum.GetValues(typeof(EShopCategory)))
+				ShopCategoryDescriptions[(int)category] = new ShopCategoryDescription { SortId = (int)category, SortNoColonyId = (int)category, CategoryNameId = StringId.Invalid, IconName = category.ToString() };
 			// Every board ranks by the score the server keeps (the event score); the localization has no name for it.
 			foreach (Screens.Leaderboard.ELeaderboardType type in Enum.GetValues(typeof(Screens.Leaderboard.ELeaderboardType)))
 				LeaderboardTypeDescription[(int)type] = new LeaderboardTypeDescription { ScoreType = StringId.Invalid, ScoreTypeIcon = "aUI_icon_event" };
