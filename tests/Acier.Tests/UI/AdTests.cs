@@ -1,0 +1,102 @@
+using System.Linq;
+using AcierProtocol;
+using Assets.Scripts.UI.NGUIExtensions.Tweens;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.ShopScreen;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Utils.Extensions.Shop;
+using UnityEngine;
+using Xunit;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J25: the shop's rewarded-video tile plays a video whose reward, collected from the server, is a mystery box.</summary>
+	public class AdTests : UITestBase
+	{
+		private UIShopCategoriesScroller m_categories;
+
+		/// <summary>A shop tile as its prefab has it: the tile's objects, its press tween a concrete one.</summary>
+		private static GameObject Tile<T>(GameObject _parent, string _tween) where T : UIShopBaseItem
+		{
+			GameObject tile = new GameObject(typeof(T).Name);
+			tile.SetActive(false);
+			tile.transform.parent = _parent.transform;
+			T item = tile.AddComponent<T>();
+			Set(item, _tween, Child<BBTweenAlpha>(tile, "PressedTween", 0));
+			Wire(item);
+			return tile;
+		}
+
+		/// <summary>The shop's category scroller as its scene has it (the category tile and banner prefabs), set up and showing the shop's root categories as the shop screen's layout does.</summary>
+		private void OpenShopCategories()
+		{
+			OpenUI();
+			GameObject shop = new GameObject("ShopScrollers");
+			shop.SetActive(false);
+			UIShopScrollers scrollers = shop.AddComponent<UIShopScrollers>();
+			m_categories = shop.AddComponent<UIShopCategoriesScroller>();
+			UIShopAdvertisements banners = shop.AddComponent<UIShopAdvertisements>();
+			Set(banners, "m_parent", scrollers);
+			Set(banners, "m_advertisement1X2Prefab", Tile<UIShopAdvertisementDetails>(shop, "m_pressedTween").GetComponent<UIShopAdvertisementDetails>());
+			Set(banners, "m_advertisement1X1Prefab", Tile<UIShopAdvertisementDetails>(shop, "m_pressedTween").GetComponent<UIShopAdvertisementDetails>());
+			Wire(banners);
+			Set(m_categories, "m_parent", scrollers);
+			Set(m_categories, "m_advertisements", banners);
+			Set(m_categories, "m_categoryItemTemplet", Tile<UIShopCategoryDetails>(shop, "m_categoryPressedTween"));
+			Wire(m_categories);
+			Set(scrollers, "m_categoryScroller", m_categories);
+			shop.SetActive(true);
+			m_categories.Init();
+			m_categories.UpdateShopCategories(StateManager.Instance.TemplateManager.ShopTable.GetShopCatalog());
+		}
+
+		private UIShopBaseItem AdTile { get { return Get<System.Collections.Generic.List<UIShopBaseItem>>(m_categories, "m_fakeItems").SingleOrDefault(); } }
+
+		/// <summary>What the debug page's two switches set in a non-shipping build, then Main's boot, which starts the ad manager when ads are available.</summary>
+		private static void EnableAds()
+		{
+			AdColonyManager.OverrideAdColonyAvailability = true;
+			AdColonyManager.EnableAdColonyOverride = true;
+			AdColonyManager.Instance.Init();
+		}
+
+		public override void Dispose()
+		{
+			AdColony.SetVideoAvailable(null, 0);
+			AdColony.OnVideoStarted = null;
+			AdColony.OnVideoFinished = null;
+			AdColony.OnV4VCResult = null;
+			AdColony.OnAdAvailabilityChange = null;
+			AdColonyManager.OverrideAdColonyAvailability = false;
+			AdColonyManager.EnableAdColonyOverride = false;
+			base.Dispose();
+		}
+
+		[Fact]
+		public void TheVideoTileOffersAVideoWhoseRewardIsAMysteryBox()
+		{
+			EnableAds();
+			AdColony.SetVideoAvailable("MysteryBox", 1);
+			OpenShopCategories();
+
+			AdTile.gameObject.SendMessage("OnPress", true);
+			AdTile.gameObject.SendMessage("OnPress", false);
+			Assert.True(UIScreenManager.Instance.IsPopupOpen()); // the game's offer
+			TapPopupButton(1); // yes: the video plays
+			Pump(() => Profiles.Profile.Inventory.elements.Length == 1);
+
+			Assert.Equal(EInventoryElementCategory.InventoryMysteryBox, Profiles.Profile.Inventory.elements[0].category);
+			Assert.Equal(EMysteryBoxType.MysteryBoxItemType, Profiles.Profile.Inventory.elements[0].mysteryBoxData.mysteryBoxType); // the server's ad reward table
+			Pump(() => UIScreenManager.Instance.IsPopupOpen()); // the congratulations
+		}
+
+		[Fact]
+		public void WithoutAdsTheShopHasNoVideoTile()
+		{
+			OpenShopCategories();
+
+			Assert.Null(AdTile);
+			Assert.NotEmpty(m_categories.Items.Where(_i => _i.gameObject.activeSelf));
+		}
+	}
+}
