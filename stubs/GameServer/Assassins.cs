@@ -30,6 +30,7 @@ namespace GameServer
 				hirelingAssassins = new HirelingAssassins(),
 				baseClassskillTiers = SkillTiers(_class),
 				extendedClassskillTiers = new AssassinSkillTiers(), // no second class yet: its tree is empty
+				skillWheel = new SkillWheel(), // no skill on the wheel yet
 				skillPoints = m_statics.levelSkillPointMapping == null ? 0 : m_statics.levelSkillPointMapping.skillPointsPerLevel.Where(e => e.level <= 1).Sum(e => e.skillPoint),
 			};
 			_profile.assassins.assassins = _profile.assassins.assassins.Append(assassin).ToArray();
