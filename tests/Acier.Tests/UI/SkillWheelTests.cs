@@ -33,6 +33,7 @@ namespace Acier.Tests.UI
 			{
 				SkillWheelButton button = Child<SkillWheelButton>(m_wheel.gameObject, "Slot" + i);
 				button.Index = i;
+				button.locked = i >= 5; // the fixed skills' slots
 				button.EventTrigger = button.gameObject.AddComponent<UIEventTrigger>();
 				m_wheel.m_skillWheelButtons.Add(button);
 			}
@@ -44,6 +45,21 @@ namespace Acier.Tests.UI
 			return activate;
 		}
 
+		/// <summary>
+		/// The assassin has trained his first skill and chosen a second class (its price through the cheat page's request);
+		/// the skill wheel button of the assassin selection opens the wheel. Returns the assassin's id.
+		/// </summary>
+		private string OpenWheel()
+		{
+			string id = Profiles.CurrentAssassin.id;
+			Assert.False(Call(_cb => Profiles.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, "", new Assets.Scripts.Network.CheatParameters { Param1 = 4100, Param2 = (int)EResourceType.SoftCurrency }, _cb)).IsError());
+			Assert.False(Call(_cb => Profiles.TrainAssassin(id, AssassinSkillInTraining.SkillClass.BaseClass, 1, AssassinSkillInTraining.SkillType.Active, _cb)).IsError());
+			Assert.False(Call(_cb => Profiles.SetExtendedClass(id, Assassin.EClassTypeId.Shadowblade, EResourceType.SoftCurrency, _cb)).IsError());
+			OpenSelection().SendMessage("OnClick");
+			Pump(() => UIScreenManager.Instance.GetScreen(EScreenID.AssassinSkillWheel).IsActivated);
+			return id;
+		}
+
 		/// <summary>A tap on a skill or a slot of the wheel.</summary>
 		private static void Tap(UIEventTrigger _trigger)
 		{
@@ -53,15 +69,8 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void ASkillPutOnASlotIsSentAndTheWheelIsInTheProfile()
 		{
-			// The assassin has trained his first skill and chosen a second class (its price through the cheat page's request).
-			string id = Profiles.CurrentAssassin.id;
-			Assert.False(Call(_cb => Profiles.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, "", new Assets.Scripts.Network.CheatParameters { Param1 = 4100, Param2 = (int)EResourceType.SoftCurrency }, _cb)).IsError());
-			Assert.False(Call(_cb => Profiles.TrainAssassin(id, AssassinSkillInTraining.SkillClass.BaseClass, 1, AssassinSkillInTraining.SkillType.Active, _cb)).IsError());
-			Assert.False(Call(_cb => Profiles.SetExtendedClass(id, Assassin.EClassTypeId.Shadowblade, EResourceType.SoftCurrency, _cb)).IsError());
-			ActivateSkillWheel activate = OpenSelection();
+			string id = OpenWheel();
 
-			activate.SendMessage("OnClick");
-			Pump(() => UIScreenManager.Instance.GetScreen(EScreenID.AssassinSkillWheel).IsActivated);
 			Tap(m_wheel.m_skillWheelModels[0].EventTrigger); // the trained skill
 			Tap(m_wheel.m_skillWheelButtons[0].EventTrigger); // onto the first slot
 			EventDelegate.Execute(Get<UIExtendedButton>(m_wheel, "m_DeactivationButton").onClick); // done
@@ -71,6 +80,19 @@ namespace Acier.Tests.UI
 			Assert.Equal(new[] { 1, 1 }, new[] { entry.tierId, entry.position });
 			Assert.Equal(Assassin.EClassTypeId.Berserker, entry.classType);
 			Assert.Equal(1, Profiles.CurrentAssassin.skillWheel.entries.Single().position);
+		}
+
+		[Fact]
+		public void AFixedSlotTakesNoSkill()
+		{
+			string id = OpenWheel();
+
+			Tap(m_wheel.m_skillWheelModels[0].EventTrigger);
+			Tap(m_wheel.m_skillWheelButtons[4].EventTrigger); // slot 5: eagle vision's
+			EventDelegate.Execute(Get<UIExtendedButton>(m_wheel, "m_DeactivationButton").onClick);
+			Pump(() => UIScreenManager.Instance.CurrentScreenId == EScreenID.AssassinSelection);
+
+			Assert.Empty(Me.Profile.assassins.assassins.Single(_a => _a.id == id).skillWheel.entries);
 		}
 	}
 }
