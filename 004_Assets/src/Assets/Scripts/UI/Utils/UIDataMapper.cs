@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.Utils
 		/// <summary>
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
 		/// the localization has no rank names. The four assassin classes with their name and three description texts;
-		/// the friend relations' icons; the item qualities, categories and stat units; the leaderboards' score.
+		/// the friend relations' icons; the item qualities, categories and stat units; the leaderboards' score; the currencies.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -187,6 +187,9 @@ namespace Assets.Scripts.UI.Utils
 			// Every board ranks by the score the server keeps (the event score); the localization has no name for it.
 			foreach (Screens.Leaderboard.ELeaderboardType type in Enum.GetValues(typeof(Screens.Leaderboard.ELeaderboardType)))
 				LeaderboardTypeDescription[(int)type] = new LeaderboardTypeDescription { ScoreType = StringId.Invalid, ScoreTypeIcon = "aUI_icon_event" };
+			// The currencies, by their names (as icons), without texts.
+			foreach (EResourceType resource in Enum.GetValues(typeof(EResourceType)))
+				CurrencyDescriptions[(int)resource] = new CurrencyDescription { LocaKey = (int)StringId.Invalid, IconName = resource.ToString(), SmallIconName = resource.ToString() };
 		}
 	}
 }
