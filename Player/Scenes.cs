@@ -40,6 +40,7 @@ namespace Player
 			Globe();
 			Mission();
 			MissionScreens();
+			Revive();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -191,6 +192,49 @@ namespace Player
 			});
 			EngineHost.Scenes["UIOptionsScreen"] = () => Root("Untagged", root => Widget<OptionsMenuNavigation>(Screen<UIScreen>(root, EScreenID.OptionsMenu).gameObject));
 			Prefab<MissionEndEffect>("Effects/Prefabs/MissionEndEffect");
+		}
+
+		/// <summary>The revive after death: the shared popup's countdown and its revive content (each balance box in a holder of its own,
+		/// which hides with one cost), and the mission end effect's phases, each with its rays and a second's delay before its event.</summary>
+		static void Revive()
+		{
+			Action shared = EngineHost.Scenes["UIShared"];
+			EngineHost.Scenes["UIShared"] = () =>
+			{
+				shared();
+				UIPopup popup = GameObject.FindGameObjectWithTag("UISharedRoot").GetComponentsInChildren<UIPopup>().First(p => p.ScreenId == EScreenID.UIPopUp);
+				popup[UIPopup.EContentType.RevivePlayer] = "UI/Popup/RevivePlayerContent";
+				GameObject timer = EngineHost.Prefab("PopupTimer");
+				timer.AddComponent<UIWidget>();
+				Wire(timer.AddComponent<Assets.Scripts.UI.Widget.PopupTimerHandler>());
+				Link(popup, "m_timerPrefab", timer);
+			};
+			EngineHost.Prefabs["UI/Popup/RevivePlayerContent"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("RevivePlayerContent");
+				prefab.AddComponent<UIWidget>();
+				var content = prefab.AddComponent<Assets.Scripts.UI.Screens.Popup.RevivePlayer.RevivePlayerContent>();
+				foreach (string box in new[] { "m_currencyLeftVBox", "m_currencyRightVBox" })
+					Link(content, box, Child(Child(prefab, box + "Holder"), box).AddComponent<Assets.Scripts.UI.NGUIExtensions.UIAlignmentBox>());
+				var resources = Widget<UIPopupResourcesContent>(prefab);
+				foreach (string widget in new[] { "m_leftCurrencyWidgets", "m_rigthCurrencyWidgets", "m_singleCurrencyWidgets" })
+					Link(resources, widget, Widget<Assets.Scripts.UI.ScreenManager.Popup.Widgets.UIPopupCurrencyWidget>(resources.gameObject));
+				Link(content, "m_uiPopupResources", resources);
+				Wire(content);
+				return prefab;
+			};
+			foreach (string phase in new[] { "Success", "Fail", "RevivePending", "Revive", "Revive2", "ReviveFadeout" })
+				EngineHost.Prefabs["Effects/Prefabs/MissionEndEffectConf_" + phase] = () =>
+				{
+					GameObject prefab = EngineHost.Prefab("MissionEndEffectConf_" + phase);
+					var conf = prefab.AddComponent<MissionEndEffectConf>();
+					Link(conf, "m_eventDelay", 1f);
+					conf.RaysPrefab = EngineHost.Prefab("Rays");
+					conf.RaysPrefab.AddComponent<MeshFilter>();
+					conf.RaysPrefab.AddComponent<MeshRenderer>();
+					conf.RaysPrefab.AddComponent<Rays>();
+					return prefab;
+				};
 		}
 
 		/// <summary>A HUD widget: its inspector references, public fields as well.</summary>

@@ -25,7 +25,7 @@ namespace Acier.Tests.Mission
 	public class MissionScreenTests : TutorialMission
 	{
 		/// <summary>A player who has finished the intro plays the tutorial as a campaign mission: picked as the mission screen picks it.</summary>
-		static void FinishIntroAndPick()
+		internal static void FinishIntroAndPick()
 		{
 			bool finished = false;
 			UiMain.Instance.TutorialManager.FinishCategory(ETutorialCategory.TutCatIntroMission, _ar => finished = true);
