@@ -66,6 +66,8 @@ namespace Acier.Tests.Mission
 			Assert.Equal(global::Mission.EObjectiveResult.Fulfilled, MissionManager.Instance.Phase.MissionObjectives.OfType<ObjectiveStayAlive>().Single().Result);
 			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
 			Assert.Equal(0, HardCurrency());
+			// The revive effect's event ends the revive: the body back in its idle, the HUD shown again.
+			Assert.True(Run(() => !Assets.Scripts.Mission.UI.Combat.HealthBar.ForceInvisible));
 		}
 
 		[Fact]
