@@ -92,6 +92,8 @@ namespace Player
 				var annotation = prefab.AddComponent<Assets.Scripts.Mission.UI.Combat.CombatAnnotation>();
 				annotation.m_container = Child(prefab, "Container").AddComponent<UIWidget>();
 				annotation.m_label = Child(prefab, "Label").AddComponent<UIExtendedLabel>();
+				annotation.m_icon = Child(prefab, "Icon").AddComponent<UISprite>();
+				annotation.m_background = Child(prefab, "Background").AddComponent<UISprite>();
 				return prefab;
 			};
 			EngineHost.Scenes["UIInGame"] = () => Root("UI InGame Root", root =>
