@@ -40,6 +40,7 @@ namespace Player
 			Globe();
 			Mission();
 			MissionScreens();
+			Hud();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -191,6 +192,38 @@ namespace Player
 			});
 			EngineHost.Scenes["UIOptionsScreen"] = () => Root("Untagged", root => Widget<OptionsMenuNavigation>(Screen<UIScreen>(root, EScreenID.OptionsMenu).gameObject));
 			Prefab<MissionEndEffect>("Effects/Prefabs/MissionEndEffect");
+		}
+
+		/// <summary>The in-game HUD's on-screen message and skill wheel (its six buttons, one per direction); the tutorial result's own message widget is its own, not registered with the HUD's.</summary>
+		static void Hud()
+		{
+			Action inGame = EngineHost.Scenes["UIInGame"];
+			EngineHost.Scenes["UIInGame"] = () =>
+			{
+				inGame();
+				var root = GameObject.Find("UI InGame Root");
+				Widget<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(root);
+				var skills = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UISkillsWheelBehaviour>(root);
+				var wheel = Public(skills.SkillWheelBehaviour);
+				skills.WheelControllerBehaviour.SkillWheelBehaviour = wheel;
+				Public(skills.WheelControllerBehaviour);
+				wheel.SkillWheelChildContainer = Child(wheel.gameObject, "Buttons");
+				skills.WheelControllerBehaviour.SkillIndicatorsContainer = Child(skills.WheelControllerBehaviour.gameObject, "Indicators");
+				foreach (Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour.EDirection direction in Enum.GetValues(typeof(Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour.EDirection)))
+				{
+					var button = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour>(wheel.SkillWheelChildContainer);
+					button.Direction = direction;
+					Link(button, "m_skillsWheel", skills);
+					((UITexture)typeof(Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour).GetField("m_skillIconTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button)).gameObject.AddComponent<TweenScale>();
+				}
+			};
+			Action result = EngineHost.Scenes["UIEndResultScreen"];
+			EngineHost.Scenes["UIEndResultScreen"] = () =>
+			{
+				result();
+				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
+				typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, false);
+			};
 		}
 
 		/// <summary>A HUD widget: its inspector references, public fields as well.</summary>
