@@ -27,7 +27,7 @@ namespace Acier.Tests.Data
 
 				MissionRootContent root = file.RootNode.Components.Single(c => c.Type == SerializedNodeComponent.NodeType.NodeType_MissionRootContent).MissionRootContent;
 				Assert.Equal("TutorialScene_01", root.Scene);
-				Assert.Equal(new[] { "PlayerSpawn", "ReachTheTower", "Guard", "Target", "KillTheTarget" }, file.RootNode.Children.Select(c => c.Name));
+				Assert.Equal(new[] { "PlayerSpawn", "ReachTheTower", "Tower", "Guard", "Target", "KillTheTarget" }, file.RootNode.Children.Select(c => c.Name));
 				Assert.Equal(20f, file.RootNode.Children[1].PositionZ);
 				Assert.Equal(3, file.RootNode.Children[1].Components[0].ObjectiveGetInRangeStaticContent.ObjectiveGetInRangeContent.ObjectiveTargetContent.ObjectiveBaseContent.MissionBaseContent.ID);
 			}
