@@ -6,8 +6,6 @@ using AcierProtocol;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic;
-using Assets.Scripts.Mission.Logic.Entities;
-using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.ScreenManager;
@@ -110,13 +108,7 @@ namespace Acier.Tests.Mission
 			long coins = SoftCurrency();
 			profile.OpenMission(selection.MissionId, profile.CurrentAssassinId, profile.LastSelectedHirelingId, selection.CurrentSelectedMissionCampaignId, selection.HeroicMissionRank, false, _ar => opened = true);
 			Assert.True(Run(() => opened && profile.MissionTicket != null));
-			var phase = Start();
-
-			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
-			Assert.True(Run(() => phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Any()));
-			// The player's arrival at the tower: its objective's result set as its range check sets it.
-			ObjectiveGetInRangeStatic tower = phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Single();
-			tower.GetType().GetProperty("Result").SetValue(tower, global::Mission.EObjectiveResult.Fulfilled);
+			WalkToTheTower(Start());
 			Assert.True(Run(() => MissionManager.Instance.MissionState == MissionState.Success));
 			Assert.True(Run(() => UiMain.Instance.MissionEnded));
 			// MissionEnded is set only on the server's reply to EndMission; then the tutorial's own result screen shows.

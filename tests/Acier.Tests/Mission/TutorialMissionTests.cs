@@ -82,6 +82,20 @@ namespace Acier.Tests.Mission
 		{
 			return _phase.Root.GetComponentsInChildren<MissionNpcSpawn>().Single(s => s.name == _node).EntityID.GameEntity as T;
 		}
+
+		/// <summary>
+		/// The target killed, the user taps the ground at the tower (the move interpreter's tap on the point the ground's raycast gives)
+		/// and the player walks there; the objective's own range check fulfils it.
+		/// </summary>
+		protected static ObjectiveGetInRangeStatic WalkToTheTower(MissionPhase _phase)
+		{
+			Entity<EnemyCharacter>(_phase, "Target").KillCharacter(EKillType.AssassinationStealth);
+			Assert.True(Run(() => _phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Any()));
+			ObjectiveGetInRangeStatic tower = _phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>().Single();
+			Assert.True(AcierInputHandler.Instance.MoveInterpreter.MoveToTargetTapPosition(tower.Target.Position, Vector3.up, Vector3.zero, true));
+			Assert.True(Run(() => tower.Result == global::Mission.EObjectiveResult.Fulfilled));
+			return tower;
+		}
 	}
 
 	[Collection("Engine")]
@@ -98,6 +112,16 @@ namespace Acier.Tests.Mission
 			// The kill objective is the phase's; reaching the tower waits for its success.
 			Assert.Single(phase.MissionObjectives.OfType<ObjectiveKill>());
 			Assert.Empty(phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>());
+		}
+
+		/// <summary>The tower is a mission target away from the player's spawn: the player walks there and reaches it, and the tutorial is won.</summary>
+		[Fact]
+		public void ThePlayerWalksToTheTowerAndTheObjectiveIsFulfilled()
+		{
+			ObjectiveGetInRangeStatic tower = WalkToTheTower(Start());
+			Assert.Equal("Tower", tower.Target.name);
+			Assert.InRange(Vector3.Distance(LogicMain.Player.transform.position, tower.Target.Position), 0f, tower.Target.Data.Range);
+			Assert.True(Run(() => MissionManager.Instance.MissionState == MissionState.Success));
 		}
 	}
 
