@@ -195,7 +195,7 @@ namespace Player
 		}
 
 		/// <summary>The revive after death: the shared popup's countdown and its revive content (each balance box in a holder of its own,
-		/// which hides with one cost), and the mission end effect's phases, each with its rays and a second's delay before its event.</summary>
+		/// which hides with one cost), the video revive's content (its question), and the mission end effect's phases, each with its rays and a second's delay before its event.</summary>
 		static void Revive()
 		{
 			Action shared = EngineHost.Scenes["UIShared"];
@@ -204,6 +204,7 @@ namespace Player
 				shared();
 				UIPopup popup = GameObject.FindGameObjectWithTag("UISharedRoot").GetComponentsInChildren<UIPopup>().First(p => p.ScreenId == EScreenID.UIPopUp);
 				popup[UIPopup.EContentType.RevivePlayer] = "UI/Popup/RevivePlayerContent";
+				popup[UIPopup.EContentType.RevivePlayerWithVideo] = "UI/Popup/RevivePlayerWithVideoContent";
 				GameObject timer = EngineHost.Prefab("PopupTimer");
 				timer.AddComponent<UIWidget>();
 				Wire(timer.AddComponent<Assets.Scripts.UI.Widget.PopupTimerHandler>());
@@ -223,6 +224,7 @@ namespace Player
 				Wire(content);
 				return prefab;
 			};
+			Prefab<Assets.Scripts.UI.Screens.Popup.RevivePlayer.RevivePlayerWithVideoContent>("UI/Popup/RevivePlayerWithVideoContent", typeof(UIWidget));
 			foreach (string phase in new[] { "Success", "Fail", "RevivePending", "Revive", "Revive2", "ReviveFadeout" })
 				EngineHost.Prefabs["Effects/Prefabs/MissionEndEffectConf_" + phase] = () =>
 				{
