@@ -18,7 +18,7 @@ namespace Acier.Tests.Mission
 {
 	/// <summary>
 	/// J13: the player dies in the tutorial and the stay-alive objective every mission gets fails; with the revive entitlement (the statics
-	/// grant it with the intro) and a revive cost the profile can pay, the revive popup shows with its countdown (the statics' revive settings).
+	/// grant it with the intro) and a revive cost the profile can pay, the revive popup shows with its countdown (the statics' revive settings); with an ad video, the video's offer.
 	/// </summary>
 	[Collection("Engine")]
 	public class RevivePlayerTests : TutorialMission
@@ -50,6 +50,27 @@ namespace Acier.Tests.Mission
 
 		static void Tap(int _button) => EventDelegate.Execute(Popup.GetButton(_button).onClick);
 
+		/// <summary>The debug page's two switches, set before Main's boot starts the ad manager, and a video the ad stand-in has.</summary>
+		static void VideoAvailable()
+		{
+			AdColonyManager.OverrideAdColonyAvailability = true;
+			AdColonyManager.EnableAdColonyOverride = true;
+			Prepare(10);
+			AdColony.SetVideoAvailable("Revive", 1);
+		}
+
+		public override void Dispose()
+		{
+			AdColony.SetVideoAvailable(null, 0);
+			AdColony.OnVideoStarted = null;
+			AdColony.OnVideoFinished = null;
+			AdColony.OnV4VCResult = null;
+			AdColony.OnAdAvailabilityChange = null;
+			AdColonyManager.OverrideAdColonyAvailability = false;
+			AdColonyManager.EnableAdColonyOverride = false;
+			base.Dispose();
+		}
+
 		[Fact]
 		public void PayingTheReviveCostRevivesThePlayer()
 		{
@@ -79,6 +100,37 @@ namespace Acier.Tests.Mission
 			Assert.False(UIScreenManager.Instance.IsPopupOpen());
 			Assert.True(LogicMain.PlayerEntity.GetIsDead());
 			Assert.Equal(10, HardCurrency());
+		}
+
+		/// <summary>With a video, its offer takes the place of the paid one; the video watched revives the player at once, with no request
+		/// (the wallet keeps its currency), and counts as a revive by ad.</summary>
+		[Fact]
+		public void WatchingTheVideoRevivesThePlayerWithoutARequest()
+		{
+			VideoAvailable();
+			Die();
+			Assert.NotNull(Popup.GetComponentInChildren<RevivePlayerWithVideoContent>());
+			Tap(0);
+			var player = LogicMain.PlayerEntity;
+			Assert.True(Run(() => !player.GetIsDead()));
+			Assert.False(MissionManager.Instance.WaitForRevive);
+			Assert.Equal(player.EntityStats.Get_float(EStat.Character_Conflict_ActualMaxHealth), player.EntityStats.Get_float(EStat.Character_Conflict_Health));
+			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
+			Assert.Equal(1, LogicMain.MissionResult.ReviveWithAdColonyCount);
+			Assert.Equal(10, HardCurrency());
+		}
+
+		/// <summary>The video's offer declined: no video plays and the mission fails.</summary>
+		[Fact]
+		public void DecliningTheVideoFailsTheMission()
+		{
+			VideoAvailable();
+			Die();
+			Tap(1);
+			Assert.True(EngineHost.RunUntil(() => MissionManager.Instance.MissionState == MissionState.Failed, 30));
+			Assert.False(UIScreenManager.Instance.IsPopupOpen());
+			Assert.True(LogicMain.PlayerEntity.GetIsDead());
+			Assert.Equal(0, LogicMain.MissionResult.ReviveWithAdColonyCount);
 		}
 
 		/// <summary>No revive cost the wallet can pay: no popup, the mission fails at once.</summary>

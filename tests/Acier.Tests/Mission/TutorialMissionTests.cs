@@ -43,7 +43,7 @@ namespace Acier.Tests.Mission
 			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
 		}
 
-		public void Dispose()
+		public virtual void Dispose()
 		{
 			// The logic's part of the mission unload (MissionManager.DeInitMissionSystem), then the game's objects go.
 			MissionManager.Instance.CharacterManager?.OnMissionUnloaded();
