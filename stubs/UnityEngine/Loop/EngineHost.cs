@@ -195,7 +195,11 @@ namespace UnityEngine
 			{
 				case GameObject go:
 					foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-					foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
+					// As the engine does: every component is disabled, then told of its end, before any goes (siblings are there in OnDisable/OnDestroy).
+					var comps = go.components.Where(c => !(c is Transform)).ToArray();
+					if (go.activeCache) foreach (var c in comps) c.Deactivate();
+					foreach (var c in comps) if (!c.destroyed) Destroying(c);
+					foreach (var c in comps) Unlink(c);
 					go.destroyed = true;
 					go.transform.destroyed = true;
 					go.transform.Detach();
@@ -218,6 +222,12 @@ namespace UnityEngine
 		{
 			if (c.destroyed) return;
 			if (c.m_GameObject.activeCache) c.Deactivate();
+			Destroying(c);
+			Unlink(c);
+		}
+
+		static void Destroying(Component c)
+		{
 			if (c is MonoBehaviour mb)
 			{
 				StopCoroutines(mb, _ => true);
@@ -225,6 +235,11 @@ namespace UnityEngine
 				if (mb.awoken) Messages.Send(mb, "OnDestroy");
 				behaviours.RemoveAll(o => ReferenceEquals(o, mb));
 			}
+		}
+
+		static void Unlink(Component c)
+		{
+			if (c.destroyed) return;
 			if (c is ITicking tk) ticking.Remove(tk);
 			c.destroyed = true;
 			c.m_GameObject.components.RemoveAll(o => ReferenceEquals(o, c));
