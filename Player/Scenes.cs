@@ -6,7 +6,10 @@ using Assets.Scripts.Audio;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Behaviours;
 using Assets.Scripts.UI.Behaviours.Buttons;
+using Assets.Scripts.UI.MVC.Controllers.Assassin;
+using Assets.Scripts.UI.MVC.UIView.Assassin;
 using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.ScreenManager.SceenPlaceholder;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.Utils;
@@ -40,6 +43,7 @@ namespace Player
 			Globe();
 			Mission();
 			MissionScreens();
+			AssassinPreview();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -189,6 +193,51 @@ namespace Player
 			});
 			EngineHost.Scenes["UIOptionsScreen"] = () => Root("Untagged", root => Widget<OptionsMenuNavigation>(Screen<UIScreen>(root, EScreenID.OptionsMenu).gameObject));
 			Prefab<MissionEndEffect>("Effects/Prefabs/MissionEndEffect");
+		}
+
+		/// <summary>The UI scene's assassin preview (a foreign assassin shown from the hireling screen, a friend's or a leaderboard row), given to its scene data.</summary>
+		static void AssassinPreview()
+		{
+			Action ui = EngineHost.Scenes["UI"];
+			EngineHost.Scenes["UI"] = () =>
+			{
+				ui();
+				AssassinPreview(UIScreenManager.Instance.SceneData);
+			};
+		}
+
+		/// <summary>
+		/// The placeholders with the assassin preview's spot (where the previewed assassin stands, seen by the environment's assassin
+		/// camera, following a point of the UI), and the preview popup, saved hidden: its own panel, the overlay, its labels, the skill
+		/// summary and the equipment with its 3D preview (its loading spinner's container and its drag rotater).
+		/// </summary>
+		public static void AssassinPreview(UISceneData _data)
+		{
+			var placeholders = Child(_data.gameObject, "Placeholders").AddComponent<UIPlaceholders>();
+			Link(_data, "m_uiPlaceholders", placeholders);
+			GameObject spot = Child(placeholders.gameObject, "AssassinPreview");
+			spot.SetActive(false);
+			var placeholder = spot.AddComponent<UIPlaceholder>();
+			Link(placeholder, "m_type", UIPlaceholders.EPlaceholderType.AssassinPreview);
+			Link(placeholder, "m_placeHolder", Child(_data.gameObject, "AssassinPreviewAnchor"));
+			spot.SetActive(true);
+			GameObject popup = Child(_data.gameObject, "AssassinAndEquipmentPreview");
+			popup.SetActive(false);
+			var preview = popup.AddComponent<UIAssassinAndEquipmentPreviewController>();
+			Link(preview, "m_ownPanel", popup.AddComponent<UIPanel>());
+			Wire(preview);
+			Link(preview, "m_preview", Widget<UIAssassinAndEquipmentPreviewView>(popup));
+			var summary = Widget<UIAssassinSkillSummeryController>(popup);
+			Link(summary, "m_skillSummeryView", Widget<UIAssassinSkillSummeryView>(summary.gameObject));
+			Link(preview, "m_assassinSkillSummery", summary);
+			var equipment = Widget<UIAssassinEquipmentController>(popup);
+			var avatar = Widget<UIAssassinModulePreviewController>(equipment.gameObject);
+			var rotater = Widget<UIRotateObject>(avatar.gameObject);
+			rotater.Recognizer = rotater.gameObject.AddComponent<UIGestureRecogniser>();
+			Link(avatar, "m_assassinRotater", rotater);
+			Link(equipment, "m_assassinModulePreview", avatar);
+			Link(preview, "m_assassinEquipment", equipment);
+			Link(_data, "m_assassinAndEquipmentPreview", preview);
 		}
 
 		/// <summary>A HUD widget: its inspector references, public fields as well.</summary>
