@@ -35,6 +35,7 @@ namespace Acier.Tests.UI
 			Set(m_hirelings, "m_hirelingTabPrefab", Wire(tab.AddComponent<Assets.Scripts.UI.HirelingScreen.HirelingTab>(), 1).gameObject);
 			Wire(m_hirelings, 1);
 			Wire(navigation, 1);
+			EventDelegate.Add(Get<UIButton>(navigation, "m_openPreviewButton").onClick, navigation.OnClickOpenPreview);
 			go.SetActive(true);
 			EventDelegate.Add(screen.onInit, m_hirelings.ScreenInit);
 			return screen;
@@ -123,23 +124,23 @@ namespace Acier.Tests.UI
 		}
 
 		[Fact]
-		public void AFriendsAssassinIsTheHirelingPickedAndIsFetchedByItsHirelingId()
+		public void TheHirelingPickedIsAFriendsAssassinAndItsPreviewShowsIt()
 		{
-			// A friend (another device's player, the request accepted there).
-			object[] args = { new global::AcierProtocol.RegisterUserRequest { username = "friend", password = "pw" }, null };
-			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
-			var friend = (GameServer.Player)args[1];
-			Me.Friends.Add(friend);
-			friend.Friends.Add(Me);
-			Call(_cb => Profiles.UpdateUserProfile(_cb));
-			string hireling = friend.Profile.assassins.assassins[0].id;
-
+			global::AcierProtocol.Assassin hireling = Friend("Mario", global::AcierProtocol.Assassin.EClassTypeId.Shadowblade).Profile.assassins.assassins[0];
+			var preview = AssassinPreview(UIScreenManager.Instance.SceneData);
 			UIScreenManager.Instance.ChangeScreen(EScreenID.MissionHireling);
-			Pump(() => Profiles.LastSelectedHirelingId != null && (string)(Assets.Scripts.UI.Types.UIStringType)Profiles.LastSelectedHirelingId == hireling);
+			Pump(() => Profiles.LastSelectedHirelingId != null && (string)(Assets.Scripts.UI.Types.UIStringType)Profiles.LastSelectedHirelingId == hireling.id);
 
-			// The preview's request: the friend's assassin by its hireling id, for the player's assassin.
-			var result = (Assets.Scripts.Network.IAsyncDataResult<global::AcierProtocol.GetForeignAssassinResponse>)Call(_cb => Profiles.GetForeignAssassinByHirelingId(hireling, Profiles.CurrentAssassin.id, _cb));
-			Assert.Equal(hireling, result.Result().assassin.id);
+			// The preview button: the friend's assassin by its hireling id, shown as a character of its class and head.
+			EventDelegate.Execute(Get<UIButton>(m_hirelings.GetComponent<Assets.Scripts.UI.HirelingScreen.HirelingNavigation>(), "m_openPreviewButton").onClick);
+			Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay.AssassinHandle shown;
+			GameObject character = PreviewedAssassin(preview, out shown);
+			Assert.True(preview.gameObject.activeSelf && character.activeInHierarchy);
+			Assert.True(Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.Instance.CameraMenuManager.AssassinCamera.gameObject.activeSelf); // the environment's camera on the characters
+			Assert.Equal(hireling.id, shown.RawAssassin.id);
+			Assert.Equal("Head_Shadowblade", shown.Appearance.HeadDefinition.Name);
+			var view = Get<Assets.Scripts.UI.MVC.UIView.Assassin.UIAssassinAndEquipmentPreviewView>(preview, "m_preview");
+			Assert.Equal(new[] { "Mario", "Shadowblade" }, new[] { view.PlayerName, view.AssassinClass });
 		}
 	}
 }

@@ -84,5 +84,64 @@ namespace Acier.Tests.UI
 			Assert.Equal(Profiles.Profile.userName, entries.Single().Name);
 			Assert.Equal(1, entries.Single().Position);
 		}
+
+		/// <summary>The globe scene (its environment bridge), the leaderboard with the friends board shown, and the UI scene's assassin preview.</summary>
+		private Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController OpenFriendsBoard(out UILeaderboardScreenChild _child)
+		{
+			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager();
+			Player.Scenes.AnimusGlobe();
+			_child = OpenLeaderboard();
+			var root = Get<UIAccordionRootController>(_child, "m_accordionRootController");
+			UIButton.current = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.GlobalFriends).GetComponent<UIButton>();
+			EventDelegate.Execute(UIButton.current.onClick);
+			UIButton.current = null;
+			return AssassinPreview(UIScreenManager.Instance.SceneData);
+		}
+
+		/// <summary>The board's row that shows the player of that name.</summary>
+		private static UIRankEntryController Row(UILeaderboardScreenChild _child, string _name)
+		{
+			return _child.GetComponentsInChildren<UIRankEntryController>().Single(_r => Get<UIRankEntryBaseModel>(_r, "m_rankModel")?.Name == _name);
+		}
+
+		public override void Dispose()
+		{
+			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
+			base.Dispose();
+		}
+
+		[Fact]
+		public void AFriendsRowShowsTheFriendsAssassinInThePreview()
+		{
+			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
+			UILeaderboardScreenChild child;
+			var preview = OpenFriendsBoard(out child);
+
+			Row(child, "Mario").OnControllerClicked(); // as the row's button does
+			Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay.AssassinHandle shown;
+			GameObject character = PreviewedAssassin(preview, out shown);
+			Assert.True(preview.gameObject.activeSelf && character.activeInHierarchy);
+			Assert.Equal(friend.Profile.assassins.assassins[0].id, shown.RawAssassin.id);
+			Assert.Equal("Head_Thief", shown.Appearance.HeadDefinition.Name);
+			var view = Get<Assets.Scripts.UI.MVC.UIView.Assassin.UIAssassinAndEquipmentPreviewView>(preview, "m_preview");
+			Assert.Equal(new[] { "Mario", "Thief" }, new[] { view.PlayerName, view.AssassinClass });
+		}
+
+		[Fact]
+		public void ARowWhoseAssassinIsGoneShowsTheErrorPopupAndNoPreview()
+		{
+			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
+			UILeaderboardScreenChild child;
+			var preview = OpenFriendsBoard(out child);
+			friend.Profile.assassins.assassins = new Assassin[0]; // deleted on the friend's device since the board came
+
+			Row(child, "Mario").OnControllerClicked();
+			Pump(() => UIScreenManager.Instance.IsPopupOpen() && UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp).IsActivated);
+			int frames = 0;
+			Pump(() => ++frames > 30);
+			Assert.Equal("Error", Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text);
+			Assert.False(preview.gameObject.activeSelf);
+			Assert.Equal(0, UIScreenManager.Instance.SceneData.Placeholders.transform.GetChild(0).childCount);
+		}
 	}
 }

@@ -103,8 +103,57 @@ namespace Acier.Tests.UI
 			return prefab;
 		}
 
+		/// <summary>
+		/// The UI scene's assassin preview (the host's) on the Animus as its scene load leaves the humanoids: the humanoid prefabs,
+		/// the enforced bundles (the animators') the load brings, then HumanoidData.OnSceneLoad for the Animus mission's era.
+		/// The environment bridge (the globe scene) must be there.
+		/// </summary>
+		protected Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController AssassinPreview(UISceneData _data)
+		{
+			global::Player.Humanoids.Add();
+			bool loaded = false;
+			var input = new global::FensaZa.Provider.MissionProviderInput { AssetBundles = new global::SharedBaseLib.Core.BBHashSet<AssetBundleData.AssetBundleInfo>(Main.Instance.GameDB.GetEnforcedLoadingAssetBundleInfos()) };
+			global::FensaZa.NetworkProvider.Instance.Request<global::FensaZa.Provider.MissionData>((_result, _d) => loaded = _result.IsCompleted, input);
+			Pump(() => loaded);
+			Database.HumanoidData.OnSceneLoad(Assets.Scripts.Mission.Utilities.EnumExtensions.Fix(global::AcierProtocol.EEra.EEra_None));
+			m_humanoids = true;
+			global::Player.Scenes.AssassinPreview(_data);
+			return _data.AssassinAndEquipmentPreview;
+		}
+
+		private bool m_humanoids;
+
+		/// <summary>The character the preview shows, once it stands on the preview's spot, and the handle it was made from (the assassin and its appearance).</summary>
+		protected GameObject PreviewedAssassin(Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController _preview, out Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay.AssassinHandle _handle)
+		{
+			Transform spot = UIScreenManager.Instance.SceneData.Placeholders.GetPlaceholder(Assets.Scripts.UI.ScreenManager.SceenPlaceholder.UIPlaceholders.EPlaceholderType.AssassinPreview).transform;
+			Pump(() => spot.childCount > 0);
+			_handle = _preview.GetComponentInChildren<Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinModulePreviewController>().AssassinHandle;
+			return spot.GetChild(0).gameObject;
+		}
+
+		/// <summary>A friend of the player (another device's player, named, the request accepted there) whose assassin is of the class, as the statics make it.</summary>
+		protected GameServer.Player Friend(string _name, global::AcierProtocol.Assassin.EClassTypeId _class)
+		{
+			object[] args = { new global::AcierProtocol.RegisterUserRequest { username = _name, password = "pw" }, null };
+			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
+			var friend = (GameServer.Player)args[1];
+			friend.Profile.userName = _name;
+			var avatar = Assets.Scripts.UI.Utils.Extensions.AvatarClassDefinitionsExtensions.GetDefinitionByType(StateManager.Instance.TemplateManager.AvatarDefinition, _class);
+			global::AcierProtocol.Assassin assassin = friend.Profile.assassins.assassins[0];
+			assassin.classTypeId = _class;
+			assassin.humanoidGuid = avatar.humanoidGuid;
+			assassin.headGuid = avatar.heads.headGuid;
+			Me.Friends.Add(friend);
+			friend.Friends.Add(Me);
+			Call(_cb => Profiles.UpdateUserProfile(_cb));
+			return friend;
+		}
+
 		public virtual void Dispose()
 		{
+			if (m_humanoids)
+				Database.HumanoidData.OnSceneUnload();
 			Assets.Scripts.UI.Mail.MailCache.Clear(); // the mail cache lives as long as the process; the next test's player has no mail
 			EngineHost.Prefabs.Remove(LoadAnimationPrefab);
 			EngineHost.Reset();
