@@ -131,16 +131,9 @@ namespace Acier.Tests.UI
 			UIScreenManager.Instance.ChangeScreen(EScreenID.MissionHireling);
 			Pump(() => Profiles.LastSelectedHirelingId != null && (string)(Assets.Scripts.UI.Types.UIStringType)Profiles.LastSelectedHirelingId == hireling.id);
 
-			// The preview button: the friend's assassin by its hireling id, shown as a character of its class and head.
+			// The preview button: the friend's assassin by its hireling id.
 			EventDelegate.Execute(Get<UIButton>(m_hirelings.GetComponent<Assets.Scripts.UI.HirelingScreen.HirelingNavigation>(), "m_openPreviewButton").onClick);
-			Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay.AssassinHandle shown;
-			GameObject character = PreviewedAssassin(preview, out shown);
-			Assert.True(preview.gameObject.activeSelf && character.activeInHierarchy);
-			Assert.True(Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.Instance.CameraMenuManager.AssassinCamera.gameObject.activeSelf); // the environment's camera on the characters
-			Assert.Equal(hireling.id, shown.RawAssassin.id);
-			Assert.Equal("Head_Shadowblade", shown.Appearance.HeadDefinition.Name);
-			var view = Get<Assets.Scripts.UI.MVC.UIView.Assassin.UIAssassinAndEquipmentPreviewView>(preview, "m_preview");
-			Assert.Equal(new[] { "Mario", "Shadowblade" }, new[] { view.PlayerName, view.AssassinClass });
+			AssertPreviewShows(preview, "Mario", hireling, "Shadowblade", "Head_Shadowblade");
 		}
 	}
 }

@@ -88,8 +88,7 @@ namespace Acier.Tests.UI
 		/// <summary>The globe scene (its environment bridge), the leaderboard with the friends board shown, and the UI scene's assassin preview.</summary>
 		private Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController OpenFriendsBoard(out UILeaderboardScreenChild _child)
 		{
-			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager();
-			Player.Scenes.AnimusGlobe();
+			AnimusGlobe();
 			_child = OpenLeaderboard();
 			var root = Get<UIAccordionRootController>(_child, "m_accordionRootController");
 			UIButton.current = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.GlobalFriends).GetComponent<UIButton>();
@@ -104,12 +103,6 @@ namespace Acier.Tests.UI
 			return _child.GetComponentsInChildren<UIRankEntryController>().Single(_r => Get<UIRankEntryBaseModel>(_r, "m_rankModel")?.Name == _name);
 		}
 
-		public override void Dispose()
-		{
-			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
-			base.Dispose();
-		}
-
 		[Fact]
 		public void AFriendsRowShowsTheFriendsAssassinInThePreview()
 		{
@@ -118,13 +111,7 @@ namespace Acier.Tests.UI
 			var preview = OpenFriendsBoard(out child);
 
 			Row(child, "Mario").OnControllerClicked(); // as the row's button does
-			Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay.AssassinHandle shown;
-			GameObject character = PreviewedAssassin(preview, out shown);
-			Assert.True(preview.gameObject.activeSelf && character.activeInHierarchy);
-			Assert.Equal(friend.Profile.assassins.assassins[0].id, shown.RawAssassin.id);
-			Assert.Equal("Head_Thief", shown.Appearance.HeadDefinition.Name);
-			var view = Get<Assets.Scripts.UI.MVC.UIView.Assassin.UIAssassinAndEquipmentPreviewView>(preview, "m_preview");
-			Assert.Equal(new[] { "Mario", "Thief" }, new[] { view.PlayerName, view.AssassinClass });
+			AssertPreviewShows(preview, "Mario", friend.Profile.assassins.assassins[0], "Thief", "Head_Thief");
 		}
 
 		[Fact]

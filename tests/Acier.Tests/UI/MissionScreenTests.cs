@@ -19,9 +19,7 @@ namespace Acier.Tests.UI
 
 		protected MissionScreenBase()
 		{
-			new Assets.Scripts.Mission.UI.UILoadingScreen(); // UiMain's loading screen, hidden
-			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager(); // as the UI scene's start-up does
-			Player.Scenes.AnimusGlobe();
+			AnimusGlobe();
 			UIScreen screen = Screen<UIScreen>(new GameObject("UIMissionsScreen"), EScreenID.Mission);
 			m_manager = Child<UIMissionManager>(screen.gameObject, "Missions", 4);
 			// The details' labels that show or hide with their row sit in a row of their own.
@@ -57,12 +55,6 @@ namespace Acier.Tests.UI
 			Set(data.AssassinContainer, "m_display", rank);
 			Set(data, "m_backButton", Child<GenericBackButton>(data.gameObject, "BackButton"));
 			Set(data, "m_loadAnimationManager", Assets.Scripts.UI.Loading.LoadAnimationManager.CreateNewInstance(data.transform)); // the pins' images load with it
-		}
-
-		public override void Dispose()
-		{
-			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
-			base.Dispose();
 		}
 
 		/// <summary>A list's scroll view and its row prefab.</summary>

@@ -35,14 +35,21 @@ namespace Acier.Tests.UI
 		private FriendScreen OpenFriendsScreen()
 		{
 			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.FriendsListScreen);
-			FriendScreen friends = new GameObject("FriendScreen").AddComponent<FriendScreen>();
+			GameObject go = new GameObject("FriendScreen");
+			go.SetActive(false);
+			FriendScreen friends = go.AddComponent<FriendScreen>();
 			// The list's row prefab: a widget with the friend's tab.
 			GameObject tab = new GameObject("FriendTab");
 			tab.AddComponent<UIWidget>().width = tab.GetComponent<UIWidget>().height = 100;
 			Wire(tab.AddComponent<FriendTab>());
 			Set(friends, "m_contentWrapper", ScrollList(friends, tab));
 			Wire(friends, 1);
+			// The details' assassin tabs: one, its widget, portrait, highlight and trigger.
+			FriendAssassinDetails assassins = friends.GetComponentInChildren<FriendAssassinDetails>(true);
+			Set(assassins, "m_tabs", new[] { Child<FriendAssassinTab>(assassins.gameObject, "AssassinTab") });
+			Wire(assassins);
 			friends.transform.parent = screen.transform;
+			go.SetActive(true);
 			EventDelegate.Add(screen.onInit, friends.ScreenInit);
 			OpenUI(screen);
 			UIScreenManager.Instance.ChangeScreen(EScreenID.FriendsListScreen);
@@ -59,6 +66,20 @@ namespace Acier.Tests.UI
 			// Both rows (the friend and the player) show their assassin's portrait in the colours of its class's colour setting.
 			var color = new Color(0.9f, 0.9f, 0.85f, 1f);
 			Pump(() => friends.GetComponentsInChildren<FriendTab>().Count(_t => Get<UIHeroicPortraitTexture>(_t, "m_heroicPortrait").BodyColor1 == color) == 2);
+		}
+
+		[Fact]
+		public void AFriendsAssassinOpensInThePreview()
+		{
+			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Trickster);
+			AnimusGlobe();
+			FriendScreen friends = OpenFriendsScreen();
+			var preview = AssassinPreview(UIScreenManager.Instance.SceneData);
+
+			// The friend's row tapped, then the preview button of his assassin's tab.
+			friends.GetComponentsInChildren<FriendTab>().Single(_t => _t.Friend != null && _t.Friend.userName == "Mario").SendMessage("OnClick");
+			friends.GetComponentInChildren<FriendAssassinDetails>().OnClickPreviewAssassin();
+			AssertPreviewShows(preview, "Mario", friend.Profile.assassins.assassins[0], "Trickster", "Head_Trickster");
 		}
 
 		[Fact]

@@ -103,10 +103,18 @@ namespace Acier.Tests.UI
 			return prefab;
 		}
 
+		/// <summary>The Animus globe scene (the host's): its environment bridge, as the UI scene's start-up finds it, and UiMain's loading screen, hidden.</summary>
+		protected static void AnimusGlobe()
+		{
+			new Assets.Scripts.Mission.UI.UILoadingScreen();
+			Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.ResetManager();
+			global::Player.Scenes.AnimusGlobe();
+		}
+
 		/// <summary>
 		/// The UI scene's assassin preview (the host's) on the Animus as its scene load leaves the humanoids: the humanoid prefabs,
 		/// the enforced bundles (the animators') the load brings, then HumanoidData.OnSceneLoad for the Animus mission's era.
-		/// The environment bridge (the globe scene) must be there.
+		/// The globe scene (its environment bridge) must be there.
 		/// </summary>
 		protected Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController AssassinPreview(UISceneData _data)
 		{
@@ -123,13 +131,21 @@ namespace Acier.Tests.UI
 
 		private bool m_humanoids;
 
-		/// <summary>The character the preview shows, once it stands on the preview's spot, and the handle it was made from (the assassin and its appearance).</summary>
-		protected GameObject PreviewedAssassin(Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController _preview, out Assets.Scripts.UI.Behaviours.UIAssassinRankDisplay.AssassinHandle _handle)
+		/// <summary>
+		/// The preview open on the assassin (its player's name, its class), the character made from it (its head) standing on the
+		/// preview's spot, seen by the environment's assassin camera.
+		/// </summary>
+		protected void AssertPreviewShows(Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinAndEquipmentPreviewController _preview, string _player, global::AcierProtocol.Assassin _assassin, string _class, string _head)
 		{
 			Transform spot = UIScreenManager.Instance.SceneData.Placeholders.GetPlaceholder(Assets.Scripts.UI.ScreenManager.SceenPlaceholder.UIPlaceholders.EPlaceholderType.AssassinPreview).transform;
 			Pump(() => spot.childCount > 0);
-			_handle = _preview.GetComponentInChildren<Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinModulePreviewController>().AssassinHandle;
-			return spot.GetChild(0).gameObject;
+			var shown = _preview.GetComponentInChildren<Assets.Scripts.UI.MVC.Controllers.Assassin.UIAssassinModulePreviewController>().AssassinHandle;
+			Assert.True(_preview.gameObject.activeSelf && spot.GetChild(0).gameObject.activeInHierarchy);
+			Assert.True(Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.Instance.CameraMenuManager.AssassinCamera.gameObject.activeSelf);
+			Assert.Equal(_assassin.id, shown.RawAssassin.id);
+			Assert.Equal(_head, shown.Appearance.HeadDefinition.Name);
+			var view = Get<Assets.Scripts.UI.MVC.UIView.Assassin.UIAssassinAndEquipmentPreviewView>(_preview, "m_preview");
+			Assert.Equal(new[] { _player, _class }, new[] { view.PlayerName, view.AssassinClass });
 		}
 
 		/// <summary>A friend of the player (another device's player, named, the request accepted there) whose assassin is of the class, as the statics make it.</summary>
@@ -156,6 +172,7 @@ namespace Acier.Tests.UI
 				Database.HumanoidData.OnSceneUnload();
 			Assets.Scripts.UI.Mail.MailCache.Clear(); // the mail cache lives as long as the process; the next test's player has no mail
 			EngineHost.Prefabs.Remove(LoadAnimationPrefab);
+			EngineHost.Prefabs.Remove("UI/Animus/Widgets/Assassin/AssassinPreviewFloor/AssassinPreviewFloorPlane"); // the globe scene's floor plane
 			EngineHost.Reset();
 			ShutdownSingletons();
 			Server.Stop();
@@ -336,6 +353,7 @@ namespace Acier.Tests.UI
 			Singleton<UIScreenManager>.Shutdown();
 			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
+			Singleton<global::SharedBaseLib.System.Cache.Manager>.Shutdown(); // its folder, made as it starts, went with the last test's data folder
 			typeof(Assets.Scripts.Audio.AudioManager).GetProperty("Instance").SetValue(null, null);
 		}
 
