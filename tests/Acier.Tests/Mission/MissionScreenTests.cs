@@ -58,18 +58,22 @@ namespace Acier.Tests.Mission
 			EventDelegate.Execute(popup.GetComponentsInChildren<UIExtendedButton>().First(b => b.transform.parent.name == "ButtonBar").onClick);
 		}
 
-		/// <summary>J12: pause opens the options menu over the paused mission; its restart, confirmed, asks the server for the mission again and the new ticket lands in the profile manager.</summary>
+		/// <summary>J12: pause opens the options menu over the paused mission; its restart, confirmed, asks the server for the mission again, the new ticket lands in the profile manager and the mission is loaded again, waiting for its go.</summary>
 		[Fact]
 		public void PauseOpensTheOptionsMenuAndItsRestartReopensTheMission()
 		{
 			Start();
 			FinishIntroAndPick();
+			MissionManager played = MissionManager.Instance;
 			PauseAndTap("m_restartMission");
 			Assert.Equal(SolraDor.Utils.Timer.EPauseState.e_Options, SolraDor.Utils.Singleton<SolraDor.Utils.Timer>.Instance.PauseState);
 			TapOk();
 			Assert.True(Run(() => StateManager.Instance.ProfileManager.MissionTicket != null));
 			Assert.True(StateManager.Instance.ProfileManager.MissionTicket.Valid);
 			Assert.Equal("tutorial_0001", StateManager.Instance.ProfileManager.MissionToken.missionId);
+			// The quick restart (UILoadingScreen.RetryMission) shuts the played mission down and loads the same one again.
+			Assert.True(Run(() => MissionManager.Instance != played && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
+			Assert.Equal("TutorialScene_01", Application.loadedLevelName);
 		}
 
 		/// <summary>J12: the menu's back to the Animus, confirmed, tells the server the mission is left (RemoveHirelingAndMission) and the game turns to loading the Animus.</summary>

@@ -2,7 +2,8 @@ namespace SolraDor.Utils
 {
     /// <summary>
     /// One instance per type: made by Initialize, or on first use of Instance, and dropped by
-    /// Shutdown, which calls OnDestroy on it. The instance is registered before its own constructor
+    /// Shutdown, which calls OnDestroy on it while it is still the instance (OnDestroy may reach
+    /// Instance, as the mission manager's unload does). The instance is registered before its own constructor
     /// body runs, so that constructor may already reach Instance.
     /// </summary>
     public class Singleton<T> where T : class, new()
@@ -34,11 +35,10 @@ namespace SolraDor.Utils
 
         public static void Shutdown()
         {
-            T instance = ms_instance;
-            ms_instance = null;
-            Singleton<T> singleton = instance as Singleton<T>;
+            Singleton<T> singleton = ms_instance as Singleton<T>;
             if (singleton != null)
                 singleton.OnDestroy();
+            ms_instance = null;
         }
 
         protected virtual void OnDestroy() { }
