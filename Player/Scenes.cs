@@ -40,6 +40,7 @@ namespace Player
 			Globe();
 			Mission();
 			MissionScreens();
+			MissionResult();
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>
@@ -189,6 +190,66 @@ namespace Player
 			});
 			EngineHost.Scenes["UIOptionsScreen"] = () => Root("Untagged", root => Widget<OptionsMenuNavigation>(Screen<UIScreen>(root, EScreenID.OptionsMenu).gameObject));
 			Prefab<MissionEndEffect>("Effects/Prefabs/MissionEndEffect");
+		}
+
+		/// <summary>A campaign mission's scene (its map scenario, as the intro's) and its chest, and, beside the tutorial's, the full result screen of the end result scene: its own sub-widgets and a row of reward slots each for the main, challenge and extra rewards.</summary>
+		static void MissionResult()
+		{
+			EngineHost.Scenes["MonteRiggioni_DayTime"] = EngineHost.Scenes["TutorialScene_01"];
+			// The chest's geometry: its middle (where its icon shows) and a locator 1 m before it.
+			EngineHost.Prefabs["Environment/Props/TreasureChest"] = () =>
+			{
+				GameObject chest = EngineHost.Prefab("TreasureChest");
+				Child(chest, "Middle");
+				Child(Child(chest, "Locators"), "Front_locator_footl").transform.localPosition = new Vector3(0f, 0f, -1f);
+				return chest;
+			};
+			// The end effect's settings for each ending, with their rays (their mesh and renderer).
+			foreach (string ending in new[] { "Success", "Fail", "RevivePending", "Revive", "Revive2", "ReviveFadeout" })
+				EngineHost.Prefabs["Effects/Prefabs/MissionEndEffectConf_" + ending] = () =>
+				{
+					GameObject conf = EngineHost.Prefab("MissionEndEffectConf_" + ending), rays = EngineHost.Prefab("Rays");
+					rays.AddComponent<MeshFilter>();
+					rays.AddComponent<MeshRenderer>();
+					rays.AddComponent<Rays>();
+					conf.AddComponent<MissionEndEffectConf>().RaysPrefab = rays;
+					return conf;
+				};
+			Action end = EngineHost.Scenes["UIEndResultScreen"];
+			EngineHost.Scenes["UIEndResultScreen"] = () =>
+			{
+				end();
+				// The scene's one on-screen message widget, the tutorial result's.
+				var message = UIRoot.list.Select(r => r.GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true)).First(m => m != null);
+				Root("Untagged", root =>
+				{
+					var result = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMissionResultBehaviour>(root);
+					Link(result, "m_onScreenMessage", message);
+					Deep(result);
+					// The XP bar's skill-point notice is its own, not the HUD's notification widget: the widget manager leaves it out.
+					object notice = typeof(Assets.Scripts.UI.Ingame.Behaviours.MissionResult.UIMissionResultXpProgressBehaviour).GetField("m_notificationPopupBehaviour", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result.GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.MissionResult.UIMissionResultXpProgressBehaviour>(true));
+					typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(notice, false);
+					foreach (var wave in result.GetComponentsInChildren<AnimateAchievementHighlight>(true))
+						wave.gameObject.AddComponent<MeshRenderer>();	// the level-up effect's waves: each its own renderer
+					foreach (UIExtendedButton button in result.GetComponentsInChildren<UIExtendedButton>(true))
+						button.gameObject.AddComponent<BoxCollider>();	// a button's touch area
+					foreach (string row in new[] { "m_mainRewardItems", "m_challengeRewardItems", "m_extraRewardItems" })
+						Link(result, row, Enumerable.Range(0, 3).Select(_ => Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.MissionResult.UIMissionRewardItemBehaviour>(result.gameObject))).ToArray());
+					result.gameObject.AddComponent<UIPanel>();
+					result.gameObject.SetActive(false);
+				});
+			};
+		}
+
+		/// <summary>A saved object's references: as Wire gives them, and the game's own sub-widgets (its public fields as well) each wired the same way.</summary>
+		static T Deep<T>(T _c) where T : Component
+		{
+			Wire(_c);
+			for (Type t = _c.GetType(); t.Assembly == typeof(Main).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly)
+					.Where(f => (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetValue(_c) == null && typeof(Behaviour).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract))
+					f.SetValue(_c, Deep(Child(_c.gameObject, f.Name).AddComponent(f.FieldType)));
+			return _c;
 		}
 
 		/// <summary>A HUD widget: its inspector references, public fields as well.</summary>

@@ -15,6 +15,8 @@ using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.ProfileManager;
 using Assets.Scripts.UI.Utils.Extensions;
+using Assets.Scripts.UI.Ingame.Behaviours;
+using Assets.Scripts.UI.Ingame.Behaviours.MissionResult;
 using UnityEngine;
 using Xunit;
 using MissionState = global::Mission.EMissionState;
@@ -24,15 +26,39 @@ namespace Acier.Tests.Mission
 	[Collection("Engine")]
 	public class MissionScreenTests : TutorialMission
 	{
-		/// <summary>A player who has finished the intro plays the tutorial as a campaign mission: picked as the mission screen picks it.</summary>
-		static void FinishIntroAndPick()
+		/// <summary>A player who has finished the intro plays a campaign mission (the tutorial unless named): picked as the mission screen picks it.</summary>
+		static void FinishIntroAndPick(string _mission = "tutorial_0001")
 		{
 			bool finished = false;
 			UiMain.Instance.TutorialManager.FinishCategory(ETutorialCategory.TutCatIntroMission, _ar => finished = true);
 			Assert.True(Run(() => finished));
-			CampaignCatalog.Campaign campaign = StateManager.Instance.TemplateManager.CampaignCatalog.GetCampaignByMissionId("tutorial_0001");
-			StateManager.Instance.MissionSelectionManager.CampaignMission = campaign.missions.SelectMany(m => m.missions).Single(m => m.baseName == "tutorial_0001");
+			CampaignCatalog.Campaign campaign = StateManager.Instance.TemplateManager.CampaignCatalog.GetCampaignByMissionId(_mission);
+			StateManager.Instance.MissionSelectionManager.CampaignMission = campaign.missions.SelectMany(m => m.missions).Single(m => m.baseName == _mission);
 		}
+
+		/// <summary>
+		/// After the intro, the campaign's next mission (Missions/mission_0001.json) started as the mission screen starts it (OpenMission, then
+		/// the load) and the user's tap on the loading screen; then won: its guard killed and its chest looted, as the chest's icon asks the
+		/// player's interaction. Returns the result screen the mission's end shows.
+		/// </summary>
+		static Component WinCampaignMission()
+		{
+			Start();
+			FinishIntroAndPick("mission_0001");
+			Assets.Scripts.UI.Helpers.UIMissionHelper.StartCurrentSelectedMission();
+			Assert.True(Run(() => UILoadingScreen.Instance.State == UILoadingScreen.EState.WaitForTap));
+			typeof(UILoadingScreen).GetMethod("OnTapScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UILoadingScreen.Instance, null);
+			var phase = MissionManager.Instance.Phase;
+			Entity<EnemyCharacter>(phase, "Guard").KillCharacter(EKillType.AssassinationStealth);
+			var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
+			Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
+			Assert.True(Run(() => UiMain.Instance.MissionEnded));
+			Component result = UiMain.Instance.GetSubSystemByType<UIMissionResult>().Details;
+			Assert.True(Run(() => result.gameObject.activeInHierarchy));
+			return result;
+		}
+
+		static T Field<T>(object _o, string _name) => (T)_o.GetType().GetField(_name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_o);
 
 		/// <summary>The pause button opens the options menu; its tabs shown, a tap on one of its buttons (restart or back to the Animus).</summary>
 		static void PauseAndTap(string _button)
@@ -129,6 +155,37 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => result.gameObject.activeInHierarchy));
 			// The statics' completion reward of the tutorial (50 soft currency) is in the profile.
 			Assert.Equal(coins + 50, SoftCurrency());
+		}
+
+		/// <summary>J11: a campaign mission won sends EndMission; its full result screen shows the server's reply: the XP of the statics' completion reward (150) and its soft currency (120) in the first main reward slot.</summary>
+		[Fact]
+		public void WinningACampaignMissionShowsTheServersRewardOnTheResultScreen()
+		{
+			Component result = WinCampaignMission();
+			Assert.Equal(MissionState.Success, MissionManager.Instance.MissionState);
+			Assert.IsType<UIMissionResultBehaviour>(result);
+			Assert.Equal("+150", Field<UIExtendedLabel>(result, "m_xpFromMainGoalReceived").text);
+			UIMissionRewardItemBehaviour slot = Field<UIMissionRewardItemBehaviour[]>(result, "m_mainRewardItems")[0];
+			Assert.True(slot.gameObject.activeSelf);
+			Assert.Equal(EResourceType.SoftCurrency, slot.Resource.type);
+			Assert.Equal(120, slot.Resource.amount);
+		}
+
+		/// <summary>J11: the result screen's retry asks the server for the mission again (OpenMission, retry); the new ticket comes, the screen hides and the mission loads again, waiting for its go.</summary>
+		[Fact]
+		public void TheResultScreensRetryReopensTheMission()
+		{
+			Component result = WinCampaignMission();
+			MissionManager played = MissionManager.Instance;
+			string ticket = StateManager.Instance.ProfileManager.MissionTicket.Value;
+			UIExtendedButton retry = Field<UIExtendedButton>(result, "m_retryButton");
+			Assert.True(retry.isEnabled);
+			EventDelegate.Execute(retry.onClick);
+			Assert.True(Run(() => MissionManager.Instance != played && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
+			Assert.NotEqual(ticket, StateManager.Instance.ProfileManager.MissionTicket.Value);
+			Assert.Equal("mission_0001", StateManager.Instance.ProfileManager.MissionToken.missionId);
+			Assert.False(result.gameObject.activeInHierarchy);
+			Assert.Equal("MonteRiggioni_DayTime", Application.loadedLevelName);
 		}
 	}
 }
