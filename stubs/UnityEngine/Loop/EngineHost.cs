@@ -47,7 +47,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
-			objects.Clear(); behaviours.Clear(); ticking.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); nextFrame.Clear();
+			objects.Clear(); behaviours.Clear(); ticking.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); nextFrame.Clear(); released.Clear();
 			Time.Reset();
 			QuitRequested = quitSent = false;
 			Random.seed = 0;
@@ -187,7 +187,7 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float t) => toDestroy.Add((obj, Time.time + Mathf.Max(0f, t)));
 
-		/// <summary>Destroys at once: OnDisable and OnDestroy, children first, then unlinks.</summary>
+		/// <summary>Destroys at once: OnDisable and OnDestroy, children first, then unlinks; an object's components all get theirs while all are still on it.</summary>
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
@@ -195,7 +195,9 @@ namespace UnityEngine
 			{
 				case GameObject go:
 					foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-					foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
+					var parts = go.components.Where(c => !(c is Transform)).ToArray();
+					foreach (var c in parts) if (!c.destroyed) Release(c);
+					foreach (var c in parts) DestroyComponent(c);
 					go.destroyed = true;
 					go.transform.destroyed = true;
 					go.transform.Detach();
@@ -214,9 +216,12 @@ namespace UnityEngine
 			}
 		}
 
-		static void DestroyComponent(Component c)
+		static readonly HashSet<Component> released = new HashSet<Component>();
+
+		/// <summary>A component's end before it leaves its object: OnDisable, its coroutines and invokes stopped, OnDestroy.</summary>
+		static void Release(Component c)
 		{
-			if (c.destroyed) return;
+			released.Add(c);
 			if (c.m_GameObject.activeCache) c.Deactivate();
 			if (c is MonoBehaviour mb)
 			{
@@ -226,6 +231,12 @@ namespace UnityEngine
 				behaviours.RemoveAll(o => ReferenceEquals(o, mb));
 			}
 			if (c is ITicking tk) ticking.Remove(tk);
+		}
+
+		static void DestroyComponent(Component c)
+		{
+			if (c.destroyed) return;
+			if (!released.Remove(c)) Release(c);
 			c.destroyed = true;
 			c.m_GameObject.components.RemoveAll(o => ReferenceEquals(o, c));
 		}
