@@ -22,12 +22,12 @@ namespace AcierProtocol
         
         [ProtoEnum(Name = @"Finished", Value = 2)]
         Finished = 2,
-        EQS_FINISHED = Finished,
+        EQS_VALIDATED = Finished,
         QUEST_STATUS_COMPLETED = Finished,
 
         [ProtoEnum(Name = @"Claimed", Value = 3)]
         Claimed = 3,
-        EQS_VALIDATED = Claimed,
+        EQS_FINISHED = Claimed,
 
     }
     
