@@ -14,11 +14,11 @@ namespace AcierProtocol
         [ProtoEnum(Name = @"Created", Value = 0)]
         Created = 0,
         LOCKED = Created,
+        Open = Created,
         
         [ProtoEnum(Name = @"InProgress", Value = 1)]
         InProgress = 1,
         Active = InProgress,
-        Open = InProgress,
         
         [ProtoEnum(Name = @"Finished", Value = 2)]
         Finished = 2,
