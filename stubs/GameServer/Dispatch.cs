@@ -107,6 +107,8 @@ namespace GameServer
 				if (q.cheatRequest != null) r.cheatResponse = Cheat(u, q.cheatRequest);
 
 				Achieve(p.Profile);
+				RankQuests(p.Profile);
+				Challenges(p.Profile);
 				p.Profile.pirate = true; // the licence verdict is always 'refused'
 				p.Profile.friends = FriendProfiles(p);
 				Hirelings(p);

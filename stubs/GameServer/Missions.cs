@@ -87,7 +87,7 @@ namespace GameServer
 			return new MissionReward { baseXp = xp, baseSc = sc, xpWithoutChallenge = xp, scWithoutChallenge = sc, finalXp = xp, finalSc = sc };
 		}
 
-		/// <summary>The token is used up. A won mission pays its reward: soft currency to the player, experience to the assassin (levels and skill points by the statics).</summary>
+		/// <summary>The token is used up. A won mission pays its reward (soft currency to the player, experience to the assassin: levels and skill points by the statics) and counts for the open quest of its rank.</summary>
 		private EndMissionResponse EndMission(Player _player, EndMissionRequest _request)
 		{
 			MissionToken token = FindToken(_player, _request.missionToken);
@@ -98,6 +98,7 @@ namespace GameServer
 				return new EndMissionResponse { missionReward = new MissionReward() };
 			MissionReward reward = Reward(BaseName(profile, m_statics, token.assassinId, token.campaignId, token.missionId), token.rank);
 			Earn(profile, EResourceType.SoftCurrency, reward.finalSc);
+			AdvanceQuest(profile, token);
 			Count(profile, ECounterType.EarnedSoftCurrency, reward.finalSc);
 			Assassin assassin = profile.assassins.assassins.FirstOrDefault(a => a.id == token.assassinId);
 			if (assassin != null)

@@ -174,7 +174,7 @@ namespace GameServer
 				AddElement(_profile, element);
 		}
 
-		/// <summary>The finished quest of the rank's chain pays its reward and is claimed.</summary>
+		/// <summary>The finished quest of the rank's chain pays its reward and is claimed; the next one opens.</summary>
 		private static ClaimQuestRewardResponse ClaimQuestReward(UserProfile _profile, ClaimQuestRewardRequest _request)
 		{
 			ProgressionQuests.RankQuests chain = _profile.progressionQuests == null ? null : _profile.progressionQuests.rankQuests.FirstOrDefault(r => r.rankIdx == _request.rankIdx);
@@ -186,6 +186,9 @@ namespace GameServer
 			Loot(_profile, quest.reward);
 			quest.status = EQuestStatus.Claimed;
 			chain.currentQuestIndex++;
+			ProgressionQuests.RankQuests.Quest next = chain.questChain.ElementAtOrDefault((int)chain.currentQuestIndex);
+			if (next != null && next.status == EQuestStatus.Created)
+				next.status = EQuestStatus.InProgress;
 			return new ClaimQuestRewardResponse();
 		}
 

@@ -37,10 +37,10 @@ namespace Acier.Tests.UI
 			UserProfile mine = Me.Profile;
 			var quest = new Quest
 			{
-				progress = _progress, numberOfTimesToPerform = 3, status = _progress < 3 ? EQuestStatus.Open : EQuestStatus.Finished,
+				progress = _progress, numberOfTimesToPerform = 3, status = _progress < 3 ? EQuestStatus.InProgress : EQuestStatus.Finished,
 				reward = new MissionGoalLoot { resources = new[] { new ResourceFromTemplate { resource = new Resource { type = EResourceType.SoftCurrency, amount = 100 } } } },
 			};
-			mine.progressionQuests = new ProgressionQuests { rankQuests = new[] { new ProgressionQuests.RankQuests { rankIdx = 0, questChain = new[] { quest } } } };
+			mine.progressionQuests = new ProgressionQuests { rankQuests = new[] { new ProgressionQuests.RankQuests { rankIdx = 0, questChain = new[] { quest }, expiresAtTimeStamp = (ulong)System.DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeMilliseconds() } } };
 			Call(_cb => Profiles.UpdateUserProfile(_cb));
 			return Profiles.Profile.progressionQuests.rankQuests[0].questChain[0];
 		}
