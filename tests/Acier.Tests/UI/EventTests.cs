@@ -1,0 +1,149 @@
+using System.Linq;
+using AcierProtocol;
+using Assets.Scripts.UI.Behaviours;
+using Assets.Scripts.UI.MVC.Controllers.DailyQuest;
+using Assets.Scripts.UI.MVC.Controllers.Events;
+using Assets.Scripts.UI.MVC.Controllers.Misc;
+using Assets.Scripts.UI.MVC.UIView.Events;
+using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.State;
+using UnityEngine;
+using Xunit;
+using Quest = AcierProtocol.ProgressionQuests.RankQuests.Quest;
+
+namespace Acier.Tests.UI
+{
+	/// <summary>J32: the rank quests the server makes from its quest generation mapping advance with won missions; the events screen shows them and claims a finished one.</summary>
+	public class EventTests : UITestBase
+	{
+		private Quest[] Chain { get { return Profiles.Profile.progressionQuests.rankQuests.Single(_r => _r.rankIdx == 0).questChain; } }
+
+		/// <summary>The events screen as its scene holds it: the two tab buttons with their headers, two quest rows.</summary>
+		private UIEventItemController[] OpenEvents()
+		{
+			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.EventProgressionScreen);
+			GameObject go = new GameObject("Events");
+			go.SetActive(false);
+			go.transform.parent = screen.transform;
+			UIEventScreenChild child = go.AddComponent<UIEventScreenChild>();
+			UIEventItemController[] rows = { Row(go, "Quest0"), Row(go, "Quest1") };
+			Set(child, "m_itemController", rows);
+			Set(child, "m_dailyHeaderTabButtons", Tab<UIDailyQuestHeaderController, UIEventHeaderViewPresenter>(go, "Daily"));
+			Set(child, "m_weaklyHeaderTabButtons", Tab<UIEventHeaderWeeklyController, UIEventHeaderWeeklyViewPresenter>(go, "Weekly"));
+			Wire(child, 1);
+			go.SetActive(true);
+			EventDelegate.Add(screen.onInit, child.ScreenInit);
+			OpenScreens(screen);
+			UIScreenManager.Instance.ChangeScreen(EScreenID.EventProgressionScreen);
+			Pump(() => rows[0].IsInitialized);
+			return rows;
+		}
+
+		/// <summary>A view of the scene on its widget (its view root), linked back to its controller, its parts in place.</summary>
+		private static TView View<TView>(Component _controller) where TView : Assets.Scripts.UI.MVC.UIView.UIViewPresenterBase
+		{
+			GameObject go = new GameObject(typeof(TView).Name);
+			go.transform.parent = _controller.transform;
+			go.AddComponent<UIWidget>();
+			TView view = go.AddComponent<TView>();
+			var link = typeof(TView).GetField("m_controller", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (link != null)
+				link.SetValue(view, _controller);
+			return Wire(view, 1);
+		}
+
+		private static T Controller<T>(GameObject _parent, string _name) where T : Component
+		{
+			GameObject go = new GameObject(_name);
+			go.SetActive(false);
+			go.transform.parent = _parent.transform;
+			return go.AddComponent<T>();
+		}
+
+		private void OpenScreens(params UIScreen[] _screens)
+		{
+			UISceneData sceneData = OpenUI(_screens);
+			Set(sceneData, "m_recivedItemMgr", Child<UIRecivedItemManager>(sceneData.gameObject, "RecivedItems", 1));
+		}
+
+		private static UIEventItemController Row(GameObject _parent, string _name)
+		{
+			UIEventItemController row = Controller<UIEventItemController>(_parent, _name);
+			Set(row, "m_itemView", View<UIEventItemViewPresenter>(row));
+			Wire(row).gameObject.SetActive(true);
+			return row;
+		}
+
+		private static UITabButtonController Tab<THeader, THeaderView>(GameObject _parent, string _name) where THeader : UITabButtonHeaderController where THeaderView : Assets.Scripts.UI.MVC.UIView.UIViewPresenterBase
+		{
+			UITabButtonController tab = Controller<UITabButtonController>(_parent, _name);
+			Set(tab, "m_viewPresenter", View<Assets.Scripts.UI.MVC.UIView.Misc.UITabButtonViewPresenter>(tab));
+			THeader header = Controller<THeader>(tab.gameObject, "Header");
+			Set(header, "m_headerView", View<THeaderView>(header));
+			Set(tab, "m_headerController", Wire(header, 1));
+			header.gameObject.SetActive(true);
+			tab.gameObject.SetActive(true);
+			return tab;
+		}
+
+		/// <summary>The player plays a mission at rank 0 (a campaign's, or one of his contracts: no campaign) and wins it, as the game opens and ends a mission.</summary>
+		private void WinMission(string _campaignId, string _missionId)
+		{
+			Call(_cb => Profiles.OpenMission(_missionId, Profiles.Profile.assassins.assassins[0].id, null, _campaignId, 0, false, _cb));
+			Call(_cb => Profiles.EndMission(new MissionResult(), Profiles.MissionTicket.Value, true, _cb));
+		}
+
+		[Fact]
+		public void AWonMissionFinishesTheOpenQuestWhoseRewardIsClaimedOnTheEventsScreen()
+		{
+			UIEventItemController[] rows = OpenEvents();
+			Assert.Equal(0, rows[0].Model.CurrentValue);
+			Assert.True(rows[1].Model.IsLocked);
+			int items = Profiles.Profile.Inventory.elements.Length;
+
+			WinMission("campaign_01", "mission_0001");
+			Pump(() => rows[0].IsClaimable);
+
+			rows[0].OnClaimClick(); // what the row's claim button calls
+			Pump(() => rows[0].IsClaimed && !UIEventScreenChild.IsWaitingForItemClaim && !rows[1].Model.IsLocked);
+			Assert.Equal(items + 1, Profiles.Profile.Inventory.elements.Length); // the quest's reward, an item
+			Assert.Equal(EQuestStatus.InProgress, Chain[1].status);
+		}
+
+		[Fact]
+		public void TheNextQuestCountsOnlyMissionsOfItsKind()
+		{
+			UIEventItemController[] rows = OpenEvents();
+			WinMission("campaign_01", "mission_0001");
+			Call(_cb => Profiles.ClaimQuestReward(0, _cb));
+			UIProgressBar bar = Get<UIProgressBar>(Get<UIEventItemViewPresenter>(rows[1], "m_itemView"), "m_eventProgress");
+
+			WinMission("campaign_01", "mission_0001"); // a campaign mission, not a kill contract
+			Assert.Equal(0u, Chain[1].progress);
+			WinMission(null, Profiles.Profile.missionCollection.assassinMissions[0].rankMissions.Single(_r => _r.rankIdx == 0).missions[0].id);
+			Pump(() => bar.value == 0.5f); // one of two contracts, on the screen
+			Assert.Equal(1u, Chain[1].progress);
+		}
+
+		/// <summary>A weekly challenge (one more finished mission) is finished by the server once the counter moved, then claimed from its row as the screen fills it while an event runs.</summary>
+		[Fact]
+		public void AWeeklyChallengeFinishesByItsCounterAndIsClaimed()
+		{
+			OpenScreens();
+			UserProfile mine = Me.Profile;
+			long finished = mine.counters.counters.Where(_c => _c.ECounterTypeOrdinal == (long)ECounterType.MissionsFinished).Sum(_c => _c.num);
+			mine.eventsProgress = new EventsProgress { mainEventId = "week", challengeEvents = new[] { new EventsProgress.ChallengeEvent { challengeId = "missions", challengeCounter = ECounterType.MissionsFinished, startCounterValue = finished, timesToComplete = 1, rewardScore = 25 } } };
+			Call(_cb => Profiles.UpdateUserProfile(_cb));
+			Assert.Equal(EEventChallengeStatus.Challenge_InProgress, Profiles.Profile.eventsProgress.challengeEvents[0].status);
+
+			WinMission("campaign_01", "mission_0001");
+			UIEventItemController row = Row(new GameObject("Challenges"), "Challenge0");
+			row.Initialize(new Assets.Scripts.UI.MVC.Models.Events.UIEventItemModel { EventChallengeId = "missions" });
+			Assert.True(row.IsClaimable);
+			row.OnClaimClick();
+			Pump(() => row.IsClaimed && !UIEventScreenChild.IsWaitingForItemClaim);
+			Assert.Equal(EEventChallengeStatus.Challenge_Claimed, Profiles.Profile.eventsProgress.challengeEvents[0].status);
+			Assert.Equal(25, Profiles.Profile.eventsProgress.score);
+		}
+	}
+}
