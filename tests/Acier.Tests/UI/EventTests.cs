@@ -125,6 +125,20 @@ namespace Acier.Tests.UI
 			Assert.Equal(1u, Chain[1].progress);
 		}
 
+		/// <summary>The Events button's badge (new quest work) stays on once a quest is claimed: the next one is in progress.</summary>
+		[Fact]
+		public void TheEventsBadgeFollowsTheNextQuestAfterAClaim()
+		{
+			OpenScreens();
+			var badge = new Assets.Scripts.UI.Notifications.UIEventChallengesEvaluator();
+			badge.Init(); // as the badge on the Events button makes it
+			badge.Update();
+			Assert.True(badge.Value);
+			WinMission("campaign_01", "mission_0001");
+			Call(_cb => Profiles.ClaimQuestReward(0, _cb));
+			Assert.True(badge.Value);
+		}
+
 		/// <summary>A weekly challenge (one more finished mission) is finished by the server once the counter moved, then claimed from its row as the screen fills it while an event runs.</summary>
 		[Fact]
 		public void AWeeklyChallengeFinishesByItsCounterAndIsClaimed()
