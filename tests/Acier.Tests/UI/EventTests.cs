@@ -1,10 +1,16 @@
 using System.Linq;
 using AcierProtocol;
+using Assets.Scripts.Mission.HUD;
+using Assets.Scripts.Mission.UI;
+using Assets.Scripts.UI;
 using Assets.Scripts.UI.Behaviours;
+using Assets.Scripts.UI.Behaviours.Buttons;
+using Assets.Scripts.UI.Behaviours.Buttons.Headers;
 using Assets.Scripts.UI.MVC.Controllers.DailyQuest;
 using Assets.Scripts.UI.MVC.Controllers.Events;
 using Assets.Scripts.UI.MVC.Controllers.Misc;
 using Assets.Scripts.UI.MVC.UIView.Events;
+using Assets.Scripts.UI.Progression;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using UnityEngine;
@@ -60,10 +66,11 @@ namespace Acier.Tests.UI
 			return go.AddComponent<T>();
 		}
 
-		private void OpenScreens(params UIScreen[] _screens)
+		private UISceneData OpenScreens(params UIScreen[] _screens)
 		{
 			UISceneData sceneData = OpenUI(_screens);
 			Set(sceneData, "m_recivedItemMgr", Child<UIRecivedItemManager>(sceneData.gameObject, "RecivedItems", 1));
+			return sceneData;
 		}
 
 		private static UIEventItemController Row(GameObject _parent, string _name)
@@ -137,6 +144,37 @@ namespace Acier.Tests.UI
 			WinMission("campaign_01", "mission_0001");
 			Call(_cb => Profiles.ClaimQuestReward(0, _cb));
 			Assert.True(badge.Value);
+		}
+
+		/// <summary>Back in the Animus after a mission that advanced a quest, the flow handler queues the quest's notification with its progress.</summary>
+		[Fact]
+		public void BackFromAMissionTheQuestsProgressIsNotified()
+		{
+			// The bars' one tab button (the flow handler waits for the bottom bar's buttons) and the full-screen blocker.
+			UISceneData sceneData = OpenScreens();
+			UIButtonHeaderManager headers = Child<UIButtonHeaderManager>(sceneData.UIMenuBars.gameObject, "Headers", 0);
+			GameObject tab = new GameObject("ShopTab");
+			tab.SetActive(false);
+			tab.transform.parent = headers.transform;
+			UIButtonHeaderButton button = Wire(tab.AddComponent<UIButtonHeaderButton>());
+			Set(button, "m_eHeaderType", UIButtonHeader.EHeaderType.Shop);
+			Set(tab.AddComponent<UIButtonHeaderEvaluator>(), "m_buttonHeader", button);
+			tab.SetActive(true);
+			Set(headers, "m_bottomBarButtons", new UIButtonHeader[] { button });
+			Set(sceneData.UIMenuBars, "m_buttonHeaderManager", headers);
+			Set(sceneData, "m_fullScreenBlocker", new GameObject("FullScreenBlocker"));
+			UserProfile mine = Me.Profile; // the daily quests' feature
+			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.DailyQuestsEntitlementGUID }).ToArray();
+			Call(_cb => Profiles.UpdateUserProfile(_cb));
+
+			Profiles.SaveLastProfileDateBeforeMission(); // as the mission's start does
+			WinMission("campaign_01", "mission_0001");
+			UiMain.Instance.FlowHandler.OnEnterAnimusAfterMission();
+			Pump(() => UIFlowHandler.CanStartMissionProgressionAnimation);
+
+			object note = Get<System.Collections.IEnumerable>(UiMain.Instance.GetSubSystemByType<UINotificationPopup>(), "m_notificatioQueue").Cast<object>().Single();
+			Assert.Equal("Italian journey", Get<string>(note, "HeaderText"));
+			Assert.Equal(1L, Get<long>(note, "ProgressValue"));
 		}
 
 		/// <summary>A weekly challenge (one more finished mission) is finished by the server once the counter moved, then claimed from its row as the screen fills it while an event runs.</summary>
