@@ -192,7 +192,7 @@ namespace GameServer
 			return new ClaimQuestRewardResponse();
 		}
 
-		/// <summary>The finished challenge of the weekly event pays its loot and score and is claimed.</summary>
+		/// <summary>The finished challenge of the weekly event pays its loot and score and is claimed; each event reward whose score marker the score passed is paid.</summary>
 		private static ClaimWeeklyEventRewardResponse ClaimWeeklyEventReward(UserProfile _profile, ClaimWeeklyEventRewardRequest _request)
 		{
 			EventsProgress.ChallengeEvent challenge = _profile.eventsProgress == null ? null : _profile.eventsProgress.challengeEvents.FirstOrDefault(c => c.challengeId == _request.challengeId);
@@ -200,8 +200,12 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.UNCLAIMABLE_QUESTS);
 			Loot(_profile, challenge.rewardLoot);
 			challenge.status = EEventChallengeStatus.Challenge_Claimed;
+			long before = _profile.eventsProgress.score;
 			_profile.eventsProgress.score += challenge.rewardScore;
-			return new ClaimWeeklyEventRewardResponse { challengeRewardInInventory = challenge.rewardLoot != null };
+			EventsProgress.EventReward[] reached = _profile.eventsProgress.eventRewards.Where(e => before < e.scoreMarker && e.scoreMarker <= _profile.eventsProgress.score).ToArray();
+			foreach (EventsProgress.EventReward reward in reached)
+				Loot(_profile, reward.rewardLoot);
+			return new ClaimWeeklyEventRewardResponse { challengeRewardInInventory = challenge.rewardLoot != null, mainEventRewardInInventory = reached.Any(r => r.rewardLoot != null) };
 		}
 
 		/// <summary>The player and the friends, by event score.</summary>

@@ -13,6 +13,7 @@ using Assets.Scripts.UI.MVC.UIView.Events;
 using Assets.Scripts.UI.Progression;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Xunit;
 using Quest = AcierProtocol.ProgressionQuests.RankQuests.Quest;
@@ -177,14 +178,15 @@ namespace Acier.Tests.UI
 			Assert.Equal(1L, Get<long>(note, "ProgressValue"));
 		}
 
-		/// <summary>A weekly challenge (one more finished mission) is finished by the server once the counter moved, then claimed from its row as the screen fills it while an event runs.</summary>
+		/// <summary>A weekly challenge (one more finished mission) is finished by the server once the counter moved, then claimed from its row as the screen fills it while an event runs: its score passes the event reward's marker.</summary>
 		[Fact]
 		public void AWeeklyChallengeFinishesByItsCounterAndIsClaimed()
 		{
 			OpenScreens();
 			UserProfile mine = Me.Profile;
 			long finished = mine.counters.counters.Where(_c => _c.ECounterTypeOrdinal == (long)ECounterType.MissionsFinished).Sum(_c => _c.num);
-			mine.eventsProgress = new EventsProgress { mainEventId = "week", challengeEvents = new[] { new EventsProgress.ChallengeEvent { challengeId = "missions", challengeCounter = ECounterType.MissionsFinished, startCounterValue = finished, timesToComplete = 1, rewardScore = 25 } } };
+			mine.eventsProgress = new EventsProgress { mainEventId = "week", challengeEvents = new[] { new EventsProgress.ChallengeEvent { challengeId = "missions", challengeCounter = ECounterType.MissionsFinished, startCounterValue = finished, timesToComplete = 1, rewardScore = 25 } },
+				eventRewards = new[] { new EventsProgress.EventReward { scoreMarker = 20, rewardLoot = new MissionGoalLoot { resources = new[] { new ResourceFromTemplate { resource = new Resource { type = EResourceType.SoftCurrency, amount = 40 } } } } } } };
 			Call(_cb => Profiles.UpdateUserProfile(_cb));
 			Assert.Equal(EEventChallengeStatus.Challenge_InProgress, Profiles.Profile.eventsProgress.challengeEvents[0].status);
 
@@ -192,10 +194,12 @@ namespace Acier.Tests.UI
 			UIEventItemController row = Row(new GameObject("Challenges"), "Challenge0");
 			row.Initialize(new Assets.Scripts.UI.MVC.Models.Events.UIEventItemModel { EventChallengeId = "missions" });
 			Assert.True(row.IsClaimable);
+			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
 			row.OnClaimClick();
 			Pump(() => row.IsClaimed && !UIEventScreenChild.IsWaitingForItemClaim);
 			Assert.Equal(EEventChallengeStatus.Challenge_Claimed, Profiles.Profile.eventsProgress.challengeEvents[0].status);
 			Assert.Equal(25, Profiles.Profile.eventsProgress.score);
+			Assert.Equal(coins + 40, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency)); // the event's reward at score 20
 		}
 	}
 }
