@@ -174,7 +174,7 @@ namespace GameServer
 				AddElement(_profile, element);
 		}
 
-		/// <summary>The finished quest of the rank's chain pays its reward and is claimed.</summary>
+		/// <summary>The finished quest of the rank's chain pays its reward and is claimed; the next one opens.</summary>
 		private static ClaimQuestRewardResponse ClaimQuestReward(UserProfile _profile, ClaimQuestRewardRequest _request)
 		{
 			ProgressionQuests.RankQuests chain = _profile.progressionQuests == null ? null : _profile.progressionQuests.rankQuests.FirstOrDefault(r => r.rankIdx == _request.rankIdx);
@@ -186,10 +186,13 @@ namespace GameServer
 			Loot(_profile, quest.reward);
 			quest.status = EQuestStatus.Claimed;
 			chain.currentQuestIndex++;
+			ProgressionQuests.RankQuests.Quest next = chain.questChain.ElementAtOrDefault((int)chain.currentQuestIndex);
+			if (next != null && next.status == EQuestStatus.Created)
+				next.status = EQuestStatus.InProgress;
 			return new ClaimQuestRewardResponse();
 		}
 
-		/// <summary>The finished challenge of the weekly event pays its loot and score and is claimed.</summary>
+		/// <summary>The finished challenge of the weekly event pays its loot and score and is claimed; each event reward whose score marker the score passed is paid.</summary>
 		private static ClaimWeeklyEventRewardResponse ClaimWeeklyEventReward(UserProfile _profile, ClaimWeeklyEventRewardRequest _request)
 		{
 			EventsProgress.ChallengeEvent challenge = _profile.eventsProgress == null ? null : _profile.eventsProgress.challengeEvents.FirstOrDefault(c => c.challengeId == _request.challengeId);
@@ -197,8 +200,12 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_USERPROFILE, ErrorCode.UNCLAIMABLE_QUESTS);
 			Loot(_profile, challenge.rewardLoot);
 			challenge.status = EEventChallengeStatus.Challenge_Claimed;
+			long before = _profile.eventsProgress.score;
 			_profile.eventsProgress.score += challenge.rewardScore;
-			return new ClaimWeeklyEventRewardResponse { challengeRewardInInventory = challenge.rewardLoot != null };
+			EventsProgress.EventReward[] reached = _profile.eventsProgress.eventRewards.Where(e => before < e.scoreMarker && e.scoreMarker <= _profile.eventsProgress.score).ToArray();
+			foreach (EventsProgress.EventReward reward in reached)
+				Loot(_profile, reward.rewardLoot);
+			return new ClaimWeeklyEventRewardResponse { challengeRewardInInventory = challenge.rewardLoot != null, mainEventRewardInInventory = reached.Any(r => r.rewardLoot != null) };
 		}
 
 		/// <summary>The player and the friends, by event score.</summary>
