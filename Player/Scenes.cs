@@ -339,7 +339,7 @@ namespace Player
 			{
 				end();
 				// The scene's one on-screen message widget, the tutorial result's.
-				var message = UIRoot.list.Select(r => r.GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true)).First(m => m != null);
+				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
 				Root("Untagged", root =>
 				{
 					var result = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMissionResultBehaviour>(root);
