@@ -61,13 +61,7 @@ namespace Acier.Tests.Mission
 
 		public override void Dispose()
 		{
-			AdColony.SetVideoAvailable(null, 0);
-			AdColony.OnVideoStarted = null;
-			AdColony.OnVideoFinished = null;
-			AdColony.OnV4VCResult = null;
-			AdColony.OnAdAvailabilityChange = null;
-			AdColonyManager.OverrideAdColonyAvailability = false;
-			AdColonyManager.EnableAdColonyOverride = false;
+			UI.AdTests.NoAds();
 			base.Dispose();
 		}
 

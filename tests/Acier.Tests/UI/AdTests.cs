@@ -62,6 +62,13 @@ namespace Acier.Tests.UI
 
 		public override void Dispose()
 		{
+			NoAds();
+			base.Dispose();
+		}
+
+		/// <summary>The ad stand-in and the debug page's switches as a test found them: no video, no listeners, ads off.</summary>
+		internal static void NoAds()
+		{
 			AdColony.SetVideoAvailable(null, 0);
 			AdColony.OnVideoStarted = null;
 			AdColony.OnVideoFinished = null;
@@ -69,7 +76,6 @@ namespace Acier.Tests.UI
 			AdColony.OnAdAvailabilityChange = null;
 			AdColonyManager.OverrideAdColonyAvailability = false;
 			AdColonyManager.EnableAdColonyOverride = false;
-			base.Dispose();
 		}
 
 		[Fact]
