@@ -58,6 +58,18 @@ namespace Acier.Tests.Mission
 			return result;
 		}
 
+		/// <summary>The server's ticket for the picked tutorial (the intro finished), asked as the mission screen asks it, before the mission starts (opening mutes the mission until its go).</summary>
+		internal static void OpenTutorial()
+		{
+			Assert.True(Run(() => MissionManager.IsAvailable && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
+			FinishIntroAndPick();
+			var selection = StateManager.Instance.MissionSelectionManager;
+			var profile = StateManager.Instance.ProfileManager;
+			bool opened = false;
+			profile.OpenMission(selection.MissionId, profile.CurrentAssassinId, profile.LastSelectedHirelingId, selection.CurrentSelectedMissionCampaignId, selection.HeroicMissionRank, false, _ar => opened = true);
+			Assert.True(Run(() => opened && profile.MissionTicket != null));
+		}
+
 		static T Field<T>(object _o, string _name) => (T)_o.GetType().GetField(_name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_o);
 
 		/// <summary>The pause button opens the options menu; its tabs shown, a tap on one of its buttons (restart or back to the Animus).</summary>
@@ -131,15 +143,8 @@ namespace Acier.Tests.Mission
 		[Fact]
 		public void WinningTheTutorialEndsTheMissionAndShowsItsResult()
 		{
-			// The server's ticket for the picked tutorial, asked as the mission screen asks it, before the mission starts (opening mutes the mission until its go).
-			Assert.True(Run(() => MissionManager.IsAvailable && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
-			FinishIntroAndPick();
-			var selection = StateManager.Instance.MissionSelectionManager;
-			var profile = StateManager.Instance.ProfileManager;
-			bool opened = false;
+			OpenTutorial();
 			long coins = SoftCurrency();
-			profile.OpenMission(selection.MissionId, profile.CurrentAssassinId, profile.LastSelectedHirelingId, selection.CurrentSelectedMissionCampaignId, selection.HeroicMissionRank, false, _ar => opened = true);
-			Assert.True(Run(() => opened && profile.MissionTicket != null));
 			WalkToTheTower(Start());
 			Assert.True(Run(() => MissionManager.Instance.MissionState == MissionState.Success));
 			Assert.True(Run(() => UiMain.Instance.MissionEnded));

@@ -28,14 +28,11 @@ namespace Acier.Tests.Mission
 		/// <summary>The tutorial picked with its server ticket, the intro finished, _coins hard currency from the cheat page's request; the mission starts.</summary>
 		static void Prepare(int _coins)
 		{
-			Assert.True(Run(() => MissionManager.IsAvailable && MissionManager.Instance.MissionState == MissionState.WaitingForGo));
-			MissionScreenTests.FinishIntroAndPick();
-			var selection = StateManager.Instance.MissionSelectionManager;
+			MissionScreenTests.OpenTutorial();
 			var profile = StateManager.Instance.ProfileManager;
-			bool opened = false, paid = false;
-			profile.OpenMission(selection.MissionId, profile.CurrentAssassinId, profile.LastSelectedHirelingId, selection.CurrentSelectedMissionCampaignId, selection.HeroicMissionRank, false, _ar => opened = true);
+			bool paid = false;
 			profile.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, profile.CurrentAssassinId, new CheatParameters { Param1 = _coins, Param2 = (int)EResourceType.HardCurrency }, _ar => paid = true);
-			Assert.True(Run(() => opened && paid && profile.MissionTicket != null));
+			Assert.True(Run(() => paid));
 			Start();
 		}
 
