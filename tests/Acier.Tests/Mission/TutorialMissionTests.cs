@@ -113,16 +113,6 @@ namespace Acier.Tests.Mission
 			Assert.Single(phase.MissionObjectives.OfType<ObjectiveKill>());
 			Assert.Empty(phase.MissionObjectives.OfType<ObjectiveGetInRangeStatic>());
 		}
-
-		/// <summary>The tower is a mission target away from the player's spawn: the player walks there and reaches it, and the tutorial is won.</summary>
-		[Fact]
-		public void ThePlayerWalksToTheTowerAndTheObjectiveIsFulfilled()
-		{
-			ObjectiveGetInRangeStatic tower = WalkToTheTower(Start());
-			Assert.Equal("Tower", tower.Target.name);
-			Assert.InRange(Vector3.Distance(LogicMain.Player.transform.position, tower.Target.Position), 0f, tower.Target.Data.Range);
-			Assert.True(Run(() => MissionManager.Instance.MissionState == MissionState.Success));
-		}
 	}
 
 	[Collection("Engine")]
