@@ -3,6 +3,7 @@ using System;
 using AcierProtocol;
 
 using Assets.Scripts.Network.Error;
+using Assets.Scripts.UI.State;
 
 using LORNEREX.Mobile.Net;
 using LORNEREX.Mobile.Net.Http;
@@ -160,7 +161,8 @@ namespace Assets.Scripts.Network.Session
         }
 
         /// <summary>
-        /// Keeps the reply's header fields; a reply carrying an error becomes an AcierErrorException.
+        /// Keeps the reply's header fields (the server time and the events go to the state's managers, which rebuild the
+        /// events on their next update); a reply carrying an error becomes an AcierErrorException.
         /// </summary>
         protected Response CheckError(Response _response)
         {
@@ -179,6 +181,15 @@ namespace Assets.Scripts.Network.Session
             if (_response.userProfileHash != null)
             {
                 UserProfileHash = _response.userProfileHash;
+            }
+            if (_response.serverTime != 0)
+            {
+                StateManager.Instance.ServerTimeManager.Time = _response.serverTime;
+            }
+            if (_response.events != null)
+            {
+                StateManager.Instance.TemplateManager.Events = _response.events;
+                StateManager.Instance.EventManager.OnUpdateEvents();
             }
             return _response;
         }
