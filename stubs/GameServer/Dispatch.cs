@@ -25,7 +25,7 @@ namespace GameServer
 
 		private Response Dispatch(Request q)
 		{
-			var r = new Response { serverTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+			var r = new Response { serverTime = (DateTimeOffset.UtcNow + ClockOffset).ToUnixTimeMilliseconds() };
 			try
 			{
 				// Asked before a session exists.
@@ -109,6 +109,7 @@ namespace GameServer
 
 				Achieve(p.Profile);
 				RankQuests(p.Profile);
+				r.events = WeeklyEvents(p.Profile);
 				Challenges(p.Profile);
 				p.Profile.pirate = true; // the licence verdict is always 'refused'
 				p.Profile.friends = FriendProfiles(p);

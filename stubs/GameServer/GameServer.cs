@@ -24,6 +24,9 @@ namespace GameServer
 		public string DataDir { get; private set; }
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
+		/// <summary>How far the server's clock is from the machine's (0 unless a test sets it): the replies' serverTime and the events' week follow it.</summary>
+		public TimeSpan ClockOffset { get; set; }
+
 		/// <summary>Port 0 takes a free one. The data folder is served as it is; its Server/ sub-folder holds the server's own data.</summary>
 		public void Start(int port, string dataDir)
 		{

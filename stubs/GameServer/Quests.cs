@@ -1,4 +1,4 @@
-// Part of the game-server stand-in: the rank quests (chains made from the server's statics' quest generation mapping, advanced by won missions) and the weekly challenges (finished by the profile's counters).
+// Part of the game-server stand-in: the rank quests (chains made from the server's statics' quest generation mapping, advanced by won missions), the weekly events and their challenges (finished by the profile's counters).
 using System;
 using System.Linq;
 using AcierProtocol;
@@ -85,6 +85,37 @@ namespace GameServer
 		private static bool In<T>(T[] _allowed, T _value)
 		{
 			return _allowed.Length == 0 || _allowed.Contains(_value);
+		}
+
+		private Events m_events;
+		private EventsProgress m_eventsProgress;
+
+		/// <summary>
+		/// The events of Server/Events.json, each running this week by the server's clock (Monday 00:00 UTC to the next). A profile
+		/// without progress in the event that Server/EventsProgress.json names (mainEventId: the event's "id" property) starts it there:
+		/// its challenges count from the counters' present values, its score from 0.
+		/// </summary>
+		private Events WeeklyEvents(UserProfile _profile)
+		{
+			m_events = m_events ?? ReadData<Events>("Events.json") ?? new Events();
+			m_eventsProgress = m_eventsProgress ?? ReadData<EventsProgress>("EventsProgress.json") ?? new EventsProgress();
+			DateTime now = (DateTimeOffset.UtcNow + ClockOffset).UtcDateTime;
+			var week = new DateTimeOffset(now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7)), TimeSpan.Zero);
+			if (!string.IsNullOrEmpty(m_eventsProgress.mainEventId) && (_profile.eventsProgress == null || _profile.eventsProgress.mainEventId != m_eventsProgress.mainEventId))
+				_profile.eventsProgress = new EventsProgress
+				{
+					mainEventId = m_eventsProgress.mainEventId, eventRewards = m_eventsProgress.eventRewards,
+					challengeEvents = m_eventsProgress.challengeEvents.Select(c => new EventsProgress.ChallengeEvent
+					{
+						challengeId = c.challengeId, challengeCounter = c.challengeCounter, startCounterValue = CounterValue(_profile, c.challengeCounter),
+						timesToComplete = c.timesToComplete, rewardScore = c.rewardScore, rewardLoot = c.rewardLoot, challengeIndex = c.challengeIndex,
+					}).ToArray(),
+				};
+			return new Events { events = m_events.events.Select(e => new Event
+			{
+				name = e.name, type = e.type, properties = e.properties, lootProperties = e.lootProperties,
+				startTimeUTC = week.ToUnixTimeMilliseconds(), endTimeUTC = week.AddDays(7).ToUnixTimeMilliseconds(),
+			}).ToArray() };
 		}
 
 		/// <summary>A weekly challenge in progress is finished once its counter went its number of times past the value it started at.</summary>
