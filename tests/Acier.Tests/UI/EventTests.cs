@@ -13,6 +13,7 @@ using Assets.Scripts.UI.MVC.UIView.Events;
 using Assets.Scripts.UI.Progression;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Xunit;
@@ -20,7 +21,7 @@ using Quest = AcierProtocol.ProgressionQuests.RankQuests.Quest;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J32: the rank quests the server makes from its quest generation mapping advance with won missions; the events screen shows them and claims a finished one. Weekly challenges finish by their counters.</summary>
+	/// <summary>J32: the rank quests the server makes from its quest generation mapping advance with won missions; the events screen shows them and claims a finished one. The server's weekly event shows on the weekly tab, its challenges finish by their counters.</summary>
 	public class EventTests : UITestBase
 	{
 		private Quest[] Chain { get { return Profiles.Profile.progressionQuests.rankQuests.Single(_r => _r.rankIdx == 0).questChain; } }
@@ -70,7 +71,7 @@ namespace Acier.Tests.UI
 		private UISceneData OpenScreens(params UIScreen[] _screens)
 		{
 			UISceneData sceneData = OpenUI(_screens);
-			Set(sceneData, "m_recivedItemMgr", Child<UIRecivedItemManager>(sceneData.gameObject, "RecivedItems", 1));
+			Set(sceneData, "m_recivedItemMgr", Child<UIRecivedItemManager>(sceneData.gameObject, "RecivedItems", 2)); // its flying item with its texture
 			return sceneData;
 		}
 
@@ -78,8 +79,18 @@ namespace Acier.Tests.UI
 		{
 			UIEventItemController row = Controller<UIEventItemController>(_parent, _name);
 			Set(row, "m_itemView", View<UIEventItemViewPresenter>(row));
+			Set(row, "m_rewardItemsController", new[] { RewardItem(row.gameObject, "Loot"), RewardItem(row.gameObject, "Score") });
 			Wire(row).gameObject.SetActive(true);
 			return row;
+		}
+
+		/// <summary>A reward item with its view (no info popup: the scene may leave it out).</summary>
+		private static Assets.Scripts.UI.MVC.Controllers.Misc.UIRewardItemController RewardItem(GameObject _parent, string _name)
+		{
+			var reward = Controller<Assets.Scripts.UI.MVC.Controllers.Misc.UIRewardItemController>(_parent, _name);
+			Set(reward, "m_rewardItemView", View<Assets.Scripts.UI.MVC.UIView.Misc.UIRewardItemViewPresenter>(reward));
+			reward.gameObject.SetActive(true);
+			return reward;
 		}
 
 		private static UITabButtonController Tab<THeader, THeaderView>(GameObject _parent, string _name) where THeader : UITabButtonHeaderController where THeaderView : Assets.Scripts.UI.MVC.UIView.UIViewPresenterBase
@@ -88,7 +99,9 @@ namespace Acier.Tests.UI
 			Set(tab, "m_viewPresenter", View<Assets.Scripts.UI.MVC.UIView.Misc.UITabButtonViewPresenter>(tab));
 			THeader header = Controller<THeader>(tab.gameObject, "Header");
 			Set(header, "m_headerView", View<THeaderView>(header));
-			Set(tab, "m_headerController", Wire(header, 1));
+			if (header is UIEventHeaderWeeklyController)
+				Set(header, "m_rewardItemController", RewardItem(header.gameObject, "Reward")); // the event's next reward; its progress bar below
+			Set(tab, "m_headerController", Wire(header, 2));
 			header.gameObject.SetActive(true);
 			tab.gameObject.SetActive(true);
 			return tab;
@@ -178,28 +191,52 @@ namespace Acier.Tests.UI
 			Assert.Equal(1L, Get<long>(note, "ProgressValue"));
 		}
 
-		/// <summary>A weekly challenge (one more finished mission) is finished by the server once the counter moved, then claimed from its row as the screen fills it while an event runs: its score passes the event reward's marker.</summary>
-		[Fact]
-		public void AWeeklyChallengeFinishesByItsCounterAndIsClaimed()
+		/// <summary>The weekly events feature (an entitlement the player is given here), the events the login reply brought processed as Main's boot does.</summary>
+		private void WeeklyEventsFeature()
 		{
-			OpenScreens();
 			UserProfile mine = Me.Profile;
-			long finished = mine.counters.counters.Where(_c => _c.ECounterTypeOrdinal == (long)ECounterType.MissionsFinished).Sum(_c => _c.num);
-			mine.eventsProgress = new EventsProgress { mainEventId = "week", challengeEvents = new[] { new EventsProgress.ChallengeEvent { challengeId = "missions", challengeCounter = ECounterType.MissionsFinished, startCounterValue = finished, timesToComplete = 1, rewardScore = 25 } },
-				eventRewards = new[] { new EventsProgress.EventReward { scoreMarker = 20, rewardLoot = new MissionGoalLoot { resources = new[] { new ResourceFromTemplate { resource = new Resource { type = EResourceType.SoftCurrency, amount = 40 } } } } } } };
+			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.FeatureAvailableWeeklyEventsGUID }).ToArray();
 			Call(_cb => Profiles.UpdateUserProfile(_cb));
-			Assert.Equal(EEventChallengeStatus.Challenge_InProgress, Profiles.Profile.eventsProgress.challengeEvents[0].status);
+			StateManager.Instance.EventManager.ForceUpdate();
+		}
+
+		/// <summary>
+		/// The server's weekly event (Server/Events.json) reaches the events screen through the replies: its tab opens with the event's
+		/// challenges (Server/EventsProgress.json); one more finished mission completes the first, whose row shows the progress and claims it:
+		/// its score passes the event's first reward marker.
+		/// </summary>
+		[Fact]
+		public void TheWeeklyTabShowsTheServersEventAndAChallengeIsClaimed()
+		{
+			WeeklyEventsFeature();
+			UIEventItemController[] rows = OpenEvents();
+			Assert.True(Get<UITabButtonController>(rows[0].transform.parent.GetComponent<UIEventScreenChild>(), "m_weaklyHeaderTabButtons").IsSelected);
+			Assert.Equal(new[] { "missions", "coins" }, rows.Select(_r => ((Assets.Scripts.UI.MVC.Models.Events.UIEventItemModel)_r.Model).EventChallengeId));
+			Assert.Equal("Mission runner", Get<UILabel>(Get<UIEventItemViewPresenter>(rows[0], "m_itemView"), "m_headerLabel").text);
+			Assert.Equal(0, rows[0].Model.CurrentValue);
 
 			WinMission("campaign_01", "mission_0001");
-			UIEventItemController row = Row(new GameObject("Challenges"), "Challenge0");
-			row.Initialize(new Assets.Scripts.UI.MVC.Models.Events.UIEventItemModel { EventChallengeId = "missions" });
-			Assert.True(row.IsClaimable);
+			Pump(() => rows[0].IsClaimable);
+			Assert.Equal(1, rows[0].Model.CurrentValue);
 			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
-			row.OnClaimClick();
-			Pump(() => row.IsClaimed && !UIEventScreenChild.IsWaitingForItemClaim);
-			Assert.Equal(EEventChallengeStatus.Challenge_Claimed, Profiles.Profile.eventsProgress.challengeEvents[0].status);
+			rows[0].OnClaimClick(); // what the row's claim button calls
+			Pump(() => rows[0].IsClaimed && !UIEventScreenChild.IsWaitingForItemClaim);
 			Assert.Equal(25, Profiles.Profile.eventsProgress.score);
-			Assert.Equal(coins + 40, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency)); // the event's reward at score 20
+			Assert.Equal(coins + 10 + 40, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency)); // the challenge's loot, the event's reward at score 20
+		}
+
+		/// <summary>The weekly tab counts down to the event's end by the server's clock, which each reply hands on (here 5 hours behind the device's).</summary>
+		[Fact]
+		public void TheWeeklyTabsTimeLeftFollowsTheServersClock()
+		{
+			Server.ClockOffset = System.TimeSpan.FromHours(-5);
+			WeeklyEventsFeature();
+			UIEventItemController[] rows = OpenEvents();
+			UITabButtonController tab = Get<UITabButtonController>(rows[0].transform.parent.GetComponent<UIEventScreenChild>(), "m_weaklyHeaderTabButtons");
+			EngineHost.Step();
+			long end = StateManager.Instance.TemplateManager.Events.events[0].endTimeUTC;
+			double left = (ServerTimeManager.ToUtcTime(end) - System.DateTime.UtcNow.AddHours(-5)).TotalSeconds;
+			Assert.Equal(UIDuration.FromSeconds((long)left).ToString(), Get<UILabel>(Get<Assets.Scripts.UI.MVC.UIView.Misc.UITabButtonViewPresenter>(tab, "m_viewPresenter"), "m_timer").text);
 		}
 	}
 }
