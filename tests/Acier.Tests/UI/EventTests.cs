@@ -210,7 +210,9 @@ namespace Acier.Tests.UI
 		{
 			WeeklyEventsFeature();
 			UIEventItemController[] rows = OpenEvents();
-			Assert.True(Get<UITabButtonController>(rows[0].transform.parent.GetComponent<UIEventScreenChild>(), "m_weaklyHeaderTabButtons").IsSelected);
+			UITabButtonController tab = Get<UITabButtonController>(rows[0].transform.parent.GetComponent<UIEventScreenChild>(), "m_weaklyHeaderTabButtons");
+			Assert.True(tab.IsSelected);
+			Assert.Equal("Festival week", Get<UILabel>(Get<Assets.Scripts.UI.MVC.UIView.Misc.UITabButtonViewPresenter>(tab, "m_viewPresenter"), "m_titleText").text);
 			Assert.Equal(new[] { "missions", "coins" }, rows.Select(_r => ((Assets.Scripts.UI.MVC.Models.Events.UIEventItemModel)_r.Model).EventChallengeId));
 			Assert.Equal("Mission runner", Get<UILabel>(Get<UIEventItemViewPresenter>(rows[0], "m_itemView"), "m_headerLabel").text);
 			Assert.Equal(0, rows[0].Model.CurrentValue);
