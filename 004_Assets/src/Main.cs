@@ -1076,7 +1076,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 			m_errorState = new ErrorState
 			{
 				ErrorCode = ErrorCode.SesssionNotOpen,
-				ErrorGroup = ErrorCategory.AcierStartupErrors
+				ErrorGroup = ErrorCategory.GeneralCategory
 			};
 			yield break;
 		}

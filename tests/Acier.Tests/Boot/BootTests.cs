@@ -156,6 +156,23 @@ namespace Acier.Tests.Boot
 		}
 
 		[Fact]
+		public void ASavedAccountTheServerDoesNotKnowGetsTheGamesErrorWhoseOkRetriesTheLogin()
+		{
+			NativeTools.SetStringInKeyChain("credentials", "{\"u\":\"gone\",\"p\":\"gone\"}");	// registered on an earlier server
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
+			UIPopup shown = null;
+			Assert.True(Run(() => (shown = Player.Program.TapPopup()) != null));
+			Assert.Equal(EScreenID.UIPopUp, shown.ScreenId);
+			Assert.Equal(ErrorCode.SesssionNotOpen, BootError().ErrorCode);
+
+			// Its OK starts the boot again, which logs in with the same account and is refused again: no new registration.
+			Assert.True(Run(() => BootError() == null));
+			Assert.True(Run(() => Player.Program.TapPopup() != null));
+			Assert.Equal(ErrorCode.SesssionNotOpen, BootError().ErrorCode);
+			Assert.Null(StateManager.Instance.ProfileManager.Profile);
+		}
+
+		[Fact]
 		public void AServerThatRefusesTheVersionStopsTheBootAtTheGamesError()
 		{
 			m_server.ProtocolVersion = AcierProtocolConstants.protocolVersion + 1;
