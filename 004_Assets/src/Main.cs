@@ -679,7 +679,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 			ErrorState errorState = new ErrorState
 			{
 				ErrorCode = ErrorCode.StartupDataFailed,
-				ErrorGroup = ErrorCategory.AcierStartupErrors
+				ErrorGroup = ErrorCategory.ErrorAcierClient
 			};
 			
 			if (Startup.PotentialConnectionIssue)
@@ -1076,7 +1076,7 @@ public class Main : SharedMain, INativeShopMessageHandler
 			m_errorState = new ErrorState
 			{
 				ErrorCode = ErrorCode.SesssionNotOpen,
-				ErrorGroup = ErrorCategory.GeneralCategory
+				ErrorGroup = ErrorCategory.ErrorAcierClient
 			};
 			yield break;
 		}

@@ -365,6 +365,7 @@ namespace AcierProtocol {
             [global::ProtoBuf.ProtoEnum(Name=@"LICENSE_CHECK", Value=9100)]
             LICENSE_CHECK = 9100,
             // The names the game code uses for categories of its own side.
+            ErrorAcierClient = GeneralCategory,	// the client's own errors at start: the plain popup, whose OK runs the boot again
             RETRY_REQUEST = 6100,
             ERROR_CATEGORY_MQTT,
             ERROR_CATEGORY_DATASTORE,
