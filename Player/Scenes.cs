@@ -45,6 +45,7 @@ namespace Player
 			MissionScreens();
 			Revive();
 			Hud();
+			HudControls();
 			AssassinPreview();
 			MissionResult();
 		}
@@ -274,6 +275,27 @@ namespace Player
 				result();
 				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
 				typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, false);
+			};
+		}
+
+		/// <summary>The in-game HUD's action button, movement toggle (with its flee button) and kill token bar (three tokens, each a slider, its sprite, splatter and animator; its effects drawn over it each with a renderer).</summary>
+		static void HudControls()
+		{
+			Action inGame = EngineHost.Scenes["UIInGame"];
+			EngineHost.Scenes["UIInGame"] = () =>
+			{
+				inGame();
+				var root = GameObject.Find("UI InGame Root");
+				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIActionBehaviour>(root));
+				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMovementBehaviour>(root));
+				var bar = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior>(root);
+				var tokens = Enumerable.Range(0, 3).Select(i => Child(bar.gameObject, "Token" + i)).ToList();
+				Link(bar, "m_tokenSlider", tokens.Select(t => t.AddComponent<UISlider>()).ToList());
+				Link(bar, "m_tokenForeground", tokens.Select(t => t.AddComponent<UISprite>()).ToList());
+				Link(bar, "m_tokenSplatterStartEffect", tokens.Select(t => t.AddComponent<ParticleSystem>()).ToList());
+				Link(bar, "m_tokenAnimator", tokens.Select(t => t.AddComponent<Animator>()).ToList());
+				foreach (string fx in new[] { "m_triggerFX", "m_breakFX", "m_barFullFX" })	// the effects drawn over the bar: each its renderer
+					((ParticleSystem)typeof(Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior).GetField(fx, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).gameObject.AddComponent<MeshRenderer>();
 			};
 		}
 

@@ -8,6 +8,8 @@ using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.Ingame.Behaviours;
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 namespace Acier.Tests.Mission
@@ -87,6 +89,70 @@ namespace Acier.Tests.Mission
 			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
 			Assert.True(Run(() => message.gameObject.activeSelf));
 			Assert.Equal("The guard is dead.", message.GetComponentInChildren<UIExtendedLabel>(true).text);
+		}
+	
+
+		/// <summary>After the intro, mission_0001 (a guard, a chest 3 m ahead of the player, a crowd) started as the mission screen starts it, and the user's tap on its loading screen.</summary>
+		static MissionPhase PlayCampaignMission()
+		{
+			Start();
+			MissionScreenTests.FinishIntroAndPick("mission_0001");
+			Assets.Scripts.UI.Helpers.UIMissionHelper.StartCurrentSelectedMission();
+			Assert.True(Run(() => UILoadingScreen.Instance.State == UILoadingScreen.EState.WaitForTap));
+			typeof(UILoadingScreen).GetMethod("OnTapScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UILoadingScreen.Instance, null);
+			return MissionManager.Instance.Phase;
+		}
+
+		/// <summary>Near the chest, the action button offers its interaction; the user's tap on it makes the player open the chest.</summary>
+		[Fact]
+		public void TheActionButtonOpensTheChestThePlayerIsNear()
+		{
+			MissionPhase phase = PlayCampaignMission();
+			var button = Widget<UIAction, UIActionBehaviour>();
+			var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
+			// The button shows the chest's interaction icon (the nearest interactable icon's; blank art, Resources/UI/Icons/Textures/Action).
+			UITexture icon = button.GetComponentInChildren<UITexture>();
+			Assert.True(Run(() => icon.enabled && icon.mainTexture == IconManager.Instance.GetTexture(IconMaterial.InteractObject)));
+			var triggered = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType.Interaction_Triggered;
+			Assert.False(chest.EntityStats.Get_bool(triggered));
+			button.OnPress(true);
+			button.OnPress(false);
+			Assert.True(Run(() => chest.EntityStats.Get_bool(triggered)));
+		}
+
+		/// <summary>The movement toggle shows the speed the player chose; a tap on it switches between walking and running.</summary>
+		[Fact]
+		public void TheMovementToggleSwitchesThePlayerBetweenWalkingAndRunning()
+		{
+			Play();
+			var toggle = Widget<UIMovement, UIMovementBehaviour>();
+			ILogicInterface logic = UiMain.Instance.LogicInterface;
+			Assert.True(Run(() => toggle.CurrentState != UIMovementBehaviour.EProfile.None));
+			UIMovementBehaviour.EProfile before = toggle.CurrentState;
+			global::AcierProtocol.EMovementSpeed speed = logic.PlayerChosenSpeed;
+			toggle.OnPress(true);
+			UICamera.hoveredObject = toggle.gameObject;	// released over the button
+			toggle.OnPress(false);
+			UICamera.hoveredObject = null;
+			Assert.NotEqual(speed, logic.PlayerChosenSpeed);
+			Assert.True(Run(() => toggle.CurrentState != before));
+			Assert.Equal(logic.PlayerChosenSpeed == global::AcierProtocol.EMovementSpeed.Run ? UIMovementBehaviour.EProfile.Run : UIMovementBehaviour.EProfile.Walk, toggle.CurrentState);
+		}
+
+		/// <summary>
+		/// The kill token bar is hidden until the player's blow kills (AttackBehaviour counts a token for it): the player enters kill token
+		/// mode and the bar shows; with no further kill the mode decays (3 s) and the bar hides again. (The combat controller's required
+		/// token count reads 0 as shipped, so no token fills.)
+		/// </summary>
+		[Fact]
+		public void TheKillTokenBarShowsAfterAKillAndHidesAsItsModeDecays()
+		{
+			Play();
+			var bar = Widget<UIKillTokenBar, UIKillTokenBarBehavior>();
+			Assert.True(Run(() => !bar.gameObject.activeSelf));
+			typeof(EApplyDamageFlags).Assembly.GetType("Assets.Scripts.Mission.Logic.Combat.CombatHelper").GetMethod("IncreaseKillTokenCount").Invoke(null, new object[] { true });
+			Assert.True(Run(() => bar.gameObject.activeSelf));
+			Assert.True(Run(() => !bar.gameObject.activeSelf));
 		}
 	}
 }
