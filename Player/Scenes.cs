@@ -278,7 +278,7 @@ namespace Player
 			};
 		}
 
-		/// <summary>The in-game HUD's action button, movement toggle (with its flee button) and kill token bar (three tokens, each a slider, its sprite, splatter and animator; its effects drawn over it each with a renderer).</summary>
+		/// <summary>The in-game HUD's action button, movement toggle (with its flee button) and kill token bar (three tokens, each a slider, its sprite, splatter and animator; its effects drawn over it each with a renderer); the intro mission's outro and its logo.</summary>
 		static void HudControls()
 		{
 			Action inGame = EngineHost.Scenes["UIInGame"];
@@ -297,6 +297,16 @@ namespace Player
 				foreach (string fx in new[] { "m_triggerFX", "m_breakFX", "m_barFullFX" })	// the effects drawn over the bar: each its renderer
 					((ParticleSystem)typeof(Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior).GetField(fx, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).gameObject.AddComponent<MeshRenderer>();
 			};
+			// The intro mission's outro: its effect (the outro, its animation with one blank clip, the listener of the clip's events) and its logo.
+			EngineHost.Prefabs["Effects/Outro/TutorialOutro"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("TutorialOutro");
+				Wire(prefab.AddComponent<Outro>());
+				prefab.AddComponent<Animation>().clip = new AnimationClip { name = "TutorialOutro" };
+				prefab.AddComponent<AnimationEventListener>();
+				return prefab;
+			};
+			Prefab<Assets.Scripts.UI.Ingame.Behaviours.UIMissionOutroBehaviour>("UI/Logos/MissionOutro");
 		}
 
 		/// <summary>The UI scene's assassin preview (a foreign assassin shown from the hireling screen, a friend's or a leaderboard row), given to its scene data.</summary>

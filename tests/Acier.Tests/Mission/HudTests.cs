@@ -154,5 +154,22 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => bar.gameObject.activeSelf));
 			Assert.True(Run(() => !bar.gameObject.activeSelf));
 		}
+	
+
+		/// <summary>
+		/// The intro mission, won (the tower reached) by a player who has not finished it, plays its outro before the win: the outro's
+		/// logo, hidden until then, shows; the mission is won as the outro (its animation) ends.
+		/// </summary>
+		[Fact]
+		public void TheIntroMissionsWinPlaysItsOutroWithItsLogo()
+		{
+			MissionPhase phase = Play();
+			var logo = Widget<UIMissionOutro, UIMissionOutroBehaviour>();
+			Assert.False(logo.gameObject.activeSelf);
+			WalkToTheTower(phase);
+			Assert.Equal(global::Mission.EMissionState.ShowOutro, MissionManager.Instance.MissionState);
+			Assert.True(logo.gameObject.activeSelf);
+			Assert.True(Run(() => MissionManager.Instance.MissionState == global::Mission.EMissionState.Success));
+		}
 	}
 }
