@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic;
@@ -8,7 +9,6 @@ using Assets.Scripts.Mission.Logic.StateMachines;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.Mission.UI.LogicInterface;
 using Assets.Scripts.UI.Ingame.Behaviours;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,70 +27,6 @@ namespace Acier.Tests.Mission
 		}
 
 		static T Widget<TSubSystem, T>() where TSubSystem : UIBase where T : UIBaseBehaviour => Assert.IsType<T>(UiMain.Instance.GetSubSystemByType<TSubSystem>().Details);
-
-		[Fact]
-		public void ThePlayersUnitFrameShowsTheHealthAHitTakes()
-		{
-			MissionPhase phase = Play();
-			var frame = Widget<UIPlayerUnitFrame, UIPlayerUnitFrameBehaviour>();
-			Assert.Equal(1f, frame.HealthProgressBar.value);
-			// The guard's blow lands as its attack lands one (AttackBehaviour): its weapon's 10 off the player's 90.
-			typeof(EApplyDamageFlags).Assembly.GetType("Assets.Scripts.Mission.Logic.Combat.CombatHelper").GetMethod("ApplyWeaponDamage", new[] { typeof(Character), typeof(Character), typeof(EApplyDamageFlags) })
-				.Invoke(null, new object[] { Entity<EnemyCharacter>(phase, "Guard"), LogicMain.PlayerEntity, EApplyDamageFlags.StandardAttack });
-			Assert.True(Run(() => frame.Health < 1f));
-			Assert.Equal(80f / 90f, frame.HealthProgressBar.value, 3);
-			Assert.True(frame.DamageProgressBar.gameObject.activeSelf);	// the lost part shrinks away
-		}
-
-		[Fact]
-		public void TheObjectiveTrackerShowsTheObjectiveAndMarksItFulfilled()
-		{
-			MissionPhase phase = Play();
-			var tracker = Widget<UIObjectiveTracker, UIObjectiveTrackerBehaviour>();
-			Assert.Equal("Kill the guard", tracker.MainObjectiveText.text);
-			Assert.False(tracker.BoxMarker.enabled);
-			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
-			// The tracker closes, ticks the fulfilled objective, then opens on the next one.
-			Assert.True(Run(() => tracker.BoxMarker.enabled));
-			Assert.Equal("hud_Checkbox_true", tracker.BoxMarker.spriteName);
-			Assert.True(Run(() => tracker.MainObjectiveText.text == "Reach the tower"));
-		}
-
-		/// <summary>The user taps the skill wheel open, then taps the smoke bomb's button (the avatar's skill, GameDB/Avatars.xml).</summary>
-		[Fact]
-		public void TappingTheSmokeBombOnTheSkillWheelThrowsIt()
-		{
-			Play();
-			var wheel = Widget<UISkills, UISkillsWheelBehaviour>();
-			UICamera.currentTouch = new UICamera.MouseOrTouch();
-			wheel.OnWheelAreaPressed();
-			wheel.OnWheelAreaReleased();
-			Assert.True(wheel.IsOpen);
-			UISkillButtonBehaviour button = wheel.GetAllSkillButtons().Single(b => b.SkillType != SkillTypes.Invalid);
-			Assert.Equal("Smoke_Bomb_01", button.SkillType.ToString());
-			button.OnPressed();
-			UICamera.hoveredObject = button.GetComponentInChildren<UITexture>().gameObject;	// released over its icon
-			button.OnReleased();
-			UICamera.hoveredObject = null;
-			Assert.False(wheel.IsOpen);
-			// The button shows the skill triggered, and the skill's rule makes the player throw.
-			Assert.True(Run(() => button.CurrentSkillStatus == UISkillButtonBehaviour.ESkillStatus.Activated));
-			var main = LogicMain.PlayerEntity.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
-			Assert.True(Run(() => main.CurrentStateType == EStateType.Generic_WaitingForAnim));
-		}
-
-		/// <summary>The kill objective's phase message (tutorial_0001's PhaseCompletedMessage) shows on screen as the objective ends.</summary>
-		[Fact]
-		public void AnObjectivesEndMessageShowsOnScreen()
-		{
-			MissionPhase phase = Play();
-			var message = Widget<UIOnScreenMessage, UIOnScreenMessageBehaviour>();
-			Assert.False(message.gameObject.activeSelf);
-			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
-			Assert.True(Run(() => message.gameObject.activeSelf));
-			Assert.Equal("The guard is dead.", message.GetComponentInChildren<UIExtendedLabel>(true).text);
-		}
-	
 
 		/// <summary>After the intro, mission_0001 (a guard, a chest 3 m ahead of the player, a crowd) started as the mission screen starts it, and the user's tap on its loading screen.</summary>
 		static MissionPhase PlayCampaignMission()
@@ -170,6 +106,70 @@ namespace Acier.Tests.Mission
 			Assert.Equal(global::Mission.EMissionState.ShowOutro, MissionManager.Instance.MissionState);
 			Assert.True(logo.gameObject.activeSelf);
 			Assert.True(Run(() => MissionManager.Instance.MissionState == global::Mission.EMissionState.Success));
+		}
+	
+
+		[Fact]
+		public void ThePlayersUnitFrameShowsTheHealthAHitTakes()
+		{
+			MissionPhase phase = Play();
+			var frame = Widget<UIPlayerUnitFrame, UIPlayerUnitFrameBehaviour>();
+			Assert.Equal(1f, frame.HealthProgressBar.value);
+			// The guard's blow lands as its attack lands one (AttackBehaviour): its weapon's 10 off the player's 90.
+			typeof(EApplyDamageFlags).Assembly.GetType("Assets.Scripts.Mission.Logic.Combat.CombatHelper").GetMethod("ApplyWeaponDamage", new[] { typeof(Character), typeof(Character), typeof(EApplyDamageFlags) })
+				.Invoke(null, new object[] { Entity<EnemyCharacter>(phase, "Guard"), LogicMain.PlayerEntity, EApplyDamageFlags.StandardAttack });
+			Assert.True(Run(() => frame.Health < 1f));
+			Assert.Equal(80f / 90f, frame.HealthProgressBar.value, 3);
+			Assert.True(frame.DamageProgressBar.gameObject.activeSelf);	// the lost part shrinks away
+		}
+
+		[Fact]
+		public void TheObjectiveTrackerShowsTheObjectiveAndMarksItFulfilled()
+		{
+			MissionPhase phase = Play();
+			var tracker = Widget<UIObjectiveTracker, UIObjectiveTrackerBehaviour>();
+			Assert.Equal("Kill the guard", tracker.MainObjectiveText.text);
+			Assert.False(tracker.BoxMarker.enabled);
+			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
+			// The tracker closes, ticks the fulfilled objective, then opens on the next one.
+			Assert.True(Run(() => tracker.BoxMarker.enabled));
+			Assert.Equal("hud_Checkbox_true", tracker.BoxMarker.spriteName);
+			Assert.True(Run(() => tracker.MainObjectiveText.text == "Reach the tower"));
+		}
+
+		/// <summary>The user taps the skill wheel open, then taps the smoke bomb's button (the avatar's skill, GameDB/Avatars.xml).</summary>
+		[Fact]
+		public void TappingTheSmokeBombOnTheSkillWheelThrowsIt()
+		{
+			Play();
+			var wheel = Widget<UISkills, UISkillsWheelBehaviour>();
+			UICamera.currentTouch = new UICamera.MouseOrTouch();
+			wheel.OnWheelAreaPressed();
+			wheel.OnWheelAreaReleased();
+			Assert.True(wheel.IsOpen);
+			UISkillButtonBehaviour button = wheel.GetAllSkillButtons().Single(b => b.SkillType != SkillTypes.Invalid);
+			Assert.Equal("Smoke_Bomb_01", button.SkillType.ToString());
+			button.OnPressed();
+			UICamera.hoveredObject = button.GetComponentInChildren<UITexture>().gameObject;	// released over its icon
+			button.OnReleased();
+			UICamera.hoveredObject = null;
+			Assert.False(wheel.IsOpen);
+			// The button shows the skill triggered, and the skill's rule makes the player throw.
+			Assert.True(Run(() => button.CurrentSkillStatus == UISkillButtonBehaviour.ESkillStatus.Activated));
+			var main = LogicMain.PlayerEntity.StateMachines.GetStateMachine(EStateMachineType.PlayerMain);
+			Assert.True(Run(() => main.CurrentStateType == EStateType.Generic_WaitingForAnim));
+		}
+
+		/// <summary>The kill objective's phase message (tutorial_0001's PhaseCompletedMessage) shows on screen as the objective ends.</summary>
+		[Fact]
+		public void AnObjectivesEndMessageShowsOnScreen()
+		{
+			MissionPhase phase = Play();
+			var message = Widget<UIOnScreenMessage, UIOnScreenMessageBehaviour>();
+			Assert.False(message.gameObject.activeSelf);
+			Entity<EnemyCharacter>(phase, "Target").KillCharacter(EKillType.AssassinationStealth);
+			Assert.True(Run(() => message.gameObject.activeSelf));
+			Assert.Equal("The guard is dead.", message.GetComponentInChildren<UIExtendedLabel>(true).text);
 		}
 	}
 }
