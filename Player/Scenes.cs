@@ -301,7 +301,7 @@ namespace Player
 			EngineHost.Prefabs["Effects/Outro/TutorialOutro"] = () =>
 			{
 				GameObject prefab = EngineHost.Prefab("TutorialOutro");
-				Wire(prefab.AddComponent<Outro>());
+				prefab.AddComponent<Outro>();
 				prefab.AddComponent<Animation>().clip = new AnimationClip { name = "TutorialOutro" };
 				prefab.AddComponent<AnimationEventListener>();
 				return prefab;
