@@ -45,6 +45,7 @@ namespace Player
 			MissionScreens();
 			Revive();
 			Hud();
+			HudControls();
 			AssassinPreview();
 			MissionResult();
 		}
@@ -275,6 +276,37 @@ namespace Player
 				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
 				typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, false);
 			};
+		}
+
+		/// <summary>The in-game HUD's action button, movement toggle (with its flee button) and kill token bar (three tokens, each a slider, its sprite, splatter and animator; its effects drawn over it each with a renderer); the intro mission's outro and its logo.</summary>
+		static void HudControls()
+		{
+			Action inGame = EngineHost.Scenes["UIInGame"];
+			EngineHost.Scenes["UIInGame"] = () =>
+			{
+				inGame();
+				var root = GameObject.Find("UI InGame Root");
+				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIActionBehaviour>(root));
+				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMovementBehaviour>(root));
+				var bar = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior>(root);
+				var tokens = Enumerable.Range(0, 3).Select(i => Child(bar.gameObject, "Token" + i)).ToList();
+				Link(bar, "m_tokenSlider", tokens.Select(t => t.AddComponent<UISlider>()).ToList());
+				Link(bar, "m_tokenForeground", tokens.Select(t => t.AddComponent<UISprite>()).ToList());
+				Link(bar, "m_tokenSplatterStartEffect", tokens.Select(t => t.AddComponent<ParticleSystem>()).ToList());
+				Link(bar, "m_tokenAnimator", tokens.Select(t => t.AddComponent<Animator>()).ToList());
+				foreach (string fx in new[] { "m_triggerFX", "m_breakFX", "m_barFullFX" })	// the effects drawn over the bar: each its renderer
+					((ParticleSystem)typeof(Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior).GetField(fx, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).gameObject.AddComponent<MeshRenderer>();
+			};
+			// The intro mission's outro: its effect (the outro, its animation with one blank clip, the listener of the clip's events) and its logo.
+			EngineHost.Prefabs["Effects/Outro/TutorialOutro"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("TutorialOutro");
+				prefab.AddComponent<Outro>();
+				prefab.AddComponent<Animation>().clip = new AnimationClip { name = "TutorialOutro" };
+				prefab.AddComponent<AnimationEventListener>();
+				return prefab;
+			};
+			Prefab<Assets.Scripts.UI.Ingame.Behaviours.UIMissionOutroBehaviour>("UI/Logos/MissionOutro");
 		}
 
 		/// <summary>The UI scene's assassin preview (a foreign assassin shown from the hireling screen, a friend's or a leaderboard row), given to its scene data.</summary>
