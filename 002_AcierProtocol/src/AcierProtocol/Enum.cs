@@ -366,6 +366,7 @@ namespace AcierProtocol {
             LICENSE_CHECK = 9100,
             // The names the game code uses for categories of its own side.
             ErrorAcierClient = GeneralCategory,	// the client's own errors at start: the plain popup, whose OK runs the boot again
+            BundleError = GeneralCategory,	// a bundle's download, CRC or disk space failed: the plain popup, whose OK downloads again
             RETRY_REQUEST = 6100,
             ERROR_CATEGORY_MQTT,
             ERROR_CATEGORY_DATASTORE,

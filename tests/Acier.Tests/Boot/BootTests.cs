@@ -184,5 +184,37 @@ namespace Acier.Tests.Boot
 			Assert.Equal(ErrorCode.NetworkProtocolVersionMismatch, BootError().ErrorCode);
 			Assert.Null(StateManager.Instance.ProfileManager.Profile);
 		}
+
+		[Fact]
+		public void ABundleWhoseCrcFailsGetsTheDownloadErrorWhoseOkDownloadsItAgain()
+		{
+			// The server serves a copy of the game's data whose intro scene bundle is not the file the bundle list's CRC names.
+			string source = Path.Combine(Repo.Root, "004_Assets", "ServerData"), data = Path.Combine(m_temp, "ServerData");
+			foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(data, Path.GetRelativePath(source, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			string bundle = Path.Combine(data, "Bundles", "tutorialscene_01.unity3d");
+			File.WriteAllText(bundle, "corrupt");
+			int port = m_server.Port;
+			m_server.Stop();
+			m_server.Start(port, data);
+
+			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
+			Assert.True(Run(() =>
+			{
+				if (UIDownloadScreen.Instance == null || UIDownloadScreen.Instance.ErrorState == null) Player.Program.TapPopup();	// the licence verdict's
+				return UIDownloadScreen.Instance != null && UIDownloadScreen.Instance.ErrorState != null && UIScreenManager.Instance.IsPopupOpen();
+			}));
+			Assert.Equal(ErrorCode.BundleDownloadCRCFailed, UIDownloadScreen.Instance.ErrorState.ErrorCode);
+
+			// The popup's first button is its OK (not the update popup's Quit or Install): the download runs again, gets the right file and the boot goes on.
+			File.WriteAllText(bundle, "");
+			Assert.Equal(EScreenID.UIPopUp, Player.Program.TapPopup().ScreenId);
+			Assert.True(Run(() => EngineHost.QuitRequested || Application.loadedLevelName == "TutorialScene_01"));
+			Assert.False(EngineHost.QuitRequested);
+		}
 	}
 }

@@ -358,7 +358,7 @@ namespace Assets.Scripts.Mission.UI
             {
                 ErrorState = new ErrorState();
                 ErrorState.ErrorCode = ErrorCode.NotEnoughDiskspace;
-                ErrorState.ErrorGroup = ErrorCategory.AcierStartupErrors;
+                ErrorState.ErrorGroup = ErrorCategory.BundleError;
             }
             else if (_infos.Count > 0)
             {
@@ -427,21 +427,21 @@ namespace Assets.Scripts.Mission.UI
                             errorState = new ErrorState
                             {
                                 ErrorCode = ErrorCode.NotEnoughDiskspace,
-                                ErrorGroup = ErrorCategory.AcierStartupErrors
+                                ErrorGroup = ErrorCategory.BundleError
                             };
                             break;
                         case Manager.EErrorReason.IntegrityCheckFailed:
                             errorState = new ErrorState
                             {
                                 ErrorCode = ErrorCode.BundleDownloadCRCFailed,
-                                ErrorGroup = ErrorCategory.AcierStartupErrors
+                                ErrorGroup = ErrorCategory.BundleError
                             };
                             break;
                         default:
                             errorState = new ErrorState
                             {
                                 ErrorCode = ErrorCode.BundleDownloadFailed,
-                                ErrorGroup = ErrorCategory.AcierStartupErrors
+                                ErrorGroup = ErrorCategory.BundleError
                             };
                             break;
                         }
@@ -469,7 +469,7 @@ namespace Assets.Scripts.Mission.UI
                             ErrorState = new ErrorState
                             {
                                 ErrorCode = ErrorCode.BundleDownloadCRCFailed,
-                                ErrorGroup = ErrorCategory.AcierStartupErrors
+                                ErrorGroup = ErrorCategory.BundleError
                             };
 
                             // The mismatched file is removed so a later attempt downloads it again
