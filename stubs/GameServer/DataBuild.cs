@@ -182,14 +182,24 @@ namespace GameServer
 
 		/// <summary>
 		/// UnityResource reads ".../Resources/Localization/en_GB.bytes" as "Localization/en_GB" and writes that short form, which
-		/// the client would then take for a bundle asset: an entry's Resources assets get the long form back before it is written.
+		/// the client would then take for a bundle asset: an entry's Resources assets get the long form back before it is written,
+		/// also those of the parts it holds (a head's material variations).
 		/// </summary>
-		private static void RestoreResourcePaths(DBEntry _entry)
+		private static void RestoreResourcePaths(object _entry)
 		{
 			for (Type type = _entry.GetType(); type != null; type = type.BaseType)
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (field.GetValue(_entry) is UnityResource resource && (bool)s_internal.GetValue(resource))
+				{
+					object value = field.GetValue(_entry);
+					if (value is UnityResource resource && (bool)s_internal.GetValue(resource))
 						s_path.SetValue(resource, "Assets/Resources/" + s_path.GetValue(resource) + ".asset");
+					else if (value is DataSerializableBase part)
+						RestoreResourcePaths(part);
+					else if (value is System.Collections.IList parts)
+						foreach (object item in parts)
+							if (item is DataSerializableBase listed)
+								RestoreResourcePaths(listed);
+				}
 		}
 
 		/// <summary>
