@@ -27,11 +27,28 @@ namespace Player
 			{
 				GameObject body = EngineHost.Prefab("Body");
 				body.AddComponent<Animator>();
+				Lod(body, "Body_LOD0");
 				GameObject head = EngineHost.Prefab("Head");	// the rig's head bone, where the head's parts hang
 				head.transform.parent = body.transform;
 				head.transform.localPosition = new Vector3(0f, 1.7f, 0f);
 				return body;
 			};
+			// The heads' base mesh (HeadDef.BaseHead, blank art): its renderer, which the factory merges into the body's.
+			EngineHost.Prefabs["Character/Heads/Head"] = () =>
+			{
+				GameObject head = EngineHost.Prefab("Head");
+				Lod(head, "Head_LOD0");
+				return head;
+			};
+		}
+
+		/// <summary>A level of detail's skinned renderer, with a blank mesh and material.</summary>
+		static void Lod(GameObject _parent, string _name)
+		{
+			var lod = EngineHost.Prefab(_name).AddComponent<SkinnedMeshRenderer>();
+			lod.transform.parent = _parent.transform;
+			lod.sharedMesh = new Mesh { name = _name };
+			lod.sharedMaterial = new Material((Shader)null) { name = _name };
 		}
 
 		static void Prefab(string _name, HumanoidDef.ECharType _type, bool _female = false)

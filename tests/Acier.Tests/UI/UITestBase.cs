@@ -144,6 +144,8 @@ namespace Acier.Tests.UI
 			Assert.True(Assets.Scripts.UI.EnvironmentBridge.EnvironmentBridgeMain.Instance.CameraMenuManager.AssassinCamera.gameObject.activeSelf);
 			Assert.Equal(_assassin.id, shown.RawAssassin.id);
 			Assert.Equal(_head, shown.Appearance.HeadDefinition.Name);
+			// The character wears its head: the head's mesh merged into the body's.
+			Assert.EndsWith("_MergedBodyHead_LOD0", spot.GetChild(0).GetComponentInChildren<SkinnedMeshRenderer>().sharedMesh.name);
 			var view = Get<Assets.Scripts.UI.MVC.UIView.Assassin.UIAssassinAndEquipmentPreviewView>(_preview, "m_preview");
 			Assert.Equal(new[] { _player, _class }, new[] { view.PlayerName, view.AssassinClass });
 		}
