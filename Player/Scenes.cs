@@ -47,6 +47,21 @@ namespace Player
 			Hud();
 			AssassinPreview();
 			MissionResult();
+			LoadAnimation();
+		}
+
+		/// <summary>The spinners' prefab (LoadAnimationManager.CreateNewInstance): one fading spinner widget for loading widgets of any size.</summary>
+		public static void LoadAnimation()
+		{
+			EngineHost.Prefabs["UI/Animus/Widgets/LoadAnimationManager"] = () =>
+			{
+				GameObject prefab = EngineHost.Prefab("LoadAnimationManager");
+				UIWidget spinner = Child(prefab, "Spinner").AddComponent<UIWidget>();
+				spinner.gameObject.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
+				var manager = prefab.AddComponent<Assets.Scripts.UI.Loading.LoadAnimationManager>();
+				Link(manager, "m_prefabDefs", new System.Collections.Generic.List<Assets.Scripts.UI.Loading.LoadAnimationDefinition> { new Assets.Scripts.UI.Loading.LoadAnimationDefinition(spinner, 0) });
+				return prefab;
+			};
 		}
 
 		/// <summary>The main menu's UI scenes: the UI scene's root with its scene data and start-up, and the mission screen the start shows.</summary>

@@ -48,7 +48,7 @@ namespace Acier.Tests.UI
 			EngineHost.Platform = RuntimePlatform.Android;
 			EngineHost.ResourcesFolder = Path.Combine(root, "004_Assets", "Resources");
 			ShutdownSingletons();
-			EngineHost.Prefabs[LoadAnimationPrefab] = LoadAnimation;
+			global::Player.Scenes.LoadAnimation(); // the spinners' prefab, the host's
 			Server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
 
 			// What Main's boot sets up before the screens run (Co_Initialize_Startup, DoStaticRequests, DoAccountRequests).
@@ -91,17 +91,6 @@ namespace Acier.Tests.UI
 		}
 
 		private const string LoadAnimationPrefab = "UI/Animus/Widgets/LoadAnimationManager";
-
-		/// <summary>The spinners' prefab: one fading spinner widget for loading widgets of any size.</summary>
-		private static GameObject LoadAnimation()
-		{
-			GameObject prefab = EngineHost.Prefab("LoadAnimationManager");
-			UIWidget spinner = Child<UIWidget>(prefab, "Spinner", 0);
-			spinner.gameObject.AddComponent<Assets.Scripts.UI.NGUIExtensions.Tweens.BBTweenAlpha>();
-			var manager = prefab.AddComponent<Assets.Scripts.UI.Loading.LoadAnimationManager>();
-			Set(manager, "m_prefabDefs", new System.Collections.Generic.List<Assets.Scripts.UI.Loading.LoadAnimationDefinition> { new Assets.Scripts.UI.Loading.LoadAnimationDefinition(spinner, 0) });
-			return prefab;
-		}
 
 		/// <summary>The Animus globe scene (the host's): its environment bridge, as the UI scene's start-up finds it, and UiMain's loading screen, hidden.</summary>
 		protected static void AnimusGlobe()
