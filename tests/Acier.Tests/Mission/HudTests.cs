@@ -77,6 +77,21 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => main.CurrentStateType == EStateType.Generic_WaitingForAnim));
 		}
 
+		/// <summary>The user taps the guard (selects it): the enemy unit frame, which shows only a target with a portrait (blank art: GameDB/Humanoids.xml), shows its name and full health.</summary>
+		[Fact]
+		public void SelectingAnEnemyShowsItsUnitFrame()
+		{
+			MissionPhase phase = Play();
+			var frame = Widget<UIEnemyUnitFrame, UIEnemyUnitFrameBehaviour>();
+			EnemyCharacter guard = Entity<EnemyCharacter>(phase, "Guard");
+			Assert.True(Run(() => guard.IsAttached));
+			Assert.False(frame.gameObject.activeSelf);
+			Assert.True(PlayerHelper.AssassinInteraction.TapEntity(guard.Id));
+			Assert.True(Run(() => frame.gameObject.activeSelf));
+			Assert.Equal("Guard", frame.UnitName.text);	// its name (Npcs.xml: text 107)
+			Assert.Equal(1f, frame.HealthProgressBar.value);
+		}
+
 		/// <summary>The kill objective's phase message (tutorial_0001's PhaseCompletedMessage) shows on screen as the objective ends.</summary>
 		[Fact]
 		public void AnObjectivesEndMessageShowsOnScreen()
