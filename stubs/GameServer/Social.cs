@@ -208,15 +208,24 @@ namespace GameServer
 			return new ClaimWeeklyEventRewardResponse { challengeRewardInInventory = challenge.rewardLoot != null, mainEventRewardInInventory = reached.Any(r => r.rewardLoot != null) };
 		}
 
-		/// <summary>The player and the friends, by event score.</summary>
-		private static GetLeaderBoardsResponse LeaderBoards(Player _player)
+		/// <summary>The player and the friends, by event score; with an event running, its board: every player in it, and the player and the friends in it, by event score.</summary>
+		private GetLeaderBoardsResponse LeaderBoards(Player _player)
 		{
-			LeaderBoardUser[] board = _player.Friends.Append(_player).OrderByDescending(f => Score(f)).Select((f, i) => new LeaderBoardUser
+			var response = new GetLeaderBoardsResponse { globalLeaderBoardResult = new GlobalLeaderBoardResult { friendsleaderBoards = Board(_player, _player.Friends.Append(_player)) }, lastUpdatedSince = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+			string eventId = m_eventsProgress == null ? null : m_eventsProgress.mainEventId;
+			Func<Player, bool> inEvent = f => f.Profile.eventsProgress != null && f.Profile.eventsProgress.mainEventId == eventId;
+			if (!string.IsNullOrEmpty(eventId))
+				response.latestEventLeaderBoardResult = new EventLeaderBoardResult { eventsleaderBoards = Board(_player, m_byIdentity.Values.Where(inEvent)), friendsleaderBoards = Board(_player, _player.Friends.Append(_player).Where(inEvent)) };
+			return response;
+		}
+
+		private static LeaderBoardUser[] Board(Player _player, System.Collections.Generic.IEnumerable<Player> _players)
+		{
+			return _players.OrderByDescending(f => Score(f)).Select((f, i) => new LeaderBoardUser
 			{
 				position = i + 1, userName = f.Profile.userName, userId = f.Profile.id, userIdHash = f.Profile.userIdHash, score = Score(f), rank = f.Profile.maxRankIdx,
-				friend = f != _player, currentUser = f == _player,
+				friend = _player.Friends.Contains(f), currentUser = f == _player,
 			}).ToArray();
-			return new GetLeaderBoardsResponse { globalLeaderBoardResult = new GlobalLeaderBoardResult { friendsleaderBoards = board }, lastUpdatedSince = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
 		}
 
 		private static long Score(Player _player)
