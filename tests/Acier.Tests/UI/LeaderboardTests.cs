@@ -71,7 +71,7 @@ namespace Acier.Tests.UI
 		{
 			UILeaderboardScreenChild child = OpenLeaderboard();
 			var root = Get<UIAccordionRootController>(child, "m_accordionRootController");
-			// With no event running the events header is locked: the globals header is the one selected.
+			// The globals header sorts first: it is the one selected.
 			var header = (UIAccordionCategoryLeaderboardModel)root.CurrentSelectedTab.ModelData;
 			Assert.Equal(ELeaderboardType.GlobalsHeader, header.Type);
 
@@ -83,6 +83,32 @@ namespace Acier.Tests.UI
 			var entries = Get<UIRankEntryBaseModel[]>(child.GetComponentInChildren<UIRankEntriesWrapperController>(), "m_rankEntries");
 			Assert.Equal(Profiles.Profile.userName, entries.Single().Name);
 			Assert.Equal(1, entries.Single().Position);
+		}
+
+		[Fact]
+		public void TheEventTabListsThePlayersInTheEventByEventScore()
+		{
+			// The player, a friend and a stranger (another device's player) in the server's event, with their event scores.
+			object[] args = { new RegisterUserRequest { username = "Ezio", password = "pw" }, null };
+			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
+			var stranger = (GameServer.Player)args[1];
+			stranger.Profile.userName = "Ezio";
+			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
+			string eventId = Me.Profile.eventsProgress.mainEventId;
+			Me.Profile.eventsProgress.score = 30;
+			friend.Profile.eventsProgress = new EventsProgress { mainEventId = eventId, score = 50 };
+			stranger.Profile.eventsProgress = new EventsProgress { mainEventId = eventId, score = 10 };
+
+			UILeaderboardScreenChild child = OpenLeaderboard();
+			var root = Get<UIAccordionRootController>(child, "m_accordionRootController");
+			UIButton.current = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.EventsAll).GetComponent<UIButton>();
+			EventDelegate.Execute(UIButton.current.onClick);
+			UIButton.current = null;
+
+			var entries = Get<UIRankEntryBaseModel[]>(child.GetComponentInChildren<UIRankEntriesWrapperController>(), "m_rankEntries");
+			Assert.Equal(new[] { "Mario", Profiles.Profile.userName, "Ezio" }, entries.Select(_e => _e.Name));
+			Assert.Equal(new long[] { 50, 30, 10 }, entries.Select(_e => _e.Score));
+			Assert.Equal("aUI_icon_assassin", entries[1].RelationIconName); // the player's own row
 		}
 
 		/// <summary>The globe scene (its environment bridge), the leaderboard with the friends board shown, and the UI scene's assassin preview.</summary>
