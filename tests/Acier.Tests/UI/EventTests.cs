@@ -13,7 +13,6 @@ using Assets.Scripts.UI.MVC.UIView.Events;
 using Assets.Scripts.UI.Progression;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
-using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Xunit;
@@ -227,18 +226,17 @@ namespace Acier.Tests.UI
 			Assert.Equal(coins + 10 + 40, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency)); // the challenge's loot, the event's reward at score 20
 		}
 
-		/// <summary>The weekly tab counts down to the event's end by the server's clock, which each reply hands on (here 5 hours behind the device's).</summary>
+		/// <summary>The weekly tab counts down to the event's end by the server's clock, which each reply hands on (here the last week's Wednesday 12:30, days behind the device's, whose own clock would find the event over).</summary>
 		[Fact]
 		public void TheWeeklyTabsTimeLeftFollowsTheServersClock()
 		{
-			Server.ClockOffset = System.TimeSpan.FromHours(-5);
+			System.DateTime now = System.DateTime.UtcNow;
+			Server.ClockOffset = now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7) - 7).AddHours(2 * 24 + 12.5) - now;
 			WeeklyEventsFeature();
 			UIEventItemController[] rows = OpenEvents();
 			UITabButtonController tab = Get<UITabButtonController>(rows[0].transform.parent.GetComponent<UIEventScreenChild>(), "m_weaklyHeaderTabButtons");
 			EngineHost.Step();
-			long end = StateManager.Instance.TemplateManager.Events.events[0].endTimeUTC;
-			double left = (ServerTimeManager.ToUtcTime(end) - System.DateTime.UtcNow.AddHours(-5)).TotalSeconds;
-			Assert.Equal(UIDuration.FromSeconds((long)left).ToString(), Get<UILabel>(Get<Assets.Scripts.UI.MVC.UIView.Misc.UITabButtonViewPresenter>(tab, "m_viewPresenter"), "m_timer").text);
+			Assert.Equal("4d 11h", Get<UILabel>(Get<Assets.Scripts.UI.MVC.UIView.Misc.UITabButtonViewPresenter>(tab, "m_viewPresenter"), "m_timer").text); // to Monday 00:00
 		}
 	}
 }
