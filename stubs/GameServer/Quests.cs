@@ -93,7 +93,7 @@ namespace GameServer
 		/// <summary>
 		/// The events of Server/Events.json, each running this week by the server's clock (Monday 00:00 UTC to the next). A profile
 		/// without progress in the event that Server/EventsProgress.json names (mainEventId: the event's "id" property) starts it there:
-		/// its challenges count from the counters' present values, its score from 0.
+		/// its challenges count from the counters' present values, its score from 0; its score rewards are the event's three tiers.
 		/// </summary>
 		private Events WeeklyEvents(UserProfile _profile)
 		{
@@ -104,7 +104,8 @@ namespace GameServer
 			if (!string.IsNullOrEmpty(m_eventsProgress.mainEventId) && (_profile.eventsProgress == null || _profile.eventsProgress.mainEventId != m_eventsProgress.mainEventId))
 				_profile.eventsProgress = new EventsProgress
 				{
-					mainEventId = m_eventsProgress.mainEventId, eventRewards = m_eventsProgress.eventRewards,
+					mainEventId = m_eventsProgress.mainEventId,
+					eventRewards = Enumerable.Range(1, 3).Select(n => EventReward(m_events.events.Single(e => Property(e, "id") == m_eventsProgress.mainEventId), n)).ToArray(),
 					challengeEvents = m_eventsProgress.challengeEvents.Select(c => new EventsProgress.ChallengeEvent
 					{
 						challengeId = c.challengeId, challengeCounter = c.challengeCounter, startCounterValue = CounterValue(_profile, c.challengeCounter),
@@ -116,6 +117,19 @@ namespace GameServer
 				name = e.name, type = e.type, properties = e.properties, lootProperties = e.lootProperties,
 				startTimeUTC = week.ToUnixTimeMilliseconds(), endTimeUTC = week.AddDays(7).ToUnixTimeMilliseconds(),
 			}).ToArray() };
+		}
+
+		/// <summary>An event's reward tier as the client reads it: its score marker "reward.m.N"; its loot "reward.N"'s resource, "reward.mu.N" times.</summary>
+		private static EventsProgress.EventReward EventReward(Event _event, int _tier)
+		{
+			Resource resource = _event.lootProperties.Single(l => l.name == "reward." + _tier).value.resourceTemplate.maxResource;
+			return new EventsProgress.EventReward { scoreMarker = long.Parse(Property(_event, "reward.m." + _tier)), rewardLoot = new MissionGoalLoot
+				{ resources = new[] { new ResourceFromTemplate { resource = new Resource { type = resource.type, amount = resource.amount * long.Parse(Property(_event, "reward.mu." + _tier)) } } } } };
+		}
+
+		private static string Property(Event _event, string _name)
+		{
+			return _event.properties.Where(p => p.name == _name).Select(p => p.value).FirstOrDefault();
 		}
 
 		/// <summary>A weekly challenge in progress is finished once its counter went its number of times past the value it started at.</summary>
