@@ -45,7 +45,6 @@ namespace Player
 			MissionScreens();
 			Revive();
 			Hud();
-			HudControls();
 			AssassinPreview();
 			MissionResult();
 			LoadAnimation();
@@ -261,7 +260,7 @@ namespace Player
 				};
 		}
 
-		/// <summary>The in-game HUD's on-screen message and skill wheel (its six buttons, one per direction); the tutorial result's own message widget is its own, not registered with the HUD's.</summary>
+		/// <summary>The in-game HUD's on-screen message, skill wheel (its six buttons, one per direction), action button, movement toggle (with its flee button) and kill token bar (three tokens, each a slider, its sprite, splatter and animator; its effects drawn over it each with a renderer); the intro mission's outro and its logo.</summary>
 		static void Hud()
 		{
 			Action inGame = EngineHost.Scenes["UIInGame"];
@@ -283,24 +282,6 @@ namespace Player
 					Link(button, "m_skillsWheel", skills);
 					((UITexture)typeof(Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour).GetField("m_skillIconTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button)).gameObject.AddComponent<TweenScale>();
 				}
-			};
-			Action result = EngineHost.Scenes["UIEndResultScreen"];
-			EngineHost.Scenes["UIEndResultScreen"] = () =>
-			{
-				result();
-				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
-				typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, false);
-			};
-		}
-
-		/// <summary>The in-game HUD's action button, movement toggle (with its flee button) and kill token bar (three tokens, each a slider, its sprite, splatter and animator; its effects drawn over it each with a renderer); the intro mission's outro and its logo.</summary>
-		static void HudControls()
-		{
-			Action inGame = EngineHost.Scenes["UIInGame"];
-			EngineHost.Scenes["UIInGame"] = () =>
-			{
-				inGame();
-				var root = GameObject.Find("UI InGame Root");
 				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIActionBehaviour>(root));
 				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMovementBehaviour>(root));
 				var bar = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior>(root);
@@ -385,8 +366,9 @@ namespace Player
 			EngineHost.Scenes["UIEndResultScreen"] = () =>
 			{
 				end();
-				// The scene's one on-screen message widget, the tutorial result's.
+				// The scene's one on-screen message widget, the tutorial result's: its own, not registered with the HUD's.
 				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
+				typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, false);
 				Root("Untagged", root =>
 				{
 					var result = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMissionResultBehaviour>(root);
