@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.HUD;
 using Assets.Scripts.Mission.Logic;
@@ -28,22 +27,11 @@ namespace Acier.Tests.Mission
 
 		static T Widget<TSubSystem, T>() where TSubSystem : UIBase where T : UIBaseBehaviour => Assert.IsType<T>(UiMain.Instance.GetSubSystemByType<TSubSystem>().Details);
 
-		/// <summary>After the intro, mission_0001 (a guard, a chest 3 m ahead of the player, a crowd) started as the mission screen starts it, and the user's tap on its loading screen.</summary>
-		static MissionPhase PlayCampaignMission()
-		{
-			Start();
-			MissionScreenTests.FinishIntroAndPick("mission_0001");
-			Assets.Scripts.UI.Helpers.UIMissionHelper.StartCurrentSelectedMission();
-			Assert.True(Run(() => UILoadingScreen.Instance.State == UILoadingScreen.EState.WaitForTap));
-			typeof(UILoadingScreen).GetMethod("OnTapScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UILoadingScreen.Instance, null);
-			return MissionManager.Instance.Phase;
-		}
-
 		/// <summary>Near the chest, the action button offers its interaction; the user's tap on it makes the player open the chest.</summary>
 		[Fact]
 		public void TheActionButtonOpensTheChestThePlayerIsNear()
 		{
-			MissionPhase phase = PlayCampaignMission();
+			MissionPhase phase = MissionScreenTests.PlayCampaignMission();
 			var button = Widget<UIAction, UIActionBehaviour>();
 			var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
 			// The button shows the chest's interaction icon (the nearest interactable icon's; blank art, Resources/UI/Icons/Textures/Action).
@@ -90,7 +78,6 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => bar.gameObject.activeSelf));
 			Assert.True(Run(() => !bar.gameObject.activeSelf));
 		}
-	
 
 		/// <summary>
 		/// The intro mission, won (the tower reached) by a player who has not finished it, plays its outro before the win: the outro's
@@ -107,7 +94,6 @@ namespace Acier.Tests.Mission
 			Assert.True(logo.gameObject.activeSelf);
 			Assert.True(Run(() => MissionManager.Instance.MissionState == global::Mission.EMissionState.Success));
 		}
-	
 
 		[Fact]
 		public void ThePlayersUnitFrameShowsTheHealthAHitTakes()

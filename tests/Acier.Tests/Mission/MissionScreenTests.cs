@@ -37,18 +37,23 @@ namespace Acier.Tests.Mission
 		}
 
 		/// <summary>
-		/// After the intro, the campaign's next mission (Missions/mission_0001.json) started as the mission screen starts it (OpenMission, then
-		/// the load) and the user's tap on the loading screen; then won: its guard killed and its chest looted, as the chest's icon asks the
-		/// player's interaction. Returns the result screen the mission's end shows.
+		/// After the intro, the campaign's next mission (Missions/mission_0001.json: a guard, a chest 3 m ahead of the player, a crowd) started
+		/// as the mission screen starts it (OpenMission, then the load) and the user's tap on the loading screen.
 		/// </summary>
-		static Component WinCampaignMission()
+		internal static Assets.Scripts.Mission.MissionPhase PlayCampaignMission()
 		{
 			Start();
 			FinishIntroAndPick("mission_0001");
 			Assets.Scripts.UI.Helpers.UIMissionHelper.StartCurrentSelectedMission();
 			Assert.True(Run(() => UILoadingScreen.Instance.State == UILoadingScreen.EState.WaitForTap));
 			typeof(UILoadingScreen).GetMethod("OnTapScreen", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(UILoadingScreen.Instance, null);
-			var phase = MissionManager.Instance.Phase;
+			return MissionManager.Instance.Phase;
+		}
+
+		/// <summary>The campaign mission played, then won: its guard killed and its chest looted, as the chest's icon asks the player's interaction. Returns the result screen the mission's end shows.</summary>
+		static Component WinCampaignMission()
+		{
+			var phase = PlayCampaignMission();
 			Entity<EnemyCharacter>(phase, "Guard").KillCharacter(EKillType.AssassinationStealth);
 			var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
 			Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
