@@ -64,7 +64,7 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void TheCodexStepsLeadThroughTheScreenToTheCategoryFinished()
 		{
-			// The codex tab is unlocked on the server (its entitlement); the intro played and an assassin created, as the game reports them.
+			// The codex tab is unlocked on the server (its entitlement, which the category requires; in the game a mission's reward brings it); the intro played and an assassin created, as the game reports them.
 			UserProfile mine = Me.Profile;
 			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.CodexTabEntitlementGUID }).ToArray();
 			foreach (ETutorialCategory done in new[] { ETutorialCategory.TutCatIntroMission, ETutorialCategory.TutCatAssassinCreation })
@@ -84,10 +84,15 @@ namespace Acier.Tests.UI
 			Assert.False(m_debrief.IsActive);
 		}
 
-		[Fact]
-		public void APlayerWithoutAnAssassinGetsNoCodexStep()
+		/// <summary>The codex category requires an assassin and the codex tab's entitlement (the statics' reqEntitlements: its steps lead through the tab).</summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void APlayerWithoutAnAssassinOrTheCodexTabGetsNoCodexStep(bool _assassinCreated)
 		{
 			Call(_cb => Profiles.SetTutorialFinished(ETutorialCategory.TutCatIntroMission, _cb));
+			if (_assassinCreated)
+				Call(_cb => Profiles.SetTutorialFinished(ETutorialCategory.TutCatAssassinCreation, _cb));
 
 			Assert.False(UiMain.Instance.TutorialManager.SetFirstAvailableStep());
 			EngineHost.RunFrames(10);
