@@ -61,11 +61,11 @@ public static class CameraStateHelper
 		switch (CachedAnimationTaskType)
 		{
 			case AnimationTaskType.AssassinateStealthInstigator:
-				return s_cinematic ? AcierCameraController.ECameraState.StealthAssassination : AcierCameraController.ECameraState.Kill;
+				return s_cinematic ? AcierCameraController.ECameraState.StealthAssassination : AcierCameraController.ECameraState.Roaming;
 			case AnimationTaskType.AssassinateAirInstigator:
-				return s_cinematic ? AcierCameraController.ECameraState.AirAssassination : AcierCameraController.ECameraState.Kill;
+				return s_cinematic ? AcierCameraController.ECameraState.AirAssassination : AcierCameraController.ECameraState.Roaming;
 			case AnimationTaskType.AssassinateLeapInstigator:
-				return s_cinematic ? AcierCameraController.ECameraState.LeapAssassination : AcierCameraController.ECameraState.Kill;
+				return s_cinematic ? AcierCameraController.ECameraState.LeapAssassination : AcierCameraController.ECameraState.Roaming;
 			case AnimationTaskType.BenchKillInstigator:
 				return s_cinematic ? AcierCameraController.ECameraState.BenchAssassination : AcierCameraController.ECameraState.Bench;
 			case AnimationTaskType.HayStackKillInstigator:
