@@ -79,6 +79,8 @@ namespace Acier.Tests.Boot
 			Singleton<UIScreenWidgetManager>.Shutdown();
 			Singleton<SolraDor.Utils.Timer>.Shutdown();
 			Singleton<Assets.Scripts.Mission.UI.UiMain>.Shutdown();
+			typeof(Assets.Scripts.Audio.AudioManager).GetProperty("Instance").SetValue(null, null);	// its object went with the engine's; Main's boot makes a new one
+			SolraDor.Messenger.Messenger.Instance.Clean();	// its listeners (the audio manager's) went with its manager's object only the first time: the manager is made once
 			Singleton<Assets.Scripts.UI.Utils.UIDataMapper>.Shutdown();
 			global::Database.HumanoidData.OnSceneUnload();	// the scene load's humanoid data (with AnimationMain, which it starts)
 			Singleton<GlobalGameIDs>.Shutdown();	// Main resolves the global ids only where none exist yet
