@@ -33,7 +33,7 @@ namespace Player
 			});
 			Prefab<ErrorContent>("UI/Popup/ErrorContent", typeof(UIWidget));
 			Prefab<UIGamepadHandler>("UI/GamepadHandler/UIGamepadHandler", typeof(SelectionEffectManager));
-			Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
+			Audio();
 			EngineHost.Scenes["UIDownloadScreen"] = () => Root("UIDownloadRoot", root =>
 			{
 				root.AddComponent<DontDestroy>();
@@ -490,6 +490,9 @@ namespace Player
 			typeof(UIScreen).GetField("m_id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, _id);
 			return screen;
 		}
+
+		/// <summary>The audio manager's prefab, which Main's boot sets the audio up on.</summary>
+		public static void Audio() => Prefab<AudioManagerInspector>("Audio/AudioManager", typeof(AudioManagerCoroutineHelper));
 
 		/// <summary>A prefab of its component (and those beside it), its references wired.</summary>
 		static void Prefab<T>(string _path, params Type[] _beside) where T : Component

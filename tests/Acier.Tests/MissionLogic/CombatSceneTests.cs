@@ -33,6 +33,10 @@ namespace Acier.Tests.MissionLogic
 		{
 			EngineHost.Prefabs["UI/Combat/IconDisplay"] = () => { var p = EngineHost.Prefab("IconDisplay"); p.AddComponent<MeshRenderer>(); p.AddComponent<IconDisplay>(); p.SetActive(false); return p; };
 			new GameObject("IconPool").transform.parent = new GameObject("Camera Icon UI") { tag = "UiIconCamera" }.transform;
+			// The icons' menu sounds: the audio Main's boot sets up, on the host's prefab (not an earlier test's, whose object is gone).
+			typeof(Assets.Scripts.Audio.AudioManager).GetProperty("Instance").SetValue(null, null);
+			global::Player.Scenes.Audio();
+			Assets.Scripts.Audio.AudioManager.Init();
 			IconDisplay.Preload();
 		}
 

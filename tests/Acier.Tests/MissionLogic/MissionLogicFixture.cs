@@ -180,6 +180,12 @@ namespace Acier.Tests.MissionLogic
 			// mission unload.
 			EngineHost.Reset();
 			LogicMain.OnMissionUnloaded();
+			// The audio's ids and view of the GameDB, read once a process from Main's: here perhaps this fixture's own, in which
+			// a later test's boot would find none of its sounds.
+			Singleton<Assets.Scripts.Audio.AudioGameIds>.Shutdown();
+			Singleton<Assets.Scripts.Audio.MixGroupGameIds>.Shutdown();
+			Singleton<Assets.Scripts.Audio.MixStateGameIds>.Shutdown();
+			typeof(Assets.Scripts.Audio.AudioManager).GetField("m_dbInitializer", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		}
 	}
 }
