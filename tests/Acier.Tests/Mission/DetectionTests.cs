@@ -9,16 +9,16 @@ namespace Acier.Tests.Mission
 {
 	/// <summary>A guard's sight of the player, turn by turn through the logic's turn loop, and the player's alert level it raises.</summary>
 	[Collection("Engine")]
-	public class DetectionTests
+	public class DetectionTests : Acier.Tests.Motion.HumanoidScene
 	{
 		// Per ENotorietyNpcContinuous (walk/run in low/high awareness, restricted area, combat) and per EInteractionReason.
 		private const string Guard = "CharacterDetection_NotoritiesContinuous=0.6|0.7|0.8|0.9|0.9|1;"
 			+ "CharacterDetection_NotoritiesInteractions=1|1|1|1|0.5|0.5|0.5|0.5|0.5|1|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5|0.5;CharacterDetection_StayAlarmedMinTime=5;Character_Conflict_BaseHealth=60";
 
-		/// <summary>The guard 6 m from the player along z, turned by _yaw (180: facing the player).</summary>
+		/// <summary>On the scene's bodies, the guard 6 m from the fighter along z, turned by _yaw (180: facing the player).</summary>
 		private static MissionLogicFixture GuardAt6m(float _yaw)
 		{
-			var f = new MissionLogicFixture("", Guard, _yaw);
+			var f = new MissionLogicFixture(CombatSceneTests.Fighter, Guard, _yaw, CombatSceneTests.At(Vector3.zero), CombatSceneTests.At(Vector3.zero));
 			CombatSceneTests.HeadIcons();
 			f.Frames(90);
 			return f;

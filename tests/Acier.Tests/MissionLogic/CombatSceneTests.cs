@@ -15,10 +15,10 @@ namespace Acier.Tests.MissionLogic
 	public class CombatSceneTests : Motion.HumanoidScene
 	{
 		// GameDB/Combat.xml.
-		private const string Fighter = "c0ba7000-0001-4c3e-8a51-000000000001";
+		internal const string Fighter = "c0ba7000-0001-4c3e-8a51-000000000001";
 		private const string SparringGuard = "c0ba7000-0002-4c3e-8a51-000000000002";
 
-		private static GameObject At(Vector3 _at)
+		internal static GameObject At(Vector3 _at)
 		{
 			GameObject go = HumanoidData.GetInfo(HumanoidDef.ECharType.Player).GetPrefab();
 			Assets.Scripts.Mission.Helpers.SetTransformAndActivate(go, _at, Quaternion.identity);

@@ -44,14 +44,22 @@ namespace Acier.Tests.MissionLogic
 				+ "<StatValueCollection ItemCount=\"" + stats.Length + "\">" + body + "</StatValueCollection>" + _after + "</RuntimeAsset>";
 		}
 
+		/// <summary>The logic tests' guard on that humanoid: it does nothing but look, 5/10/20 m ahead, with these stats.</summary>
+		private static string Npc(string _humanoid, string _stats)
+		{
+			return Entry("Assets.Scripts.Mission.Definitions.NpcData+NpcDefinition", "11111111-0000-0000-0000-000000000001", "Guard",
+				"HumanoidGameID=\"" + _humanoid + "\" ColorSet=\"\" EntityType=\"EnemyCharacter\"", "Npc_BehaviorTreePath=AI/BehaviorTrees/DoNothing;CharacterDetection_DetectionDistances=5|10|20;"
+					+ "CharacterDetection_DetectionAngles=180|120|60;CharacterDetection_DetectionAnglesVertical=90|60|30;" + _stats,
+				"<IdleTypes><Pairs ItemCount=\"0\" /></IdleTypes>");
+		}
+
 		private static readonly string Game = Entry("Assets.Scripts.Mission.Definitions.GameData+GameDefinition", "44444444-0000-0000-0000-000000000001", "Game", "", "Game_KillMoveDeflectDamageMultiplier=1;Game_NotoritiesContinuous=0|0|0|-0.5");
 
 		/// <summary>Where the guard stands (6 m from the player along z) and faces, when given.</summary>
 		private readonly float? m_guardYaw;
 
-		public MissionLogicFixture(string _playerStats, string _guardStats, float? _guardYaw = null)
+		public MissionLogicFixture(string _playerStats, string _guardStats)
 		{
-			m_guardYaw = _guardYaw;
 			EngineHost.Reset();
 			// A new run of the game: the last one's Main said it was shutting down when the host destroyed it.
 			SharedMain.IsShuttingDown = false;
@@ -74,10 +82,7 @@ namespace Acier.Tests.MissionLogic
 				+ Game
 				+ Entry("Assets.Scripts.Mission.Definitions.AvatarData+AvatarDefinition", "33333333-0000-0000-0000-000000000001", "Assassin",
 					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"PlayerCharacter\" WeaponGameID=\"\" HeadGameID=\"\"", _playerStats)
-				+ Entry("Assets.Scripts.Mission.Definitions.NpcData+NpcDefinition", "11111111-0000-0000-0000-000000000001", "Guard",
-					"HumanoidGameID=\"" + Humanoid + "\" ColorSet=\"\" EntityType=\"EnemyCharacter\"", "Npc_BehaviorTreePath=AI/BehaviorTrees/DoNothing;CharacterDetection_DetectionDistances=5|10|20;"
-						+ "CharacterDetection_DetectionAngles=180|120|60;CharacterDetection_DetectionAnglesVertical=90|60|30;" + _guardStats,
-					"<IdleTypes><Pairs ItemCount=\"0\" /></IdleTypes>")
+				+ Npc(Humanoid, _guardStats)
 				// A passive skill of one rank and its rule: 10 armour rating.
 				+ "<RuntimeAsset Type=\"Assets.Scripts.Mission.Definitions.SkillData+SkillDefinition, Assembly-CSharp\" GameID=\"55555555-0000-0000-0000-000000000001\" Name=\"Tough_Skin\" Status=\"Production\" ActivationType=\"Passive\" Categories=\"MainStates\" Priority=\"0\" Abortable=\"False\" ForceSkillWheel=\"False\" Blocking=\"False\" MaxRank=\"1\" NameLocaKey=\"0\" DescriptionLocaKey=\"0\">"
 					+ "<IconUp" + resource + "/><IconDown" + resource + "/></RuntimeAsset>"
@@ -103,11 +108,25 @@ namespace Acier.Tests.MissionLogic
 		/// the served definitions of these ids; the game's rules are the logic tests' own.
 		/// </summary>
 		public MissionLogicFixture(string _avatar, string _npc, GameObject _playerBody, GameObject _guardBody)
+			: this(_avatar, null, _npc, null, _playerBody, _guardBody)
 		{
+		}
+
+		/// <summary>As above, but the guard is the logic tests' own (on the player's humanoid) with these stats, placed as the first constructor's.</summary>
+		public MissionLogicFixture(string _avatar, string _guardStats, float _guardYaw, GameObject _playerBody, GameObject _guardBody)
+			: this(_avatar, _guardStats, null, _guardYaw, _playerBody, _guardBody)
+		{
+		}
+
+		private MissionLogicFixture(string _avatar, string _guardStats, string _npc, float? _guardYaw, GameObject _playerBody, GameObject _guardBody)
+		{
+			m_guardYaw = _guardYaw;
 			Assets.Scripts.Mission.Logic.Components.StateMachines.InitStateMachines();
 			GameDB gameDB = Main.Instance.GameDB;
-			GameDBSerializer.ReadGameDBFromString("<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"1\">" + Game + "</Variations></root>", out List<DBEntry> game, out _);
-			Start(gameDB.GetItem<AvatarData.AvatarDefinition>(gameDB.FindGameIdFromGuid(_avatar)), gameDB.GetItem<NpcData.NpcDefinition>(gameDB.FindGameIdFromGuid(_npc)), (GameData.IGameDefinition)game[0],
+			var avatar = gameDB.GetItem<AvatarData.AvatarDefinition>(gameDB.FindGameIdFromGuid(_avatar));
+			GameDBSerializer.ReadGameDBFromString("<root AssetBundleAvailable=\"False\"><Variations ItemCount=\"" + (_guardStats != null ? 2 : 1) + "\">" + Game
+				+ (_guardStats != null ? Npc(avatar.HumanoidGameID.GuidString, _guardStats) : "") + "</Variations></root>", out List<DBEntry> game, out _);
+			Start(avatar, _guardStats != null ? (NpcData.NpcDefinition)game[1] : gameDB.GetItem<NpcData.NpcDefinition>(gameDB.FindGameIdFromGuid(_npc)), (GameData.IGameDefinition)game[0],
 				_playerBody.AddComponent<EntityWrapperComponent>(), _guardBody.AddComponent<EntityWrapperComponent>());
 		}
 
