@@ -15,10 +15,9 @@ namespace GameServer
 			double draw = s_random.NextDouble() * entry.rarityWeightEntries.Sum(w => w.weight);
 			Quality.EQuality quality = (entry.rarityWeightEntries.FirstOrDefault(w => (draw -= w.weight) < 0) ?? entry.rarityWeightEntries.Last()).quality;
 			LootTypes types = entry.lootFilter.lootTypes;
-			var pick = new[] { m_statics.shopTable, m_statics.hcShopTable }.Where(t => t != null).SelectMany(t => t.bundles).Where(b => b.payout != null)
-				.SelectMany(b => b.payout.lootTemplates.Select(l => new { b, l })).FirstOrDefault(x => x.l.quality == quality
+			var pick = Payouts().FirstOrDefault(x => x.l.quality == quality
 					&& (x.l.mysteryBoxTemplate != null ? types.mysteryBoxTypes.Contains(x.l.mysteryBoxTemplate.type) : x.l.itemTemplate != null && types.itemCategories.Contains(x.l.itemTemplate.category)));
-			if (pick == null)
+			if (pick.l == null)
 				throw new Fault(ErrorCategory.ADCOLONY, ErrorCode.ADCOLONY_REWARDS_SERVER_CONSUMPTION_FAILED);
 			AddElement(_profile, Element(pick.l, quality, pick.l.guid, pick.b.nameLangKey, pick.b.descLangKey));
 			return new CollectAdRewardsResponse();

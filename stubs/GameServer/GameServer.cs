@@ -19,6 +19,8 @@ namespace GameServer
 		private QualitySettings m_quality;
 		private TwitterFeed m_timeline;
 		private AdColonyRewardMapping m_adRewards;
+		private Events m_events;
+		private EventsProgress m_eventsProgress;
 
 		public int Port { get; private set; }
 		public string DataDir { get; private set; }
@@ -43,6 +45,8 @@ namespace GameServer
 			m_quality = ReadData<QualitySettings>("QualitySettings.json") ?? new QualitySettings();
 			m_timeline = ReadData<TwitterFeed>("TwitterTimeline.json") ?? new TwitterFeed();
 			m_adRewards = ReadData<AdColonyRewardMapping>("AdColonyRewardMapping.json") ?? new AdColonyRewardMapping(); // a server-side table: the client's statics don't carry it
+			m_events = ReadData<Events>("Events.json") ?? new Events();
+			m_eventsProgress = ReadData<EventsProgress>("EventsProgress.json") ?? new EventsProgress();
 			BuildData();
 			m_listener = new HttpListener();
 			m_listener.Prefixes.Add(BaseUrl);

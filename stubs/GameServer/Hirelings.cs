@@ -23,11 +23,9 @@ namespace GameServer
 		{
 			HirelingAssassins offered = FindAssassin(_profile, _request.assassinId).hirelingAssassins;
 			HirelingAssassin hireling = offered == null ? null : offered.hirelingAssassins.FirstOrDefault(h => h.hirelingId == _request.hirelingId);
-			Player owner = hireling == null ? null : m_byIdentity.Values.FirstOrDefault(p => p.Profile.userIdHash == hireling.userIdHash);
-			Assassin assassin = owner == null ? null : owner.Profile.assassins.assassins.FirstOrDefault(a => a.id == hireling.hirelingId);
-			if (assassin == null)
+			if (hireling == null)
 				throw new Fault(ErrorCategory.SERVER_ASSASSIN, ErrorCode.ASSASSIN_NOT_FOUND);
-			return new GetForeignAssassinResponse { assassin = assassin };
+			return ForeignAssassin(new GetForeignAssassinRequest { userIdHash = hireling.userIdHash, assassinId = hireling.hirelingId });
 		}
 	}
 }

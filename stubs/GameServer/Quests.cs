@@ -87,8 +87,6 @@ namespace GameServer
 			return _allowed.Length == 0 || _allowed.Contains(_value);
 		}
 
-		private Events m_events;
-		private EventsProgress m_eventsProgress;
 
 		/// <summary>
 		/// The events of Server/Events.json, each running this week by the server's clock (Monday 00:00 UTC to the next). A profile
@@ -97,8 +95,6 @@ namespace GameServer
 		/// </summary>
 		private Events WeeklyEvents(UserProfile _profile)
 		{
-			m_events = m_events ?? ReadData<Events>("Events.json") ?? new Events();
-			m_eventsProgress = m_eventsProgress ?? ReadData<EventsProgress>("EventsProgress.json") ?? new EventsProgress();
 			DateTime now = (DateTimeOffset.UtcNow + ClockOffset).UtcDateTime;
 			var week = new DateTimeOffset(now.Date.AddDays(-(((int)now.DayOfWeek + 6) % 7)), TimeSpan.Zero);
 			if (!string.IsNullOrEmpty(m_eventsProgress.mainEventId) && (_profile.eventsProgress == null || _profile.eventsProgress.mainEventId != m_eventsProgress.mainEventId))

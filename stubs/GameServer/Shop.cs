@@ -1,5 +1,6 @@
 // Part of the game-server stand-in: the in-game shop, slots, selling, the forge and mystery boxes, priced from the statics.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using AcierProtocol;
 
@@ -17,10 +18,22 @@ namespace GameServer
 			return _element;
 		}
 
+		/// <summary>The bundles of the statics' two shop tables (in-game and hard currency).</summary>
+		private IEnumerable<ShopBundle> Bundles()
+		{
+			return new[] { m_statics.shopTable, m_statics.hcShopTable }.Where(t => t != null).SelectMany(t => t.bundles);
+		}
+
+		/// <summary>Each shop bundle's payout loot templates, with their bundle.</summary>
+		private IEnumerable<(ShopBundle b, LootTemplate l)> Payouts()
+		{
+			return Bundles().Where(b => b.payout != null).SelectMany(b => b.payout.lootTemplates.Select(l => (b, l)));
+		}
+
 		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory.</summary>
 		private PurchaseInGameItemResponse Purchase(UserProfile _profile, PurchaseInGameItemRequest _request)
 		{
-			ShopBundle bundle = new[] { m_statics.shopTable, m_statics.hcShopTable }.Where(t => t != null).SelectMany(t => t.bundles).FirstOrDefault(b => b.id == _request.itemId && b.enabled);
+			ShopBundle bundle = Bundles().FirstOrDefault(b => b.id == _request.itemId && b.enabled);
 			if (bundle == null)
 				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SHOP_ITEM_NOT_FOUND);
 			if (_profile.Inventory.elements.Length >= _profile.Inventory.maxSize)
@@ -46,8 +59,7 @@ namespace GameServer
 		/// <summary>One of the statics' loot templates (the shop bundles' payouts) that the filter names, by template name or item category, picked at random.</summary>
 		private InventoryElement Roll(LootFilter _filter)
 		{
-			var templates = new[] { m_statics.shopTable, m_statics.hcShopTable }.Where(t => t != null).SelectMany(t => t.bundles).Where(b => b.payout != null)
-				.SelectMany(b => b.payout.lootTemplates.Select(l => new { b, l })).Where(x => x.l.itemTemplate != null && _filter != null
+			var templates = Payouts().Where(x => x.l.itemTemplate != null && _filter != null
 					&& (x.l.name == _filter.lootTemplateName || _filter.lootTypes != null && _filter.lootTypes.itemCategories.Contains(x.l.itemTemplate.category))).ToList();
 			if (templates.Count == 0)
 				throw new Fault(ErrorCategory.SERVER_MYSTERY_BOX, ErrorCode.MYSTERY_BOX_NOT_FOUND);

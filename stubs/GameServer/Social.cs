@@ -212,7 +212,7 @@ namespace GameServer
 		private GetLeaderBoardsResponse LeaderBoards(Player _player)
 		{
 			var response = new GetLeaderBoardsResponse { globalLeaderBoardResult = new GlobalLeaderBoardResult { friendsleaderBoards = Board(_player, _player.Friends.Append(_player)) }, lastUpdatedSince = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
-			string eventId = m_eventsProgress == null ? null : m_eventsProgress.mainEventId;
+			string eventId = m_eventsProgress.mainEventId;
 			Func<Player, bool> inEvent = f => f.Profile.eventsProgress != null && f.Profile.eventsProgress.mainEventId == eventId;
 			if (!string.IsNullOrEmpty(eventId))
 				response.latestEventLeaderBoardResult = new EventLeaderBoardResult { eventsleaderBoards = Board(_player, m_byIdentity.Values.Where(inEvent)), friendsleaderBoards = Board(_player, _player.Friends.Append(_player).Where(inEvent)) };
