@@ -129,7 +129,7 @@ namespace Player
 				foreach (string side in new[] { "m_leftPopup", "m_rightPopup" })
 				{
 					var popup = Widget<UISlantedPopup>(popups.gameObject);
-					((GameObject)typeof(UISlantedPopup).GetField("m_background", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).AddComponent<UISprite>();
+					Field<GameObject>(popup, "m_background").AddComponent<UISprite>();
 					Link(popups, side, popup);
 				}
 				var tracker = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UIObjectiveTrackerBehaviour>(root);
@@ -280,7 +280,7 @@ namespace Player
 					var button = HudWidget<Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour>(wheel.SkillWheelChildContainer);
 					button.Direction = direction;
 					Link(button, "m_skillsWheel", skills);
-					((UITexture)typeof(Assets.Scripts.UI.Ingame.Behaviours.UISkillButtonBehaviour).GetField("m_skillIconTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(button)).gameObject.AddComponent<TweenScale>();
+					Field<UITexture>(button, "m_skillIconTexture").gameObject.AddComponent<TweenScale>();
 				}
 				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIActionBehaviour>(root));
 				Deep(Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMovementBehaviour>(root));
@@ -291,7 +291,7 @@ namespace Player
 				Link(bar, "m_tokenSplatterStartEffect", tokens.Select(t => t.AddComponent<ParticleSystem>()).ToList());
 				Link(bar, "m_tokenAnimator", tokens.Select(t => t.AddComponent<Animator>()).ToList());
 				foreach (string fx in new[] { "m_triggerFX", "m_breakFX", "m_barFullFX" })	// the effects drawn over the bar: each its renderer
-					((ParticleSystem)typeof(Assets.Scripts.UI.Ingame.Behaviours.UIKillTokenBarBehavior).GetField(fx, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).gameObject.AddComponent<MeshRenderer>();
+					Field<ParticleSystem>(bar, fx).gameObject.AddComponent<MeshRenderer>();
 			};
 			// The intro mission's outro: its effect (the outro, its animation with one blank clip, the listener of the clip's events) and its logo.
 			EngineHost.Prefabs["Effects/Outro/TutorialOutro"] = () =>
@@ -368,15 +368,15 @@ namespace Player
 				end();
 				// The scene's one on-screen message widget, the tutorial result's: its own, not registered with the HUD's.
 				var message = UIRoot.list.Select(r => r.transform.Find("UITutorialResultBehaviour")).Last(t => t != null).GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.UIOnScreenMessageBehaviour>(true);
-				typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, false);
+				Link(message, "m_registerWidgetMgr", false);
 				Root("Untagged", root =>
 				{
 					var result = Widget<Assets.Scripts.UI.Ingame.Behaviours.UIMissionResultBehaviour>(root);
 					Link(result, "m_onScreenMessage", message);
 					Deep(result);
 					// The XP bar's skill-point notice is its own, not the HUD's notification widget: the widget manager leaves it out.
-					object notice = typeof(Assets.Scripts.UI.Ingame.Behaviours.MissionResult.UIMissionResultXpProgressBehaviour).GetField("m_notificationPopupBehaviour", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result.GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.MissionResult.UIMissionResultXpProgressBehaviour>(true));
-					typeof(Assets.Scripts.UI.Ingame.Behaviours.UIBaseBehaviour).GetField("m_registerWidgetMgr", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(notice, false);
+					object notice = Field<object>(result.GetComponentInChildren<Assets.Scripts.UI.Ingame.Behaviours.MissionResult.UIMissionResultXpProgressBehaviour>(true), "m_notificationPopupBehaviour");
+					Link(notice, "m_registerWidgetMgr", false);
 					foreach (var wave in result.GetComponentsInChildren<AnimateAchievementHighlight>(true))
 						wave.gameObject.AddComponent<MeshRenderer>();	// the level-up effect's waves: each its own renderer
 					foreach (UIExtendedButton button in result.GetComponentsInChildren<UIExtendedButton>(true))
@@ -444,7 +444,24 @@ namespace Player
 		/// <summary>A saved object's private inspector field: a reference to another of the game's behaviours, or its data.</summary>
 		internal static void Link(object _c, string _field, object _value)
 		{
-			_c.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_c, _value);
+			FieldOf(_c, _field).SetValue(_c, _value);
+		}
+
+		/// <summary>A saved object's private inspector field, as it holds it.</summary>
+		static T Field<T>(object _c, string _field)
+		{
+			return (T)FieldOf(_c, _field).GetValue(_c);
+		}
+
+		/// <summary>The private field of that name on the object's class or the first of its bases that declares it.</summary>
+		static FieldInfo FieldOf(object _c, string _field)
+		{
+			for (Type t = _c.GetType(); ; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(_field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f != null)
+					return f;
+			}
 		}
 
 		/// <summary>The scene is made inactive and woken once whole, as a loaded scene's objects wake with their references set.</summary>
@@ -493,9 +510,9 @@ namespace Player
 		static UIPopup Popup(GameObject _parent, EScreenID _id)
 		{
 			UIPopup popup = Screen<UIPopup>(_parent, _id);
-			typeof(UIPopup).GetField("m_buttonPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(popup, Button());
+			Link(popup, "m_buttonPrefab", Button());
 			popup[UIPopup.EContentType.ErrorMessage] = "UI/Popup/ErrorContent";	// the text the start's popups show
-			((GameObject)typeof(UIPopup).GetField("m_contentParent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup)).AddComponent<UIWidget>();	// its frame, sized to the content
+			Field<GameObject>(popup, "m_contentParent").AddComponent<UIWidget>();	// its frame, sized to the content
 			return popup;
 		}
 
@@ -526,7 +543,7 @@ namespace Player
 							(holder = Child(holder, f.Name + "Frame")).AddComponent<UIWidget>();
 						Component value = Child(holder, f.Name).AddComponent(f.FieldType);
 						if (value is UIPrefabProxy)	// a proxy shows its button prefab
-							typeof(UIPrefabProxy).GetField("m_prefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(value, Button());
+							Link(value, "m_prefab", Button());
 						f.SetValue(_c, value);
 					}
 				}
