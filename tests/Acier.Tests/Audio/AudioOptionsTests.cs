@@ -29,7 +29,7 @@ namespace Acier.Tests.Audio
 			var server = new GameServer.GameServer();
 			server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));	// its start makes the served GameDB_Win.bin
 			server.Stop();
-			Clean();
+			Boot.BootTests.Clean();
 			CleanAudioData();
 			EngineHost.DataFolder = m_temp;
 			EngineHost.ResourcesFolder = Path.Combine(root, "004_Assets", "Resources");
@@ -44,20 +44,11 @@ namespace Acier.Tests.Audio
 
 		public void Dispose()
 		{
-			Clean();
+			Boot.BootTests.Clean();
 			EngineHost.Scenes.Clear();
 			EngineHost.Prefabs.Clear();
 			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 			try { Directory.Delete(m_temp, true); } catch (IOException) { }
-		}
-
-		/// <summary>The engine's objects and the game's audio manager go (Main's next boot makes a new one).</summary>
-		private static void Clean()
-		{
-			EngineHost.Reset();
-			SharedMain.IsShuttingDown = false;
-			Singleton<SolraDor.Utils.Timer>.Shutdown();
-			typeof(AudioManager).GetProperty("Instance").SetValue(null, null);
 		}
 
 		/// <summary>
@@ -69,10 +60,7 @@ namespace Acier.Tests.Audio
 		{
 			GC.Collect();
 			GC.WaitForPendingFinalizers();
-			Singleton<AudioGameIds>.Shutdown();
-			Singleton<MixGroupGameIds>.Shutdown();
-			Singleton<MixStateGameIds>.Shutdown();
-			typeof(AudioManager).GetField("m_dbInitializer", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			MissionLogic.MissionLogicFixture.ForgetAudioIds();
 			typeof(AudioResourceManager).GetField("m_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		}
 

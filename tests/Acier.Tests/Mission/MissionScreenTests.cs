@@ -92,15 +92,6 @@ namespace Acier.Tests.Mission
 			EventDelegate.Execute(((UIButton)typeof(OptionsMenuNavigation).GetField(_button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(navigation)).onClick);
 		}
 
-		static long SoftCurrency() => StateManager.Instance.ProfileManager.Profile.resources.resources.Where(r => r.type == EResourceType.SoftCurrency).Sum(r => r.amount);
-
-		/// <summary>The user taps the popup's first button in its button bar (its OK; the close button stands beside the bar).</summary>
-		static void TapOk()
-		{
-			UIScreen popup = UIScreenManager.Instance.CurrentModalScreen;
-			EventDelegate.Execute(popup.GetComponentsInChildren<UIExtendedButton>().First(b => b.transform.parent.name == "ButtonBar").onClick);
-		}
-
 		/// <summary>J12: pause opens the options menu over the paused mission; its restart, confirmed, asks the server for the mission again, the new ticket lands in the profile manager and the mission is loaded again, waiting for its go.</summary>
 		[Fact]
 		public void PauseOpensTheOptionsMenuAndItsRestartReopensTheMission()
@@ -110,7 +101,7 @@ namespace Acier.Tests.Mission
 			MissionManager played = MissionManager.Instance;
 			PauseAndTap("m_restartMission");
 			Assert.Equal(SolraDor.Utils.Timer.EPauseState.e_Options, SolraDor.Utils.Singleton<SolraDor.Utils.Timer>.Instance.PauseState);
-			TapOk();
+			Tap(0);	// its OK
 			Assert.True(Run(() => StateManager.Instance.ProfileManager.MissionTicket != null));
 			Assert.True(StateManager.Instance.ProfileManager.MissionTicket.Valid);
 			Assert.Equal("tutorial_0001", StateManager.Instance.ProfileManager.MissionToken.missionId);
@@ -126,7 +117,7 @@ namespace Acier.Tests.Mission
 			Start();
 			FinishIntroAndPick();
 			PauseAndTap("m_backToAnimus");
-			TapOk();
+			Tap(0);	// its OK
 			Assert.True(Run(() => Main.Instance.SceneLoader.InAnimus));
 		}
 
@@ -149,7 +140,7 @@ namespace Acier.Tests.Mission
 		public void WinningTheTutorialEndsTheMissionAndShowsItsResult()
 		{
 			OpenTutorial();
-			long coins = SoftCurrency();
+			long coins = Wallet(EResourceType.SoftCurrency);
 			WalkToTheTower(Start());
 			Assert.True(Run(() => MissionManager.Instance.MissionState == MissionState.Success));
 			Assert.True(Run(() => UiMain.Instance.MissionEnded));
@@ -158,7 +149,7 @@ namespace Acier.Tests.Mission
 			Assert.Equal("UITutorialResultBehaviour", result.GetType().Name);
 			Assert.True(Run(() => result.gameObject.activeInHierarchy));
 			// The statics' completion reward of the tutorial (50 soft currency) is in the profile.
-			Assert.Equal(coins + 50, SoftCurrency());
+			Assert.Equal(coins + 50, Wallet(EResourceType.SoftCurrency));
 		}
 
 		/// <summary>J11: a campaign mission won sends EndMission; its full result screen shows the server's reply: the XP of the statics' completion reward (150) and its soft currency (120) in the first main reward slot.</summary>

@@ -23,8 +23,6 @@ namespace Acier.Tests.Mission
 	[Collection("Engine")]
 	public class RevivePlayerTests : TutorialMission
 	{
-		static long HardCurrency() => StateManager.Instance.ProfileManager.Profile.resources.resources.Where(r => r.type == EResourceType.HardCurrency).Sum(r => r.amount);
-
 		/// <summary>The tutorial picked with its server ticket, the intro finished, _coins hard currency from the cheat page's request; the mission starts.</summary>
 		static void Prepare(int _coins)
 		{
@@ -43,9 +41,14 @@ namespace Acier.Tests.Mission
 			Assert.True(EngineHost.RunUntil(() => UIScreenManager.Instance.IsPopupOpen() || MissionManager.Instance.MissionState == MissionState.Failed, 300));
 		}
 
-		static UIPopup Popup => (UIPopup)UIScreenManager.Instance.CurrentModalScreen;
-
-		static void Tap(int _button) => EventDelegate.Execute(Popup.GetButton(_button).onClick);
+		/// <summary>The player alive again, no longer awaited, with full health.</summary>
+		static void AssertRevived()
+		{
+			var player = LogicMain.PlayerEntity;
+			Assert.True(Run(() => !player.GetIsDead()));
+			Assert.False(MissionManager.Instance.WaitForRevive);
+			Assert.Equal(player.EntityStats.Get_float(EStat.Character_Conflict_ActualMaxHealth), player.EntityStats.Get_float(EStat.Character_Conflict_Health));
+		}
 
 		/// <summary>The debug page's two switches, set before Main's boot starts the ad manager, and a video the ad stand-in has.</summary>
 		static void VideoAvailable()
@@ -71,13 +74,10 @@ namespace Acier.Tests.Mission
 			Assert.NotNull(Popup.GetComponentInChildren<RevivePlayerContent>());
 			Assert.Equal("10", Popup.GetComponentInChildren<Assets.Scripts.UI.Widget.PopupTimerHandler>().GetComponentInChildren<UILabel>().text);
 			Tap(0);
-			var player = LogicMain.PlayerEntity;
-			Assert.True(Run(() => !player.GetIsDead()));
-			Assert.False(MissionManager.Instance.WaitForRevive);
-			Assert.Equal(player.EntityStats.Get_float(EStat.Character_Conflict_ActualMaxHealth), player.EntityStats.Get_float(EStat.Character_Conflict_Health));
+			AssertRevived();
 			Assert.Equal(global::Mission.EObjectiveResult.Fulfilled, MissionManager.Instance.Phase.MissionObjectives.OfType<ObjectiveStayAlive>().Single().Result);
 			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
-			Assert.Equal(0, HardCurrency());
+			Assert.Equal(0, Wallet(EResourceType.HardCurrency));
 			// The revive effect's event ends the revive: the body back in its idle, the HUD shown again.
 			Assert.True(Run(() => !Assets.Scripts.Mission.UI.Combat.HealthBar.ForceInvisible));
 		}
@@ -90,7 +90,7 @@ namespace Acier.Tests.Mission
 			Assert.True(EngineHost.RunUntil(() => MissionManager.Instance.MissionState == MissionState.Failed, 400));
 			Assert.False(UIScreenManager.Instance.IsPopupOpen());
 			Assert.True(LogicMain.PlayerEntity.GetIsDead());
-			Assert.Equal(10, HardCurrency());
+			Assert.Equal(10, Wallet(EResourceType.HardCurrency));
 		}
 
 		/// <summary>With a video, its offer takes the place of the paid one; the video watched revives the player at once, with no request
@@ -102,13 +102,10 @@ namespace Acier.Tests.Mission
 			Die();
 			Assert.NotNull(Popup.GetComponentInChildren<RevivePlayerWithVideoContent>());
 			Tap(0);
-			var player = LogicMain.PlayerEntity;
-			Assert.True(Run(() => !player.GetIsDead()));
-			Assert.False(MissionManager.Instance.WaitForRevive);
-			Assert.Equal(player.EntityStats.Get_float(EStat.Character_Conflict_ActualMaxHealth), player.EntityStats.Get_float(EStat.Character_Conflict_Health));
+			AssertRevived();
 			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
 			Assert.Equal(1, LogicMain.MissionResult.ReviveWithAdColonyCount);
-			Assert.Equal(10, HardCurrency());
+			Assert.Equal(10, Wallet(EResourceType.HardCurrency));
 		}
 
 		/// <summary>The video's offer declined: no video plays and the mission fails.</summary>

@@ -83,6 +83,14 @@ namespace Acier.Tests.Mission
 			return _phase.Root.GetComponentsInChildren<MissionNpcSpawn>().Single(s => s.name == _node).EntityID.GameEntity as T;
 		}
 
+		/// <summary>The profile's amount of that currency.</summary>
+		protected static long Wallet(global::AcierProtocol.EResourceType _type) => StateManager.Instance.ProfileManager.Profile.resources.resources.Where(r => r.type == _type).Sum(r => r.amount);
+
+		protected static Assets.Scripts.UI.Screens.Popup.UIPopup Popup => (Assets.Scripts.UI.Screens.Popup.UIPopup)Assets.Scripts.UI.ScreenManager.UIScreenManager.Instance.CurrentModalScreen;
+
+		/// <summary>The user taps a button of the popup's button bar.</summary>
+		protected static void Tap(int _button) => EventDelegate.Execute(Popup.GetButton(_button).onClick);
+
 		/// <summary>
 		/// The target killed, the user taps the ground at the tower (the move interpreter's tap on the point the ground's raycast gives)
 		/// and the player walks there; the objective's own range check fulfils it.

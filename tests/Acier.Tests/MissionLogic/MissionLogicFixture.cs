@@ -201,6 +201,12 @@ namespace Acier.Tests.MissionLogic
 			LogicMain.OnMissionUnloaded();
 			// The audio's ids and view of the GameDB, read once a process from Main's: here perhaps this fixture's own, in which
 			// a later test's boot would find none of its sounds.
+			ForgetAudioIds();
+		}
+
+		/// <summary>The audio's ids and its view of the GameDB go; the next boot reads them from Main's GameDB again.</summary>
+		internal static void ForgetAudioIds()
+		{
 			Singleton<Assets.Scripts.Audio.AudioGameIds>.Shutdown();
 			Singleton<Assets.Scripts.Audio.MixGroupGameIds>.Shutdown();
 			Singleton<Assets.Scripts.Audio.MixStateGameIds>.Shutdown();
