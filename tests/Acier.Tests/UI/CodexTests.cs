@@ -25,8 +25,7 @@ namespace Acier.Tests.UI
 			LocalStorage.Instance.BuildIndices();
 			StateManager.Instance.CodexManager.Initialize();
 			// A mission gave the mentor's entry (its entitlement on the server); the next reply brings it.
-			UserProfile mine = Me.Profile;
-			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = "c4d2e8a1-0031-4f6b-9a3c-1e5d00000031" }).ToArray();
+			Entitle("c4d2e8a1-0031-4f6b-9a3c-1e5d00000031");
 			Call(_cb => Profiles.SetTutorialFinished(ETutorialCategory.TutCatIntroMission, _cb));
 
 			UIScreen screen = Screen<UIScreen>(new GameObject("Scenes"), EScreenID.CodexScreen);

@@ -163,21 +163,8 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void BackFromAMissionTheQuestsProgressIsNotified()
 		{
-			// The bars' one tab button (the flow handler waits for the bottom bar's buttons) and the full-screen blocker.
-			UISceneData sceneData = OpenScreens();
-			UIButtonHeaderManager headers = Child<UIButtonHeaderManager>(sceneData.UIMenuBars.gameObject, "Headers", 0);
-			GameObject tab = new GameObject("ShopTab");
-			tab.SetActive(false);
-			tab.transform.parent = headers.transform;
-			UIButtonHeaderButton button = Wire(tab.AddComponent<UIButtonHeaderButton>());
-			Set(button, "m_eHeaderType", UIButtonHeader.EHeaderType.Shop);
-			Set(tab.AddComponent<UIButtonHeaderEvaluator>(), "m_buttonHeader", button);
-			tab.SetActive(true);
-			Set(headers, "m_bottomBarButtons", new UIButtonHeader[] { button });
-			Set(sceneData.UIMenuBars, "m_buttonHeaderManager", headers);
-			Set(sceneData, "m_fullScreenBlocker", new GameObject("FullScreenBlocker"));
-			UserProfile mine = Me.Profile; // the daily quests' feature
-			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.DailyQuestsEntitlementGUID }).ToArray();
+			BottomBar(OpenScreens());
+			Entitle(StaticEntitlementIds.DailyQuestsEntitlementGUID); // the daily quests' feature
 			Call(_cb => Profiles.UpdateUserProfile(_cb));
 
 			Profiles.SaveLastProfileDateBeforeMission(); // as the mission's start does
@@ -193,8 +180,7 @@ namespace Acier.Tests.UI
 		/// <summary>The weekly events feature (an entitlement the player is given here), the events the login reply brought processed as Main's boot does.</summary>
 		private void WeeklyEventsFeature()
 		{
-			UserProfile mine = Me.Profile;
-			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.FeatureAvailableWeeklyEventsGUID }).ToArray();
+			Entitle(StaticEntitlementIds.FeatureAvailableWeeklyEventsGUID);
 			Call(_cb => Profiles.UpdateUserProfile(_cb));
 			StateManager.Instance.EventManager.ForceUpdate();
 		}

@@ -89,9 +89,7 @@ namespace Acier.Tests.UI
 		public void TheEventTabListsThePlayersInTheEventByEventScore()
 		{
 			// The player, a friend and a stranger (another device's player) in the server's event, with their event scores.
-			object[] args = { new RegisterUserRequest { username = "Ezio", password = "pw" }, null };
-			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
-			var stranger = (GameServer.Player)args[1];
+			GameServer.Player stranger = Register("Ezio");
 			stranger.Profile.userName = "Ezio";
 			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
 			string eventId = Me.Profile.eventsProgress.mainEventId;

@@ -49,9 +49,7 @@ namespace Acier.Tests.UI
 		/// <summary>Another player on the server, as another device registers him.</summary>
 		private GameServer.Player Other()
 		{
-			object[] args = { new RegisterUserRequest { username = "friend", password = "pw" }, null };
-			Server.GetType().GetMethod("Register", Private).Invoke(Server, args);
-			return (GameServer.Player)args[1];
+			return Register("friend");
 		}
 
 		/// <summary>The shown mail's attachment panel, once its body came.</summary>

@@ -17,28 +17,14 @@ namespace Acier.Tests.UI
 	{
 		public PostMissionPopupTests()
 		{
-			UISceneData sceneData = OpenUI();
-			// The bars' tab buttons (one here, the shop's, unlocked), each with its unlock evaluator, and the full-screen blocker.
-			UIMenubars bars = sceneData.UIMenuBars;
-			UIButtonHeaderManager headers = Child<UIButtonHeaderManager>(bars.gameObject, "Headers", 0);
-			GameObject tab = new GameObject("ShopTab");
-			tab.SetActive(false);
-			tab.transform.parent = headers.transform;
-			UIButtonHeaderButton button = Wire(tab.AddComponent<UIButtonHeaderButton>());
-			Set(button, "m_eHeaderType", UIButtonHeader.EHeaderType.Shop);
-			Set(tab.AddComponent<UIButtonHeaderEvaluator>(), "m_buttonHeader", button);
-			tab.SetActive(true);
-			Set(headers, "m_bottomBarButtons", new UIButtonHeader[] { button });
-			Set(bars, "m_buttonHeaderManager", headers);
-			Set(sceneData, "m_fullScreenBlocker", new GameObject("FullScreenBlocker"));
+			BottomBar(OpenUI());
 			EngineHost.RunFrames(2);
 		}
 
 		/// <summary>Gives the player an entitlement on the server; the next reply brings it.</summary>
 		private void Grant(string _entitlement)
 		{
-			UserProfile mine = Me.Profile;
-			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = _entitlement }).ToArray();
+			Entitle(_entitlement);
 			Call(_cb => Profiles.SetTutorialFinished(ETutorialCategory.TutCatIntroMission, _cb));
 		}
 

@@ -18,9 +18,7 @@ namespace Acier.Tests.UI
 		public SocialTests()
 		{
 			// A second player on the server, as another device would register it.
-			object[] args = { new RegisterUserRequest { username = "friend", password = "pw" }, null };
-			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
-			m_other = (GameServer.Player)args[1];
+			m_other = Register("friend");
 		}
 
 		/// <summary>The two players are friends (the request accepted on the other device).</summary>

@@ -65,8 +65,7 @@ namespace Acier.Tests.UI
 		public void TheCodexStepsLeadThroughTheScreenToTheCategoryFinished()
 		{
 			// The codex tab is unlocked on the server (its entitlement, which the category requires; in the game a mission's reward brings it); the intro played and an assassin created, as the game reports them.
-			UserProfile mine = Me.Profile;
-			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = StaticEntitlementIds.CodexTabEntitlementGUID }).ToArray();
+			Entitle(StaticEntitlementIds.CodexTabEntitlementGUID);
 			foreach (ETutorialCategory done in new[] { ETutorialCategory.TutCatIntroMission, ETutorialCategory.TutCatAssassinCreation })
 				Call(_cb => Profiles.SetTutorialFinished(done, _cb));
 

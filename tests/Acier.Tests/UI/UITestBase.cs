@@ -2,6 +2,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Assets.Scripts.UI;
+using System.Linq;
+using Assets.Scripts.UI.Behaviours.Buttons;
+using Assets.Scripts.UI.Behaviours.Buttons.Headers;
 using Assets.Scripts.Network;
 using Assets.Scripts.Network.Session;
 using Assets.Scripts.UI.State;
@@ -139,12 +143,42 @@ namespace Acier.Tests.UI
 			Assert.Equal(new[] { _player, _class }, new[] { view.PlayerName, view.AssassinClass });
 		}
 
-		/// <summary>A friend of the player (another device's player, named, the request accepted there) whose assassin is of the class, as the statics make it.</summary>
-		protected GameServer.Player Friend(string _name, global::AcierProtocol.Assassin.EClassTypeId _class)
+		/// <summary>Another player on the server, as another device registers him.</summary>
+		protected GameServer.Player Register(string _name)
 		{
 			object[] args = { new global::AcierProtocol.RegisterUserRequest { username = _name, password = "pw" }, null };
 			Server.GetType().GetMethod("Register", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Server, args);
-			var friend = (GameServer.Player)args[1];
+			return (GameServer.Player)args[1];
+		}
+
+		/// <summary>Gives the player an entitlement on the server; the next reply brings it.</summary>
+		protected void Entitle(string _entitlement)
+		{
+			global::AcierProtocol.UserProfile mine = Me.Profile;
+			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new global::AcierProtocol.EntitlementInventory.Entry { gameIdGuid = _entitlement }).ToArray();
+		}
+
+		/// <summary>The bars' one tab button (the shop's, unlocked, with its unlock evaluator; the flow handler waits for the bottom bar's buttons) and the full-screen blocker.</summary>
+		protected static void BottomBar(UISceneData _sceneData)
+		{
+			UIMenubars bars = _sceneData.UIMenuBars;
+			UIButtonHeaderManager headers = Child<UIButtonHeaderManager>(bars.gameObject, "Headers", 0);
+			GameObject tab = new GameObject("ShopTab");
+			tab.SetActive(false);
+			tab.transform.parent = headers.transform;
+			UIButtonHeaderButton button = Wire(tab.AddComponent<UIButtonHeaderButton>());
+			Set(button, "m_eHeaderType", UIButtonHeader.EHeaderType.Shop);
+			Set(tab.AddComponent<UIButtonHeaderEvaluator>(), "m_buttonHeader", button);
+			tab.SetActive(true);
+			Set(headers, "m_bottomBarButtons", new UIButtonHeader[] { button });
+			Set(bars, "m_buttonHeaderManager", headers);
+			Set(_sceneData, "m_fullScreenBlocker", new GameObject("FullScreenBlocker"));
+		}
+
+		/// <summary>A friend of the player (another device's player, named, the request accepted there) whose assassin is of the class, as the statics make it.</summary>
+		protected GameServer.Player Friend(string _name, global::AcierProtocol.Assassin.EClassTypeId _class)
+		{
+			GameServer.Player friend = Register(_name);
 			friend.Profile.userName = _name;
 			var avatar = Assets.Scripts.UI.Utils.Extensions.AvatarClassDefinitionsExtensions.GetDefinitionByType(StateManager.Instance.TemplateManager.AvatarDefinition, _class);
 			global::AcierProtocol.Assassin assassin = friend.Profile.assassins.assassins[0];
