@@ -79,9 +79,7 @@ namespace Acier.Tests.UI
 			Assert.Equal("The mentor", mentor.Header.text);
 			Assert.Equal("2 / 3", Tab("codex_italy_characters").numberOfEntries.text);
 
-			UIButton.current = mentor.GetComponent<UIButton>();
-			EventDelegate.Execute(UIButton.current.onClick);
-			UIButton.current = null;
+			Tap(mentor.GetComponent<UIButton>());
 
 			Assert.Equal("He taught the order's ways to a new generation.", Get<CodexLayout>(m_navigation, "m_plainText").text.text);
 			Assert.True(LocalStorage.Instance.CodexEntryIsUnlocked(mentor.GameId, out bool read) && read);

@@ -73,10 +73,7 @@ namespace Acier.Tests.UI
 		/// <summary>A tap on the list's refresh button, then on the refresh popup's buy button.</summary>
 		private void TapRefresh()
 		{
-			UIButton button = Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, "m_missionListContractMissions"), "m_actionButtonBar").GetButtonByType(UIMissionActionButtonBar.EButtonType.Secondary);
-			UIButton.current = button;
-			EventDelegate.Execute(button.onClick);
-			UIButton.current = null;
+			TapAction("m_missionListContractMissions", UIMissionActionButtonBar.EButtonType.Secondary);
 			Pump(() => UIScreenManager.Instance.IsPopupOpen());
 			TapPopupButton(0);
 		}

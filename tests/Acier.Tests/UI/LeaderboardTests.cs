@@ -75,10 +75,7 @@ namespace Acier.Tests.UI
 			var header = (UIAccordionCategoryLeaderboardModel)root.CurrentSelectedTab.ModelData;
 			Assert.Equal(ELeaderboardType.GlobalsHeader, header.Type);
 
-			UIAccordionBaseTab friends = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.GlobalFriends);
-			UIButton.current = friends.GetComponent<UIButton>();
-			EventDelegate.Execute(UIButton.current.onClick);
-			UIButton.current = null;
+			Tap(Category(root, ELeaderboardType.GlobalFriends));
 
 			var entries = Get<UIRankEntryBaseModel[]>(child.GetComponentInChildren<UIRankEntriesWrapperController>(), "m_rankEntries");
 			Assert.Equal(Profiles.Profile.userName, entries.Single().Name);
@@ -99,14 +96,18 @@ namespace Acier.Tests.UI
 
 			UILeaderboardScreenChild child = OpenLeaderboard();
 			var root = Get<UIAccordionRootController>(child, "m_accordionRootController");
-			UIButton.current = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.EventsAll).GetComponent<UIButton>();
-			EventDelegate.Execute(UIButton.current.onClick);
-			UIButton.current = null;
+			Tap(Category(root, ELeaderboardType.EventsAll));
 
 			var entries = Get<UIRankEntryBaseModel[]>(child.GetComponentInChildren<UIRankEntriesWrapperController>(), "m_rankEntries");
 			Assert.Equal(new[] { "Mario", Profiles.Profile.userName, "Ezio" }, entries.Select(_e => _e.Name));
 			Assert.Equal(new long[] { 50, 30, 10 }, entries.Select(_e => _e.Score));
 			Assert.Equal("aUI_icon_assassin", entries[1].RelationIconName); // the player's own row
+		}
+
+		/// <summary>The accordion's category tab of that board, its button.</summary>
+		private static UIButton Category(UIAccordionRootController _root, ELeaderboardType _type)
+		{
+			return Get<System.Collections.Generic.List<UIAccordionBaseTab>>(_root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == _type).GetComponent<UIButton>();
 		}
 
 		/// <summary>The globe scene (its environment bridge), the leaderboard with the friends board shown, and the UI scene's assassin preview.</summary>
@@ -115,9 +116,7 @@ namespace Acier.Tests.UI
 			AnimusGlobe();
 			_child = OpenLeaderboard();
 			var root = Get<UIAccordionRootController>(_child, "m_accordionRootController");
-			UIButton.current = Get<System.Collections.Generic.List<UIAccordionBaseTab>>(root, "m_children").Single(_t => _t.ModelData is UIAccordionCategoryLeaderboardModel m && m.Type == ELeaderboardType.GlobalFriends).GetComponent<UIButton>();
-			EventDelegate.Execute(UIButton.current.onClick);
-			UIButton.current = null;
+			Tap(Category(root, ELeaderboardType.GlobalFriends));
 			return AssassinPreview(UIScreenManager.Instance.SceneData);
 		}
 

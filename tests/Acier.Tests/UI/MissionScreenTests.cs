@@ -74,13 +74,10 @@ namespace Acier.Tests.UI
 
 		protected static MissionSelectionManager Selection { get { return StateManager.Instance.MissionSelectionManager; } }
 
-		/// <summary>A tap on the list's primary action button, as its click handler passes it on.</summary>
-		protected void TapPrimary(string _list)
+		/// <summary>A tap on one of the list's action buttons (the primary unless named), as its click handler passes it on.</summary>
+		protected void TapAction(string _list, UIMissionActionButtonBar.EButtonType _type = UIMissionActionButtonBar.EButtonType.Primary)
 		{
-			UIButton button = Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, _list), "m_actionButtonBar").GetButtonByType(UIMissionActionButtonBar.EButtonType.Primary);
-			UIButton.current = button;
-			EventDelegate.Execute(button.onClick);
-			UIButton.current = null;
+			Tap(Get<UIMissionActionButtonBar>(Get<UIMissionSubMenuBase>(m_manager, _list), "m_actionButtonBar").GetButtonByType(_type));
 		}
 
 	}
@@ -97,14 +94,14 @@ namespace Acier.Tests.UI
 			Pump(() => campaigns.CurrentSelected != null);
 			Assert.Equal(1, Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(campaigns, "m_wrapperContainer").ItemCount);
 
-			TapPrimary("m_missionListCampaigns");
+			TapAction("m_missionListCampaigns");
 			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
 			Assert.Equal("campaign_01", Selection.CampaignId);
 			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
 			Pump(() => missions.CurrentSelected != null);
 			Assert.Equal(2, Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(missions, "m_wrapperContainer").ItemCount);
 
-			TapPrimary("m_missionListCampaignMissions");
+			TapAction("m_missionListCampaignMissions");
 			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignDetails, Selection.SubMenuType);
 			Assert.Equal(missions.CurrentSelectedId, Selection.MissionId);
 		}
@@ -125,7 +122,7 @@ namespace Acier.Tests.UI
 				if (row.GetComponent<UIMissionItemBase>().ItemId == "mission_0001")
 					locked = row.GetComponent<UIMissionItemBase>();
 			locked.OnItemClickedCallback(locked);
-			TapPrimary("m_missionListCampaignMissions");
+			TapAction("m_missionListCampaignMissions");
 
 			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
 			Assert.Null(Selection.CampaignMission);

@@ -337,9 +337,14 @@ namespace Acier.Tests.UI
 		/// <summary>A tap on a button of the popup screen now shown, as its button's click handler passes it on.</summary>
 		protected static void TapPopupButton(int _index)
 		{
-			UIButton button = ((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).GetButton(_index);
-			UIButton.current = button;
-			EventDelegate.Execute(button.onClick);
+			Tap(((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).GetButton(_index));
+		}
+
+		/// <summary>A tap on the button, as NGUI runs its click handlers (the button current meanwhile).</summary>
+		protected static void Tap(UIButton _button)
+		{
+			UIButton.current = _button;
+			EventDelegate.Execute(_button.onClick);
 			UIButton.current = null;
 		}
 
