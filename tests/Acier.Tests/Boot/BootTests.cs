@@ -25,45 +25,28 @@ namespace Acier.Tests.Boot
 	/// the game finds through its own copy of BuildDefintion.xml pointing at the server's free port.
 	/// </summary>
 	[Collection("Engine")]
-	public class BootTests : IDisposable
+	public class BootTests : BootedGame
 	{
-		private readonly GameServer.GameServer m_server = new GameServer.GameServer();
-		private readonly string m_temp = Path.Combine(Path.GetTempPath(), "boot." + Guid.NewGuid().ToString("N"));
-
-		public BootTests()
+		public BootTests() : base("boot")
 		{
-			string root = Repo.Root;
-			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
-			string resources = Resources(m_temp, m_server.BaseUrl);
-
-			Clean();
-			EngineHost.DataFolder = Path.Combine(m_temp, "data");
-			EngineHost.ResourcesFolder = resources;
-			EngineHost.Platform = RuntimePlatform.Android;
-			NativeTools.DeleteStringFromKeyChain("credentials");	// a first start: the device holds no account of an earlier server
-			Player.Scenes.Add();
 		}
 
-		public void Dispose()
+		/// <summary>Every file under _from copied to the same place under _to.</summary>
+		static void CopyTree(string _from, string _to)
 		{
-			Clean();
-			EngineHost.Scenes.Clear();
-			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-			m_server.Stop();
-			try { Directory.Delete(m_temp, true); } catch (IOException) { }
+			foreach (string file in Directory.GetFiles(_from, "*", SearchOption.AllDirectories))
+			{
+				string copy = Path.Combine(_to, Path.GetRelativePath(_from, file));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
 		}
 
 		/// <summary>The game's resources copied to _temp/Resources, with its build definition pointing at the server at _baseUrl.</summary>
 		internal static string Resources(string _temp, string _baseUrl)
 		{
-			string root = Repo.Root;
 			string resources = Path.Combine(_temp, "Resources");
-			foreach (string file in Directory.GetFiles(Path.Combine(root, "004_Assets", "Resources"), "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(root, "004_Assets", "Resources"), file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
+			CopyTree(Path.Combine(Repo.Root, "004_Assets", "Resources"), resources);
 			string build = Path.Combine(resources, "BuildDefintion.xml");
 			File.WriteAllText(build, File.ReadAllText(build).Replace("http://127.0.0.1:8330/", _baseUrl));
 			return resources;
@@ -192,12 +175,7 @@ namespace Acier.Tests.Boot
 		{
 			// The server serves a copy of the game's data whose intro scene bundle is not the file the bundle list's CRC names.
 			string source = Path.Combine(Repo.Root, "004_Assets", "ServerData"), data = Path.Combine(m_temp, "ServerData");
-			foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-			{
-				string copy = Path.Combine(data, Path.GetRelativePath(source, file));
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
-			}
+			CopyTree(source, data);
 			string bundle = Path.Combine(data, "Bundles", "tutorialscene_01.unity3d");
 			File.WriteAllText(bundle, "corrupt");
 			int port = m_server.Port;

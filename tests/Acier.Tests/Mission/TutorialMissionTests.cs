@@ -22,37 +22,20 @@ namespace Acier.Tests.Mission
 	/// The game as Player runs it (Main on the engine loop, the host's scenes and prefabs, a user tapping popups) against the
 	/// in-process server: a new player's boot loads the tutorial mission and the mission manager starts it.
 	/// </summary>
-	public abstract class TutorialMission : IDisposable
+	public abstract class TutorialMission : Boot.BootedGame
 	{
-		private readonly GameServer.GameServer m_server = new GameServer.GameServer();
-		private readonly string m_temp = Path.Combine(Path.GetTempPath(), "tutorial." + Guid.NewGuid().ToString("N"));
-
-		protected TutorialMission()
+		protected TutorialMission() : base("tutorial")
 		{
-			string root = Repo.Root;
-			m_server.Start(0, Path.Combine(root, "004_Assets", "ServerData"));
-			// The game's resources, with its build definition pointing at the server's free port.
-			string resources = Boot.BootTests.Resources(m_temp, m_server.BaseUrl);
-			Boot.BootTests.Clean();
 			Singleton<MissionManager>.Shutdown();
-			EngineHost.DataFolder = Path.Combine(m_temp, "data");
-			EngineHost.ResourcesFolder = resources;
-			EngineHost.Platform = RuntimePlatform.Android;
-			NativeTools.DeleteStringFromKeyChain("credentials");
-			Player.Scenes.Add();
 			new GameObject("__Main") { tag = "Main" }.AddComponent<Main>();
 		}
 
-		public virtual void Dispose()
+		public override void Dispose()
 		{
 			// The logic's part of the mission unload (MissionManager.DeInitMissionSystem), then the game's objects go.
 			MissionManager.Instance.CharacterManager?.OnMissionUnloaded();
 			LogicMain.OnMissionUnloaded();
-			Boot.BootTests.Clean();
-			EngineHost.Scenes.Clear();
-			EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-			m_server.Stop();
-			try { Directory.Delete(m_temp, true); } catch (IOException) { }
+			base.Dispose();
 		}
 
 		/// <summary>Frames at the clock's pace, popups tapped after a second as Player does, until done (false after 30 s).</summary>
