@@ -45,8 +45,7 @@ namespace Acier.Tests.UI
 		{
 			TapBuySlot();
 			Pump(() => UIScreenManager.Instance.CurrentScreenId == EScreenID.ShopScreen);
-			int frames = 0;
-			Pump(() => ++frames > 60);
+			PumpFrames(60);
 
 			Assert.Equal(0, Profiles.FreeAssassinSlots);
 			Assert.Equal(1000, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));

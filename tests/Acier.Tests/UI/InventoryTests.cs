@@ -101,8 +101,7 @@ namespace Acier.Tests.UI
 			new BuyInventorySlot(new UIInventoryScreenData()).Clicked(null);
 			TapPopupButton(0);
 			Pump(() => UIScreenManager.Instance.CurrentScreenId == EScreenID.ShopScreen);
-			int frames = 0;
-			Pump(() => ++frames > 60);
+			PumpFrames(60);
 
 			Assert.Equal(size, Profiles.Profile.Inventory.maxSize);
 		}

@@ -147,9 +147,8 @@ namespace Acier.Tests.UI
 
 			Row(child, "Mario").OnControllerClicked();
 			Pump(() => UIScreenManager.Instance.IsPopupOpen() && UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp).IsActivated);
-			int frames = 0;
-			Pump(() => ++frames > 30);
-			Assert.Equal("Error", Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text);
+			PumpFrames(30);
+			Assert.Equal("Error", PopupHeader());
 			Assert.False(preview.gameObject.activeSelf);
 			Assert.Equal(0, UIScreenManager.Instance.SceneData.Placeholders.transform.GetChild(0).childCount);
 		}

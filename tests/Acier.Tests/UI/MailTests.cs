@@ -91,8 +91,7 @@ namespace Acier.Tests.UI
 			OpenMailScreen();
 
 			TapAccept(ShownAttachment());
-			int frames = 0;
-			Pump(() => ++frames > 60); // time for a reply, had anything been sent
+			PumpFrames(60); // time for a reply, had anything been sent
 
 			// Nothing was sent: no refusal from the server shows, the mail stays.
 			Assert.False(UIScreenManager.Instance.IsPopupOpen());

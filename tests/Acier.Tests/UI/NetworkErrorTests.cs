@@ -23,7 +23,7 @@ namespace Acier.Tests.UI
 			helper.BuyItem(bundle, bundle.costs.resources[0]);
 			Pump(() => UIScreenManager.Instance.IsPopupOpen() && UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp).IsActivated, 60000);
 
-			Assert.Equal("Error", Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text);
+			Assert.Equal("Error", PopupHeader());
 			Assert.False(UIScreenManager.Instance.GetScreen(EScreenID.LoadingOverlay).IsActivated);
 			Assert.Equal(1000, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
 			Assert.Empty(Profiles.Profile.Inventory.elements);

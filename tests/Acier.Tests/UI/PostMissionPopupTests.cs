@@ -36,7 +36,7 @@ namespace Acier.Tests.UI
 
 			UiMain.Instance.FlowHandler.OnEnterAnimusAfterMission();
 			Pump(() => UIScreenManager.Instance.IsPopupOpen());
-			Assert.Equal("Rate us", Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text);
+			Assert.Equal("Rate us", PopupHeader());
 			Assert.False(UIFlowHandler.CanStartMissionProgressionAnimation);
 
 			TapPopupButton(1); // remind me later

@@ -20,16 +20,11 @@ namespace Acier.Tests.UI
 			TapPopupButton(0); // delete
 			TapPopupButton(1); // not linked to a social account: delete anyway
 			TapPopupButton(0); // delete for good
-			Pump(() => Header() == "Restart");
+			Pump(() => PopupHeader() == "Restart");
 
 			Assert.NotEqual(id, me.Profile.id);
 			TapPopupButton(0); // restart
 			Assert.False(UIScreenManager.Instance.IsPopupOpen());
-		}
-
-		private static string Header()
-		{
-			return Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text;
 		}
 
 		[Fact]
@@ -41,7 +36,7 @@ namespace Acier.Tests.UI
 
 			UIResetProfileHelper.OpenResetProfilePopup();
 			TapPopupButton(0); // delete
-			Assert.Equal("Reset profile", Header());
+			Assert.Equal("Reset profile", PopupHeader());
 			TapPopupButton(0); // link the profile first
 			Pump(() => social.IsActivated);
 

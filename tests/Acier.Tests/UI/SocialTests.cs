@@ -98,8 +98,7 @@ namespace Acier.Tests.UI
 			FriendScreen friends = OpenFriendsScreen();
 
 			friends.RequestAddFriend(FriendUtil.ToHumanReadableUserHash(Profiles.Profile.userIdHash));
-			int frames = 0;
-			Pump(() => ++frames > 60);
+			PumpFrames(60);
 
 			var popup = (Assets.Scripts.UI.Screens.Popup.UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp);
 			Assert.Equal(LocalizationManager.Instance.Get((StringId)StringConstants.Get_R5TO6_TILE_ADDFRIENDFAILED), Get<UILabel>(popup, "Header").text);

@@ -340,6 +340,19 @@ namespace Acier.Tests.UI
 			Tap(((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).GetButton(_index));
 		}
 
+		/// <summary>Frames run, as many as given, while the replies come.</summary>
+		protected void PumpFrames(int _frames)
+		{
+			int frames = 0;
+			Pump(() => ++frames > _frames);
+		}
+
+		/// <summary>The shared popup's header text.</summary>
+		protected static string PopupHeader()
+		{
+			return Get<UILabel>(UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp), "Header").text;
+		}
+
 		/// <summary>A tap on the button, as NGUI runs its click handlers (the button current meanwhile).</summary>
 		protected static void Tap(UIButton _button)
 		{
