@@ -7,15 +7,12 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
-		private MissionCatalog m_missionCatalog;
-
 		/// <summary>Replaces the assassin's contracts of that rank with the statics' count of missions of that rank, drawn without repeats.</summary>
 		private void Contracts(UserProfile _profile, string _assassinId, int _rank)
 		{
-			if (m_missionCatalog == null) // the server's side of the statics (as a statics update carries it) holds the mission catalogue
-				m_missionCatalog = (ReadData<UpdateStaticsRequest>("Statics.json") ?? new UpdateStaticsRequest()).missionCatalog ?? new MissionCatalog();
+			MissionCatalog catalog = m_serverStatics.missionCatalog ?? new MissionCatalog(); // the server's side of the statics holds the mission catalogue
 			int count = m_statics.globals != null ? m_statics.globals.missionsInContractList : 3;
-			Mission[] missions = m_missionCatalog.missions.SelectMany(l => l.missions.Where(m => m.rank == _rank).Select(m => new { l.location, m }))
+			Mission[] missions = catalog.missions.SelectMany(l => l.missions.Where(m => m.rank == _rank).Select(m => new { l.location, m }))
 				.OrderBy(x => s_random.Next()).Take(count).Select(x => new Mission
 			{
 				id = Guid.NewGuid().ToString("N"), type = ERuntimeMissionType.RandomMission, baseName = x.m.baseName, rank = _rank, locationSet = x.location,

@@ -19,6 +19,7 @@ namespace GameServer
 		private QualitySettings m_quality;
 		private TwitterFeed m_timeline;
 		private AdColonyRewardMapping m_adRewards;
+		private UpdateStaticsRequest m_serverStatics;
 		private Events m_events;
 		private EventsProgress m_eventsProgress;
 
@@ -45,6 +46,7 @@ namespace GameServer
 			m_quality = ReadData<QualitySettings>("QualitySettings.json") ?? new QualitySettings();
 			m_timeline = ReadData<TwitterFeed>("TwitterTimeline.json") ?? new TwitterFeed();
 			m_adRewards = ReadData<AdColonyRewardMapping>("AdColonyRewardMapping.json") ?? new AdColonyRewardMapping(); // a server-side table: the client's statics don't carry it
+			m_serverStatics = ReadData<UpdateStaticsRequest>("Statics.json") ?? new UpdateStaticsRequest(); // the server's side of the statics, as a statics update carries it
 			m_events = ReadData<Events>("Events.json") ?? new Events();
 			m_eventsProgress = ReadData<EventsProgress>("EventsProgress.json") ?? new EventsProgress();
 			BuildData();

@@ -8,12 +8,10 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
-		private QuestGenerationMapping m_questMapping;
-
 		/// <summary>The server's side of the statics (as a statics update carries it) holds the quest generation mapping.</summary>
 		private QuestGenerationMapping QuestMapping
 		{
-			get { return m_questMapping ?? (m_questMapping = (ReadData<UpdateStaticsRequest>("Statics.json") ?? new UpdateStaticsRequest()).questGenerationMapping ?? new QuestGenerationMapping()); }
+			get { return m_serverStatics.questGenerationMapping ?? new QuestGenerationMapping(); }
 		}
 
 		private static uint Between(QuestGenerationMapping.MinMaxRegion _range)
