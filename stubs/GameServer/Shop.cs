@@ -36,20 +36,35 @@ namespace GameServer
 			ShopBundle bundle = Bundles().FirstOrDefault(b => b.id == _request.itemId && b.enabled);
 			if (bundle == null)
 				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SHOP_ITEM_NOT_FOUND);
-			if (_profile.Inventory.elements.Length >= _profile.Inventory.maxSize)
+			if (_profile.Inventory.elements.Length + PayoutElements(bundle).Count() > _profile.Inventory.maxSize)
 				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_FULL_INVENTORY);
 			Pay(_profile, bundle.costs != null ? bundle.costs.resources : null, ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
-			LootTemplate loot = bundle.payout != null ? bundle.payout.lootTemplates.FirstOrDefault() : null;
-			InventoryElement element = Element(loot, bundle.quality, bundle.itemDefGuid, bundle.nameLangKey, bundle.descLangKey);
-			AddElement(_profile, element);
+			PayOut(_profile, bundle);
 			return new PurchaseInGameItemResponse();
 		}
 
-		/// <summary>The element a loot template pays out: a box of its type, or an item of its category at its level.</summary>
+		/// <summary>The bundle's loot templates that pay out an inventory element (all but its resources).</summary>
+		private static IEnumerable<LootTemplate> PayoutElements(ShopBundle _bundle)
+		{
+			return _bundle.payout != null ? _bundle.payout.lootTemplates.Where(l => l.resourceTemplate == null) : Enumerable.Empty<LootTemplate>();
+		}
+
+		/// <summary>The bundle's payout into the profile: its resources into the wallet, each other loot template as an element of its kind.</summary>
+		private static void PayOut(UserProfile _profile, ShopBundle _bundle)
+		{
+			foreach (LootTemplate loot in _bundle.payout != null ? _bundle.payout.lootTemplates.Where(l => l.resourceTemplate != null) : Enumerable.Empty<LootTemplate>())
+				Earn(_profile, loot.resourceTemplate.minResource.type, loot.resourceTemplate.minResource.amount);
+			foreach (LootTemplate loot in PayoutElements(_bundle))
+				AddElement(_profile, Element(loot, _bundle.quality, _bundle.itemDefGuid, _bundle.nameLangKey, _bundle.descLangKey));
+		}
+
+		/// <summary>The element a loot template pays out: a box or blueprint of its type, or an item of its category at its level.</summary>
 		private static InventoryElement Element(LootTemplate _loot, Quality.EQuality _quality, string _guid, LangKey _name, LangKey _desc)
 		{
 			if (_loot != null && _loot.mysteryBoxTemplate != null)
 				return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryMysteryBox, stackSize = 1, quality = _quality, langKey = _name, descriptionlangKey = _desc, mysteryBoxData = new MysteryBoxData { mysteryBoxType = _loot.mysteryBoxTemplate.type } };
+			if (_loot != null && _loot.blueprintTemplate != null)
+				return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryBlueprint, stackSize = 1, quality = _quality, langKey = _name, descriptionlangKey = _desc, blueprintData = new BlueprintData { type = _loot.blueprintTemplate.type } };
 			return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, quality = _quality, isEquipable = true, langKey = _name, descriptionlangKey = _desc,
 				itemData = _loot == null || _loot.itemTemplate == null ? null : new ItemData { category = _loot.itemTemplate.category, level = _loot.level, baseValue = _loot.itemTemplate.minBaseStatValue } };
 		}

@@ -42,7 +42,9 @@ namespace Acier.Tests.UI
 			Wire(banners);
 			Set(m_categories, "m_parent", scrollers);
 			Set(m_categories, "m_advertisements", banners);
-			Set(m_categories, "m_categoryItemTemplet", Tile<UIShopCategoryDetails>(shop, "m_categoryPressedTween"));
+			GameObject category = Tile<UIShopCategoryDetails>(shop, "m_categoryPressedTween");
+			Get<GameObject>(category.GetComponent<UIShopCategoryDetails>(), "m_specialHeader").AddComponent<UISprite>(); // the premium-currency category's header art
+			Set(m_categories, "m_categoryItemTemplet", category);
 			Wire(m_categories);
 			Set(scrollers, "m_categoryScroller", m_categories);
 			shop.SetActive(true);

@@ -218,6 +218,7 @@ namespace Acier.Tests.UI
 			Set(bars, "m_walletHandler", Child<UIWalletHandler>(bars.gameObject, "Wallet"));
 			Set(sceneData, "m_uiMenuBars", bars);
 			Set(sceneData, "m_assassinContainer", Child<Assets.Scripts.UI.Behaviours.UIAssassinContainer>(root, "AssassinContainer", 0));
+			sceneData.ShopDetails = Child<Assets.Scripts.UI.Screens.ShopScreen.UIShopDetails>(root, "ShopDetails", 0); // as the shop's scene registers it; a short wallet looks up its catalogue
 			Screen<UILoadingOverlay>(root, EScreenID.LoadingOverlay);
 			foreach (EScreenID id in new[] { EScreenID.UIPopUp, EScreenID.UIPopUpBare })
 			{
