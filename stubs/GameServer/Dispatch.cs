@@ -83,6 +83,9 @@ namespace GameServer
 				if (q.claimMysteryBoxRequest != null) r.claimMysteryBoxResponse = ClaimMysteryBox(p);
 				if (q.getMysteryBoxInfoRequest != null) r.getMysteryBoxInfoResponse = new GetMysteryBoxInfoResponse { mysteryBoxChain = p.MysteryBoxChain };
 				if (q.collectAdRewardsRequest != null) r.collectAdRewardsResponse = CollectAdRewards(u);
+				if (q.verifyGoogleReceiptRequest != null) r.verifyGoogleReceiptResponse = VerifyReceipt(u, q.verifyGoogleReceiptRequest.inAppPurchaseData, q.verifyGoogleReceiptRequest.inAppPurchaseSignature);
+				// An App Store receipt carries no signature of the store stand-in (the game runs as Android), so it is refused.
+				if (q.verifyReceiptRequest != null) r.verifyReceiptResponse = new VerifyReceiptResponse { transactionId = q.verifyReceiptRequest.transactionId, vallaraTransactionId = VerifyReceipt(u, q.verifyReceiptRequest.receiptData, string.Empty).vallaraTransactionId };
 
 				// Missions.
 				if (q.getMissionInfoRequest != null) r.getMissionInfoResponse = MissionInfo(u, q.getMissionInfoRequest);

@@ -1,5 +1,8 @@
 // Stands in for the Java in-app purchase plug-in com.acid.plugins.shop.Shop (reached through ShopAndroid): no store here, so every query and purchase answers 'store unavailable', unless a test has called SetPaid.
+using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using MiniJSON;
 
 namespace com.acid.plugins.shop
@@ -14,6 +17,11 @@ namespace com.acid.plugins.shop
 
 		private static string s_gameObjectName;
 		private static readonly HashSet<string> s_paid = new HashSet<string>();
+		/// <summary>The store's signing key, made at its first use in this process; a paid purchase's data is signed with it.</summary>
+		private static readonly RSA s_key = RSA.Create(2048);
+
+		/// <summary>The public half of the store's key (base64 SubjectPublicKeyInfo), which checks a purchase's dataSignature.</summary>
+		public static string PublicKey { get { return Convert.ToBase64String(s_key.ExportSubjectPublicKeyInfo()); } }
 
 		/// <summary>
 		/// For tests only: from now on, purchases of this product are answered as paid.
@@ -45,11 +53,12 @@ namespace com.acid.plugins.shop
 				return;
 			}
 			Send(requestToken.ToString(), StatePurchase, StatusSuccessful, string.Empty);
+			string purchaseData = Json.Serialize(new Dictionary<string, object> { { "productId", productId }, { "purchaseToken", "test-" + requestToken } });
 			Send("-1", StatePurchase, StatusSuccessful, Json.Serialize(new Dictionary<string, object>
 			{
 				{ "productId", productId },
-				{ "purchaseData", Json.Serialize(new Dictionary<string, object> { { "productId", productId }, { "purchaseToken", "test-" + requestToken } }) },
-				{ "dataSignature", string.Empty },
+				{ "purchaseData", purchaseData },
+				{ "dataSignature", Convert.ToBase64String(s_key.SignData(Encoding.UTF8.GetBytes(purchaseData), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)) },
 				{ "rawPrice", "0" },
 				{ "currencyCode", string.Empty },
 				{ "formattedPrice", string.Empty }

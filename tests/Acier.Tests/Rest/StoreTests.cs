@@ -8,8 +8,13 @@ using Xunit;
 
 namespace Acier.Tests.Rest
 {
+	/// <summary>J24: premium currency bought with real money (the statics' real-money table) through the store plug-in.</summary>
 	public class StoreTests : GameLogin
 	{
+		private const string Pack = "acier.hcpack.01"; // hc_pack_01's store product: 100 premium currency
+
+		private static long Premium { get { return StateManager.Instance.ProfileManager.Profile.GetResourceAmountByType(EResourceType.HardCurrency); } }
+
 		private IAsyncResult Buy(string _productId)
 		{
 			IAsyncResult result = null;
@@ -27,9 +32,29 @@ namespace Acier.Tests.Rest
 			// The game asks the store again until its retry limit; each time the store is unavailable.
 			Assert.Equal(ErrorCode.RetryLimitReached, unpaid.GetException().Error.ErrorCode);
 			Assert.Equal(ErrorCode.ERROR_CODE_SHOP_STORE_UNAVAILABLE, Assert.IsType<AcierErrorException>(unpaid.GetException().InnerException).Error.ErrorCode);
+			Assert.Equal(0, Premium);
 
-			com.acid.plugins.shop.Shop.SetPaid("com.test.paid");
-			Assert.False(Buy("com.test.paid").IsError());
+			// A receipt for the pack that the store did not sign is refused, and pays nothing.
+			IAsyncResult forged = null;
+			StateManager.Instance.ProfileManager.VerifyGoogleReceipt(Pack, "c2lnbmVk", "{\"productId\":\"" + Pack + "\",\"purchaseToken\":\"forged\"}", "", "0", "", _r => forged = _r);
+			Assert.True(Pump(() => forged != null));
+			Assert.Equal(ErrorCode.HC_SHOP_RECEIPT_ERROR, Assert.IsType<AcierErrorException>(forged.GetException().InnerException).Error.ErrorCode);
+			Assert.Equal(0, Premium);
+		}
+
+		[Fact]
+		public void APaidPurchaseIsVerifiedAndPaysItsPremiumCurrency()
+		{
+			Login();
+			string verified = null;
+			StateManager.Instance.ProfileManager.onDirectPurchasedVerifyed += _id => verified = _id;
+			com.acid.plugins.shop.Shop.SetPaid(Pack);
+
+			Assert.False(Buy(Pack).IsError());
+			Assert.True(Pump(() => verified != null));
+
+			Assert.Equal(Pack, verified);
+			Assert.Equal(100, Premium);
 		}
 	}
 }
