@@ -157,8 +157,8 @@ namespace GameServer
 			return tier;
 		}
 
-		/// <summary>One skill point raises the skill one level (up to 5).</summary>
-		private static T Train<T>(UserProfile _profile, string _assassinId, AssassinSkillInTraining.SkillClass _class, int _tierId, AssassinSkillInTraining.SkillType _type, T _response)
+		/// <summary>One skill point raises the skill one level (up to 5); out of the tutorial the statics' training cost of that level is paid too.</summary>
+		private T Train<T>(UserProfile _profile, string _assassinId, AssassinSkillInTraining.SkillClass _class, int _tierId, AssassinSkillInTraining.SkillType _type, bool _charged, T _response)
 		{
 			Assassin assassin = FindAssassin(_profile, _assassinId);
 			AssassinSkills skills = Tier(assassin, _class, _tierId).skills;
@@ -169,6 +169,11 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_ASSASSIN, ErrorCode.SKILL_MAX_LEVEL_REACHED);
 			if (assassin.skillPoints < 1)
 				throw new Fault(ErrorCategory.SERVER_ASSASSIN, ErrorCode.NOT_ENOUGH_SKILLPOINTS);
+			AvatarClassDefinitions.AvatarClass.AvatarTier tier = StaticTier(assassin, _class, _tierId);
+			AvatarClassDefinitions.AvatarClass.AvatarTier.AvatarSkill data = tier == null ? null : _type == AssassinSkillInTraining.SkillType.Active ? tier.activeSkill : _type == AssassinSkillInTraining.SkillType.PassiveOne ? tier.passiveSkillOne : tier.passiveSkillTwo;
+			var training = data == null ? null : data.trainingData.FirstOrDefault(t => t.level == skill.level + 1);
+			if (_charged)
+				Pay(_profile, training != null && training.costs != null ? training.costs.resources : null, ErrorCategory.SERVER_ASSASSIN, ErrorCode.NOT_ENOUGH_RESOURCES);
 			assassin.skillPoints--;
 			skill.level++;
 			Count(_profile, ECounterType.InvestedSkillpoints, 1);

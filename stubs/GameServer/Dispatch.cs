@@ -61,8 +61,8 @@ namespace GameServer
 				if (q.deleteAssassinRequest != null) r.deleteAssassinResponse = DeleteAssassin(u, q.deleteAssassinRequest);
 				if (q.equipElementRequest != null) r.equipElementResponse = Equip(u, q.equipElementRequest);
 				if (q.unequipElementRequest != null) r.unequipElementResponse = Unequip(u, q.unequipElementRequest);
-				if (q.trainAssassinRequest != null) r.trainAssassinResponse = Train(u, q.trainAssassinRequest.assassinId, q.trainAssassinRequest.skillClass, q.trainAssassinRequest.tierId, q.trainAssassinRequest.skillType, new TrainAssassinResponse());
-				if (q.trainAssassinDuringTutorialRequest != null) r.trainAssassinDuringTutorialResponse = Train(u, q.trainAssassinDuringTutorialRequest.assassinId, q.trainAssassinDuringTutorialRequest.skillClass, q.trainAssassinDuringTutorialRequest.tierId, q.trainAssassinDuringTutorialRequest.skillType, new TrainAssassinDuringTutorialResponse());
+				if (q.trainAssassinRequest != null) r.trainAssassinResponse = Train(u, q.trainAssassinRequest.assassinId, q.trainAssassinRequest.skillClass, q.trainAssassinRequest.tierId, q.trainAssassinRequest.skillType, true, new TrainAssassinResponse());
+				if (q.trainAssassinDuringTutorialRequest != null) r.trainAssassinDuringTutorialResponse = Train(u, q.trainAssassinDuringTutorialRequest.assassinId, q.trainAssassinDuringTutorialRequest.skillClass, q.trainAssassinDuringTutorialRequest.tierId, q.trainAssassinDuringTutorialRequest.skillType, false, new TrainAssassinDuringTutorialResponse());
 				if (q.unlockTierRequest != null) r.unlockTierResponse = UnlockTier(u, q.unlockTierRequest);
 				if (q.unlockPassiveSkillRequest != null) r.unlockPassiveSkillResponse = UnlockPassive(u, q.unlockPassiveSkillRequest);
 				if (q.resetSkillTreeRequest != null) r.resetSkillTreeResponse = ResetSkillTree(u, q.resetSkillTreeRequest);

@@ -1,3 +1,4 @@
+using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.UI.Utils.Extensions;
 using Assets.Scripts.UI.ScreenManager;
@@ -7,7 +8,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J20 and J21: a skill of the current assassin's tree trained through the skill tree screen; a second class chosen there.</summary>
+	/// <summary>J20 and J21: a skill of the current assassin's tree trained and a locked tier unlocked through the skill tree screen, each for its price; a second class chosen there.</summary>
 	public class SkillTreeTests : UITestBase
 	{
 		private SkillTreeDetails m_details;
@@ -47,19 +48,59 @@ namespace Acier.Tests.UI
 
 		private AssassinSkill FirstSkill { get { return Profiles.CurrentAssassin.baseClassskillTiers.skillTiers[0].skills.activeSkill; } }
 
+		private static long Coins { get { return Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency); } }
+
+		/// <summary>The first tier's active skill selected, its train button tapped and the popup's price confirmed.</summary>
+		private void TrainFirstSkill()
+		{
+			SelectActiveSkill("m_Tier1");
+			EventDelegate.Execute(Get<UIButton>(Train, "m_button").onClick);
+			TapPopupButton(0);
+		}
+
 		[Fact]
-		public void TrainingTheSelectedSkillSpendsAPointAndRaisesItsLevel()
+		public void TrainingTheSelectedSkillPaysItsPriceSpendsAPointAndRaisesItsLevel()
 		{
 			OpenSkillTree();
 			int points = Profiles.CurrentAssassin.skillPoints;
 			Assert.True(points > 0);
 
-			SelectActiveSkill("m_Tier1");
-			EventDelegate.Execute(Get<UIButton>(Train, "m_button").onClick);
-			TapPopupButton(0);
+			TrainFirstSkill();
 			Pump(() => FirstSkill.level == 1);
 
 			Assert.Equal(points - 1, Profiles.CurrentAssassin.skillPoints);
+			Assert.Equal(1000 - 100, Coins); // the statics' price of the skill's first level, as the popup shows it
+		}
+
+		[Fact]
+		public void TheServerRefusesATrainingTheWalletCannotPay()
+		{
+			OpenSkillTree();
+			int points = Profiles.CurrentAssassin.skillPoints;
+			// The coins were spent on another device: the client's wallet still shows them.
+			Me.Profile.resources.resources.Single(_r => _r.type == EResourceType.SoftCurrency).amount = 50;
+
+			TrainFirstSkill();
+			Pump(ErrorPopupShown);
+
+			Assert.Equal(0, FirstSkill.level);
+			Assert.Equal(points, Me.Profile.assassins.assassins[0].skillPoints);
+			Assert.Equal(50, Me.Profile.resources.resources.Single(_r => _r.type == EResourceType.SoftCurrency).amount);
+		}
+
+		[Fact]
+		public void UnlockingALockedTierPaysItsPriceAndOpensIt()
+		{
+			OpenSkillTree();
+			AssassinSkillTier_ tier = Profiles.CurrentAssassin.baseClassskillTiers.skillTiers[1];
+			Assert.True(tier.Locked());
+
+			LockHandler lockHandler = Get<LockHandler>(Get<TierHandler>(Get<SkillTreeHandler>(m_details, "m_treeHandler"), "m_Tier2"), "m_lockHandler");
+			Tap(Get<Assets.Scripts.UI.Utils.UIButtonProxy>(lockHandler, "m_unlockButton").Button);
+			TapPopupButton(0);
+			Pump(() => !Profiles.CurrentAssassin.baseClassskillTiers.skillTiers[1].Locked());
+
+			Assert.Equal(1000 - 300, Coins); // the statics' unlock price of the second tier
 		}
 
 		[Fact]

@@ -340,6 +340,12 @@ namespace Acier.Tests.UI
 			Tap(((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).GetButton(_index));
 		}
 
+		/// <summary>The shared popup shows an error (the game's popup for a refused request).</summary>
+		protected static bool ErrorPopupShown()
+		{
+			return UIScreenManager.Instance.IsPopupOpen() && ((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).CurrentContentType == UIPopup.EContentType.ErrorMessage;
+		}
+
 		/// <summary>Frames run, as many as given, while the replies come.</summary>
 		protected void PumpFrames(int _frames)
 		{
