@@ -39,7 +39,9 @@ namespace Acier.Tests.UI
 
 			Assert.True(m_infoPopup.IsEnabled);
 			Assert.Equal(2, Get<InfoPopUpConfiguration>(m_infoPopup, "m_configuration").Buttons.Count(_b => _b.IsEnabled));
-			Assert.Equal(Assets.Scripts.UI.Localization.LocalizationManager.Instance.GetInteger(m_sword.itemData.CalculateItemPower()), Get<UIExtendedLabel>(m_infoPopup.GetComponentInChildren<ItemInfoPopupContent>(), "m_valueLabel").text);
+			int power = m_sword.itemData.CalculateItemPower();
+			Assert.Equal(10, power); // the sword's base damage 10, weighted by the statics' globals (weight, exponent, factor 1)
+			Assert.Equal(Assets.Scripts.UI.Localization.LocalizationManager.Instance.GetInteger(power), Get<UIExtendedLabel>(m_infoPopup.GetComponentInChildren<ItemInfoPopupContent>(), "m_valueLabel").text);
 		}
 
 		[Fact]
