@@ -45,9 +45,12 @@ namespace GameServer
 			return new PurchaseInGameItemResponse();
 		}
 
-		/// <summary>The element a loot template pays out: a box of its type, or an item of its category at its level.</summary>
+		/// <summary>The element a loot template pays out: a box of its type, a module with its modifiers and duration, or an item of its category at its level.</summary>
 		private static InventoryElement Element(LootTemplate _loot, Quality.EQuality _quality, string _guid, LangKey _name, LangKey _desc)
 		{
+			if (_loot != null && _loot.moduleTemplate != null)
+				return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryModule, stackSize = 1, quality = _quality, isEquipable = true, langKey = _name, descriptionlangKey = _desc,
+					moduleData = new ModuleData { moduleType = _loot.moduleTemplate.type, durationType = _loot.moduleTemplate.durationType, duration = _loot.moduleTemplate.duration, modifications = _loot.moduleTemplate.skills } };
 			if (_loot != null && _loot.mysteryBoxTemplate != null)
 				return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryMysteryBox, stackSize = 1, quality = _quality, langKey = _name, descriptionlangKey = _desc, mysteryBoxData = new MysteryBoxData { mysteryBoxType = _loot.mysteryBoxTemplate.type } };
 			return new InventoryElement { guid = _guid, category = EInventoryElementCategory.InventoryItem, stackSize = 1, quality = _quality, isEquipable = true, langKey = _name, descriptionlangKey = _desc,

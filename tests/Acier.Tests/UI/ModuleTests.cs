@@ -3,6 +3,8 @@ using AcierProtocol;
 using Assets.Scripts.UI.Helpers.InfoPopup;
 using Assets.Scripts.UI.InfoPopup;
 using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.State;
+using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using Xunit;
 
@@ -18,10 +20,11 @@ namespace Acier.Tests.UI
 		{
 			OpenUI();
 			m_infoPopup = InfoPopup<Assets.Scripts.UI.InfoPopup.Content.ModuleInfoPopupContent, Assets.Scripts.UI.Screens.AssassinInventoryScreen.ModuleModifierValueHandler>(UIInfoPopup.EContentType.Module);
-			// A module in the player's inventory on the server, as a reward would leave it; the client reads the profile.
-			Me.Profile.Inventory.elements = new[] { new InventoryElement { id = "module1", category = EInventoryElementCategory.InventoryModule, isEquipable = true, langKey = new LangKey(), moduleData = new ModuleData { duration = 3600, modifications = new[] { new Modification { effectValue = 10, moduleModifier = EModuleModifier.HealAmount } } } } };
-			Call(_cb => Profiles.UpdateUserProfile(_cb));
+			// The shop's module bundle bought: its payout's module in the inventory.
+			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles.Single(_b => _b.category == EShopCategory.Shopcat_Modules);
+			Assert.False(Call(_cb => Profiles.PurchaseInGameShopItem(bundle.costs, bundle.id, _cb)).IsError());
 			m_module = Profiles.Profile.Inventory.elements.Single();
+			Assert.Equal(EModuleModifier.HealAmount, m_module.moduleData.modifications.Single().moduleModifier);
 		}
 
 		/// <summary>The popup for the module, as the inventory opens it, and its Equip button (enabled or not).</summary>
