@@ -7,9 +7,10 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
-		/// <summary>A level-1 assassin of the class, with the skill points the statics give up to level 1.</summary>
+		/// <summary>A level-1 assassin of the class, with the skill points the statics give up to level 1; it takes a free assassin slot (none: refused).</summary>
 		private void AddAssassin(UserProfile _profile, AvatarClassDefinitions.AvatarClass _class, string _headGuid, AssassinName _name)
 		{
+			Pay(_profile, new[] { new Resource { type = EResourceType.AssassinSlot, amount = 1 } }, ErrorCategory.SERVER_ASSASSIN, ErrorCode.NOT_ENOUGH_RESOURCES);
 			var assassin = new Assassin
 			{
 				id = Guid.NewGuid().ToString("N"),

@@ -37,7 +37,7 @@ namespace GameServer
 			return new CheckVersionResponse { serverVersion = ProtocolVersion, needClientUpdate = _request.protocolVersion != ProtocolVersion };
 		}
 
-		/// <summary>A new player: one assassin of the first class in the statics, the starting currency and inventory of the statics' globals.</summary>
+		/// <summary>A new player: the starting currency, assassin slots and inventory of the statics' globals; his first assassin, of the first class in the statics, takes a slot (the one the assassin creation's tutorial would make).</summary>
 		private RegisterUserResponse Register(RegisterUserRequest _request, out Player _player)
 		{
 			if (string.IsNullOrEmpty(_request.username) || string.IsNullOrEmpty(_request.password))
@@ -85,7 +85,7 @@ namespace GameServer
 				pirate = true,
 				assassins = new Assassins(),
 				Inventory = new Inventory { maxSize = globals.initialInventorySize },
-				resources = new Resources { resources = new[] { new Resource { type = EResourceType.SoftCurrency, amount = globals.initialSoftCurrency } } },
+				resources = new Resources { resources = new[] { new Resource { type = EResourceType.SoftCurrency, amount = globals.initialSoftCurrency }, new Resource { type = EResourceType.AssassinSlot, amount = globals.initialAssassinSlots } } },
 				counters = new Counters(),
 				missionCollection = new MissionCollection(),
 				userSettings = new UserSettings { pushNotificationSettings = Enum.GetValues(typeof(EPushNotificationGroup)).Cast<EPushNotificationGroup>().Distinct().Select(g => new PushNotificationSetting { pushNotificationGroup = g, value = true }).ToArray() }, // every notification group on

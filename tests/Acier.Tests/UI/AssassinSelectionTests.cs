@@ -60,7 +60,8 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void DeletingTheCurrentAssassinAfterConfirmationLeavesTheOther()
 		{
-			// The player has made a second assassin.
+			// The player has made a second assassin in a free slot.
+			FreeAssassinSlot();
 			var berserker = StateManager.Instance.TemplateManager.AvatarDefinition.GetDefinitionByType(Assassin.EClassTypeId.Berserker);
 			Assert.False(Call(_cb => Profiles.CreateAssassin(Assassin.EClassTypeId.Berserker, berserker.heads.headGuid, "Second", 1, 34, _cb)).IsError());
 			string current = Profiles.CurrentAssassin.id;

@@ -30,20 +30,39 @@ namespace Acier.Tests.UI
 			Pump(() => m_screen.IsActivated);
 		}
 
+		private void TapCreate()
+		{
+			EventDelegate.Execute(Get<UIButton>(m_details, "m_createButton").onClick);
+		}
+
 		[Fact]
 		public void CreatingNamesTheNewAssassinAndSelectsIt()
 		{
+			FreeAssassinSlot(); // the first assassin took the new player's slot
 			OpenNamingScreen(Assassin.EClassTypeId.Shadowblade);
 			UIInput name = Get<UIInput>(m_details, "m_inputField");
 			name.value = "Ezio";
 
-			EventDelegate.Execute(Get<UIButton>(m_details, "m_createButton").onClick);
+			TapCreate();
 			Pump(() => Profiles.Profile.assassins.assassins.Length == 2);
 
 			Assassin created = Profiles.Profile.assassins.assassins[1];
 			Assert.Equal(Assassin.EClassTypeId.Shadowblade, created.classTypeId);
 			Assert.Equal("Ezio", created.assassinName.overrideName);
 			Assert.Equal(created.id, (string)Profiles.SelectedAssassin);
+			Assert.Equal(0, Profiles.FreeAssassinSlots);
+		}
+
+		[Fact]
+		public void ASecondAssassinWithoutAFreeSlotIsRefused()
+		{
+			OpenNamingScreen(Assassin.EClassTypeId.Shadowblade);
+
+			TapCreate();
+			Pump(ErrorPopupShown);
+
+			Assert.Single(Me.Profile.assassins.assassins);
+			Assert.Single(Profiles.Profile.assassins.assassins);
 		}
 
 		[Fact]

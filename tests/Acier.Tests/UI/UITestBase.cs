@@ -340,6 +340,12 @@ namespace Acier.Tests.UI
 			Tap(((UIPopup)UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp)).GetButton(_index));
 		}
 
+		/// <summary>A free assassin slot for the player, as a bought one leaves it (here through the cheat page's request).</summary>
+		protected void FreeAssassinSlot()
+		{
+			Assert.False(Assets.Scripts.UI.Utils.Extensions.NetworkExtensions.IsError(Call(_cb => Profiles.UserProfileCheat(global::AcierProtocol.CheatRequest.CheatType.ADD_RESOURCES, "", new CheatParameters { Param1 = 1, Param2 = (int)global::AcierProtocol.EResourceType.AssassinSlot }, _cb))));
+		}
+
 		/// <summary>The shared popup shows an error (the game's popup for a refused request).</summary>
 		protected static bool ErrorPopupShown()
 		{
