@@ -35,14 +35,14 @@ namespace Acier.Tests.UI
 		{
 			OpenNamingScreen(Assassin.EClassTypeId.Shadowblade);
 			UIInput name = Get<UIInput>(m_details, "m_inputField");
-			name.value = "Ezio";
+			name.value = "Aldo";
 
 			EventDelegate.Execute(Get<UIButton>(m_details, "m_createButton").onClick);
 			Pump(() => Profiles.Profile.assassins.assassins.Length == 2);
 
 			Assassin created = Profiles.Profile.assassins.assassins[1];
 			Assert.Equal(Assassin.EClassTypeId.Shadowblade, created.classTypeId);
-			Assert.Equal("Ezio", created.assassinName.overrideName);
+			Assert.Equal("Aldo", created.assassinName.overrideName);
 			Assert.Equal(created.id, (string)Profiles.SelectedAssassin);
 		}
 

@@ -123,14 +123,14 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void TheHirelingPickedIsAFriendsAssassinAndItsPreviewShowsIt()
 		{
-			global::AcierProtocol.Assassin hireling = Friend("Mario", global::AcierProtocol.Assassin.EClassTypeId.Shadowblade).Profile.assassins.assassins[0];
+			global::AcierProtocol.Assassin hireling = Friend("Brando", global::AcierProtocol.Assassin.EClassTypeId.Shadowblade).Profile.assassins.assassins[0];
 			var preview = AssassinPreview(UIScreenManager.Instance.SceneData);
 			UIScreenManager.Instance.ChangeScreen(EScreenID.MissionHireling);
 			Pump(() => Profiles.LastSelectedHirelingId != null && (string)(Assets.Scripts.UI.Types.UIStringType)Profiles.LastSelectedHirelingId == hireling.id);
 
 			// The preview button: the friend's assassin by its hireling id.
 			EventDelegate.Execute(Get<UIButton>(m_hirelings.GetComponent<Assets.Scripts.UI.HirelingScreen.HirelingNavigation>(), "m_openPreviewButton").onClick);
-			AssertPreviewShows(preview, "Mario", hireling, "Shadowblade", "Head_Shadowblade");
+			AssertPreviewShows(preview, "Brando", hireling, "Shadowblade", "Head_Shadowblade");
 		}
 	}
 }

@@ -86,9 +86,9 @@ namespace Acier.Tests.UI
 		public void TheEventTabListsThePlayersInTheEventByEventScore()
 		{
 			// The player, a friend and a stranger (another device's player) in the server's event, with their event scores.
-			GameServer.Player stranger = Register("Ezio");
-			stranger.Profile.userName = "Ezio";
-			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
+			GameServer.Player stranger = Register("Nello");
+			stranger.Profile.userName = "Nello";
+			GameServer.Player friend = Friend("Brando", Assassin.EClassTypeId.Thief);
 			string eventId = Me.Profile.eventsProgress.mainEventId;
 			Me.Profile.eventsProgress.score = 30;
 			friend.Profile.eventsProgress = new EventsProgress { mainEventId = eventId, score = 50 };
@@ -99,7 +99,7 @@ namespace Acier.Tests.UI
 			Tap(Category(root, ELeaderboardType.EventsAll));
 
 			var entries = Get<UIRankEntryBaseModel[]>(child.GetComponentInChildren<UIRankEntriesWrapperController>(), "m_rankEntries");
-			Assert.Equal(new[] { "Mario", Profiles.Profile.userName, "Ezio" }, entries.Select(_e => _e.Name));
+			Assert.Equal(new[] { "Brando", Profiles.Profile.userName, "Nello" }, entries.Select(_e => _e.Name));
 			Assert.Equal(new long[] { 50, 30, 10 }, entries.Select(_e => _e.Score));
 			Assert.Equal("aUI_icon_assassin", entries[1].RelationIconName); // the player's own row
 		}
@@ -129,23 +129,23 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void AFriendsRowShowsTheFriendsAssassinInThePreview()
 		{
-			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
+			GameServer.Player friend = Friend("Brando", Assassin.EClassTypeId.Thief);
 			UILeaderboardScreenChild child;
 			var preview = OpenFriendsBoard(out child);
 
-			Row(child, "Mario").OnControllerClicked(); // as the row's button does
-			AssertPreviewShows(preview, "Mario", friend.Profile.assassins.assassins[0], "Thief", "Head_Thief");
+			Row(child, "Brando").OnControllerClicked(); // as the row's button does
+			AssertPreviewShows(preview, "Brando", friend.Profile.assassins.assassins[0], "Thief", "Head_Thief");
 		}
 
 		[Fact]
 		public void ARowWhoseAssassinIsGoneShowsTheErrorPopupAndNoPreview()
 		{
-			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Thief);
+			GameServer.Player friend = Friend("Brando", Assassin.EClassTypeId.Thief);
 			UILeaderboardScreenChild child;
 			var preview = OpenFriendsBoard(out child);
 			friend.Profile.assassins.assassins = new Assassin[0]; // deleted on the friend's device since the board came
 
-			Row(child, "Mario").OnControllerClicked();
+			Row(child, "Brando").OnControllerClicked();
 			Pump(() => UIScreenManager.Instance.IsPopupOpen() && UIScreenManager.Instance.GetScreen(EScreenID.UIPopUp).IsActivated);
 			PumpFrames(30);
 			Assert.Equal("Error", PopupHeader());

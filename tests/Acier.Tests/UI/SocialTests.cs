@@ -69,15 +69,15 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void AFriendsAssassinOpensInThePreview()
 		{
-			GameServer.Player friend = Friend("Mario", Assassin.EClassTypeId.Trickster);
+			GameServer.Player friend = Friend("Brando", Assassin.EClassTypeId.Trickster);
 			AnimusGlobe();
 			FriendScreen friends = OpenFriendsScreen();
 			var preview = AssassinPreview(UIScreenManager.Instance.SceneData);
 
 			// The friend's row tapped, then the preview button of his assassin's tab.
-			friends.GetComponentsInChildren<FriendTab>().Single(_t => _t.Friend != null && _t.Friend.userName == "Mario").SendMessage("OnClick");
+			friends.GetComponentsInChildren<FriendTab>().Single(_t => _t.Friend != null && _t.Friend.userName == "Brando").SendMessage("OnClick");
 			friends.GetComponentInChildren<FriendAssassinDetails>().OnClickPreviewAssassin();
-			AssertPreviewShows(preview, "Mario", friend.Profile.assassins.assassins[0], "Trickster", "Head_Trickster");
+			AssertPreviewShows(preview, "Brando", friend.Profile.assassins.assassins[0], "Trickster", "Head_Trickster");
 		}
 
 		[Fact]

@@ -86,7 +86,7 @@ namespace Assets.Scripts.UI.Helpers
 		#region Resource cost
 
 		/// <summary>
-		/// A null cost counts as affordable, and an active eClaimReward tutorial bypasses the
+		/// A null cost counts as affordable, and an active TutCatMs25MysteryBox tutorial bypasses the
 		/// check. On success the current popup is hidden before the callback runs. On a shortfall,
 		/// shop-sold types go to the shop; other types get an on-screen message and the popup stays
 		/// open.

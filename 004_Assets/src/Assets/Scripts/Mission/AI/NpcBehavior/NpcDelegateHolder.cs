@@ -522,7 +522,7 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
             m_actionParameterizedAttachDelegates = new BehaviorActionParameterized.AttachDelegateType[Enum.GetValues(typeof(EActionParameterizedType)).Length];
 
             // Each delegate here must be able to read the parameter type ParameterHelper assigns
-            // to the same enum member. For example, MayIKill is given FleeReasonParameters there.
+            // to the same enum member. For example, Flee_UpdateFleeSpeed is given FleeReasonParameters there.
             m_actionParameterizedDelegates[(int)EActionParameterizedType.Flee_UpdateFleeSpeed] = m_actionsConditions.FleeActions.ActionUpdateFleeSpeed;
             m_actionParameterizedDelegates[(int)EActionParameterizedType.Flee_UpdateFleeTimer] = m_actionsConditions.FleeActions.ActionUpdateFleeTimer;
 
@@ -646,7 +646,7 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
             m_conditionalParameterizedDelegates = new ConditionalParameterized.DelegateType[Enum.GetValues(typeof(EConditionalParameterizedType)).Length];
 
             // The parameter type each of these reads comes from ParameterHelper through the same
-            // enum index, e.g. InteractionState uses StateMachineParameters.
+            // enum index, e.g. Common_IsInInteractionCharacterMainState uses StateMachineParameters.
             if (m_knowledge.CommonKnowledge != null)
             {
                 m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Common_IsInInteractionCharacterMainState] = m_knowledge.CommonKnowledge.IsInInteractionCharacterMainState;
@@ -654,7 +654,7 @@ namespace Assets.Scripts.Mission.AI.NpcBehavior
                 m_conditionalParameterizedDelegates[(int)EConditionalParameterizedType.Common_IsApproachedByAssassin] = m_knowledge.CommonKnowledge.IsApproachedByAssassin;
             }
 
-            // WithinRange, DistanceToMe and MainState read DetectionRangeParameters,
+            // Target_InParameterRange, Target_InParameterDistance and Target_InParameterMainState read DetectionRangeParameters,
             // DistanceParameters and StateMachineParameters, matched through the same index.
             if (m_knowledge.TargetKnowledge != null)
             {
