@@ -37,7 +37,11 @@ namespace Acier.Tests.UI
 			Set(headers, "m_wrapper", ScrollList(headers, row));
 			// The friends a mail can be sent to, in a list of their own.
 			RecieverListController recievers = Get<RecieverListController>(m_mail, "m_recievers");
-			Set(recievers, "m_wrapper", ScrollList(recievers, EngineHost.Prefab("Reciever").AddComponent<UIWidget>().gameObject));
+			GameObject reciever = EngineHost.Prefab("Reciever");
+			reciever.AddComponent<UIWidget>().height = 100;
+			reciever.AddComponent<UIButton>();
+			Child<UILabel>(reciever, "Name", 0);
+			Set(recievers, "m_wrapper", ScrollList(recievers, reciever));
 			EventDelegate.Add(screen.onInit, m_mail.ScreenInit);
 			OpenUI(screen);
 			UIScreenManager.Instance.ChangeScreen(EScreenID.MailScreen);
@@ -78,6 +82,22 @@ namespace Acier.Tests.UI
 
 			Assert.Same(other, me.Friends[0]);
 			Assert.Empty(me.Mails);
+		}
+
+		[Fact]
+		public void TheReceiverListOffersTheFriendsNotThePlayer()
+		{
+			Friend("Brando", Assassin.EClassTypeId.Thief);
+			OpenMailScreen();
+
+			Tap(Get<UIButton>(m_mail, "m_sendButton"));
+			PumpFrames(2);
+
+			// The server's friend list holds the player's own entry too; the list offers only the friend.
+			RecieverListController recievers = Get<RecieverListController>(m_mail, "m_recievers");
+			Assert.Equal(new[] { "Brando" }, recievers.GetComponentsInChildren<UILabel>().Select(_l => _l.text));
+			Tap(recievers.GetComponentInChildren<UIButton>());
+			Assert.Equal("Brando", Get<UILabel>(Get<SendMailController>(m_mail, "m_sendMailController"), "m_recieverName").text);
 		}
 
 		[Fact]

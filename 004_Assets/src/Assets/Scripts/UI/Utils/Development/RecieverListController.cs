@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.UI.Interaction;
 using Assets.Scripts.UI.State;
@@ -42,12 +43,12 @@ namespace Assets.Scripts.UI.Utils.Development
 		}
 
 		/// <summary>
-		/// Reads the friend list of the profile again.
+		/// Reads the friend list of the profile again, without the player's own entry (it comes with the list).
 		/// </summary>
 		public void ScreenActivate()
 		{
 			UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
-			m_friends = (profile != null && profile.friends != null) ? profile.friends.friendProfiles : new FriendProfile[0];
+			m_friends = (profile != null && profile.friends != null) ? profile.friends.friendProfiles.Where(_f => _f.id != profile.id).ToArray() : new FriendProfile[0];
 			m_wrapper.ItemCount = m_friends.Length;
 		}
 
