@@ -10,6 +10,7 @@ using Assets.Scripts.UI.MVC.Controllers.Assassin;
 using Assets.Scripts.UI.MVC.UIView.Assassin;
 using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.ScreenManager.SceenPlaceholder;
+using Assets.Scripts.UI.Screens.AchievementsScreen;
 using Assets.Scripts.UI.Screens.Popup;
 using Assets.Scripts.UI.Screens.Popup.ErrorPopup;
 using Assets.Scripts.UI.Utils;
@@ -74,7 +75,53 @@ namespace Player
 				Link(Widget<UISceneStartup>(root), "m_sceneData", data);
 			});
 			EngineHost.Scenes["UIMissionsScreen"] = () => Root("Untagged", root => Screen<UIScreen>(root, EScreenID.Mission));
+			EngineHost.Scenes["UIAchievementsScreen"] = AchievementsScreen;
 			EngineHost.Scenes["AnimusGlobe"] = AnimusGlobe;
+		}
+
+		/// <summary>
+		/// The achievements screen's scene: the screen with its child, the summary (headline, total progress, one row of three
+		/// sub-category slots, the last unlocked achievement, the category table in its scroll view) and the list of achievement rows.
+		/// </summary>
+		public static void AchievementsScreen() => Root("Untagged", root =>
+		{
+			UIScreen screen = Screen<UIScreen>(root, EScreenID.AchievementsScreen);
+			var child = Widget<UIAchievementsScreenChild>(screen.gameObject);
+			EventDelegate.Add(screen.onInit, child.ScreenInit);
+			var summery = Widget<UIAchievementsSummeryDetails>(child.gameObject);
+			Link(summery, "m_totalProgressDetails", Widget<UIAchievementsProgressDetails>(summery.gameObject));
+			var resize = Child(summery.gameObject, "ResizeBox").AddComponent<Assets.Scripts.UI.NGUIExtensions.UIResizeBox>();
+			Link(resize, "m_target", resize.transform);
+			Link(resize, "m_updateList", new UIWidget[0]);
+			Link(summery, "m_resizeBox", resize);
+			var row = Child(summery.gameObject, "SubCategories").AddComponent<Assets.Scripts.UI.NGUIExtensions.UIAlignmentBox>();
+			for (int i = 0; i < 3; i++)
+				Widget<UIAchievementsProgressDetails>(row.gameObject);
+			Link(summery, "m_subCategoryAlignmentBox", new[] { row });
+			Link(summery, "m_lastUnlockedChild", AchievementItem(Field<GameObject>(summery, "m_lastUnlockedChildContainer")));
+			Link(summery, "m_shareOnSocialMedia", summery.gameObject.AddComponent<UIShareOnSocialMediaBehaviour>());
+			Link(child, "m_summeryDetails", summery);
+			var list = Widget<UIAchievementsItemsDetails>(child.gameObject);
+			var view = Child(list.gameObject, "ScrollView").AddComponent<Assets.Scripts.UI.Interaction.UIWrapScrollView>();
+			view.movement = UIScrollView.Movement.Vertical;
+			var content = Child(view.gameObject, "Content").AddComponent<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>();
+			GameObject prefab = EngineHost.Prefab("AchievementItem");
+			AchievementItem(prefab);
+			Link(content, "m_childPrefab", prefab);
+			Link(content.gameObject.AddComponent<UIFocusChildInScrollView>(), "m_scrollView", view);	// it scrolls to a new claimable row
+			Link(list, "m_wraperContainer", content);
+			Link(list, "m_shareOnSocialMedia", list.gameObject.AddComponent<UIShareOnSocialMediaBehaviour>());
+			Link(child, "m_itemsDetails", list);
+		});
+
+		/// <summary>An achievement's row (its widget, its labels, award, highlight and Claim button).</summary>
+		static UIAchievementsItemDetails AchievementItem(GameObject _holder)
+		{
+			_holder.AddComponent<UIWidget>().height = 100;
+			var item = Deep(_holder.AddComponent<UIAchievementsItemDetails>());
+			Link(item, "m_awardRankFrames", new Texture[0]);
+			Field<AnimateAchievementHighlight>(item, "m_highLight").gameObject.AddComponent<MeshRenderer>();	// the highlight's wave: its renderer
+			return item;
 		}
 
 		/// <summary>The globe scene's objects that its environment bridge finds by path (the Italy pin with Monteriggioni's city pin), the main camera, and the bridge.</summary>
