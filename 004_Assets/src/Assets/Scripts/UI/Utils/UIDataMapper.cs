@@ -159,7 +159,7 @@ namespace Assets.Scripts.UI.Utils
 		/// The heroic ranks (0-based, as the statics' heroicRankMapping) with the frame items of GlobalGameIDs;
 		/// the localization has no rank names. The four assassin classes with their name and three description texts;
 		/// the friend relations' icons; the item qualities, categories and stat units; the shop categories; the leaderboards' score;
-		/// the currencies.
+		/// the currencies; the invalid profile name's error text.
 		/// </summary>
 		public UIDataMapper()
 		{
@@ -191,9 +191,12 @@ namespace Assets.Scripts.UI.Utils
 			// Every board ranks by the score the server keeps (the event score); the localization has no name for it.
 			foreach (Screens.Leaderboard.ELeaderboardType type in Enum.GetValues(typeof(Screens.Leaderboard.ELeaderboardType)))
 				LeaderboardTypeDescription[(int)type] = new LeaderboardTypeDescription { ScoreType = StringId.Invalid, ScoreTypeIcon = "aUI_icon_event" };
-			// The currencies, by their names (as icons), without texts.
+			// The currencies, by their names (as icons), each its name's text (25001 on, in the enum's order).
+			int currencyName = 25001;
 			foreach (EResourceType resource in Enum.GetValues(typeof(EResourceType)))
-				CurrencyDescriptions[(int)resource] = new CurrencyDescription { LocaKey = (int)StringId.Invalid, IconName = resource.ToString(), SmallIconName = resource.ToString() };
+				CurrencyDescriptions[(int)resource] = new CurrencyDescription { LocaKey = currencyName++, IconName = resource.ToString(), SmallIconName = resource.ToString() };
+			// The error popups' texts: the generic one (UIErrorHelper's fallback) but for a name the account creation refuses.
+			ErrorDescriptions[(int)ErrorCode.INVALID_PROFILENAME] = new ErrorDescription { DescriptionId = new StringId(25007) };
 		}
 	}
 }
