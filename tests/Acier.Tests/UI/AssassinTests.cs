@@ -41,14 +41,14 @@ namespace Acier.Tests.UI
 			FreeAssassinSlot(); // the first assassin took the new player's slot
 			OpenNamingScreen(Assassin.EClassTypeId.Shadowblade);
 			UIInput name = Get<UIInput>(m_details, "m_inputField");
-			name.value = "Ezio";
+			name.value = "Aldo";
 
 			TapCreate();
 			Pump(() => Profiles.Profile.assassins.assassins.Length == 2);
 
 			Assassin created = Profiles.Profile.assassins.assassins[1];
 			Assert.Equal(Assassin.EClassTypeId.Shadowblade, created.classTypeId);
-			Assert.Equal("Ezio", created.assassinName.overrideName);
+			Assert.Equal("Aldo", created.assassinName.overrideName);
 			Assert.Equal(created.id, (string)Profiles.SelectedAssassin);
 			Assert.Equal(0, Profiles.FreeAssassinSlots);
 		}
