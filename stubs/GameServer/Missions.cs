@@ -78,16 +78,21 @@ namespace GameServer
 			return new ReviveResponse();
 		}
 
-		/// <summary>The statics' completion reward of the mission at that rank.</summary>
-		private MissionReward Reward(string _baseName, int _rank)
+		/// <summary>The statics' completion reward of the mission at that rank, or null.</summary>
+		private StoryMissionRewardMapping.Entry.RankEntry RankReward(string _baseName, int _rank)
 		{
 			var entry = m_statics.storyMissionRewardMapping == null ? null : m_statics.storyMissionRewardMapping.entries.FirstOrDefault(e => e.name == _baseName);
-			var rank = entry == null ? null : entry.completionRewards.FirstOrDefault(r => r.rankIdx == _rank);
+			return entry == null ? null : entry.completionRewards.FirstOrDefault(r => r.rankIdx == _rank);
+		}
+
+		private MissionReward Reward(string _baseName, int _rank)
+		{
+			var rank = RankReward(_baseName, _rank);
 			long xp = rank != null ? rank.xp : 0, sc = rank != null ? rank.softCurrency : 0;
 			return new MissionReward { baseXp = xp, baseSc = sc, xpWithoutChallenge = xp, scWithoutChallenge = sc, finalXp = xp, finalSc = sc };
 		}
 
-		/// <summary>The token is used up. A won mission pays its reward (soft currency to the player, experience to the assassin: levels and skill points by the statics) and counts for the open quest of its rank.</summary>
+		/// <summary>The token is used up. A won mission pays its reward (soft currency and the entitlements of its loot templates to the player, experience to the assassin: levels and skill points by the statics) and counts for the open quest of its rank.</summary>
 		private EndMissionResponse EndMission(Player _player, EndMissionRequest _request)
 		{
 			MissionToken token = FindToken(_player, _request.missionToken);
@@ -96,8 +101,12 @@ namespace GameServer
 			Count(profile, ECounterType.MissionsFinished, 1);
 			if (!_request.won)
 				return new EndMissionResponse { missionReward = new MissionReward() };
-			MissionReward reward = Reward(BaseName(profile, m_statics, token.assassinId, token.campaignId, token.missionId), token.rank);
+			string baseName = BaseName(profile, m_statics, token.assassinId, token.campaignId, token.missionId);
+			MissionReward reward = Reward(baseName, token.rank);
 			Earn(profile, EResourceType.SoftCurrency, reward.finalSc);
+			var rank = RankReward(baseName, token.rank);
+			if (rank != null)
+				Grant(profile, rank.lootTemplates);
 			AdvanceQuest(profile, token);
 			Count(profile, ECounterType.EarnedSoftCurrency, reward.finalSc);
 			Assassin assassin = profile.assassins.assassins.FirstOrDefault(a => a.id == token.assassinId);

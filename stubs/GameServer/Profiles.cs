@@ -94,6 +94,8 @@ namespace GameServer
 				entitlementInventory = new EntitlementInventory(),
 				achievements = new Achievements(),
 			};
+			foreach (string entitlement in globals.defaultEntitlements) // a new player's (the first heroic rank's)
+				Grant(profile, entitlement);
 			AvatarClassDefinitions.AvatarClass first = m_statics.avatarClassDefinitions != null ? m_statics.avatarClassDefinitions.classes.FirstOrDefault() : null;
 			if (first != null)
 				AddAssassin(profile, first, first.heads != null ? first.heads.headGuid : "", new AssassinName { firstNameLocaId = first.defaultFirstNameLocaId, lastNameLocaId = first.defaultLastNameLocaId });
@@ -134,9 +136,21 @@ namespace GameServer
 			TutorialCategory(_profile, _request.category).finished = true;
 			TutorialCategoryMapping.Entry mapping = m_statics.tutorialCategoryMapping?.entries.FirstOrDefault(e => e.tutorialCategory == _request.category);
 			foreach (string granted in mapping != null ? mapping.grantedEntitlements : new string[0])
-				if (!_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == granted))
-					_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = granted }).ToArray();
+				Grant(_profile, granted);
 			return new SetTutorialFinishedResponse();
+		}
+
+		private static void Grant(UserProfile _profile, string _entitlement)
+		{
+			if (!_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == _entitlement))
+				_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = _entitlement }).ToArray();
+		}
+
+		/// <summary>The entitlements of the loot templates (a story mission's reward, a bought bundle's payout).</summary>
+		private static void Grant(UserProfile _profile, IEnumerable<LootTemplate> _loot)
+		{
+			foreach (LootTemplate loot in _loot.Where(l => l.entitlementTemplate != null))
+				Grant(_profile, loot.entitlementTemplate.gameIdGuid);
 		}
 
 		private static Tutorial.Category TutorialCategory(UserProfile _profile, ETutorialCategory _category)

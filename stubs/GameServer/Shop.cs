@@ -30,7 +30,7 @@ namespace GameServer
 			return Bundles().Where(b => b.payout != null).SelectMany(b => b.payout.lootTemplates.Select(l => (b, l)));
 		}
 
-		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory.</summary>
+		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory, or its entitlements (a heroic rank) to the profile.</summary>
 		private PurchaseInGameItemResponse Purchase(UserProfile _profile, PurchaseInGameItemRequest _request)
 		{
 			ShopBundle bundle = Bundles().FirstOrDefault(b => b.id == _request.itemId && b.enabled);
@@ -40,6 +40,11 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_FULL_INVENTORY);
 			Pay(_profile, bundle.costs != null ? bundle.costs.resources : null, ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.INSUFFICIENT_FUNDS);
 			LootTemplate loot = bundle.payout != null ? bundle.payout.lootTemplates.FirstOrDefault() : null;
+			if (loot != null && loot.entitlementTemplate != null)
+			{
+				Grant(_profile, bundle.payout.lootTemplates);
+				return new PurchaseInGameItemResponse();
+			}
 			InventoryElement element = Element(loot, bundle.quality, bundle.itemDefGuid, bundle.nameLangKey, bundle.descLangKey);
 			AddElement(_profile, element);
 			return new PurchaseInGameItemResponse();

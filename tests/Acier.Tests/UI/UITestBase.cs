@@ -158,7 +158,7 @@ namespace Acier.Tests.UI
 			mine.entitlementInventory.entries = mine.entitlementInventory.entries.Append(new global::AcierProtocol.EntitlementInventory.Entry { gameIdGuid = _entitlement }).ToArray();
 		}
 
-		/// <summary>The bars' one tab button (the shop's, unlocked, with its unlock evaluator; the flow handler waits for the bottom bar's buttons) and the full-screen blocker.</summary>
+		/// <summary>The bars' one tab button (the shop's, unlocked, with its unlock evaluator and screen changer; the flow handler waits for the bottom bar's buttons) and the full-screen blocker.</summary>
 		protected static void BottomBar(UISceneData _sceneData)
 		{
 			UIMenubars bars = _sceneData.UIMenuBars;
@@ -169,6 +169,7 @@ namespace Acier.Tests.UI
 			UIButtonHeaderButton button = Wire(tab.AddComponent<UIButtonHeaderButton>());
 			Set(button, "m_eHeaderType", UIButtonHeader.EHeaderType.Shop);
 			Set(tab.AddComponent<UIButtonHeaderEvaluator>(), "m_buttonHeader", button);
+			tab.AddComponent<UIScreenChanger>().ScreenID = EScreenID.ShopScreen;
 			tab.SetActive(true);
 			Set(headers, "m_bottomBarButtons", new UIButtonHeader[] { button });
 			Set(bars, "m_buttonHeaderManager", headers);
