@@ -20,6 +20,7 @@ using Assets.Scripts.UI.Ingame.Behaviours.MissionResult;
 using UnityEngine;
 using Xunit;
 using MissionState = global::Mission.EMissionState;
+using Header = Assets.Scripts.UI.Behaviours.Buttons.UIButtonHeader.EHeaderType;
 
 namespace Acier.Tests.Mission
 {
@@ -164,6 +165,21 @@ namespace Acier.Tests.Mission
 			Assert.True(slot.gameObject.activeSelf);
 			Assert.Equal(EResourceType.SoftCurrency, slot.Resource.type);
 			Assert.Equal(120, slot.Resource.amount);
+		}
+
+		/// <summary>
+		/// A new player, the intro finished, wins the story mission: the server pays its normal reward's loot templates (the statics'
+		/// storyMissionRewardMapping), and the tabs and features the screens check are granted; the mission counts as completed.
+		/// </summary>
+		[Fact]
+		public void WinningTheStoryMissionGrantsTheTabsAndFeatures()
+		{
+			var tabs = new[] { Header.Shop, Header.Assassin, Header.Codex, Header.MissionsContracts, Header.Social };
+			string[] features = { StaticEntitlementIds.HirelingEntitlementGUID, StaticEntitlementIds.DailyQuestsEntitlementGUID, StaticEntitlementIds.FeatureAvailableWeeklyEventsGUID, StaticEntitlementIds.EquipSlotModuleEntitlementGUID };
+			WinCampaignMission();
+			Assert.True(Run(() => tabs.All(Assets.Scripts.UI.Utils.UIButtonHeaderUtil.IsButtonHeaderTypeUnlocked)));
+			Assert.True(StateManager.Instance.ProfileManager.EntitlementManager.HasEntitlements(features));
+			Assert.True(StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001").HasCompletedMission());
 		}
 
 		/// <summary>J11: the result screen's retry asks the server for the mission again (OpenMission, retry); the new ticket comes, the screen hides and the mission loads again, waiting for its go.</summary>
