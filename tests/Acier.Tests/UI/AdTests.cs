@@ -16,7 +16,7 @@ namespace Acier.Tests.UI
 		private UIShopCategoriesScroller m_categories;
 
 		/// <summary>A shop tile as its prefab has it: the tile's objects, its press tween a concrete one.</summary>
-		private static GameObject Tile<T>(GameObject _parent, string _tween) where T : UIShopBaseItem
+		internal static GameObject Tile<T>(GameObject _parent, string _tween) where T : UIShopBaseItem
 		{
 			GameObject tile = new GameObject(typeof(T).Name);
 			tile.SetActive(false);
@@ -33,21 +33,28 @@ namespace Acier.Tests.UI
 			OpenUI();
 			GameObject shop = new GameObject("ShopScrollers");
 			shop.SetActive(false);
-			UIShopScrollers scrollers = shop.AddComponent<UIShopScrollers>();
-			m_categories = shop.AddComponent<UIShopCategoriesScroller>();
-			UIShopAdvertisements banners = shop.AddComponent<UIShopAdvertisements>();
-			Set(banners, "m_parent", scrollers);
-			Set(banners, "m_advertisement1X2Prefab", Tile<UIShopAdvertisementDetails>(shop, "m_pressedTween").GetComponent<UIShopAdvertisementDetails>());
-			Set(banners, "m_advertisement1X1Prefab", Tile<UIShopAdvertisementDetails>(shop, "m_pressedTween").GetComponent<UIShopAdvertisementDetails>());
-			Wire(banners);
-			Set(m_categories, "m_parent", scrollers);
-			Set(m_categories, "m_advertisements", banners);
-			Set(m_categories, "m_categoryItemTemplet", Tile<UIShopCategoryDetails>(shop, "m_categoryPressedTween"));
-			Wire(m_categories);
-			Set(scrollers, "m_categoryScroller", m_categories);
+			m_categories = Scrollers(shop).CategoryScroller;
 			shop.SetActive(true);
 			m_categories.Init();
 			m_categories.UpdateShopCategories(StateManager.Instance.TemplateManager.ShopTable.GetShopCatalog());
+		}
+
+		/// <summary>The shop's scrollers on the (inactive) object, its category scroller with the category tile and banner prefabs.</summary>
+		internal static UIShopScrollers Scrollers(GameObject _shop)
+		{
+			UIShopScrollers scrollers = _shop.AddComponent<UIShopScrollers>();
+			UIShopCategoriesScroller categories = _shop.AddComponent<UIShopCategoriesScroller>();
+			UIShopAdvertisements banners = _shop.AddComponent<UIShopAdvertisements>();
+			Set(banners, "m_parent", scrollers);
+			Set(banners, "m_advertisement1X2Prefab", Tile<UIShopAdvertisementDetails>(_shop, "m_pressedTween").GetComponent<UIShopAdvertisementDetails>());
+			Set(banners, "m_advertisement1X1Prefab", Tile<UIShopAdvertisementDetails>(_shop, "m_pressedTween").GetComponent<UIShopAdvertisementDetails>());
+			Wire(banners);
+			Set(categories, "m_parent", scrollers);
+			Set(categories, "m_advertisements", banners);
+			Set(categories, "m_categoryItemTemplet", Tile<UIShopCategoryDetails>(_shop, "m_categoryPressedTween"));
+			Wire(categories);
+			Set(scrollers, "m_categoryScroller", categories);
+			return scrollers;
 		}
 
 		private UIShopBaseItem AdTile { get { return Get<System.Collections.Generic.List<UIShopBaseItem>>(m_categories, "m_fakeItems").SingleOrDefault(); } }

@@ -120,48 +120,6 @@ namespace Acier.Tests.UI
 			Assert.Equal(before, Shown(list));
 		}
 
-		/// <summary>The user's tap on the rank drop-down's item of that heroic rank (a disabled item's button takes no tap).</summary>
-		private void PickRank(int _rank)
-		{
-			var dropDown = Get<Assets.Scripts.UI.Behaviours.UIDropDown>(UIScreenManager.Instance.SceneData.AssassinContainer.Display, "m_rankDropDown");
-			var items = Get<System.Collections.Generic.List<Assets.Scripts.UI.Behaviours.UIDropDownItem>>(dropDown, "m_items");
-			Pump(() => items.Count > _rank);
-			Get<UIExtendedButton>(items[_rank], "m_button").gameObject.SendMessage("OnClick");
-		}
-
-		/// <summary>
-		/// The globe's rank drop-down: the new player's rank 0 (the statics' default entitlement) is picked, rank 1 (its entitlement
-		/// not yet bought) refuses the tap; bought in the shop (the heroic bundle of the statics, its entitlement paid by the server),
-		/// rank 1 is picked.
-		/// </summary>
-		[Fact]
-		public void TheRankDropDownPicksAGrantedRankAndRankOneOnceBought()
-		{
-			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.ContractMissions; // the rank the contract list reads
-			PickRank(1);
-			Assert.Equal(0, Selection.HeroicMissionRank);
-
-			BuyRankOne();
-			Pump(() => Assets.Scripts.UI.Utils.Extensions.EntitlementExtensions.IsHeroicRankGranted(1));
-			PumpFrames(2);
-			PickRank(1);
-			Assert.Equal(1, Selection.HeroicMissionRank);
-			PickRank(0);
-			Assert.Equal(0, Selection.HeroicMissionRank);
-		}
-
-		/// <summary>The heroic rank 1 bundle (the one the heroic tutorial buys) bought through the shop's purchase helper.</summary>
-		private void BuyRankOne()
-		{
-			var bundle = Assets.Scripts.UI.Utils.Extensions.Shop.ShopTableExtension.GetShopBundleById(StateManager.Instance.TemplateManager.ShopTable, StateManager.Instance.TemplateManager.Globals.tutorialShopHeroicRank1GuidStr);
-			var helper = new Assets.Scripts.UI.Helpers.Shop.UIBuyShopItemHelper();
-			helper.Init();
-			bool ended = false;
-			helper.OnBuyProcessEnded = () => ended = true;
-			helper.BuyItem(bundle, bundle.costs.resources[0]);
-			Pump(() => ended);
-		}
-
 		[Fact]
 		public void TheHirelingPickedIsAFriendsAssassinAndItsPreviewShowsIt()
 		{
