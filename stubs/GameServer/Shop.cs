@@ -30,7 +30,7 @@ namespace GameServer
 			return Bundles().Where(b => b.payout != null).SelectMany(b => b.payout.lootTemplates.Select(l => (b, l)));
 		}
 
-		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory.</summary>
+		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory, or its entitlements (a heroic rank) to the profile.</summary>
 		private PurchaseInGameItemResponse Purchase(UserProfile _profile, PurchaseInGameItemRequest _request)
 		{
 			ShopBundle bundle = Bundles().FirstOrDefault(b => b.id == _request.itemId && b.enabled);
@@ -43,19 +43,20 @@ namespace GameServer
 			return new PurchaseInGameItemResponse();
 		}
 
-		/// <summary>The bundle's loot templates that pay out an inventory element (all but its resources).</summary>
+		/// <summary>The bundle's loot templates that pay out an inventory element (all but its resources and entitlements).</summary>
 		private static IEnumerable<LootTemplate> PayoutElements(ShopBundle _bundle)
 		{
-			return _bundle.payout != null ? _bundle.payout.lootTemplates.Where(l => l.resourceTemplate == null) : Enumerable.Empty<LootTemplate>();
+			return _bundle.payout != null ? _bundle.payout.lootTemplates.Where(l => l.resourceTemplate == null && l.entitlementTemplate == null) : Enumerable.Empty<LootTemplate>();
 		}
 
-		/// <summary>The bundle's payout into the profile: its resources into the wallet, each other loot template as an element of its kind.</summary>
+		/// <summary>The bundle's payout into the profile: its resources into the wallet, its entitlements granted, each other loot template as an element of its kind.</summary>
 		private static void PayOut(UserProfile _profile, ShopBundle _bundle)
 		{
 			foreach (LootTemplate loot in _bundle.payout != null ? _bundle.payout.lootTemplates.Where(l => l.resourceTemplate != null) : Enumerable.Empty<LootTemplate>())
 				Earn(_profile, loot.resourceTemplate.minResource.type, loot.resourceTemplate.minResource.amount);
 			foreach (LootTemplate loot in PayoutElements(_bundle))
 				AddElement(_profile, Element(loot, _bundle.quality, _bundle.itemDefGuid, _bundle.nameLangKey, _bundle.descLangKey));
+			Grant(_profile, _bundle.payout != null ? _bundle.payout.lootTemplates : Enumerable.Empty<LootTemplate>());
 		}
 
 		/// <summary>The element a loot template pays out: a box or blueprint of its type, a module with its modifiers and duration, or an item of its category at its level.</summary>
