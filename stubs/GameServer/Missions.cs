@@ -1,7 +1,9 @@
 // Part of the game-server stand-in: mission info, start (a token and the mission file of the data folder), revive and end (the statics' reward).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AcierProtocol;
 
 namespace GameServer
@@ -35,26 +37,71 @@ namespace GameServer
 		{
 			FindAssassin(_profile, _request.assassinId);
 			string baseName = BaseName(_profile, m_statics, _request.assassinId, _request.campaignId, _request.missionId);
-			return new GetMissionInfoResponse { missionGoals = new MissionGoals(), missionRewardPreview = Reward(baseName, _request.rank) };
+			return new GetMissionInfoResponse { missionGoals = Goals(ReadMission(baseName)), missionRewardPreview = Reward(baseName, _request.rank) };
 		}
 
 		/// <summary>The mission file is Missions/&lt;base name&gt;.bin of the data folder.</summary>
+		private MissionFile ReadMission(string _baseName)
+		{
+			string path = Path.Combine(DataDir, "Missions", _baseName + ".bin");
+			if (!File.Exists(path))
+				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_NOT_FOUND);
+			using (FileStream stream = File.OpenRead(path))
+				return Wire.Read<MissionFile>(stream);
+		}
+
+		/// <summary>
+		/// The mission's goals as the client reads them (UIMissionGoals; the details show the first objective's): an objective goal for
+		/// each objective of the mission file, the primary ones first and of those the ones active from the start (no ActivateAtId), with
+		/// its node's id, its kind and its description's text id.
+		/// </summary>
+		private static MissionGoals Goals(MissionFile _file)
+		{
+			var objectives = new List<Tuple<EObjective, ObjectiveBaseContent>>();
+			Objectives(_file.RootNode, objectives);
+			return new MissionGoals
+			{
+				missionGoals = objectives.OrderBy(o => !o.Item2.IsPrimaryObjective).ThenBy(o => o.Item2.MissionBaseContent.ActivateAtId != -2).Select((o, i) => new MissionGoals.MissionGoal
+				{
+					id = i + 1, objectiveId = o.Item2.MissionBaseContent.ID, type = o.Item1, hidden = o.Item2.HideDescription,
+					description = new LangKey { neutral = int.Parse(o.Item2.Description) },
+				}).ToArray(),
+			};
+		}
+
+		/// <summary>The objectives of the node and its children: a component's Objective&lt;kind&gt;Content that is set, holding the objective's base.</summary>
+		private static void Objectives(SerializedNode _node, List<Tuple<EObjective, ObjectiveBaseContent>> _found)
+		{
+			foreach (SerializedNodeComponent component in _node.Components)
+				foreach (PropertyInfo content in component.GetType().GetProperties().Where(p => p.Name.StartsWith("Objective") && p.Name.EndsWith("Content") && p.GetValue(component) != null))
+				{
+					EObjective kind;
+					if (Enum.TryParse(content.Name.Substring(9, content.Name.Length - 16), out kind))
+						_found.Add(Tuple.Create(kind, ObjectiveBase(content.GetValue(component))));
+				}
+			foreach (SerializedNode child in _node.Children)
+				Objectives(child, _found);
+		}
+
+		/// <summary>The objective's base within its content (as ObjectiveKillContent.ObjectiveTargetContent.ObjectiveBaseContent).</summary>
+		private static ObjectiveBaseContent ObjectiveBase(object _content)
+		{
+			if (_content == null || _content is ObjectiveBaseContent)
+				return (ObjectiveBaseContent)_content;
+			return _content.GetType().GetProperties().Where(p => p.PropertyType.Name.StartsWith("Objective")).Select(p => ObjectiveBase(p.GetValue(_content))).FirstOrDefault(b => b != null);
+		}
+
 		private OpenMissionResponse OpenMission(Player _player, OpenMissionRequest _request)
 		{
 			FindAssassin(_player.Profile, _request.assassinId);
 			string baseName = BaseName(_player.Profile, m_statics, _request.assassinId, _request.campaignId, _request.missionId);
-			string path = Path.Combine(DataDir, "Missions", baseName + ".bin");
-			if (!File.Exists(path))
-				throw new Fault(ErrorCategory.SERVER_MISSION, ErrorCode.MISSION_NOT_FOUND);
-			MissionFile file;
-			using (FileStream stream = File.OpenRead(path))
-				file = Wire.Read<MissionFile>(stream);
+			MissionFile file = ReadMission(baseName);
 			long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 			var token = new MissionToken
 			{
 				token = Guid.NewGuid().ToString("N"), missionId = _request.missionId, campaignId = _request.campaignId, userId = _player.Profile.id,
 				assassinId = _request.assassinId, hirelingId = _request.hirelingId, rank = _request.rank, createdAt = now, expiresAt = now + 24 * 3600 * 1000L,
-				missionFile = file, missionGoals = new MissionGoals(),
+				missionFile = file, missionGoals = Goals(file),
 			};
 			_player.Missions[token.token] = token;
 			return new OpenMissionResponse { missionToken = token };

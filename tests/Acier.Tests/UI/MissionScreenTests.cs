@@ -117,26 +117,39 @@ namespace Acier.Tests.UI
 			Pump(() => missions.CurrentSelected != null);
 			Assert.Equal("tutorial_0001", missions.CurrentSelectedId); // the list opens on the unlocked mission
 
-			UIMissionItemBase locked = null;
-			foreach (Transform row in Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(missions, "m_wrapperContainer").Children)
-				if (row.GetComponent<UIMissionItemBase>().ItemId == "mission_0001")
-					locked = row.GetComponent<UIMissionItemBase>();
-			locked.OnItemClickedCallback(locked);
-			TapAction("m_missionListCampaignMissions");
+			TapRowAndAction(missions, "mission_0001");
 
 			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignMissions, Selection.SubMenuType);
 			Assert.Null(Selection.CampaignMission);
 		}
 
+		/// <summary>The user taps the mission's row in the campaign's list, then the list's primary button.</summary>
+		private void TapRowAndAction(UIMissionListCampaignMissions _missions, string _mission)
+		{
+			foreach (Transform row in Get<Assets.Scripts.UI.Interaction.UIExtendedWrapContent>(_missions, "m_wrapperContainer").Children)
+				if (row.GetComponent<UIMissionItemBase>().ItemId == _mission)
+					row.GetComponent<UIMissionItemBase>().OnItemClickedCallback(row.GetComponent<UIMissionItemBase>());
+			TapAction("m_missionListCampaignMissions");
+		}
+
+		/// <summary>
+		/// J06: a new player taps the campaign's open mission (the intro) in the list, then the primary button: its details show the
+		/// server's goals (the mission file's objective active from the start) and its reward (the statics' 100 XP).
+		/// </summary>
 		[Fact]
-		public void AMissionsDetailsShowItsRewardFromTheServer()
+		public void AMissionsDetailsOpenedByTapsShowItsObjectiveAndRewardFromTheServer()
 		{
 			Selection.CampaignId = "campaign_01";
-			Selection.CampaignMission = StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001");
-			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignDetails;
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignMissions;
 			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
-			UILabel xp = Get<UILabel>(Get<MissionDetailsData>(m_manager, "m_missionDetailsData"), "m_missionXPReward");
-			Pump(() => xp.text == "150");
+			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
+			Pump(() => missions.CurrentSelected != null);
+			TapRowAndAction(missions, "tutorial_0001");
+			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignDetails, Selection.SubMenuType);
+			var details = Get<MissionDetailsData>(m_manager, "m_missionDetailsData");
+			UILabel xp = Get<UILabel>(details, "m_missionXPReward");
+			Pump(() => xp.text == "100");
+			Assert.Equal("Kill the guard", Get<UILabel>(details, "m_MainGoal").text);
 		}
 	}
 }
