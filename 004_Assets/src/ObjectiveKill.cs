@@ -10,7 +10,8 @@ using UnityEngine;
 
 /// <summary>
 /// Kill objective. With DoNotKill it becomes a spare objective that starts fulfilled and fails on
-/// any target's death.
+/// any target's death. Otherwise it is unfinished (Undefined) until its targets are dead, so
+/// another objective ending first (a loot before the kill) leaves the phase's check undecided.
 /// </summary>
 public class ObjectiveKill : ObjectiveTarget<ObjectiveKillData>
 {
@@ -19,7 +20,7 @@ public class ObjectiveKill : ObjectiveTarget<ObjectiveKillData>
     #region Properties
 
     protected override bool InitialVisualSummaryState { get { return Data.DoNotKill; } }
-    protected override Mission.EObjectiveResult InitialResult { get { return Data.DoNotKill ? Mission.EObjectiveResult.Fulfilled : Mission.EObjectiveResult.Failed; } }
+    protected override Mission.EObjectiveResult InitialResult { get { return Data.DoNotKill ? Mission.EObjectiveResult.Fulfilled : Mission.EObjectiveResult.Undefined; } }
     protected override Mission.EProgressState InitialVisualTrackerState { get { return Data.DoNotKill ? Mission.EProgressState.Fulfilled : Mission.EProgressState.Failed; } }
 
     #endregion

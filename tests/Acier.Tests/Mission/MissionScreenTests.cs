@@ -50,13 +50,20 @@ namespace Acier.Tests.Mission
 			return MissionManager.Instance.Phase;
 		}
 
-		/// <summary>The campaign mission played, then won: its guard killed and its chest looted, as the chest's icon asks the player's interaction. Returns the result screen the mission's end shows.</summary>
+		/// <summary>
+		/// The campaign mission played, then won: its chest looted first, as the chest's icon asks the player's interaction (the optional
+		/// loot objective fulfilled, the mission goes on), then its guard killed. Returns the result screen the mission's end shows.
+		/// </summary>
 		static Component WinCampaignMission()
 		{
 			var phase = PlayCampaignMission();
-			Entity<EnemyCharacter>(phase, "Guard").KillCharacter(EKillType.AssassinationStealth);
 			var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
 			Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
+			ObjectiveLoot loot = phase.MissionObjectives.OfType<ObjectiveLoot>().Single();
+			Assert.True(Run(() => loot.Result == global::Mission.EObjectiveResult.Fulfilled));
+			EngineHost.RunFrames(30);
+			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
+			Entity<EnemyCharacter>(phase, "Guard").KillCharacter(EKillType.AssassinationStealth);
 			Assert.True(Run(() => UiMain.Instance.MissionEnded));
 			Component result = UiMain.Instance.GetSubSystemByType<UIMissionResult>().Details;
 			Assert.True(Run(() => result.gameObject.activeInHierarchy));
