@@ -10,29 +10,36 @@ namespace Acier.Tests.Mission
 	[Collection("Engine")]
 	public class AssassinationTests : TutorialMission
 	{
+		/// <summary>The campaign mission played, the user's first tap on its drawn guard selects it.</summary>
+		static EnemyCharacter SelectTheGuard(out MissionPhase _phase)
+		{
+			_phase = MissionScreenTests.PlayCampaignMission();
+			EnemyCharacter guard = Entity<EnemyCharacter>(_phase, "Guard");
+			// The character pool gives the guard its body once it is in the camera's view: then it can be tapped.
+			Assert.True(Run(() => guard.IsAttached));
+			Assert.True(PlayerHelper.AssassinInteraction.TapEntity(guard.Id));
+			Assert.Equal(EStateType.AssassinApproachingTarget_Idle, Player.AssassinCharacterStateMachines.AssassinApproachingTarget.CurrentStateType);
+			return guard;
+		}
+
+		static AssassinCharacter Player => (AssassinCharacter)LogicMain.PlayerEntity;
+
 		/// <summary>
-		/// The user taps the drawn target (MoveInterpreter's tap → AssassinInteraction.TapEntity): the first tap selects it, the second
-		/// makes the player approach it for the avatar's approach skill (Assassination.xml); on arrival the skill's rule switches PlayerMain
-		/// to the stealth assassination, whose end kills the target, and the kill objective is fulfilled.
+		/// In the campaign mission, the user taps the drawn guard twice (MoveInterpreter's tap → AssassinInteraction.TapEntity): the
+		/// first tap selects it, the second makes the profile's assassin approach it for its approach skill (Assassination.xml; the
+		/// avatars' default template in Avatars.xml gives it to the assassin built from the profile); on arrival the skill's rule switches
+		/// PlayerMain to the stealth assassination, whose end kills the guard, and the kill objective is fulfilled.
 		/// </summary>
 		[Fact]
-		public void TappingTheTargetTwiceMakesThePlayerApproachAndAssassinateIt()
+		public void TappingTheGuardTwiceMakesTheCampaignAssassinApproachAndAssassinateIt()
 		{
-			MissionPhase phase = Start();
+			EnemyCharacter target = SelectTheGuard(out MissionPhase phase);
 			ObjectiveKill kill = phase.MissionObjectives.OfType<ObjectiveKill>().Single();
-			EnemyCharacter target = Entity<EnemyCharacter>(phase, "Target");
-			var player = (AssassinCharacter)LogicMain.PlayerEntity;
-			AssassinApproachingTarget approach = player.AssassinCharacterStateMachines.AssassinApproachingTarget;
-			// The character pool gives the target its body once it is in the camera's view: then it can be tapped.
-			Assert.True(Run(() => target.IsAttached));
-
 			Assert.True(PlayerHelper.AssassinInteraction.TapEntity(target.Id));
-			Assert.Equal(EStateType.AssassinApproachingTarget_Idle, approach.CurrentStateType);
-			Assert.True(PlayerHelper.AssassinInteraction.TapEntity(target.Id));
-			Assert.Equal(EInteractionReason.AssassinationStealth, approach.Reason);
+			Assert.Equal(EInteractionReason.AssassinationStealth, Player.AssassinCharacterStateMachines.AssassinApproachingTarget.Reason);
 
 			bool assassinating = false;
-			Assert.True(Run(() => (assassinating |= player.PlayerMainCarrier.PlayerMain.CurrentStateType == EStateType.PlayerMain_AssassinationStealth) && target.GetIsDead()));
+			Assert.True(Run(() => (assassinating |= Player.PlayerMainCarrier.PlayerMain.CurrentStateType == EStateType.PlayerMain_AssassinationStealth) && target.GetIsDead()));
 			Assert.True(Run(() => kill.Result == global::Mission.EObjectiveResult.Fulfilled));
 		}
 	}
