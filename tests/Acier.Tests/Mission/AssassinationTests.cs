@@ -42,5 +42,23 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => (assassinating |= Player.PlayerMainCarrier.PlayerMain.CurrentStateType == EStateType.PlayerMain_AssassinationStealth) && target.GetIsDead()));
 			Assert.True(Run(() => kill.Result == global::Mission.EObjectiveResult.Fulfilled));
 		}
+
+		/// <summary>
+		/// A double tap on the selected guard makes the assassin approach it to fight: on arrival the player is in combat, and the guard
+		/// strikes back (its combat tree, Combat/Default, dodges a blow only when its dodge roll succeeds, else queues its attack): the
+		/// player's health drops.
+		/// </summary>
+		[Fact]
+		public void DoubleTappingTheGuardStartsAFightInWhichTheGuardStrikesThePlayer()
+		{
+			EnemyCharacter guard = SelectTheGuard(out _);
+			Assert.True(PlayerHelper.AssassinInteraction.DoubleTapEntity(guard.Id));
+			Assert.Equal(EInteractionReason.Combat, Player.AssassinCharacterStateMachines.AssassinApproachingTarget.Reason);
+			var health = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType.Character_Conflict_Health;
+			float full = Player.EntityStats.Get_float(health);
+			Assert.True(Run(() => Player.PlayerMainCarrier.PlayerMain.CurrentStateType == EStateType.CombatCharacterMain_Combat));
+			Assert.True(Run(() => Player.EntityStats.Get_float(health) < full));
+			Assert.False(guard.GetIsDead());
+		}
 	}
 }

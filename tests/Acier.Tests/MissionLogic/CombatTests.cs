@@ -39,10 +39,11 @@ namespace Acier.Tests.MissionLogic
 			}
 		}
 
+		/// <summary>The guard's combat tree (Combat/Default) dodges the blow when its dodge roll succeeds (a dodge chance of 1).</summary>
 		[Fact]
 		public void GuardWhoseCombatTreeDodgesTakesNoDamage()
 		{
-			using (var f = new MissionLogicFixture(Player, Guard.Replace("DoNothing", "Combat/Default") + "Character_Conflict_BaseHealth=60"))
+			using (var f = new MissionLogicFixture(Player, Guard.Replace("DoNothing", "Combat/Default").Replace("DodgeChanceOverride=-1", "DodgeChanceOverride=1") + "Character_Conflict_BaseHealth=60"))
 			{
 				PlayerHitsGuard(f);
 				Assert.True(CombatController.Instance.PlayerParticipant.AttackWasDodged);
