@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J20 and J21: a skill of the current assassin's tree trained and a locked tier unlocked through the skill tree screen, each for its price; a second class chosen there.</summary>
+	/// <summary>J20 and J21: a skill of the current assassin's tree trained and a locked tier unlocked (and its skill trained) through the skill tree screen, each for its price; a second class chosen there.</summary>
 	public class SkillTreeTests : UITestBase
 	{
 		private SkillTreeDetails m_details;
@@ -50,10 +50,10 @@ namespace Acier.Tests.UI
 
 		private static long Coins { get { return Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency); } }
 
-		/// <summary>The first tier's active skill selected, its train button tapped and the popup's price confirmed.</summary>
-		private void TrainFirstSkill()
+		/// <summary>The tier's active skill selected, its train button tapped and the popup's price confirmed.</summary>
+		private void TrainActiveSkill(string _tier = "m_Tier1")
 		{
-			SelectActiveSkill("m_Tier1");
+			SelectActiveSkill(_tier);
 			EventDelegate.Execute(Get<UIButton>(Train, "m_button").onClick);
 			TapPopupButton(0);
 		}
@@ -65,7 +65,7 @@ namespace Acier.Tests.UI
 			int points = Profiles.CurrentAssassin.skillPoints;
 			Assert.True(points > 0);
 
-			TrainFirstSkill();
+			TrainActiveSkill();
 			Pump(() => FirstSkill.level == 1);
 
 			Assert.Equal(points - 1, Profiles.CurrentAssassin.skillPoints);
@@ -80,7 +80,7 @@ namespace Acier.Tests.UI
 			// The coins were spent on another device: the client's wallet still shows them.
 			Me.Profile.resources.resources.Single(_r => _r.type == EResourceType.SoftCurrency).amount = 50;
 
-			TrainFirstSkill();
+			TrainActiveSkill();
 			Pump(ErrorPopupShown);
 
 			Assert.Equal(0, FirstSkill.level);
@@ -89,7 +89,7 @@ namespace Acier.Tests.UI
 		}
 
 		[Fact]
-		public void UnlockingALockedTierPaysItsPriceAndOpensIt()
+		public void UnlockingALockedTierPaysItsPriceAndOpensItsSkillsToTraining()
 		{
 			OpenSkillTree();
 			AssassinSkillTier_ tier = Profiles.CurrentAssassin.baseClassskillTiers.skillTiers[1];
@@ -101,6 +101,11 @@ namespace Acier.Tests.UI
 			Pump(() => !Profiles.CurrentAssassin.baseClassskillTiers.skillTiers[1].Locked());
 
 			Assert.Equal(1000 - 300, Coins); // the statics' unlock price of the second tier
+
+			TrainActiveSkill("m_Tier2");
+			Pump(() => Profiles.CurrentAssassin.baseClassskillTiers.skillTiers[1].skills.activeSkill.level == 1);
+
+			Assert.Equal(1000 - 300 - 200, Coins); // the statics' price of the second tier's skill's first level
 		}
 
 		[Fact]
