@@ -7,6 +7,9 @@ namespace GameServer
 {
 	public partial class GameServer
 	{
+		/// <summary>A new assassin's weapon damage with no weapon item equipped (the statics' classes carry none; the client's stats screen takes 6 for it).</summary>
+		private const long BaseWeapon = 6;
+
 		/// <summary>A level-1 assassin of the class, with the skill points the statics give up to level 1; it takes a free assassin slot (none: refused).</summary>
 		private void AddAssassin(UserProfile _profile, AvatarClassDefinitions.AvatarClass _class, string _headGuid, AssassinName _name)
 		{
@@ -19,6 +22,7 @@ namespace GameServer
 				level = 1,
 				hitPoints = _class.hitPoints,
 				strength = _class.strength,
+				baseWeapon = BaseWeapon,
 				precision = _class.precision,
 				armoreRating = _class.armoreRating,
 				incognito = _class.incognito,

@@ -1,8 +1,11 @@
+using System;
 using System.Linq;
 using Assets.Scripts.Mission;
 using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Entities;
 using Assets.Scripts.Mission.Logic.StateMachines;
+using SolraDor.Messenger;
+using UnityEngine;
 using Xunit;
 
 namespace Acier.Tests.Mission
@@ -46,12 +49,15 @@ namespace Acier.Tests.Mission
 		/// <summary>
 		/// A double tap on the selected guard makes the assassin approach it to fight: on arrival the player is in combat, and the guard
 		/// strikes back (its combat tree, Combat/Default, dodges a blow only when its dodge roll succeeds, else queues its attack): the
-		/// player's health drops.
+		/// player's health drops. The user's taps in the fight (the active interpreter, the combat one, queues an attack per tap) land
+		/// blows of the profile assassin's weapon damage (the server's base weapon, 6) and strength damage (its class's 25 × 0.1; the
+		/// avatars' default template lets strength count): the guard dies of them and the kill objective is fulfilled.
 		/// </summary>
 		[Fact]
-		public void DoubleTappingTheGuardStartsAFightInWhichTheGuardStrikesThePlayer()
+		public void DoubleTappingTheGuardStartsAFightWhichTheAssassinsBlowsWin()
 		{
-			EnemyCharacter guard = SelectTheGuard(out _);
+			EnemyCharacter guard = SelectTheGuard(out MissionPhase phase);
+			ObjectiveKill kill = phase.MissionObjectives.OfType<ObjectiveKill>().Single();
 			Assert.True(PlayerHelper.AssassinInteraction.DoubleTapEntity(guard.Id));
 			Assert.Equal(EInteractionReason.Combat, Player.AssassinCharacterStateMachines.AssassinApproachingTarget.Reason);
 			var health = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType.Character_Conflict_Health;
@@ -59,6 +65,19 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => Player.PlayerMainCarrier.PlayerMain.CurrentStateType == EStateType.CombatCharacterMain_Combat));
 			Assert.True(Run(() => Player.EntityStats.Get_float(health) < full));
 			Assert.False(guard.GetIsDead());
+
+			// The user taps about twice a second.
+			int frame = 0;
+			bool TapUntil(Func<bool> _done) => Run(() =>
+			{
+				if (++frame % 15 == 0) AcierInputHandler.Instance.ActiveInterpreter.OnTap(new TapEvent(Vector2.zero, EFingerId.Finger1, 1));
+				return _done();
+			});
+			float before = guard.EntityStats.Get_float(health);
+			Assert.True(TapUntil(() => guard.EntityStats.Get_float(health) < before));
+			Assert.Equal(before - 8.5f, guard.EntityStats.Get_float(health));
+			Assert.True(TapUntil(() => guard.GetIsDead()));
+			Assert.True(Run(() => kill.Result == global::Mission.EObjectiveResult.Fulfilled));
 		}
 	}
 }
