@@ -91,11 +91,12 @@ namespace GameServer
 			return new CreateAssassinResponse();
 		}
 
-		/// <summary>What the assassin wore goes back to the inventory.</summary>
+		/// <summary>What the assassin wore goes back to the inventory; its slot is free again.</summary>
 		private static DeleteAssassinResponse DeleteAssassin(UserProfile _profile, DeleteAssassinRequest _request)
 		{
 			Assassin assassin = FindAssassin(_profile, _request.assassinId);
 			_profile.assassins.assassins = _profile.assassins.assassins.Where(a => a != assassin).ToArray();
+			Earn(_profile, EResourceType.AssassinSlot, 1);
 			_profile.Inventory.elements = _profile.Inventory.elements.Concat(assassin.equippedElements.Select(e => e.element)).ToArray();
 			return new DeleteAssassinResponse();
 		}

@@ -72,6 +72,7 @@ namespace Acier.Tests.UI
 
 			Assert.NotEqual(current, Profiles.Profile.assassins.assassins[0].id);
 			Assert.Equal(Profiles.Profile.assassins.assassins[0].id, Profiles.CurrentAssassin.id);
+			Assert.Equal(1, Profiles.FreeAssassinSlots); // the deleted assassin's slot is free again
 		}
 
 		[Fact]
