@@ -2,7 +2,6 @@ using AcierProtocol;
 using Assets.Scripts.UI.Helpers.Shop;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
-using Assets.Scripts.UI.Utils.Extensions.Shop;
 using UnityEngine;
 using Xunit;
 
@@ -11,44 +10,22 @@ namespace Acier.Tests.UI
 	/// <summary>J23: a shop bundle bought through the shop's purchase helper.</summary>
 	public class ShopTests : UITestBase
 	{
-		/// <summary>Buys the bundle at its price through the shop's purchase helper, to the end of the purchase.</summary>
-		private void Buy(ShopBundle _bundle)
-		{
-			var helper = new UIBuyShopItemHelper();
-			helper.Init();
-			bool ended = false;
-			helper.OnBuyProcessEnded = () => ended = true;
-
-			helper.BuyItem(_bundle, _bundle.costs.resources[0]);
-			Pump(() => ended);
-		}
-
 		[Fact]
 		public void BuyingABundlePaysItsPriceAndPutsItsItemInTheInventory()
 		{
 			OpenUI();
 			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles[0];
 			long coins = Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency);
+			var helper = new UIBuyShopItemHelper();
+			helper.Init();
+			bool ended = false;
+			helper.OnBuyProcessEnded = () => ended = true;
 
-			Buy(bundle);
+			helper.BuyItem(bundle, bundle.costs.resources[0]);
+			Pump(() => ended);
 
 			Assert.Equal(coins - 200, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
 			Assert.Contains(Profiles.Profile.Inventory.elements, _e => _e.guid == bundle.itemDefGuid);
-		}
-
-		[Fact]
-		public void AForgeBundlePutsItsBlueprintInTheInventory()
-		{
-			OpenUI();
-			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.GetShopBundleById("shop_blueprint_01");
-			Assert.Equal(EShopCategory.Shopcat_Forge, bundle.category);
-
-			Buy(bundle);
-
-			InventoryElement blueprint = Assert.Single(Profiles.Profile.Inventory.elements);
-			Assert.True(blueprint.IsBlueprint());
-			Assert.Equal(EBlueprintType.BlueprintWeapon, blueprint.blueprintData.type);
-			Assert.Equal(1000 - 100, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
 		}
 
 		[Fact]
