@@ -30,10 +30,10 @@ namespace GameServer
 			return Bundles().Where(b => b.payout != null).SelectMany(b => b.payout.lootTemplates.Select(l => (b, l)));
 		}
 
-		/// <summary>The bundle's price comes from the statics' shop tables, not from the request; its item goes to the inventory, or its entitlements (a heroic rank) to the profile.</summary>
+		/// <summary>The bundle's price comes from the statics' in-game shop table (a real-money bundle is paid only through its receipt), not from the request; its item goes to the inventory, or its entitlements (a heroic rank) to the profile.</summary>
 		private PurchaseInGameItemResponse Purchase(UserProfile _profile, PurchaseInGameItemRequest _request)
 		{
-			ShopBundle bundle = Bundles().FirstOrDefault(b => b.id == _request.itemId && b.enabled);
+			ShopBundle bundle = m_statics.shopTable == null ? null : m_statics.shopTable.bundles.FirstOrDefault(b => b.id == _request.itemId && b.enabled);
 			if (bundle == null)
 				throw new Fault(ErrorCategory.SERVER_INGAME_SHOP, ErrorCode.SHOP_ITEM_NOT_FOUND);
 			if (_profile.Inventory.elements.Length + PayoutElements(bundle).Count() > _profile.Inventory.maxSize)

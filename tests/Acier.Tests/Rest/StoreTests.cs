@@ -40,6 +40,13 @@ namespace Acier.Tests.Rest
 			Assert.True(Pump(() => forged != null));
 			Assert.Equal(ErrorCode.HC_SHOP_RECEIPT_ERROR, Assert.IsType<AcierErrorException>(forged.GetException().InnerException).Error.ErrorCode);
 			Assert.Equal(0, Premium);
+
+			// The pack asked for as an in-game purchase (it has no in-game price) is not sold so, and pays nothing.
+			IAsyncResult inGame = null;
+			StateManager.Instance.ProfileManager.PurchaseInGameShopItem(null, "hc_pack_01", _r => inGame = _r);
+			Assert.True(Pump(() => inGame != null));
+			Assert.True(inGame.IsError());
+			Assert.Equal(0, Premium);
 		}
 
 		[Fact]
