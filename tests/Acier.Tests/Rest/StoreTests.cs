@@ -15,12 +15,18 @@ namespace Acier.Tests.Rest
 
 		private static long Premium { get { return StateManager.Instance.ProfileManager.Profile.GetResourceAmountByType(EResourceType.HardCurrency); } }
 
-		private IAsyncResult Buy(string _productId)
+		/// <summary>Starts a ProfileManager call and pumps until its callback ran; returns the result.</summary>
+		private IAsyncResult Call(Action<AsyncCallback> _start)
 		{
 			IAsyncResult result = null;
-			StateManager.Instance.ProfileManager.PurchaseProductFromShop(_productId, _r => result = _r);
+			_start(_r => result = _r);
 			Assert.True(Pump(() => result != null));
 			return result;
+		}
+
+		private IAsyncResult Buy(string _productId)
+		{
+			return Call(_cb => StateManager.Instance.ProfileManager.PurchaseProductFromShop(_productId, _cb));
 		}
 
 		[Fact]
@@ -35,17 +41,12 @@ namespace Acier.Tests.Rest
 			Assert.Equal(0, Premium);
 
 			// A receipt for the pack that the store did not sign is refused, and pays nothing.
-			IAsyncResult forged = null;
-			StateManager.Instance.ProfileManager.VerifyGoogleReceipt(Pack, "c2lnbmVk", "{\"productId\":\"" + Pack + "\",\"purchaseToken\":\"forged\"}", "", "0", "", _r => forged = _r);
-			Assert.True(Pump(() => forged != null));
+			IAsyncResult forged = Call(_cb => StateManager.Instance.ProfileManager.VerifyGoogleReceipt(Pack, "c2lnbmVk", "{\"productId\":\"" + Pack + "\",\"purchaseToken\":\"forged\"}", "", "0", "", _cb));
 			Assert.Equal(ErrorCode.HC_SHOP_RECEIPT_ERROR, Assert.IsType<AcierErrorException>(forged.GetException().InnerException).Error.ErrorCode);
 			Assert.Equal(0, Premium);
 
 			// The pack asked for as an in-game purchase (it has no in-game price) is not sold so, and pays nothing.
-			IAsyncResult inGame = null;
-			StateManager.Instance.ProfileManager.PurchaseInGameShopItem(null, "hc_pack_01", _r => inGame = _r);
-			Assert.True(Pump(() => inGame != null));
-			Assert.True(inGame.IsError());
+			Assert.True(Call(_cb => StateManager.Instance.ProfileManager.PurchaseInGameShopItem(null, "hc_pack_01", _cb)).IsError());
 			Assert.Equal(0, Premium);
 		}
 
