@@ -13,4 +13,6 @@ until (exec 3<>/dev/tcp/127.0.0.1/8330) 2>/dev/null; do
 	sleep 0.5
 done
 [ $# -gt 0 ] || set -- --seconds 20
+# The new server knows no account yet: without --data the player starts as a new player in a new folder.
+[[ " $* " == *" --data "* ]] || set -- "$@" --data "$(mktemp -d)"
 dotnet run --no-build --project Player -- "$@"
