@@ -121,6 +121,8 @@ namespace Player
 			var item = Deep(_holder.AddComponent<UIAchievementsItemDetails>());
 			Link(item, "m_awardRankFrames", new Texture[0]);
 			Field<AnimateAchievementHighlight>(item, "m_highLight").gameObject.AddComponent<MeshRenderer>();	// the highlight's wave: its renderer
+			// Its Claim button taps the row's OnClaimTap (the row of the tapped button: a copy of the prefab keeps a link's target).
+			EventDelegate.Add(Field<UIButtonProxy>(item, "m_claimButton").onClick, () => UIButton.current.GetComponentInParent<UIAchievementsItemDetails>().OnClaimTap());
 			return item;
 		}
 

@@ -29,17 +29,20 @@ namespace Assets.Scripts.Achievements
 		public event Action<AchievementMapping.Definition, int> AchievementReached;
 
 		private AchievementCategoryData m_root;
+		private AcierProtocol.Achievements m_builtFrom;
 		private readonly Dictionary<string, AchievementCategoryData> m_categories = new Dictionary<string, AchievementCategoryData>();
 		private readonly HashSet<string> m_reachedInMission = new HashSet<string>();
 
 		/// <summary>
-		/// The root of the category tree (no category id): every achievement.
+		/// The root of the category tree (no category id): every achievement. Built again when the profile holds other
+		/// achievements than it was built from (a profile update replaces them without onAchievementUpdate).
 		/// </summary>
 		public AchievementCategoryData AchievementCategoryData
 		{
 			get
 			{
-				if (m_root == null)
+				UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
+				if (m_root == null || (profile != null && profile.achievements != m_builtFrom))
 				{
 					Rebuild();
 				}
@@ -202,6 +205,7 @@ namespace Assets.Scripts.Achievements
 			Dictionary<string, AchievementCategoryData> parents = new Dictionary<string, AchievementCategoryData>();
 
 			m_categories.Clear();
+			m_builtFrom = profile != null ? profile.achievements : null;
 			m_root = new AchievementCategoryData(null);
 			foreach (AchievementCategoryMapping.Category category in templates.AchievementCategoryMapping.categories)
 			{
