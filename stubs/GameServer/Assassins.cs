@@ -121,8 +121,11 @@ namespace GameServer
 			return (EInventorySlot)(category < 8 ? 1 : category - 6);
 		}
 
-		/// <summary>The element moves from the inventory to the assassin; what it replaces goes back to the inventory.</summary>
-		private static EquipElementResponse Equip(UserProfile _profile, EquipElementRequest _request)
+		/// <summary>
+		/// The element moves from the inventory to the assassin; what it replaces goes back to the inventory. A time module's
+		/// expiry, unset, starts: the server's now (the replies' serverTime, ms since 1970) plus its duration (seconds).
+		/// </summary>
+		private static EquipElementResponse Equip(UserProfile _profile, EquipElementRequest _request, long _now)
 		{
 			Assassin assassin = FindAssassin(_profile, _request.assassinId);
 			if (assassin.equippedElements.Any(e => e.element.id == _request.elementId))
@@ -132,6 +135,8 @@ namespace GameServer
 				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_NOT_FOUND);
 			EInventorySlot slot = Slot(element);
 			TakeElement(_profile, element.id);
+			if (element.moduleData != null && element.moduleData.durationType == EDurationType.Time && element.moduleData.expireTimeStamp == 0)
+				element.moduleData.expireTimeStamp = _now + element.moduleData.duration * 1000L;
 			EquippedElement old = assassin.equippedElements.FirstOrDefault(e => e.slot == slot);
 			if (old != null)
 				_profile.Inventory.elements = _profile.Inventory.elements.Append(old.element).ToArray();

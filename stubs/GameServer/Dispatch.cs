@@ -59,7 +59,7 @@ namespace GameServer
 				// Assassins and skills.
 				if (q.createAssassinRequest != null) r.createAssassinResponse = CreateAssassin(u, q.createAssassinRequest);
 				if (q.deleteAssassinRequest != null) r.deleteAssassinResponse = DeleteAssassin(u, q.deleteAssassinRequest);
-				if (q.equipElementRequest != null) r.equipElementResponse = Equip(u, q.equipElementRequest);
+				if (q.equipElementRequest != null) r.equipElementResponse = Equip(u, q.equipElementRequest, r.serverTime);
 				if (q.unequipElementRequest != null) r.unequipElementResponse = Unequip(u, q.unequipElementRequest);
 				if (q.trainAssassinRequest != null) r.trainAssassinResponse = Train(u, q.trainAssassinRequest.assassinId, q.trainAssassinRequest.skillClass, q.trainAssassinRequest.tierId, q.trainAssassinRequest.skillType, true, new TrainAssassinResponse());
 				if (q.trainAssassinDuringTutorialRequest != null) r.trainAssassinDuringTutorialResponse = Train(u, q.trainAssassinDuringTutorialRequest.assassinId, q.trainAssassinDuringTutorialRequest.skillClass, q.trainAssassinDuringTutorialRequest.tierId, q.trainAssassinDuringTutorialRequest.skillType, false, new TrainAssassinDuringTutorialResponse());

@@ -3,6 +3,8 @@ using AcierProtocol;
 using Assets.Scripts.UI.Helpers.InfoPopup;
 using Assets.Scripts.UI.InfoPopup;
 using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Screens.InventoryScreen;
+using Assets.Scripts.UI.Screens.ModuleScreen;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
@@ -10,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J16: the module info popup's Equip button puts a module of the inventory on the current assassin.</summary>
+	/// <summary>J16: the module info popup's Equip button puts a module of the inventory on the current assassin, its time running.</summary>
 	public class ModuleTests : UITestBase
 	{
 		private readonly UIInfoPopup m_infoPopup;
@@ -50,6 +52,14 @@ namespace Acier.Tests.UI
 
 			Assert.Contains(Profiles.CurrentAssassin.equippedElements, _e => _e.element.id == m_module.id);
 			Pump(() => m_infoPopup.IsClosing || !m_infoPopup.IsEnabled); // the popup closes on the reply
+
+			// Its time runs from now: it is the assassin's set module, and the inventory's module slot shows it with its time left.
+			Assert.Equal(m_module.id, ModuleFormatHelper.RetrieveSetModule()?.id);
+			UIEquipmentModule slot = Child<UIEquipmentModule>(new GameObject("Equipment"), "Module", 3);
+			slot.Initialize(new UIInventoryScreenData(), null);
+			Assert.Equal(m_module.id, slot.InventoryElement.id);
+			UISprite used = Get<UISprite>(slot.IconItem, "m_countDownSprite"); // the part of its time used
+			Assert.True(used.enabled && used.fillAmount < 0.01f);
 		}
 
 		[Fact]
