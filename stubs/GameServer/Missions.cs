@@ -37,7 +37,8 @@ namespace GameServer
 		{
 			FindAssassin(_profile, _request.assassinId);
 			string baseName = BaseName(_profile, m_statics, _request.assassinId, _request.campaignId, _request.missionId);
-			return new GetMissionInfoResponse { missionGoals = Goals(ReadMission(baseName)), missionRewardPreview = Reward(baseName, _request.rank) };
+			MissionGoals goals = Goals(ReadMission(baseName));
+			return new GetMissionInfoResponse { missionGoals = goals, missionRewardPreview = Reward(baseName, _request.rank, goals.missionGoals.Any(g => g.goalType == EMissionGoal.Challenge)) };
 		}
 
 		/// <summary>The mission file is Missions/&lt;base name&gt;.bin of the data folder.</summary>
@@ -53,7 +54,8 @@ namespace GameServer
 		/// <summary>
 		/// The mission's goals as the client reads them (UIMissionGoals; the details show the first objective's): an objective goal for
 		/// each objective of the mission file, the primary ones first and of those the ones active from the start (no ActivateAtId), with
-		/// its node's id, its kind and its description's text id.
+		/// its node's id, its kind and its description's text id. An optional objective with a hidden description is a challenge (the
+		/// game reports it met in the EndMission's succeededChallengeIds, ObjectiveBase.UpdateChallengeSuccess), shown as such.
 		/// </summary>
 		private static MissionGoals Goals(MissionFile _file)
 		{
@@ -63,11 +65,14 @@ namespace GameServer
 			{
 				missionGoals = objectives.OrderBy(o => !o.Item2.IsPrimaryObjective).ThenBy(o => o.Item2.MissionBaseContent.ActivateAtId != -2).Select((o, i) => new MissionGoals.MissionGoal
 				{
-					id = i + 1, objectiveId = o.Item2.MissionBaseContent.ID, type = o.Item1, hidden = o.Item2.HideDescription,
+					id = i + 1, objectiveId = o.Item2.MissionBaseContent.ID, type = o.Item1, hidden = o.Item2.HideDescription && !IsChallenge(o.Item2),
+					goalType = IsChallenge(o.Item2) ? EMissionGoal.Challenge : EMissionGoal.Objective_EMissionGoal,
 					description = new LangKey { neutral = int.Parse(o.Item2.Description) },
 				}).ToArray(),
 			};
 		}
+
+		private static bool IsChallenge(ObjectiveBaseContent _objective) => _objective.IsOptionalObjective && _objective.HideDescription;
 
 		/// <summary>The objectives of the node and its children: a component's Objective&lt;kind&gt;Content that is set, holding the objective's base.</summary>
 		private static void Objectives(SerializedNode _node, List<Tuple<EObjective, ObjectiveBaseContent>> _found)
@@ -125,21 +130,25 @@ namespace GameServer
 			return new ReviveResponse();
 		}
 
-		/// <summary>The statics' completion reward of the mission at that rank, or null.</summary>
-		private StoryMissionRewardMapping.Entry.RankEntry RankReward(string _baseName, int _rank)
+		/// <summary>The statics' completion (or challenge) reward of the mission at that rank, or null.</summary>
+		private StoryMissionRewardMapping.Entry.RankEntry RankReward(string _baseName, int _rank, bool _challenge = false)
 		{
 			var entry = m_statics.storyMissionRewardMapping == null ? null : m_statics.storyMissionRewardMapping.entries.FirstOrDefault(e => e.name == _baseName);
-			return entry == null ? null : entry.completionRewards.FirstOrDefault(r => r.rankIdx == _rank);
+			return entry == null ? null : (_challenge ? entry.challengeRewards : entry.completionRewards).FirstOrDefault(r => r.rankIdx == _rank);
 		}
 
-		private MissionReward Reward(string _baseName, int _rank)
+		/// <summary>The completion reward; the final amounts add the challenge reward when the challenge is met (in the preview: when the mission has one).</summary>
+		private MissionReward Reward(string _baseName, int _rank, bool _challengeMet)
 		{
 			var rank = RankReward(_baseName, _rank);
+			var challenge = _challengeMet ? RankReward(_baseName, _rank, true) : null;
 			long xp = rank != null ? rank.xp : 0, sc = rank != null ? rank.softCurrency : 0;
-			return new MissionReward { baseXp = xp, baseSc = sc, xpWithoutChallenge = xp, scWithoutChallenge = sc, finalXp = xp, finalSc = sc };
+			return new MissionReward { baseXp = xp, baseSc = sc, xpWithoutChallenge = xp, scWithoutChallenge = sc,
+				finalXp = xp + (challenge != null ? challenge.xp : 0), finalSc = sc + (challenge != null ? challenge.softCurrency : 0) };
 		}
 
-		/// <summary>The token is used up. A won mission pays its reward (soft currency and the entitlements of its loot templates to the player, experience to the assassin: levels and skill points by the statics) and counts for the open quest of its rank.</summary>
+		/// <summary>The token is used up. A won mission pays its reward (soft currency and the entitlements of its loot templates to the player, experience to the assassin: levels and skill points by the statics) and counts for the open quest of its rank.
+		/// The challenge reward (and its loot templates' entitlements) comes with it when the mission has challenges and the game reports each met.</summary>
 		private EndMissionResponse EndMission(Player _player, EndMissionRequest _request)
 		{
 			MissionToken token = FindToken(_player, _request.missionToken);
@@ -149,10 +158,11 @@ namespace GameServer
 			if (!_request.won)
 				return new EndMissionResponse { missionReward = new MissionReward() };
 			string baseName = BaseName(profile, m_statics, token.assassinId, token.campaignId, token.missionId);
-			MissionReward reward = Reward(baseName, token.rank);
+			int[] challenges = token.missionGoals.missionGoals.Where(g => g.goalType == EMissionGoal.Challenge).Select(g => g.id).ToArray();
+			bool met = challenges.Length > 0 && _request.missionResult != null && challenges.All(_request.missionResult.succeededChallengeIds.Contains);
+			MissionReward reward = Reward(baseName, token.rank, met);
 			Earn(profile, EResourceType.SoftCurrency, reward.finalSc);
-			var rank = RankReward(baseName, token.rank);
-			if (rank != null)
+			foreach (var rank in new[] { RankReward(baseName, token.rank), met ? RankReward(baseName, token.rank, true) : null }.Where(r => r != null))
 				Grant(profile, rank.lootTemplates);
 			AdvanceQuest(profile, token);
 			Count(profile, ECounterType.EarnedSoftCurrency, reward.finalSc);

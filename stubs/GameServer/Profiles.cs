@@ -140,14 +140,18 @@ namespace GameServer
 			return new SetTutorialFinishedResponse();
 		}
 
-		private static void Grant(UserProfile _profile, string _entitlement)
+		/// <summary>A heroic rank's entitlement (the statics' heroicRankMapping) raises the profile's maxRankIdx to the highest rank held.</summary>
+		private void Grant(UserProfile _profile, string _entitlement)
 		{
 			if (!_profile.entitlementInventory.entries.Any(e => e.gameIdGuid == _entitlement))
 				_profile.entitlementInventory.entries = _profile.entitlementInventory.entries.Append(new EntitlementInventory.Entry { gameIdGuid = _entitlement }).ToArray();
+			HeroicRankMapping.Entry rank = m_statics.heroicRankMapping?.entries.FirstOrDefault(e => e.entitlement == _entitlement);
+			if (rank != null && rank.rankIdx > _profile.maxRankIdx)
+				_profile.maxRankIdx = rank.rankIdx;
 		}
 
 		/// <summary>The entitlements of the loot templates (a story mission's reward, a bought bundle's payout).</summary>
-		private static void Grant(UserProfile _profile, IEnumerable<LootTemplate> _loot)
+		private void Grant(UserProfile _profile, IEnumerable<LootTemplate> _loot)
 		{
 			foreach (LootTemplate loot in _loot.Where(l => l.entitlementTemplate != null))
 				Grant(_profile, loot.entitlementTemplate.gameIdGuid);

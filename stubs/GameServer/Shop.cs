@@ -50,7 +50,7 @@ namespace GameServer
 		}
 
 		/// <summary>The bundle's payout into the profile: its resources into the wallet, its entitlements granted, each other loot template as an element of its kind.</summary>
-		private static void PayOut(UserProfile _profile, ShopBundle _bundle)
+		private void PayOut(UserProfile _profile, ShopBundle _bundle)
 		{
 			foreach (LootTemplate loot in _bundle.payout != null ? _bundle.payout.lootTemplates.Where(l => l.resourceTemplate != null) : Enumerable.Empty<LootTemplate>())
 				Earn(_profile, loot.resourceTemplate.minResource.type, loot.resourceTemplate.minResource.amount);

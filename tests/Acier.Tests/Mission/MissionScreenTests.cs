@@ -52,18 +52,22 @@ namespace Acier.Tests.Mission
 		}
 
 		/// <summary>
-		/// The campaign mission played, then won: its chest looted first, as the chest's icon asks the player's interaction (the optional
-		/// loot objective fulfilled, the mission goes on), then its guard killed. Returns the result screen the mission's end shows.
+		/// The campaign mission played, then won: its chest looted first (unless the challenge is left), as the chest's icon asks the player's
+		/// interaction (the optional loot objective, the mission's challenge, fulfilled, the mission goes on), then its guard killed. Returns
+		/// the result screen the mission's end shows.
 		/// </summary>
-		static Component WinCampaignMission()
+		static Component WinCampaignMission(bool _lootTheChest = true)
 		{
 			var phase = PlayCampaignMission();
-			var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
-			Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
-			ObjectiveLoot loot = phase.MissionObjectives.OfType<ObjectiveLoot>().Single();
-			Assert.True(Run(() => loot.Result == global::Mission.EObjectiveResult.Fulfilled));
-			EngineHost.RunFrames(30);
-			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
+			if (_lootTheChest)
+			{
+				var chest = (InteractableMissionObject)phase.Root.GetComponentsInChildren<MissionSpawnObject>().Single().GameEntity;
+				Assert.True(PlayerHelper.AssassinInteraction.EnterObjectInteraction(chest.Id, null));
+				ObjectiveLoot loot = phase.MissionObjectives.OfType<ObjectiveLoot>().Single();
+				Assert.True(Run(() => loot.Result == global::Mission.EObjectiveResult.Fulfilled));
+				EngineHost.RunFrames(30);
+				Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
+			}
 			Entity<EnemyCharacter>(phase, "Guard").KillCharacter(EKillType.AssassinationStealth);
 			Assert.True(Run(() => UiMain.Instance.MissionEnded));
 			Component result = UiMain.Instance.GetSubSystemByType<UIMissionResult>().Details;
@@ -160,11 +164,18 @@ namespace Acier.Tests.Mission
 			Assert.Equal(coins + 50, Wallet(EResourceType.SoftCurrency));
 		}
 
-		/// <summary>J11: a campaign mission won sends EndMission; its full result screen shows the server's reply: the XP of the statics' completion reward (150) and its soft currency (120) in the first main reward slot.</summary>
-		[Fact]
-		public void WinningACampaignMissionShowsTheServersRewardOnTheResultScreen()
+		/// <summary>
+		/// J11: a campaign mission won sends EndMission with the challenges the game judged met; its full result screen shows the server's
+		/// reply: the XP of the statics' completion reward (150) and its soft currency (120) in the first main reward slot, and the
+		/// challenge's XP (the statics' 50) only when its challenge (the chest looted) is met. The profile is paid as much (the challenge's
+		/// 50 XP and 30 soft currency only then).
+		/// </summary>
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void WinningACampaignMissionShowsTheServersRewardOnTheResultScreen(bool _challengeMet)
 		{
-			Component result = WinCampaignMission();
+			Component result = WinCampaignMission(_challengeMet);
 			Assert.Equal(MissionState.Success, MissionManager.Instance.MissionState);
 			Assert.IsType<UIMissionResultBehaviour>(result);
 			Assert.Equal("+150", Field<UIExtendedLabel>(result, "m_xpFromMainGoalReceived").text);
@@ -172,6 +183,11 @@ namespace Acier.Tests.Mission
 			Assert.True(slot.gameObject.activeSelf);
 			Assert.Equal(EResourceType.SoftCurrency, slot.Resource.type);
 			Assert.Equal(120, slot.Resource.amount);
+			UIExtendedLabel challengeXp = Field<UIExtendedLabel>(result, "m_xpFromChallengesReceived");
+			Assert.Equal(_challengeMet, challengeXp.transform.parent.gameObject.activeSelf);
+			Assert.Equal(_challengeMet ? "+50" : "", challengeXp.text);
+			Assert.Equal(_challengeMet ? 200 : 150, StateManager.Instance.ProfileManager.CurrentAssassin.xp);
+			Assert.Equal(StateManager.Instance.TemplateManager.Globals.initialSoftCurrency + (_challengeMet ? 150 : 120), Wallet(EResourceType.SoftCurrency));
 		}
 
 		/// <summary>

@@ -108,6 +108,7 @@ namespace Acier.Tests.MissionLogic
 				typeof(Assets.Scripts.Mission.UI.UiMain).GetProperty("LogicInterface").SetValue(SolraDor.Utils.Singleton<Assets.Scripts.Mission.UI.UiMain>.Instance, LogicMain.LogicInterface);
 				// (Of the input handler's OnMissionLoaded, the move interpreter the chest's approach icon asks.)
 				typeof(AcierInputHandler).GetProperty("MoveInterpreter").SetValue(AcierInputHandler.Instance, new SolraDor.Acier.MoveInterpreter());
+				Assets.Scripts.Mission.Mission.MissionMetaDataManager.Instance.Clear(false); // no server goals come with these nodes (a mission played before left its own)
 				SerializedNode mission;
 				using (var stream = File.OpenRead(Path.Combine(Data.MissionFileTests.ServerData(), "Missions", "mission_0001.bin")))
 					mission = MissionSerializer.Convert(MissionSerializer.ReadBinaryStream<MissionFile>(stream));

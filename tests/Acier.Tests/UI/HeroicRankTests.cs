@@ -65,21 +65,13 @@ namespace Acier.Tests.UI
 		}
 
 		/// <summary>
-		/// The globe's rank drop-down: the new player's rank 0 (the statics' default entitlement) is picked, rank 1 (its entitlement
-		/// not yet bought) refuses the tap; bought on the shop's heroic card (the statics' Shopcat_Heroic bundle, its entitlement paid
-		/// by the server), rank 1 is picked.
+		/// The shop shows the heroic rank bundle's card (as its item scroller fills it); the user taps it (it turns to its info side), then
+		/// its buy button; the server pays the rank's entitlement.
 		/// </summary>
-		[Fact]
-		public void TheRankDropDownPicksAGrantedRankAndRankOneOnceBought()
+		private void BuyRank(string _bundle, int _rank)
 		{
-			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.ContractMissions; // the rank the contract list reads
-			PickRank(1);
-			Assert.Equal(0, Selection.HeroicMissionRank);
-
-			// The shop shows the heroic rank bundle's card (as its item scroller fills it); the user taps it (it turns to its info
-			// side), then its buy button.
 			m_card.gameObject.SetActive(true);
-			m_card.UpdateData(m_shop.CategoryRootNode.GetShopItemById(Assets.Scripts.UI.State.StateManager.Instance.TemplateManager.Globals.tutorialShopHeroicRank1GuidStr));
+			m_card.UpdateData(m_shop.CategoryRootNode.GetShopItemById(_bundle));
 			PumpFrames(2);
 			m_card.gameObject.SendMessage("OnPress", true);
 			m_card.gameObject.SendMessage("OnPress", false);
@@ -87,13 +79,35 @@ namespace Acier.Tests.UI
 			EventDelegate.Add(buy.onClick, m_card.OnTapBuyItem);
 			Pump(() => buy.gameObject.activeInHierarchy); // the card's turn
 			buy.gameObject.SendMessage("OnClick");
-			Pump(() => EntitlementExtensions.IsHeroicRankGranted(1));
+			Pump(() => EntitlementExtensions.IsHeroicRankGranted(_rank));
 			PumpFrames(2);
+		}
 
+		/// <summary>
+		/// The globe's rank drop-down: the new player's rank 0 (the statics' default entitlement) is picked, rank 1 (its entitlement
+		/// not yet bought) refuses the tap; bought on the shop's heroic card (the statics' Shopcat_Heroic bundle, its entitlement paid
+		/// by the server), rank 1 is picked, then rank 2 once bought the same way. Each rank bought raises the profile's highest rank.
+		/// </summary>
+		[Fact]
+		public void TheRankDropDownPicksAGrantedRankAndRanksOneAndTwoOnceBought()
+		{
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.ContractMissions; // the rank the contract list reads
+			PickRank(1);
+			Assert.Equal(0, Selection.HeroicMissionRank);
+
+			BuyRank(Assets.Scripts.UI.State.StateManager.Instance.TemplateManager.Globals.tutorialShopHeroicRank1GuidStr, 1);
+			Assert.Equal(1, Profiles.Profile.maxRankIdx);
 			PickRank(1);
 			Assert.Equal(1, Selection.HeroicMissionRank);
 			PickRank(0);
 			Assert.Equal(0, Selection.HeroicMissionRank);
+			PickRank(2);
+			Assert.Equal(0, Selection.HeroicMissionRank);
+
+			BuyRank("shop_heroic_rank_02", 2);
+			Assert.Equal(2, Profiles.Profile.maxRankIdx);
+			PickRank(2);
+			Assert.Equal(2, Selection.HeroicMissionRank);
 		}
 	}
 }

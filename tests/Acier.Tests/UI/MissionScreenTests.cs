@@ -133,12 +133,15 @@ namespace Acier.Tests.UI
 		}
 
 		/// <summary>
-		/// J06: a new player taps the campaign's open mission (the intro) in the list, then the primary button: its details show the
-		/// server's goals (the mission file's objective active from the start) and its reward (the statics' 100 XP).
+		/// J06: a player who finished the intro taps the intro's row in the campaign's list, then the primary button: its details show the
+		/// server's goals (the mission file's objective active from the start) and its reward (the statics' 100 XP). The scene's back button
+		/// shows the campaign's list again, whose row and button open mission_0001's details: its reward with its challenge's part (the
+		/// statics' 150 and 50 XP).
 		/// </summary>
 		[Fact]
-		public void AMissionsDetailsOpenedByTapsShowItsObjectiveAndRewardFromTheServer()
+		public void AMissionsDetailsOpenedByTapsShowItsObjectiveAndRewardFromTheServerAndBackShowsTheListAgain()
 		{
+			Call(_cb => Profiles.SetTutorialFinished(global::AcierProtocol.ETutorialCategory.TutCatIntroMission, _cb));
 			Selection.CampaignId = "campaign_01";
 			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignMissions;
 			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
@@ -150,6 +153,16 @@ namespace Acier.Tests.UI
 			UILabel xp = Get<UILabel>(details, "m_missionXPReward");
 			Pump(() => xp.text == "100");
 			Assert.Equal("Kill the guard", Get<UILabel>(details, "m_MainGoal").text);
+			PumpFrames(15); // the user reads them (the details ask the server at most once in 0.3 s)
+
+			UIScreenManager.Instance.SceneData.BackButton.gameObject.SendMessage("OnClick");
+			Assert.True(missions.gameObject.activeSelf);
+			Assert.False(details.gameObject.activeSelf);
+			TapRowAndAction(missions, "mission_0001");
+			Pump(() => xp.text == "150");
+			UILabel challengeXp = Get<UILabel>(details, "m_challengeXPReward");
+			Assert.Equal("50", challengeXp.text);
+			Assert.True(challengeXp.transform.parent.gameObject.activeSelf);
 		}
 	}
 }

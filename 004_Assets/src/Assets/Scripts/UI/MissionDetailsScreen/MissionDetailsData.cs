@@ -102,9 +102,9 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
         public bool HasCompletedMissionChallenge { get; private set; }
 
         /// <summary>
-        /// Back navigation and the list type return to the list the screen was opened from.
+        /// Back navigation returns to the list the screen was opened from; the list type is that list's details sub-menu.
         /// </summary>
-        public override MissionSelectionManager.EMissionMenu ListType => m_wasFromCampaignSubmenu ? MissionSelectionManager.EMissionMenu.CampaignMissions : MissionSelectionManager.EMissionMenu.ContractMissions;
+        public override MissionSelectionManager.EMissionMenu ListType => m_wasFromCampaignSubmenu ? MissionSelectionManager.EMissionMenu.CampaignDetails : MissionSelectionManager.EMissionMenu.ContractDetails;
 
         public override bool ShowBackButton => true;
 
