@@ -188,6 +188,8 @@ namespace Acier.Tests.Mission
 			Assert.Equal(_challengeMet ? "+50" : "", challengeXp.text);
 			Assert.Equal(_challengeMet ? 200 : 150, StateManager.Instance.ProfileManager.CurrentAssassin.xp);
 			Assert.Equal(StateManager.Instance.TemplateManager.Globals.initialSoftCurrency + (_challengeMet ? 150 : 120), Wallet(EResourceType.SoftCurrency));
+			// The challenge reward's entitlement, from which the list and the details read the challenge done.
+			Assert.Equal(_challengeMet, StateManager.Instance.ProfileManager.EntitlementManager.HasEntitlements(new[] { "c4d2e8a1-0051-4f6b-9a3c-1e5d00000051" }));
 		}
 
 		/// <summary>

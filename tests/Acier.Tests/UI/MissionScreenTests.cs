@@ -163,6 +163,7 @@ namespace Acier.Tests.UI
 			UILabel challengeXp = Get<UILabel>(details, "m_challengeXPReward");
 			Assert.Equal("50", challengeXp.text);
 			Assert.True(challengeXp.transform.parent.gameObject.activeSelf);
+			Assert.False(details.HasCompletedMissionChallenge); // its reward's entitlement not yet paid
 		}
 	}
 }
