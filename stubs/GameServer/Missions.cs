@@ -38,7 +38,8 @@ namespace GameServer
 			FindAssassin(_profile, _request.assassinId);
 			string baseName = BaseName(_profile, m_statics, _request.assassinId, _request.campaignId, _request.missionId);
 			MissionGoals goals = Goals(ReadMission(baseName));
-			return new GetMissionInfoResponse { missionGoals = goals, missionRewardPreview = Reward(baseName, _request.rank, goals.missionGoals.Any(g => g.goalType == EMissionGoal.Challenge)) };
+			bool hasChallenge = goals.missionGoals.Any(g => g.goalType == EMissionGoal.Challenge);
+			return new GetMissionInfoResponse { missionGoals = goals, missionRewardPreview = Reward(RankReward(baseName, _request.rank), hasChallenge ? RankReward(baseName, _request.rank, true) : null) };
 		}
 
 		/// <summary>The mission file is Missions/&lt;base name&gt;.bin of the data folder.</summary>
@@ -137,14 +138,12 @@ namespace GameServer
 			return entry == null ? null : (_challenge ? entry.challengeRewards : entry.completionRewards).FirstOrDefault(r => r.rankIdx == _rank);
 		}
 
-		/// <summary>The completion reward; the final amounts add the challenge reward when the challenge is met (in the preview: when the mission has one).</summary>
-		private MissionReward Reward(string _baseName, int _rank, bool _challengeMet)
+		/// <summary>The completion reward; the final amounts add the challenge reward, given when the challenge is met (in the preview: when the mission has one).</summary>
+		private static MissionReward Reward(StoryMissionRewardMapping.Entry.RankEntry _rank, StoryMissionRewardMapping.Entry.RankEntry _challenge)
 		{
-			var rank = RankReward(_baseName, _rank);
-			var challenge = _challengeMet ? RankReward(_baseName, _rank, true) : null;
-			long xp = rank != null ? rank.xp : 0, sc = rank != null ? rank.softCurrency : 0;
+			long xp = _rank != null ? _rank.xp : 0, sc = _rank != null ? _rank.softCurrency : 0;
 			return new MissionReward { baseXp = xp, baseSc = sc, xpWithoutChallenge = xp, scWithoutChallenge = sc,
-				finalXp = xp + (challenge != null ? challenge.xp : 0), finalSc = sc + (challenge != null ? challenge.softCurrency : 0) };
+				finalXp = xp + (_challenge != null ? _challenge.xp : 0), finalSc = sc + (_challenge != null ? _challenge.softCurrency : 0) };
 		}
 
 		/// <summary>The token is used up. A won mission pays its reward (soft currency and the entitlements of its loot templates to the player, experience to the assassin: levels and skill points by the statics) and counts for the open quest of its rank.
@@ -160,10 +159,12 @@ namespace GameServer
 			string baseName = BaseName(profile, m_statics, token.assassinId, token.campaignId, token.missionId);
 			int[] challenges = token.missionGoals.missionGoals.Where(g => g.goalType == EMissionGoal.Challenge).Select(g => g.id).ToArray();
 			bool met = challenges.Length > 0 && _request.missionResult != null && challenges.All(_request.missionResult.succeededChallengeIds.Contains);
-			MissionReward reward = Reward(baseName, token.rank, met);
+			var rank = RankReward(baseName, token.rank);
+			var challenge = met ? RankReward(baseName, token.rank, true) : null;
+			MissionReward reward = Reward(rank, challenge);
 			Earn(profile, EResourceType.SoftCurrency, reward.finalSc);
-			foreach (var rank in new[] { RankReward(baseName, token.rank), met ? RankReward(baseName, token.rank, true) : null }.Where(r => r != null))
-				Grant(profile, rank.lootTemplates);
+			foreach (var paid in new[] { rank, challenge }.Where(r => r != null))
+				Grant(profile, paid.lootTemplates);
 			AdvanceQuest(profile, token);
 			Count(profile, ECounterType.EarnedSoftCurrency, reward.finalSc);
 			Assassin assassin = profile.assassins.assassins.FirstOrDefault(a => a.id == token.assassinId);
