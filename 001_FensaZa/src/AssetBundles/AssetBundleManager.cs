@@ -238,17 +238,18 @@ namespace FensaZa.AssetBundles
 			for (var i = 0; i < _info.Requesters.Count; ++i)
             {
                 var requester = _info.Requesters[i];
-                // j only advances when the handler returns true; a false return lowers the bound
-                // instead, so the handler at that index is not called again for any later
-                // requester in this event, and the last handlers in the list are skipped. With
-                // handlers A, B, C and B returning false, one requester sees A, B, B, and every
-                // later requester sees only A and B.
+                // j only advances when the handler returns true; a false return removes that
+                // handler from the list and lowers the bound, so the next handler moves into
+                // index j and every remaining handler is still called.
                 for (var j = 0; j < remainingHandlers;)
                 {
                     if (handlers[j](requester, _info.Info, _progress))
                          ++j;
                     else
+                    {
+                        handlers.RemoveAt(j);
                         --remainingHandlers;
+                    }
                 }
 			}
         }
