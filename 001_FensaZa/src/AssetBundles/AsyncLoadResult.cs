@@ -67,10 +67,9 @@ namespace FensaZa.AssetBundles
             {
                 // Reading IsCompleted advances the bundle load by one step, so it must be polled
                 // repeatedly; it is not a side-effect-free query.
-                if (m_bundleLoadEnum != null && m_bundleLoadEnum.MoveNext() == false)
+                if (m_bundleLoadEnum != null && m_loadAssetEnum == null && m_bundleLoadEnum.MoveNext() == false)
                 {
-                    // When the bundle load has finished this starts the asset load again on every
-                    // later poll, replacing the earlier request.
+                    // When the bundle load has finished this starts the asset load once.
                     m_loadAssetEnum = m_Info.Bundle.LoadAssetAsync(m_Name, typeof(T));
                 }
 
