@@ -158,6 +158,10 @@ namespace LORNEREX.Mobile.Net
 
             // release semaphore
             mRequestsSemaphore.Release();
+
+            // a task queued while the slot was still held found no free slot, so take it up here
+            if (!mRequests.IsEmpty)
+                ProcessConcurrentQueue(false);
         }
 
         #endregion

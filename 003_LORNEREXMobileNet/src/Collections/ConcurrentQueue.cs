@@ -18,6 +18,11 @@ namespace LORNEREX.Mobile.Net.Collections
             return mHead.TryRemoveTail(out value);
         }
 
+        public bool IsEmpty
+        {
+            get { return mHead.IsTail; }
+        }
+
         #region Semantic Types
 
         private sealed class Node
@@ -30,6 +35,11 @@ namespace LORNEREX.Mobile.Net.Collections
             public T Value
             {
                 get { return mValue; }
+            }
+
+            public bool IsTail
+            {
+                get { return mNext == null; }
             }
 
             /// <summary>
