@@ -374,7 +374,18 @@ namespace LORNEREX.Mobile.Net
             { // the winner will fetch
 
                 // initiate fetching
-                mBeginFetch(Fetched, newTransaction, ThreadPoolScheduler.DefaultScheduler);
+                try
+                {
+                    mBeginFetch(Fetched, newTransaction, ThreadPoolScheduler.DefaultScheduler);
+                }
+                catch (Exception ex)
+                {
+                    // complete this pass with the error
+                    newTransaction.CompleteWithError(ex, true);
+
+                    // release exclusive lock
+                    mContentAsyncResult.Exchange(null);
+                }
             }
             else
             { // piggy back on existing transaction
