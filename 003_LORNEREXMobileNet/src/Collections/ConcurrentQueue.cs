@@ -3,7 +3,7 @@ using System.Threading;
 namespace LORNEREX.Mobile.Net.Collections
 {
     /// <summary>
-    /// Lock-free queue: pushes go at the head of a linked chain and pops recursively detach the
+    /// Lock-free queue: pushes go at the head of a linked chain and pops walk to and detach the
     /// last node.
     /// </summary>
     public sealed class ConcurrentQueue<T>
@@ -60,32 +60,43 @@ namespace LORNEREX.Mobile.Net.Collections
             }
 
             /// <summary>
-            /// Recurses to the end of the chain; the last node is unlinked by CAS, and a lost race
-            /// retries from this node.
+            /// Walks to the end of the chain; the last node is unlinked by CAS, and a lost race
+            /// retries from the parent node, or from this node when the parent became the tail.
             /// </summary>
             public bool TryRemoveTail(out T value)
             {
-                Node node;
-                
-                do
+                Node parent = this;
+
+                while (true)
                 {
-                    node = mNext as Node;
+                    Node node = parent.mNext as Node;
 
                     if (node == null)
                     {
-                        value = default(T);
+                        if (parent == this)
+                        {
+                            value = default(T);
 
-                        return false;
+                            return false;
+                        }
+
+                        parent = this;
+                        continue;
                     }
 
-                    if (node.TryRemoveTail(out value))
+                    if (node.mNext != null)
+                    {
+                        parent = node;
+                        continue;
+                    }
+
+                    if (Interlocked.CompareExchange(ref parent.mNext, null, node) == node)
+                    {
+                        value = node.Value;
+
                         return true;
+                    }
                 }
-                while (Interlocked.CompareExchange(ref mNext, null, node) != node);
-
-                value = node.Value;
-
-                return true;
             }
 
             private object mNext = null;
