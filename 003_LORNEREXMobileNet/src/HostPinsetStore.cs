@@ -46,16 +46,16 @@ namespace LORNEREX.Mobile.Net
     private readonly bool mReadOnly;
 
     /// <summary>
-    /// Keyed by the exact hostname, including wildcard names such as "*.example.com".
+    /// Keyed by the hostname, compared without regard to case, including wildcard names such as "*.example.com".
     /// </summary>
     private readonly Dictionary<string, X509Certificate2Collection> mStore =
-      new Dictionary<string, X509Certificate2Collection>();
+      new Dictionary<string, X509Certificate2Collection>(StringComparer.OrdinalIgnoreCase);
     /// <summary>
     /// Shares collection instances with mStore, so adding a certificate to a wildcard entry in one
     /// map is seen in the other.
     /// </summary>
     private readonly Dictionary<string, X509Certificate2Collection> mWildcardHostStore =
-      new Dictionary<string, X509Certificate2Collection>();
+      new Dictionary<string, X509Certificate2Collection>(StringComparer.OrdinalIgnoreCase);
 
     /// <summary>
     /// Creates an empty mutable instance of this lookup table.
@@ -416,7 +416,7 @@ namespace LORNEREX.Mobile.Net
       // pass.
       foreach(var aPair in mWildcardHostStore)
       {
-        if(hostname.EndsWith(aPair.Key))
+        if(hostname.EndsWith(aPair.Key, StringComparison.OrdinalIgnoreCase))
         {
           if (aPair.Value.Contains(certificate))
           {
