@@ -197,7 +197,7 @@ namespace LORNEREX.Mobile.Net {
           var anArgs = new InternetReachabilityEventArgs(aReachability);
 
           // Make callback asynchronous; behaves differently if the handler causes a re-entrant cache read.
-          UnityInvoke.Application.BeginInvoke(new DynamicInvoke(aHandler.DynamicInvoke), new object[]{ null, anArgs },
+          UnityInvoke.Application.BeginInvoke(new DynamicInvoke(aHandler.DynamicInvoke), new object[]{ new object[]{ null, anArgs } },
                                               new AsyncCallback(ReachabilityChangedInvoked), null, ThreadPoolScheduler.DefaultScheduler);
         }
       }
