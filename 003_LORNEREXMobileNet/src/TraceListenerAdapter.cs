@@ -34,6 +34,11 @@ namespace LORNEREX.Mobile.Net {
             if (dataValueSeperatorIndex > 0) {
                 var eventTypeString = message.Substring(0, dataValueSeperatorIndex);
 
+                var eventIdSeperatorIndex = eventTypeString.LastIndexOf(": ", StringComparison.Ordinal);
+                if (eventIdSeperatorIndex > 0) {
+                    eventTypeString = eventTypeString.Substring(0, eventIdSeperatorIndex);
+                }
+
                 var eventTypeSeperatorIndex = eventTypeString.LastIndexOf(" ", StringComparison.OrdinalIgnoreCase);
                 if (eventTypeSeperatorIndex > 0) {
                     ++eventTypeSeperatorIndex;
