@@ -117,6 +117,7 @@ public class AnimationController : MonoBehaviour, IAnimatorEventListener
 
         public void OverwriteSpeedFactor(float _speedFactor) => m_VelocityOverwrite = _speedFactor;
         public void ResetSpeedFactor() => m_VelocityOverwrite = InvalidVelocityOverwrite;
+        public MovementInformation CopySerialized() => new MovementInformation(m_Movement, m_Velocity);
 
         [SerializeField]
         EMovementSpeed m_Movement;
@@ -257,9 +258,10 @@ public class AnimationController : MonoBehaviour, IAnimatorEventListener
         // The defaults from the field initializer are removed first. GetSpeedFactor returns the
         // first match, so leftover defaults would shadow the copied values.
         component.m_MovementSpeeds.Clear();
-        // The entries are added by reference, so source and copy share the same
-        // MovementInformation objects. A speed override on one controller shows on the other.
-        component.m_MovementSpeeds.AddRange(_source.m_MovementSpeeds);
+        // Each entry is copied from its serialized values, so source and copy hold their own
+        // MovementInformation objects and runtime speed overrides are not carried over.
+        foreach (var info in _source.m_MovementSpeeds)
+            component.m_MovementSpeeds.Add(info.CopySerialized());
         Profiling.Stop();
     }
 
