@@ -153,7 +153,7 @@ public class AnimationStateFollowPath : AnimationStateBase, IAnimatorEventListen
         float targetSpeed = AnimationController.GetSpeed(agent.velocity);
         // The cap goes from 1 at 0 degrees to SpeedAtMaxTurnAngle at TurnAngleForMaxSlow. For
         // example, 45 degrees gives 0.6. No slowdown is applied while a turn clip plays.
-        float maxTurnSlowFactor = Mathf.Lerp(1f, SpeedAtMaxTurnAngle, m_turning ? 0f : Mathf.Clamp01(pathDeltaAngle / TurnAngleForMaxSlow));
+        float maxTurnSlowFactor = Mathf.Lerp(1f, SpeedAtMaxTurnAngle, m_turning ? 0f : Mathf.Clamp01(Mathf.Abs(pathDeltaAngle) / TurnAngleForMaxSlow));
         // With SpeedAtNavMeshEdge at 1, this term never lowers the cap.
         maxTurnSlowFactor = Mathf.Min(maxTurnSlowFactor, Mathf.Lerp(SpeedAtNavMeshEdge, 1f, clearDistance / NavMeshEdgeDistance));
         targetSpeed = Mathf.Min(Mathf.Lerp(targetSpeed / 2f, targetSpeed, m_inertia), maxTurnSlowFactor);
@@ -218,7 +218,7 @@ public class AnimationStateFollowPath : AnimationStateBase, IAnimatorEventListen
 
             // The inertia rate falls with angle: FrameTime * 5 / (1 + angle / 45). Heading
             // straight, it reaches 1 in 0.2 s. At 45 degrees the rate halves.
-            m_inertia = Mathf.Clamp01(m_inertia + LogicMain.FrameTime / (1f + pathDeltaAngle / 45f) * 5f);
+            m_inertia = Mathf.Clamp01(m_inertia + LogicMain.FrameTime / (1f + Mathf.Abs(pathDeltaAngle) / 45f) * 5f);
         } else if (!AnimationController.Agent.isOnOffMeshLink) {
             if (ResetMovementState) {
                 AnimationController.Animator.SetCurrentMovementState(MovementState.Idle);
