@@ -122,6 +122,7 @@ public class AnimationStateLootChest : AnimationStateBase, IAnimatorEventListene
     public override void OnExit(bool _isCanceled)
     {
         base.OnExit(_isCanceled);
+        AnimationController.StateMachine.StateMachineEntered -= OnStateMachineEntered;
 
         // On a normal finish the exit handler was already removed. Otherwise it is removed here,
         // and the action type is cleared so the loot animation does not start after cancelling.
@@ -201,9 +202,12 @@ public class AnimationStateLootChest : AnimationStateBase, IAnimatorEventListene
         if (_event.StateMachine.CompareNameHash(AnimationStateMachineHashes.StateMachine_LootChest))
         {
             // The action type is cleared once inside the loot machine, and the handler
-            // unsubscribes after this first entry.
+            // unsubscribes after the entry of the last loop.
             AnimationController.Animator.SetCurrentActionType(ActionType.Invalid);
-            AnimationController.StateMachine.StateMachineEntered -= OnStateMachineEntered;
+            if (m_loopCount >= 0 && m_loopCount <= 1)
+            {
+                AnimationController.StateMachine.StateMachineEntered -= OnStateMachineEntered;
+            }
         }
     }
 
