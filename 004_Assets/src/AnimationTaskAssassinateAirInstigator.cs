@@ -87,8 +87,8 @@ public class AnimationTaskAssassinateAirInstigator : AnimationTaskBase, IAnimato
     Vector3 targetVec = Instigator.transform.position - Target.transform.position;
     Vector3 jumpDist = targetVec;
     jumpDist.y = 0f;
-    // Uses the full 3D distance including height. Attacker 3 above and 4 across gives Z 5 and Y 3.
-    float distanceZ = targetVec.magnitude;
+    // Uses the horizontal distance only. Attacker 3 above and 4 across gives Z 4 and Y 3.
+    float distanceZ = jumpDist.magnitude;
     AnimationController.Animator.SetCurrentActionType(ActionType.AssassinateAir);
     AnimationController.Animator.SetCurrentJumpDistanceY(targetVec.y);
     AnimationController.Animator.SetCurrentJumpDistanceZ(distanceZ);
