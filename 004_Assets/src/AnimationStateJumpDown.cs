@@ -278,7 +278,8 @@ public class AnimationStateJumpDown : AnimationStateBase, IAnimation, IParkourAn
                 m_askMatch = true;
                 m_jumpStarted = true;
                 TryStartMatching();
-                PlayerHelper.Entity.SetLastFallHeight(Height);
+                if (AnimationController.gameObject == LogicMain.Player)
+                    PlayerHelper.Entity.SetLastFallHeight(Height);
                 break;
             case AnimatorEventType.MatchEnd:
                 // MatchEnd and PinEnd are ignored unless MatchStart has arrived first.

@@ -211,7 +211,8 @@ public class AnimationStateJumpHorizontal : AnimationStateBase, IAnimation, IPar
                 m_matchTransform = AnimationController.Agent.transform.FindChildRecursive(m_matchBodyPart.ToString());
                 m_askMatch = true;
                 TryStartMatching();
-                PlayerHelper.Entity.SetLastFallHeight(Height);
+                if (AnimationController.gameObject == LogicMain.Player)
+                    PlayerHelper.Entity.SetLastFallHeight(Height);
                 break;
             case AnimatorEventType.MatchEnd:
                 // Completion does not depend on MatchStart having arrived.

@@ -209,6 +209,7 @@ public class AnimationTaskClimb : AnimationTaskBase, IAnimation, IParkourAnimati
         }
         else
         {
+            Destination = AnimationController.NextPosition;
             IsFinished = true;
             return;
         }
@@ -595,7 +596,10 @@ public class AnimationTaskClimb : AnimationTaskBase, IAnimation, IParkourAnimati
         AnimationController.Animator.InterruptMatchTarget(false);
 
         Destination = m_landPosition;
-        PlayerHelper.Entity.SetLastFallHeight(fallDistance);
+        if (Owner.Entity == LogicMain.PlayerEntity)
+        {
+            PlayerHelper.Entity.SetLastFallHeight(fallDistance);
+        }
         
         m_landFacing = AnimationController.NextRotation * Vector3.forward;
         m_endFacing = m_landFacing;

@@ -289,7 +289,8 @@ public class AnimationTaskRunPassOver : AnimationTaskBase, IParkourAnimation, IA
                     {
                         m_matchPoint = m_endPosition;
                     }
-                    AssassinExtensions.SetLastFallHeight(PlayerHelper.Entity, Height);
+                    if (Owner.Entity == LogicMain.PlayerEntity)
+                        AssassinExtensions.SetLastFallHeight(PlayerHelper.Entity, Height);
                 }
                 // If match data is not ready yet, m_askMatch stays set and OnUpdate retries every
                 // frame.

@@ -288,7 +288,8 @@ public class AnimationTaskRunPassOverDown : AnimationTaskBase, IParkourAnimation
                         m_matchPoint = m_endPosition;
                     }
 
-                    PlayerHelper.Entity.SetLastFallHeight(Height);
+                    if (Owner.Entity == LogicMain.PlayerEntity)
+                        PlayerHelper.Entity.SetLastFallHeight(Height);
                 }
 
                 // Stays set until GetMatchTargetData reports a valid match, and OnUpdate retries
