@@ -382,6 +382,7 @@ public class AnimationTaskManager
 		int count = taskEventListeners.Count;
 		if (this.AnimationTaskExited == null && count == 0)
 		{
+			_animationTask.OnDispose();
 			return;
 		}
 		m_AnimationTaskEventArgs.AnimationTask = _animationTask;
