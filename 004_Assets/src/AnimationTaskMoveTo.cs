@@ -48,6 +48,7 @@ public class AnimationTaskMoveTo : AnimationTaskBase
     }
 
     Vector3 m_Target = Vector3.zero;
+    Vector3 m_PathEnd = Vector3.zero;
     NavMeshPath m_Path;
     bool m_Accelerate;
     float m_Speed;
@@ -101,12 +102,13 @@ public class AnimationTaskMoveTo : AnimationTaskBase
         // A layer mask of 0 means the owner's auto-passable navmesh mask is used instead.
         owner.UnityComponentCache.NavMeshAgent.areaMask = m_LayerMask == 0 ? CharacterHelper.GetAutoPassableNavMeshLayerMask(owner) : m_LayerMask;
 
-        // An empty path is ignored, as is a path whose last corner equals m_Target.
-        if (_path.corners.Length > 0 && _path.corners[_path.corners.Length - 1] != m_Target)
+        // An empty path is ignored, as is a path whose last corner equals the last corner of the applied path.
+        if (_path.corners.Length > 0 && _path.corners[_path.corners.Length - 1] != m_PathEnd)
         {
             AnimationController.Agent.speed = _speed;
 
             Vector3[] corners = _path.corners;
+            m_PathEnd = corners[corners.Length - 1];
             // m_Target is the first corner after the start corner. With a single corner, the
             // agent's steering target is used instead.
             m_Target = corners.Length > 1 ? corners[1] : AnimationController.Agent.steeringTarget;
