@@ -86,6 +86,8 @@ public class AnimationTaskStunned : AnimationTaskBase
     {
         base.OnExit(_isCanceled);
 
+        AnimationController.StateMachine.StateEntered -= OnStateEntered;
+
         // Raised on every exit, cancelled or not.
         AnimationController.Animator.SetCurrentStopAction(true);
         AnimationController.ApplyRootMotion = m_rootMotion;
