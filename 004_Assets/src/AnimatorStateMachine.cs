@@ -80,7 +80,7 @@ public class AnimatorStateMachine
 
 			//Verify new state
 			if ( m_LastCurrentStateInfo[i].fullPathHash != currentStateInfo.fullPathHash ||
-				m_LastCurrentStateInfo[i].normalizedTime >= currentStateInfo.normalizedTime ||
+				m_LastCurrentStateInfo[i].normalizedTime > currentStateInfo.normalizedTime ||
 			     Mathf.Floor( currentStateInfo.normalizedTime ) > Mathf.Floor( m_LastCurrentStateInfo[i].normalizedTime ) )
 			{
 				// Hash 0 is no valid state. No event is raised, but the snapshot is still stored,
