@@ -99,7 +99,7 @@ public class AnimusFadeIn : MonoBehaviour
 			}
 			RenderSettings.fogEndDistance = Mathf.Lerp(RenderSettings.fogEndDistance, 1.0f, AnimationSpeed * Singleton< Timer >.Instance.realDeltaTime);
 			RenderSettings.fogStartDistance = Mathf.Lerp(RenderSettings.fogStartDistance, 0.0f, (AnimationSpeed*2.0f) * Singleton< Timer >.Instance.realDeltaTime);
-			AnimationSpeed +=animationAcceleration;
+			AnimationSpeed +=animationAcceleration * Singleton< Timer >.Instance.realDeltaTime;
 			
 			if( RenderSettings.fogEndDistance <= 0.0f)
 			{
