@@ -126,6 +126,10 @@ namespace Assets.Scripts.Animation
             var targetEntity = m_TargetPositionEntity as IEntity;
             if(targetEntity != null && !targetEntity.IsValid)
             {
+                if (FireAndForget)
+                {
+                    Exit();
+                }
                 return true;
             }
 
