@@ -310,8 +310,8 @@ namespace Assets.Scripts.Animation.States
             }
             else
             {
-                m_StartTrigger.OnEnter(this);
                 m_StartTrigger.Triggered += m_StartHandler;
+                m_StartTrigger.OnEnter(this);
             }
             if (m_ResetTrigger != null)
             {
@@ -343,14 +343,17 @@ namespace Assets.Scripts.Animation.States
 
             if (m_StartTrigger != null)
             {
+                m_StartTrigger.Triggered -= m_StartHandler;
                 m_StartTrigger.OnExit(this);
             }
             if (m_ResetTrigger != null)
             {
+                m_ResetTrigger.Triggered -= m_ResetHandler;
                 m_ResetTrigger.OnExit(this);
             }
             if (m_FinishedTrigger != null)
             {
+                m_FinishedTrigger.Triggered -= m_FinishedHandler;
                 m_FinishedTrigger.OnExit(this);
             }
             if (AutoAnimationRotation != null)
