@@ -55,7 +55,7 @@ namespace Assets.Scripts.Animation.Tasks
       Vector3 normalizedDir = targetPos - AnimationController.EntityId.GameEntity.Position;
       // Yaw of the target relative to the entity's facing. DeltaAngle maps it into -180..180, so a
       // euler y of 350 becomes -10.
-      Quaternion deltaRot = Quaternion.LookRotation(normalizedDir) * Quaternion.Inverse(AnimationController.EntityId.GameEntity.Rotation);
+      Quaternion deltaRot = Quaternion.Inverse(AnimationController.EntityId.GameEntity.Rotation) * Quaternion.LookRotation(normalizedDir);
       float horizontalAngle = Mathf.DeltaAngle(0f, deltaRot.eulerAngles.y);
 
       // Example: target 30° to the right gives a direction X of 18.
