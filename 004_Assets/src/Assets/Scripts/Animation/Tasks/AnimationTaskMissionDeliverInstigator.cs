@@ -56,7 +56,7 @@ namespace Assets.Scripts.Animation.Tasks
             : base(_parameters)
         {
             m_deliverTargetPosition = _parameters.DeliverTargetPosition;
-            // Captured in the constructor. OnUpdate slides from this position, not from the
+            // Captured in the constructor and captured again at OnEnter. OnUpdate slides from the
             // position at OnEnter.
             m_initialPosition = AnimationController.NextPosition;
             OnAddState<AnimationStatePlaySimple>(new AnimationStatePlaySimple(_parameters.AnimationController, 
@@ -73,6 +73,7 @@ namespace Assets.Scripts.Animation.Tasks
         {
             base.OnEnter();
 
+            m_initialPosition = AnimationController.NextPosition;
             var toTargetVector = m_deliverTargetPosition - AnimationController.NextPosition;
             // Repositions only when the distance to the target is off from 1.5 units by more than
             // 0.1. Example: 4 units away gives distanceToSnuggle 2.5, a move of 2.5 toward the
