@@ -103,7 +103,10 @@ namespace Assets.Scripts.Audio
 
 			// weapon related audio
 			//	NOTE: participant will be destroyed!
-			m_handleWeaponSwoosh.UnloadAllNowOrOnDone();
+			if (m_handleWeaponSwoosh != null)
+			{
+				m_handleWeaponSwoosh.UnloadAllNowOrOnDone();
+			}
 			m_handleWeaponSwoosh = null;
 
 			m_audioSourceTemplate = null;
@@ -119,7 +122,10 @@ namespace Assets.Scripts.Audio
 			switch (_event.Type)
 			{
 				case AnimatorEventType.SoundCombatSwoosh:
-					m_handleWeaponSwoosh.Play(false, m_audioSourceTemplate);
+					if (m_handleWeaponSwoosh != null)
+					{
+						m_handleWeaponSwoosh.Play(false, m_audioSourceTemplate);
+					}
 					break;
 
 				// Uses the cached target armour rather than looking the target up at the moment of
@@ -160,7 +166,10 @@ namespace Assets.Scripts.Audio
 			IAudioHandle oldHandleWeaponSwoosh = m_handleWeaponSwoosh;
 			m_handleWeaponSwoosh = AudioManager.Instance.CreateHandle(m_weaponSwooshTable[(int)m_weaponHandler.CurrentWeaponDesc.AudioType], ELoadStrategy.LoadAll, EStoppedFinishedStrategy.UnloadNone);
 			m_handleWeaponSwoosh.Load();
-			oldHandleWeaponSwoosh.UnloadAllNowOrOnDone();
+			if (oldHandleWeaponSwoosh != null)
+			{
+				oldHandleWeaponSwoosh.UnloadAllNowOrOnDone();
+			}
 		}
 
 		/// <summary>
@@ -255,7 +264,7 @@ namespace Assets.Scripts.Audio
 				}
 			}
 			
-			if (weaponDesc != null)
+			if (weaponDesc != null && m_weaponHandler != null)
 			{
 				IAudioHandle handle = CombatController.Instance.AudioController.GetHandle(weaponDesc.AudioType, m_weaponHandler.CurrentWeaponDesc.AudioType);
 				if (handle != null)
