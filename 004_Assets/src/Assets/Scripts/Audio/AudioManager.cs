@@ -1381,10 +1381,10 @@ namespace Assets.Scripts.Audio
 					if (this.m_isSlowingDown)
 					{
 						this.m_isSlowingDown = false;
-						// The step size is computed once per speed-up, from the target scale at
-						// its start. Example: SlowMotionFromZeroToOne 2 and target 0.5 give
-						// distance 1, so the step is 0.02 per tick.
-						float _distance = this.m_audioManagerInspector.SlowMotionFromZeroToOne - this.m_audioManagerInspector.SlowMotionFromZeroToOne * _timeScale;
+						// The step size is computed once per speed-up, from the smoothed scale at
+						// its start. Example: SlowMotionFromZeroToOne 2 and smoothed scale 0.5
+						// give distance 1, so the step is 0.02 per tick.
+						float _distance = this.m_audioManagerInspector.SlowMotionFromZeroToOne - this.m_audioManagerInspector.SlowMotionFromZeroToOne * this.m_smoothTimeScale;
 						this.m_factorIncrease = 0.02f / _distance;
 					}
 					this.m_tick += Time.deltaTime;
@@ -1780,7 +1780,7 @@ namespace Assets.Scripts.Audio
 						SolraDor.Debug.Profiling.Start("DuckingSystemManager::Duck() loop");
 						// _time of 0 divides to infinity, so the first step jumps lerp past 1.
 						// Mathf.Lerp clamps t, so the volume lands on _toVolume in one step.
-						_lerp += (Time.fixedDeltaTime) / _time;
+						_lerp += (Time.deltaTime) / _time;
 						_data.Volume = Mathf.Lerp(_startVolume, _toVolume, _lerp);
 						this.m_state[_data.MixingGroups.Guid] = (_directionReduce ? _lerp : (1f - _lerp));
 						// The fade keeps running while this is true, but it stops writing the
