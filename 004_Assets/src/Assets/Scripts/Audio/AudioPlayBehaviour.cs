@@ -284,10 +284,17 @@ namespace Assets.Scripts.Audio
         private readonly float m_randomWeightSum;
 
         /// <summary>
-        /// This is static, so the last pick is shared by every instance of this behaviour. The
-        /// no-repeat rule holds across all groups that use it, and new instances start from it.
+        /// The last pick of each group, keyed by the group's sound list and shared by every
+        /// instance made for that group. The no-repeat rule holds within each group, and new
+        /// instances start from their group's last pick.
         /// </summary>
-        private static int m_sharedIndex = -1;
+        private static readonly Dictionary<List<AudioControllerDef.SoundProperty>, int> s_sharedIndices = new Dictionary<List<AudioControllerDef.SoundProperty>, int>();
+
+        private int m_sharedIndex
+        {
+            get { int index; return s_sharedIndices.TryGetValue(m_rawSoundPropertiesConfig, out index) ? index : -1; }
+            set { s_sharedIndices[m_rawSoundPropertiesConfig] = value; }
+        }
         
         public AudioPlayBehaviourRandomNotSameTwice(List<AudioControllerDef.SoundProperty> _list) : base(_list)
         {
@@ -323,7 +330,7 @@ namespace Assets.Scripts.Audio
             else if (m_rawSoundPropertiesConfig.Count == 2)
             {
                 // With two entries the result alternates without any randomness. A shared index of
-                // -1, or one left by a larger group, yields 0.
+                // -1 yields 0.
                 m_index = m_sharedIndex = m_sharedIndex == 0 ? 1 : 0;
                 future = new Future
                 {
@@ -353,7 +360,7 @@ namespace Assets.Scripts.Audio
 
                 } while (m_sharedIndex == index);
 
-                // Store the pick as shared so the next call on any instance avoids it.
+                // Store the pick as shared so the next call on any instance of this group avoids it.
                 m_index = m_sharedIndex = index;
                 future = new Future
                 {
