@@ -56,7 +56,7 @@ namespace Assets.Scripts.Audio.Behaviours
             m_sender = GetComponent<WaterPlaneSoundSender>();
             m_instance = (GameObject)Instantiate(m_sender.AudioConfiguration);
             m_instance.transform.parent = m_sender.transform;
-            m_sender.transform.localPosition = Vector3.zero;
+            m_instance.transform.localPosition = Vector3.zero;
 
             // The corners are captured once here, so moving border points later does not change
             // the polygon.
