@@ -144,6 +144,7 @@ namespace Assets.Scripts.Audio
 
         protected override void OnIsReadyToPlayCallback(params object[] _objects)
         {
+            if (!m_loadedSounds.Contains((SRawSoundLoadDef)_objects[0])) return;
             ++m_isReadyToPlayCallbackCount;
             // The group event fires once, when the count reaches the number of requested sounds.
             // For example, with 3 sounds the third callback forwards, and it forwards the def that
@@ -158,6 +159,7 @@ namespace Assets.Scripts.Audio
 
         protected override void OnLoadedCallback(object[] _objects)
         {
+            if (!m_loadedSounds.Contains((SRawSoundLoadDef)_objects[0])) return;
             ++m_loadedCallbackCount;
             if (m_loadedCallbackCount >= m_loadedSounds.Count)
             {
@@ -338,17 +340,17 @@ namespace Assets.Scripts.Audio
         /// </summary>
         public void HandleOnReadyToPlayQueue()
         {
-            for (int i = m_readyToPlayQueue.Count - 1; i >= 0; i--)
+            for (int i = m_readyToPlayQueue.Count - 1; i >= 0; i = m_readyToPlayQueue.Count - 1)
             {
                 CallbackData data = m_readyToPlayQueue[i];
                 if (data.IsDone)
                 {
                     base.OnIsReadyToPlayCallback(data.RawSoundLoadDef, data.AudioClip);
 
-                    // The triggered subscribers can call back into this strategy and shrink the
-                    // queue, for example through Unload, so the index is checked again before
-                    // removing.
-                    if(m_readyToPlayQueue.Count > i) m_readyToPlayQueue.RemoveAt(i);
+                    // The triggered subscribers can call back into this strategy and change the
+                    // queue, for example through Load or Unload, so the entry is removed by
+                    // reference.
+                    m_readyToPlayQueue.Remove(data);
                 }
                 else break;
             }
@@ -356,14 +358,14 @@ namespace Assets.Scripts.Audio
 
         public void HandleLoadedQueue()
         {
-            for (int i = m_loadedQueue.Count - 1; i >= 0; i--)
+            for (int i = m_loadedQueue.Count - 1; i >= 0; i = m_loadedQueue.Count - 1)
             {
                 CallbackData data = m_loadedQueue[i];
                 if (data.IsDone)
                 {
                     base.OnLoadedCallback(data.RawSoundLoadDef, data.AudioClip);
 
-                    if (m_loadedQueue.Count > i) m_loadedQueue.RemoveAt(i);
+                    m_loadedQueue.Remove(data);
                 }
                 else break;
             }
@@ -387,7 +389,7 @@ namespace Assets.Scripts.Audio
 
         /// <summary>
         /// Unload is first in, first out. It drops the oldest def in m_loadedSounds and the oldest
-        /// pending entry at the end of each queue.
+        /// pending entry for that def in each queue.
         /// </summary>
         public override void Unload()
         {
@@ -398,16 +400,18 @@ namespace Assets.Scripts.Audio
 
                 m_audioPlayBehaviourFuture.Unload(def);
 
-                if (m_readyToPlayQueue.Count > 0)
+                CallbackData readyEntry = m_readyToPlayQueue.FindLast(_data => _data.RawSoundLoadDef == def);
+                if (readyEntry != null)
                 {
-                    CallbackData back = m_readyToPlayQueue[m_readyToPlayQueue.Count - 1];
+                    CallbackData back = readyEntry;
                     back.DisconnectEvent();
                     m_readyToPlayQueue.Remove(back);
                 }
 
-                if (m_loadedQueue.Count > 0)
+                CallbackData loadedEntry = m_loadedQueue.FindLast(_data => _data.RawSoundLoadDef == def);
+                if (loadedEntry != null)
                 {
-                    CallbackData back = m_loadedQueue[m_loadedQueue.Count - 1];
+                    CallbackData back = loadedEntry;
                     back.DisconnectEvent();
                     m_loadedQueue.Remove(back);
                 }
