@@ -1337,9 +1337,8 @@ namespace Assets.Scripts.Audio.Managers.EventManager
             public bool InCombat { get; private set; }
 
             /// <summary>
-            /// A mute during combat fades combat out through StopCombatState, which also clears
-            /// InCombat. An unmute therefore restarts combat music only when InCombat is set, which
-            /// Begin does.
+            /// A mute during combat stops combat music through StopCombatState but keeps InCombat
+            /// set. An unmute therefore restarts combat music only when InCombat is still set.
             /// </summary>
             public bool IsMuted
             {
@@ -1355,7 +1354,8 @@ namespace Assets.Scripts.Audio.Managers.EventManager
 
                     if (IsMuted && InCombat)
                     {
-                        StopCombatState(false);
+                        StopCombatState(true);
+                        InCombat = true;
                     }
 
                     if (!IsMuted && InCombat)
@@ -1415,6 +1415,7 @@ namespace Assets.Scripts.Audio.Managers.EventManager
             {
                 if (IsMuted)
                 {
+                    InCombat = false;
                     return;
                 }
 
