@@ -79,9 +79,10 @@ namespace Assets.Scripts.Audio
             if (m_audioAsset != null)
             {
                 m_handle = AudioManager.Instance.CreateHandle(m_audioAsset.GameId, ELoadStrategy.LoadNext, EStoppedFinishedStrategy.UnloadCurrent);
-                // Audio is only assigned when an asset is set, so it stays null otherwise.
-                Audio = this.GetComponent<AudioSource>();
             }
+            // Audio is assigned with or without an asset: PlayAudioTrigger reads it right after
+            // adding this component without one.
+            Audio = this.GetComponent<AudioSource>();
         }
 
         private void OnEnable()
@@ -154,7 +155,7 @@ namespace Assets.Scripts.Audio
         private void Load()
         {
             // Both flags guard this so OnLoaded is subscribed only once per load.
-            if (!m_isLoaded && !m_isLoading)
+            if (m_handle != null && !m_isLoaded && !m_isLoading)
             {
                 m_isLoading = true;
                 m_handle.LoadStrategyEvent.OnLoaded.Add(OnLoaded);
@@ -191,6 +192,7 @@ namespace Assets.Scripts.Audio
                     }
                     else
                     {
+                        m_isLoaded = false;
                         m_handle.ChangeStoppedFinishedStrategy(EStoppedFinishedStrategy.UnloadAll);
                         m_handle.DetachChannelFromParent();
                     }
