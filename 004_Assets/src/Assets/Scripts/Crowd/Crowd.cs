@@ -803,6 +803,7 @@ namespace Assets.Scripts.Crowd
                 var heightDiff = Math.Abs(nodePosition.y - playerPosition.y);
                 var dynamicWeight = 1f;
                 nodeData.Flee = false;
+                nodeData.IsInCombat = false;
                 if (nodeData.IsInRestrictedArea)
                 {
                     dynamicWeight = 0f;
@@ -815,7 +816,7 @@ namespace Assets.Scripts.Crowd
                     // multiply together.
                     var avoidFactor = Mathf.Pow(Mathf.Clamp01(distToPlayer / AvoidCombatRadius), 2);
                     dynamicWeight *= avoidFactor;
-                    // IsInCombat is only rewritten while the player is in combat.
+                    // IsInCombat is cleared above and only set while the player is in combat.
                     // ListRelevantNodes reads it to zero a node's relevance.
                     nodeData.IsInCombat = distToPlayer < FleeCombatRadius;
                     nodeData.Flee |= nodeData.IsInCombat;
@@ -1355,7 +1356,9 @@ namespace Assets.Scripts.Crowd
             foreach (var script in behaviors)
             {
                 var didFindPosition = false;
-                // Keeps drawing until a node accepts the agent. The roulette weights are
+                var attemptsLeft = CrowdNodes.Count;
+                // Keeps drawing until a node accepts the agent or one draw per node has been made,
+                // then warps the agent in place. The roulette weights are
                 // NormalizedDensity × NormalizedArea.
                 while (!didFindPosition)
                 {
@@ -1368,6 +1371,12 @@ namespace Assets.Scripts.Crowd
                         script.Warp(null, null, script.transform.position);
                         break;
                     }
+                    if (attemptsLeft <= 0)
+                    {
+                        script.Warp(null, null, script.transform.position);
+                        break;
+                    }
+                    attemptsLeft--;
                     for (var i = 0; i < CrowdNodes.Count; i++)
                     {
                         var nodeData = CrowdNodes[i];
