@@ -115,7 +115,7 @@ namespace Assets.Scripts.Crowd {
                     v1,
                     r1,
                     FlattenXZ(neighbor.Position),
-                    FlattenXZ(neighbor.Agent.velocity),
+                    FlattenXZ(neighbor.Velocity),
                     neighbor.Radius,
                     neighbor.AvoidanceWeight,
                     out Vector2 _targetVelocity,
@@ -273,7 +273,7 @@ namespace Assets.Scripts.Crowd {
                     CrowdGraph.CrowdNode graphNode = neighborNode.Node;
 
                     if (CrowdStaticCache.NodeQuerySet.Contains(neighborNode)) {
-                        // Already visited that node.
+                        // Already visited or queued that node.
                         continue;
                     }
 
@@ -287,6 +287,7 @@ namespace Assets.Scripts.Crowd {
                     }
 
                     nodeQueryList.Add(neighborNode);
+                    CrowdStaticCache.NodeQuerySet.Add(neighborNode);
                 }
             }
         }
