@@ -62,7 +62,7 @@ namespace Assets.Scripts.Crowd
                 _targetPosition = CorrectPosition( _lastPosition, _targetPosition, _dt );
 
                 // estimate slope velocity.
-                EstimatedSlopeVelocity = ( _targetPosition.y - LastUpdatePosition.y ) / _dt;
+                EstimatedSlopeVelocity = _dt >= float.Epsilon ? ( _targetPosition.y - LastUpdatePosition.y ) / _dt : 0.0f;
 
                 LastUpdatePosition = _targetPosition;
 
