@@ -90,8 +90,8 @@ namespace Assets.Scripts.Crowd
 		
 		public void Reset(Crowd.CrowdNodeData node = null, CrowdNode.Flow flow = null) {
 			// Going through the setter also takes the behavior out of its old node's list.
-			NodeData = null;
-			Flow = null;
+			NodeData = node;
+			Flow = flow;
 			NodePath.Clear();
 			FlowDirection = Flow != null ? Flow.Direction : Vector3.zero;
 		}
