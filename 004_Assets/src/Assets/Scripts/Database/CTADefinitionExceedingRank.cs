@@ -84,6 +84,11 @@ namespace Assets.Scripts.Database
         protected override EResult CheckTrigger()
         {
             ProfileManager profileManager = Singleton<StateManager>.Instance.ProfileManager;
+            if (profileManager.CurrentAssassin == null)
+            {
+                return EResult.Proceed;
+            }
+
             int assassinLvl = profileManager.CurrentAssassin.level;
             int maxRankIdx = profileManager.Profile.maxRankIdx;
 
