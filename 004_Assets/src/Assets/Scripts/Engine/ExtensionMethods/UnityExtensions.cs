@@ -42,11 +42,11 @@ namespace Assets.Scripts.Engine.ExtensionMethods
 
     public static Bounds ComputeMeshBounds( this GameObject _gameObject )
     {
-      // A default Bounds sits at the world origin with zero size, so the encapsulated result
-      // always contains the origin.
-      var bounds = new Bounds();
-
+      // Starts from the first renderer's bounds; with no renderers a default Bounds at the world
+      // origin with zero size is used.
       var renderers = _gameObject.GetComponentsInChildren<Renderer>();
+      var bounds = renderers.Length > 0 ? renderers[0].bounds : new Bounds();
+
       foreach ( var renderer in renderers )
       {
         bounds.Encapsulate( renderer.bounds );
