@@ -226,8 +226,9 @@ namespace Assets.Scripts.Mission.AI.Actions
             if (target != null)
             {
                 Vector3 lookDelta = target.Position - this.NpcCharacter.Position;
-                // lookDelta keeps its height difference; only the yaw of the relative rotation is
-                // compared below.
+                // The height difference is removed so the NPC only yaws; only the yaw of the
+                // relative rotation is compared below.
+                lookDelta.y = 0f;
                 Quaternion lookQuat = Quaternion.LookRotation(lookDelta);
                 Quaternion relativeRotation = lookQuat * Quaternion.Inverse(this.NpcCharacter.Rotation);
                 // DeltaAngle folds the yaw into -180..180, so a relative yaw of 350 gives -10.
