@@ -76,7 +76,7 @@ namespace Assets.Scripts.Mission.AI.Actions
                 // The approacher is set up with the snapped point and run speed.
                 NpcRuntimeData.Mission.TargetApproacher.SetData(this.NpcCharacter.Id, hit.position, EMovementSpeed.Run, 2);
 #pragma warning restore CS0618 // Type or member is obsolete
-                BehaviorReturnCode returnCode = AiHelper.ApproachCurrentTargetAi(NpcRuntimeData.Mission.TargetApproacher, fleeTarget);
+                BehaviorReturnCode returnCode = AiHelper.ApproachCurrentTargetAi(NpcRuntimeData.Mission.TargetApproacher, hit.position);
                 return returnCode;
             }
             return BehaviorReturnCode.Failure;
