@@ -211,11 +211,16 @@ namespace Assets.Scripts.Mission.AI.Actions
         {
             // The push animation is created only if the player accepts being pushed. The result
             // goes back to ActionGeneric as whether the action started.
+            AnimationController unityAnimationController = NpcCharacter.UnityComponentCache.AnimationController;
+            if(unityAnimationController == null)
+            {
+                // we may be marked as not visible, so no animation.
+                return false;
+            }
+
             bool playerAllowed = PlayerHelper.EnterBeingPushed(NpcCharacter.Id);
             if(playerAllowed)
             {
-                AnimationController unityAnimationController = NpcCharacter.UnityComponentCache.AnimationController;
-
                 unityAnimationController.TaskManager.CreateAnimationTasksPushInstigator(LogicMain.PlayerEntity);
             }
 
