@@ -366,7 +366,7 @@ namespace Assets.Scripts.Mission.AI.Actions
 
         public void AttachApproachTargetSeduced()
         {
-            AiHelper.AttachApproachTarget(NpcCharacter, NpcRuntimeData.Sidetracked.DummyPath, EMovementSpeed.Walk);
+            AiHelper.AttachApproachTarget(NpcCharacter, NpcRuntimeData.Sidetracked.TargetApproacher.PathToTarget, EMovementSpeed.Walk);
         }
 
         public BehaviorReturnCode ActionApproachTargetSeduced(BehaviorReturnCode _lastReturnCode)
