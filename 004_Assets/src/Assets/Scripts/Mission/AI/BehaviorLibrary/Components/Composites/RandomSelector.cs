@@ -54,6 +54,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Composites
                     index.ResetIndex();
                     break;
                 case BehaviorReturnCode.Running:
+                    index.Index = childIndex;
                     break;
             }
         }
