@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components.BehaviorRuntimeData;
 using Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Composites;
@@ -71,7 +72,7 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components.Decorators
             // Both attributes are required; the count is read before the base reads the rest of
             // the node.
             MaxCount = int.Parse(_reader.GetAttribute("MaxCount"));
-            ResetDelay = float.Parse(_reader.GetAttribute("ResetDelay"));
+            ResetDelay = float.Parse(_reader.GetAttribute("ResetDelay"), CultureInfo.InvariantCulture);
             base.Read(_reader);
         }
     }
