@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
@@ -60,11 +61,11 @@ namespace Assets.Scripts.Mission.AI.BehaviorLibrary.Components
         {
             // WaitTime is required. A missing MaxWaitTime resets to -1, so reading again clears an
             // earlier maximum.
-            WaitTime = float.Parse(_reader.GetAttribute("WaitTime"));
+            WaitTime = float.Parse(_reader.GetAttribute("WaitTime"), CultureInfo.InvariantCulture);
             string maxWait = _reader.GetAttribute("MaxWaitTime");
             if (maxWait != null)
             {
-                MaxWaitTime = float.Parse(maxWait);
+                MaxWaitTime = float.Parse(maxWait, CultureInfo.InvariantCulture);
             }
             else
             {
