@@ -104,12 +104,13 @@ namespace Assets.Scripts.Mission.Definitions
             {
                 IStatCollectionValue _values = m_StatValueCollection.GetStatCollectionValue(StatTypes.EStatType.Character_Skills);
                 BBList<SkillData.ISkillDefinition> _skillNames = new BBList<SkillData.ISkillDefinition>();
-                for (int _i = 0; _i < _skillNames.Count; ++_i)
+                int _count = null != _values ? _values.GetValuesCopy_string().Length : 0;
+                for (int _i = 0; _i < _count; ++_i)
                 {
                     string _skill = _values.Get_string(_i);
                     if (string.IsNullOrEmpty(_skill))
                         continue;
-                    _skillNames.Add(Singleton<SkillData>.Instance.GetDefinition(default(Enum<SkillTypes>)));
+                    _skillNames.Add(Singleton<SkillData>.Instance.GetDefinition(_skill.ToEnum<SkillTypes>()));
                 }
                 return _skillNames;
             }
