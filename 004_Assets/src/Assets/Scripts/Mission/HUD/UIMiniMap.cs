@@ -29,7 +29,10 @@ namespace Assets.Scripts.Mission.HUD
         {
             base.UpdateFrame(_deltaTime);
 
-            m_uiMiniMapBehaviour.UpdateFrame(_deltaTime);
+            if (m_uiMiniMapBehaviour != null)
+            {
+                m_uiMiniMapBehaviour.UpdateFrame(_deltaTime);
+            }
         }
 
         /// <summary>
