@@ -58,7 +58,7 @@ namespace Assets.Scripts.Mission.HUD
             IsInitialized = false;
             if (m_missionOutroBehaviour != null)
             {
-                GameObject.Destroy(m_missionOutroBehaviour);
+                GameObject.Destroy(m_missionOutroBehaviour.gameObject);
             }
             m_missionOutroBehaviour = null;
 
