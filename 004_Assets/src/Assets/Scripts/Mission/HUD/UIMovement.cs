@@ -103,7 +103,7 @@ namespace Assets.Scripts.Mission.HUD
                 }
                 // Note: this is the return from "optional flee" (not block), so this is not a "auto-Flee under fight". Therefore, trigger only if
                 // in combat. Otherwise, this may flag the player as Fleeing while not in combat.
-                if (TriggerSkill(m_skillFleeFromCombat) && CombatController.IsActive)
+                if (CombatController.IsActive && TriggerSkill(m_skillFleeFromCombat))
                 {
                     // Do not update while a skill is updating the Move state
                     m_delayWalkRunUpdateTimer = 0.2f;    // Ignore for 0.2s
