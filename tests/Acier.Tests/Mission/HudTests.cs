@@ -172,5 +172,16 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => message.gameObject.activeSelf));
 			Assert.Equal("The guard is dead.", message.GetComponentInChildren<UIExtendedLabel>(true).text);
 		}
+
+		/// <summary>An image annotation without text (MissionTextAnnotation's send, TextId -1) shows its picture on screen.</summary>
+		[Fact]
+		public void AnImageAnnotationWithoutTextShowsItsPicture()
+		{
+			Play();
+			var message = Widget<UIOnScreenMessage, UIOnScreenMessageBehaviour>();
+			var picture = new Texture2D(4, 4);
+			LogicMain.LogicInterface.OnSendInfo(global::AcierProtocol.EInfoEventType.TextAnnotation, -1, InfoEvent.ETextAnnotationMode.ImageOpen, 0, picture, null, true);
+			Assert.True(Run(() => message.gameObject.activeSelf && message.GetComponentsInChildren<UITexture>(true).Any(t => t.mainTexture == picture)));
+		}
 	}
 }

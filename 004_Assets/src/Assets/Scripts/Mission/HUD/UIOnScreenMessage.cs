@@ -534,7 +534,7 @@ namespace Assets.Scripts.Mission.HUD
             
             string message = UIOnScreenMessageBehaviour.GetMessage(_message);
 
-            if (!string.IsNullOrEmpty(message))
+            if (!string.IsNullOrEmpty(message) || _message.Texture != null)
             {
                 ShowMessage(_message, _message.Immediate);
             }
