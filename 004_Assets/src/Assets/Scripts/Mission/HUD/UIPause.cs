@@ -129,7 +129,7 @@ namespace Assets.Scripts.Mission.HUD
 					UIScreen optionsScreen = Singleton<UIScreenManager>.Instance.GetScreen(EScreenID.OptionsMenu);
 					// Gamepad pause acts only when the options screen is open, so it can close it,
 					// or when the pause button can be hit by the gamepad.
-					if (optionsScreen.Active || UIGamepadHandler.CanHitCollider(m_pauseBehaviour.gameObject))
+					if (optionsScreen.Active || (m_pauseBehaviour != null && UIGamepadHandler.CanHitCollider(m_pauseBehaviour.gameObject)))
 					{
 						OnTapPause();
 					}
@@ -139,6 +139,9 @@ namespace Assets.Scripts.Mission.HUD
 
         private void UpdateButtonState()
         {
+            if (m_pauseBehaviour == null)
+                return;
+
             // The button's role depends on intro completion and is refreshed after every tap.
             if (Scripts.UI.Utils.Extensions.EntitlementExtensions.HasCompletedIntroMission())
             {
