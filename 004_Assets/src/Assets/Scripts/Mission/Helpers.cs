@@ -141,7 +141,7 @@ namespace Assets.Scripts.Mission
 			{
 				return false;
 			}
-			return new Plane(LogicMain.Player.transform.forward, 0).SameSide(LogicMain.Player.transform.forward, _go.transform.position);
+			return new Plane(LogicMain.Player.transform.forward, LogicMain.Player.transform.position).SameSide(LogicMain.Player.transform.position + LogicMain.Player.transform.forward, _go.transform.position);
 		}
 
 		public static bool IsMovementTask(this AnimationTaskType _type)
