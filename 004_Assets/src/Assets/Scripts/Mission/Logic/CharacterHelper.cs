@@ -663,7 +663,7 @@ namespace Assets.Scripts.Mission.Logic
                 AssassinCharacter _assassin = LogicMain.EntityManager.GetEntity<AssassinCharacter>(EntityTypes.EType.AssassinCharacter, i);
 
                 if (!_assassin.GetIsPerformingAssassination())
-                    return false;
+                    continue;
 
                 var _assassinTargetState = _assassin.AssassinCharacterStateMachines.PlayerMain.CurrentStatePayload as PlayerMain.TargetState.Payload;
                 // Only a target state payload naming this character makes it a victim.
