@@ -135,8 +135,8 @@ namespace Assets.Scripts.Mission.Logic.CharacterPooling
         }
 
         /// <summary>
-        /// Only attached entries are detached here. An entry still waiting for the Activator stays
-        /// in m_Active.
+        /// Only attached entries are detached here. An entry still waiting for the Activator is
+        /// moved straight to m_Free.
         /// </summary>
         private void OnEntityUnregistered(IEntity _entity)
         {
@@ -145,6 +145,11 @@ namespace Assets.Scripts.Mission.Logic.CharacterPooling
             if (entry != null && entry.Attached)
             {
                 Detach(entry);
+            }
+            else if (entry != null)
+            {
+                m_Active.Remove(entry);
+                m_Free.Add(entry);
             }
         }
 
@@ -370,6 +375,11 @@ namespace Assets.Scripts.Mission.Logic.CharacterPooling
                 LogicAdapter.EntityData ed = m_WasVisible[i];
 
                 var ce = m_Active.Find(entry => entry.EntityData == ed);
+                if (ce != null && !ce.Attached && !Contains(m_IsVisible, ed))
+                {
+                    m_Active.Remove(ce);
+                    m_Free.Add(ce);
+                }
                 // Unattached entries have nothing shown yet, so there is nothing to fade.
                 if (ce == null || !ce.Attached)
                 {
