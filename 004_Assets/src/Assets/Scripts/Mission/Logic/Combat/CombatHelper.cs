@@ -847,8 +847,8 @@ namespace Assets.Scripts.Mission.Logic.Combat
             }
 
             int killed = LogicMain.GameStats.Get_int(EStatType.Game_RecentlyKilledEnemyCount);
-            // The base chance is never below 1. The factors after it are what bring it down.
-            float killChance = Math.Max(1f, (killed + 1f) / cc.ParticipantCount());
+            // The base chance is never above 1. The factors after it then scale it.
+            float killChance = Math.Min(1f, (killed + 1f) / cc.ParticipantCount());
             killChance *= courageModifier * _fearFactor * cc.GlobalFleeChanceMultiplier;
             return DiceRoll(killChance);
         }
