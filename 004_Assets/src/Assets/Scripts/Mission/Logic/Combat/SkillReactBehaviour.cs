@@ -28,6 +28,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
         public override void Start(params object[] _params)
         {
             base.Start(_params);
+            m_playedAnimation = false;
 
             Participant.KnowinglyInCombat = true;
             Participant.LookAtDisable();
