@@ -245,6 +245,8 @@ namespace Assets.Scripts.Mission.Logic.Components
 			}
 
 			_locator = firstValid;
+			if (_locator != null)
+				NavMesh.CalculatePath(_position, _locator.Position.transform.position, _layerMask, _path);
 			return _locator != null;
 		}
 
@@ -314,6 +316,9 @@ namespace Assets.Scripts.Mission.Logic.Components
 			// passes the other locators' steps.
 			for (int i = 0; i < m_Locators.Count; ++i)
 			{
+				if (m_Locators[i].Step == null)
+					continue;
+
 				var currentLocatorPos = m_Locators[i].Step.transform.position;
 				// Crossing the horizontal plane normal with up gives the horizontal direction that
 				// lies within the plane.
@@ -325,7 +330,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 				var farthestMaxCornerDist = 0.0F;
 				for (int j = 0; j < m_Locators.Count; ++j)
 				{
-					if (i == j)
+					if (i == j || m_Locators[j].Step == null)
 						continue;
 
 					var currentCornerDistVec = m_Locators[j].Step.transform.position - currentLocatorPos;

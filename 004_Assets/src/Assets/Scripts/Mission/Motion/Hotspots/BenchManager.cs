@@ -114,11 +114,12 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
                     // if it moves with Position.
                     if (NavMesh.SamplePosition(locator.Position.transform.position, out navMeshHit, 2, NavMeshLayers.WalkableLayerMaskPreset))
                     {
-                        Vector3 stepPosition = locator.Step.transform.position;
+                        Vector3 stepPosition = locator.Step != null ? locator.Step.transform.position : navMeshHit.position;
 
                         locator.Position.transform.position = navMeshHit.position;
 
-                        locator.Step.transform.position = stepPosition;
+                        if (locator.Step != null)
+                            locator.Step.transform.position = stepPosition;
                     }
                     else
                     {
