@@ -75,6 +75,10 @@ namespace Assets.Scripts.Mission.Logic.Components
 					// The locator is found while IsExecutable still reflects the one-plane check
 					// from Update. If the target has since moved inside every plane, loc is null.
 					var loc = garden.InteractionLocators.GetLocatorByPosition(targetEnemy.GameObject.transform.position);
+					if (loc == null)
+					{
+						return false;
+					}
 
 					var pos = loc.Position.transform.position;
 					// The enemy is snapped onto the locator, at the height of the Base object,
