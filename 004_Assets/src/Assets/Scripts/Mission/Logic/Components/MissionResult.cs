@@ -540,7 +540,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			mission.criticalHits = this.CriticalHitCount;
 			mission.crowsKilled = CrowsKilledCount;
 			mission.secondsTracedBySeekers = TracedBySeekersTurnCount / 10;
-			mission.maxSecondsOnGround = this.GroundTurnCount / 10;
+			mission.maxSecondsOnGround = this.MaxGroundTurnCount / 10;
 			// Counts enemies that are neither dead nor about to die when the message is built.
 			for (var p = 0; p < LogicMain.EntityManager.EnemyCharacterCount; ++p)
 			{
