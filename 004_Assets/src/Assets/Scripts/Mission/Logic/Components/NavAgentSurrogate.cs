@@ -315,11 +315,12 @@ namespace Assets.Scripts.Mission.Logic.Components
                         if (m_targetIndex >= m_corners.Count) {
                             // We've reached the destination
                             ResetPath();
+                            isFrameTargetDirty = true;
                             break;
                         }
                     } else {
-                        // Only a partial move changes the frame target. Reaching the end resets
-                        // the targets through ResetPath.
+                        // A partial move changes the frame target. Reaching the end also sets it
+                        // to the final pose after ResetPath.
                         isFrameTargetDirty = true;
                     }
                 } while (isTargetReached);
