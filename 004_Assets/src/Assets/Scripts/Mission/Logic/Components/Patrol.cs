@@ -549,6 +549,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         private BBList<Waypoint> m_sidetrack = new BBList<Waypoint>(1);
         private int m_sidetrackTimeout = -1;
         private bool m_despawned;
+        private int m_waypointIndexBeforeReload;
 
 
         #endregion
@@ -681,6 +682,8 @@ namespace Assets.Scripts.Mission.Logic.Components
                 m_mainRoute.Add(fallbackWP);
             }
 
+            // Keep the main route position from before the reload for EvaluateCurrentWaypoint.
+            m_waypointIndexBeforeReload = IsOnSidetrack ? m_oldCurrentWaypointIndex : CurrentWaypointIndex;
             // Resets the indices to 0 and schedules a turn update.
             CurrentRoute = m_mainRoute;
         } // ReloadMainRoute
@@ -691,7 +694,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         private void EvaluateCurrentWaypoint()
         {
             m_triggerEvaluateWaypoint = false;
-            var oldWaypoint = CurrentWaypointIndex;
+            var oldWaypoint = m_waypointIndexBeforeReload;
             var numberWaypoints = CurrentRoute.Count;
             switch (m_reloadIterationStart)
             {
