@@ -40,17 +40,29 @@ namespace Assets.Scripts.Mission.Logic.Components
 		/// </summary>
 		public void JumpIn(InteractionLocators.Locator _locator)
 		{
-			m_clothes[GetSideByLocator(_locator)].Animator.SetRooftopGardenClothJumpIn();
+			int side = GetSideByLocator(_locator);
+			if (side != (int)ESide.Unknown)
+			{
+				m_clothes[side].Animator.SetRooftopGardenClothJumpIn();
+			}
 		}
 
 		public void JumpOut(InteractionLocators.Locator _locator)
 		{
-			m_clothes[GetSideByLocator(_locator)].Animator.SetRooftopGardenClothJumpOut();
+			int side = GetSideByLocator(_locator);
+			if (side != (int)ESide.Unknown)
+			{
+				m_clothes[side].Animator.SetRooftopGardenClothJumpOut();
+			}
 		}
 
 		public void Assassinate(InteractionLocators.Locator _locator)
 		{
-			m_clothes[GetSideByLocator(_locator)].Animator.SetRooftopGardenClothAssassinate();
+			int side = GetSideByLocator(_locator);
+			if (side != (int)ESide.Unknown)
+			{
+				m_clothes[side].Animator.SetRooftopGardenClothAssassinate();
+			}
 		}
 
 		/// <summary>
