@@ -32,8 +32,8 @@ namespace Assets.Scripts.Mission.Logic.Components
       public virtual bool Equals(ISkillPayload _other)
       {
          var casted = _other as EntityIdSkillPayload;
-         // Matches this type or any derived payload with the same Id.
-         return casted != null && Id == casted.Id;
+         // Matches a payload of exactly the same type with the same Id.
+         return casted != null && casted.GetType() == GetType() && Id == casted.Id;
       }
    }
 
