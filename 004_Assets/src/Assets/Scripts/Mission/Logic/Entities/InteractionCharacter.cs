@@ -42,7 +42,7 @@ namespace Assets.Scripts.Mission.Logic.Entities
 
         public ICharacterVitalityCarrier CharacterVitalityCarrier
         {
-            get { return (EnemyCharacterStateMachines)this.CharacterStateMachines; }
+            get { return this.CharacterStateMachines as ICharacterVitalityCarrier; }
         }
 
         public void InvokeCharacterDied()
