@@ -390,7 +390,7 @@ namespace Assets.Scripts.Mission.Logic
         public void UnregisterEntity(Entity _entity)
         {
             // Repeated unregistering in the same frame is ignored.
-            if(m_removeSet.Contains(_entity.Id))
+            if(!_entity.Id.IsValid || m_removeSet.Contains(_entity.Id))
                 return;
 
             m_removeSet.Add(_entity.Id);
