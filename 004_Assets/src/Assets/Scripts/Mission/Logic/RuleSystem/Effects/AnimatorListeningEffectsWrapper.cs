@@ -92,6 +92,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
         public AnimatorListeningEffectsWrapper(IRule _owner, ETargetSource _targetSource, BBList<IEffect> _effects, Predicate<IEffect> _effectsPredicate, AnimatorEventType _eventType)
             : this(_owner, _targetSource, _effects, _eventType, AnimationTaskManager.ELayer.Base, null)
         {            
+            m_Wrapper = CreateEffectsWrapper(_effects, (_effect, _carrier) => _effectsPredicate(_effect));
         }
 
         protected override EventTypeListener CreateListener(T _entity, IBuffedStatsCollectionHandle _stats, IGameEntity _targetEntity)
