@@ -89,9 +89,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Effects
                         {
                             m_wrapper.ApplyEffects(WrappedEffectInstances);
                             m_active = true;
-                            // On the tick the wrapped effects are applied, this returns false
-                            // instead of the wrapped instances' update result.
-                            return false;
+                            // On the tick the wrapped effects are applied, this returns true so the
+                            // instance keeps running; the wrapped instances are updated from the next tick.
+                            return true;
                         }
                     }
                 }
