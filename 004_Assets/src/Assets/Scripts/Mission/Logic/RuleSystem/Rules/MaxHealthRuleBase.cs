@@ -59,7 +59,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             public override void Abort(IRulesCarrier _entity)
             {
                 m_Entity.EntityStats.UpdateComputedStatsExplicit();
-                m_Entity.EntityStats.Copy(EStatType.Character_Conflict_Health, EStatType.Character_Conflict_Health);
+                m_Entity.EntityStats.Copy(EStatType.Character_Conflict_ActualMaxHealth, EStatType.Character_Conflict_Health);
             }
         }
     }
