@@ -130,13 +130,14 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
         protected Stats.CustomBuffGenerator<int> AddOverwritingSuperBuff_int(Stats.StatTypes.EStatType _statType, Enum<SkillTypes> _skillType)
         {
             // The stat type is passed both as the target and as the stat the value is taken from.
-            // This helper sets no ValueProcessor, while every other helper in this class sets one.
+            // Like every other helper in this class, this helper sets a ValueProcessor.
             // Super buff generators pass false as the last constructor argument, and the per-rule
             // buffs further down pass true. Keep that split when adding a helper.
             var buffGenerator = new Stats.OverwritingBuffGenerator_int(_statType, StatValueCollection, Stats.StatTypes.EStatType.Invalid, Stats.StatTypes.EStatType.Invalid, _statType, false)
             {
 				// Super buffs are applied from a previous skill rank, so we have this infinite buff until the missionserver recalculates our stats with the next higher rank.
-                DurationType = EBuffDurationType.Infinite
+                DurationType = EBuffDurationType.Infinite,
+                ValueProcessor = (_creator, _stats, _value) => PassiveStatModifierRuleTools.LinearSkillParameterValueProcessor_int(_creator, _stats, _value, Parameters)
             };
             var ret = buffGenerator;
             AddSuperBuff(buffGenerator, _skillType);
