@@ -557,7 +557,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
                     }
                 }
 
-                _cumulatedEffects.Add(m_Effects[i]);
+                _cumulatedEffects.Add(effect);
             }
             
         }
