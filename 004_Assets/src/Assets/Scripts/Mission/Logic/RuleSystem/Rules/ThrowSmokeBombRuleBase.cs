@@ -33,7 +33,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
             using (var handle = this.StatValueCollection.Apply(_entity))
             {
                 radius = handle.Get_float(EStatType.Rule_EffectRadius);
-                RulesHelper.LinearHirelingLevelValueProcessor2_float(_entity, handle, radius);
+                radius = (float)RulesHelper.LinearHirelingLevelValueProcessor2_float(_entity, handle, radius);
             }
 
             var mockEntity = _targetEntityId.GetEntity<IPositionEntity>();
