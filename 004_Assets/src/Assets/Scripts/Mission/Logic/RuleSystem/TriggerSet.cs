@@ -39,6 +39,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
             BBList<ITrigger> triggersByType = GetTriggersByType( _trigger.Type );
             if( !triggersByType.Remove( _trigger ) )
                 return false;
+            while( m_Triggers.Remove( _trigger ) ) { }
             return true;
         }
 
