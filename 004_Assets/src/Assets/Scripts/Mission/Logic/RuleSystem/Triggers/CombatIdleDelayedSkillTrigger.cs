@@ -30,7 +30,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
             }
 
             // A target with no combat participant is inactive.
-            var target = TargetEntityId.GetEntity<IParticipantCarrier>().CombatParticipantProxy.CombatParticipant;
+            var target = TargetEntityId.TryGetEntity<IParticipantCarrier>()?.CombatParticipantProxy.CombatParticipant;
             // The weapon is tested only when required; idle behaviour is always required.
             return target != null && (!m_weaponRequired || target.IsWeaponUnsheathed()) && target.ActiveBehaviour.BehaviourType == ECombatBehaviourType.Idle;
         }
