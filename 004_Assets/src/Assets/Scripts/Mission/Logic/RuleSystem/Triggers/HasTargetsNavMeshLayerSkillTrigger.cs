@@ -45,8 +45,8 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
             // The two hit masks must be equal for a pass, so different area sets fail even when
             // they overlap.
             NavMeshHit targetEndNavMeshHit;
-            if (!_entity.UnityComponentCache.NavMeshAgent.SamplePathPosition(
-                _entity.UnityComponentCache.NavMeshAgent.areaMask, float.MaxValue, out targetEndNavMeshHit))
+            if (!targetEntity.UnityComponentCache.NavMeshAgent.SamplePathPosition(
+                targetEntity.UnityComponentCache.NavMeshAgent.areaMask, float.MaxValue, out targetEndNavMeshHit))
             {
                 return false;
             }
