@@ -52,10 +52,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
             for (var i = 0; i < m_WrappedEffectInstances.Count; i++)
             {
                 var effectInstance = m_WrappedEffectInstances[i];
-                if (effectInstance.Update(_entity))
-                {
-                    effectInstance.Abort(_entity);
-                }
+                effectInstance.Abort(_entity);
             }
         }
         #endregion Methods 
