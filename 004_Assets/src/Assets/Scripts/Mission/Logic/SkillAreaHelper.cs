@@ -163,9 +163,14 @@ namespace Assets.Scripts.Mission.Logic
 				{
 					continue;
 				}
-				minDist = DummyPath.CalculateLength();
+				float pathDist = DummyPath.CalculateLength();
 				// Squared to match the DistanceSquared prefilter.
-				minDist *= minDist;
+				pathDist *= pathDist;
+				if (pathDist >= minDist)
+				{
+					continue;
+				}
+				minDist = pathDist;
 				closest = i;
 			}
 			if (closest >= 0)
