@@ -202,7 +202,9 @@ namespace Assets.Scripts.Mission.Logic
             if(bodyTransform != null)
                 bodyTransform.gameObject.GetComponent<Renderer>().enabled = true;
 
-            _go.GetComponent<WeaponHandler>().ShowWeapon(true);
+            WeaponHandler weaponHandler = _go.GetComponent<WeaponHandler>();
+            if (weaponHandler != null)
+                weaponHandler.ShowWeapon(true);
 
             Assets.Scripts.Mission.Helpers.SetTransformAndActivate(_go, _position, _rotation);
 
