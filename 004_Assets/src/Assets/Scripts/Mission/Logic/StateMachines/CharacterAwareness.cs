@@ -541,8 +541,8 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                 {
                     LastKnownPosition = _otherPayload.LastKnownPosition;
                     LastKnownRotation = _otherPayload.LastKnownRotation;
-                    // These values are marked as set whatever _otherPayload.LastKnownIsSet holds.
-                    LastKnownIsSet = true;
+                    // These values are marked as set only when _otherPayload.LastKnownIsSet holds.
+                    LastKnownIsSet = _otherPayload.LastKnownIsSet;
                 }
             }
         }
