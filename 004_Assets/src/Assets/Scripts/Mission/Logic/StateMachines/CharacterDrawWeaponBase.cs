@@ -300,6 +300,9 @@ namespace Assets.Scripts.Mission.Logic.StateMachines {
 			// The field is written directly, bypassing the setter and its sheath timer.
 			this.m_chosenWeaponState = EWeaponState.Sheathed;
 			this.ChangeStateForced( EStateType.CharacterDrawWeapon_Sheathed );
+			if ( !Entity.IsAttached ) {
+				return;
+			}
 			AnimationTaskManager manager = Entity.UnityComponentCache.AnimationController.TaskManager;
 			// A sheath animation still playing on the upper body is finished at once to match the
 			// forced state.
