@@ -40,6 +40,19 @@ namespace Acier.Tests.Mission
 			}
 		}
 
+		/// <summary>An alarmed guard who sees the walking player adds the walk-in-high-awareness notoriety (0.8), not the low one.</summary>
+		[Fact]
+		public void AnAlarmedGuardWhoSeesTheWalkingPlayerAddsTheHighAwarenessNotoriety()
+		{
+			using (var f = new MissionLogicFixture(CombatSceneTests.Fighter, Guard, 180f, CombatSceneTests.At(Vector3.zero), CombatSceneTests.At(Vector3.zero)))
+			{
+				CombatSceneTests.HeadIcons();
+				f.Guard.EnemyCharacterStateMachines.CharacterAwareness.ChangeStateForced(EStateType.CharacterAwareness_Alarmed);
+				f.Frames(5);
+				Assert.Equal(0.8f, f.Player.EntityStats.Get_float(EStat.Character_Conspicuous_Notoriety), 3);
+			}
+		}
+
 		[Fact]
 		public void AGuardFacingAwaySeesNothing()
 		{

@@ -428,14 +428,14 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 					{
 						if( _entityStatusCache.m_isRunning )
 						{
-							_notorietyDelta = ( ( int )_awarenessStateType > ( int )EStateType.CharacterAwareness_Alarmed )
+							_notorietyDelta = ( ( int )_awarenessStateType >= ( int )EStateType.CharacterAwareness_Alarmed )
 												? GetNotorietyContinuous( _npcCharacter, ENotorietyNpcContinuous.RunInAwarenessHigh )
 												: GetNotorietyContinuous( _npcCharacter, ENotorietyNpcContinuous.RunInAwarenessLow );
 						}
 					}
 					if( _notorietyDelta < MathHelper.Epsilon )
 					{
-						_notorietyDelta = ( ( int )_awarenessStateType > ( int )EStateType.CharacterAwareness_Alarmed )
+						_notorietyDelta = ( ( int )_awarenessStateType >= ( int )EStateType.CharacterAwareness_Alarmed )
 											? GetNotorietyContinuous( _npcCharacter, ENotorietyNpcContinuous.WalkInAwarenessHigh )
 											: GetNotorietyContinuous( _npcCharacter, ENotorietyNpcContinuous.WalkInAwarenessLow );
 					}
