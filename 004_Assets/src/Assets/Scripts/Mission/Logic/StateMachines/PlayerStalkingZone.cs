@@ -232,6 +232,8 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             // running and the crouch is left unchanged.
             if (playerStalkingZoneStateMachine.WantsToStalk == false)
             {
+                playerStalkingZoneStateMachine.ResetEnterStalkingTimer();
+
                 // The crouch release starts only if the player is partly crouched and not already
                 // leaving, so it isn't restarted on every update.
                 if (animationController.CrouchValue.Scalar > 0f && !animationController.IsLeavingCrouch())
