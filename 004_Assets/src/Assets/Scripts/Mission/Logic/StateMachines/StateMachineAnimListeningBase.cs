@@ -38,17 +38,19 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 		}
 
 		/// <summary>
-		/// The callback runs before listening stops. Stopping clears it, so a later event cannot
+		/// Listening stops before the callback runs. Stopping clears it, so a later event cannot
 		/// call it again.
 		/// </summary>
 		private void Trigger(bool _canceled)
 		{
-			if ( DelayStateAction != null )
-			{
-				DelayStateAction( _canceled );
-			}
+			Action<bool> delayStateAction = DelayStateAction;
 
 			StopAnimationListening();
+
+			if ( delayStateAction != null )
+			{
+				delayStateAction( _canceled );
+			}
 		}
 
 		private AnimationTaskType TaskType { get; set; }
