@@ -330,7 +330,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
 			BBList<IBuff> resultBuffList;
 			if(m_BuffCache.TryGetValue((int) _statType, out resultBuffList)) {
 				if(_result != null && resultBuffList.Count > 0) _result.AddRange(resultBuffList);
-				return true;
+				return resultBuffList.Count > 0;
 			}
 			return false;
 		}
