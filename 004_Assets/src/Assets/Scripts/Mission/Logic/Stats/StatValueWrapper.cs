@@ -471,8 +471,8 @@ namespace Assets.Scripts.Mission.Logic.Stats {
         {
             if (_s.Mode == SharedBaseLib.Serialization.EMode.Load)
             {
-                // A missing entry loads as null, not as the empty string the constructor sets.
-                this.String = XmlHelpers.Serialize<string>("value", _s, null);
+                // A missing entry loads as the empty string, the same value the constructor sets.
+                this.String = XmlHelpers.Serialize<string>("value", _s, null) ?? string.Empty;
             }
             else
             {
