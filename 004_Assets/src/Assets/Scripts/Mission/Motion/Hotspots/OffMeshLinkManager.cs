@@ -99,6 +99,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 				LogicMain.EntityManager.UnregisterEntity(item.Value);
 			}
 			m_EntityCache.Clear();
+			m_blockedOffMeshLinks.Clear();
 			// Initialize builds a new index. Cached entities are unregistered first and are
 			// created again on demand by GetEntity.
 			Initialize();
