@@ -154,7 +154,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 			// the plain number instead.
 			digits.m_label.UseLocalizedText = false;
 			digits.ResetToNumber(_initialValue, _type);
-			digits.gameObject.SetActive(true);
+			digits.gameObject.SetActive(digits.m_target != null);
 
 			return digits;
 		}
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 			
 			digits.m_target = _target;
 			digits.ResetToLocalizationKey(_type, _locaKey, _variables);
-			digits.gameObject.SetActive(true);
+			digits.gameObject.SetActive(digits.m_target != null);
 
 			return digits;
 		}
