@@ -499,7 +499,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 
 			// Ends the annotation when its lifetime is over or its target is no longer valid or
 			// attached.
-			if (life01 >= 1.0f || Target.Id == EntityId.InvalidId || !Target.IsAttached)
+			if (life01 >= 1.0f || Target == null || Target.Id == EntityId.InvalidId || !Target.IsAttached)
 			{
 				Release();
 				return;

@@ -368,7 +368,7 @@ namespace Assets.Scripts.Mission.UI.Combat
                         AddAnnotation(CombatAnnotation.GetNumber(_event, _event.Delta, type));
 
                         // trigger vignette
-                        if (UiMain.Instance.LogicInterface.PlayerId == _event.Target.Id && _event.Delta > 0f)
+                        if (_event.Target != null && UiMain.Instance.LogicInterface.PlayerId == _event.Target.Id && _event.Delta > 0f)
                         {
                             float maxHp = _event.Target.EntityStats.Get_float(StatTypes.EStatType.Character_Conflict_ActualMaxHealth);
                             // A max health of zero makes this share infinite, which the clamp
@@ -592,6 +592,10 @@ namespace Assets.Scripts.Mission.UI.Combat
         /// </summary>
         private void AddAnnotation(ICombatAnnotation _annotation)
         {
+            // An annotation whose target is gone was already released by its creation.
+            if (_annotation.Target == null)
+                return;
+
             _annotation.OnRelease += OnAnnotationRelease;
 
             var entity = _annotation.Target;
