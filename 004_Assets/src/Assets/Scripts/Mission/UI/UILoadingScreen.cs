@@ -213,7 +213,7 @@ namespace Assets.Scripts.Mission.UI
 
             if (!UIDownloadScreen.Instance.IsActive || UIDownloadScreen.Instance.State == UIDownloadScreen.EState.Hide)
             {
-                if (!Instance.IsInitialized)
+                if (Instance.State == EState.Hide)
                     Instance.Open();
 
                 // Unloading starts only once the screen is fully visible.
@@ -235,7 +235,7 @@ namespace Assets.Scripts.Mission.UI
             // as a scene switch.
             if (!UIDownloadScreen.Instance.IsActive)
             {
-                if (!Instance.IsInitialized)
+                if (Instance.State == EState.Hide)
                     Instance.Open();
 
                 while (!Instance.Details.FullyVisible)
