@@ -326,10 +326,13 @@ namespace Assets.Scripts.Native
 				mailtoString.Append("Build Version : " + Main.Instance.BuildDefinition.BuildName + "%0A");
 				mailtoString.Append("Build Number : " + Main.Instance.BuildDefinition.BuildNumber + "%0A");
 				mailtoString.Append("Server Version : " + 59 + "%0A" );
-				mailtoString.Append("User Id : " + Singleton<StateManager>.Instance.ProfileManager.Profile.id +"%0A");
-				mailtoString.Append("User Level : " + Singleton<StateManager>.Instance.ProfileManager.Profile.level + "%0A");
-				long userTag = Singleton<StateManager>.Instance.ProfileManager.Profile.GetCounterAmountByType(ECounterType.ECounterType_Tag);
-				mailtoString.Append("Tag : " + userTag + "%0A");
+				if(Singleton<StateManager>.Instance.ProfileManager.Profile != null)
+				{
+					mailtoString.Append("User Id : " + Singleton<StateManager>.Instance.ProfileManager.Profile.id +"%0A");
+					mailtoString.Append("User Level : " + Singleton<StateManager>.Instance.ProfileManager.Profile.level + "%0A");
+					long userTag = Singleton<StateManager>.Instance.ProfileManager.Profile.GetCounterAmountByType(ECounterType.ECounterType_Tag);
+					mailtoString.Append("Tag : " + userTag + "%0A");
+				}
 				mailtoString.Append("Platform : " + Assets.Scripts.Tracking.DeviceManager.DeviceModel + "%0A" );
 				mailtoString.Append("Operating System : " + Assets.Scripts.Tracking.DeviceManager.DeviceOS + "%0A");
 				mailtoString.Append("Language : " + Assets.Scripts.Tracking.DeviceManager.DeviceLanguage + "%0A");
