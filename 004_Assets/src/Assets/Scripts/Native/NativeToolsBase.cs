@@ -161,7 +161,7 @@ namespace Assets.Scripts.Native
 		#region Private Methods
 
 		/// <summary>
-		/// Returns the file content together with the line terminator that SetStringFallback writes
+		/// Returns the file content without the line terminator that SetStringFallback writes
 		/// after the value.
 		/// </summary>
 		private string GetStringFallback(string _key)
@@ -172,6 +172,10 @@ namespace Assets.Scripts.Native
 				StreamReader sr = new StreamReader(strAppPath + _key + ".json");
 				string content = sr.ReadToEnd();
 				sr.Close();
+				if (content.EndsWith(Environment.NewLine))
+				{
+					content = content.Substring(0, content.Length - Environment.NewLine.Length);
+				}
 				return content;
 			}
 
