@@ -379,7 +379,7 @@ namespace Assets.Scripts.UI.Behaviours.ShopBundlePreview
 
         private void OnDirectPurchasedVerifyed(string _productId)
         {
-            if (m_selectedItem.houstonId == _productId)
+            if (m_selectedItem != null && m_selectedItem.houstonId == _productId)
             {
                 OnClosePopup();
             }
