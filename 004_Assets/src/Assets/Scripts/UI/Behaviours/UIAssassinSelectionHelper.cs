@@ -806,6 +806,7 @@ namespace Assets.Scripts.UI.Behaviours
 			{
 				// Pool the previous humanoid
 				HumanoidFactory.Instance.DestroyHumanoid(m_previousAvatar);
+				m_previousAvatar = null;
 			}
 		}
 
@@ -817,6 +818,7 @@ namespace Assets.Scripts.UI.Behaviours
 
 		private void OnAssassinDeleted(UIAssasinId _assasinId)
 		{
+			DisableEventHandlers();
 			SetupScreen();
 		}
 		#endregion
