@@ -64,6 +64,17 @@ namespace Acier.Tests.UI
 			Get<UIExtendedButton>(items[_rank], "m_button").gameObject.SendMessage("OnClick");
 		}
 
+		/// <summary>A new player's rank drop-down: the granted rank 0 shows no disabled shade, rank 1 (its entitlement not bought) does.</summary>
+		[Fact]
+		public void OnlyTheRanksNotYetGrantedAreShadedInTheRankDropDown()
+		{
+			var dropDown = Get<Assets.Scripts.UI.Behaviours.UIDropDown>(UIScreenManager.Instance.SceneData.AssassinContainer.Display, "m_rankDropDown");
+			var items = Get<System.Collections.Generic.List<Assets.Scripts.UI.Behaviours.UIDropDownItem>>(dropDown, "m_items");
+			Pump(() => items.Count > 1);
+			Assert.False(Get<UISprite>(items[0], "m_disabledShadow").gameObject.activeSelf);
+			Assert.True(Get<UISprite>(items[1], "m_disabledShadow").gameObject.activeSelf);
+		}
+
 		/// <summary>
 		/// The shop shows the heroic rank bundle's card (as its item scroller fills it); the user taps it (it turns to its info side), then
 		/// its buy button; the server pays the rank's entitlement.

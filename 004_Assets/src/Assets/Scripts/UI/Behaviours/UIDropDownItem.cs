@@ -111,7 +111,7 @@ namespace Assets.Scripts.UI.Behaviours
 			IsEnabled = _data.IsEnabled;
 
 			if(m_disabledShadow != null)
-				m_disabledShadow.gameObject.SetActive(true);
+				m_disabledShadow.gameObject.SetActive(!_data.IsEnabled);
 
 			if (_data.IconNameDisabled != null)
 			{
