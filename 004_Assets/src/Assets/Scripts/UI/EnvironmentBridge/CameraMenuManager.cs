@@ -277,10 +277,10 @@ namespace Assets.Scripts.UI.EnvironmentBridge
                 m_camera.transform.position = location.GetPosition(IsZoomed);
                 m_camera.transform.LookAt(location.GetLookAt(IsZoomed));
 
-                // Keeps the transitioners at the new camera position, so the next glide starts
-                // from here.
+                // Keeps the transitioners at the new camera position and look-at target, so the
+                // next glide starts from here.
                 m_positionTransitioner.Position = m_camera.transform.position;
-                m_lookAtTransitioner.Position = m_camera.transform.position;
+                m_lookAtTransitioner.Position = location.GetLookAt(IsZoomed);
             }
 
             LensFlareLocation flareLocation;
