@@ -100,7 +100,7 @@ namespace Assets.Scripts.UI.Helpers
 
             for (int i = 0; i < m_items.Count; i++)
             {
-                if(m_items[i].gameObject != null)
+                if(m_items[i] != null)
                 {
                     // The callback runs before the object is deactivated, and only for objects
                     // that still exist.
@@ -109,8 +109,8 @@ namespace Assets.Scripts.UI.Helpers
                         _callback(m_items[i].gameObject);
                     }
                     m_items[i].gameObject.SetActive(false);
+                    m_cache.Enqueue(m_items[i]);
                 }
-                m_cache.Enqueue(m_items[i]);
             }
         }
 
