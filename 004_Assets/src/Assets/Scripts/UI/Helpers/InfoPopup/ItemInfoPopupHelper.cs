@@ -213,7 +213,7 @@ namespace Assets.Scripts.UI.Helpers.InfoPopup
             }
 
             List<PopUpButtonConfiguration> buttons = CreateButtons(_infoPopup, _modes);
-            string headingText = GetHeadingString(_lootFilter, _category, _qualityDescription.Quality);
+            string headingText = GetHeadingString(_lootFilter, _category, _qualityDescription != null ? _qualityDescription.Quality : Quality.EQuality.Common);
             _infoPopup.IndicatorTarget = _indicatorTarget;
             _infoPopup.Configure(new InfoPopUpConfiguration
             {
