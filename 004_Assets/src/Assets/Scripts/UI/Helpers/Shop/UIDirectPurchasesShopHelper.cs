@@ -36,6 +36,13 @@ namespace Assets.Scripts.UI.Helpers.Shop
                 m_productPricingsRequestToken.Abandoned = true;
             }
 
+            if (m_isExtraBlockerUsed)
+            {
+                UIScreenManager.Instance.HideCurrentPopupScreen();
+            }
+
+            m_isExtraBlockerUsed = false;
+            m_isWaitingforPriceingList = false;
             m_productPricingsRequestToken = null;
         }
 
