@@ -213,6 +213,11 @@ namespace Assets.Scripts.UI.InfoPopup
         {
             if (m_configuration != null)
             {
+                foreach (UIButtonProxy button in new[] { m_singleButton, m_secondaryButton, m_primaryButton })
+                {
+                    if (button.Isinstanciated)
+                        button.Button.onClick.Clear();
+                }
                 ConfigButtons(m_configuration.Buttons);
             }
         }
