@@ -78,7 +78,7 @@ public class UICheckboxBehaviour : MonoBehaviour
 
     public void Exclude()
     {
-        gameObject.SetActive( true );
+        gameObject.SetActive( false );
     }
 
     public void SetData( string _text, ECheckedState _checkedState )
