@@ -295,6 +295,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
                 {
                     m_backgroundIconSprite.atlas = UIScreenManager.Instance.GetAtlasByType(UIScreenManager.EAtlasType.Animus);
                     m_backgroundIconSprite.spriteName = itemCategoryDescription.IconName;
+                    m_backgroundIconSprite.gameObject.SetActive(true);
                 }
             }
         }
@@ -316,6 +317,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours.MissionResult
             ItemQuality = Quality.EQuality.Mundane;
             UseItemQuality = true;
             m_compareItemHandler.State = CompareItemHandler.EState.Neutral;
+            m_container.gameObject.SetActive(true);
         }
 
         #endregion
