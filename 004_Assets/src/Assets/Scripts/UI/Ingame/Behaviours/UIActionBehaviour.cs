@@ -86,6 +86,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
             Texture2D texture = Singleton<IconManager>.Instance.GetTexture(CurrentActionIcon);
 
             HandleSkillTextureChange(texture, m_enabled);
+            CurrentActionIcon = _newIcon;
         }
         
         public void Show()
