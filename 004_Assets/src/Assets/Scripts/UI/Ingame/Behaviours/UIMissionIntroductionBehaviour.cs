@@ -53,7 +53,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
         {
             // Alignment, offset, color and size are always replaced. They take effect through
             // UpdateIntroductionText.
-            if(m_uiLocaStringID >= 0)
+            if(_uiLocaStringID >= 0)
             {
                 m_uiLocaStringID = _uiLocaStringID;
             }
