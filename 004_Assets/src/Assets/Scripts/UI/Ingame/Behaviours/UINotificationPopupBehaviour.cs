@@ -75,6 +75,8 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
                 return;
             }
 
+            m_normalTexture.gameObject.SetActive(false);
+            m_achievementTexture.gameObject.SetActive(false);
             UpdateTexture(_texture, _type, _rank);
         }
 
