@@ -56,8 +56,8 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
         private void OnEnable()
         {
-            // Drawing an empty bar also deactivates the panel until a nonzero value is applied.
-            ApplyNotoriety(0f);
+            // Redraws the current value; an empty bar also deactivates the panel until a nonzero value is applied.
+            ApplyNotoriety(m_currentValue);
         }
 
         private void Update()
