@@ -42,6 +42,13 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			Singleton<UiMain>.Instance.TutorialManager.RegisterId(this);
 		}
 
+		void OnDestroy()
+		{
+			// UiMain may already be shut down when the app quits; Instance would build a new one.
+			if (Singleton<UiMain>.IsAvailable)
+				Stop();
+		}
+
 		void Stop()
 		{
 			Singleton<UiMain>.Instance.TutorialManager.UnRegisterId(this);
