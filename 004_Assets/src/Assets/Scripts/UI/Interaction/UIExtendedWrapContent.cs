@@ -156,7 +156,7 @@ namespace Assets.Scripts.UI.Interaction
 				// 500 - (400 + 30) = 70, so each of the 3 gaps grows by 23.3 and the groups span
 				// the container exactly.
 				float sortaSpaceLeft = containerSize - (constrainedCount * widgetSize + (constrainedCount - 1) * panelsize);
-				float adjustedPanelSize = sortaSpaceLeft / (constrainedCount - 1) ;
+				float adjustedPanelSize = constrainedCount > 1 ? sortaSpaceLeft / (constrainedCount - 1) : 0f;
 				
 				return m_isHorizontal ? new Vector2(this.m_padding.x,this.m_padding.y + adjustedPanelSize) : new Vector2(this.m_padding.x + adjustedPanelSize, this.m_padding.y);
 			}
@@ -359,7 +359,10 @@ namespace Assets.Scripts.UI.Interaction
 					m_focusChildInScrollView = GetComponent<UIFocusChildInScrollView>();
 					// The finish handler is subscribed only on the first lookup; OnDestroy
 					// unsubscribes it.
-					EventDelegate.Add(m_focusChildInScrollView.OnFinishedEvent, OnFocusFinished);
+					if (m_focusChildInScrollView != null)
+					{
+						EventDelegate.Add(m_focusChildInScrollView.OnFinishedEvent, OnFocusFinished);
+					}
 				}
 					
 				return m_focusChildInScrollView;
@@ -418,7 +421,7 @@ namespace Assets.Scripts.UI.Interaction
 		{
 			if (_index < this.ItemCount && this.FocusChildInScrollView != null )
 			{
-				int groupIndex = Mathf.FloorToInt((float)_index / (float)m_groupSize);
+				int groupIndex = Mathf.FloorToInt((float)_index / (float)this.ConstrainedItemCount);
 				Vector2 localpostarget = this.GetDimensionByCount(groupIndex);
 				if (!this.m_isHorizontal)
 				{
@@ -753,9 +756,9 @@ namespace Assets.Scripts.UI.Interaction
 			{
 				return;
 			}
-			// With wrapping off, one child is created per item; otherwise only enough groups to
+			// With wrapping off, enough whole groups are created to hold every item; otherwise only enough groups to
 			// cover the view. Existing children are reused, and none are destroyed here.
-			int childrenCount = this.m_dontWrap ? this.m_itemCount : 0;
+			int childrenCount = this.m_dontWrap ? this.ConstrainedItemCount * this.FreeItemCount : 0;
 			
 			if (childrenCount == 0)
 			{
