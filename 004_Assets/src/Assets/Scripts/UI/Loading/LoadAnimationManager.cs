@@ -57,7 +57,9 @@ namespace Assets.Scripts.UI.Loading
         /// </summary>
         public void Show()
         {
-            LoadAnimPrefab.GetComponent<NGUIExtensions.Tweens.BBTweenAlpha>().StartTweenPlayForward();
+            NGUIExtensions.Tweens.BBTweenAlpha bbTweenAlpha = LoadAnimPrefab.GetComponent<NGUIExtensions.Tweens.BBTweenAlpha>();
+            EventDelegate.Remove(bbTweenAlpha.onFinished, OnHideFinish);
+            bbTweenAlpha.StartTweenPlayForward();
         }
 
         public void Hide()
@@ -149,6 +151,10 @@ namespace Assets.Scripts.UI.Loading
             {
                 LoadAnimWrapper loadAnim = new LoadAnimWrapper(_info);
                 LoadAnimationDefinition def = Unpool(loadAnim.Size);
+                if (def == null)
+                {
+                    return false;
+                }
                 loadAnim.Set(def);
                 loadAnim.Show(_delay);
 
@@ -246,9 +252,13 @@ namespace Assets.Scripts.UI.Loading
 
         void Pool(LoadAnimWrapper _wrapper)
         {
-            // Looks up the pool by the widget's current Size and marks the matching in-use entry
+            // Looks up the pool by the spinner's threshold and marks the matching in-use entry
             // free. A miss changes nothing.
-            List<PoolObject> pool = GetPoolFromSize(_wrapper.Size);
+            List<PoolObject> pool;
+            if (!Pools.TryGetValue(_wrapper.LoadAnimDefinition.ObjectMaxSize, out pool))
+            {
+                return;
+            }
             for(int i = 0; i < pool.Count; ++i)
             {
                 PoolObject obj = pool[i];
