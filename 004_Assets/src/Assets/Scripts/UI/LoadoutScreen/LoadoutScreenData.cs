@@ -268,10 +268,16 @@ namespace Assets.Scripts.UI.LoadoutScreen
 
         private void OnMissionDataRetrieved(System.IAsyncResult _asyncResult)
         {
-            // Replies that arrive after the screen was hidden, and error replies, leave the
-            // content as it was.
-            if (!gameObject.activeInHierarchy || _asyncResult.IsError())
+            // Replies that arrive after the screen was hidden leave the content as it was; error
+            // replies only remove the load animation.
+            if (!gameObject.activeInHierarchy)
             {
+                return;
+            }
+
+            if (_asyncResult.IsError())
+            {
+                m_loadAnimMgr.RemoveLoadAnim(m_loadAnimInfo);
                 return;
             }
 
