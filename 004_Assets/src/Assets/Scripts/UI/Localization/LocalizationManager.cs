@@ -35,7 +35,7 @@ namespace Assets.Scripts.UI.Localization
         /// Removes six-digit colour tags such as "[ff8800]", the "[b]", "[u]" and "[i]" tags, and
         /// the "[-]" colour reset.
         /// </summary>
-        readonly Regex m_clearNGUIFormatRegex = new Regex(@"\[([0-9a-fA-F]{6}|[buiBUI]|\\[ibuIBU]|-)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        readonly Regex m_clearNGUIFormatRegex = new Regex(@"\[([0-9a-fA-F]{6}|[buiBUI]|/[ibuIBU]|-)\]", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         /// <summary>
         /// Filled once in Setup from the startup language. Translate falls back to it when the
@@ -186,7 +186,7 @@ namespace Assets.Scripts.UI.Localization
             }
 
             string value;
-            if (!m_languageData.TryGetValue(_key, out value) && !m_cachedLocaStrings.TryGetValue(_key, out value))
+            if ((m_languageData == null || !m_languageData.TryGetValue(_key, out value)) && !m_cachedLocaStrings.TryGetValue(_key, out value))
             {
                 return string.Empty;
             }
@@ -318,7 +318,7 @@ namespace Assets.Scripts.UI.Localization
         /// </summary>
         public bool HasKey(StringId _key)
         {
-            return m_languageData.ContainsKey(_key);
+            return m_languageData != null && m_languageData.ContainsKey(_key);
         }
 
         /// <summary>
