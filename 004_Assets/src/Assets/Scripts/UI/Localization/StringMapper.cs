@@ -28,10 +28,17 @@ namespace Assets.Scripts.UI.Localization
 
         public void Append(StringMapper _other)
         {
-            // Unlike the string overloads, this does not check for an existing key first.
+            // Like the string overloads, an existing key has its value replaced.
             foreach (KeyValuePair<UInt32, object> p in _other.m_dict)
             {
-                m_dict.Add(p.Key, p.Value);
+                if (m_dict.ContainsKey(p.Key))
+                {
+                    m_dict[p.Key] = p.Value;
+                }
+                else
+                {
+                    m_dict.Add(p.Key, p.Value);
+                }
             }
         }
 
