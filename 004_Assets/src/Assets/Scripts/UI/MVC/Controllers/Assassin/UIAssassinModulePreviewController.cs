@@ -393,7 +393,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                         isWaitingForInsignia = true;
                         itemDef.AssetBundleInfo.Provide(_successItemDef =>
                             {
-                                _success |= _successItemDef;
+                                _success &= _successItemDef;
                                 isWaitingForInsignia = false;
                             });
                     }
@@ -410,7 +410,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
 
                         isWaitingForSword = true;
                         itemDef.AssetBundleInfo.Provide(_successItemDef => {
-                            _success |= _successItemDef;
+                            _success &= _successItemDef;
                             isWaitingForSword = false;
                         });
                     }
@@ -438,7 +438,10 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
             }
             else
             {
-                m_loadAninMgr.RemoveLoadAnim(m_loadInfo);
+                if (m_loadAninMgr != null)
+                {
+                    m_loadAninMgr.RemoveLoadAnim(m_loadInfo);
+                }
                 m_assassinLoadedCallback = null;
                 this.IsCreatingAssassin = false;
 
@@ -469,7 +472,10 @@ namespace Assets.Scripts.UI.MVC.Controllers.Assassin
                 DisableScreen();
             }
 
-            m_loadAninMgr.RemoveLoadAnim(m_loadInfo);
+            if (m_loadAninMgr != null)
+            {
+                m_loadAninMgr.RemoveLoadAnim(m_loadInfo);
+            }
             m_assassinLoadedCallback = null;
             this.IsCreatingAssassin = false;
 
