@@ -193,6 +193,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Events
                 if (m_modelAfterClaimingDone != null)
                 {
                     UpdateController(m_modelAfterClaimingDone);
+                    m_modelAfterClaimingDone = null;
                 }
 
                 // The pending count is released last, after any buffered model has been applied.
