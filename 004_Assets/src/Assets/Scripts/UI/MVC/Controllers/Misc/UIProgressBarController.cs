@@ -56,7 +56,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Misc
         {
             if (m_progressTickAudio != null)
             {
-                m_progressTickAudio.Stop();
+                m_progressTickAudio.Play();
             }
         }
 
