@@ -745,6 +745,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Misc
             m_compareToAssassin = null;
             InventoryElement = null;
             Resource = null;
+            ShopBundle = null;
             LootTemplate = null;
             LootFilter = null;
             ItemDef = null;
