@@ -111,7 +111,7 @@ namespace Assets.Scripts.UI.Mail
 
 		public override int GetHashCode()
 		{
-			return this.Header.GetHashCode();
+			return this.Header.headerId == null ? 0 : StringComparer.InvariantCultureIgnoreCase.GetHashCode(this.Header.headerId);
 		}
 
 		public override string ToString()
