@@ -149,6 +149,7 @@ namespace Assets.Scripts.UI.Mail
 		private void HandleFriendRequest(MailFriendRequest _request, MailAttachment _attachment)
 		{
 			this.m_rewardItem.Hide();
+			this.m_acceptButton.isEnabled = true;
 			this.m_rewardSprite.gameObject.SetActive(true);
 			this.m_rankAvatar.gameObject.SetActive(true);
 			this.m_titleLabel.text = _request.userName;
@@ -256,8 +257,10 @@ namespace Assets.Scripts.UI.Mail
 			{
 				this.m_rewardItem.Initialize(num);
 				text = LocalizationManager.Instance.Get((StringId)4637, null);
+				this.m_rewardObject.SetActive(false);
 			}
 			this.m_titleLabel.text = text;
+			this.m_acceptButton.isEnabled = this.m_body.CanClaim();
 		}
 
 		private void HandleEntitlementGift(string[] _entitlements)
