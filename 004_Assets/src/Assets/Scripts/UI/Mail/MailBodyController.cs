@@ -363,7 +363,7 @@ namespace Assets.Scripts.UI.Mail
         {
             AudioManager.Instance.Play(SolraDor.Utils.Singleton<AudioGameIds>.Instance.ac_sfx_ui_generic_claim);
             m_animationWaitCounter--;
-            if (m_animationWaitCounter < 0) m_animating = false;
+            if (m_animationWaitCounter <= 0) m_animating = false;
         }
         #endregion 
     }
