@@ -129,6 +129,8 @@ namespace Assets.Scripts.UI.Mail
                 if (String.IsNullOrEmpty(s_basePath) || s_currentUser != StateManager.Instance.ProfileManager.Profile.id)
                 {
                     s_currentUser = StateManager.Instance.ProfileManager.Profile.id;
+                    s_bodyPath = null;
+                    s_headerPath = null;
                     long protocol = Convert.ToInt64(AcierProtocolVersion.AcierProtocol);
                     s_basePath = string.Format("{0}/{1}/{2}", s_StoragePath, protocol, s_currentUser.GetHashCode());
                 } 
@@ -140,7 +142,7 @@ namespace Assets.Scripts.UI.Mail
         {
             get
             {
-                if (String.IsNullOrEmpty(s_bodyPath))
+                if (String.IsNullOrEmpty(s_bodyPath) || s_currentUser != StateManager.Instance.ProfileManager.Profile.id)
                 {
                     s_bodyPath = string.Format("{0}/{1}", BasePath, s_BodyDirectory);
                 }
@@ -152,7 +154,7 @@ namespace Assets.Scripts.UI.Mail
         {
             get 
             { 
-                if (String.IsNullOrEmpty(s_headerPath))
+                if (String.IsNullOrEmpty(s_headerPath) || s_currentUser != StateManager.Instance.ProfileManager.Profile.id)
                 {                  
                     s_headerPath = string.Format("{0}/{1}", BasePath, s_HeaderDirectory);
                 }
