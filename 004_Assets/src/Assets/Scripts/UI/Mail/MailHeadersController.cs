@@ -127,6 +127,10 @@ namespace Assets.Scripts.UI.Mail
 			{
 				m_current = controller;
 			}
+			else if (m_current == controller)
+			{
+				m_current = null;
+			}
 		}
 
 		private void OnItemCreated(Transform _transform)
