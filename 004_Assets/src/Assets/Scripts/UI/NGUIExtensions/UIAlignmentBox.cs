@@ -237,7 +237,8 @@ namespace Assets.Scripts.UI.NGUIExtensions
                 if (IgnoreChildren)
                 {
                     // Only the child's own widget is measured here, not its descendants.
-                    bounds = child.GetComponent<UIWidget>().CalculateBounds();
+                    var childWidget = child.GetComponent<UIWidget>();
+                    bounds = childWidget != null ? childWidget.CalculateBounds() : new Bounds();
                 }
                 else
                 {
@@ -344,7 +345,7 @@ namespace Assets.Scripts.UI.NGUIExtensions
                 {
                     if (AlignToPivot && heightDiff > 0)
                     {
-                        offsetSum -= heightDiff * alignPivotOffset.y;
+                        offsetSum -= heightDiff * (1 - alignPivotOffset.y);
                     }
 
                     offsetSum -= ((height - (childTotalSize.y + offsetTimes * MinPadding.y)) / 2);
@@ -392,7 +393,7 @@ namespace Assets.Scripts.UI.NGUIExtensions
                         diffToParent -= offsetTimes*pad.y;
                         if (diffToParent > 0)
                         {
-                            offsetSum -= diffToParent*alignPivotOffset.y;
+                            offsetSum -= diffToParent*(1 - alignPivotOffset.y);
                         }
                     }
                     else
