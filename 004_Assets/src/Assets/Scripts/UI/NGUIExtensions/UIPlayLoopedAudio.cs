@@ -170,10 +170,11 @@ namespace Assets.Scripts.UI.NGUIExtensions
         {
             if (m_handle != null)
             {
+                m_handle.Stop();
                 if (m_handle.IsPlaying)
                 {
-                    // A sound still playing is left to finish and then unloads itself through
-                    // UnloadAll; otherwise it is unloaded at once.
+                    // A sound still playing after Stop unloads itself through UnloadAll once it
+                    // has stopped; otherwise it is unloaded at once.
                     m_handle.ChangeStoppedFinishedStrategy(EStoppedFinishedStrategy.UnloadAll);
                 }
                 else
