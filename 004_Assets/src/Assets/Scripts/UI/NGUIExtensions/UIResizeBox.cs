@@ -61,6 +61,7 @@ namespace Assets.Scripts.UI.NGUIExtensions
             if (Application.isPlaying && !NGUITools.GetActive(this))
             {
                 m_resize = true;
+                enabled = true;
                 return;
             }
 
