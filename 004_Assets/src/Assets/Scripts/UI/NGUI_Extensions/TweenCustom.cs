@@ -9,9 +9,9 @@ namespace Assets.Scripts.UI.NGUI_Extensions
 
 		protected override void OnUpdate (float factor, bool isFinished)
 		{
-			// The finishing call is not forwarded. The factor is clamped because curves may return
+			// The finishing call is forwarded as well. The factor is clamped because curves may return
 			// values outside 0 to 1.
-			if (!isFinished && OnCustomUpdate != null)
+			if (OnCustomUpdate != null)
 			{
 				OnCustomUpdate(Mathf.Clamp01(factor));
 			}
