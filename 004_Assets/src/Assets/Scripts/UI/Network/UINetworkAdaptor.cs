@@ -77,13 +77,14 @@ namespace Assets.Scripts.UI.Network {
         }
 
         // The callback runs on failures too, before any error popup. Exceptions it throws are
-        // discarded so the error handling below still runs.
+        // logged and not rethrown so the error handling below still runs.
         try {
           if (_callback != null && !token.Abandoned) {
             _callback(_asyncResult);
           }
         }
-        catch (System.Exception) {
+        catch (System.Exception e) {
+          Debug.LogException(e);
         }
 
         // Only AcierErrorException is handled; other failures reach the callback alone. Abandoning
