@@ -82,7 +82,7 @@ namespace Assets.Scripts.UI.Notifications
 
         private void OnScreenUpdate()
         {
-            m_isShopButtonSelected = m_shopMenuButton.ScreenID == UIScreenManager.Instance.CurrentScreenId;
+            m_isShopButtonSelected = m_shopMenuButton != null && m_shopMenuButton.ScreenID == UIScreenManager.Instance.CurrentScreenId;
             UpdateIconVisibility();
         }
 
@@ -93,7 +93,7 @@ namespace Assets.Scripts.UI.Notifications
         {
             // All three must hold: the button is unlocked, the shop screen is not current and an
             // offer is active.
-            bool show = m_shopMenuButton.IsUnlocked && m_isShopButtonSelected == false && m_hasShopEventActive;
+            bool show = m_shopMenuButton != null && m_shopMenuButton.IsUnlocked && m_isShopButtonSelected == false && m_hasShopEventActive;
             m_shopHeaderFlagIcon.alpha = show ? 1.0f : 0.0f;
         }
 
