@@ -58,7 +58,7 @@ namespace Assets.Scripts.UI.Progression
         private void CheckForChangedEvents(State.ProfileManager.LastProfileData _lastData)
         {
             State.ProfileManager.ProfileManager profileManager = Singleton<StateManager>.Instance.ProfileManager;
-            if (profileManager.Profile.progressionQuests == null || _lastData.ProgressionQuests == null)
+            if (_lastData == null || profileManager.Profile.progressionQuests == null || _lastData.ProgressionQuests == null)
             {
                 return;
             }
