@@ -40,7 +40,7 @@ namespace Assets.Scripts.UI.ScreenManager.SceenPlaceholder
                                 ? cameraMenuManager.AssassinCamera
                                 : cameraMenuManager.Camera;
 
-            IsIsInitialized = true;
+            IsIsInitialized = m_uiCamera != null && m_mainCamera != null;
 
             if (m_type == UIPlaceholders.EPlaceholderType.Assassin)
             {
