@@ -329,8 +329,8 @@ namespace Assets.Scripts.UI.ScreenManager
         }
 
         /// <summary>
-        /// Delays onScreenDeActivated by one end-of-frame for each OnScreenDeActivate element that
-        /// reports it cannot deactivate yet. With no such element, the event fires in the same
+        /// Delays onScreenDeActivated, one end-of-frame at a time, until every OnScreenDeActivate
+        /// element reports it can deactivate. With no such element, the event fires in the same
         /// frame StartCoroutine is called.
         /// </summary>
         private IEnumerator co_DeActivateScreen()
@@ -340,7 +340,7 @@ namespace Assets.Scripts.UI.ScreenManager
             {
                 for (int i = 0; i < m_elements.Length; ++i)
                 {
-                    if ((m_elements[i].Phase == UITweenedScreenComponent.ETriggerPhase.OnScreenDeActivate) && !m_elements[i].CanDeactivate)
+                    while ((m_elements[i].Phase == UITweenedScreenComponent.ETriggerPhase.OnScreenDeActivate) && !m_elements[i].CanDeactivate)
                     {
                         yield return waitForFrame;
                     }
