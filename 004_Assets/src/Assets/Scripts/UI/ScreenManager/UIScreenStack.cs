@@ -44,9 +44,9 @@ namespace Assets.Scripts.UI.ScreenManager
 
         public void PushScreen(UIScreen _screen,  UITweener _tween)
         {
-            // PreviousScreen is the last screen popped or replaced, not the current top, so that
-            // screen is the one that loses focus.
-            UIScreen currentScreen = PreviousScreen;
+            // The current top is the screen being covered, so that screen is the one that loses
+            // focus.
+            UIScreen currentScreen = CurrentScreen;
             if (currentScreen != null)
                 currentScreen.LooseFocus(currentScreen, _screen);
 
