@@ -138,6 +138,7 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
 
                         int entryCounter = 0;
                         int numberOfUnlockedEntries = 0;
+                        bool categoryHasUnread = false;
                         foreach (CodexEntryClass entry in m_entryDicionary[eraKey][(int) categoryEntry.category])
                         {
                             // GameID.Invalid means no entitlement is needed. It is checked first,
@@ -165,7 +166,7 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
                                 if (entry.read)
                                 {
                                     entry.correspondingTab.readMarker.gameObject.SetActive(false);
-                                    categoryEntry.correspondingTab.readMarker.gameObject.SetActive(false);
+                                    categoryEntry.correspondingTab.readMarker.gameObject.SetActive(categoryHasUnread);
 
                                 }
 
@@ -173,6 +174,7 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
                                 {
                                     entry.correspondingTab.readMarker.gameObject.SetActive(true);
                                     categoryEntry.correspondingTab.readMarker.gameObject.SetActive(true);
+                                    categoryHasUnread = true;
 
                                     // The era marker is only turned on here, never off.
                                     m_eraEntryDictionary[eraKey].correspondingTab.readMarker.gameObject.SetActive(
@@ -265,9 +267,7 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
                                 categoryNew = true;
                                 eraNew = true;
                                 entry.correspondingTab.readMarker.gameObject.SetActive(true);
-                                // Stops at the first unread unlocked page. Later pages in this
-                                // category are not refreshed in this pass.
-                                break;
+                                // Later pages in this category are still refreshed in this pass.
                             }
                         }
 
@@ -515,6 +515,9 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
             }
 
             m_allTabs.Clear();
+            m_eraTabs.Clear();
+            m_categoryTabs.Clear();
+            m_entryTabs.Clear();
             m_eraEntryDictionary.Clear();
             m_categoryEntryDicionary.Clear();
             m_entryDicionary.Clear();
