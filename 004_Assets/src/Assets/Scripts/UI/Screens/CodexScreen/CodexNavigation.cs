@@ -312,6 +312,7 @@ namespace Assets.Scripts.UI.Screens.CodexScreen
                 ClearImage(m_Landscape);
                 ClearImage(m_landscapeCutout);
                 ClearImage(m_portrait);
+                m_plainText.gameObject.SetActive(false);
 
                 // Banner and LeftPicture reuse the landscape layout but load no image. Plain_Text
                 // loads none either. A value not listed here leaves layout as it was.
