@@ -201,7 +201,7 @@ namespace Assets.Scripts.UI.Screens.CreditsScreen
 				// but kept.
 				for (int j = 0; j < tabs.Count; ++j)
 				{
-					NGUITools.Destroy(tabs[j]);
+					NGUITools.Destroy(tabs[j].gameObject);
 				}
 				tabs.Clear();
 			}
@@ -368,9 +368,9 @@ namespace Assets.Scripts.UI.Screens.CreditsScreen
 				ECreditsItemType itemType = (ECreditsItemType)type;
 				CreditsDefinition definition = m_definitions[type];
 
-				// Each pool holds enough rows to fill the panel at the smallest advance, e.g. a
-				// height of 1080 with an advance of 40 gives 27 rows.
-				int requiredCount = Mathf.CeilToInt(m_panelHeight/definition.MinTotalAdvance);
+				// Each pool holds enough rows to fill the panel at the smallest advance plus one
+				// partly visible row, e.g. a height of 1080 with an advance of 40 gives 28 rows.
+				int requiredCount = Mathf.CeilToInt(m_panelHeight/definition.MinTotalAdvance) + 1;
 				TabList tabs = m_children[type];
 				if (tabs == null)
 				{
