@@ -32,7 +32,7 @@ namespace Assets.Scripts.UI.Screens.Generic
 		{
 			get
 			{
-				return Entry != null;
+				return Entry == null;
 			}
 		}
 
