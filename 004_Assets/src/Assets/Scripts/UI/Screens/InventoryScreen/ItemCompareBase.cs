@@ -40,7 +40,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 	{
 		public override int Compare(InventoryItem _lhs, InventoryItem _rhs)
 		{
-			return _lhs.Element.createdAt.CompareTo(_rhs.Element.createdAt);
+			return -1 * _lhs.Element.createdAt.CompareTo(_rhs.Element.createdAt);
 		}
 	}
 	public sealed class ItemSortId : ItemCompareBase
