@@ -83,5 +83,25 @@ namespace Acier.Tests.UI
 
 			Assert.False(m_button.isEnabled);
 		}
+
+		[Fact]
+		public void AnItemOfferedToAFullForgeThatHoldsABlueprintIsNotAdded()
+		{
+			UIInventoryScreenData data = OpenForge();
+			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles[0];
+			for (int i = 0; i < 3; i++)
+				Assert.False(Call(_cb => Profiles.PurchaseInGameShopItem(bundle.costs, bundle.id, _cb)).IsError());
+			InventoryElement[] items = Profiles.Profile.Inventory.elements.ToArray();
+			data.AddToForge(items[0]);
+			data.AddToForge(items[1]);
+			data.AddToForge(new InventoryElement { id = "blueprint", category = EInventoryElementCategory.InventoryBlueprint, blueprintData = new BlueprintData() });
+
+			// The forge's add handler: a full forge that holds a blueprint lets the item through.
+			Assert.True(data.CanBeAddedToForge(items[2]));
+			data.AddToForge(items[2]);
+
+			Assert.Equal(-1, data.ElementIndex(items[2]));
+			Assert.Equal(3, data.ForgeSize);
+		}
 	}
 }

@@ -278,6 +278,10 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				if (num == -1)
 				{
 					num = NextForgeIndex();
+					if (num == -1)
+					{
+						return;
+					}
 				}
 				else if (this.OnRemovedFromForge != null)
 				{
