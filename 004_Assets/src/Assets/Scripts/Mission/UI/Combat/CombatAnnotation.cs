@@ -154,7 +154,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 			// the plain number instead.
 			digits.m_label.UseLocalizedText = false;
 			digits.ResetToNumber(_initialValue, _type);
-			digits.gameObject.SetActive(true);
+			digits.gameObject.SetActive(digits.m_target != null);
 
 			return digits;
 		}
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 			
 			digits.m_target = _target;
 			digits.ResetToLocalizationKey(_type, _locaKey, _variables);
-			digits.gameObject.SetActive(true);
+			digits.gameObject.SetActive(digits.m_target != null);
 
 			return digits;
 		}
@@ -499,7 +499,7 @@ namespace Assets.Scripts.Mission.UI.Combat
 
 			// Ends the annotation when its lifetime is over or its target is no longer valid or
 			// attached.
-			if (life01 >= 1.0f || Target.Id == EntityId.InvalidId || !Target.IsAttached)
+			if (life01 >= 1.0f || Target == null || Target.Id == EntityId.InvalidId || !Target.IsAttached)
 			{
 				Release();
 				return;
