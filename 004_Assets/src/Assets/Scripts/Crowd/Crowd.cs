@@ -1364,19 +1364,14 @@ namespace Assets.Scripts.Crowd
                 {
                     var rand = UnityEngine.Random.value;
                     var w = 0d;
-                    // With no nodes, the agent is warped in place and no draw is made.
-                    if (CrowdNodes.Count == 0)
+                    // With no nodes, or after one draw per node, the agent is warped in place and no
+                    // draw is made.
+                    if (CrowdNodes.Count == 0 || attemptsLeft-- == 0)
                     {
                         //spawn on exact character position if there is no crowdgraph
                         script.Warp(null, null, script.transform.position);
                         break;
                     }
-                    if (attemptsLeft <= 0)
-                    {
-                        script.Warp(null, null, script.transform.position);
-                        break;
-                    }
-                    attemptsLeft--;
                     for (var i = 0; i < CrowdNodes.Count; i++)
                     {
                         var nodeData = CrowdNodes[i];
