@@ -55,7 +55,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 		private Animation m_completeMissionAnimation;
 		/// <summary>
 		/// When true, the next deferred refresh also reloads the banner. UpdateMissionStatus clears
-		/// it so a status-only refresh keeps the current image.
+		/// it unless a refresh is still pending, so a status-only refresh keeps the current image.
 		/// </summary>
 		private bool m_updateTexture;
 		private RegionDefinition.AppearanceOption m_appearanceOption;
@@ -138,8 +138,8 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 			this.ItemId = this.MissionInfo.baseName;
 			long missionLevelRequirement = this.MissionInfo.GetMissionLevelRequirement();
 			this.m_level.gameObject.SetActive(missionLevelRequirement > 0);
+			this.m_updateTexture = this.m_updateTexture && this.m_updateEntryDate;
 			this.m_updateEntryDate = true;
-			this.m_updateTexture = false;
 		}
 
 		protected override void SetActivated(bool _completeInstantly)
