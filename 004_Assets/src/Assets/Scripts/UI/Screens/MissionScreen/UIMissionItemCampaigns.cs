@@ -154,7 +154,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 			// Set before any wait so calls arriving in the meantime see the animation as started.
 			this.m_unlockAnimationStarted = true;
 			WaitForEndOfFrame wait = new WaitForEndOfFrame();
-			if (!this.IsAllowedToStartUnlockAnimation())
+			while (!this.IsAllowedToStartUnlockAnimation())
 			{
 				yield return wait;
 			}
