@@ -164,7 +164,10 @@ namespace Assets.Scripts.UI.Screens.MysteryBox
             m_chainManager.OnAllAnimationsDone -= CheckLootMoreButton;
             m_chainManager.CheckForRunningAnimations();
 
-            Singleton<UIScreenManager>.Instance.SceneData.RecivedItemMgr.ForceStopAnimation();
+            if (Singleton<UIScreenManager>.Instance.SceneData != null)
+            {
+                Singleton<UIScreenManager>.Instance.SceneData.RecivedItemMgr.ForceStopAnimation();
+            }
         }
 
         private void SetupElements()
