@@ -169,7 +169,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
 					if (m_itemContainers[i].AnimationRunning)
 					{
 						//Set a check in the main loop again
-						i = 0;
+						i = -1;
 					}
 					yield return new WaitForEndOfFrame();
 				}
