@@ -283,8 +283,8 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
 
         /// <summary>
         /// Regular slots wait until their drop animation ends before flying to the inventory. The
-        /// reward slot is forced into its filled state, its running effects are stopped, and it
-        /// flies at once.
+        /// reward slot is filled when the bonus has rolled loot, its running effects are stopped,
+        /// and it flies at once.
         /// </summary>
         private IEnumerator ClaimedChainDelayed()
         {
@@ -304,7 +304,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
             }
             else
             {
-                ContainsItem = true;
+                ContainsItem = m_data.Chain.bonus.rolledLoot.Length > 0;
                 m_animationPlayed = true;
                 m_animationRunning = false;
                 StopAllCoroutines();
