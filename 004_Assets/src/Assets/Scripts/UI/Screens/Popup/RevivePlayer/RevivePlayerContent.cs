@@ -60,10 +60,18 @@ namespace Assets.Scripts.UI.Screens.Popup.RevivePlayer
             {
                 m_headingLabel.gameObject.SetActive(false);
             }
+            else
+            {
+                m_headingLabel.gameObject.SetActive(true);
+            }
 
             if (string.IsNullOrEmpty(m_description.text))
             {
                 m_description.gameObject.SetActive(false);
+            }
+            else
+            {
+                m_description.gameObject.SetActive(true);
             }
 
             // These labels show the player's current balance of each cost resource. The cost
