@@ -46,7 +46,7 @@ namespace Assets.Scripts.UI.Screens.Popup.SkillPopup
                 m_label.text = LocalizationManager.Instance.Get(s_TimeId, new StringMapper { { "Training_Time_Left", _duration } });
             }
 
-            m_progressBar.value = 0;
+            m_progressBar.value = _progress;
         }
     }
 }
