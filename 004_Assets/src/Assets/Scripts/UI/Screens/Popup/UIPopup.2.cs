@@ -203,6 +203,7 @@ namespace Assets.Scripts.UI.Screens.Popup
                 // be null here.
                 this.m_nextContent = null;
                 EventDelegate.Remove(this.m_popupTween.onFinished, new EventDelegate.Callback(this.OnChangingConfigOnTweenFinished));
+                this.TimerRanOut.Clear();
                 EventDelegate.Add(this.TimerRanOut, _conf.OnTimerRanOut);
                 base.gameObject.SetActive(true);
                 if (this.m_blocker != null)
