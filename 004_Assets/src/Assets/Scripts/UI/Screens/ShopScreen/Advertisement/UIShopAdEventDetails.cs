@@ -112,6 +112,11 @@ namespace Assets.Scripts.UI.Screens.ShopScreen.Advertisement
 			GameID previewImage = this.m_shopEventData.Template.IconOverrideGameId;
 			if (!previewImage.Valid())
 			{
+				if (_bundle == null)
+				{
+					this.m_maskedAdTexture.gameObject.SetActive(false);
+					return;
+				}
 				previewImage = _bundle.GetPreviewImageGameID();
 			}
 			// The texture stays hidden unless the asset bundle loads and the entry is an ItemDef
