@@ -30,6 +30,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 		#endregion
 
 		private Animation m_animation;
+		private bool m_isPausing;
 
 		public void Awake()
 		{
@@ -40,6 +41,16 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 		public void OnEnable()
 		{
 			StartCoroutine(RunAnimation());
+		}
+
+		public void OnDisable()
+		{
+			if (m_isPausing)
+			{
+				m_isPausing = false;
+				Singleton<UiMain>.Instance.GetSubSystemByType<UINotificationPopup>().IsShowingNotificationPaused = false;
+				Singleton<UiMain>.Instance.FlowHandler.IsAnimationPlaying = false;
+			}
 		}
 		
 		public void Init(int _rank, ShopBundle _shopBundle)
@@ -66,6 +77,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			// has finished.
 			popup.IsShowingNotificationPaused = true;
 			Singleton<UiMain>.Instance.FlowHandler.IsAnimationPlaying = true;
+			m_isPausing = true;
 
 			m_animation.Play();
 			while (m_animation.isPlaying)
@@ -76,6 +88,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			
 			popup.IsShowingNotificationPaused = false;
 			Singleton<UiMain>.Instance.FlowHandler.IsAnimationPlaying = false;
+			m_isPausing = false;
 			// Deactivating comes last, because disabling the object stops this coroutine.
 			gameObject.SetActive(false);
 		}
