@@ -115,9 +115,14 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             base.UpdateData(null);
             m_shopEvent = _shopEvent;
             m_bannerType = _bannerType;
-            var banner = m_shopEvent.Template;
             // Tapping is enabled only when this slot's own IsAllowedToBeTapped flag is true.
             ActivateColliders(_shopEvent != null && IsAllowedToBeTapped);
+            if (_shopEvent == null)
+            {
+                Clear();
+                return;
+            }
+            var banner = m_shopEvent.Template;
             var details = Singleton<UIScreenManager>.Instance.SceneData.ShopDetails;
             // Stays null when the product id is not in the shop tree. GetSelectTargets and
             // UpdateTexture both handle that case.
