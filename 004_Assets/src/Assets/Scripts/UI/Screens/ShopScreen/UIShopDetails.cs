@@ -508,8 +508,8 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             // The category is read before the root is cleared, because the rebuilt catalog may no
             // longer contain it. It is reopened if it still exists, otherwise the root is shown.
             ShopCategoryNode categoryNode = m_nextCategoryContainer ?? m_currentCategoryContainer;
-            var isRootShop = CategoryRootNode == categoryNode;
-            EShopCategory category = categoryNode.Category;
+            var isRootShop = categoryNode == null || CategoryRootNode == categoryNode;
+            EShopCategory category = isRootShop ? CategoryRootNode.Category : categoryNode.Category;
 
             Singleton<UIScreenManager>.Instance.HideCurrentPopupScreen();
 
@@ -569,6 +569,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 m_shopScrollers.HideScrollers();
                 ShopItemNode shopItemNode = CategoryRootNode.GetShopItemById(s_setFocusOnItemOnActivate);
                 OpenAndSetFocusOnItem(shopItemNode, !string.IsNullOrEmpty(s_flipOnFocusId));
+                if (shopItemNode == null)
+                {
+                    SetCurrentCategory(CategoryRootNode, false);
+                }
             }
             else
             {
