@@ -501,23 +501,35 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
             {
                 EResourceType resourceType = firstCurrencyPayout != null ? firstCurrencyPayout.type : EResourceType.HardCurrency;
                 long amount = ShopBundle.payout.lootTemplates.GetResourceAmountByType(resourceType);
-                m_oldHappyHourCost.text = LocalizationManager.Instance.GetInteger(amount);
-                m_happyHourValueLabel.text = LocalizationManager.Instance.GetInteger(ShopBundle.GetFinalHappyHourPayout());
+                if (m_oldHappyHourCost != null)
+                {
+                    m_oldHappyHourCost.text = LocalizationManager.Instance.GetInteger(amount);
+                }
+                if (m_happyHourValueLabel != null)
+                {
+                    m_happyHourValueLabel.text = LocalizationManager.Instance.GetInteger(ShopBundle.GetFinalHappyHourPayout());
+                }
                 
                 CurrencyDescription currencyDescription = null;
-                if (UIDataMapper.Instance.CurrencyDescriptions.TryGetValue((int) resourceType, out currencyDescription))
+                if (m_happyHourResourceIcon != null && UIDataMapper.Instance.CurrencyDescriptions.TryGetValue((int) resourceType, out currencyDescription))
                 {
                     m_happyHourResourceIcon.spriteName = currencyDescription.SmallIconName;
                 }
-                m_happyHourBackground.spriteName = IsHeroicShop ? "aUI_fra_label_happy_hour_heroic" : "aUI_fra_label_happy_hour";
+                if (m_happyHourBackground != null)
+                {
+                    m_happyHourBackground.spriteName = IsHeroicShop ? "aUI_fra_label_happy_hour_heroic" : "aUI_fra_label_happy_hour";
+                }
                 
-                Vector3[] corners = m_oldHappyHourCost.localCorners;
-                Vector2 vector2 = corners[0] - corners[2];
-                float angle = Mathf.Atan2(vector2.y, vector2.x) * 180 / 3.1415927f;
+                if (m_oldHappyHourCost != null && m_happyHourDiscountLine != null)
+                {
+                    Vector3[] corners = m_oldHappyHourCost.localCorners;
+                    Vector2 vector2 = corners[0] - corners[2];
+                    float angle = Mathf.Atan2(vector2.y, vector2.x) * 180 / 3.1415927f;
 
-                m_happyHourDiscountLine.width = (int)Mathf.Sqrt((m_oldHappyHourCost.width * m_oldHappyHourCost.width) + (m_oldHappyHourCost.height * m_oldHappyHourCost.height));
-                m_happyHourDiscountLine.transform.localRotation = Quaternion.Euler(0, 0, angle);
-                m_happyHourDiscountLine.transform.localPosition = new Vector3((-m_oldHappyHourCost.width / 2), 0);
+                    m_happyHourDiscountLine.width = (int)Mathf.Sqrt((m_oldHappyHourCost.width * m_oldHappyHourCost.width) + (m_oldHappyHourCost.height * m_oldHappyHourCost.height));
+                    m_happyHourDiscountLine.transform.localRotation = Quaternion.Euler(0, 0, angle);
+                    m_happyHourDiscountLine.transform.localPosition = new Vector3((-m_oldHappyHourCost.width / 2), 0);
+                }
             }
 
             // This must run before showBar reads the currency container's activeSelf.
