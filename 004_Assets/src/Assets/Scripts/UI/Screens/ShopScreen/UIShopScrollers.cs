@@ -273,6 +273,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			// Captured before SetCurrentCategory, because a layout update it leads to can null the
 			// field through UpdateShopLayout.
 			UIShopBaseItem lastSelectedShopItem = this.m_lastSelectedShopItem;
+			if (lastSelectedShopItem == null)
+			{
+				return;
+			}
 			ShopCategoryNode shopCategoryNode = null;
 			ShopBaseNode shopBaseNode = null;
 			if (this.m_lastSelectedShopItem.ShopDataNodeType == UIShopBaseItem.EShopNodeType.Advertisement)
