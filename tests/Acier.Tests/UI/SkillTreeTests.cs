@@ -134,5 +134,22 @@ namespace Acier.Tests.UI
 
 			Assert.NotEmpty(Profiles.CurrentAssassin.extendedClassskillTiers.skillTiers);
 		}
+
+		[Fact]
+		public void TheServerRefusesASecondClassTheWalletCannotPay()
+		{
+			OpenSkillTree();
+			Assert.False(Call(_cb => Profiles.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, "", new Assets.Scripts.Network.CheatParameters { Param1 = 4000, Param2 = (int)EResourceType.SoftCurrency }, _cb)).IsError());
+			// The coins were spent on another device: the client's wallet still shows them.
+			Me.Profile.resources.resources.Single(_r => _r.type == EResourceType.SoftCurrency).amount = 50;
+
+			EventDelegate.Execute(Get<ClassTabHandler>(Get<TabHandler>(m_details, "m_tabHandler"), "m_secondClass").onClick);
+			EventDelegate.Execute(Get<UIButton>(m_details, "m_buyButton").onClick);
+			TapPopupButton(0);
+			Pump(ErrorPopupShown);
+
+			Assert.NotEqual(Assassin.EClassTypeId.Shadowblade, Profiles.CurrentAssassin.extendedClassTypeId);
+			Assert.True(Get<SecondClassHandler>(m_details, "m_classHandler").Visible); // the chooser stays for another choice
+		}
 	}
 }

@@ -379,6 +379,11 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
             // run before it is hidden.
             AsyncCallback _callback = (_ar) =>
             {
+                if (_ar.IsError())
+                {
+                    return;
+                }
+
                 m_data.IsSecondClassPreviewShown = false;
                 m_classHandler.Visible = false;
                 EventDelegate.Execute(onChooseClass);
@@ -404,7 +409,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
         /// </summary>
         private void OnApplicationPause(bool _pauseStatus)
         {
-            if (_pauseStatus == false)
+            if (_pauseStatus == false && m_data != null)
             {
                 ReloadScreen();
             }
