@@ -95,7 +95,7 @@ namespace Assets.Scripts.UI.SkillWheelImplementation {
         IEnumerator UseData()
         {
             if (StateManager.Instance.ProfileManager.CurrentAssassin == null)
-                yield return null;
+                yield break;
 
             yield return new WaitForEndOfFrame();
 
