@@ -46,15 +46,16 @@ namespace Acier.Tests.UI
 		}
 
 		/// <summary>
-		/// The assassin has trained his first skill and chosen a second class (its price through the cheat page's request);
+		/// The assassin has trained his first skill and, unless _secondClass is false, chosen a second class (its price through the cheat page's request);
 		/// the skill wheel button of the assassin selection opens the wheel. Returns the assassin's id.
 		/// </summary>
-		private string OpenWheel()
+		private string OpenWheel(bool _secondClass = true)
 		{
 			string id = Profiles.CurrentAssassin.id;
 			Assert.False(Call(_cb => Profiles.UserProfileCheat(CheatRequest.CheatType.ADD_RESOURCES, "", new Assets.Scripts.Network.CheatParameters { Param1 = 4100, Param2 = (int)EResourceType.SoftCurrency }, _cb)).IsError());
 			Assert.False(Call(_cb => Profiles.TrainAssassin(id, AssassinSkillInTraining.SkillClass.BaseClass, 1, AssassinSkillInTraining.SkillType.Active, _cb)).IsError());
-			Assert.False(Call(_cb => Profiles.SetExtendedClass(id, Assassin.EClassTypeId.Shadowblade, EResourceType.SoftCurrency, _cb)).IsError());
+			if (_secondClass)
+				Assert.False(Call(_cb => Profiles.SetExtendedClass(id, Assassin.EClassTypeId.Shadowblade, EResourceType.SoftCurrency, _cb)).IsError());
 			OpenSelection().SendMessage("OnClick");
 			Pump(() => UIScreenManager.Instance.GetScreen(EScreenID.AssassinSkillWheel).IsActivated);
 			return id;
@@ -80,6 +81,21 @@ namespace Acier.Tests.UI
 			Assert.Equal(new[] { 1, 1 }, new[] { entry.tierId, entry.position });
 			Assert.Equal(Assassin.EClassTypeId.Berserker, entry.classType);
 			Assert.Equal(1, Profiles.CurrentAssassin.skillWheel.entries.Single().position);
+		}
+
+		[Fact]
+		public void ABaseSkillGoesOnTheWheelWithoutASecondClass()
+		{
+			string id = OpenWheel(false);
+
+			Tap(m_wheel.m_skillWheelModels[0].EventTrigger);
+			Tap(m_wheel.m_skillWheelButtons[0].EventTrigger);
+			EventDelegate.Execute(Get<UIExtendedButton>(m_wheel, "m_DeactivationButton").onClick);
+			Pump(() => UIScreenManager.Instance.CurrentScreenId == EScreenID.AssassinSelection);
+
+			SkillWheelEntry entry = Me.Profile.assassins.assassins.Single(_a => _a.id == id).skillWheel.entries.Single();
+			Assert.Equal(new[] { 1, 1 }, new[] { entry.tierId, entry.position });
+			Assert.Equal(Assassin.EClassTypeId.Berserker, entry.classType);
 		}
 
 		[Fact]

@@ -327,7 +327,7 @@ namespace Assets.Scripts.UI.SkillWheelImplementation
 					// % 4. Example: model 6 reads advSkills[2].
 					SkillData[][] skills = i < 4 ? baseSkills : advSkills;
 					
-					if( !m_extendedClassUnlocked || skills[i % 4][0].Level == 0)
+					if( (i >= 4 && !m_extendedClassUnlocked) || skills[i % 4][0].Level == 0)
 					{
 						skillModel.ResetSkillModel();					
 					}
