@@ -117,7 +117,7 @@ namespace Assets.Scripts.UI.SocialScreen
 
             Friend = _friend;
             IsPlayer = _isPlayer;
-            m_copyIdButtonlabel.text = IsPlayer? Localization.LocalizationManager.Instance.Get(StringId.FRIENDS_MY_ID_COPY) : Localization.LocalizationManager.Instance.Get(StringId.REMOVE_FRIEND);
+            m_copyIdButtonlabel.text = IsPlayer? Localization.LocalizationManager.Instance.Get(StringId.FRIENDS_MY_ID_COPY) : Localization.LocalizationManager.Instance.Get(StringId.FRIENDS_BUTTON_COPY_CLIPBOARD);
 
 
 
