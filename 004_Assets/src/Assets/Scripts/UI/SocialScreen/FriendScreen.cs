@@ -257,7 +257,7 @@ namespace Assets.Scripts.UI.SocialScreen
       _friendHash = FriendUtil.FromHumanReadableUserHash(_friendHash);
 
       // does not allow adding yourself
-      if (_friendHash == m_player.userIdHash)
+      if (m_player != null && _friendHash == m_player.userIdHash)
       {
         FriendUtil.PopUpGeneric(StringConstants.Get_R5TO6_TILE_ADDFRIENDFAILED, StringConstants.Get_R5TO6_MSG_ADDFRIENDFAILED_SELF,
                                         null, null, null);
