@@ -236,11 +236,11 @@ namespace Assets.Scripts.UI.State.MissionManager {
 
         public bool Valid {
             get {
-                // True when no mission of the current kind is selected.
+                // True when a mission of the current kind is selected.
                 if(IsCampaignMenuType(m_subMenuType))
-                    return m_campaignMission == null;
+                    return m_campaignMission != null;
                 else
-                    return m_contractMission == null;
+                    return m_contractMission != null;
             }
         }
 
