@@ -91,7 +91,7 @@ namespace Assets.Scripts.UI.State
                 ShopTable mergedTable = new ShopTable();
 
                 mergedTable.version = hustonTable.version;
-                mergedTable.bundles = hustonTable.bundles;
+                mergedTable.bundles = new ShopBundle[0];
                 mergedTable.bundles = mergedTable.bundles.AddRange(hustonDirectBundles);
 
                 m_directPurchaseShopTable = mergedTable;
