@@ -67,7 +67,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.Forge
 				return;
 			}
 
-			EventDelegate.Remove(Singleton<UIScreenManager>.Instance.onScreenPopped, OnConfirmShown);
+			EventDelegate.Remove(m_forgeHandler.OnOpenForgeItemPopup, OnConfirmShown);
 
 			base.Deactivate();
 		}
