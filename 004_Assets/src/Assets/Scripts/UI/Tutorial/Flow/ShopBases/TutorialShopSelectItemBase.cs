@@ -78,10 +78,17 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			base.Deactivate();
 			this.ActivateMenuBarBlockers(false);
 			this.m_shopDetails.ItemScroller.OnItemWrapped -= this.OnShopItemWrapped;
-			EventDelegate.Remove(this.m_shopBaseItem.OnSelected, new EventDelegate.Callback(this.OnItemSelected));
+			if (this.m_shopBaseItem != null)
+			{
+				EventDelegate.Remove(this.m_shopBaseItem.OnSelected, new EventDelegate.Callback(this.OnItemSelected));
+				this.m_itemsBlocker.DecrementDepth();
+				this.m_shopBaseItem = null;
+			}
 			this.m_textPopup.MoveOutInstant();
-			this.m_shopItemDrag.enabled = true;
-			this.m_itemsBlocker.DecrementDepth();
+			if (this.m_shopItemDrag != null)
+			{
+				this.m_shopItemDrag.enabled = true;
+			}
 			this.m_itemsBlocker.gameObject.SetActive(false);
 			this.m_blocker.DecrementDepth();
 			this.m_blocker.gameObject.SetActive(false);
@@ -170,6 +177,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			// OnShopItemWrapped is lowered here.
 			this.m_shopItemDrag.enabled = false;
 			this.m_itemsBlocker.DecrementDepth();
+			this.m_shopBaseItem = null;
 			// Moves to the next step within the category instead of finishing it.
 			SolraDor.Utils.Singleton<UiMain>.Instance.TutorialManager.NextStep(this.Category);
 		}
