@@ -55,6 +55,7 @@ namespace Assets.Scripts.UI.Tutorial.Flow.SkillPoints
             if (details != null)
             {
                 details.TrainOkInternalOverride = null;
+                details.TrainCostOverride = null;
                 details.InstantTrainOkInternalOverride = null;
                 details.InstantTrainResourceConfigOverride = null;
                 details.UseProfileFacadeMock = false;
