@@ -364,7 +364,8 @@ namespace Assets.Scripts.UI.Tutorial
                 // Sort the Mystery Box for the Specific tutorial mystery box on top.
                 if (_lhs.Element.mysteryBoxData != null && _lhs.Element.mysteryBoxData.mysteryBoxType == EMysteryBoxType.Specific)
                 {
-                    return -1;
+                    bool rhsSpecific = _rhs.Element.mysteryBoxData != null && _rhs.Element.mysteryBoxData.mysteryBoxType == EMysteryBoxType.Specific;
+                    return rhsSpecific ? m_default.Compare(_lhs, _rhs) : -1;
                 }
                 if (_rhs.Element.mysteryBoxData != null && _rhs.Element.mysteryBoxData.mysteryBoxType == EMysteryBoxType.Specific)
                 {
