@@ -428,7 +428,12 @@ namespace Assets.Scripts.UI
         {
             // from and to are reset on every setup, so any authored alpha range is replaced by a
             // fade from transparent to opaque.
+            bool isNew = _tweenedComponent.GetComponent<TweenAlpha> () == null;
             TweenAlpha tween = _tweenedComponent.gameObject.AddComponentIfNotExist<TweenAlpha> ();
+            if (isNew)
+            {
+                tween.enabled = false;
+            }
             tween.from = 0.0f;
             tween.to = 1.0f;
 
@@ -437,7 +442,12 @@ namespace Assets.Scripts.UI
 
         private UITweener SetupScaleTween (UITweenedScreenComponent _tweenedComponent)
         {
+            bool isNew = _tweenedComponent.GetComponent<TweenScale> () == null;
             TweenScale tween = _tweenedComponent.gameObject.AddComponentIfNotExist<TweenScale> ();
+            if (isNew)
+            {
+                tween.enabled = false;
+            }
             // The component always grows from nothing to unit scale, whatever scale it was
             // authored with.
             tween.from = Vector3.zero;
