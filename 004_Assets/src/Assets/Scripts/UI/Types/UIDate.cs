@@ -81,10 +81,10 @@ namespace Assets.Scripts.UI.Types
             var now = DateTime.Now;
             // Compared against local Now. DateTime subtraction ignores Kind, so a UTC value is
             // treated as if it were local.
-            var timeSpan = (now.Subtract(m_date));
-            // TotalDays is rounded to the nearest whole day, not cut at midnight. Example: 30
-            // hours ago gives 1.25, which rounds to 1 and shows "yesterday"; 10 hours ahead gives
-            // -0.42, which rounds to 0 and shows "today".
+            var timeSpan = (now.Date.Subtract(m_date.Date));
+            // Only calendar dates are compared, so TotalDays is a whole number cut at midnight.
+            // Example: any time on the previous calendar day shows "yesterday"; any time later
+            // today shows "today".
             if (Convert.ToInt64(timeSpan.TotalDays) == 0)
             {
                 return LocalizationManager.Instance.Get (s_today);
