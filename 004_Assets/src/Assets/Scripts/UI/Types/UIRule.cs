@@ -82,7 +82,7 @@ namespace Assets.Scripts.UI.Types
 			float value = m_value;
 			// Bleed amount per tick becomes total bleed: 5 per tick over duration 30 with interval
 			// 10 shows 15.
-			if (m_statType == EStatType.Rule_BleedAmountRelative || m_statType == EStatType.Rule_BleedAmount)
+			if (m_stats != null && (m_statType == EStatType.Rule_BleedAmountRelative || m_statType == EStatType.Rule_BleedAmount))
 			{
 				float bleedDuration = RulesHelper.GetScaledRuleStatValue(m_stats, EStatType.Rule_BleedDuration, m_hirelingLevel);
 				float bleedInterval = RulesHelper.GetScaledRuleStatValue(m_stats, EStatType.Rule_BleedInterval, m_hirelingLevel);
@@ -104,7 +104,7 @@ namespace Assets.Scripts.UI.Types
 				int bonusPercent = 0;
 				// A delta is already the bonus, so 0.25 shows 25; an absolute factor of 1.25 has
 				// its base of 1 removed and also shows 25. Zero shows 0.
-				bonusPercent = ((!m_isStatDelta) ? ((!(Mathf.Abs(value) > 0f)) ? 0 : ((int)Mathf.Round((value - ((!(value > 1f)) ? (-1) : 1)) * 100f))) : ((int)Mathf.Round(value * 100f)));
+				bonusPercent = ((!m_isStatDelta) ? ((!(Mathf.Abs(value) > 0f)) ? 0 : ((int)Mathf.Round((value - ((!(value > 0f)) ? (-1) : 1)) * 100f))) : ((int)Mathf.Round(value * 100f)));
 				return bonusPercent;
 			}
 			if (m_statType == EStatType.Rule_SkillCooldownDuration)
