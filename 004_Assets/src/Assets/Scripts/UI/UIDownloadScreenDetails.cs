@@ -596,6 +596,7 @@ namespace Assets.Scripts.UI {
             }
 
             imagePackageList.Clear();
+            m_initialized = false;
             
             if (DownloadScreenClosedEvent != null) {
                 DownloadScreenClosedEvent(true);
@@ -641,7 +642,9 @@ namespace Assets.Scripts.UI {
                     StartTipTween(() => SetTipOfTheDayImpl(Localization.LocalizationManager.Instance.Get(Localization.StringId.Download_TapToJoin)));
                     break;
                 case EState.Closing:
-                    m_downloadWidgetTween.PlayForward();
+                    if(m_downloadWidgetTween) {
+                        m_downloadWidgetTween.PlayForward();
+                    }
                     m_legalLabel.enabled = false;
                     m_progressSpinner.SetActive(false);
                     CycleTips = false;
