@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using SolraDor.Utils;
 using UnityEngine;
 
@@ -62,10 +63,15 @@ namespace Assets.Scripts.UI.Utils.Extensions
 
 		public static void RemoveAnimationClip(this Animation _animation)
 		{
+			List<string> names = new List<string>();
 			foreach (AnimationState item in _animation)
 			{
 				AnimationState animationState = item;
-				_animation.RemoveClip(animationState.name);
+				names.Add(animationState.name);
+			}
+			foreach (string name in names)
+			{
+				_animation.RemoveClip(name);
 			}
 		}
 	}
