@@ -411,6 +411,8 @@ namespace Assets.Scripts.UI.Utils.Extensions
             {
                 for (int skill = 0; skill < skillsData[tier].Length; skill++)
                 {
+                    if (skillsData[tier][skill] == null)
+                        continue;
                     for (int skillType = 0; skillType < skillsData[tier][skill].Length; skillType++)
                     {
                         if (skillsData[tier][skill][skillType].SkillId == _id)
