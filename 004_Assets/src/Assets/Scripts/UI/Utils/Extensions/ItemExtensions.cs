@@ -483,6 +483,10 @@ namespace Assets.Scripts.UI.Utils.Extensions
             {
                 return null;
             }
+            if ((leftSkillPreview == null) && (rightSkillPreview == null))
+            {
+                return null;
+            }
             StringId key = ModuleFormatHelper.BuildUnitRawKey(_leftMod);
             if (_result.Find(x => x.NameId == key) != null)
             {
@@ -492,7 +496,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
             {
                 NameId = key,
                 Value = (_twisted || (leftSkillPreview == null)) ? 0f : leftSkillPreview.Magnitude,
-                Diff = (_rhs == null) ? 0f : (_twisted ? -leftSkillPreview.Magnitude : leftSkillPreview.CompareMagnitude(rightSkillPreview)),
+                Diff = ((_rhs == null) || (leftSkillPreview == null)) ? 0f : (_twisted ? -leftSkillPreview.Magnitude : leftSkillPreview.CompareMagnitude(rightSkillPreview)),
                 StatType = (leftSkillPreview == null) ? rightSkillPreview.StatType : leftSkillPreview.StatType,
                 StatUnit = (leftSkillPreview == null) ? StatTypes.GetStatUnit(rightSkillPreview.RuleStatType) : StatTypes.GetStatUnit(leftSkillPreview.RuleStatType),
                 ModuleModifierType = _leftMod.moduleModifier
