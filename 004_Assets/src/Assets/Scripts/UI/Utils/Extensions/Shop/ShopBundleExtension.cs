@@ -259,7 +259,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
         /// </summary>
         public static bool IsEnabled(this ShopBundle _shopBundle)
         {
-            // The server flag is the default. A live visibility event for this bundle name
+            // The server flag is the default. A live visibility event for this bundle id
             // replaces it in both directions.
             bool enabled = _shopBundle.enabled;
 
@@ -267,7 +267,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             EventShopBundleVisibilityManager shopBundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility);
             if (shopBundleVisibilityManager != null)
             {
-                EventShopBundleVisibility visible = shopBundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.name);
+                EventShopBundleVisibility visible = shopBundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.id);
                 // An event only overrides the server flag while LastValidState holds. Once it
                 // lapses, the server's enabled value applies again.
                 if (visible != null && visible.LastValidState)
@@ -525,7 +525,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             EventManager eventManager = StateManager.Instance.EventManager;
 
             EventShopBundlePercentageManager bundlePercentageManager = (EventShopBundlePercentageManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Percentage);
-            BBList<EventShopBundlePercentage> bundlePercents = bundlePercentageManager.GetShopBundlePercentageEvents(_shopBundle.name);
+            BBList<EventShopBundlePercentage> bundlePercents = bundlePercentageManager.GetShopBundlePercentageEvents(_shopBundle.id);
             for (int i = 0; i < bundlePercents.Count; ++i)
             {
                 EventShopBundlePercentage bundlePercent = bundlePercents[i];
@@ -547,7 +547,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
             }
 
             EventShopBundleVisibilityManager bundleVisibilityManager = (EventShopBundleVisibilityManager)eventManager.GetEventManger(EEventType.Event_Shop_Item_Visibility);
-            EventShopBundleVisibility bundleVisibility = bundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.name);
+            EventShopBundleVisibility bundleVisibility = bundleVisibilityManager.GetShopBundleVisibilityEvent(_shopBundle.id);
             if (bundleVisibility != null && bundleVisibility.LastValidState)
             {
                 endTimeUTC = System.Math.Min(bundleVisibility.Event.endTimeUTC, endTimeUTC);

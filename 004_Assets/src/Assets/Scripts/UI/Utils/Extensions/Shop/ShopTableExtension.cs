@@ -73,9 +73,9 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 }
 
                 int _finalSortId;
-                // Event overrides are matched by bundle name, not id, and replace the table
+                // Event overrides are matched by bundle id and replace the table
                 // position.
-                if (_overridedIds.TryGetValue(_bundle.name, out _finalSortId) == false)
+                if (_overridedIds.TryGetValue(_bundle.id, out _finalSortId) == false)
                 {
                     _finalSortId = (int)_bundle.position;
                 }
