@@ -56,7 +56,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                     int _goodSortId = _categoryDescription.SortId;
 
                     // Either condition switches the category to its alternate sort id.
-                    if (AdColonyManager.IsAvailable || Singleton<StateManager>.Instance.TemplateManager.ShowAdColonyLastInShop)
+                    if (!AdColonyManager.IsAvailable || Singleton<StateManager>.Instance.TemplateManager.ShowAdColonyLastInShop)
                     {
                         _goodSortId = _categoryDescription.SortNoColonyId;
                     }
