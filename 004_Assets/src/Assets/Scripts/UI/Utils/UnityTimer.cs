@@ -21,6 +21,7 @@ namespace Assets.Scripts.UI.Utils
         int m_loopCount;
         float m_total;
         float m_interval;
+        Coroutine m_coroutine;
 
         public OnIntevalHandler OnInteval;
 
@@ -56,7 +57,11 @@ namespace Assets.Scripts.UI.Utils
         {
             Clear();
             m_running = true;
-            m_behaviour.StartCoroutine(co_UpdateTimer());
+            if (m_coroutine != null)
+            {
+                m_behaviour.StopCoroutine(m_coroutine);
+            }
+            m_coroutine = m_behaviour.StartCoroutine(co_UpdateTimer());
         }
 
         public void Stop()
