@@ -619,7 +619,7 @@ public class CameraStateBase_Solnotor : CameraStateBase, SolraDor.Common.IInterp
     public bool OnSecondTouch( SolraDor.Messenger.TouchEvent _event )
     {
     // Start of the tap lock window checked in OnTap.
-    m_tapLockTime = Time.time;
+    m_tapLockTime = Singleton<Timer>.Instance.realTime;
 
         GrabbedInput = GrabMoveInput;
         return GrabbedInput;
