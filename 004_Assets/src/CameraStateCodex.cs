@@ -80,7 +80,10 @@ public class CameraStateCodex : CameraStateBase
         m_animation.Sample();
 
         // The locator's x scale carries the field of view.
-        m_outputFieldOfView = locator.localScale.x;
+        if( locator.localScale.x > 1.0f )
+        {
+          m_outputFieldOfView = locator.localScale.x;
+        }
       }
       m_outputPosition = locator.position;
       m_outputRotation = locator.rotation;
