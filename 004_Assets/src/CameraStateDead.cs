@@ -49,7 +49,7 @@ public class CameraStateDead : CameraStateOrbit
     {
         // Dividing by timeScale keeps the spin at real-time speed during slow motion. For example,
         // deltaTime 0.01 at timeScale 0.5 rotates as for 0.02 seconds.
-        var deltaTime = Timer.Instance.deltaTime / Timer.Instance.timeScale;
+        var deltaTime = Timer.Instance.timeScale > 0f ? Timer.Instance.deltaTime / Timer.Instance.timeScale : 0f;
         m_rotation *= Quaternion.AngleAxis(deltaTime * m_DeadValues.m_rotationSpeed, Vector3.up);
 
         base.CalculateRotation();
