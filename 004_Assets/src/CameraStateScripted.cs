@@ -149,10 +149,10 @@ public abstract class CameraStateScripted : CameraStateRaycast
         {
             // Root and bone lookups use m_cachedTarget directly, so FetchValues must have filled
             // it first.
-            return m_cachedTarget.transform;
+            return (m_cachedTarget != null) ? m_cachedTarget.transform : null;
         }
         GameObject gameObject = (reference == ScriptValues.Reference.Player) ? AcierCameraController.NavMeshAgent.gameObject : m_cachedTarget;
-        return gameObject.GetComponent<Animator>().GetBoneTransform(boneId);
+        return (gameObject != null) ? gameObject.GetComponent<Animator>().GetBoneTransform(boneId) : null;
     }
 
     private void Verify(Transform bone, ScriptValues.Reference reference, HumanBodyBones boneId)
