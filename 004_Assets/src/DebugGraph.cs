@@ -256,8 +256,8 @@ public class DebugGraph
       GL.Vertex3( (float) m_areaScreen.x, (float) (Screen.height - (m_areaScreen.y + m_areaScreen.height)), 0.0f );
 
       // Horizontal line for y = 0f
-      GL.Vertex3( (float) m_areaScreen.x, (float) (Screen.height - (m_areaScreen.y + m_areaScreen.height) - (m_areaScreen.height * m_zeroLine)), 0.0f );
-      GL.Vertex3( (float) (m_areaScreen.x + m_areaScreen.width), (float) (Screen.height - (m_areaScreen.y + m_areaScreen.height) - (m_areaScreen.height * m_zeroLine)), 0.0f );
+      GL.Vertex3( (float) m_areaScreen.x, (float) (Screen.height - (m_areaScreen.y + m_areaScreen.height) + (m_areaScreen.height * m_zeroLine)), 0.0f );
+      GL.Vertex3( (float) (m_areaScreen.x + m_areaScreen.width), (float) (Screen.height - (m_areaScreen.y + m_areaScreen.height) + (m_areaScreen.height * m_zeroLine)), 0.0f );
     GL.End();
   }
 
@@ -266,6 +266,45 @@ public class DebugGraph
     GL.Begin(GL.LINES);
 
       float datapoint;
+
+      // Get min/max scale values over all datasets (if autoscale is wanted)
+      if (m_autoRescale)
+      {
+        float scaleMin = m_keepExtremes ? m_scaleMin : float.MaxValue;
+        float scaleMax = m_keepExtremes ? m_scaleMax : float.MinValue;
+        bool hasData = false;
+
+        for (int i=0; m_dataBuffer.Length > i; i++)
+        {
+          if (m_dataBuffer[i].Count > 1)
+          {
+            hasData = true;
+            for (int n=0; m_dataBuffer[i].Count>n; n++)
+            {
+              float v = m_dataBuffer[i].GetValue(n).value;
+              scaleMin = Math.Min(scaleMin, v);
+              scaleMax = Math.Max(scaleMax, v);
+            }
+          }
+        }
+
+        if (hasData)
+        {
+          // The range always includes 0, so the zero line stays inside the graph.
+          m_scaleMin = Math.Min(scaleMin, 0.0f);
+          m_scaleMax = Math.Max(scaleMax, 0.0f);
+
+          // After including 0, the span is zero only when every value is 0. Widening it by 0.1
+          // avoids dividing by zero.
+          if (m_scaleMax - m_scaleMin == 0.0f)
+          {
+            m_scaleMax += 0.1f;
+          }
+
+          m_valueFactor = 1f / ( m_scaleMax - m_scaleMin );
+          m_zeroLine    = -m_scaleMin * m_valueFactor;
+        }
+      }
 
       // Dump all data points from the buffer
       for (int i=0; m_dataBuffer.Length > i; i++)
@@ -282,37 +321,6 @@ public class DebugGraph
 
           float value = 0.0f;
           float lastvalue = 0.0f;
-          
-          // Get min/max scale values within the given range (if autoscale is wanted)
-          if (m_autoRescale)
-          {
-            if (!m_keepExtremes)
-            {
-              m_scaleMin = float.MaxValue;
-              m_scaleMax = float.MinValue;
-            }
-
-            for (int n=0; dataPointCount>n; n++)
-            {
-              value = m_dataBuffer[i].GetValue(n).value;
-              m_scaleMin = Math.Min(m_scaleMin, value);
-              m_scaleMax = Math.Max(m_scaleMax, value);
-            }
-
-            // The range always includes 0, so the zero line stays inside the graph.
-            m_scaleMin = Math.Min(m_scaleMin, 0.0f);
-            m_scaleMax = Math.Max(m_scaleMax, 0.0f);
-
-            // After including 0, the span is zero only when every value is 0. Widening it by 0.1
-            // avoids dividing by zero.
-            if (m_scaleMax - m_scaleMin == 0.0f)
-            {
-              m_scaleMax += 0.1f;
-            }
-
-            m_valueFactor = 1f / ( m_scaleMax - m_scaleMin );
-            m_zeroLine    = -m_scaleMin * m_valueFactor;
-          }
 
           // Go through all values
           for (int j=0; j<dataPointCount; j++)
