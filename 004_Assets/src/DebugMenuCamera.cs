@@ -78,12 +78,10 @@ public class DebugMenuCamera : DebugMenuItem
 	{
 		Vector3 newInput = new Vector3();
 		var components = _inputPrinted.Split(new [] {';', ' '});
-		if (components.Length == 3)
-		{
-			newInput.x = float.Parse(components[0]);
-			newInput.y = float.Parse(components[1]);
-			newInput.z = float.Parse(components[2]);
-		}
+		bool parsed = components.Length == 3
+			&& float.TryParse(components[0], out newInput.x)
+			&& float.TryParse(components[1], out newInput.y)
+			&& float.TryParse(components[2], out newInput.z);
 
 		GUILayout.BeginHorizontal();
 
@@ -96,7 +94,11 @@ public class DebugMenuCamera : DebugMenuItem
 			_inputPrinted = string.Format("{0}; {1}; {2}", _input.x, _input.y, _input.z);
 		}
 
-		bool  changed = false;
+		bool  changed = parsed && newInput != _input;
+		if (changed)
+		{
+			_input = newInput;
+		}
 
 		GUILayout.EndHorizontal();
 		return changed;
