@@ -1227,6 +1227,7 @@ public class DebugMenuPlayerProfile : DebugMenuItem
         }
         GUILayout.EndVertical();
 
+        GUILayout.BeginVertical();
         GUILayout.BeginHorizontal("Box");
             GUILayout.BeginVertical("Box");
                 GUILayout.Label("Set active time of current mystery box chain (in sec)");
