@@ -145,7 +145,10 @@ public class EffectEagleVision : EffectBase
 
 		// Captures the current desaturation as the baseline that both fades blend from and back
 		// to.
-		DefaultDesaturation = m_DesaturationSettings.desaturation;
+		if (m_DesaturationSettings != null)
+			DefaultDesaturation = m_DesaturationSettings.desaturation;
+
+		ConnectDelegate();
 	}
 
 
@@ -172,6 +175,7 @@ public class EffectEagleVision : EffectBase
 
 	private void ConnectDelegate()
 	{
+		 FxBasicBloom.DrawIntoBloomCallback -= DrawIntoBloomCallback2;
 		 FxBasicBloom.DrawIntoBloomCallback += DrawIntoBloomCallback2;
 	}
 
