@@ -503,6 +503,7 @@ public static class FacebookManager
 			PopUpConfiguration errorPopupConfig = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.UnknownCode, ErrorCategory.UnknownCategory, null);
 			Singleton<UIScreenManager>.Instance.ShowPopUpScreen(errorPopupConfig);
 			CompleteLoginFlow(false, EFBLoginFlowResult.FailedOrCancelled, _callback);
+			return;
 		}
 
 		PopUpConfiguration resetCompleteConfig = new PopUpConfiguration()
