@@ -210,12 +210,7 @@ public class GeneralSettingsNavigation : UIScreenChild
 
 	public override void OnBackKey()
 	{
-		// Only saving leads back to the previous screen. With nothing changed, the back key stays
-		// on this screen.
-		if (IsChanged)
-		{
-			SaveSettings();
-		}
+		GoBackToPreviousScreen();
 	}
 
 	private void GoBackToPreviousScreen()
@@ -223,6 +218,11 @@ public class GeneralSettingsNavigation : UIScreenChild
 		if (IsChanged)
 		{
 			SaveSettings();
+		}
+		else
+		{
+			Singleton<UIScreenManager>.Instance.PopScreen();
+			Singleton<UIScreenManager>.Instance.PushScreen(Singleton<UIScreenManager>.Instance.GetScreen(m_screen.m_previousScreen));
 		}
 	}
 
