@@ -142,9 +142,9 @@ public class HumanoidViewerCamera : MonoBehaviour
                 transform.Translate(new Vector3(-moveVec2.x, 0, 0), Space.Self);
                 transform.Translate(new Vector3(0, -moveVec2.y, 0), Space.Self);
 
-                objtest.transform.Translate(new Vector3(-moveVec2.x, 0, 0), Space.Self);
-                target = objtest;
+                objtest.transform.Translate(new Vector3(-moveVec2.x, 0, 0), transform);
             }
+            target = objtest;
             originPos = Input.mousePosition;//active in mouse middle button
         }
 
