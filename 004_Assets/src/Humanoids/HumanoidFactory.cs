@@ -305,6 +305,11 @@ namespace Humanoids
 			else
 			{
 				theHumanoid = CreateHumanoidInternal(_def, _appearance, _overridePrefab, _receiveShadows);
+				if (theHumanoid == null)
+				{
+					SolraDor.Debug.Profiling.Stop();
+					return null;
+				}
 			}
 
 			ApplyAccessoire(_appearance, _def, theHumanoid, _receiveShadows);
@@ -339,6 +344,10 @@ namespace Humanoids
 		public GameObject AddHumanoidSkin(GameID _gameID, GameObject _target, ICharacterAppearance _appearance)
 		{
 			GameObject hostedSkin = CreateHumanoidFromDB(_gameID, false, _appearance);
+			if (hostedSkin == null)
+			{
+				return null;
+			}
 			// This returns null when the skin has no child named "Body_LOD0".
 			Transform hostedBody = hostedSkin.transform.FindChild("Body_LOD0");
 			if (hostedBody != null)
@@ -698,11 +707,11 @@ namespace Humanoids
 
 					MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
 					current_body_render.GetPropertyBlock(propertyBlock);
-					// The face texture offsets are read from mergedMats[1] and passed per
-					// renderer, because the merged mesh draws with mergedMats[0] only.
-					propertyBlock.AddVector("_MainTex_Face", HumanoidFactoryHelpers.TextureOffset(mergedMats[1], "_MainTex"));
-					propertyBlock.AddVector("_BumpMap_Face", HumanoidFactoryHelpers.TextureOffset(mergedMats[1], "_BumpMap"));
-					propertyBlock.AddVector("_MaskTex_Face", HumanoidFactoryHelpers.TextureOffset(mergedMats[1], "_MaskTex"));
+					// The face texture offsets are read from the last entry (the head material) and
+					// passed per renderer, because the merged mesh draws with mergedMats[0] only.
+					propertyBlock.AddVector("_MainTex_Face", HumanoidFactoryHelpers.TextureOffset(mergedMats[mergedMats.Count - 1], "_MainTex"));
+					propertyBlock.AddVector("_BumpMap_Face", HumanoidFactoryHelpers.TextureOffset(mergedMats[mergedMats.Count - 1], "_BumpMap"));
+					propertyBlock.AddVector("_MaskTex_Face", HumanoidFactoryHelpers.TextureOffset(mergedMats[mergedMats.Count - 1], "_MaskTex"));
 					current_body_render.SetPropertyBlock(propertyBlock);
 				}
 				else
