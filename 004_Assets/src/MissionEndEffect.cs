@@ -25,6 +25,8 @@ public class MissionEndEffect : MonoBehaviour
 
     private GameObject m_rays;
 
+    private DirectionalFogColor m_directionalFogColor;
+
     private float m_time;
     private int m_fogId;
     private bool m_eventExecuted;
@@ -146,6 +148,11 @@ public class MissionEndEffect : MonoBehaviour
         slowMotionEventManager.ClearSlowMotion();
 
         TogglePlayerFog(true);
+
+        if (m_directionalFogColor != null)
+        {
+            m_directionalFogColor.enabled = true;
+        }
     }
 
     /// <summary>
@@ -172,6 +179,7 @@ public class MissionEndEffect : MonoBehaviour
         }
 
         DirectionalFogColor directionalFogColor = FindObjectOfType<DirectionalFogColor>();
+        m_directionalFogColor = directionalFogColor;
 
         if (directionalFogColor != null)
         {
