@@ -39,7 +39,7 @@ public abstract class MissionMonoBehaviour : MonoBehaviour, IMissionBase
     protected void Register(IMissionBase _missionObject)
     {
         Mission.MissionIDMapper idMapper = GetMapper();
-        idMapper.Register(this);
+        idMapper.Register(_missionObject);
     }
     #endregion Interface: IMissionObject
 
