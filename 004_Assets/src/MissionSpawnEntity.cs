@@ -131,6 +131,7 @@ public abstract class MissionSpawnEntity<TData> : MissionBase<TData>, IMissionSp
         SetLastKnownPosition(_sender.Cast<GameEntity>());
         FormerEntityId = EntityID;
         EntityID = EntityId.InvalidId;
+        LogicMain.EntityManager.OnEntityUnregistered -= OnEntityUnregistered;
         m_ListenerRegistered = false;
     }
 
