@@ -118,8 +118,11 @@ public class MissionSpawnObject : MissionSpawnEntity<MissionSpawnObjectData>
             return;
         }
 
-        var wrapper = m_geometryNode.AddComponent<EntityWrapperComponent>();
-        wrapper.Entity = iobject;
+        if (m_geometryNode != null)
+        {
+            var wrapper = m_geometryNode.AddComponent<EntityWrapperComponent>();
+            wrapper.Entity = iobject;
+        }
 
         // Add Icon
         var icon = new ApproachEntityIcon();
