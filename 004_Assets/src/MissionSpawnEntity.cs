@@ -82,6 +82,11 @@ public abstract class MissionSpawnEntity<TData> : MissionBase<TData>, IMissionSp
         Profiling.Start("Create Entity");
         GameEntity entity = CreateEntity();
         Profiling.Stop();
+        if (entity == null)
+        {
+            Profiling.Stop();
+            return;
+        }
 
         // Set parent transform
         entity.GameObjectParent = transform;

@@ -45,11 +45,21 @@ public class MissionSpawnStaticObject : MissionSpawnEntity<MissionSpawnStaticObj
 
     protected override GameEntity CreateEntity()
     {
+        if (m_entityDefinition == null)
+        {
+            return null;
+        }
+
         var newEntity = Assets.Scripts.Mission.Logic.Helpers.CreateEntity<StaticObject>(m_entityDefinition.EntityType);
         newEntity.Definition.EntityDefinition = m_entityDefinition;
 
         // The visual is created per entity here, unlike MissionSpawnObject, which prepares it on
         // deserialization.
+        if (m_geometryNode != null)
+        {
+            GameObject.Destroy(m_geometryNode);
+        }
+
         m_geometryNode = Database.ItemHelper.CreateItemOrEffectFromDB(newEntity.StaticObjectDefinition.Definition.StaticObjectGameID, null);
 
         if (m_geometryNode == null)
