@@ -197,6 +197,7 @@ public class MissionTargetIndicatorRenderer : MonoBehaviour
         {
             if (alpha >= 1f)
             {
+                m_toBeReleased = false;
                 gameObject.SetActive(false);
                 return;
             }
