@@ -71,7 +71,7 @@ public class MysteryBoxEffects : MonoBehaviour
 			MundaneEffect.SetActive(value: true);
 			CommonEffect.SetActive(value: true);
 			UncommonEffect.SetActive(value: true);
-			Perfect.SetActive(value: true);
+			Rare.SetActive(value: true);
 			MundaneEffect.GetComponent<Renderer>().material.SetColor("_TintColor", white);
 			CommonEffect.GetComponent<ParticleSystem>().startColor = white;
 			UncommonEffect.GetComponent<ParticleSystem>().startColor = white;
