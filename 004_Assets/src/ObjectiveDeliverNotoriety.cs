@@ -119,7 +119,7 @@ public class ObjectiveDeliverNotoriety : ObjectiveTarget<ObjectiveDeliverNotorie
 		{
 			if (interactionCharacterMainStateMachine.CurrentStateType == EStateType.CharacterInteractionMain_MissionAlerted)
 			{
-				if (Data.FleeOnTransgression)
+				if (Data.FleeOnTransgression && FleeTarget != null)
 				{
 					// Fails only once the alerted character is within 1 unit of the flee target;
 					// before that the frame's result stays Fulfilled.
