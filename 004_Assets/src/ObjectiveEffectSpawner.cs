@@ -59,7 +59,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 				{
 					Delay = objectDelay.DelayMs,
 					SoundType = objectDelay.SoundType,
-					Effect = ObjectiveEffectSpawner.s_effects[objectDelay.ID]
+					Effect = (ObjectiveEffectSpawner.s_effects.ContainsKey(objectDelay.ID) ? ObjectiveEffectSpawner.s_effects[objectDelay.ID] : null)
 				});
 			}
 		}
@@ -151,7 +151,10 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 			if (flag2)
 			{
 				this.m_staticSpawnTimeDeltaSec -= (float)staticDelayData.Delay / 1000f;
-				staticDelayData.Effect.FadeIn();
+				if (staticDelayData.Effect != null)
+				{
+					staticDelayData.Effect.FadeIn();
+				}
 				ObjectiveEffectSpawner.PlaySound(staticDelayData);
 				this.m_staticSpawnIndex++;
 			}
