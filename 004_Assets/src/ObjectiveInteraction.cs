@@ -75,7 +75,7 @@ public class ObjectiveInteraction : ObjectiveTarget<ObjectiveInteractionData>
                     for (int j = 0; j < patrol.PatrolComponent.Formation.Entities.Count; ++j)
                     {
                         NpcCharacter victim = patrol.PatrolComponent.Formation.Entities[j].m_id.TryGetEntity<NpcCharacter>();
-                        if (victim.GetIsDead())
+                        if (victim != null && victim.GetIsDead())
                         {
                             hasAnyCivilianDied = true;
                             break;
