@@ -416,6 +416,14 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
             this.IsVisible = (this.m_lastTimeUsed + c_BlendDelay) >= time;
         }
 
+        public void UpdateVisibility()
+        {
+            if (this.IsVisible && (this.m_lastTimeUsed + c_BlendDelay) < Singleton<Timer>.Instance.time)
+            {
+                this.IsVisible = false;
+            }
+        }
+
         public bool IsVisible
         {
             get { return this.m_isVisible; }
@@ -513,8 +521,8 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
 
             // Both boxes are stretched vertically so an NPC's height barely affects the check. The
             // outer box is the one tested while the area is visible.
-            nsourt.MeshBoundsInner = new Bounds(nsourt.MeshBoundsInner.center, nsourt.MeshBoundsInner.extents + Vector3.up*100.0f);
-            nsourt.MeshBoundsOuter = new Bounds(nsourt.MeshBoundsInner.center, nsourt.MeshBoundsInner.extents + new Vector3(2, 100, 2));
+            nsourt.MeshBoundsInner = new Bounds(nsourt.MeshBoundsInner.center, nsourt.MeshBoundsInner.size + Vector3.up*100.0f);
+            nsourt.MeshBoundsOuter = new Bounds(nsourt.MeshBoundsInner.center, nsourt.MeshBoundsInner.size + new Vector3(2, 100, 2));
             this.Targets.Add(nsourt);
         }
     }
@@ -630,6 +638,11 @@ public class ObjectiveTriggerAreaManager : ObjectiveBase<ObjectiveTriggerAreaMan
                     target.Peek();
                 }
             }
+        }
+
+        for (int j = 0; j < this.Targets.Count; j++)
+        {
+            this.Targets[j].UpdateVisibility();
         }
 
         base.FrameUpdateImpl();
