@@ -275,6 +275,11 @@ public class ObjectiveParkour : ObjectiveBase<ObjectiveParkourData>, Mission.IOb
         // Undoes the sprint override set when the match started.
         LogicMain.PlayerEntity.EntityStats.Set_bool(EStatType.Player_SprintInHighProfileOverride, false);
         RemoveAllWaypoints();
+        if (m_marker != null)
+        {
+            UnityEngine.Object.Destroy(m_marker.gameObject);
+            m_marker = null;
+        }
         base.OnDeactivate();
     }
 
