@@ -167,7 +167,7 @@ public class ObjectiveSelectTarget : ObjectiveTarget<ObjectiveSelectTargetData>
                 {
                     Result             = Mission.EObjectiveResult.Failed;
                     VisualTrackerState = Mission.EProgressState.Failed;
-                    VisualSummaryState = true;
+                    VisualSummaryState = false;
 
                     Complete();
                 }
