@@ -36,6 +36,11 @@ public class ObjectiveStayInRangeMobile : ObjectiveStayInRange<ObjectiveStayInRa
     {
         base.OnActivate();
 
+        if(m_entity == null)
+        {
+            return;
+        }
+
         // Vision overload
         if(Data.IsVisibleInEagleVision)
         {
@@ -52,10 +57,13 @@ public class ObjectiveStayInRangeMobile : ObjectiveStayInRange<ObjectiveStayInRa
     public override void OnDeactivate()
     {
         // stop nav agent surrogate frame updates for the target
-        Helper.DemandNavAgentSurrogateFrameUpdate(m_entity.EntityID, false);
+        if(m_entity != null)
+        {
+            Helper.DemandNavAgentSurrogateFrameUpdate(m_entity.EntityID, false);
+        }
 
         // Vision overload
-        if(Data.IsVisibleInEagleVision)
+        if(m_entity != null && Data.IsVisibleInEagleVision)
         {
             LogicMain.PlayerEntity.Vision.RemoveEntity(m_entity.EntityID);
         }
