@@ -14,12 +14,12 @@ public class SendMessageAndroid : SendMessageBase
     public override void SendEmail(string _email, string _subject, string _body,
         SendMessageManager.MessageType _type = SendMessageManager.MessageType.Undefined)
     {
-        // Only spaces are percent-encoded. The other characters of the address, subject and body
-        // go into the URL as given.
+        // The subject and body are percent-encoded. Only spaces are percent-encoded in the
+        // address; its other characters go into the URL as given.
         System.Text.StringBuilder sb = new System.Text.StringBuilder("mailto:");
         sb.Append(_email);
-        sb.Append("?subject=" + _subject);
-        sb.Append("&body=" + _body);
+        sb.Append("?subject=" + System.Uri.EscapeDataString(_subject ?? string.Empty));
+        sb.Append("&body=" + System.Uri.EscapeDataString(_body ?? string.Empty));
 
         Application.OpenURL(sb.ToString().Replace(" ", "%20"));
 
@@ -34,8 +34,8 @@ public class SendMessageAndroid : SendMessageBase
     public override void SendSMS(string _recipients, string _message,
         SendMessageManager.MessageType _type = SendMessageManager.MessageType.Undefined)
     {
-        // Recipients and message are inserted without any encoding.
-        Application.OpenURL(string.Format("sms:{0}?body={1}", _recipients, _message));
+        // Recipients are inserted without any encoding; the message is percent-encoded.
+        Application.OpenURL(string.Format("sms:{0}?body={1}", _recipients, System.Uri.EscapeDataString(_message ?? string.Empty)));
 
         if (_type == SendMessageManager.MessageType.FriendInvite)
         {
@@ -53,7 +53,7 @@ public class SendMessageAndroid : SendMessageBase
             return;
         }
 
-        string url = string.Format("whatsapp://send?text={0}", _message);
+        string url = string.Format("whatsapp://send?text={0}", System.Uri.EscapeDataString(_message ?? string.Empty));
         Application.OpenURL(url.Replace(" ", "%20"));
     }
 
