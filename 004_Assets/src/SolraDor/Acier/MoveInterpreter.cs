@@ -342,7 +342,7 @@ namespace SolraDor.Acier
 			}
 			else {
 				currentIndex = m_selectionCandidates.FindIndex(_c => _c.Entity == currentSelection);
-				refScreenPosition = m_selectionCandidates[currentIndex].ScreenPosition;
+				refScreenPosition = currentIndex >= 0 ? m_selectionCandidates[currentIndex].ScreenPosition : new Vector2(mainCamera.pixelWidth, mainCamera.pixelHeight) * 0.5f;
 			}
 			
 			// max angle must be higher than 90 so to sort sides infront of the player (behind usually excluded by on screen filtering)
