@@ -79,6 +79,7 @@ public class SpriteUtils
 		TSpriteType component = gameObject.GetComponent<TSpriteType>();
 		if (component == null)
 		{
+			Object.Destroy(gameObject);
 			return default(TDefinition);
 		}
 		component.Construct();
