@@ -54,6 +54,7 @@ public class UIExtendedLabel : UILabel
     private int m_localizationKey = -1;
 
     private int m_originalFontSize;
+    private int m_originalSpacingY;
     private StringMapper m_localizationVariables;
     private bool m_checkIfTextFits;
     private long m_unformattedNumber;
@@ -171,6 +172,7 @@ public class UIExtendedLabel : UILabel
         // Captured before layout data changes fontSize; UpdateDeviceLayout falls back to it when
         // the tag has no layout data.
         m_originalFontSize = fontSize;
+        m_originalSpacingY = spacingY;
     }
 
     protected override void OnStart()
@@ -234,7 +236,7 @@ public class UIExtendedLabel : UILabel
         if (UIDataMapper.IsAvailable && UIDataMapper.Instance.FontConfigs.TryGetValue((int)LocalizationManager.Instance.CurrentLanguage, out fontConfig))
         {
             GlyphOffsetY = fontConfig.GlyphOffsetY;
-            spacingY += fontConfig.LineSpacing;
+            spacingY = m_originalSpacingY + fontConfig.LineSpacing;
             MixedOffsetY = fontConfig.MixedOffsetY;
         }
     }
@@ -270,7 +272,10 @@ public class UIExtendedLabel : UILabel
             // One-shot flag, cleared before the text is replaced so the next processing pass does
             // not repeat this.
             m_checkIfTextFits = false;
-            text = LocalizationHelper.AbbreviateNumbers(m_unformattedNumber);
+            if (!_textFits)
+            {
+                text = LocalizationHelper.AbbreviateNumbers(m_unformattedNumber);
+            }
         }
     }
 }

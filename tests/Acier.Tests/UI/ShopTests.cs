@@ -43,5 +43,14 @@ namespace Acier.Tests.UI
 			Assert.Equal(1000, Profiles.Profile.GetResourceAmountByType(EResourceType.SoftCurrency));
 			Assert.Empty(Profiles.Profile.Inventory.elements);
 		}
+
+		[Fact]
+		public void TheWalletShowsTheCoinsInFullWhereTheyFit()
+		{
+			var wallet = OpenUI().UIMenuBars.WalletHandler;
+			EngineHost.RunFrames(2); // its Start fills the labels from the profile
+
+			Assert.Equal(Assets.Scripts.UI.Localization.LocalizationManager.Instance.GetInteger(1000), Get<UIExtendedLabel>(wallet, "m_softCurrencyLabel").text);
+		}
 	}
 }
