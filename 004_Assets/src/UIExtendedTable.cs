@@ -119,10 +119,10 @@ public class UIExtendedTable : UITable
 			{
 				row = 0;
 				column += 1;
-				// A new column starts again at the top and moves right by the row's bounds width
+				// A new column starts again at the top and moves right by the column's bounds width
 				// plus padding.
 				y = 0;
-				x += rowHeight.size.x + base.padding.x * 2;
+				x += columnHeight.size.x + base.padding.x * 2;
 			}
 		}
 	}
