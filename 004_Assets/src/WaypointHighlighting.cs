@@ -29,7 +29,7 @@ public class WaypointHighlighting : HighlightBehaviour
         glowSpheres.Play();
         gameObject.SetActive(true);
         StopCoroutine("FadeOut");
-        StartCoroutine(FadeIn());
+        StartCoroutine("FadeIn");
     }
 
     public override void Deactivate()
@@ -37,7 +37,7 @@ public class WaypointHighlighting : HighlightBehaviour
         digitalArtifacts.Stop();
         glowSpheres.Stop();
         StopCoroutine("FadeIn");
-        StartCoroutine(FadeOut());
+        StartCoroutine("FadeOut");
     }
 
     public void Update()
