@@ -356,7 +356,7 @@ public class WeaponHandler : MonoBehaviour, IAnimatorEventListener
                 GameObject bone = value ? m_drawBone : m_hideBone;
                 m_goWeapon.transform.parent = bone.transform;
                 m_goWeapon.transform.localPosition = value ? Vector3.zero : m_hideOffset;
-                m_goWeapon.transform.localRotation = Quaternion.Euler(Vector3.zero);
+                m_goWeapon.transform.localRotation = Quaternion.Euler(value ? CurrentWeaponDesc.Rotation : Vector3.zero);
                 m_weaponDrawn = value; 
             }
         }
@@ -369,9 +369,10 @@ public class WeaponHandler : MonoBehaviour, IAnimatorEventListener
     public void ForceAttach(bool _attach)
     {
         m_attached = _attach;
-        // Detaching also clears m_shown through ShowWeapon, so a later ForceAttach(true) keeps the
-        // weapon hidden until ShowWeapon(true).
-        ShowWeapon(_attach && m_shown);
+        // Detaching keeps m_shown, so a later ForceAttach(true) restores the previous shown state.
+        bool shown = m_shown;
+        ShowWeapon(_attach && shown);
+        m_shown = shown;
     }
 
     /// <summary>
