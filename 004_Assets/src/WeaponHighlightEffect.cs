@@ -51,8 +51,11 @@ public class WeaponHighlightEffect : EffectBase
         {
             if (weaponHandler.WeaponDrawn)
             {
-                FadingIn = true;
-                StartCoroutine(FadeIn());
+                if (!FadingIn)
+                {
+                    FadingIn = true;
+                    StartCoroutine(FadeIn());
+                }
             }
             else
             {
