@@ -1210,6 +1210,11 @@ public class WeiboManager : MonoBehaviour
                             RecoverProfile(callback, userProfile != null ? userProfile.userIdHash : String.Empty);
                             return;
                         }
+
+                        CompleteLoginFlow(
+                            false,
+                            EWeiboLoginResult.FailedOrCancelled,
+                            callback);
                     },
                     callback);
                 break;
