@@ -18,7 +18,7 @@ public class CombinedPostEffect : MonoBehaviour
     public T FindFx<T>() where T : BasePostFx
     {
         var typeToLookFor = typeof(T);
-        foreach (var fx in m_AvailableFx)
+        foreach (var fx in AvailableFx)
         {
             // Matches the exact type only, so a subclass of T is not found. Returns null when no
             // effect has that type.
