@@ -77,7 +77,8 @@ namespace SharedBaseLib.System.Cache
             if (_s.Mode == EMode.EMode_Read)
             {
                 BaseName = GetBaseName(Name);
-                LastAccess = DateTime.Parse(accessDate, CultureInfo.InvariantCulture);
+                LastAccess = DateTime.Parse(accessDate, CultureInfo.InvariantCulture,
+                    DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
             }
         }
 
