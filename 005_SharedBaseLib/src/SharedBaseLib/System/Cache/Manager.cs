@@ -328,9 +328,11 @@ namespace SharedBaseLib.System.Cache
             var embedded = GetEntryUnsafe(_name, _revision);
             if (_forced && embedded != null)
             {
-                m_currentSize -= embedded.CurrentSize;
-                embedded.CleanUp();
-                m_Entities.Remove(embedded);
+                if (m_Entities.Remove(embedded))
+                {
+                    m_currentSize -= embedded.CurrentSize;
+                    embedded.CleanUp();
+                }
                 embedded = null;
             }
             if (!_forced && embedded != null && embedded.DownloadDone)
@@ -456,7 +458,7 @@ namespace SharedBaseLib.System.Cache
                 if (_exepectedSize == 0 || dataSource.entry.CurrentSize != dataSource.entry.Size)
                 {
                     IAsyncResult httpResult = null;
-                    using (var output = new FileStream(dataSource.targetFn, FileMode.Append, FileAccess.Write))
+                    using (var output = new FileStream(dataSource.targetFn, _exepectedSize == 0 ? FileMode.Create : FileMode.Append, FileAccess.Write))
                     {
                         // Appending means the stream position equals the bytes already on disk,
                         // which is where the range request resumes.
