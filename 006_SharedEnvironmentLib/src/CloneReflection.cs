@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The copy carries every component of this object, including this one.
+/// The copy carries every component of this object, except this one.
 /// </summary>
 public class CloneReflection : PipelineBehaviour {
 
@@ -17,6 +17,7 @@ public class CloneReflection : PipelineBehaviour {
     /// </summary>
     public void Clone() {
         GameObject g = Instantiate(gameObject);
+        DestroyImmediate(g.GetComponent<CloneReflection>());
 
         // The copy has no parent yet, so local values equal world ones, keeping this object's
         // world pose and scale.
