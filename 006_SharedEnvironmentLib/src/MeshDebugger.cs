@@ -26,8 +26,8 @@ internal class MeshDebugger : MonoBehaviour
             return;
 
 
-        // Vertices come from the mesh property while indices come from sharedMesh.
-        Mesh mesh = meshFilter.mesh;
+        // Vertices and indices both come from sharedMesh.
+        Mesh mesh = meshFilter.sharedMesh;
         int triangle = m_triangleIndex;
         Vector3 vertex1 = mesh.vertices[meshFilter.sharedMesh.triangles[triangle * 3 + 0]];
         Vector3 vertex2 = mesh.vertices[meshFilter.sharedMesh.triangles[triangle * 3 + 1]];
