@@ -32,8 +32,8 @@ public class TriggerManager : MonoBehaviour
                     GameObject mainObject = GameObject.FindGameObjectWithTag("Main");
                     if (mainObject != null)
                     {
-                        // Only a manager created here gets Initialize(); one found in the scene
-                        // keeps null trigger list and tick components.
+                        // A manager created here or found in the scene gets Initialize() once
+                        // it becomes the instance.
                         ms_instance = mainObject.AddComponent<TriggerManager>();
                         ms_instance.Initialize();
                     }
@@ -41,6 +41,7 @@ public class TriggerManager : MonoBehaviour
                 else
                 {
                     ms_instance = foundInstance;
+                    ms_instance.Initialize();
                 }
 
             }
