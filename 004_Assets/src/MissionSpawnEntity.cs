@@ -82,6 +82,11 @@ public abstract class MissionSpawnEntity<TData> : MissionBase<TData>, IMissionSp
         Profiling.Start("Create Entity");
         GameEntity entity = CreateEntity();
         Profiling.Stop();
+        if (entity == null)
+        {
+            Profiling.Stop();
+            return;
+        }
 
         // Set parent transform
         entity.GameObjectParent = transform;
@@ -131,6 +136,7 @@ public abstract class MissionSpawnEntity<TData> : MissionBase<TData>, IMissionSp
         SetLastKnownPosition(_sender.Cast<GameEntity>());
         FormerEntityId = EntityID;
         EntityID = EntityId.InvalidId;
+        LogicMain.EntityManager.OnEntityUnregistered -= OnEntityUnregistered;
         m_ListenerRegistered = false;
     }
 

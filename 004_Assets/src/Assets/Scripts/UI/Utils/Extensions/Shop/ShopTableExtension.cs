@@ -56,7 +56,7 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                     int _goodSortId = _categoryDescription.SortId;
 
                     // Either condition switches the category to its alternate sort id.
-                    if (AdColonyManager.IsAvailable || Singleton<StateManager>.Instance.TemplateManager.ShowAdColonyLastInShop)
+                    if (!AdColonyManager.IsAvailable || Singleton<StateManager>.Instance.TemplateManager.ShowAdColonyLastInShop)
                     {
                         _goodSortId = _categoryDescription.SortNoColonyId;
                     }
@@ -73,9 +73,9 @@ namespace Assets.Scripts.UI.Utils.Extensions.Shop
                 }
 
                 int _finalSortId;
-                // Event overrides are matched by bundle name, not id, and replace the table
+                // Event overrides are matched by bundle id and replace the table
                 // position.
-                if (_overridedIds.TryGetValue(_bundle.name, out _finalSortId) == false)
+                if (_overridedIds.TryGetValue(_bundle.id, out _finalSortId) == false)
                 {
                     _finalSortId = (int)_bundle.position;
                 }
