@@ -428,10 +428,10 @@ namespace Assets.Scripts.UI
         {
             // from and to are reset on every setup, so any authored alpha range is replaced by a
             // fade from transparent to opaque.
-            bool isNew = _tweenedComponent.GetComponent<TweenAlpha> () == null;
-            TweenAlpha tween = _tweenedComponent.gameObject.AddComponentIfNotExist<TweenAlpha> ();
-            if (isNew)
+            TweenAlpha tween = _tweenedComponent.GetComponent<TweenAlpha> ();
+            if (tween == null)
             {
+                tween = _tweenedComponent.gameObject.AddComponent<TweenAlpha> ();
                 tween.enabled = false;
             }
             tween.from = 0.0f;
@@ -442,10 +442,10 @@ namespace Assets.Scripts.UI
 
         private UITweener SetupScaleTween (UITweenedScreenComponent _tweenedComponent)
         {
-            bool isNew = _tweenedComponent.GetComponent<TweenScale> () == null;
-            TweenScale tween = _tweenedComponent.gameObject.AddComponentIfNotExist<TweenScale> ();
-            if (isNew)
+            TweenScale tween = _tweenedComponent.GetComponent<TweenScale> ();
+            if (tween == null)
             {
+                tween = _tweenedComponent.gameObject.AddComponent<TweenScale> ();
                 tween.enabled = false;
             }
             // The component always grows from nothing to unit scale, whatever scale it was
