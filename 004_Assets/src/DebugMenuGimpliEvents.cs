@@ -1021,7 +1021,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
             case EEventType.Event_Shop_Category_Percentage: DrawShopCategoryPercentageEventsInfo((EventManager.EventCategoryPercentageManager)eventMgr); break;
             case EEventType.Event_Shop_Ad_Banner: DrawAdvertisementsEventsInfo((EventManager.EventShopAdvertisementsManager)eventMgr); break;
             case EEventType.Event_Shop_Hard_Currency_Payout_Increase: DrawShopBundleHappyHourEventsInfo((EventManager.EventShopBundleHappyHourManager)eventMgr); break;
-            case EEventType.Event_Shop_Category_Payout_Increase: DrawShopCategoryHappyHourInfo((EventManager.HppyCourCategoryManager.EventShopCategoryHappyHourManager)eventMgr); break;
+            case EEventType.Event_Shop_Category_Payout_Increase: DrawShopCategoryHappyHourInfo((EventManager.HappyHourCategoryManager.EventShopCategoryHappyHourManager)eventMgr); break;
             case EEventType.Event_Progression_Challenges: DrawEventProgressionChallengessInfo((EventManager.EventProgressionChallengesManager)eventMgr); break;
             case EEventType.Event_Flavor: DrawFlavorThemeEventsInfo(eventMgr); break;
         }
@@ -1220,7 +1220,7 @@ public partial class DebugMenuGimpliEvents : DebugMenuItem {
         GUILayout.EndScrollView();
         GUILayout.EndVertical();
     }
-    private void DrawShopCategoryHappyHourInfo(EventManager.HppyCourCategoryManager.EventShopCategoryHappyHourManager _eventMgr) {
+    private void DrawShopCategoryHappyHourInfo(EventManager.HappyHourCategoryManager.EventShopCategoryHappyHourManager _eventMgr) {
         GUILayout.BeginVertical("Box", GUILayout.MinWidth(450));
         GUILayout.BeginHorizontal();
         GUILayout.Label("Name", m_lableStyle, GUILayout.Width(80));

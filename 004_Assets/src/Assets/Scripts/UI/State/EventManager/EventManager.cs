@@ -2,7 +2,7 @@ using AcierProtocol;
 using SharedBaseLib.Core;
 using System;
 using SolraDor.Utils;
-using Assets.Scripts.UI.State.EventManager.HppyCourCategoryManager;
+using Assets.Scripts.UI.State.EventManager.HappyHourCategoryManager;
 
 namespace Assets.Scripts.UI.State.EventManager
 {

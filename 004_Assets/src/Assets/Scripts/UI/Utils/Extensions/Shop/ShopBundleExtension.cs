@@ -5,7 +5,7 @@ using Assets.Scripts.UI.Screens.MysteryBox;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.State.EventManager;
 using Assets.Scripts.UI.State.EventManager.Data;
-using Assets.Scripts.UI.State.EventManager.HppyCourCategoryManager;
+using Assets.Scripts.UI.State.EventManager.HappyHourCategoryManager;
 using Assets.Scripts.UI.Tutorial;
 using Assets.Scripts.UI.Types;
 using Assets.Scripts.UI.Utils;

@@ -1,10 +1,10 @@
-using Assets.Scripts.UI.State.EventManager.HppyCourCategoryManager;
+using Assets.Scripts.UI.State.EventManager.HappyHourCategoryManager;
 using Assets.Scripts.UI.State.EventManager.Data;
 using AcierProtocol;
 using SharedBaseLib.Core;
 using SharedBaseLib.System.Extensions;
 
-namespace Assets.Scripts.UI.State.EventManager.HppyCourCategoryManager {
+namespace Assets.Scripts.UI.State.EventManager.HappyHourCategoryManager {
     /// <summary>
     /// Keeps happy-hour events, looked up either by bundle name or by shop category.
     /// </summary>
