@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: members parts 005/006 need beyond stage 1.
+// Part of the Unity engine stand-in: further members parts 005/006 need.
 namespace UnityEngine
 {
 	public partial struct Bounds

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: members the game's tracking, audio and debug code needs (issue 18).
+// Part of the Unity engine stand-in: members the game's tracking, audio and debug code needs.
 namespace UnityEngine
 {
 	/// <summary>Unity's legacy networking: only the local player's address, which is the loopback.</summary>
