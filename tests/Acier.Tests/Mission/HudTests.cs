@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Acier.Tests.Mission
 {
-	/// <summary>J10: the tutorial's HUD, its subsystems (UiMain) on the widgets of the host's in-game UI scene.</summary>
+	/// <summary>The tutorial's HUD, its subsystems (UiMain) on the widgets of the host's in-game UI scene.</summary>
 	[Collection("Engine")]
 	public class HudTests : TutorialMission
 	{

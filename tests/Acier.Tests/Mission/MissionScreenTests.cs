@@ -104,7 +104,7 @@ namespace Acier.Tests.Mission
 			EventDelegate.Execute(((UIButton)typeof(OptionsMenuNavigation).GetField(_button, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(navigation)).onClick);
 		}
 
-		/// <summary>J12: pause opens the options menu over the paused mission; its restart, confirmed, asks the server for the mission again, the new ticket lands in the profile manager and the mission is loaded again, waiting for its go.</summary>
+		/// <summary>Pause opens the options menu over the paused mission; its restart, confirmed, asks the server for the mission again, the new ticket lands in the profile manager and the mission is loaded again, waiting for its go.</summary>
 		[Fact]
 		public void PauseOpensTheOptionsMenuAndItsRestartReopensTheMission()
 		{
@@ -122,7 +122,7 @@ namespace Acier.Tests.Mission
 			Assert.Equal("TutorialScene_01", Application.loadedLevelName);
 		}
 
-		/// <summary>J12: the menu's back to the Animus, confirmed, tells the server the mission is left (RemoveHirelingAndMission) and the game turns to loading the Animus.</summary>
+		/// <summary>The menu's back to the Animus, confirmed, tells the server the mission is left (RemoveHirelingAndMission) and the game turns to loading the Animus.</summary>
 		[Fact]
 		public void AbortingFromThePauseMenuReturnsToTheAnimus()
 		{
@@ -133,7 +133,7 @@ namespace Acier.Tests.Mission
 			Assert.True(Run(() => Main.Instance.SceneLoader.InAnimus));
 		}
 
-		/// <summary>J12: the restart popup closed with its close button: no request, the mission goes on.</summary>
+		/// <summary>The restart popup closed with its close button: no request, the mission goes on.</summary>
 		[Fact]
 		public void ClosingTheRestartQuestionKeepsTheMission()
 		{
@@ -147,7 +147,7 @@ namespace Acier.Tests.Mission
 			Assert.Equal(MissionState.InProgress, MissionManager.Instance.MissionState);
 		}
 
-		/// <summary>J11: the tutorial won (its target killed, the tower reached) sends EndMission with the server's ticket; the reward comes back and the tutorial's result screen shows.</summary>
+		/// <summary>The tutorial won (its target killed, the tower reached) sends EndMission with the server's ticket; the reward comes back and the tutorial's result screen shows.</summary>
 		[Fact]
 		public void WinningTheTutorialEndsTheMissionAndShowsItsResult()
 		{
@@ -165,7 +165,7 @@ namespace Acier.Tests.Mission
 		}
 
 		/// <summary>
-		/// J11: a campaign mission won sends EndMission with the challenges the game judged met; its full result screen shows the server's
+		/// A campaign mission won sends EndMission with the challenges the game judged met; its full result screen shows the server's
 		/// reply: the XP of the statics' completion reward (150) and its soft currency (120) in the first main reward slot, and the
 		/// challenge's XP (the statics' 50) only when its challenge (the chest looted) is met. The profile is paid as much (the challenge's
 		/// 50 XP and 30 soft currency only then).
@@ -207,7 +207,7 @@ namespace Acier.Tests.Mission
 			Assert.True(StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001").HasCompletedMission());
 		}
 
-		/// <summary>J11: the result screen's retry asks the server for the mission again (OpenMission, retry); the new ticket comes, the screen hides and the mission loads again, waiting for its go.</summary>
+		/// <summary>The result screen's retry asks the server for the mission again (OpenMission, retry); the new ticket comes, the screen hides and the mission loads again, waiting for its go.</summary>
 		[Fact]
 		public void TheResultScreensRetryReopensTheMission()
 		{

@@ -17,7 +17,7 @@ using MissionState = global::Mission.EMissionState;
 namespace Acier.Tests.Mission
 {
 	/// <summary>
-	/// J13: the player dies in the tutorial and the stay-alive objective every mission gets fails; with the revive entitlement (the statics
+	/// The player dies in the tutorial and the stay-alive objective every mission gets fails; with the revive entitlement (the statics
 	/// grant it with the intro) and a revive cost the profile can pay, the revive popup shows with its countdown (the statics' revive settings); with an ad video, the video's offer.
 	/// </summary>
 	[Collection("Engine")]

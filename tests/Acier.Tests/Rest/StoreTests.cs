@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Acier.Tests.Rest
 {
-	/// <summary>J24: premium currency bought with real money (the statics' real-money table) through the store plug-in.</summary>
+	/// <summary>Premium currency bought with real money (the statics' real-money table) through the store plug-in.</summary>
 	public class StoreTests : GameLogin
 	{
 		private const string Pack = "acier.hcpack.01"; // hc_pack_01's store product: 100 premium currency

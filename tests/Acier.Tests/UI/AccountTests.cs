@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J02: a new player's first menu step, the account screen, takes the player's name from the on-screen keyboard.</summary>
+	/// <summary>A new player's first menu step, the account screen, takes the player's name from the on-screen keyboard.</summary>
 	public class AccountTests : UITestBase
 	{
 		/// <summary>The account screen's scene (its tutorial step and the screen's object); the menu starts at the tutorial's first step.</summary>

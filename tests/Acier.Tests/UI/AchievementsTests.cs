@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J30: the achievements screen, opened, lists the reached rank of an achievement, and its Claim claims it.</summary>
+	/// <summary>The achievements screen, opened, lists the reached rank of an achievement, and its Claim claims it.</summary>
 	public class AchievementsTests : UITestBase
 	{
 		public AchievementsTests()

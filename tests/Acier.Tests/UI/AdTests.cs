@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J25: the shop's rewarded-video tile plays a video whose reward, collected from the server, is a mystery box.</summary>
+	/// <summary>The shop's rewarded-video tile plays a video whose reward, collected from the server, is a mystery box.</summary>
 	public class AdTests : UITestBase
 	{
 		private UIShopCategoriesScroller m_categories;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J04: the assassin selection screen's empty slot beyond the owned ones offers a slot for sale; its Delete removes the current assassin.</summary>
+	/// <summary>The assassin selection screen's empty slot beyond the owned ones offers a slot for sale; its Delete removes the current assassin.</summary>
 	public class AssassinSelectionTests : UITestBase
 	{
 		private readonly AssassinCreationHandler m_creation;

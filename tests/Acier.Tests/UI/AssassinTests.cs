@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J03: the naming screen creates an assassin of the class chosen before it.</summary>
+	/// <summary>The naming screen creates an assassin of the class chosen before it.</summary>
 	public class AssassinTests : UITestBase
 	{
 		private UICreateAssassinDetails m_details;

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J31: the codex screen lists the era's entries the player's entitlements unlock, and an entry tapped shows its text and is read.</summary>
+	/// <summary>The codex screen lists the era's entries the player's entitlements unlock, and an entry tapped shows its text and is read.</summary>
 	public class CodexTests : UITestBase
 	{
 		private readonly CodexData m_codex;

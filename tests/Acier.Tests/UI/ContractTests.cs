@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J05, the contract side: the assassin's contracts on the mission screen (MissionScreenBase), its heroic rank switch and paid refresh.</summary>
+	/// <summary>Choosing a mission, the contract side: the assassin's contracts on the mission screen (MissionScreenBase), its heroic rank switch and paid refresh.</summary>
 	public class ContractTests : MissionScreenBase
 	{
 		private Assets.Scripts.UI.HirelingScreen.HirelingData m_hirelings;

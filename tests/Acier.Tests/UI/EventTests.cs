@@ -20,7 +20,7 @@ using Quest = AcierProtocol.ProgressionQuests.RankQuests.Quest;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J32: the rank quests the server makes from its quest generation mapping advance with won missions; the events screen shows them and claims a finished one. The server's weekly event shows on the weekly tab, its challenges finish by their counters.</summary>
+	/// <summary>The rank quests the server makes from its quest generation mapping advance with won missions; the events screen shows them and claims a finished one. The server's weekly event shows on the weekly tab, its challenges finish by their counters.</summary>
 	public class EventTests : UITestBase
 	{
 		private Quest[] Chain { get { return Profiles.Profile.progressionQuests.rankQuests.Single(_r => _r.rankIdx == 0).questChain; } }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J18: three items of a quality forged into a new one, and the result rerolled.</summary>
+	/// <summary>Three items of a quality forged into a new one, and the result rerolled.</summary>
 	public class ForgeTests : UITestBase
 	{
 		private UIForgeHandler m_forge;

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J14: an item of the inventory in the item info popup, its details and its buttons.</summary>
+	/// <summary>An item of the inventory in the item info popup, its details and its buttons.</summary>
 	public class InfoPopupTests : UITestBase
 	{
 		private readonly UIInfoPopup m_infoPopup;

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J15 and J17: the item info popup's Equip and Sell buttons on an item of the inventory, and the grid's tile that buys inventory space.</summary>
+	/// <summary>The item info popup's Equip and Sell buttons on an item of the inventory, and the grid's tile that buys inventory space.</summary>
 	public class InventoryTests : UITestBase
 	{
 		private readonly UIInfoPopup m_infoPopup;

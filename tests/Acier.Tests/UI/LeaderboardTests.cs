@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J29: the leaderboard screen loads the boards on opening and shows them in its accordion.</summary>
+	/// <summary>The leaderboard screen loads the boards on opening and shows them in its accordion.</summary>
 	public class LeaderboardTests : UITestBase
 	{
 		private UILeaderboardScreenChild OpenLeaderboard()

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J26: the mail screen lists the player's mails, shows the first one and accepts its friend request.</summary>
+	/// <summary>The mail screen lists the player's mails, shows the first one and accepts its friend request.</summary>
 	public class MailTests : UITestBase
 	{
 		private MailScreen m_mail;

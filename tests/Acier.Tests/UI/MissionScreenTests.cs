@@ -82,7 +82,7 @@ namespace Acier.Tests.UI
 
 	}
 
-	/// <summary>J05/J06: the campaign list, a campaign's missions, a mission's details.</summary>
+	/// <summary>The campaign list, a campaign's missions, a mission's details.</summary>
 	public class MissionScreenTests : MissionScreenBase
 	{
 		[Fact]
@@ -133,7 +133,7 @@ namespace Acier.Tests.UI
 		}
 
 		/// <summary>
-		/// J06: a player who finished the intro taps the intro's row in the campaign's list, then the primary button: its details show the
+		/// A player who finished the intro taps the intro's row in the campaign's list, then the primary button: its details show the
 		/// server's goals (the mission file's objective active from the start) and its reward (the statics' 100 XP). The scene's back button
 		/// shows the campaign's list again, whose row and button open mission_0001's details: its reward with its challenge's part (the
 		/// statics' 150 and 50 XP).

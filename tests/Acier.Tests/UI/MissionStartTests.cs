@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J09: the selected campaign mission's start, its scene at hand, opens the mission on the server.</summary>
+	/// <summary>The selected campaign mission's start, its scene at hand, opens the mission on the server.</summary>
 	public class MissionStartTests : UITestBase
 	{
 		[Fact]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J16: the module info popup's Equip button puts a module of the inventory on the current assassin, its time running.</summary>
+	/// <summary>The module info popup's Equip button puts a module of the inventory on the current assassin, its time running.</summary>
 	public class ModuleTests : UITestBase
 	{
 		private readonly UIInfoPopup m_infoPopup;

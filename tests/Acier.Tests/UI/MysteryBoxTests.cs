@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J19: a bought mystery box opened from its item popup, its rolled item shown on the mystery box screen and claimed.</summary>
+	/// <summary>A bought mystery box opened from its item popup, its rolled item shown on the mystery box screen and claimed.</summary>
 	public class MysteryBoxTests : UITestBase
 	{
 		private UIMysteryBoxScreen m_box;

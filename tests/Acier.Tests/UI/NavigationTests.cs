@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J38: a tab's screen change through the screen manager's two stacks; a tab not yet unlocked stays closed.</summary>
+	/// <summary>A tab's screen change through the screen manager's two stacks; a tab not yet unlocked stays closed.</summary>
 	public class NavigationTests : UITestBase
 	{
 		[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J39: a screen's request that can't reach the server ends in the game's error popup, the loading overlay gone.</summary>
+	/// <summary>A screen's request that can't reach the server ends in the game's error popup, the loading overlay gone.</summary>
 	public class NetworkErrorTests : UITestBase
 	{
 		[Fact]

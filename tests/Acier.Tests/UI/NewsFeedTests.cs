@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J33: the start's news feed screen shows the server's timeline, newest first.</summary>
+	/// <summary>The start's news feed screen shows the server's timeline, newest first.</summary>
 	public class NewsFeedTests : UITestBase
 	{
 		private readonly List<UIExtendedLabel> m_texts;

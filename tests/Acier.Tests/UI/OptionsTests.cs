@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J34: the general settings screen's push-notification switches, saved to the server on leaving.</summary>
+	/// <summary>The general settings screen's push-notification switches, saved to the server on leaving.</summary>
 	public class OptionsTests : UITestBase
 	{
 		/// <summary>A switch row's prefab: a widget with its section and a slider that carries its highlighter.</summary>

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J36: back from a mission, the flow handler's popup queue: the app rating popup, then the rest of the queue up to the mission animation.</summary>
+	/// <summary>Back from a mission, the flow handler's popup queue: the app rating popup, then the rest of the queue up to the mission animation.</summary>
 	public class PostMissionPopupTests : UITestBase
 	{
 		public PostMissionPopupTests()

@@ -10,7 +10,7 @@ using Quest = AcierProtocol.ProgressionQuests.RankQuests.Quest;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J32: a rank quest's row on the events screen claims the finished quest's reward.</summary>
+	/// <summary>A rank quest's row on the events screen claims the finished quest's reward.</summary>
 	public class QuestRewardTests : UITestBase
 	{
 		private readonly UIEventItemController m_row;

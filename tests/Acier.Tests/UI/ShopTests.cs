@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J23: a shop bundle bought through the shop's purchase helper.</summary>
+	/// <summary>A shop bundle bought through the shop's purchase helper.</summary>
 	public class ShopTests : UITestBase
 	{
 		[Fact]

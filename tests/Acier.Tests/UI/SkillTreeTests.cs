@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J20 and J21: a skill of the current assassin's tree trained and a locked tier unlocked (and its skill trained) through the skill tree screen, each for its price; a second class chosen there.</summary>
+	/// <summary>A skill of the current assassin's tree trained and a locked tier unlocked (and its skill trained) through the skill tree screen, each for its price; a second class chosen there.</summary>
 	public class SkillTreeTests : UITestBase
 	{
 		private SkillTreeDetails m_details;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J22: a skill put on a slot of the current assassin's skill wheel, opened from the assassin selection.</summary>
+	/// <summary>A skill put on a slot of the current assassin's skill wheel, opened from the assassin selection.</summary>
 	public class SkillWheelTests : UITestBase
 	{
 		private SkillWheelUI m_wheel;

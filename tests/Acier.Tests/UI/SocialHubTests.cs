@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J27: the social hub's delete-profile popups, from the warning to the server's reset and the restart.</summary>
+	/// <summary>The social hub's delete-profile popups, from the warning to the server's reset and the restart.</summary>
 	public class SocialHubTests : UITestBase
 	{
 		[Fact]

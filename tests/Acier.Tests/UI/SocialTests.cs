@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J28 and J26: a friend request by the code the friends screen shows, a mail written to a friend.</summary>
+	/// <summary>A friend request by the code the friends screen shows, a mail written to a friend.</summary>
 	public class SocialTests : UITestBase
 	{
 		private readonly GameServer.Player m_other;

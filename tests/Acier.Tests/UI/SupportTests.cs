@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J35: the support screen, opened from the options, lists one tab per support queue, and a tab's button writes to that queue.</summary>
+	/// <summary>The support screen, opened from the options, lists one tab per support queue, and a tab's button writes to that queue.</summary>
 	public class SupportTests : UITestBase
 	{
 		private readonly UIScreen m_screen;

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Acier.Tests.UI
 {
-	/// <summary>J37: the codex tutorial's steps on the codex screen, its information popup and its debrief, up to the category finished.</summary>
+	/// <summary>The codex tutorial's steps on the codex screen, its information popup and its debrief, up to the category finished.</summary>
 	public class TutorialTests : UITestBase
 	{
 		private const string Highlight = "UI/Misc/ButtonHighlight";
