@@ -90,7 +90,7 @@ public class AnimusObjectFade : StaticObjectMeta
 			SetFadingProgress();
 			// Fade in ends at 1.5 seconds, fade out at 0; the last progress is applied before
 			// finishing.
-			if ((m_isFadeIn && m_elapsedTime >= 1.5f) || (!m_isFadeIn && m_elapsedTime <= 0f))
+			if ((m_isFadeIn && m_elapsedTime >= kDuration) || (!m_isFadeIn && m_elapsedTime <= 0f))
 			{
 				HandleFadeFinished();
 			}
@@ -99,7 +99,7 @@ public class AnimusObjectFade : StaticObjectMeta
 
 	private void SetFadingProgress()
 	{
-		float num = Mathf.Clamp01(m_elapsedTime / 1.5f);
+		float num = Mathf.Clamp01(m_elapsedTime / kDuration);
 		for (int i = 0; i < m_fadeMaterials.Count; i++)
 		{
 			Color color = m_fadeMaterials[i].GetColor(s_FadeColorId);
@@ -146,7 +146,7 @@ public class AnimusObjectFade : StaticObjectMeta
 	{
 		Collect();
 		// Fade out starts fully visible (1.5) and counts down; fade in starts at 0.
-		m_elapsedTime = ((!_fadeIn) ? 1.5f : 0f);
+		m_elapsedTime = ((!_fadeIn) ? kDuration : 0f);
 		m_isFadeIn = _fadeIn;
 		for (int i = 0; i < m_fadeMaterials.Count; i++)
 		{
@@ -185,7 +185,7 @@ public class AnimusObjectFade : StaticObjectMeta
 		ObjectFade.Description description = new ObjectFade.Description();
 		description.fadeIn = m_isFadeIn;
 		description.fadeMode = AcierProtocol.EFadeMode.Fancy_EFadeMode;
-		description.fadeDuration = 1.5f;
+		description.fadeDuration = kDuration;
 		description.onFadeDoneCallback = null;
 		ObjectFade[] array = componentsInChildren;
 		for (int i = 0; i < array.Length; i++)
