@@ -100,8 +100,8 @@ public class FxColorCorrection : BasePostFx
 		if( m_lutTexture != null )
 			UnityEngine.Object.DestroyImmediate( m_lutTexture );
 
-		int size = (int)settings.lutSize;
-		Color[] arr = new Color[(int)(size*size)];
+		int size = settings.lutSize;
+		Color[] arr = new Color[size*size];
 		// Maps indices 0..size-1 onto 0..1. A lutSize below 2 makes this infinite or NaN.
 		float step = 1/(size - 1.0f);
 

@@ -142,16 +142,16 @@ public class RuntimeGizmos
         {
             const float PI = Mathf.PI;
 
-            float sin2 = Mathf.Sin(s * PI / (float)steps);
-            float cos2 = Mathf.Cos(s * PI / (float)steps);
+            float sin2 = Mathf.Sin(s * PI / steps);
+            float cos2 = Mathf.Cos(s * PI / steps);
             float sin3 = 0;
             float cos3 = 1;
 
             const float segments = 16;
             for (int h = 0; h <= segments; ++h)
             {
-                float sin4 = Mathf.Sin(TWOPI * h / (float)segments);
-                float cos4 = Mathf.Cos(TWOPI * h / (float)segments);
+                float sin4 = Mathf.Sin(TWOPI * h / segments);
+                float cos4 = Mathf.Cos(TWOPI * h / segments);
                 GL.Vertex3(sin * cos3 * radius, cos * radius, sin * sin3 * radius);
                 GL.Vertex3(sin * cos4 * radius, cos * radius, sin * sin4 * radius);
                 GL.Vertex3(sin2 * cos3 * radius, cos2 * radius, sin2 * sin3 * radius);
