@@ -53,8 +53,7 @@ public class AnimusObjectFade : StaticObjectMeta
 	{
 		m_fadeMaterials.Clear();
 		m_fadeRenderers.Clear();
-		MeshRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer meshRenderer in componentsInChildren)
+		foreach (MeshRenderer meshRenderer in base.gameObject.GetComponentsInChildren<MeshRenderer>())
 		{
 			// Reading materials makes per-renderer instances, so changing fade alpha never touches
 			// shared assets; the index matches sharedMaterials.
@@ -187,22 +186,20 @@ public class AnimusObjectFade : StaticObjectMeta
 		description.fadeMode = AcierProtocol.EFadeMode.Fancy_EFadeMode;
 		description.fadeDuration = kDuration;
 		description.onFadeDoneCallback = null;
-		ObjectFade[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			DependentFadeEntry item = default(DependentFadeEntry);
-			item.fade = array[i];
+			item.fade = componentsInChildren[i];
 			item.fade.FadeInProgress = false;
 			// The current description is saved before being overwritten, so HandleFadeFinished can
 			// restore it.
-			item.desc = array[i].GetDescription();
+			item.desc = componentsInChildren[i].GetDescription();
 			m_dependentFadeEffects.Add(item);
-			array[i].InitFromDescription(description);
+			componentsInChildren[i].InitFromDescription(description);
 		}
 		m_disabledRenderers.Clear();
 		m_tempFadeEffects.Clear();
-		Renderer[] componentsInChildren2 = base.gameObject.GetComponentsInChildren<Renderer>();
-		foreach (Renderer renderer in componentsInChildren2)
+		foreach (Renderer renderer in base.gameObject.GetComponentsInChildren<Renderer>())
 		{
 			if (!(renderer.GetComponent<ObjectFade>() != null))
 			{

@@ -25,8 +25,7 @@ public static class EdgeDetector
 		Guidance[] array = SceneTools.FindObjectsOfType<Guidance>();
 		Vector3 lhs = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 		Vector3 lhs2 = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-		Guidance[] array2 = array;
-		foreach (Guidance guidance in array2)
+		foreach (Guidance guidance in array)
 		{
 			foreach (Guidance.Edge edge in guidance.EdgeList)
 			{
@@ -42,8 +41,7 @@ public static class EdgeDetector
 		// Size is the diagonal of the bounds; with no edges the min and max stay at float
 		// extremes.
 		s_edgeOctree = new Octree<EdgeObject>((lhs2 - lhs).magnitude, 1.5f, 5, (lhs2 + lhs) / 2f);
-		Guidance[] array3 = array;
-		foreach (Guidance guidance2 in array3)
+		foreach (Guidance guidance2 in array)
 		{
 			foreach (Guidance.Edge edge2 in guidance2.EdgeList)
 			{

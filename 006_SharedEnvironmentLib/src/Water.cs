@@ -164,8 +164,7 @@ public class Water : MonoBehaviour
     {
         m_shadowInv.x = m_lightmap;
         m_shadowInv.y = 1f - m_lightmap;
-        Material[] sharedMaterials = m_renderer.sharedMaterials;
-        foreach (Material material in sharedMaterials)
+        foreach (Material material in m_renderer.sharedMaterials)
         {
             material.SetVector(m_shadowId, m_shadowInv);
             // Colours are doubled so a mid grey of 0.5 reaches full strength 1.0 in the shader.
@@ -231,8 +230,7 @@ public class Water : MonoBehaviour
             Vector3 a = Vector3.Normalize(camera.transform.TransformDirection(m_rotatingLightDirection));
             m_fakeLightDir = Vector3.Normalize(Vector3.Lerp(a, Vector3.Normalize(m_staticLightDirection), num3));
         }
-        Material[] sharedMaterials = m_renderer.sharedMaterials;
-        foreach (Material material in sharedMaterials)
+        foreach (Material material in m_renderer.sharedMaterials)
         {
             material.SetVector(m_flowPhasesLerpId, m_flowPhasesLerp);
             if (!m_alwaysUseStaticLightDirection)

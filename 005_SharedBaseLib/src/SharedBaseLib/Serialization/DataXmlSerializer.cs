@@ -1022,8 +1022,7 @@ namespace SharedBaseLib.Serialization
         {
             // On write the given count is stored and returned. On read the argument is ignored and
             // the stored count is returned.
-            int v = SerializeInt32(kItemCount, _itemCount);
-            return v;
+            return SerializeInt32(kItemCount, _itemCount);
         }
 
         //////////////////////////////////////////////////////////////////////////
