@@ -58,16 +58,16 @@ public class AnimusObjectFade : StaticObjectMeta
 			// Reading materials makes per-renderer instances, so changing fade alpha never touches
 			// shared assets; the index matches sharedMaterials.
 			Material[] materials = meshRenderer.materials;
-			bool flag = false;
+			bool hasFadeableMaterial = false;
 			for (int j = 0; j < meshRenderer.sharedMaterials.Length; j++)
 			{
 				if (CanBeFaded(meshRenderer.sharedMaterials[j]))
 				{
-					flag = true;
+					hasFadeableMaterial = true;
 					m_fadeMaterials.Add(materials[j]);
 				}
 			}
-			if (flag)
+			if (hasFadeableMaterial)
 			{
 				m_fadeRenderers.Add(meshRenderer);
 			}
@@ -98,11 +98,11 @@ public class AnimusObjectFade : StaticObjectMeta
 
 	private void SetFadingProgress()
 	{
-		float num = Mathf.Clamp01(m_elapsedTime / kDuration);
+		float alpha = Mathf.Clamp01(m_elapsedTime / kDuration);
 		for (int i = 0; i < m_fadeMaterials.Count; i++)
 		{
 			Color color = m_fadeMaterials[i].GetColor(s_FadeColorId);
-			color.a = num;
+			color.a = alpha;
 			m_fadeMaterials[i].SetColor(s_FadeColorId, color);
 		}
 	}
@@ -180,22 +180,22 @@ public class AnimusObjectFade : StaticObjectMeta
 	private void CollectAndPrepareDependentFadeEffects()
 	{
 		m_dependentFadeEffects.Clear();
-		ObjectFade[] componentsInChildren = base.gameObject.GetComponentsInChildren<ObjectFade>();
+		ObjectFade[] childFades = base.gameObject.GetComponentsInChildren<ObjectFade>();
 		ObjectFade.Description description = new ObjectFade.Description();
 		description.fadeIn = m_isFadeIn;
 		description.fadeMode = AcierProtocol.EFadeMode.Fancy_EFadeMode;
 		description.fadeDuration = kDuration;
 		description.onFadeDoneCallback = null;
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		for (int i = 0; i < childFades.Length; i++)
 		{
 			DependentFadeEntry item = default(DependentFadeEntry);
-			item.fade = componentsInChildren[i];
+			item.fade = childFades[i];
 			item.fade.FadeInProgress = false;
 			// The current description is saved before being overwritten, so HandleFadeFinished can
 			// restore it.
-			item.desc = componentsInChildren[i].GetDescription();
+			item.desc = childFades[i].GetDescription();
 			m_dependentFadeEffects.Add(item);
-			componentsInChildren[i].InitFromDescription(description);
+			childFades[i].InitFromDescription(description);
 		}
 		m_disabledRenderers.Clear();
 		m_tempFadeEffects.Clear();
@@ -203,23 +203,23 @@ public class AnimusObjectFade : StaticObjectMeta
 		{
 			if (!(renderer.GetComponent<ObjectFade>() != null))
 			{
-				bool flag = true;
-				bool flag2 = false;
+				bool allFitObjectFade = true;
+				bool anyFitAnimusFade = false;
 				for (int k = 0; k < renderer.sharedMaterials.Length; k++)
 				{
 					Material material = renderer.sharedMaterials[k];
-					flag2 |= CanBeFaded(material);
-					flag &= ObjectFade.CanBeFaded(material);
+					anyFitAnimusFade |= CanBeFaded(material);
+					allFitObjectFade &= ObjectFade.CanBeFaded(material);
 				}
 				// Renderers whose materials all fit ObjectFade and none fit this class get a
 				// temporary fader; the rest, if none fit this class, are hidden for the duration.
-				if (flag && !flag2)
+				if (allFitObjectFade && !anyFitAnimusFade)
 				{
 					ObjectFade objectFade = renderer.gameObject.AddComponent<ObjectFade>();
 					objectFade.InitFromDescription(description);
 					m_tempFadeEffects.Add(objectFade);
 				}
-				else if (!flag2)
+				else if (!anyFitAnimusFade)
 				{
 					renderer.enabled = false;
 					m_disabledRenderers.Add(renderer);

@@ -22,36 +22,36 @@ public static class EdgeDetector
 	public static void RebuildEdgeIndex()
 	{
 		Profiling.Start("EdgeDetector.RebuildEdgeIndex");
-		Guidance[] array = SceneTools.FindObjectsOfType<Guidance>();
-		Vector3 lhs = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-		Vector3 lhs2 = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-		foreach (Guidance guidance in array)
+		Guidance[] guides = SceneTools.FindObjectsOfType<Guidance>();
+		Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+		Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+		foreach (Guidance guidance in guides)
 		{
 			foreach (Guidance.Edge edge in guidance.EdgeList)
 			{
-				Vector3 point = guidance.transform.TransformPoint(edge.start);
-				Vector3 point2 = guidance.transform.TransformPoint(edge.end);
-				lhs = Vector3.Min(lhs, point);
-				lhs = Vector3.Min(lhs, point2);
-				lhs2 = Vector3.Max(lhs2, point);
-				lhs2 = Vector3.Max(lhs2, point2);
+				Vector3 start = guidance.transform.TransformPoint(edge.start);
+				Vector3 end = guidance.transform.TransformPoint(edge.end);
+				min = Vector3.Min(min, start);
+				min = Vector3.Min(min, end);
+				max = Vector3.Max(max, start);
+				max = Vector3.Max(max, end);
 			}
 		}
-		int num = 0;
+		int edgeCount = 0;
 		// Size is the diagonal of the bounds; with no edges the min and max stay at float
 		// extremes.
-		s_edgeOctree = new Octree<EdgeObject>((lhs2 - lhs).magnitude, 1.5f, 5, (lhs2 + lhs) / 2f);
-		foreach (Guidance guidance2 in array)
+		s_edgeOctree = new Octree<EdgeObject>((max - min).magnitude, 1.5f, 5, (max + min) / 2f);
+		foreach (Guidance guidance in guides)
 		{
-			foreach (Guidance.Edge edge2 in guidance2.EdgeList)
+			foreach (Guidance.Edge edge in guidance.EdgeList)
 			{
-				EdgeObject edgeObject = CreateEdgeObject(guidance2, edge2);
+				EdgeObject edgeObject = CreateEdgeObject(guidance, edge);
 				if (IsEdgeValid(edgeObject))
 				{
 					Bounds _b = default(Bounds);
 					_b.SetMinMax(Vector3.Min(edgeObject.Start, edgeObject.End), Vector3.Max(edgeObject.Start, edgeObject.End));
 					s_edgeOctree.Add(edgeObject, _b);
-					num++;
+					edgeCount++;
 				}
 			}
 		}
@@ -76,13 +76,13 @@ public static class EdgeDetector
 
 	public static List<EdgeObject> GetEdges(Vector3 _pos, float _radius)
 	{
-		BBList<EdgeObject> bBList = new BBList<EdgeObject>();
+		BBList<EdgeObject> edges = new BBList<EdgeObject>();
 		if (s_edgeOctree == null)
 		{
 			RebuildEdgeIndex();
 		}
-		s_edgeOctree.GetObjects(bBList, _pos, _radius);
-		return bBList;
+		s_edgeOctree.GetObjects(edges, _pos, _radius);
+		return edges;
 	}
 
 	public static List<EdgeObject> GetEdges(Bounds _bounds)
@@ -96,19 +96,19 @@ public static class EdgeDetector
 
 	public static List<EdgeObject> GetEdges(OffMeshLinkMeta _linkMeta)
 	{
-		OffMeshLink component = _linkMeta.GetComponent<OffMeshLink>();
-		Vector3 position = component.startTransform.position;
-		Vector3 position2 = component.endTransform.position;
+		OffMeshLink link = _linkMeta.GetComponent<OffMeshLink>();
+		Vector3 start = link.startTransform.position;
+		Vector3 end = link.endTransform.position;
 		// Pads every axis by twice the search radius (10 units by default) around the span between
 		// the link ends.
-		float num = EdgeSearchRadius * 2f;
-		return GetEdges(new Bounds((position + position2) * 0.5f, new Vector3(Mathf.Abs(position.x - position2.x) + num, Mathf.Abs(position.y - position2.y) + num, Mathf.Abs(position.z - position2.z) + num)));
+		float padding = EdgeSearchRadius * 2f;
+		return GetEdges(new Bounds((start + end) * 0.5f, new Vector3(Mathf.Abs(start.x - end.x) + padding, Mathf.Abs(start.y - end.y) + padding, Mathf.Abs(start.z - end.z) + padding)));
 	}
 
 	public static List<EdgeObject> GetEdges(Vector3 _startPosition, Vector3 _endPosition)
 	{
-		float num = EdgeSearchRadius * 2f;
-		return GetEdges(new Bounds((_startPosition + _endPosition) * 0.5f, new Vector3(Mathf.Abs(_startPosition.x - _endPosition.x) + num, Mathf.Abs(_startPosition.y - _endPosition.y) + num, Mathf.Abs(_startPosition.z - _endPosition.z) + num)));
+		float padding = EdgeSearchRadius * 2f;
+		return GetEdges(new Bounds((_startPosition + _endPosition) * 0.5f, new Vector3(Mathf.Abs(_startPosition.x - _endPosition.x) + padding, Mathf.Abs(_startPosition.y - _endPosition.y) + padding, Mathf.Abs(_startPosition.z - _endPosition.z) + padding)));
 	}
 
 	public static void DrawDebug(Vector3 _pos, float _radius)
@@ -122,8 +122,8 @@ public static class EdgeDetector
 
 	public static void DeleteGuidance()
 	{
-		Guidance[] array = SceneTools.FindObjectsOfType<Guidance>();
-		foreach (Guidance guide in array)
+		Guidance[] guides = SceneTools.FindObjectsOfType<Guidance>();
+		foreach (Guidance guide in guides)
 		{
 			UnityEngine.Object.DestroyImmediate(guide);
 		}
@@ -132,22 +132,22 @@ public static class EdgeDetector
 	public static EdgeObject CreateEdgeObject(Guidance _guide, Guidance.Edge _e)
 	{
 		EdgeObject edgeObject = new EdgeObject(_guide.gameObject, _guide.transform.TransformPoint(_e.start), _guide.transform.TransformPoint(_e.end));
-		Vector3 vector = _guide.transform.TransformDirection(_e.startNormal);
-		Vector3 vector2 = _guide.transform.TransformDirection(_e.endNormal);
+		Vector3 startNormal = _guide.transform.TransformDirection(_e.startNormal);
+		Vector3 endNormal = _guide.transform.TransformDirection(_e.endNormal);
 		// The normal with the lower y is flattened onto the horizontal plane and stored first; the
 		// other is kept as it is.
-		if (vector.y < vector2.y)
+		if (startNormal.y < endNormal.y)
 		{
-			vector.y = 0f;
-			vector.Normalize();
-			edgeObject.Normals[0] = vector;
-			edgeObject.Normals[1] = vector2;
+			startNormal.y = 0f;
+			startNormal.Normalize();
+			edgeObject.Normals[0] = startNormal;
+			edgeObject.Normals[1] = endNormal;
 			return edgeObject;
 		}
-		vector2.y = 0f;
-		vector2.Normalize();
-		edgeObject.Normals[0] = vector2;
-		edgeObject.Normals[1] = vector;
+		endNormal.y = 0f;
+		endNormal.Normalize();
+		edgeObject.Normals[0] = endNormal;
+		edgeObject.Normals[1] = startNormal;
 		return edgeObject;
 	}
 
@@ -165,14 +165,14 @@ public static class EdgeDetector
 		{
 			float _dist;
 			Vector3 end = _edge.End;
-			Vector3 vector = end - _edge.Start;
+			Vector3 span = end - _edge.Start;
 			if (_b.Contains(_edge.Start) && _b.Contains(_edge.End))
 			{
 				return true;
 			}
 			// An edge is hit if its start-to-end segment meets the box within the edge's own
 			// length.
-			return _b.IntersectRay(new Ray(_edge.Start, vector.normalized), out _dist) && Math.Abs(_dist) <= vector.magnitude;
+			return _b.IntersectRay(new Ray(_edge.Start, span.normalized), out _dist) && Math.Abs(_dist) <= span.magnitude;
 		}).ToList();
 		return _hit.Count > 0;
 	}

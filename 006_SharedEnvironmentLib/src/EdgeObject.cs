@@ -42,17 +42,17 @@ public class EdgeObject
             return Start;
         }
 
-        var num = Vector3.Dot(_p - Start, End - Start) / (distanceBetweenSegments * distanceBetweenSegments);
+        var fraction = Vector3.Dot(_p - Start, End - Start) / (distanceBetweenSegments * distanceBetweenSegments);
 
-        if (num < 0.0f)
+        if (fraction < 0.0f)
         {
             return Start;
         }
-        if (num > 1)
+        if (fraction > 1)
         {
             return End;
         }
-        return Start + (num * (End - Start));
+        return Start + (fraction * (End - Start));
     }
 
     public Vector3 ClosestPointCharacterFoot(Vector3 _footPosition, Vector3 _bodyPosition)
@@ -64,19 +64,19 @@ public class EdgeObject
         {
             return Start; // Empty edge!
         }
-        float num = Vector3.Dot(_footPosition - Start, toEnd) / (magnitude * magnitude);
+        float fraction = Vector3.Dot(_footPosition - Start, toEnd) / (magnitude * magnitude);
         float footPosInset =  Mathf.Min(FeetShiftOffset / magnitude, 1.0f);
 
         if (Vector3.Dot(_footPosition - _bodyPosition, toEnd) > 0)
         {
-            num = Mathf.Clamp(num, footPosInset, 1.0f);
+            fraction = Mathf.Clamp(fraction, footPosInset, 1.0f);
         }
         else
         {
-            num = Mathf.Clamp(num, 0.0f, 1.0f - footPosInset);
+            fraction = Mathf.Clamp(fraction, 0.0f, 1.0f - footPosInset);
         }
 
-        return Start + num * toEnd;
+        return Start + fraction * toEnd;
     }
 
     #if UNITY_EDITOR

@@ -22,17 +22,17 @@ public abstract class StaticObjectMeta : MonoBehaviour
     public static int GenerateUniqueID(StaticObjectMeta _hotspotMeta, string _prefix)
     {
         int result = _hotspotMeta.UniqueID;
-        Vector3 vector = _hotspotMeta.transform.position;
-        vector *= 100f;
-        if (vector != _hotspotMeta.LastPosition)
+        Vector3 position = _hotspotMeta.transform.position;
+        position *= 100f;
+        if (position != _hotspotMeta.LastPosition)
         {
-            _hotspotMeta.LastPosition = vector;
-            int num = Mathf.RoundToInt(vector.x);
-            int num2 = Mathf.RoundToInt(vector.y);
-            int num3 = Mathf.RoundToInt(vector.z);
+            _hotspotMeta.LastPosition = position;
+            int x = Mathf.RoundToInt(position.x);
+            int y = Mathf.RoundToInt(position.y);
+            int z = Mathf.RoundToInt(position.z);
             // The parts are joined without separators, so different positions can give the same
             // string and the same ID.
-            result = string.Format("{0}_{1}{2}{3}", _prefix, num, num2, num3).GetHashCode();
+            result = string.Format("{0}_{1}{2}{3}", _prefix, x, y, z).GetHashCode();
         }
         return result;
     }

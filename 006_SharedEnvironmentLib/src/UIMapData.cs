@@ -53,9 +53,9 @@ public class UIMapData : MonoBehaviour
     {
         if (!(m_miniMap == null))
         {
-            Vector2 vector = m_endPos - m_startPos;
+            Vector2 size = m_endPos - m_startPos;
             // Draws the minimap at height 0 for lining it up in the scene.
-            RuntimeGizmos.DrawQuad(new Vector3(m_startPos.x, 0f, m_startPos.y), vector.x, vector.y, m_miniMap, Color.white);
+            RuntimeGizmos.DrawQuad(new Vector3(m_startPos.x, 0f, m_startPos.y), size.x, size.y, m_miniMap, Color.white);
         }
     }
 }

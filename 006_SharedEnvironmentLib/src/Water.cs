@@ -135,28 +135,28 @@ public class Water : MonoBehaviour
         // colours.
         if (m_mesh.colors.Length != 0)
         {
-            MeshFilter component = GetComponent<MeshFilter>();
+            MeshFilter meshFilter = GetComponent<MeshFilter>();
             // Baking works on a copy so the serialized source mesh stays unchanged.
             Mesh mesh = Object.Instantiate(m_mesh);
             Bounds bounds = mesh.bounds;
-            Color[] array = new Color[mesh.vertexCount];
+            Color[] bakedColors = new Color[mesh.vertexCount];
             Vector3[] vertices = mesh.vertices;
-            Vector2 vector = default(Vector2);
+            Vector2 uv = default(Vector2);
             // Used when no flow map is set; it writes 0 into red and blue.
-            Color color = new Color(1f, 1f, 0f, 0f);
+            Color defaultFlow = new Color(1f, 1f, 0f, 0f);
             for (int i = 0; i < mesh.vertexCount; i++)
             {
                 // Maps vertex x and y into 0..1 over the mesh bounds, with v flipped; a zero
                 // extent on either axis divides by zero.
-                vector.x = (vertices[i].x - bounds.min.x) / (bounds.max.x - bounds.min.x);
-                vector.y = 1f - (vertices[i].y - bounds.min.y) / (bounds.max.y - bounds.min.y);
-                Color color2 = ((!(m_flowMap != null)) ? color : m_flowMap.GetPixelBilinear(vector.x, vector.y));
-                array[i] = mesh.colors[i];
-                array[i].r = 1f - color2.r;
-                array[i].b = 1f - color2.g;
+                uv.x = (vertices[i].x - bounds.min.x) / (bounds.max.x - bounds.min.x);
+                uv.y = 1f - (vertices[i].y - bounds.min.y) / (bounds.max.y - bounds.min.y);
+                Color flow = ((!(m_flowMap != null)) ? defaultFlow : m_flowMap.GetPixelBilinear(uv.x, uv.y));
+                bakedColors[i] = mesh.colors[i];
+                bakedColors[i].r = 1f - flow.r;
+                bakedColors[i].b = 1f - flow.g;
             }
-            mesh.colors = array;
-            component.sharedMesh = mesh;
+            mesh.colors = bakedColors;
+            meshFilter.sharedMesh = mesh;
         }
     }
 
@@ -188,15 +188,15 @@ public class Water : MonoBehaviour
         }
         else
         {
-            Material[] array = new Material[m_renderer.sharedMaterials.Length];
-            for (int i = 0; i < array.Length; i++)
+            Material[] metalMaterials = new Material[m_renderer.sharedMaterials.Length];
+            for (int i = 0; i < metalMaterials.Length; i++)
             {
                 string name = m_renderer.sharedMaterials[i].name;
                 // Each metal material is loaded by name plus "_Metal"; property IDs and constants
                 // are then pushed again onto the new materials.
-                array[i] = Resources.Load<Material>("Materials/Water/" + name + "_Metal");
+                metalMaterials[i] = Resources.Load<Material>("Materials/Water/" + name + "_Metal");
             }
-            m_renderer.sharedMaterials = array;
+            m_renderer.sharedMaterials = metalMaterials;
         }
         RefreshIds();
         RefreshInvariantShaderConstants();
@@ -204,31 +204,31 @@ public class Water : MonoBehaviour
 
     private void RefreshShaderConstants()
     {
-        float num = 0f;
+        float time = 0f;
         Camera camera = Camera.current;
         if (!Application.isPlaying)
         {
-            num = Time.realtimeSinceStartup * Time.timeScale;
+            time = Time.realtimeSinceStartup * Time.timeScale;
         }
         else
         {
             camera = Camera.main;
-            num = Time.timeSinceLevelLoad;
+            time = Time.timeSinceLevelLoad;
         }
-        float num2 = 0.5f * m_flowCycleLength;
-        float x = 1f / num2;
+        float halfCycle = 0.5f * m_flowCycleLength;
+        float invHalfCycle = 1f / halfCycle;
         // Two phases half a cycle apart: with length 5 and t = 6, x = 1 and y = 3.5; z = |2.5 - 1|
         // / 2.5 = 0.6 is the blend weight.
-        m_flowPhasesLerp.x = num % m_flowCycleLength;
-        m_flowPhasesLerp.y = (num + num2) % m_flowCycleLength;
-        m_flowPhasesLerp.z = Mathf.Abs(num2 - m_flowPhasesLerp.x) * x;
+        m_flowPhasesLerp.x = time % m_flowCycleLength;
+        m_flowPhasesLerp.y = (time + halfCycle) % m_flowCycleLength;
+        m_flowPhasesLerp.z = Mathf.Abs(halfCycle - m_flowPhasesLerp.x) * invHalfCycle;
         if (!m_alwaysUseStaticLightDirection && camera != null)
         {
             // 0 near the start height, 1 at the end height; it weights the camera-relative
             // direction against the static one.
-            float num3 = Mathf.Clamp01((Mathf.Abs(camera.transform.position.y - base.transform.position.y) - m_lightDirFadeStartHeight) / (m_lightDirFadeEndHeight - m_lightDirFadeStartHeight));
-            Vector3 a = Vector3.Normalize(camera.transform.TransformDirection(m_rotatingLightDirection));
-            m_fakeLightDir = Vector3.Normalize(Vector3.Lerp(a, Vector3.Normalize(m_staticLightDirection), num3));
+            float staticBlend = Mathf.Clamp01((Mathf.Abs(camera.transform.position.y - base.transform.position.y) - m_lightDirFadeStartHeight) / (m_lightDirFadeEndHeight - m_lightDirFadeStartHeight));
+            Vector3 cameraLightDir = Vector3.Normalize(camera.transform.TransformDirection(m_rotatingLightDirection));
+            m_fakeLightDir = Vector3.Normalize(Vector3.Lerp(cameraLightDir, Vector3.Normalize(m_staticLightDirection), staticBlend));
         }
         foreach (Material material in m_renderer.sharedMaterials)
         {
