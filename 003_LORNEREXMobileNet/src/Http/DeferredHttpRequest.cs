@@ -113,9 +113,9 @@ namespace LORNEREX.Mobile.Net.Http
             if (!mStatus.TryTransition(MobileNetException.EStatus.Pending, 
                                        MobileNetException.EStatus.Success))
                 {
-                    var state2 = mStatus.State;
+                    var currentState = mStatus.State;
 
-                    if (state2 == MobileNetException.EStatus.RequestCanceled)
+                    if (currentState == MobileNetException.EStatus.RequestCanceled)
                         throw new MobileNetException(null, null, MobileNetException.EStatus.RequestCanceled);
                     else
                         throw new MobileNetException(null, null, MobileNetException.EStatus.Pending);

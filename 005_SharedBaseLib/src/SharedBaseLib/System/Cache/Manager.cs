@@ -287,10 +287,10 @@ namespace SharedBaseLib.System.Cache
             public bool done;
             public PrepareFileData prepareData;
 
-            public AsyncHelper(uint prog, bool flag, PrepareFileData data)
+            public AsyncHelper(uint prog, bool finished, PrepareFileData data)
             {
                 progress = prog;
-                done = flag;
+                done = finished;
                 prepareData = data;
             }
 
