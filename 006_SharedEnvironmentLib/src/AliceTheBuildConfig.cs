@@ -29,10 +29,10 @@ public class AliceTheBuildConfig : MonoBehaviour
     /// int.MaxValue sets every non-sign bit, so all steps run by default.
     /// </summary>
     [SerializeField]
-    private int m_preprocessingMask = 2147483647;
+    private int m_preprocessingMask = int.MaxValue;
 
     [SerializeField]
-    private int m_exportMask = 2147483647;
+    private int m_exportMask = int.MaxValue;
 
     public bool skipScene
     {
