@@ -44,12 +44,12 @@ public class AnimationStateBenchEnter : AnimationStateBase
 
         // Positive when the seat-to-character direction lies to the right of the current facing,
         // negative when it lies to the left.
-        float num = (Vector3.Cross(target, direction).y <= 0f) ? -1f : 1f;
+        float side = (Vector3.Cross(target, direction).y <= 0f) ? -1f : 1f;
         float approachValue = Mathf.Clamp(Vector3.Angle(target, direction), -180f, 180f);
 
         // Gives a value in [-1, 1]: the angle over 180 times the side. For example, 90 degrees on
         // the right gives 0.5.
-        AnimationController.Animator.SetCurrentBenchApproachAngle(approachValue / 180f * num);
+        AnimationController.Animator.SetCurrentBenchApproachAngle(approachValue / 180f * side);
         AnimationController.Animator.SetCurrentBankLeftRight(0f);
         AnimationController.Animator.SetCurrentActionType(ActionType.SitOnBench);
         AnimationController.Animator.SetCurrentGeneralState(GeneralState.OnLink);
@@ -85,11 +85,11 @@ public class AnimationStateBenchEnter : AnimationStateBase
             if (currentAnimatorStateInfo.fullPathHash == AnimationStateHashes.State_SitDownOnBench.NameHash) {
                 // The blend reaches the seat at half the clip. At normalizedTime 0.25 it is 0.5,
                 // so halfway. The seat pose is read every frame.
-                float num = Mathf.Clamp01(currentAnimatorStateInfo.normalizedTime * 2f);
+                float blend = Mathf.Clamp01(currentAnimatorStateInfo.normalizedTime * 2f);
                 Bench.Seat seat = m_bench.GetSeat(Bench.ESeats.Player);
-                Vector3 b = seat.Position - m_initialPos;
-                Vector3 nextPosition = m_initialPos + b * num;
-                Quaternion nextRotation = Quaternion.Slerp(m_initialRotation, seat.Orientation, num);
+                Vector3 toSeat = seat.Position - m_initialPos;
+                Vector3 nextPosition = m_initialPos + toSeat * blend;
+                Quaternion nextRotation = Quaternion.Slerp(m_initialRotation, seat.Orientation, blend);
                 AnimationController.NextPosition = nextPosition;
                 AnimationController.NextRotation = nextRotation;
             }

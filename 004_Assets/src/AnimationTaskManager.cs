@@ -188,16 +188,16 @@ public class AnimationTaskManager
 	internal bool CreateAnimationTask<TTask>(AnimationTaskType _type, bool _cancelSameType) where TTask : AnimationTaskBase, new()
 	{
 		ELayer layer = GetLayer(_type);
-		bool flag = GetCurrentTaskType(layer) == _type;
-		bool flag2 = _cancelSameType || !flag;
+		bool isCurrentType = GetCurrentTaskType(layer) == _type;
+		bool flag2 = _cancelSameType || !isCurrentType;
 		if (flag2 && CancelCurrentTask(layer))
 		{
 			// AddAnimationTask files the task by TTask's own TaskType, not by _type, so both must
 			// map to the layer that was just cancelled.
 			AddAnimationTask(new TTask());
-			flag = true;
+			isCurrentType = true;
 		}
-		return flag;
+		return isCurrentType;
 	}
 
 	public static AnimationTaskProperties GetProperties(AnimationTaskType _type)
@@ -506,7 +506,7 @@ public class AnimationTaskManager
 	/// </summary>
 	private bool CancelCurrentTaskInternal(ELayer _layer, bool _startIdle, bool _forceSuccess)
 	{
-		bool flag = true;
+		bool success = true;
 		int layer = (int)_layer;
 		if (GetTaskCount(_layer) > 0)
 		{
@@ -528,14 +528,14 @@ public class AnimationTaskManager
 			}
 			else
 			{
-				flag = false;
+				success = false;
 			}
 		}
-		if (flag && _startIdle)
+		if (success && _startIdle)
 		{
 			Assets.Scripts.Animation.Tasks.AnimationTaskManagerExtensions.CreateAnimationTaskIdle(this);
 		}
-		return flag;
+		return success;
 	}
 
 	/// <summary>
@@ -544,22 +544,22 @@ public class AnimationTaskManager
 	/// </summary>
 	private void Reset(ELayer _layer)
 	{
-		int num = (int)_layer;
-		for (int i = 0; i < m_CurrentTasks[num].Count; i++)
+		int layer = (int)_layer;
+		for (int i = 0; i < m_CurrentTasks[layer].Count; i++)
 		{
-			m_CurrentTasks[num][i].OnDispose();
+			m_CurrentTasks[layer][i].OnDispose();
 		}
-		m_CurrentTasks[num].ClearIfNotEmpty();
-		for (int j = 0; j < m_taskEventListeners[num].Count; j++)
+		m_CurrentTasks[layer].ClearIfNotEmpty();
+		for (int j = 0; j < m_taskEventListeners[layer].Count; j++)
 		{
-			m_taskEventListeners[num][j].Dispose();
+			m_taskEventListeners[layer][j].Dispose();
 		}
-		m_taskEventListeners[num].ClearIfNotEmpty();
-		for (int k = 0; k < m_stateEventListeners[num].Count; k++)
+		m_taskEventListeners[layer].ClearIfNotEmpty();
+		for (int k = 0; k < m_stateEventListeners[layer].Count; k++)
 		{
-			m_stateEventListeners[num][k].Dispose();
+			m_stateEventListeners[layer][k].Dispose();
 		}
-		m_stateEventListeners[num].ClearIfNotEmpty();
+		m_stateEventListeners[layer].ClearIfNotEmpty();
 	}
 
 	private void Reset()

@@ -145,8 +145,8 @@ public class AnimationTaskRunPassOverDown : AnimationTaskBase, IParkourAnimation
         {
             float animatorcurrentspeed = this.AnimationController.Animator.GetCurrentSpeed();
             // Caps the speed at 0.4 before turning. The drop itself starts later, on TurnEnd.
-            float num = Mathf.Min(animatorcurrentspeed, 0.4f);
-            this.AnimationController.Animator.SetCurrentSpeed(num);
+            float cappedSpeed = Mathf.Min(animatorcurrentspeed, 0.4f);
+            this.AnimationController.Animator.SetCurrentSpeed(cappedSpeed);
             m_turnDirection = AnimationHelper.DetermineNpcTurnDirection(0f, angleToFaceDirection);
             // The turn animation covers a fixed angle, and OnUpdate blends in the rest. If
             // NpcTurnDirectionToAngle returns 90 for an angle of 120, the correction is 30.

@@ -137,22 +137,22 @@ public class CameraSpline : MonoBehaviour
             Fit();
             m_isInitialized = true;
         }
-        float num = m_splines[0].Eval(t);
-        float num2 = m_splines[1].Eval(t);
-        float num3 = m_splines[2].Eval(t);
+        float x = m_splines[0].Eval(t);
+        float y = m_splines[1].Eval(t);
+        float z = m_splines[2].Eval(t);
         // Any NaN axis value falls back to 0.
-        if (float.IsNaN(num))
+        if (float.IsNaN(x))
         {
-            num = 0f;
+            x = 0f;
         }
-        if (float.IsNaN(num2))
+        if (float.IsNaN(y))
         {
-            num2 = 0f;
+            y = 0f;
         }
-        if (float.IsNaN(num3))
+        if (float.IsNaN(z))
         {
-            num3 = 0f;
+            z = 0f;
         }
-        return new Vector3(num, num2, num3);
+        return new Vector3(x, y, z);
     }
 }

@@ -109,34 +109,34 @@ public class CameraStateRoaming : CameraStateAutoRotation
             {
                 NavMeshPath path = navMeshAgent.path;
                 Vector3[] corners = path.corners;
-                int num = corners.Length;
-                if (num > 0)
+                int cornerCount = corners.Length;
+                if (cornerCount > 0)
                 {
-                    leadPosition = corners[num - 1];
+                    leadPosition = corners[cornerCount - 1];
                 }
             }
         }
-        Vector3 vector = leadPosition - basePosition;
-        vector.y = 0f;
-        leadPosition = basePosition + vector.normalized * CurrentLeadDistance;
+        Vector3 toLead = leadPosition - basePosition;
+        toLead.y = 0f;
+        leadPosition = basePosition + toLead.normalized * CurrentLeadDistance;
     }
 
     protected override Vector3 CalculateCameraOffset()
     {
-        Vector3 vector = base.CalculateCameraOffset();
+        Vector3 offset = base.CalculateCameraOffset();
         // m_sprintVelocity runs 0..1, so the sprint offset fades in and out instead of popping.
-        return vector + m_roamingValues.sprintCameraOffset * m_sprintVelocity;
+        return offset + m_roamingValues.sprintCameraOffset * m_sprintVelocity;
     }
 
     protected override void OffsetRaycastStart(ref Vector3 _raycastStart)
     {
-        bool flag = CameraStateHelper.CachedAnimationTaskType == AnimationTaskType.Climb;
-        Vector3 vector = flag ? m_roamingValues.overrideRaycastOffsetWhileClimbing.raycastOffset : m_orbitValues.raycastOffset;
+        bool isClimbing = CameraStateHelper.CachedAnimationTaskType == AnimationTaskType.Climb;
+        Vector3 raycastOffset = isClimbing ? m_roamingValues.overrideRaycastOffsetWhileClimbing.raycastOffset : m_orbitValues.raycastOffset;
         // Cross(facing, up) points to the facing's left, e.g. facing (0,0,1) gives (-1,0,0), so a
         // positive x shifts the start left.
-        _raycastStart += Vector3.Cross(m_agentFacing, Vector3.up) * vector.x;
-        _raycastStart += m_agentFacing * vector.z;
-        _raycastStart += Vector3.up * vector.y;
+        _raycastStart += Vector3.Cross(m_agentFacing, Vector3.up) * raycastOffset.x;
+        _raycastStart += m_agentFacing * raycastOffset.z;
+        _raycastStart += Vector3.up * raycastOffset.y;
     }
 
     /// <summary>
@@ -149,12 +149,12 @@ public class CameraStateRoaming : CameraStateAutoRotation
         {
             return 1f;
         }
-        float num = dt * speed;
+        float step = dt * speed;
         if (dt <= 0f)
         {
             return 0f;
         }
-        return num / (num + damping);
+        return step / (step + damping);
     }
 
     protected override void FetchAgentFacing()
@@ -179,23 +179,23 @@ public class CameraStateRoaming : CameraStateAutoRotation
     {
         Vector3 basePosition;
         Vector3 leadPosition;
-        Quaternion quaternion;
-        GetTargets(out basePosition, out leadPosition, out quaternion);
-        bool flag = AcierCameraController.Events.isRotating;
+        Quaternion viewRotation;
+        GetTargets(out basePosition, out leadPosition, out viewRotation);
+        bool isRotating = AcierCameraController.Events.isRotating;
         // An idling patrol counts as user rotation, so the lead relaxes to zero instead of pulling
         // ahead.
-        if (!flag && IsInPatrol() && IsIdlingInPatrol())
+        if (!isRotating && IsInPatrol() && IsIdlingInPatrol())
         {
-            flag = true;
+            isRotating = true;
         }
-        if (flag)
+        if (isRotating)
         {
             m_leadOffset = Damping.Damp(m_leadOffset, Vector3.zero, m_roamingValues.relaxDamping, 0.75f);
         }
         else if (AcierCameraController.Events.isMoving)
         {
-            Vector3 vector = leadPosition - basePosition;
-            Vector3 normalized = vector.normalized;
+            Vector3 toLead = leadPosition - basePosition;
+            Vector3 normalized = toLead.normalized;
             // When neither rotating nor moving, m_leadOffset is left as is, so the camera holds
             // its last lead.
             m_leadOffset = Damping.Damp(m_leadOffset, normalized * CurrentLeadDistance, m_roamingValues.leadingDamping, 1f);
@@ -211,12 +211,12 @@ public class CameraStateRoaming : CameraStateAutoRotation
             return false;
         }
         // Climbing needs realignment even when the character is not moving.
-        bool flag = events.isMoving || CameraStateHelper.CachedAnimationTaskType == AnimationTaskType.Climb;
-        if (flag && IsInPatrol() && IsIdlingInPatrol())
+        bool realign = events.isMoving || CameraStateHelper.CachedAnimationTaskType == AnimationTaskType.Climb;
+        if (realign && IsInPatrol() && IsIdlingInPatrol())
         {
-            flag = false;
+            realign = false;
         }
-        return flag;
+        return realign;
     }
 
     protected override void CalculateRotation()
@@ -253,12 +253,12 @@ public class CameraStateRoaming : CameraStateAutoRotation
         // the range the current forward is kept, so nothing moves.
         if (Vector3.Angle(m_cameraForward, m_agentFacing) > m_autoRotateValuesWhileCimbing.maxUserYawAngle)
         {
-            Vector3 vector = Quaternion.Euler(0f, m_autoRotateValuesWhileCimbing.maxUserYawAngle, 0f) * m_agentFacing;
-            Vector3 vector2 = Quaternion.Euler(0f, -m_autoRotateValuesWhileCimbing.maxUserYawAngle, 0f) * m_agentFacing;
-            float num = Vector3.Angle(m_cameraForward, vector);
-            float num2 = Vector3.Angle(m_cameraForward, vector2);
-            bool flag2 = num < num2;
-            return flag2 ? vector : vector2;
+            Vector3 positiveYawLimit = Quaternion.Euler(0f, m_autoRotateValuesWhileCimbing.maxUserYawAngle, 0f) * m_agentFacing;
+            Vector3 negativeYawLimit = Quaternion.Euler(0f, -m_autoRotateValuesWhileCimbing.maxUserYawAngle, 0f) * m_agentFacing;
+            float angleToPositive = Vector3.Angle(m_cameraForward, positiveYawLimit);
+            float angleToNegative = Vector3.Angle(m_cameraForward, negativeYawLimit);
+            bool flag2 = angleToPositive < angleToNegative;
+            return flag2 ? positiveYawLimit : negativeYawLimit;
         }
         return m_cameraForward;
     }
@@ -285,9 +285,9 @@ public class CameraStateRoaming : CameraStateAutoRotation
     {
         // Sprint velocity eases toward 1 while sprinting and toward 0 otherwise. It must update
         // before base.UpdateState, which reads it through CalculateCameraOffset.
-        float num = AcierCameraController.Speed == AcierProtocol.EMovementSpeed.Sprint ? 1f : 0f;
-        float num2 = Damping.CalculateFactor(m_roamingValues.speedTransitionDamping, 1f);
-        m_sprintVelocity = Mathf.Lerp(m_sprintVelocity, num, num2);
+        float sprintTarget = AcierCameraController.Speed == AcierProtocol.EMovementSpeed.Sprint ? 1f : 0f;
+        float factor = Damping.CalculateFactor(m_roamingValues.speedTransitionDamping, 1f);
+        m_sprintVelocity = Mathf.Lerp(m_sprintVelocity, sprintTarget, factor);
         base.UpdateState();
         // E.g. FOV 60, modifier 10, sprint velocity 0.5 gives 65.
         m_outputFieldOfView = m_fieldOfViewValues.fieldOfView + m_roamingValues.sprintFieldOfViewModifier * m_sprintVelocity;

@@ -168,14 +168,14 @@ public abstract class CameraStateScripted : CameraStateRaycast
         base.StartState(_previous);
         // Must run before the bone lookups below, because it fills the cached target.
         FetchValues();
-        Vector3 vector = m_agentPosition - m_targetPosition;
-        vector.y = 0f;
-        vector.Normalize();
+        Vector3 fromTarget = m_agentPosition - m_targetPosition;
+        fromTarget.y = 0f;
+        fromTarget.Normalize();
         // Normalize leaves zero or unit length; if agent and target coincide horizontally, the
         // previous orientation is kept.
-        if (vector.sqrMagnitude > 1E-05f)
+        if (fromTarget.sqrMagnitude > 1E-05f)
         {
-            m_orientation = Quaternion.LookRotation(vector);
+            m_orientation = Quaternion.LookRotation(fromTarget);
         }
 
         List<SortObject> list = new List<SortObject>();
@@ -194,12 +194,12 @@ public abstract class CameraStateScripted : CameraStateRaycast
             {
                 continue;
             }
-            Vector3 vector2 = CalculateTargetPosition(values.cameraReference, values.cameraOffset, bone);
-            Vector3 vector3 = CalculateTargetPosition(values.lookAtReference, values.lookAtOffset, bone2);
-            Vector3 vector4 = vector2 - vector3;
-            if (vector4.sqrMagnitude > 0.001f)
+            Vector3 cameraPosition = CalculateTargetPosition(values.cameraReference, values.cameraOffset, bone);
+            Vector3 lookAtPosition = CalculateTargetPosition(values.lookAtReference, values.lookAtOffset, bone2);
+            Vector3 lookAtToCamera = cameraPosition - lookAtPosition;
+            if (lookAtToCamera.sqrMagnitude > 0.001f)
             {
-                Quaternion q = Quaternion.LookRotation(-vector4);
+                Quaternion q = Quaternion.LookRotation(-lookAtToCamera);
                 // Compare against the camera's current yaw, or the agent's facing when there is no
                 // previous state.
                 Vector3 normalized = _previous == null ? AcierCameraController.NavMeshAgent.transform.forward : base.transform.forward;
@@ -210,7 +210,7 @@ public abstract class CameraStateScripted : CameraStateRaycast
                     float angle = Quaternion.Angle(q, Quaternion.LookRotation(normalized));
                     // Casts from the look-at point toward the camera point; a hit means the view
                     // is blocked.
-                    bool hit = Physics.Raycast(vector3, vector4.normalized, vector4.magnitude, AcierCameraController.Instance.LayerMask);
+                    bool hit = Physics.Raycast(lookAtPosition, lookAtToCamera.normalized, lookAtToCamera.magnitude, AcierCameraController.Instance.LayerMask);
                     list.Add(new SortObject(values, angle, hit));
                 }
             }
@@ -242,10 +242,10 @@ public abstract class CameraStateScripted : CameraStateRaycast
 
     private int CompareValues(SortObject _left, SortObject _right)
     {
-        int num = _left.Hit.CompareTo(_right.Hit);
-        if (num != 0)
+        int hitOrder = _left.Hit.CompareTo(_right.Hit);
+        if (hitOrder != 0)
         {
-            return num;
+            return hitOrder;
         }
         return _left.Angle.CompareTo(_right.Angle);
     }
@@ -264,18 +264,18 @@ public abstract class CameraStateScripted : CameraStateRaycast
 
     protected Vector3 CalculateTargetPosition(ScriptValues.Reference reference, Vector3 offset, Transform bone)
     {
-        Vector3 vector;
+        Vector3 position;
         if (bone != null)
         {
-            vector = bone.position;
+            position = bone.position;
         }
         else
         {
             // Without a bone, only Reference.Player uses the agent position; every other value
             // uses m_targetPosition.
-            vector = ((reference != 0) ? m_targetPosition : m_agentPosition);
+            position = ((reference != 0) ? m_targetPosition : m_agentPosition);
         }
-        return vector + m_orientation * offset;
+        return position + m_orientation * offset;
     }
 
     protected void CalculateCameraTargetPosition()
@@ -314,18 +314,18 @@ public abstract class CameraStateScripted : CameraStateRaycast
         m_cameraOffset += m_values.cameraVelocity * Singleton<Timer>.Instance.deltaTime;
         m_lookAtOffset += m_values.lookAtVelocity * Singleton<Timer>.Instance.deltaTime;
         Vector3 point = m_cameraDampedPosition + m_orientation * m_cameraOffset;
-        Vector3 vector = m_lookAtDampedPosition + m_orientation * m_lookAtOffset;
+        Vector3 lookAtPoint = m_lookAtDampedPosition + m_orientation * m_lookAtOffset;
         Vector3 point2 = point - m_lookAtDampedPosition;
         m_angularSpeed = Damping.Damp(m_angularSpeed, m_values.angularTargetSpeed, m_values.angularDamping, 1f);
         // The angle accumulates in degrees, e.g. 30 °/s held for 2 s turns the camera 60° around
         // the look-at point.
         m_angle += m_angularSpeed * Singleton<Timer>.Instance.deltaTime;
-        m_outputPosition = Quaternion.Euler(0f, m_angle, 0f) * point2 + vector;
+        m_outputPosition = Quaternion.Euler(0f, m_angle, 0f) * point2 + lookAtPoint;
         // Skip the rotation when the camera and look-at point nearly coincide, as LookRotation
         // needs a nonzero direction.
-        if ((vector - m_outputPosition).sqrMagnitude > 1E-05f)
+        if ((lookAtPoint - m_outputPosition).sqrMagnitude > 1E-05f)
         {
-            m_outputRotation = Quaternion.LookRotation(vector - m_outputPosition);
+            m_outputRotation = Quaternion.LookRotation(lookAtPoint - m_outputPosition);
         }
         if (CameraStateBase.Debugging)
         {

@@ -89,8 +89,8 @@ public class ChestLight : MonoBehaviour
 			{
 				Animate = false;
 			}
-			float num = Fade.Evaluate(Time.time - StartTime);
-			Materials.SetColor("_TintColor", EffectColor * num);
+			float fade = Fade.Evaluate(Time.time - StartTime);
+			Materials.SetColor("_TintColor", EffectColor * fade);
 			// Progress is never reset, so each play continues scrolling from the previous offset.
 			Progress += Speeds * Time.deltaTime;
 			Materials.SetTextureOffset("_MainTex", new Vector2(Progress, 0f));

@@ -18,12 +18,12 @@ public class DeactivateAnchoringOnChildren : MonoBehaviour
 		for (int i = 0; i < cachedTransform.childCount; i++)
 		{
 			// Only direct children are handled, and each must have a UIWidget.
-			UIWidget component = cachedTransform.GetChild(i).GetComponent<UIWidget>();
+			UIWidget widget = cachedTransform.GetChild(i).GetComponent<UIWidget>();
 			// An AnchorPoint with no target detaches that side.
-			component.leftAnchor = new UIRect.AnchorPoint(0f);
-			component.rightAnchor = new UIRect.AnchorPoint(0f);
-			component.topAnchor = new UIRect.AnchorPoint(0f);
-			component.bottomAnchor = new UIRect.AnchorPoint(0f);
+			widget.leftAnchor = new UIRect.AnchorPoint(0f);
+			widget.rightAnchor = new UIRect.AnchorPoint(0f);
+			widget.topAnchor = new UIRect.AnchorPoint(0f);
+			widget.bottomAnchor = new UIRect.AnchorPoint(0f);
 		}
 	}
 }

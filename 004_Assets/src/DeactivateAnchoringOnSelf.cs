@@ -20,27 +20,27 @@ public class DeactivateAnchoringOnSelf : MonoBehaviour
 		// AnchorPoint.
 		if (base.transform.GetComponent<UIWidget>() != null)
 		{
-			UIWidget component = base.transform.GetComponent<UIWidget>();
-			component.leftAnchor = new UIRect.AnchorPoint(0f);
-			component.rightAnchor = new UIRect.AnchorPoint(0f);
-			component.topAnchor = new UIRect.AnchorPoint(0f);
-			component.bottomAnchor = new UIRect.AnchorPoint(0f);
+			UIWidget widget = base.transform.GetComponent<UIWidget>();
+			widget.leftAnchor = new UIRect.AnchorPoint(0f);
+			widget.rightAnchor = new UIRect.AnchorPoint(0f);
+			widget.topAnchor = new UIRect.AnchorPoint(0f);
+			widget.bottomAnchor = new UIRect.AnchorPoint(0f);
 		}
 		if (base.transform.GetComponent<UIPanel>() != null)
 		{
-			UIPanel component2 = base.transform.GetComponent<UIPanel>();
-			component2.leftAnchor = new UIRect.AnchorPoint(0f);
-			component2.rightAnchor = new UIRect.AnchorPoint(0f);
-			component2.topAnchor = new UIRect.AnchorPoint(0f);
-			component2.bottomAnchor = new UIRect.AnchorPoint(0f);
+			UIPanel panel = base.transform.GetComponent<UIPanel>();
+			panel.leftAnchor = new UIRect.AnchorPoint(0f);
+			panel.rightAnchor = new UIRect.AnchorPoint(0f);
+			panel.topAnchor = new UIRect.AnchorPoint(0f);
+			panel.bottomAnchor = new UIRect.AnchorPoint(0f);
 		}
 		if (base.transform.GetComponent<UISprite>() != null)
 		{
-			UISprite component3 = base.transform.GetComponent<UISprite>();
-			component3.leftAnchor = new UIRect.AnchorPoint(0f);
-			component3.rightAnchor = new UIRect.AnchorPoint(0f);
-			component3.topAnchor = new UIRect.AnchorPoint(0f);
-			component3.bottomAnchor = new UIRect.AnchorPoint(0f);
+			UISprite sprite = base.transform.GetComponent<UISprite>();
+			sprite.leftAnchor = new UIRect.AnchorPoint(0f);
+			sprite.rightAnchor = new UIRect.AnchorPoint(0f);
+			sprite.topAnchor = new UIRect.AnchorPoint(0f);
+			sprite.bottomAnchor = new UIRect.AnchorPoint(0f);
 		}
 	}
 }

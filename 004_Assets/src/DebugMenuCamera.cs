@@ -490,9 +490,9 @@ public class DebugMenuCamera : DebugMenuItem
 				foreach (AcierCameraController.StackedState state in ls)
 				{
 					// Requested is what the state asked for, and Weight is what the stack granted.
-					string text2 = "State: " + state.CameraState.StateType + " Requested: " + state.WantedWeight + " Weight: " + state.GrantedWeight + System.Environment.NewLine;
+					string stateText = "State: " + state.CameraState.StateType + " Requested: " + state.WantedWeight + " Weight: " + state.GrantedWeight + System.Environment.NewLine;
 					GUI.contentColor = state.DebuggingColor;
-					GUI.Label(pos, text2);
+					GUI.Label(pos, stateText);
 
 					pos.y += 16;
 				}

@@ -254,31 +254,31 @@ public class DebugMenuDisabler : DebugMenuItem
             }
             if (GUILayout.Button("DumpLightProbes", GUILayout.Height(40)))
             {
-                LightProbes http = LightmapSettings.lightProbes;
-                int length = http.bakedProbes.Length;
+                LightProbes lightProbes = LightmapSettings.lightProbes;
+                int length = lightProbes.bakedProbes.Length;
                 // Probes are read in blocks of 27, as up to nine groups of three consecutive
                 // probes. A group is read only if all three of its indices exist.
                 for (int i = 0; length > i * 27; i++)
                 {
                     string text = "LP(" + i + "):";
-                    int num = i * 27;
-                    int num2 = 0;
-                    while (num2 < 9 && num + 2 < http.bakedProbes.Length)
+                    int probeIndex = i * 27;
+                    int group = 0;
+                    while (group < 9 && probeIndex + 2 < lightProbes.bakedProbes.Length)
                     {
                         string text2 = text;
                         text = string.Concat(new string[]
 						{
 							text2,
 							"{",
-							http.bakedProbes[num].ToString(),
+							lightProbes.bakedProbes[probeIndex].ToString(),
 							", ",
-							http.bakedProbes[num + 1].ToString(),
+							lightProbes.bakedProbes[probeIndex + 1].ToString(),
 							", ",
-							http.bakedProbes[num + 2].ToString(),
+							lightProbes.bakedProbes[probeIndex + 2].ToString(),
 							"},\u00A0"
 						});
-                        num += 3;
-                        num2++;
+                        probeIndex += 3;
+                        group++;
                     }
                 }
             }

@@ -467,11 +467,11 @@ public class DebugMenuInput : DebugMenuItem
                         InControl.UnityAnalogSource source = mapping.Source as InControl.UnityAnalogSource;
                         if (source != null)
                         {
-                            float val = source.GetValue(unityDevice);
-                            float val2 = source.GetOtherValue(unityDevice);
+                            float value = source.GetValue(unityDevice);
+                            float otherValue = source.GetOtherValue(unityDevice);
                             // The columns are the mapping handle left-aligned to 30 characters,
                             // then the other value, then the value, each 5 wide with two decimals.
-                            builder.AppendFormat("{0,-30} {1,5:N2} {2,5:N2}\n", mapping.Handle, val2, val);
+                            builder.AppendFormat("{0,-30} {1,5:N2} {2,5:N2}\n", mapping.Handle, otherValue, value);
                         }
                     }
                 }

@@ -1009,11 +1009,11 @@ public class DebugMenuPlayerProfile : DebugMenuItem
         {
             GUILayout.BeginHorizontal();
                 GUILayout.Label("Count");
-                string text = GUILayout.TextField(m_moduleCount.ToString());
+                string countText = GUILayout.TextField(m_moduleCount.ToString());
                 // int.TryParse sets the out value to 0 when parsing fails. An empty or non-numeric
                 // field therefore turns the count into 0, and the field shows "0" on the next
                 // frame.
-                int.TryParse(text, out m_moduleCount);
+                int.TryParse(countText, out m_moduleCount);
             GUILayout.EndHorizontal();
 
             DrawIncDecField("Module quality (1 worst, 5 best, 0 random)", ref m_moduleQuality);
@@ -1044,10 +1044,10 @@ public class DebugMenuPlayerProfile : DebugMenuItem
 
             GUILayout.BeginHorizontal();
                 GUILayout.Label("Remaining time (in s) or mission count");
-                string text2 = GUILayout.TextField(m_moduleRemainingTime.ToString());
+                string remainingTimeText = GUILayout.TextField(m_moduleRemainingTime.ToString());
                 // As with the count, unparsable text makes the remaining time 0 rather than
                 // keeping the old value.
-                int.TryParse(text2, out m_moduleRemainingTime);
+                int.TryParse(remainingTimeText, out m_moduleRemainingTime);
             GUILayout.EndHorizontal();
 
             if(GUILayout.Button("Set for active module of selected assassin"))

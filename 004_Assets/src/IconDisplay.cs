@@ -109,9 +109,9 @@ public class IconDisplay : MonoBehaviour
 	{
 		GameObject gameObject = Object.Instantiate(Prefab) as GameObject;
 		gameObject.transform.parent = Pool.transform;
-		IconDisplay component = gameObject.GetComponent<IconDisplay>();
-		Instances.Add(component);
-		return component;
+		IconDisplay iconDisplay = gameObject.GetComponent<IconDisplay>();
+		Instances.Add(iconDisplay);
+		return iconDisplay;
 	}
 
 	public void UpdateInteractableLayer()
@@ -229,10 +229,10 @@ public class IconDisplay : MonoBehaviour
 			return;
 		}
 		m_destroyMaterials = true;
-		Renderer component = GetComponent<Renderer>();
+		Renderer iconRenderer = GetComponent<Renderer>();
 		// Refreshes the copy from the current shared icon material before the tint is changed.
-		component.material.CopyPropertiesFromMaterial(GetComponent<Renderer>().sharedMaterial);
-		component.material.SetColor(TintColorId, new Color(0.5f, 0.5f, 0.5f, Mathf.Clamp01(_value)));
+		iconRenderer.material.CopyPropertiesFromMaterial(GetComponent<Renderer>().sharedMaterial);
+		iconRenderer.material.SetColor(TintColorId, new Color(0.5f, 0.5f, 0.5f, Mathf.Clamp01(_value)));
 	}
 
 	private void Awake()
@@ -254,46 +254,46 @@ public class IconDisplay : MonoBehaviour
 	{
 		// Works in pixels centred on the screen middle. The clamp half-extent is inset by half the
 		// visible icon. Example: 1920x1080, icon 128, alpha offset 30 gives (911, 491).
-		Vector2 vector = new Vector2(Screen.width, Screen.height);
-		Vector2 vector2 = vector * 0.5f;
-		float num = m_iconSize - m_iconAlphaOffsetSize;
-		Vector2 vector3 = vector2 - Vector2.one * (num * 0.5f);
-		Vector3 vector5 = Camera.main.WorldToScreenPoint(m_iconAttachment.Position);
-		Vector3 vector6 = Vector3.Scale(vector5, new Vector3(1f / Camera.main.pixelWidth, 1f / Camera.main.pixelHeight, 1f));
-		Vector2 vector8 = new Vector2(vector6.x, vector6.y);
-		vector8 -= new Vector2(0.5f, 0.5f);
-		vector8 = Vector2.Scale(vector8, vector);
+		Vector2 screenSize = new Vector2(Screen.width, Screen.height);
+		Vector2 screenCenter = screenSize * 0.5f;
+		float visibleSize = m_iconSize - m_iconAlphaOffsetSize;
+		Vector2 halfExtent = screenCenter - Vector2.one * (visibleSize * 0.5f);
+		Vector3 screenPoint = Camera.main.WorldToScreenPoint(m_iconAttachment.Position);
+		Vector3 viewportPosition = Vector3.Scale(screenPoint, new Vector3(1f / Camera.main.pixelWidth, 1f / Camera.main.pixelHeight, 1f));
+		Vector2 iconPosition = new Vector2(viewportPosition.x, viewportPosition.y);
+		iconPosition -= new Vector2(0.5f, 0.5f);
+		iconPosition = Vector2.Scale(iconPosition, screenSize);
 		// Offsets scale with texture size and DPI factor. The base (0, 0.5) lifts the icon half a
 		// texture above its anchor.
-		Vector3 vector10 = (new Vector3(0f, 0.5f) + m_iconAttachment.Offset2D) * m_texSize * m_scale;
-		vector8.x += vector10.x;
-		vector8.y += vector10.y;
-		if (vector6.z < 0f || vector8.x < 0f - vector3.x || vector8.x > vector3.x || vector8.y < 0f - vector3.y || vector8.y > vector3.y)
+		Vector3 offset = (new Vector3(0f, 0.5f) + m_iconAttachment.Offset2D) * m_texSize * m_scale;
+		iconPosition.x += offset.x;
+		iconPosition.y += offset.y;
+		if (viewportPosition.z < 0f || iconPosition.x < 0f - halfExtent.x || iconPosition.x > halfExtent.x || iconPosition.y < 0f - halfExtent.y || iconPosition.y > halfExtent.y)
 		{
 			m_isOnBorder = true;
-			if (vector6.z < 0f)
+			if (viewportPosition.z < 0f)
 			{
-				vector8.x = 0f - vector8.x;
-				vector8.y = 0f - vector8.y;
+				iconPosition.x = 0f - iconPosition.x;
+				iconPosition.y = 0f - iconPosition.y;
 			}
 			// A near-zero direction cannot be scaled to an edge, so it is pinned to the bottom
 			// centre.
-			if (vector8.sqrMagnitude < 1f)
+			if (iconPosition.sqrMagnitude < 1f)
 			{
-				vector8 = new Vector2(0f, 0f - vector3.y);
+				iconPosition = new Vector2(0f, 0f - halfExtent.y);
 			}
 			else
 			{
 				// Shrinks the ray to whichever edge it reaches first, keeping its direction.
-				float num2 = Mathf.Abs(vector3.x / vector8.x);
-				float num3 = Mathf.Abs(vector3.y / vector8.y);
-				if (num2 < num3)
+				float scaleX = Mathf.Abs(halfExtent.x / iconPosition.x);
+				float scaleY = Mathf.Abs(halfExtent.y / iconPosition.y);
+				if (scaleX < scaleY)
 				{
-					vector8 *= num2;
+					iconPosition *= scaleX;
 				}
 				else
 				{
-					vector8 *= num3;
+					iconPosition *= scaleY;
 				}
 			}
 		}
@@ -301,10 +301,10 @@ public class IconDisplay : MonoBehaviour
 		{
 			m_isOnBorder = false;
 		}
-		vector8 += vector2;
-		transform.position = new Vector3(vector8.x, vector8.y, 1f);
-		float num4 = m_iconSize * AdditionalScale;
-		transform.localScale = new Vector3(num4, num4, 1f);
+		iconPosition += screenCenter;
+		transform.position = new Vector3(iconPosition.x, iconPosition.y, 1f);
+		float scale = m_iconSize * AdditionalScale;
+		transform.localScale = new Vector3(scale, scale, 1f);
 		if (ForceInvisible != m_ownOverrideValue)
 		{
 			m_dirtyAlpha = true;

@@ -28,15 +28,15 @@ public static class MissionAreaPlotter
 
 	private static Color[] Colors(Color _fillColor, Color _fillColorOther, int _blockWidth, int _pixelX, int _pixelY, int _lineShift, int _lineWidth)
 	{
-		Color[] array = new Color[_blockWidth];
-		for (int i = 0; i < array.Length; i++)
+		Color[] colors = new Color[_blockWidth];
+		for (int i = 0; i < colors.Length; i++)
 		{
 			// Integer maths; _lineShift and _lineWidth must be non-zero. Example with width 4 and
 			// shift 2: on row 0, pixels 0-3 get the fill colour and 4-7 the other colour. Every 2
 			// rows the pattern moves one pixel, which makes the stripes diagonal.
-			array[i] = (((i + _pixelX + _pixelY / _lineShift) / _lineWidth % 2 != 0) ? _fillColorOther : _fillColor);
+			colors[i] = (((i + _pixelX + _pixelY / _lineShift) / _lineWidth % 2 != 0) ? _fillColorOther : _fillColor);
 		}
-		return array;
+		return colors;
 	}
 
 	private static Texture2D CreateNewOverlay()
@@ -48,15 +48,15 @@ public static class MissionAreaPlotter
 
 	public static void Clear(Texture2D _overlay)
 	{
-		Color[] array = new Color[_overlay.width];
+		Color[] row = new Color[_overlay.width];
 		Color color = new Color(0f, 0f, 0f, 0f);
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < row.Length; i++)
 		{
-			array[i] = color;
+			row[i] = color;
 		}
 		for (int j = 0; j < _overlay.height; j++)
 		{
-			_overlay.SetPixels(0, j, _overlay.width, 1, array);
+			_overlay.SetPixels(0, j, _overlay.width, 1, row);
 		}
 		_overlay.Apply();
 	}
@@ -69,49 +69,49 @@ public static class MissionAreaPlotter
 	{
 		int height = _overlay.height;
 		int width = _overlay.width;
-		int num = _poly.Length;
-		int[] array = new int[num];
+		int pointCount = _poly.Length;
+		int[] crossings = new int[pointCount];
 		for (int i = 0; i < height; i++)
 		{
-			int num2 = 0;
-			int num3 = num - 1;
-			for (int j = 0; j < num; j++)
+			int crossingCount = 0;
+			int previous = pointCount - 1;
+			for (int j = 0; j < pointCount; j++)
 			{
 				// Half-open test (< row, >= row), so a vertex lying exactly on a row is counted
 				// once and the pairs stay even.
-				if ((_poly[j].y < (float)i && _poly[num3].y >= (float)i) || (_poly[num3].y < (float)i && _poly[j].y >= (float)i))
+				if ((_poly[j].y < (float)i && _poly[previous].y >= (float)i) || (_poly[previous].y < (float)i && _poly[j].y >= (float)i))
 				{
-					array[num2++] = (int)((float)(i - _poly[j].y) / (_poly[num3].y - _poly[j].y) * (_poly[num3].x - _poly[j].x) + _poly[j].x);
+					crossings[crossingCount++] = (int)((float)(i - _poly[j].y) / (_poly[previous].y - _poly[j].y) * (_poly[previous].x - _poly[j].x) + _poly[j].x);
 				}
-				num3 = j;
+				previous = j;
 			}
-			System.Array.Sort(array, 0, num2);
+			System.Array.Sort(crossings, 0, crossingCount);
 			int k = 0;
-			while (k < num2)
+			while (k < crossingCount)
 			{
 				// Crossings are sorted, so once one starts past the right edge no later span is
 				// visible.
-				if (array[k] >= width)
+				if (crossings[k] >= width)
 				{
 					break;
 				}
 				// Span lies wholly left of the texture.
-				if (array[k + 1] <= 0)
+				if (crossings[k + 1] <= 0)
 				{
 					k += 2;
 					continue;
 				}
-				if (array[k] < 0)
+				if (crossings[k] < 0)
 				{
-					array[k] = 0;
+					crossings[k] = 0;
 				}
-				if (array[k + 1] > width)
+				if (crossings[k + 1] > width)
 				{
-					array[k + 1] = width;
+					crossings[k + 1] = width;
 				}
-				int num4 = array[k + 1] - array[k];
-				Color[] pixels = Colors(_fillColor, _otherColor, num4, array[k], i, _lineShift, _lineWidth);
-				_overlay.SetPixels(array[k], i, num4, 1, pixels);
+				int spanWidth = crossings[k + 1] - crossings[k];
+				Color[] pixels = Colors(_fillColor, _otherColor, spanWidth, crossings[k], i, _lineShift, _lineWidth);
+				_overlay.SetPixels(crossings[k], i, spanWidth, 1, pixels);
 				k += 2;
 			}
 		}
@@ -125,10 +125,10 @@ public static class MissionAreaPlotter
 		if (_clearAtStart)
 		{
 			// A new Color array is all (0,0,0,0), which is transparent. Raster applies the change.
-			Color[] array = new Color[_overlay.width];
+			Color[] emptyRow = new Color[_overlay.width];
 			for (int i = 0; i < _overlay.height; i++)
 			{
-				_overlay.SetPixels(0, i, _overlay.width, 1, array);
+				_overlay.SetPixels(0, i, _overlay.width, 1, emptyRow);
 			}
 		}
 		Raster(poly, _overlay, _fillColor, _otherFillColor, _lineShift, _lineWidth);
@@ -136,14 +136,14 @@ public static class MissionAreaPlotter
 
 	private static Vector2[] ComputeTextureCorners(Texture2D _overlay, UIMapData _mapData, Vector3[] _areaNodes)
 	{
-		Vector2[] array = new Vector2[_areaNodes.Length];
-		Vector2 vector = new Vector2(_overlay.width, _overlay.height);
+		Vector2[] corners = new Vector2[_areaNodes.Length];
+		Vector2 textureSize = new Vector2(_overlay.width, _overlay.height);
 		for (int i = 0; i < _areaNodes.Length; i++)
 		{
 			Vector3 position = _areaNodes[i];
-			array[i] = WorldToPixelPosition(_mapData, position, vector);
+			corners[i] = WorldToPixelPosition(_mapData, position, textureSize);
 		}
-		return array;
+		return corners;
 	}
 
 	public static Vector2 WorldToPixelPosition(UIMapData _mapData, Vector3 _position, Vector2 _textureSize)
@@ -151,14 +151,14 @@ public static class MissionAreaPlotter
 		// World X maps to pixel x and world Z to pixel y; m_startPos.y holds the Z start. Example:
 		// start (0,0), end (1024,1024), 512 px gives 2 units per pixel, so world (100,_,300)
 		// becomes (50,150).
-		Vector2 vector = new Vector2(Mathf.Abs(_mapData.m_endPos.x - _mapData.m_startPos.x) / _textureSize.x, Mathf.Abs(_mapData.m_endPos.y - _mapData.m_startPos.y) / _textureSize.y);
-		return new Vector2((_position.x - _mapData.m_startPos.x) / vector.x, (_position.z - _mapData.m_startPos.y) / vector.y);
+		Vector2 unitsPerPixel = new Vector2(Mathf.Abs(_mapData.m_endPos.x - _mapData.m_startPos.x) / _textureSize.x, Mathf.Abs(_mapData.m_endPos.y - _mapData.m_startPos.y) / _textureSize.y);
+		return new Vector2((_position.x - _mapData.m_startPos.x) / unitsPerPixel.x, (_position.z - _mapData.m_startPos.y) / unitsPerPixel.y);
 	}
 
 	public static Vector3 PixelToWorldPosition(UIMapData _mapData, Vector2 _position, Vector2 _textureSize)
 	{
 		// Inverse of WorldToPixelPosition. The returned height is always 0.
-		Vector3 vector = new Vector2(Mathf.Abs(_mapData.m_endPos.x - _mapData.m_startPos.x) / _textureSize.x, Mathf.Abs(_mapData.m_endPos.y - _mapData.m_startPos.y) / _textureSize.y);
-		return new Vector3(_position.x * vector.x + _mapData.m_startPos.x, 0f, _position.y * vector.y + _mapData.m_startPos.y);
+		Vector3 unitsPerPixel = new Vector2(Mathf.Abs(_mapData.m_endPos.x - _mapData.m_startPos.x) / _textureSize.x, Mathf.Abs(_mapData.m_endPos.y - _mapData.m_startPos.y) / _textureSize.y);
+		return new Vector3(_position.x * unitsPerPixel.x + _mapData.m_startPos.x, 0f, _position.y * unitsPerPixel.y + _mapData.m_startPos.y);
 	}
 }

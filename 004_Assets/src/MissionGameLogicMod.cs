@@ -49,8 +49,8 @@ public class MissionGameLogicMod : MissionBase<MissionGameLogicModData>
 		{
 			// Example: max health 200 and Percentage 25 sets health to 50. Deactivation does not
 			// restore it.
-			float num = LogicMain.PlayerEntity.EntityStats.Get_float(EStatType.Character_Conflict_ActualMaxHealth);
-			LogicMain.PlayerEntity.EntityStats.Set_float(EStatType.Character_Conflict_Health, num * Data.Health.Percentage / 100f);
+			float maxHealth = LogicMain.PlayerEntity.EntityStats.Get_float(EStatType.Character_Conflict_ActualMaxHealth);
+			LogicMain.PlayerEntity.EntityStats.Set_float(EStatType.Character_Conflict_Health, maxHealth * Data.Health.Percentage / 100f);
 		}
 	}
 

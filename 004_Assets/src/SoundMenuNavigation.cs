@@ -125,8 +125,8 @@ public class SoundMenuNavigation : UIScreenChild
 		}
 		// Sliders act as switches: any value of 0.5 or more counts as on. For example, 0.6 becomes
 		// volume 1.
-		bool flag2 = _toggle.value >= 0.5f;
-		float value = (!flag2) ? 0 : 1;
+		bool isOn = _toggle.value >= 0.5f;
+		float value = (!isOn) ? 0 : 1;
 		switch (uISoundSliderMapEntry.ControlledChannel)
 		{
 		case ELayer.Master:
@@ -136,7 +136,7 @@ public class SoundMenuNavigation : UIScreenChild
 			}
 			else
 			{
-				AudioManager.Instance.ThemeSongOn = flag2;
+				AudioManager.Instance.ThemeSongOn = isOn;
 			}
 			break;
 		default:
@@ -176,9 +176,9 @@ public class SoundMenuNavigation : UIScreenChild
 	{
 		get
 		{
-			bool num = PlayerPrefs.HasKey("MasterVolume");
-			float num2 = ((!num) ? 1f : PlayerPrefs.GetFloat("MasterVolume"));
-			return Math.Abs(num2) < 0.001f;
+			bool hasVolume = PlayerPrefs.HasKey("MasterVolume");
+			float volume = ((!hasVolume) ? 1f : PlayerPrefs.GetFloat("MasterVolume"));
+			return Math.Abs(volume) < 0.001f;
 		}
 		set
 		{
@@ -218,12 +218,12 @@ public class SoundMenuNavigation : UIScreenChild
 	{
 		foreach (UISoundSliderMapEntry toggle in m_toggles)
 		{
-			bool flag = IsSliderOn(toggle);
-			bool flag2 = IsSliderInteractible(toggle);
+			bool isOn = IsSliderOn(toggle);
+			bool isInteractible = IsSliderInteractible(toggle);
 			// A locked toggle is drawn as off and its collider is turned off, so it cannot be
 			// clicked.
-			SetSliderPosition(flag && flag2, toggle);
-			toggle.Slider.GetComponent<Collider>().enabled = flag2;
+			SetSliderPosition(isOn && isInteractible, toggle);
+			toggle.Slider.GetComponent<Collider>().enabled = isInteractible;
 		}
 	}
 

@@ -39,10 +39,10 @@ public class SpriteUtils
 	public static float ScalePixelExact(GameObject _gameObjectInstance, float _screenPixelWidth, Vector2 _meshSize)
 	{
 		float x = _meshSize.x;
-		float num = 1f / x;
-		float num2 = _screenPixelWidth * num;
-		_gameObjectInstance.transform.localScale = new Vector3(num2, num2, 1f);
-		return num2;
+		float inverseWidth = 1f / x;
+		float scale = _screenPixelWidth * inverseWidth;
+		_gameObjectInstance.transform.localScale = new Vector3(scale, scale, 1f);
+		return scale;
 	}
 
 	public static void TransformPixelExact(ISpriteControlDefinition _spriteButtonDefinition, Vector2 _offset, float _screenPixelWidth, Camera _uiCamera)
@@ -59,16 +59,16 @@ public class SpriteUtils
 	private static TDefinition ConstructButtonDefinition<TDefinition, TSpriteType>(GameObject _template, GameObject _parent, bool _isEnabled) where TDefinition : ISpriteButtonDefinition, new() where TSpriteType : Component, ISpriteButtonBehaviour
 	{
 		GameObject gameObject = Object.Instantiate(_template);
-		ISpriteButtonBehaviour component = gameObject.GetComponent<TSpriteType>();
-		component.Construct();
-		component.IsEnabled = _isEnabled;
+		ISpriteButtonBehaviour spriteBehaviour = gameObject.GetComponent<TSpriteType>();
+		spriteBehaviour.Construct();
+		spriteBehaviour.IsEnabled = _isEnabled;
 		gameObject.transform.parent = _parent.transform;
 		gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI_Interactable"));
 		SpriteRenderer[] componentsInChildren = gameObject.GetComponentsInChildren<SpriteRenderer>();
 		return new TDefinition
 		{
 			SpriteInstance = gameObject, 
-			SpriteBehaviour = component, 
+			SpriteBehaviour = spriteBehaviour, 
 			SpriteRenderers = componentsInChildren
 		};
 	}
@@ -76,20 +76,20 @@ public class SpriteUtils
 	private static TDefinition ConstructControlDefinition<TDefinition, TSpriteType>(GameObject _template, GameObject _parent) where TDefinition : ISpriteControlDefinition, new() where TSpriteType : Component, ISpriteControlBehaviour
 	{
 		GameObject gameObject = Object.Instantiate(_template);
-		TSpriteType component = gameObject.GetComponent<TSpriteType>();
-		if (component == null)
+		TSpriteType spriteBehaviour = gameObject.GetComponent<TSpriteType>();
+		if (spriteBehaviour == null)
 		{
 			Object.Destroy(gameObject);
 			return default(TDefinition);
 		}
-		component.Construct();
+		spriteBehaviour.Construct();
 		gameObject.transform.parent = _parent.transform;
 		gameObject.SetLayerRecursively(LayerMask.NameToLayer("UI_Interactable"));
 		SpriteRenderer[] componentsInChildren = gameObject.GetComponentsInChildren<SpriteRenderer>();
 		return new TDefinition
 		{
 			SpriteInstance = gameObject, 
-			SpriteBehaviour = component, 
+			SpriteBehaviour = spriteBehaviour, 
 			SpriteRenderers = componentsInChildren
 		};
 	}
@@ -99,25 +99,25 @@ public class SpriteUtils
 		Helpers.Verify(_uiCamera != null, "UI Camera has to be set.");
 		// Visible width in world units. Example: orthographic size 5 and aspect 16/9 give height
 		// 10 and width about 17.78.
-		float num = _uiCamera.orthographicSize * 2f * _uiCamera.aspect;
-		float num2 = _uiCamera.orthographicSize * 2f;
-		float num3 = _screenOffset.x * num;
+		float viewWidth = _uiCamera.orthographicSize * 2f * _uiCamera.aspect;
+		float viewHeight = _uiCamera.orthographicSize * 2f;
+		float offsetX = _screenOffset.x * viewWidth;
 		// The Y offset is multiplied by the view width too, so both offsets are fractions of the
 		// width.
-		float num4 = _screenOffset.y * num;
-		float num5 = ScalePixelExact(_gameObjectInstance, _screenPixelWidth, _meshSize);
-		float num6 = (0f - _meshCenterOffset.x) * num5;
-		float num7 = (0f - _meshCenterOffset.y) * num5;
+		float offsetY = _screenOffset.y * viewWidth;
+		float scale = ScalePixelExact(_gameObjectInstance, _screenPixelWidth, _meshSize);
+		float centerOffsetX = (0f - _meshCenterOffset.x) * scale;
+		float centerOffsetY = (0f - _meshCenterOffset.y) * scale;
 		// Moves the origin to the bottom-left corner and puts z halfway between the clip planes so
 		// the sprite stays inside them.
-		_gameObjectInstance.transform.localPosition = new Vector3(-0.5f * num + num6 + num3, -0.5f * num2 + num7 + num4, (_uiCamera.nearClipPlane + _uiCamera.farClipPlane) / 2f);
+		_gameObjectInstance.transform.localPosition = new Vector3(-0.5f * viewWidth + centerOffsetX + offsetX, -0.5f * viewHeight + centerOffsetY + offsetY, (_uiCamera.nearClipPlane + _uiCamera.farClipPlane) / 2f);
 	}
 
 	public static float ComputePixelWidth(float _relativeScreenWidth, Camera _uiCamera)
 	{
 		Helpers.Verify(_uiCamera != null, "UI Camera has to be set.");
 		// Example: height 1080 at aspect 16/9 gives 1920 px, so 0.1 returns 192.
-		float num = (float)Screen.height * _uiCamera.aspect;
-		return num * _relativeScreenWidth;
+		float pixelWidth = (float)Screen.height * _uiCamera.aspect;
+		return pixelWidth * _relativeScreenWidth;
 	}
 }

@@ -21,23 +21,23 @@ public class TouchFeedbackBehavior : UIControlBehaviour
 
 	public void Init()
 	{
-		float num = Main.Instance.Startup.QualitySettings.virtualStickScale;
+		float configuredScale = Main.Instance.Startup.QualitySettings.virtualStickScale;
 		// A configured stick scale above zero wins. Otherwise the factor comes from the screen's
 		// short side in inches.
-		if (num > float.Epsilon)
+		if (configuredScale > float.Epsilon)
 		{
-			GlobalScaleFactor = num;
+			GlobalScaleFactor = configuredScale;
 			return;
 		}
 		// At 25 dpi or less, including Unity's 0 for unknown dpi, the current factor is kept.
 		if (Screen.dpi > 25f)
 		{
-			float num2 = Mathf.Min((float)Screen.width, (float)Screen.height) / Screen.dpi;
-			float num3 = 5f;
-			float num4 = 1f;
+			float shortSideInches = Mathf.Min((float)Screen.width, (float)Screen.height) / Screen.dpi;
+			float maxInches = 5f;
+			float minInches = 1f;
 			// Short sides of 1 inch or less get 4 and of 5 inches or more get 2. Example: 1080 px
 			// at 432 dpi is 2.5 in, so t is 0.375 and the factor 3.25.
-			float t = Mathf.Clamp01((num2 - num4) / (num3 - num4));
+			float t = Mathf.Clamp01((shortSideInches - minInches) / (maxInches - minInches));
 			GlobalScaleFactor = Mathf.Lerp(4f, 2f, t);
 		}
 	}
@@ -75,8 +75,8 @@ public class TouchFeedbackBehavior : UIControlBehaviour
 		{
 			// Alpha reaches 1 once the touch has lasted _tapMaxDuration and keeps rising after
 			// that.
-			float num2 = (Singleton<Timer>.Instance.realTime - _touch.startTime) / _tapMaxDuration;
-			Color color = new Color(1f, 1f, 1f, num2);
+			float alpha = (Singleton<Timer>.Instance.realTime - _touch.startTime) / _tapMaxDuration;
+			Color color = new Color(1f, 1f, 1f, alpha);
 			UpdateTouchSprite(_touch.startPosition, Vector2.zero, _stickMaxDistance / 1.875f, color, TouchSprite[_index], _stickMinDistance, _stickMaxDistance, 0f);
 			break;
 		}
@@ -109,8 +109,8 @@ public class TouchFeedbackBehavior : UIControlBehaviour
 		{
 		case TouchData.ETouchState.Touch:
 		{
-			float num2 = (Singleton<Timer>.Instance.realTime - _touch.startTime) / _tapMaxDuration;
-			Color color = new Color(1f, 1f, 1f, num2);
+			float alpha = (Singleton<Timer>.Instance.realTime - _touch.startTime) / _tapMaxDuration;
+			Color color = new Color(1f, 1f, 1f, alpha);
 			UpdateTouchSprite(_touch.startPosition, Vector2.zero, _stickMaxDistance / 1.875f, color, TouchSprite[_index], _stickMinDistance, _stickMaxDistance, 0f);
 			break;
 		}
@@ -130,7 +130,7 @@ public class TouchFeedbackBehavior : UIControlBehaviour
 	{
 		float pixelScaleFactor = AcierInputHandler.Instance.PixelScaleFactor;
 		// The sprite covers twice the size factor, in pixel-scaled units.
-		Vector2 vector = new Vector2(2f, 2f) * _sizeFactor * pixelScaleFactor * GlobalScaleFactor;
+		Vector2 scale = new Vector2(2f, 2f) * _sizeFactor * pixelScaleFactor * GlobalScaleFactor;
 		Vector2 normalized = _stickInput.normalized;
 		float magnitude = _stickInput.magnitude;
 		// Zero input normalizes to zero, so the sprite stays at the base. The magnitude picks the
@@ -140,7 +140,7 @@ public class TouchFeedbackBehavior : UIControlBehaviour
 		_sprite.color = _color;
 		// Spaces sprites in z by layer so overlapping feedback has a fixed order.
 		_sprite.transform.localPosition = new Vector3(_position.x, _position.y, layer * 0.001f);
-		_sprite.transform.localScale = vector;
+		_sprite.transform.localScale = scale;
 		if (rotate)
 		{
 			// Acos times the sign of y gives the input angle in -180..180 degrees. Subtracting 90

@@ -528,8 +528,8 @@ public class UIGamepadHandler : MonoBehaviour
 	{
 		GamepadWrapper gamepad = m_gamepad;
 		// While Accept is held the stick is ignored, so pressing does not also move the highlight.
-		Vector2 vector = ((!m_buttonHeld) ? (gamepad.SelectAnimus + gamepad.Select) : Vector2.zero);
-		if (vector.sqrMagnitude < InputThresholdSq)
+		Vector2 input = ((!m_buttonHeld) ? (gamepad.SelectAnimus + gamepad.Select) : Vector2.zero);
+		if (input.sqrMagnitude < InputThresholdSq)
 		{
 			m_selectionClock = 0f;
 			m_activeClock = 0f;
@@ -542,7 +542,7 @@ public class UIGamepadHandler : MonoBehaviour
 			if (m_selectionClock <= 0f)
 			{
 				// Passing false lets stick navigation leave the current scroll view.
-				SelectNextInDirection(vector.normalized, _checkScrollView: false);
+				SelectNextInDirection(input.normalized, _checkScrollView: false);
 				m_selectionClock = SelectionPeriod;
 			}
 			if (m_activeClock >= PadFastSelectionDelay && m_selectionClock > SelectionFastPeriod)
@@ -555,10 +555,10 @@ public class UIGamepadHandler : MonoBehaviour
 			Vector2 camera = m_gamepad.Camera;
 			// Horizontal lists use the right stick's x. Vertical lists use the negated y, so
 			// pushing up scrolls with the opposite sign.
-			float num = (CurrentScrollView.canMoveHorizontally ? camera.x : (0f - camera.y));
-			if (num * num > InputThresholdSq)
+			float scroll = (CurrentScrollView.canMoveHorizontally ? camera.x : (0f - camera.y));
+			if (scroll * scroll > InputThresholdSq)
 			{
-				CurrentScrollView.Scroll(num * ScrollSensitivity * Time.unscaledDeltaTime);
+				CurrentScrollView.Scroll(scroll * ScrollSensitivity * Time.unscaledDeltaTime);
 			}
 		}
 		if (gamepad.ScrollTabLeftDown)
@@ -753,15 +753,15 @@ public class UIGamepadHandler : MonoBehaviour
 			// collected before the drop-down was found.
 			CenterSelectables.RemoveAll((UIGamepadSelectable _s) => !_s.IsDropDownItem);
 		}
-		int num = -1;
+		int highestPriority = -1;
 		int nextIndex = -1;
 		for (int k = 0; k < CenterSelectables.Count; k++)
 		{
 			// Back goes to the back-flagged item with the highest PriorityCombined. While a
 			// drop-down is open, any of its items can take that role.
-			if ((m_dropDownActive || CenterSelectables[k].IsBackButton) && CenterSelectables[k].PriorityCombined > num)
+			if ((m_dropDownActive || CenterSelectables[k].IsBackButton) && CenterSelectables[k].PriorityCombined > highestPriority)
 			{
-				num = CenterSelectables[k].PriorityCombined;
+				highestPriority = CenterSelectables[k].PriorityCombined;
 				nextIndex = k;
 			}
 		}
@@ -800,30 +800,30 @@ public class UIGamepadHandler : MonoBehaviour
 	/// </summary>
 	private void CollectSelectables(Transform _transform, UIScrollView _parentScrollView = null)
 	{
-		bool flag = false;
+		bool hasScrollView = false;
 		for (int i = 0; i < _transform.childCount; i++)
 		{
 			Transform child = _transform.GetChild(i);
 			if (child.gameObject.activeSelf)
 			{
-				UIScrollView component = child.GetComponent<UIScrollView>();
-				if (!(component == null))
+				UIScrollView scrollView = child.GetComponent<UIScrollView>();
+				if (!(scrollView == null))
 				{
-					flag = true;
-					CollectSelectables(child, component);
+					hasScrollView = true;
+					CollectSelectables(child, scrollView);
 				}
 			}
 		}
 		for (int j = 0; j < _transform.childCount; j++)
 		{
 			Transform child2 = _transform.GetChild(j);
-			if (child2.gameObject.activeSelf && (!flag || !(child2.GetComponent<UIScrollView>() != null)))
+			if (child2.gameObject.activeSelf && (!hasScrollView || !(child2.GetComponent<UIScrollView>() != null)))
 			{
 				CollectSelectables(child2, _parentScrollView);
 			}
 		}
-		BoxCollider component2 = _transform.GetComponent<BoxCollider>();
-		CollectSelectables(component2, _parentScrollView);
+		BoxCollider boxCollider = _transform.GetComponent<BoxCollider>();
+		CollectSelectables(boxCollider, _parentScrollView);
 	}
 
 	private void CollectSelectables(BoxCollider _boxCollider, UIScrollView _parentScrollView)
@@ -834,10 +834,10 @@ public class UIGamepadHandler : MonoBehaviour
 			UIInput uIInput = null;
 			UIGamepadSelectable uIGamepadSelectable = null;
 			UIDragScrollView dragScrollView = null;
-			bool flag = false;
-			bool flag2 = false;
-			int num = 0;
-			int num2 = 0;
+			bool isSelectable = false;
+			bool isDropDownItem = false;
+			int minPriority = 0;
+			int maxPriority = 0;
 			Component[] components = _boxCollider.GetComponents<Component>();
 			foreach (Component component in components)
 			{
@@ -857,9 +857,9 @@ public class UIGamepadHandler : MonoBehaviour
 				{
 					dragScrollView = component as UIDragScrollView;
 				}
-				if (!flag2)
+				if (!isDropDownItem)
 				{
-					flag2 = component is UIDropDownItem;
+					isDropDownItem = component is UIDropDownItem;
 				}
 				if (uIInput == null)
 				{
@@ -868,15 +868,15 @@ public class UIGamepadHandler : MonoBehaviour
 				Type type = component.GetType();
 				if (InteractiveTypes.TryGetValue(type, out var value))
 				{
-					flag = true;
+					isSelectable = true;
 					if (value != null)
 					{
-						int val = value(component);
-						// Every priority the shown delegates return is zero or more, and num
-						// starts at 0, so only a negative priority drops the collider at the num <
+						int priority = value(component);
+						// Every priority the shown delegates return is zero or more, and minPriority
+						// starts at 0, so only a negative priority drops the collider at the minPriority <
 						// 0 check.
-						num = Math.Min(num, val);
-						num2 = Math.Max(num2, val);
+						minPriority = Math.Min(minPriority, priority);
+						maxPriority = Math.Max(maxPriority, priority);
 					}
 				}
 			}
@@ -885,25 +885,25 @@ public class UIGamepadHandler : MonoBehaviour
 			// empty list still reachable.
 			if (dragScrollView != null && dragScrollView.scrollView != null && dragScrollView.scrollView.transform.parent == dragScrollView.transform.parent)
 			{
-				flag = CenterSelectables.FindIndex((UIGamepadSelectable _gs) => _gs.ScrollView == dragScrollView.scrollView) < 0;
+				isSelectable = CenterSelectables.FindIndex((UIGamepadSelectable _gs) => _gs.ScrollView == dragScrollView.scrollView) < 0;
 			}
-			if (num < 0)
+			if (minPriority < 0)
 			{
-				flag = false;
+				isSelectable = false;
 			}
 			// An explicit Mode overrides every rule above.
 			if (uIGamepadSelectable != null)
 			{
 				if (uIGamepadSelectable.Mode == UIGamepadSelectable.EMode.Enabled)
 				{
-					flag = true;
+					isSelectable = true;
 				}
 				if (uIGamepadSelectable.Mode == UIGamepadSelectable.EMode.Disabled)
 				{
-					flag = false;
+					isSelectable = false;
 				}
 			}
-			if (!flag)
+			if (!isSelectable)
 			{
 				return;
 			}
@@ -911,8 +911,8 @@ public class UIGamepadHandler : MonoBehaviour
 			{
 				uIGamepadSelectable = _boxCollider.gameObject.AddComponent<UIGamepadSelectable>();
 			}
-			uIGamepadSelectable.PriorityRuntime = num2;
-			uIGamepadSelectable.IsDropDownItem = flag2;
+			uIGamepadSelectable.PriorityRuntime = maxPriority;
+			uIGamepadSelectable.IsDropDownItem = isDropDownItem;
 			uIGamepadSelectable.Input = uIInput;
 			if (uIGamepadSelectable.Widget == null)
 			{
@@ -934,9 +934,9 @@ public class UIGamepadHandler : MonoBehaviour
 						uIGamepadSelectable.ScrollView = _parentScrollView;
 					}
 				}
-				m_dropDownActive |= flag2;
+				m_dropDownActive |= isDropDownItem;
 				// Once a drop-down item has been seen, later non-drop-down items are skipped.
-				if (!m_dropDownActive || flag2)
+				if (!m_dropDownActive || isDropDownItem)
 				{
 					CenterSelectables.Add(uIGamepadSelectable);
 				}
@@ -1021,42 +1021,42 @@ public class UIGamepadHandler : MonoBehaviour
 			Vector3 center = CurrentSelection.GetComponent<Collider>().bounds.center;
 			return SelectNextAtPosition(center);
 		}
-		float num = 0.001f;
-		int num2 = -1;
+		float sameRowTolerance = 0.001f;
+		int bestPriority = -1;
 		UIGamepadSelectable uIGamepadSelectable = null;
 		Collider collider = null;
 		for (int i = 0; i < CenterSelectables.Count; i++)
 		{
 			UIGamepadSelectable uIGamepadSelectable2 = CenterSelectables[i];
-			if (uIGamepadSelectable2.PriorityCombined < num2)
+			if (uIGamepadSelectable2.PriorityCombined < bestPriority)
 			{
 				continue;
 			}
-			Collider component = uIGamepadSelectable2.GetComponent<Collider>();
-			if (component == null || !component.enabled)
+			Collider candidateCollider = uIGamepadSelectable2.GetComponent<Collider>();
+			if (candidateCollider == null || !candidateCollider.enabled)
 			{
 				continue;
 			}
-			if (uIGamepadSelectable2.PriorityCombined == num2 && uIGamepadSelectable != null)
+			if (uIGamepadSelectable2.PriorityCombined == bestPriority && uIGamepadSelectable != null)
 			{
 				if (uIGamepadSelectable2.IsBackButton && !uIGamepadSelectable.IsBackButton)
 				{
 					continue;
 				}
-				if (component.bounds.center.y < collider.bounds.center.y - num)
+				if (candidateCollider.bounds.center.y < collider.bounds.center.y - sameRowTolerance)
 				{
 					continue;
 				}
-				if (component.bounds.center.y < collider.bounds.center.y + num && component.bounds.center.x > collider.bounds.center.x)
+				if (candidateCollider.bounds.center.y < collider.bounds.center.y + sameRowTolerance && candidateCollider.bounds.center.x > collider.bounds.center.x)
 				{
 					continue;
 				}
 			}
 			if (CanHitCollider(uIGamepadSelectable2))
 			{
-				num2 = uIGamepadSelectable2.PriorityCombined;
+				bestPriority = uIGamepadSelectable2.PriorityCombined;
 				uIGamepadSelectable = uIGamepadSelectable2;
-				collider = component;
+				collider = candidateCollider;
 			}
 		}
 		if (uIGamepadSelectable != null)
@@ -1072,38 +1072,38 @@ public class UIGamepadHandler : MonoBehaviour
 	/// </summary>
 	private bool SelectNextAtPosition(Vector2 _position, bool _checkScrollView = true)
 	{
-		bool flag = _checkScrollView && CurrentScrollView != null;
-		int num = -1;
-		float num2 = float.MaxValue;
+		bool restrictToScrollView = _checkScrollView && CurrentScrollView != null;
+		int bestIndex = -1;
+		float bestDistance = float.MaxValue;
 		for (int i = 0; i < CenterSelectables.Count; i++)
 		{
 			UIGamepadSelectable uIGamepadSelectable = CenterSelectables[i];
-			if (flag && uIGamepadSelectable.ScrollView != CurrentScrollView)
+			if (restrictToScrollView && uIGamepadSelectable.ScrollView != CurrentScrollView)
 			{
 				continue;
 			}
-			Collider component = uIGamepadSelectable.GetComponent<Collider>();
-			if (component == null || !component.enabled)
+			Collider candidateCollider = uIGamepadSelectable.GetComponent<Collider>();
+			if (candidateCollider == null || !candidateCollider.enabled)
 			{
 				continue;
 			}
 			if (CanHitCollider(uIGamepadSelectable))
 			{
-				Vector2 vector = (Vector2)component.bounds.center - _position;
-				float magnitude = vector.magnitude;
-				if (magnitude < num2)
+				Vector2 offset = (Vector2)candidateCollider.bounds.center - _position;
+				float magnitude = offset.magnitude;
+				if (magnitude < bestDistance)
 				{
-					num2 = magnitude;
-					num = i;
+					bestDistance = magnitude;
+					bestIndex = i;
 				}
 			}
 		}
-		if (num >= 0)
+		if (bestIndex >= 0)
 		{
-			CurrentSelection = CenterSelectables[num];
+			CurrentSelection = CenterSelectables[bestIndex];
 			return true;
 		}
-		if (flag)
+		if (restrictToScrollView)
 		{
 			return SelectByPriority(_checkScrollView: false);
 		}
@@ -1112,64 +1112,64 @@ public class UIGamepadHandler : MonoBehaviour
 
 	private bool SelectNextInDirection(Vector2 _direction, bool _checkScrollView = true)
 	{
-		bool flag = _checkScrollView && CurrentScrollView != null;
+		bool restrictToScrollView = _checkScrollView && CurrentScrollView != null;
 		UIGamepadSelectable uIGamepadSelectable = CurrentSelection;
 		Collider collider = null;
-		Vector2 vector = Vector2.zero;
+		Vector2 origin = Vector2.zero;
 		if (uIGamepadSelectable != null)
 		{
 			collider = uIGamepadSelectable.GetComponent<Collider>();
-			vector = collider.bounds.center;
+			origin = collider.bounds.center;
 		}
-		int num = -1;
-		float num2 = float.MaxValue;
+		int bestIndex = -1;
+		float bestScore = float.MaxValue;
 		for (int i = 0; i < CenterSelectables.Count; i++)
 		{
 			UIGamepadSelectable uIGamepadSelectable2 = CenterSelectables[i];
-			if (!(uIGamepadSelectable == uIGamepadSelectable2) && (!flag || !(uIGamepadSelectable2.ScrollView != CurrentScrollView)))
+			if (!(uIGamepadSelectable == uIGamepadSelectable2) && (!restrictToScrollView || !(uIGamepadSelectable2.ScrollView != CurrentScrollView)))
 			{
-				Collider component = uIGamepadSelectable2.GetComponent<Collider>();
-				if (!(component == null) && component.enabled && CanHitCollider(uIGamepadSelectable2))
+				Collider candidateCollider = uIGamepadSelectable2.GetComponent<Collider>();
+				if (!(candidateCollider == null) && candidateCollider.enabled && CanHitCollider(uIGamepadSelectable2))
 				{
 					// The gap runs from the candidate's nearest point to the current bounds'
 					// nearest point, so large items are judged by their edges, not their centres.
-					Vector3 vector2 = component.ClosestPointOnBounds(vector);
-					Vector3 vector3 = vector;
+					Vector3 candidatePoint = candidateCollider.ClosestPointOnBounds(origin);
+					Vector3 currentPoint = origin;
 					if (uIGamepadSelectable != null)
 					{
-						vector3 = collider.ClosestPointOnBounds(vector2);
-						Vector3 vector4 = collider.bounds.center - component.bounds.center;
+						currentPoint = collider.ClosestPointOnBounds(candidatePoint);
+						Vector3 centerOffset = collider.bounds.center - candidateCollider.bounds.center;
 						// Overlapping bounds give a zero gap and no angle. The 0.001 nudge turns
 						// the gap into the centre-to-centre direction.
-						if (component.bounds.Intersects(collider.bounds))
+						if (candidateCollider.bounds.Intersects(collider.bounds))
 						{
-							vector3 = vector2 + vector4.normalized * 0.001f;
+							currentPoint = candidatePoint + centerOffset.normalized * 0.001f;
 						}
 					}
-					Vector2 rhs = vector2 - vector3;
-					float num3 = Vector2.Angle(_direction, rhs);
-					if (!(num3 > SelectionMaxAngle))
+					Vector2 rhs = candidatePoint - currentPoint;
+					float angle = Vector2.Angle(_direction, rhs);
+					if (!(angle > SelectionMaxAngle))
 					{
 						float magnitude = rhs.magnitude;
 						// Example: angle 40°, gap 0.1 gives 40/80 + 10×0.1 = 1.5, which beats
 						// angle 0°, gap 0.3 at 3.0. Beyond 2 units every gap adds 20, so only the
 						// angle separates far candidates.
-						float num4 = num3 / SelectionMaxAngle + SelectionSensitivity * Mathf.Min(magnitude, 2f);
-						if (num4 < num2)
+						float score = angle / SelectionMaxAngle + SelectionSensitivity * Mathf.Min(magnitude, 2f);
+						if (score < bestScore)
 						{
-							num2 = num4;
-							num = i;
+							bestScore = score;
+							bestIndex = i;
 						}
 					}
 				}
 			}
 		}
-		if (num >= 0 && CenterSelectables[num] != uIGamepadSelectable)
+		if (bestIndex >= 0 && CenterSelectables[bestIndex] != uIGamepadSelectable)
 		{
-			CurrentSelection = CenterSelectables[num];
+			CurrentSelection = CenterSelectables[bestIndex];
 			return true;
 		}
-		if (flag)
+		if (restrictToScrollView)
 		{
 			return SelectNextInDirection(_direction, _checkScrollView: false);
 		}
