@@ -98,8 +98,8 @@ public class GeneralSettingsNavigation : UIScreenChild
 		isOnScreenActivate = true;
 		m_optionsHeader.text = LocalizationManager.Instance.Get(StringId.NOTIFICATIONS_WANT_TO_RECEIVE);
 		GameObject gameObject = NGUITools.AddChild(m_vBox.gameObject, m_globalSwitchPrefab);
-		UIWidget component = gameObject.GetComponent<UIWidget>();
-		UIUtil.UpdateLeftAndRightAnchorsForTarget(component, m_alignTarget);
+		UIWidget widget = gameObject.GetComponent<UIWidget>();
+		UIUtil.UpdateLeftAndRightAnchorsForTarget(widget, m_alignTarget);
 		m_globalSection = gameObject.GetComponent<GlobalPushNotificationSection>();
 		if (m_globalSection.m_switchSlider.value != m_globalValue)
 		{
@@ -113,11 +113,11 @@ public class GeneralSettingsNavigation : UIScreenChild
 			// These groups get no row, so the player cannot toggle them here.
 			if (ePushNotificationGroup != EPushNotificationGroup.NEW_ASSASSIN_PROFILE_ENTITLEMENT && ePushNotificationGroup != EPushNotificationGroup.NEW_CONTRACT_ALLATTEMPTS && ePushNotificationGroup != EPushNotificationGroup.NEW_CONTRACT_NORMAL && ePushNotificationGroup != EPushNotificationGroup.EXCLUSIVE_CONTENT && ePushNotificationGroup != EPushNotificationGroup.MASTERY)
 			{
-				GameObject gameObject2 = NGUITools.AddChild(m_vBox.gameObject, m_switchPrefab);
-				UIWidget component2 = gameObject2.GetComponent<UIWidget>();
-				UIUtil.UpdateLeftAndRightAnchorsForTarget(component2, m_alignTarget);
-				PushNotificationSwitchSection component3 = gameObject2.GetComponent<PushNotificationSwitchSection>();
-				component3.PushNotificationGroup = ePushNotificationGroup;
+				GameObject switchRow = NGUITools.AddChild(m_vBox.gameObject, m_switchPrefab);
+				UIWidget switchWidget = switchRow.GetComponent<UIWidget>();
+				UIUtil.UpdateLeftAndRightAnchorsForTarget(switchWidget, m_alignTarget);
+				PushNotificationSwitchSection switchSection = switchRow.GetComponent<PushNotificationSwitchSection>();
+				switchSection.PushNotificationGroup = ePushNotificationGroup;
 			}
 		}
 		m_vBox.repositionNow = true;
@@ -145,9 +145,9 @@ public class GeneralSettingsNavigation : UIScreenChild
 		}
 		IsChanged = true;
 		// Only a value of exactly 1 counts as enabled.
-		bool flag = m_globalSection.m_switchSlider.value == 1f;
-		OnGlobalSliderValueChange(flag);
-		UpdateAllSettings(flag);
+		bool isEnabled = m_globalSection.m_switchSlider.value == 1f;
+		OnGlobalSliderValueChange(isEnabled);
+		UpdateAllSettings(isEnabled);
 	}
 
 	private void OnGlobalSliderValueChange(bool isEnabled)
@@ -191,18 +191,18 @@ public class GeneralSettingsNavigation : UIScreenChild
 		List<Transform> childList = m_vBox.GetChildList();
 		foreach (Transform item in childList)
 		{
-			PushNotificationSwitchSection component = item.GetComponent<PushNotificationSwitchSection>();
+			PushNotificationSwitchSection section = item.GetComponent<PushNotificationSwitchSection>();
 			// Skips children without a switch, such as the global section.
-			if (!(component != null))
+			if (!(section != null))
 			{
 				continue;
 			}
 			PushNotificationSetting[] pushNotificationSettings = m_pushNotificationSettings;
 			foreach (PushNotificationSetting pushNotificationSetting in pushNotificationSettings)
 			{
-				if (component.PushNotificationGroup == pushNotificationSetting.pushNotificationGroup)
+				if (section.PushNotificationGroup == pushNotificationSetting.pushNotificationGroup)
 				{
-					component.SetSliderValue(pushNotificationSetting.value ? 1f : 0f);
+					section.SetSliderValue(pushNotificationSetting.value ? 1f : 0f);
 				}
 			}
 		}
@@ -242,8 +242,8 @@ public class GeneralSettingsNavigation : UIScreenChild
 		List<Transform> childList = m_vBox.GetChildList();
 		foreach (Transform item in childList)
 		{
-			PushNotificationSwitchSection component = item.GetComponent<PushNotificationSwitchSection>();
-			if (!(component != null))
+			PushNotificationSwitchSection section = item.GetComponent<PushNotificationSwitchSection>();
+			if (!(section != null))
 			{
 				continue;
 			}
@@ -254,10 +254,10 @@ public class GeneralSettingsNavigation : UIScreenChild
 				{
 					pushNotificationSetting.value = false;
 				}
-				else if (pushNotificationSetting.pushNotificationGroup == component.PushNotificationGroup)
+				else if (pushNotificationSetting.pushNotificationGroup == section.PushNotificationGroup)
 				{
 					// Only a slider at exactly 1 is stored as enabled.
-					pushNotificationSetting.value = ((component.GetSliderValue() == 1f) ? true : false);
+					pushNotificationSetting.value = ((section.GetSliderValue() == 1f) ? true : false);
 				}
 			}
 		}

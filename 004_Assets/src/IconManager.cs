@@ -17,25 +17,25 @@ public class IconManager : Singleton<IconManager>
 		m_materials.Clear();
 		// Key 0 is reserved with no material, so asking for it returns null.
 		m_materials.Add(0, null);
-		Object[] array = Resources.LoadAll("UI/Icons/Materials", typeof(Material));
-		foreach (Object obj in array)
+		Object[] materials = Resources.LoadAll("UI/Icons/Materials", typeof(Material));
+		foreach (Object material in materials)
 		{
-			if (obj.name.StartsWith("Icon"))
+			if (material.name.StartsWith("Icon"))
 			{
-				string name = obj.name.Substring(4);
+				string name = material.name.Substring(4);
 				IconMaterial key = (IconMaterial)System.Enum.Parse(typeof(IconMaterial), name);
-				m_materials.Add((int)key, (Material)obj);
+				m_materials.Add((int)key, (Material)material);
 			}
 		}
 		m_textures.Clear();
-		Object[] array2 = Resources.LoadAll("UI/Icons/Textures/Action/", typeof(Texture2D));
-		foreach (Object obj2 in array2)
+		Object[] textures = Resources.LoadAll("UI/Icons/Textures/Action/", typeof(Texture2D));
+		foreach (Object texture in textures)
 		{
-			if (obj2.name.StartsWith("Icon"))
+			if (texture.name.StartsWith("Icon"))
 			{
-				string name2 = obj2.name.Substring(4);
+				string name2 = texture.name.Substring(4);
 				IconMaterial key2 = (IconMaterial)System.Enum.Parse(typeof(IconMaterial), name2);
-				m_textures.Add((int)key2, (Texture2D)obj2);
+				m_textures.Add((int)key2, (Texture2D)texture);
 			}
 		}
 	}

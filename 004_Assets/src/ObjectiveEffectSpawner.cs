@@ -67,11 +67,11 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 		{
 			while (enumerator2.MoveNext())
 			{
-				int num = enumerator2.Current;
+				int uniqueId = enumerator2.Current;
 				// Hide ids with no matching scene object are skipped.
-				if (ObjectiveEffectSpawner.s_effects.ContainsKey(num))
+				if (ObjectiveEffectSpawner.s_effects.ContainsKey(uniqueId))
 				{
-					this.HideObjects.Add(ObjectiveEffectSpawner.s_effects[num]);
+					this.HideObjects.Add(ObjectiveEffectSpawner.s_effects[uniqueId]);
 				}
 			}
 		}
@@ -83,10 +83,10 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 		Singleton<MissionManager>.Instance.OnMissionStateChanged += ObjectiveEffectSpawner.OnMissionStateChanged;
 		// FindObjectsOfType returns only active objects. When two share a UniqueID, the later one
 		// overwrites the earlier.
-		AnimusObjectFade[] array = UnityEngine.Object.FindObjectsOfType<AnimusObjectFade>();
-		for (int i = 0; i < array.Length; i++)
+		AnimusObjectFade[] objectFades = UnityEngine.Object.FindObjectsOfType<AnimusObjectFade>();
+		for (int i = 0; i < objectFades.Length; i++)
 		{
-			ObjectiveEffectSpawner.s_effects[array[i].UniqueID] = array[i];
+			ObjectiveEffectSpawner.s_effects[objectFades[i].UniqueID] = objectFades[i];
 		}
 	}
 
