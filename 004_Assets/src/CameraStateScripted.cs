@@ -273,7 +273,7 @@ public abstract class CameraStateScripted : CameraStateRaycast
         {
             // Without a bone, only Reference.Player uses the agent position; every other value
             // uses m_targetPosition.
-            position = ((reference != 0) ? m_targetPosition : m_agentPosition);
+            position = ((reference != ScriptValues.Reference.Player) ? m_targetPosition : m_agentPosition);
         }
         return position + m_orientation * offset;
     }

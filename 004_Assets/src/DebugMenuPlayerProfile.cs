@@ -1451,8 +1451,8 @@ public class DebugMenuPlayerProfile : DebugMenuItem
         for (int i = 0; i < codexEntries.Count; i++)
         {
             CodexDefinition codex = (CodexDefinition)codexEntries[i].Value;
-            // Only entries whose Status is 0 are unlocked.
-            if (codex.Status == 0)
+            // Only entries whose Status is Production are unlocked.
+            if (codex.Status == Database.DBEntry.EStatus.Production)
             {
                 LocalStorage.Instance.CodexUnlockEntry(codex.GameID);
             }
