@@ -189,8 +189,7 @@ public class AnimationTaskManager
 	{
 		ELayer layer = GetLayer(_type);
 		bool isCurrentType = GetCurrentTaskType(layer) == _type;
-		bool flag2 = _cancelSameType || !isCurrentType;
-		if (flag2 && CancelCurrentTask(layer))
+		if ((_cancelSameType || !isCurrentType) && CancelCurrentTask(layer))
 		{
 			// AddAnimationTask files the task by TTask's own TaskType, not by _type, so both must
 			// map to the layer that was just cancelled.

@@ -237,14 +237,12 @@ public class CameraStateRoaming : CameraStateAutoRotation
 
     protected override void CalculateAutoAlignment()
     {
-        bool flag = AcierCameraController.Instance.CurrentPlayerState == EPlayerState.HidingInPatrol;
-        CalculateAutoAlignment(flag ? m_roamingValues.m_alignmentSpeedInPatrol.curve : GetBestAlignmentSpeedCurve());
+        CalculateAutoAlignment(AcierCameraController.Instance.CurrentPlayerState == EPlayerState.HidingInPatrol ? m_roamingValues.m_alignmentSpeedInPatrol.curve : GetBestAlignmentSpeedCurve());
     }
 
     protected override Vector3 CalculateRealignDirection()
     {
-        bool flag = CameraStateHelper.CachedAnimationTaskType == AnimationTaskType.Climb;
-        if (!flag)
+        if (CameraStateHelper.CachedAnimationTaskType != AnimationTaskType.Climb)
         {
             return AcierCameraController.AgentDataFilter.Direction;
         }
@@ -257,8 +255,7 @@ public class CameraStateRoaming : CameraStateAutoRotation
             Vector3 negativeYawLimit = Quaternion.Euler(0f, -m_autoRotateValuesWhileCimbing.maxUserYawAngle, 0f) * m_agentFacing;
             float angleToPositive = Vector3.Angle(m_cameraForward, positiveYawLimit);
             float angleToNegative = Vector3.Angle(m_cameraForward, negativeYawLimit);
-            bool flag2 = angleToPositive < angleToNegative;
-            return flag2 ? positiveYawLimit : negativeYawLimit;
+            return angleToPositive < angleToNegative ? positiveYawLimit : negativeYawLimit;
         }
         return m_cameraForward;
     }

@@ -82,10 +82,9 @@ public class CameraStateRoofEdge : CameraStateAutoRotation
         {
             Vector3 direction  = Quaternion.Euler(0f, m_RoofEdgeValues.maxUserYawAngle * 0f, 0f) * m_agentFacing;
             Vector3 direction2 = Quaternion.Euler(0f, -m_RoofEdgeValues.maxUserYawAngle * 0.8f, 0f) * m_agentFacing;
-            float   angleToDirection        = Vector3.Angle(m_cameraForward, direction);
-            float   angleToDirection2       = Vector3.Angle(m_cameraForward, direction2);
-            bool    flag       = angleToDirection < angleToDirection2;
-            return flag ? direction : direction2;
+            float   angle      = Vector3.Angle(m_cameraForward, direction);
+            float   angle2     = Vector3.Angle(m_cameraForward, direction2);
+            return angle < angle2 ? direction : direction2;
         }
         // A single call within the limit also ends realignment.
         m_realign = false;

@@ -265,10 +265,9 @@ public class DebugMenuDisabler : DebugMenuItem
                     int group = 0;
                     while (group < 9 && probeIndex + 2 < lightProbes.bakedProbes.Length)
                     {
-                        string text2 = text;
                         text = string.Concat(new string[]
 						{
-							text2,
+							text,
 							"{",
 							lightProbes.bakedProbes[probeIndex].ToString(),
 							", ",

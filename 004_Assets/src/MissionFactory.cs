@@ -35,8 +35,7 @@ internal static class MissionFactory
 		{
 			return null;
 		}
-		ObjectType result = new ObjectType(_gameID);
-		return result;
+		return new ObjectType(_gameID);
 	}
 
 	/// <summary>
@@ -60,7 +59,6 @@ internal static class MissionFactory
 			return null;
 		}
 		gameObject.ParentTo(_targetTransform);
-		HighlightBehaviour componentInChildren = gameObject.GetComponentInChildren<HighlightBehaviour>();
-		return componentInChildren;
+		return gameObject.GetComponentInChildren<HighlightBehaviour>();
 	}
 }

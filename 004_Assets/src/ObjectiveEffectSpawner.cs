@@ -96,8 +96,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 		{
 			return;
 		}
-		bool flag = _state == Mission.EMissionState.Unloading;
-		if (flag)
+		if (_state == Mission.EMissionState.Unloading)
 		{
 			// Clearing and unsubscribing together lets the next mission rescan its own scene.
 			ObjectiveEffectSpawner.s_effects.Clear();
@@ -114,8 +113,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 		this.m_staticSpawnTimeDeltaSec = 0f;
 		foreach (ObjectiveEffectSpawner.StaticDelayData staticDelayData in this.StaticEffects)
 		{
-			bool flag = staticDelayData.Effect != null;
-			if (flag)
+			if (staticDelayData.Effect != null)
 			{
 				// Every effect and hidden object is put in its start state before the timed
 				// fade-ins begin.
@@ -124,8 +122,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 		}
 		foreach (AnimusObjectFade animusObjectFade in this.HideObjects)
 		{
-			bool flag2 = animusObjectFade != null;
-			if (flag2)
+			if (animusObjectFade != null)
 			{
 				animusObjectFade.ToStart();
 			}
@@ -135,8 +132,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 	public override void FrameUpdateImpl()
 	{
 		// With no effects, this method never marks the objective fulfilled.
-		bool flag = this.StaticEffects.Count == 0;
-		if (flag)
+		if (this.StaticEffects.Count == 0)
 		{
 			base.FrameUpdateImpl();
 		}
@@ -147,8 +143,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 			// so the second needs 0.1 s more. At most one effect is revealed per frame.
 			this.m_staticSpawnTimeDeltaSec += LogicMain.FrameTime;
 			ObjectiveEffectSpawner.StaticDelayData staticDelayData = this.StaticEffects[this.m_staticSpawnIndex];
-			bool flag2 = this.StaticEffects.Count > this.m_staticSpawnIndex && this.m_staticSpawnTimeDeltaSec >= (float)staticDelayData.Delay / 1000f;
-			if (flag2)
+			if (this.StaticEffects.Count > this.m_staticSpawnIndex && this.m_staticSpawnTimeDeltaSec >= (float)staticDelayData.Delay / 1000f)
 			{
 				this.m_staticSpawnTimeDeltaSec -= (float)staticDelayData.Delay / 1000f;
 				if (staticDelayData.Effect != null)
@@ -158,8 +153,7 @@ public class ObjectiveEffectSpawner : ObjectiveBase<ObjectiveEffectSpawnerData>
 				ObjectiveEffectSpawner.PlaySound(staticDelayData);
 				this.m_staticSpawnIndex++;
 			}
-			bool flag3 = this.m_staticSpawnIndex >= this.StaticEffects.Count;
-			if (flag3)
+			if (this.m_staticSpawnIndex >= this.StaticEffects.Count)
 			{
 				this.Result = Mission.EObjectiveResult.Fulfilled;
 				base.VisualTrackerState = Mission.EProgressState.Fulfilled;

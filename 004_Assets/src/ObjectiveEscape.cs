@@ -25,15 +25,13 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	public override void FrameUpdateImpl()
 	{
 		GameObject player = LogicMain.Player;
-		bool flag = player == null;
-		if (!flag)
+		if (player != null)
 		{
 			// Squared distances avoid a square root each frame. The range is squared once in
 			// OnActivate.
 			this.CurSqrDistance = (player.transform.position - this.m_escapeFromPosition).sqrMagnitude;
 			this.m_isInside = (this.CurSqrDistance <= this.m_sqrRange);
-			bool flag2 = this.m_isInside;
-			if (flag2)
+			if (this.m_isInside)
 			{
 				base.VisualTrackerState = Mission.EProgressState.InProgress;
 				base.VisualSummaryState = false;
@@ -43,8 +41,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 			{
 				// Outside but not hiding while HideOutside is set: the previous result stands
 				// unchanged.
-				bool flag3 = this.Data.HideOutside && !Assets.Scripts.Mission.Logic.PlayerHelper.IsHiding;
-				if (!flag3)
+				if (!(this.Data.HideOutside && !Assets.Scripts.Mission.Logic.PlayerHelper.IsHiding))
 				{
 					base.VisualTrackerState = Mission.EProgressState.InProgress;
 					base.VisualSummaryState = true;
@@ -57,8 +54,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	protected override void Complete()
 	{
 		// Only an in-progress tracker is promoted to Fulfilled; other states are kept.
-		bool flag = base.VisualTrackerState == Mission.EProgressState.InProgress;
-		if (flag)
+		if (base.VisualTrackerState == Mission.EProgressState.InProgress)
 		{
 			base.VisualTrackerState = Mission.EProgressState.Fulfilled;
 		}
@@ -68,8 +64,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	private void ComputeEscapeFromPosition()
 	{
 		// With no targets, the escape point is the player position captured at activation.
-		bool flag = base.Targets.Count <= 0;
-		if (flag)
+		if (base.Targets.Count <= 0)
 		{
 			this.m_escapeFromPosition = this.m_fallbackPosition;
 		}
@@ -108,8 +103,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		set
 		{
 			// 1E-45f is the smallest float step, so any real change refreshes the description.
-			bool flag = Math.Abs(this.m_curSqrDistance - value) < 1E-45f;
-			if (!flag)
+			if (!(Math.Abs(this.m_curSqrDistance - value) < 1E-45f))
 			{
 				this.m_curSqrDistance = value;
 				this.UpdateDescription();
@@ -124,13 +118,11 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		foreach (IMissionEntity targetEntity in base.Targets)
 		{
 			IMissionEntity missionEntity2 = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
-			bool flag = missionEntity2 == null;
-			if (!flag)
+			if (missionEntity2 != null)
 			{
 				// Because the comparison is >=, a tie goes to the later target, and release time 0
 				// still qualifies.
-				bool flag2 = missionEntity2.ReleaseTime >= num;
-				if (flag2)
+				if (missionEntity2.ReleaseTime >= num)
 				{
 					num = missionEntity2.ReleaseTime;
 					missionEntity = missionEntity2;
@@ -167,8 +159,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		this.m_fallbackPosition = default(Vector3);
 		this.m_isInside = false;
 		// The fallback is captured before ComputeEscapeFromPosition reads it.
-		bool flag = base.Targets.Count == 0;
-		if (flag)
+		if (base.Targets.Count == 0)
 		{
 			this.m_fallbackPosition = LogicMain.Player.transform.position;
 		}
@@ -199,8 +190,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 
 	public override string ToString()
 	{
-		string text = string.Format("Escape: {0}m", this.Data.Distance);
-		return text;
+		return string.Format("Escape: {0}m", this.Data.Distance);
 	}
 
 	public bool MonitorsLimitType(ELimitType _limitType)

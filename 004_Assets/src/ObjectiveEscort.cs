@@ -36,24 +36,20 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 	{
 		base.ShowFailMessage();
 		// Only a dead target adds this message; other failures show just the base message.
-		bool flag = this.m_failReason != ObjectiveEscort.EFailReason.TargetDead;
-		if (!flag)
+		if (this.m_failReason == ObjectiveEscort.EFailReason.TargetDead)
 		{
 			int id = 7740;
 			StringMapper mapper = null;
 			// ESCORT_MUG missions with a named crowd character use message 8425 and pass the name
 			// under "objective_taget". Otherwise message 7740 is sent with no mapper.
-			bool flag2 = Singleton<MissionManager>.Instance.MissionMain.Data.ObjectiveType == EObjectiveType.ESCORT_MUG;
-			if (flag2)
+			if (Singleton<MissionManager>.Instance.MissionMain.Data.ObjectiveType == EObjectiveType.ESCORT_MUG)
 			{
 				EntityId entityID = this.m_escortEntity.MissionEntity.EntityID;
 				CrowdCharacter crowdCharacter = entityID.TryGetEntity<CrowdCharacter>();
-				bool flag3 = crowdCharacter != null;
-				if (flag3)
+				if (crowdCharacter != null)
 				{
 					string localizedName = CharacterHelper.GetLocalizedName(crowdCharacter, CharacterHelper.ECharacterNameType.Plain);
-					bool flag4 = !string.IsNullOrEmpty(localizedName);
-					if (flag4)
+					if (!string.IsNullOrEmpty(localizedName))
 					{
 						id = 8425;
 						mapper = new StringMapper
@@ -118,8 +114,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 		}
 		set
 		{
-			bool flag = Math.Abs(this.m_escortProgress - value) < 1E-45f;
-			if (!flag)
+			if (!(Math.Abs(this.m_escortProgress - value) < 1E-45f))
 			{
 				this.m_escortProgress = value;
 				this.UpdateDescription();
@@ -129,11 +124,9 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 
 	public override void FrameUpdateImpl()
 	{
-		bool flag = !base.IsActive;
-		if (!flag)
+		if (base.IsActive)
 		{
-			bool flag2 = LogicMain.PlayerEntity == null;
-			if (!flag2)
+			if (LogicMain.PlayerEntity != null)
 			{
 				// The finished check comes before the running check, so a completed kill always
 				// fails the objective.
@@ -162,8 +155,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 						this.EscorteeThreatened = false;
 						// The 0.99 threshold tolerates rounding in the length ratio. Progress is
 						// then snapped to 1 for display.
-						bool flag3 = this.EscortProgress > ObjectiveEscort.EscortProgressFullfilledThreshold;
-						if (flag3)
+						if (this.EscortProgress > ObjectiveEscort.EscortProgressFullfilledThreshold)
 						{
 							this.EscortProgress = 1f;
 							base.VisualTrackerState = Mission.EProgressState.Fulfilled;
@@ -175,8 +167,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 				}
 				// Once any result is set, the escort component is switched off, only if it is
 				// still active.
-				bool flag4 = this.Result != Mission.EObjectiveResult.Undefined && this.m_escortEntity.Patrol.EscortComponent.IsActive;
-				if (flag4)
+				if (this.Result != Mission.EObjectiveResult.Undefined && this.m_escortEntity.Patrol.EscortComponent.IsActive)
 				{
 					this.m_escortEntity.Patrol.EscortComponent.IsActive = false;
 				}
@@ -193,8 +184,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 		}
 		set
 		{
-			bool flag = this.m_escorteeThreatened == value;
-			if (!flag)
+			if (this.m_escorteeThreatened != value)
 			{
 				this.m_escorteeThreatened = value;
 				AudioManager.Instance.EventManager.OnEscorteeThreatened(this.m_escorteeThreatened);
@@ -242,15 +232,13 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 
 	public override string ToString()
 	{
-		string text = string.Format("{0}", this.Data.EscortAreaRadius);
-		return text;
+		return string.Format("{0}", this.Data.EscortAreaRadius);
 	}
 
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
-		if (!flag)
+		if (base.ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
 		{
 			Vector3 position = this.m_escortEntity.IconPosition.Position;
 			base.TargetPositions.Add(position);
@@ -286,8 +274,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 			Assets.Scripts.Mission.Logic.Components.Patrol patrolComponent = this.m_escortEntity.Patrol.PatrolComponent;
 			// Fewer than two waypoints means no path, and 0 avoids dividing by a zero length. The
 			// 0 results leave path and traveled lengths at their last values.
-			bool flag2 = patrolComponent.WaypointCount <= 1;
-			if (flag2)
+			if (patrolComponent.WaypointCount <= 1)
 			{
 				result = 0f;
 			}

@@ -33,8 +33,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 		}
 		protected set
 		{
-			bool flag = this.m_value == value;
-			if (!flag)
+			if (this.m_value != value)
 			{
 				this.m_value = value;
 				this.OnValueChanged();
@@ -66,8 +65,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 		}
 		set
 		{
-			bool flag = object.Equals(value, this.m_captiveCount);
-			if (!flag)
+			if (!object.Equals(value, this.m_captiveCount))
 			{
 				this.m_captiveCount = value;
 				this.UpdateDescription();
@@ -96,14 +94,12 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 		base.ShowFailMessage();
 		int id = 7741;
 		StringMapper mapper = null;
-		bool flag = Singleton<MissionManager>.Instance.MissionMain.Data.ObjectiveType == EObjectiveType.ESCORT_MUG;
-		if (flag)
+		if (Singleton<MissionManager>.Instance.MissionMain.Data.ObjectiveType == EObjectiveType.ESCORT_MUG)
 		{
 			BBList<Character> allCaptivesDeadOrAlive = ObjectiveFreeCaptives.GetAllCaptivesDeadOrAlive();
 			// The named message is used only when exactly one escorted captive exists, dead or
 			// alive.
-			bool flag2 = allCaptivesDeadOrAlive.Count == 1;
-			if (flag2)
+			if (allCaptivesDeadOrAlive.Count == 1)
 			{
 				id = 8425;
 				mapper = new StringMapper
@@ -128,11 +124,9 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 
 	public override void FrameUpdateImpl()
 	{
-		bool flag = !base.IsActive;
-		if (!flag)
+		if (base.IsActive)
 		{
-			bool flag2 = LogicMain.PlayerEntity == null;
-			if (!flag2)
+			if (LogicMain.PlayerEntity != null)
 			{
 				this.Value = LogicMain.MissionResult.GetUsedHotspotCount(EHotspot.EHotspot_Captives);
 				this.CaptiveCount = LogicMain.MissionInfo.CaptiveCount;
@@ -140,8 +134,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 				// The casualty check runs before the success check, so exceeding the limit fails
 				// even if all captives are freed that frame. With a limit of 2, three losses fail
 				// and two do not.
-				bool flag3 = (float)LogicMain.MissionResult.LostCaptivesCount > this.Data.MaximumCasualties;
-				if (flag3)
+				if ((float)LogicMain.MissionResult.LostCaptivesCount > this.Data.MaximumCasualties)
 				{
 					base.VisualTrackerState = Mission.EProgressState.Failed;
 					base.VisualSummaryState = false;
@@ -151,8 +144,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 				else
 				{
 					// Exact equality: a Value above the captive count does not fulfil.
-					bool flag4 = this.Value == LogicMain.MissionInfo.CaptiveCount;
-					if (flag4)
+					if (this.Value == LogicMain.MissionInfo.CaptiveCount)
 					{
 						base.VisualTrackerState = Mission.EProgressState.Fulfilled;
 						base.VisualSummaryState = true;
@@ -167,15 +159,13 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
-		if (!flag)
+		if (base.ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
 		{
 			for (int i = 0; i < LogicMain.EntityManager.CrowdCharacterCount; i++)
 			{
 				CrowdCharacter crowdCharacter = LogicMain.EntityManager.GetCrowdCharacter(i);
 				// Markers go only to captured characters whose captive component has not been hit.
-				bool flag2 = crowdCharacter.Patrol == null || crowdCharacter.Patrol.CaptiveComponent == null || crowdCharacter.Patrol.CaptiveComponent.IsVictimHit || !CharacterHelper.GetIsCaptured(crowdCharacter);
-				if (!flag2)
+				if (!(crowdCharacter.Patrol == null || crowdCharacter.Patrol.CaptiveComponent == null || crowdCharacter.Patrol.CaptiveComponent.IsVictimHit || !CharacterHelper.GetIsCaptured(crowdCharacter)))
 				{
 					base.TargetPositions.Add(crowdCharacter.Position);
 				}
@@ -190,8 +180,7 @@ public class ObjectiveFreeCaptives : ObjectiveBase<ObjectiveFreeCaptivesData>, A
 		{
 			CrowdCharacter crowdCharacter = LogicMain.EntityManager.GetCrowdCharacter(i);
 			// Captives here are crowd characters whose patrol type is Escorted.
-			bool flag = crowdCharacter.Patrol == null || crowdCharacter.Patrol.PatrolComponent.MissionData.Data.Type != EPatrolType.Escorted;
-			if (!flag)
+			if (!(crowdCharacter.Patrol == null || crowdCharacter.Patrol.PatrolComponent.MissionData.Data.Type != EPatrolType.Escorted))
 			{
 				bblist.Add(crowdCharacter);
 			}

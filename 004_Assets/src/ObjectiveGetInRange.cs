@@ -48,13 +48,11 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 	{
 		this.UpdateTargetPositions();
 		float num;
-		bool flag = !this.TryComputeMinimalDistance(out num);
-		if (!flag)
+		if (this.TryComputeMinimalDistance(out num))
 		{
 			// Changes under 0.5 skip the whole evaluation, result included. State is reconsidered
 			// only after the distance moves by at least 0.5.
-			bool flag2 = Math.Abs(num - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta;
-			if (!flag2)
+			if (!(Math.Abs(num - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta))
 			{
 				this.m_curDistance = num;
 				this.UpdateDescription();
@@ -65,8 +63,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 					base.VisualTrackerState = Mission.EProgressState.Fulfilled;
 					base.VisualSummaryState = true;
 					this.Result = Mission.EObjectiveResult.Fulfilled;
-					bool flag4 = !this.Data.ResetIfInvalidated;
-					if (flag4)
+					if (!this.Data.ResetIfInvalidated)
 					{
 						base.Complete();
 					}
@@ -76,8 +73,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 					base.VisualTrackerState = Mission.EProgressState.Failed;
 					base.VisualSummaryState = false;
 					this.Result = Mission.EObjectiveResult.Failed;
-					bool flag5 = !this.Data.ResetIfInvalidated;
-					if (flag5)
+					if (!this.Data.ResetIfInvalidated)
 					{
 						base.Complete();
 					}
@@ -120,8 +116,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 		}
 		else
 		{
-			bool flag2 = base.Targets == null || base.Targets.Count == 0;
-			if (flag2)
+			if (base.Targets == null || base.Targets.Count == 0)
 			{
 				_distance = (LogicMain.Player.transform.position - this.TargetPosition).magnitude;
 			}
@@ -132,12 +127,10 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 				_distance = float.MaxValue;
 				for (int i = 0; i < base.Targets.Count; i++)
 				{
-					bool flag3 = base.Targets[i] == null;
-					if (!flag3)
+					if (base.Targets[i] != null)
 					{
 						GameEntity gameEntity = base.Targets[i].GameEntity;
-						bool flag4 = gameEntity == null || !gameEntity.IsValid;
-						if (!flag4)
+						if (!(gameEntity == null || !gameEntity.IsValid))
 						{
 							float num = (gameEntity.Position - this.TargetPosition).magnitude;
 							_distance = Math.Min(num, _distance);
@@ -153,8 +146,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
-		if (!flag)
+		if (base.ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
 		{
 			base.TargetPositions.Add(this.TargetPosition);
 		}

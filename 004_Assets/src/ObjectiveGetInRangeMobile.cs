@@ -38,8 +38,7 @@ public sealed class ObjectiveGetInRangeMobile : ObjectiveGetInRange<ObjectiveGet
 		// null and range is measured from the origin.
 		IMissionBase missionObject = GetMissionObject(this.Data.TargetID);
 		this.m_entity = (missionObject as IMissionSpawnEntity);
-		bool flag = this.m_entity == null;
-		if (!flag)
+		if (this.m_entity != null)
 		{
 			this.Target = (MissionMonoBehaviour)missionObject;
 		}

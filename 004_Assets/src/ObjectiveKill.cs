@@ -57,8 +57,7 @@ public class ObjectiveKill : ObjectiveTarget<ObjectiveKillData>
 
     protected override bool IsEntityToBeRegistered(GameEntity _entity, IMissionEntity _missionEntity)
     {
-        bool result = _entity is EnemyCharacter;
-        return result;
+        return _entity is EnemyCharacter;
     }
 
     /// <summary>

@@ -187,8 +187,7 @@ public class ObjectiveNotoriety : ObjectiveBase<ObjectiveNotorietyData>, Mission
 
     public override string ToString()
     {
-        var result = string.Format("{0} {1}", Data.Comparer, Data.MaxNotoriety);
-        return result;
+        return string.Format("{0} {1}", Data.Comparer, Data.MaxNotoriety);
     }
 
     public int GetTime()

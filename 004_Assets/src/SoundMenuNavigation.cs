@@ -118,8 +118,7 @@ public class SoundMenuNavigation : UIScreenChild
 		{
 			return;
 		}
-		bool flag = IsSliderInteractible(uISoundSliderMapEntry);
-		if (!flag)
+		if (!IsSliderInteractible(uISoundSliderMapEntry))
 		{
 			return;
 		}

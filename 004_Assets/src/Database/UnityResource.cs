@@ -35,8 +35,7 @@ namespace Database
 
         public T AccessObject<T>() where T : Object
         {
-            T obj = GetObject<T>();
-            return obj;
+            return GetObject<T>();
         }
 
         /// <summary>
