@@ -169,12 +169,12 @@ public class AnimationTaskRunPassOverDown : AnimationTaskBase, IParkourAnimation
         // An edge 2.0 above the start gives 1.49, and an edge below the start gives 0.01.
         clamped = Mathf.Clamp(clamped, 0.01f, 1.49f);
         m_edge = climb_route_entry.Edge;
-        Vector3 vector = m_endPosition - climb_route_entry.ClosestPoint;
+        Vector3 toLanding = m_endPosition - climb_route_entry.ClosestPoint;
         // Positive when the landing is below the edge point. An edge at y 3.0 and a landing at y
         // 0.5 give 2.5. Z is the horizontal distance only.
-        float currentJumpDistanceY = -vector.y;
-        vector.y = 0f;
-        float magnitude = vector.magnitude;
+        float currentJumpDistanceY = -toLanding.y;
+        toLanding.y = 0f;
+        float magnitude = toLanding.magnitude;
         this.AnimationController.Animator.SetCurrentJumpDistanceY(currentJumpDistanceY);
         this.AnimationController.Animator.SetCurrentJumpDistanceZ(magnitude);
         //set action parameter

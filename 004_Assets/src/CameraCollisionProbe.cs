@@ -53,9 +53,9 @@ public class CameraCollisionProbe : MonoBehaviour
         float deltaTime = Time.deltaTime;
         Transform transform = base.transform;
         Vector3 position = transform.position;
-        Vector3 vector = CameraController.RaycastPosition - position;
-        Vector3 normalized = vector.normalized;
-        float magnitude = vector.magnitude;
+        Vector3 toTarget = CameraController.RaycastPosition - position;
+        Vector3 normalized = toTarget.normalized;
+        float magnitude = toTarget.magnitude;
         // Past MaxDistance the probe jumps straight to the raycast position, skipping the sweep
         // and forces entirely.
         if (magnitude > MaxDistance)
@@ -67,11 +67,11 @@ public class CameraCollisionProbe : MonoBehaviour
         {
             // On a hit the target is clipped to the hit distance, so the probe stops at the first
             // collider along the path.
-            bool flag = Rigidbody.SweepTest(normalized, out var hitInfo, magnitude);
+            bool hit = Rigidbody.SweepTest(normalized, out var hitInfo, magnitude);
             // Smoothing factor: damping shrinks toward 0 as the gap nears MaxDistance. With
             // Damping 0.2, dt 0.02 and the gap at half of MaxDistance: 0.02 / (0.1 + 0.02) ≈ 0.17.
             float t = deltaTime / (Mathf.Lerp(Damping, 0f, magnitude / MaxDistance) + deltaTime);
-            Rigidbody.MovePosition(Vector3.Lerp(position, (!flag) ? (position + normalized * magnitude) : (position + normalized * hitInfo.distance), t));
+            Rigidbody.MovePosition(Vector3.Lerp(position, (!hit) ? (position + normalized * magnitude) : (position + normalized * hitInfo.distance), t));
             Rigidbody.velocity = Vector3.zero;
         }
         else

@@ -247,10 +247,10 @@ public class CameraEvents : MonoBehaviour, IInterpreter
 	{
 		// Finger distance in scaled units, e.g. 40 px at PixelScaleFactor 100 gives 0.4, under the
 		// default 0.5 threshold.
-		Vector2 vector = (_event.Position - m_firstTouchPosition) / AcierInputHandler.Instance.PixelScaleFactor;
+		Vector2 fingerOffset = (_event.Position - m_firstTouchPosition) / AcierInputHandler.Instance.PixelScaleFactor;
 		// Movement stops only if the second finger lands both soon enough and close enough to the
 		// first.
-		m_stopMovement = (StopMovementWhileDragging && Singleton<Timer>.Instance.realTime <= m_stopMovingMaxTime && vector.magnitude <= StopMovementWhileDraggingDistanceThreshold);
+		m_stopMovement = (StopMovementWhileDragging && Singleton<Timer>.Instance.realTime <= m_stopMovingMaxTime && fingerOffset.magnitude <= StopMovementWhileDraggingDistanceThreshold);
 		return false;
 	}
 
@@ -304,7 +304,7 @@ public class CameraEvents : MonoBehaviour, IInterpreter
 		Vector2 camera = gamepad.Camera;
 		// Y is negated before scaling. A full right stick (1, 0) gives 500 per second, which
 		// becomes 10 per frame once multiplied by a FrameTime of 0.02.
-		Vector2 vector = new Vector2(camera.x * PadXSensitivity, (0f - camera.y) * PadYSensitivity);
+		Vector2 padDrag = new Vector2(camera.x * PadXSensitivity, (0f - camera.y) * PadYSensitivity);
 		// A stick at rest releases the lock taken while the skills wheel was open.
 		if (camera.sqrMagnitude <= float.Epsilon)
 		{
@@ -323,7 +323,7 @@ public class CameraEvents : MonoBehaviour, IInterpreter
 		{
 			// Stick input becomes a synthetic second-finger drag in the Started phase each frame,
 			// so rotation state treats it like touch.
-			m_cameraDragEvent = new DragEvent(InputEvent.InputPhase.Started, vector * LogicMain.FrameTime, Vector2.zero, Vector2.zero, camera, EFingerId.Second, 0);
+			m_cameraDragEvent = new DragEvent(InputEvent.InputPhase.Started, padDrag * LogicMain.FrameTime, Vector2.zero, Vector2.zero, camera, EFingerId.Second, 0);
 		}
 		if (gamepad.CameraRealignDown)
 		{

@@ -361,9 +361,9 @@ public class GamepadWrapper : MonoBehaviour
     /// </summary>
     private Vector2 GetAxis2D( TwoAxisInputControl _inputControl, bool _invertY = false )
     {
-        Vector2 vector = new Vector2( _inputControl.X, _inputControl.Y * ( _invertY ? -1 : 1 ) );
-        HasInput |= vector.sqrMagnitude > DeadZoneSq;
-        return vector;
+        Vector2 axis = new Vector2( _inputControl.X, _inputControl.Y * ( _invertY ? -1 : 1 ) );
+        HasInput |= axis.sqrMagnitude > DeadZoneSq;
+        return axis;
     }
 
     private bool GetButtonDown( InputControlType _name )

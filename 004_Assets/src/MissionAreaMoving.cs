@@ -79,8 +79,8 @@ public class MissionAreaMoving : MissionAreaBase<MissionAreaMovingData>
 		{
 			return false;
 		}
-		Vector2 vector = new Vector2(gameEntity.Position.x - _checkPosition.x, gameEntity.Position.z - _checkPosition.z);
-		float magnitude = vector.magnitude;
+		Vector2 flatOffset = new Vector2(gameEntity.Position.x - _checkPosition.x, gameEntity.Position.z - _checkPosition.z);
+		float magnitude = flatOffset.magnitude;
 		return magnitude <= Data.Radius;
 	}
 

@@ -114,7 +114,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	private IMissionEntity GetLastReleasedUnit()
 	{
 		IMissionEntity missionEntity = null;
-		double num = 0.0;
+		double latestReleaseTime = 0.0;
 		foreach (IMissionEntity targetEntity in base.Targets)
 		{
 			IMissionEntity missionEntity2 = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
@@ -122,9 +122,9 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 			{
 				// Because the comparison is >=, a tie goes to the later target, and release time 0
 				// still qualifies.
-				if (missionEntity2.ReleaseTime >= num)
+				if (missionEntity2.ReleaseTime >= latestReleaseTime)
 				{
-					num = missionEntity2.ReleaseTime;
+					latestReleaseTime = missionEntity2.ReleaseTime;
 					missionEntity = missionEntity2;
 				}
 			}
@@ -179,11 +179,11 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	{
 		StringMapper stringMapper = base.GetStringMapper();
 		// Remaining distance is clamped at 0 once beyond range. With Distance 20 at 12 m it is 8.
-		float num = Mathf.Sqrt(this.CurSqrDistance);
-		stringMapper.Add("current_distance", num);
+		float distance = Mathf.Sqrt(this.CurSqrDistance);
+		stringMapper.Add("current_distance", distance);
 		stringMapper.Add("target_distance", this.Data.Distance);
-		stringMapper.Add("remaining_distance", Mathf.Max(0f, (float)this.Data.Distance - num));
-		stringMapper.Add("Current", num);
+		stringMapper.Add("remaining_distance", Mathf.Max(0f, (float)this.Data.Distance - distance));
+		stringMapper.Add("Current", distance);
 		stringMapper.Add("Threshold", this.Data.Distance);
 		return stringMapper;
 	}

@@ -213,10 +213,10 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 		{
 			MissionEntity = (MissionNpcSpawn)missionEntity
 		};
-		MissionNpcFormation component = this.m_escortEntity.MissionEntity.gameObject.GetComponent<MissionNpcFormation>();
-		this.m_escortEntity.Patrol = Assets.Scripts.Engine.Helpers.As<Assets.Scripts.Mission.Logic.Entities.Patrol>(component.EntityID.Entity);
-		MissionNpcSpawn component2 = this.m_escortEntity.MissionEntity.gameObject.GetComponent<MissionNpcSpawn>();
-		this.m_escortEntity.IconPosition = component2.GameEntity;
+		MissionNpcFormation formation = this.m_escortEntity.MissionEntity.gameObject.GetComponent<MissionNpcFormation>();
+		this.m_escortEntity.Patrol = Assets.Scripts.Engine.Helpers.As<Assets.Scripts.Mission.Logic.Entities.Patrol>(formation.EntityID.Entity);
+		MissionNpcSpawn npcSpawn = this.m_escortEntity.MissionEntity.gameObject.GetComponent<MissionNpcSpawn>();
+		this.m_escortEntity.IconPosition = npcSpawn.GameEntity;
 		// An existing escort component is reused; Init reapplies the data settings on each
 		// activation.
 		Assets.Scripts.Mission.Logic.Components.Escort escort = this.m_escortEntity.Patrol.EscortComponent ?? this.m_escortEntity.Patrol.AddEscorteeComponent();

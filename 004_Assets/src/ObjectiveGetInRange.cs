@@ -47,18 +47,18 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 	public override void FrameUpdateImpl()
 	{
 		this.UpdateTargetPositions();
-		float num;
-		if (this.TryComputeMinimalDistance(out num))
+		float distance;
+		if (this.TryComputeMinimalDistance(out distance))
 		{
 			// Changes under 0.5 skip the whole evaluation, result included. State is reconsidered
 			// only after the distance moves by at least 0.5.
-			if (!(Math.Abs(num - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta))
+			if (!(Math.Abs(distance - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta))
 			{
-				this.m_curDistance = num;
+				this.m_curDistance = distance;
 				this.UpdateDescription();
-				bool flag3 = this.m_curDistance <= this.TargetRange;
+				bool inRange = this.m_curDistance <= this.TargetRange;
 				bool inverse = this.Data.Inverse;
-				if (!inverse && flag3)
+				if (!inverse && inRange)
 				{
 					base.VisualTrackerState = Mission.EProgressState.Fulfilled;
 					base.VisualSummaryState = true;
@@ -68,7 +68,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 						base.Complete();
 					}
 				}
-				else if (inverse && flag3)
+				else if (inverse && inRange)
 				{
 					base.VisualTrackerState = Mission.EProgressState.Failed;
 					base.VisualSummaryState = false;
@@ -132,8 +132,8 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 						GameEntity gameEntity = base.Targets[i].GameEntity;
 						if (!(gameEntity == null || !gameEntity.IsValid))
 						{
-							float num = (gameEntity.Position - this.TargetPosition).magnitude;
-							_distance = Math.Min(num, _distance);
+							float distance = (gameEntity.Position - this.TargetPosition).magnitude;
+							_distance = Math.Min(distance, _distance);
 						}
 					}
 				}

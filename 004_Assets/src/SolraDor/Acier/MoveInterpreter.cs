@@ -1154,10 +1154,10 @@ namespace SolraDor.Acier
 						
 						// check visibility
 						var position = collider.bounds.center;
-						var vector = Camera.main.transform.position - position;
+						var toCamera = Camera.main.transform.position - position;
 						// Skipped when static geometry blocks the line between the collider's
 						// center and the camera.
-						if (Physics.Raycast(position, vector.normalized, vector.magnitude, Layers.StaticCollidersLayersMaskPreset)) {
+						if (Physics.Raycast(position, toCamera.normalized, toCamera.magnitude, Layers.StaticCollidersLayersMaskPreset)) {
 							continue;
 						}
 						
