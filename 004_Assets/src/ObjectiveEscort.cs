@@ -263,9 +263,8 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 
 	private float GetEscortProgress()
 	{
-		bool flag = this.m_escortEntity == null;
 		float result;
-		if (flag)
+		if (this.m_escortEntity == null)
 		{
 			result = 0f;
 		}

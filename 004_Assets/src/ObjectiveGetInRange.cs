@@ -107,9 +107,8 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 
 	private bool TryComputeMinimalDistance(out float _distance)
 	{
-		bool flag = LogicMain.Player == null;
 		bool result;
-		if (flag)
+		if (LogicMain.Player == null)
 		{
 			_distance = 0f;
 			result = false;
