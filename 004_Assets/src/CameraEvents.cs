@@ -311,7 +311,7 @@ public class CameraEvents : MonoBehaviour, IInterpreter
 			m_waitForStickReset = false;
 		}
 		UISkills subSystemByType = Singleton<UiMain>.Instance.GetSubSystemByType<UISkills>();
-		UISkillsWheelBehaviour skillsWheel = (object)subSystemByType.Details as UISkillsWheelBehaviour;
+		UISkillsWheelBehaviour skillsWheel = subSystemByType.Details as UISkillsWheelBehaviour;
 		// This runs after the rest check, so the lock is renewed every frame the wheel is open and
 		// lasts until the stick returns to rest.
 		if (skillsWheel != null && skillsWheel.IsOpen)

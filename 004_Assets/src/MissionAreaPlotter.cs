@@ -81,7 +81,7 @@ public static class MissionAreaPlotter
 				// once and the pairs stay even.
 				if ((_poly[j].y < (float)i && _poly[previous].y >= (float)i) || (_poly[previous].y < (float)i && _poly[j].y >= (float)i))
 				{
-					crossings[crossingCount++] = (int)((float)(i - _poly[j].y) / (_poly[previous].y - _poly[j].y) * (_poly[previous].x - _poly[j].x) + _poly[j].x);
+					crossings[crossingCount++] = (int)((i - _poly[j].y) / (_poly[previous].y - _poly[j].y) * (_poly[previous].x - _poly[j].x) + _poly[j].x);
 				}
 				previous = j;
 			}

@@ -140,7 +140,7 @@ public class ObjectiveDeliver : ObjectiveTarget<ObjectiveDeliverData>
 			MissionAreaMoving areaMoving = null;
 			foreach (IMissionAreaBase mission in areaBases)
 			{
-				if (mission is MissionAreaMoving && (object)GetMissionObject(((MissionAreaMoving)mission).Data.Target) == (object)spawnEntity)
+				if (mission is MissionAreaMoving && GetMissionObject(((MissionAreaMoving)mission).Data.Target) == spawnEntity)
 				{
 					areaMoving = (MissionAreaMoving)mission;
 					break;

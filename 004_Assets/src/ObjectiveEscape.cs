@@ -182,7 +182,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		float distance = Mathf.Sqrt(this.CurSqrDistance);
 		stringMapper.Add("current_distance", distance);
 		stringMapper.Add("target_distance", this.Data.Distance);
-		stringMapper.Add("remaining_distance", Mathf.Max(0f, (float)this.Data.Distance - distance));
+		stringMapper.Add("remaining_distance", Mathf.Max(0f, this.Data.Distance - distance));
 		stringMapper.Add("Current", distance);
 		stringMapper.Add("Threshold", this.Data.Distance);
 		return stringMapper;

@@ -27,7 +27,7 @@ public sealed class ObjectiveGetInRangeMobile : ObjectiveGetInRange<ObjectiveGet
 	{
 		get
 		{
-			return (float)this.Data.Range;
+			return this.Data.Range;
 		}
 	}
 
