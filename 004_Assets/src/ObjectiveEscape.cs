@@ -113,23 +113,23 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 
 	private IMissionEntity GetLastReleasedUnit()
 	{
-		IMissionEntity missionEntity = null;
+		IMissionEntity lastReleased = null;
 		double latestReleaseTime = 0.0;
 		foreach (IMissionEntity targetEntity in base.Targets)
 		{
-			IMissionEntity missionEntity2 = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
-			if (missionEntity2 != null)
+			IMissionEntity candidate = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
+			if (candidate != null)
 			{
 				// Because the comparison is >=, a tie goes to the later target, and release time 0
 				// still qualifies.
-				if (missionEntity2.ReleaseTime >= latestReleaseTime)
+				if (candidate.ReleaseTime >= latestReleaseTime)
 				{
-					latestReleaseTime = missionEntity2.ReleaseTime;
-					missionEntity = missionEntity2;
+					latestReleaseTime = candidate.ReleaseTime;
+					lastReleased = candidate;
 				}
 			}
 		}
-		return missionEntity;
+		return lastReleased;
 	}
 
 	public override void OnDeactivate()

@@ -816,10 +816,10 @@ public class UIGamepadHandler : MonoBehaviour
 		}
 		for (int j = 0; j < _transform.childCount; j++)
 		{
-			Transform child2 = _transform.GetChild(j);
-			if (child2.gameObject.activeSelf && (!hasScrollView || !(child2.GetComponent<UIScrollView>() != null)))
+			Transform child = _transform.GetChild(j);
+			if (child.gameObject.activeSelf && (!hasScrollView || !(child.GetComponent<UIScrollView>() != null)))
 			{
-				CollectSelectables(child2, _parentScrollView);
+				CollectSelectables(child, _parentScrollView);
 			}
 		}
 		BoxCollider boxCollider = _transform.GetComponent<BoxCollider>();
@@ -1023,47 +1023,47 @@ public class UIGamepadHandler : MonoBehaviour
 		}
 		float sameRowTolerance = 0.001f;
 		int bestPriority = -1;
-		UIGamepadSelectable uIGamepadSelectable = null;
-		Collider collider = null;
+		UIGamepadSelectable best = null;
+		Collider bestCollider = null;
 		for (int i = 0; i < CenterSelectables.Count; i++)
 		{
-			UIGamepadSelectable uIGamepadSelectable2 = CenterSelectables[i];
-			if (uIGamepadSelectable2.PriorityCombined < bestPriority)
+			UIGamepadSelectable candidate = CenterSelectables[i];
+			if (candidate.PriorityCombined < bestPriority)
 			{
 				continue;
 			}
-			Collider candidateCollider = uIGamepadSelectable2.GetComponent<Collider>();
+			Collider candidateCollider = candidate.GetComponent<Collider>();
 			if (candidateCollider == null || !candidateCollider.enabled)
 			{
 				continue;
 			}
-			if (uIGamepadSelectable2.PriorityCombined == bestPriority && uIGamepadSelectable != null)
+			if (candidate.PriorityCombined == bestPriority && best != null)
 			{
-				if (uIGamepadSelectable2.IsBackButton && !uIGamepadSelectable.IsBackButton)
+				if (candidate.IsBackButton && !best.IsBackButton)
 				{
 					continue;
 				}
-				if (candidateCollider.bounds.center.y < collider.bounds.center.y - sameRowTolerance)
+				if (candidateCollider.bounds.center.y < bestCollider.bounds.center.y - sameRowTolerance)
 				{
 					continue;
 				}
-				if (candidateCollider.bounds.center.y < collider.bounds.center.y + sameRowTolerance && candidateCollider.bounds.center.x > collider.bounds.center.x)
+				if (candidateCollider.bounds.center.y < bestCollider.bounds.center.y + sameRowTolerance && candidateCollider.bounds.center.x > bestCollider.bounds.center.x)
 				{
 					continue;
 				}
 			}
-			if (CanHitCollider(uIGamepadSelectable2))
+			if (CanHitCollider(candidate))
 			{
-				bestPriority = uIGamepadSelectable2.PriorityCombined;
-				uIGamepadSelectable = uIGamepadSelectable2;
-				collider = candidateCollider;
+				bestPriority = candidate.PriorityCombined;
+				best = candidate;
+				bestCollider = candidateCollider;
 			}
 		}
-		if (uIGamepadSelectable != null)
+		if (best != null)
 		{
-			CurrentSelection = uIGamepadSelectable;
+			CurrentSelection = best;
 		}
-		return uIGamepadSelectable != null;
+		return best != null;
 	}
 
 	/// <summary>
@@ -1077,17 +1077,17 @@ public class UIGamepadHandler : MonoBehaviour
 		float bestDistance = float.MaxValue;
 		for (int i = 0; i < CenterSelectables.Count; i++)
 		{
-			UIGamepadSelectable uIGamepadSelectable = CenterSelectables[i];
-			if (restrictToScrollView && uIGamepadSelectable.ScrollView != CurrentScrollView)
+			UIGamepadSelectable candidate = CenterSelectables[i];
+			if (restrictToScrollView && candidate.ScrollView != CurrentScrollView)
 			{
 				continue;
 			}
-			Collider candidateCollider = uIGamepadSelectable.GetComponent<Collider>();
+			Collider candidateCollider = candidate.GetComponent<Collider>();
 			if (candidateCollider == null || !candidateCollider.enabled)
 			{
 				continue;
 			}
-			if (CanHitCollider(uIGamepadSelectable))
+			if (CanHitCollider(candidate))
 			{
 				Vector2 offset = (Vector2)candidateCollider.bounds.center - _position;
 				float magnitude = offset.magnitude;
@@ -1113,35 +1113,35 @@ public class UIGamepadHandler : MonoBehaviour
 	private bool SelectNextInDirection(Vector2 _direction, bool _checkScrollView = true)
 	{
 		bool restrictToScrollView = _checkScrollView && CurrentScrollView != null;
-		UIGamepadSelectable uIGamepadSelectable = CurrentSelection;
-		Collider collider = null;
+		UIGamepadSelectable current = CurrentSelection;
+		Collider currentCollider = null;
 		Vector2 origin = Vector2.zero;
-		if (uIGamepadSelectable != null)
+		if (current != null)
 		{
-			collider = uIGamepadSelectable.GetComponent<Collider>();
-			origin = collider.bounds.center;
+			currentCollider = current.GetComponent<Collider>();
+			origin = currentCollider.bounds.center;
 		}
 		int bestIndex = -1;
 		float bestScore = float.MaxValue;
 		for (int i = 0; i < CenterSelectables.Count; i++)
 		{
-			UIGamepadSelectable uIGamepadSelectable2 = CenterSelectables[i];
-			if (!(uIGamepadSelectable == uIGamepadSelectable2) && (!restrictToScrollView || !(uIGamepadSelectable2.ScrollView != CurrentScrollView)))
+			UIGamepadSelectable candidate = CenterSelectables[i];
+			if (!(current == candidate) && (!restrictToScrollView || !(candidate.ScrollView != CurrentScrollView)))
 			{
-				Collider candidateCollider = uIGamepadSelectable2.GetComponent<Collider>();
-				if (!(candidateCollider == null) && candidateCollider.enabled && CanHitCollider(uIGamepadSelectable2))
+				Collider candidateCollider = candidate.GetComponent<Collider>();
+				if (!(candidateCollider == null) && candidateCollider.enabled && CanHitCollider(candidate))
 				{
 					// The gap runs from the candidate's nearest point to the current bounds'
 					// nearest point, so large items are judged by their edges, not their centres.
 					Vector3 candidatePoint = candidateCollider.ClosestPointOnBounds(origin);
 					Vector3 currentPoint = origin;
-					if (uIGamepadSelectable != null)
+					if (current != null)
 					{
-						currentPoint = collider.ClosestPointOnBounds(candidatePoint);
-						Vector3 centerOffset = collider.bounds.center - candidateCollider.bounds.center;
+						currentPoint = currentCollider.ClosestPointOnBounds(candidatePoint);
+						Vector3 centerOffset = currentCollider.bounds.center - candidateCollider.bounds.center;
 						// Overlapping bounds give a zero gap and no angle. The 0.001 nudge turns
 						// the gap into the centre-to-centre direction.
-						if (candidateCollider.bounds.Intersects(collider.bounds))
+						if (candidateCollider.bounds.Intersects(currentCollider.bounds))
 						{
 							currentPoint = candidatePoint + centerOffset.normalized * 0.001f;
 						}
@@ -1164,7 +1164,7 @@ public class UIGamepadHandler : MonoBehaviour
 				}
 			}
 		}
-		if (bestIndex >= 0 && CenterSelectables[bestIndex] != uIGamepadSelectable)
+		if (bestIndex >= 0 && CenterSelectables[bestIndex] != current)
 		{
 			CurrentSelection = CenterSelectables[bestIndex];
 			return true;
