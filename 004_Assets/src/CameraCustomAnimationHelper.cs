@@ -54,10 +54,10 @@ public class CameraCustomAnimationHelper : MonoBehaviour
         m_cameraAnimations.Clear();
         // Clip order follows Resources.LoadAll, and that order decides which key maps to which
         // clip.
-        Object[] array = Resources.LoadAll("Camera/Custom", typeof(AnimationClip));
-        foreach (Object @object in array)
+        Object[] clips = Resources.LoadAll("Camera/Custom", typeof(AnimationClip));
+        foreach (Object clip in clips)
         {
-            m_cameraAnimations.Add((AnimationClip)@object);
+            m_cameraAnimations.Add((AnimationClip)clip);
         }
         // The Animation component lives on a child that shares this object's layer and sits at its
         // origin with identity rotation and unit scale.

@@ -13,12 +13,12 @@ public class PlayerPrefsExtension : MonoBehaviour
 	/// </summary>
 	public static bool GetBool(string name)
 	{
-		int @int = PlayerPrefs.GetInt(name);
-		if (@int == 1)
+		int value = PlayerPrefs.GetInt(name);
+		if (value == 1)
 		{
 			return true;
 		}
-		if (@int == 0)
+		if (value == 0)
 		{
 			return false;
 		}
