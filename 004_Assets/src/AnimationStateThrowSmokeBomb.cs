@@ -37,7 +37,7 @@ public class AnimationStateThrowSmokeBomb : AnimationStateBase
         base.OnEnter();
 
         // Layer 1 starts at zero so the throw fades in.
-        AnimationController.Animator.SetLayerWeight(1, 0.0f);
+        AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0.0f);
         AnimationController.Animator.SetCurrentActionTypeUpperBody(ActionTypeUpperBody.ThrowSmokeBomb);
     }
 
@@ -45,7 +45,7 @@ public class AnimationStateThrowSmokeBomb : AnimationStateBase
     {
         base.OnUpdate();
 
-        AnimatorStateInfo asi = AnimationController.Animator.GetCurrentAnimatorStateInfo(1);
+        AnimatorStateInfo asi = AnimationController.Animator.GetCurrentAnimatorStateInfo((int)AnimationTaskManager.ELayer.UpperBody);
 
         if (asi.fullPathHash == AnimationStateHashes.State_ThrowSmokeBomb.NameHash)
         {
@@ -64,7 +64,7 @@ public class AnimationStateThrowSmokeBomb : AnimationStateBase
                 weight = 1f - ((asi.normalizedTime - fadeInPreRatio) / (1f - fadeInPreRatio));
             }
 
-            AnimationController.Animator.SetLayerWeight(1, Mathf.Clamp01(weight));
+            AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, Mathf.Clamp01(weight));
         }
     }
 
@@ -72,7 +72,7 @@ public class AnimationStateThrowSmokeBomb : AnimationStateBase
     {
         base.OnExit(_isCanceled);
 
-        AnimationController.Animator.SetLayerWeight(1, 0.0f);
+        AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0.0f);
         AnimationController.StateMachine.StateEntered -= OnStateEntered;
         AnimationController.StateMachine.StateExited -= OnStateExited;
     }

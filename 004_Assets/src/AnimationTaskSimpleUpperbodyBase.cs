@@ -72,7 +72,7 @@ public abstract class AnimationTaskSimpleUpperbodyBase : AnimationTaskBase
         if ((Fade & EFade.In) != 0)
         {
         // Starts from 0 so the fade-in ramps up from nothing.
-        this.AnimationController.Animator.SetLayerWeight(1, 0f);
+        this.AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0f);
         }
 
         this.AnimationController.Animator.SetCurrentActionTypeUpperBody(ActionType);
@@ -84,7 +84,7 @@ public abstract class AnimationTaskSimpleUpperbodyBase : AnimationTaskBase
 
         Animator animator = this.AnimationController.Animator;
 
-        int upperBody_Layer = 1;
+        int upperBody_Layer = (int)AnimationTaskManager.ELayer.UpperBody;
         AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(upperBody_Layer);
 
         // We are still in transition
@@ -114,7 +114,7 @@ public abstract class AnimationTaskSimpleUpperbodyBase : AnimationTaskBase
         }
         else if (Fade == EFade.InOut)
         {
-            animator.SetLayerWeight(1, 0f);
+            animator.SetLayerWeight(upperBody_Layer, 0f);
         }
     }
 
@@ -124,7 +124,7 @@ public abstract class AnimationTaskSimpleUpperbodyBase : AnimationTaskBase
 
         if ((Fade & EFade.Out) != 0)
         {
-            this.AnimationController.Animator.SetLayerWeight(1, 0f);
+            this.AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0f);
         }
 
     }
