@@ -78,8 +78,7 @@ public class MissionHotspots : MissionBase<MissionHotspotsData>
 			HotspotMeta[] componentsInChildren = gameObject.GetComponentsInChildren<HotspotMeta>();
 			if (componentsInChildren != null)
 			{
-				HotspotMeta[] array = componentsInChildren;
-				foreach (HotspotMeta hotspotMeta in array)
+				foreach (HotspotMeta hotspotMeta in componentsInChildren)
 				{
 					((StaticObjectMeta)hotspotMeta).Active = HotspotIsActive(hotspotMeta);
 				}
