@@ -98,7 +98,7 @@ public class AcierCameraController : SolraDor.CameraController.CameraController 
         if (_direction.sqrMagnitude < 0.00001f) {
             return _fallback;
         }
-        return UnityEngine.Quaternion.LookRotation((UnityEngine.Vector3)_direction);
+        return UnityEngine.Quaternion.LookRotation(_direction);
     }
 
     // Data

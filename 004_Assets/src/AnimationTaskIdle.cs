@@ -23,7 +23,7 @@ public class AnimationTaskIdle : AnimationTaskBase
         public int AnimatorNpcId { get; set; }
     }
 
-    public const AnimationTaskType sTaskType = (AnimationTaskType)AnimationTaskType.Idle;
+    public const AnimationTaskType sTaskType = AnimationTaskType.Idle;
 
     public static readonly AnimationTaskProperties Properties = new AnimationTaskProperties
     {

@@ -23,7 +23,7 @@ public class AnimationTaskInteractWithObject : AnimationTaskBase, IAnimatorEvent
         public int LoopCount { get; set; }
     }
 
-    public const AnimationTaskType sTaskType = (AnimationTaskType) AnimationTaskType.InteractableObject;
+    public const AnimationTaskType sTaskType = AnimationTaskType.InteractableObject;
     
 	private readonly EObjectCategory m_ObjectCategory;
     private readonly EObjectSubCategory m_objectSubCategory;

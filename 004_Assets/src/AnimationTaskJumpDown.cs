@@ -18,7 +18,7 @@ public class AnimationTaskJumpDown : AnimationTaskBase, IAnimation, IParkourAnim
     /// </summary>
     public static float LandOffset = 1f;
 
-    public const AnimationTaskType sTaskType = (AnimationTaskType) AnimationTaskType.JumpDown;
+    public const AnimationTaskType sTaskType = AnimationTaskType.JumpDown;
 
 	public static readonly AnimationTaskProperties Properties = new AnimationTaskProperties
 	{

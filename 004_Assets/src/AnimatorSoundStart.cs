@@ -59,7 +59,7 @@ public class AnimatorSoundStart : MonoBehaviour, IAnimatorEventListener
 					{
 						IAudioHandle handle = AudioManager.Instance.CreateHandle(asset.GameId, ELoadStrategy.LoadNext, EStoppedFinishedStrategy.UnloadCurrent);
 						handle.Load();
-						((IAudioPlayHandle)handle).Play(false, GetComponent<AudioSource>(), 0f);
+						handle.Play(false, GetComponent<AudioSource>(), 0f);
 					}
 				}
 				break;
@@ -73,7 +73,7 @@ public class AnimatorSoundStart : MonoBehaviour, IAnimatorEventListener
 					IAudioHandle handle = AudioManager.Instance.CreateHandle((isPlayer ? Singleton<AudioGameIds>.Instance.ac_vo_player_attack : Singleton<AudioGameIds>.Instance.ac_vo_enemy_attack),
 						ELoadStrategy.LoadNext, EStoppedFinishedStrategy.UnloadCurrent);
 					handle.Load();
-					((IAudioPlayHandle)handle).Play(false, GetComponent<AudioSource>(), 0f);
+					handle.Play(false, GetComponent<AudioSource>(), 0f);
 				}
 				break;
 		}

@@ -31,7 +31,7 @@ public class EntityIcon : SmartIcon, IEntityIcon
     {
         // Requires a head icon. An icon position carrier on the entity is preferred, and the
         // Animator's head bone is used only when there is none.
-        m_IconCarrier = ((IEntity)m_headIcon.GameEntity).FindComponent<IIconPositionCarrier>();
+        m_IconCarrier = m_headIcon.GameEntity.FindComponent<IIconPositionCarrier>();
         if (m_IconCarrier == null && GameObject != null)
             m_animator = GameObject.GetComponent<Animator>();
         m_attached = true;

@@ -29,7 +29,7 @@ public class InnerSkillDistributor : MonoBehaviour
 			if (SB.available)
 			{
 				//Getting Skill Definition.
-				SkillDefinition Skill = Main.Instance.GameDB.GetItem<SkillDefinition>(Main.Instance.GameDB.FindGameIdFromGuid((string)(UIStringType) SB.SkillID));
+				SkillDefinition Skill = Main.Instance.GameDB.GetItem<SkillDefinition>(Main.Instance.GameDB.FindGameIdFromGuid((string)SB.SkillID));
 
 				SB.SetupSkillButton(Skill);
 			}

@@ -36,7 +36,7 @@ public abstract class MissionBase<TData> : MissionMonoBehaviour
 
     public override MissionBaseData MissionData
     {
-        get { return (MissionBaseData)Data; }
+        get { return Data; }
         protected set { m_missionData = (TData)value; }
     }
 

@@ -38,7 +38,7 @@ public class MissionHotspots : MissionBase<MissionHotspotsData>
 			{
 				for (int i = 0; i < bBSimpleList.Count; i++)
 				{
-					if (bBSimpleList[i].UniqueId == ((StaticObjectMeta)_meta).UniqueID)
+					if (bBSimpleList[i].UniqueId == _meta.UniqueID)
 					{
 						return bBSimpleList[i].Active;
 					}
@@ -80,7 +80,7 @@ public class MissionHotspots : MissionBase<MissionHotspotsData>
 			{
 				foreach (HotspotMeta hotspotMeta in componentsInChildren)
 				{
-					((StaticObjectMeta)hotspotMeta).Active = HotspotIsActive(hotspotMeta);
+					hotspotMeta.Active = HotspotIsActive(hotspotMeta);
 				}
 			}
 		}

@@ -45,7 +45,7 @@ public class OuterSkillDistributor : MonoBehaviour
 			for (int i = 0; i < SkillButtons.Count; i++)
 			{
 				SkillButton SB = SkillButtons[i];
-                SkillDefinition Skill = Main.Instance.GameDB.GetItem<SkillDefinition>(Main.Instance.GameDB.FindGameIdFromGuid((string)(UIStringType) SB.SkillID));
+                SkillDefinition Skill = Main.Instance.GameDB.GetItem<SkillDefinition>(Main.Instance.GameDB.FindGameIdFromGuid((string)SB.SkillID));
                 // Every button is filled first, including unavailable ones; those are then cleared
                 // below.
                 SB.SetupSkillButton(Skill);

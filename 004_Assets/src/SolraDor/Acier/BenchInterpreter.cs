@@ -16,7 +16,7 @@ namespace SolraDor.Acier {
 
 		protected override bool OnLeaveHotspot(UnityEngine.Vector3 _destination)
 		{
-			return SolraDor.Utils.Singleton<Assets.Scripts.Mission.Motion.Hotspots.HotspotService>.Instance.BenchManager.LeaveInteraction((Assets.Scripts.Mission.Logic.Entities.AssassinCharacter)Assets.Scripts.Mission.Logic.PlayerHelper.Entity, _destination);
+			return SolraDor.Utils.Singleton<Assets.Scripts.Mission.Motion.Hotspots.HotspotService>.Instance.BenchManager.LeaveInteraction(Assets.Scripts.Mission.Logic.PlayerHelper.Entity, _destination);
 		}
 
 		/// <summary>

@@ -22,7 +22,7 @@ namespace SolraDor.Acier {
 
 		protected override bool OnLeaveHotspot(Vector3 _destination)
 		{
-			return Singleton<HotspotService>.Instance.HaystackManager.LeaveInteraction((AssassinCharacter)PlayerHelper.Entity, _destination);
+			return Singleton<HotspotService>.Instance.HaystackManager.LeaveInteraction(PlayerHelper.Entity, _destination);
 		}
 
 		/// <summary>

@@ -117,7 +117,7 @@ namespace SolraDor.Acier
             if (m_dragPlane.RayCast(ray, out hitPoint))
             {
                 // The player entity must be an AssassinCharacter, or this cast throws.
-                return HotspotService.Instance.InteractableMissionObjectManager.LeaveInteraction((AssassinCharacter)PlayerHelper.Entity, hitPoint);
+                return HotspotService.Instance.InteractableMissionObjectManager.LeaveInteraction(PlayerHelper.Entity, hitPoint);
             }
 
             return false;

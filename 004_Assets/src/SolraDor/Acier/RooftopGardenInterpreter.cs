@@ -18,7 +18,7 @@ namespace SolraDor.Acier {
 
 		protected override bool OnLeaveHotspot(Vector3 _destination)
 		{
-			return Singleton<HotspotService>.Instance.RooftopGardenManager.LeaveInteraction((AssassinCharacter)PlayerHelper.Entity, _destination);
+			return Singleton<HotspotService>.Instance.RooftopGardenManager.LeaveInteraction(PlayerHelper.Entity, _destination);
 		}
 
 		protected override void OnSetSelectedEnemy(EnemyCharacter _enemy)
