@@ -73,16 +73,14 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 			// The escape point follows the most recently released target. It uses that target's
 			// last known position, then its entity's position, then the fallback.
 			IMissionEntity lastReleasedUnit = this.GetLastReleasedUnit();
-			bool hasValue = lastReleasedUnit.LastKnownPosition.HasValue;
-			if (hasValue)
+			if (lastReleasedUnit.LastKnownPosition.HasValue)
 			{
 				this.m_escapeFromPosition = lastReleasedUnit.LastKnownPosition.Value;
 			}
 			else
 			{
 				EntityId entityID = lastReleasedUnit.EntityID;
-				bool isValid = entityID.IsValid;
-				if (isValid)
+				if (entityID.IsValid)
 				{
 					this.m_escapeFromPosition = Assets.Scripts.Engine.Helpers.As<GameEntity>(entityID.Entity).Position;
 				}
@@ -136,8 +134,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	{
 		// This must balance the increment in OnActivate. Both read HideOutside, so that flag must
 		// not change while the objective is active.
-		bool hideOutside = this.Data.HideOutside;
-		if (hideOutside)
+		if (this.Data.HideOutside)
 		{
 			Singleton<MissionManager>.Instance.ObjectivesRelyingOnHidingSpotsCount--;
 		}
@@ -163,8 +160,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		{
 			this.m_fallbackPosition = LogicMain.Player.transform.position;
 		}
-		bool hideOutside = this.Data.HideOutside;
-		if (hideOutside)
+		if (this.Data.HideOutside)
 		{
 			Singleton<MissionManager>.Instance.ObjectivesRelyingOnHidingSpotsCount++;
 		}

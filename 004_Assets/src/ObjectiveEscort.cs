@@ -130,8 +130,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 			{
 				// The finished check comes before the running check, so a completed kill always
 				// fails the objective.
-				bool threateningAndKillFinished = this.ThreateningAndKillFinished;
-				if (threateningAndKillFinished)
+				if (this.ThreateningAndKillFinished)
 				{
 					this.EscorteeThreatened = false;
 					base.VisualTrackerState = Mission.EProgressState.Failed;
@@ -142,8 +141,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 				}
 				else
 				{
-					bool threateningRunning = this.ThreateningRunning;
-					if (threateningRunning)
+					if (this.ThreateningRunning)
 					{
 						this.EscorteeThreatened = true;
 					}
@@ -279,8 +277,7 @@ public class ObjectiveEscort : ObjectiveTarget<ObjectiveEscortData>, Mission.IOb
 			}
 			else
 			{
-				bool isTriggerReloadRoute = patrolComponent.IsTriggerReloadRoute;
-				if (isTriggerReloadRoute)
+				if (patrolComponent.IsTriggerReloadRoute)
 				{
 					result = 0f;
 				}

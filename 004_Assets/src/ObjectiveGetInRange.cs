@@ -81,8 +81,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 				else
 				{
 					// Leaving range reverts the state only with ResetIfInvalidated.
-					bool resetIfInvalidated = this.Data.ResetIfInvalidated;
-					if (resetIfInvalidated)
+					if (this.Data.ResetIfInvalidated)
 					{
 						base.VisualTrackerState = this.InitialVisualTrackerState;
 						base.VisualSummaryState = this.InitialVisualSummaryState;
