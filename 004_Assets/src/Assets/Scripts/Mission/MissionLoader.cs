@@ -34,7 +34,7 @@ namespace Assets.Scripts.Mission
 
 		public void OnSceneLoaderStep(SceneLoader.ELoadingStep _step)
 		{
-			bool flag = false;
+			bool quit = false;
 			Profiling.Start("MissionLoader::OnSceneLoaderStep");
 			switch (_step)
 			{
@@ -43,7 +43,7 @@ namespace Assets.Scripts.Mission
 				// needs MissionMain.
 				if (!DeserializeCurrentMission())
 				{
-					flag = true;
+					quit = true;
 				}
 				else
 				{
@@ -69,7 +69,7 @@ namespace Assets.Scripts.Mission
 			}
 			Profiling.Stop();
 			// Quitting is deferred until the profiling section is closed.
-			if (flag)
+			if (quit)
 			{
 				UIUtil.QuitApplication();
 			}
@@ -244,16 +244,16 @@ namespace Assets.Scripts.Mission
 			{
 				return;
 			}
-			GameObject gameObject = _bench.FindChildByName("Icon");
-			GameObject gameObject2 = _bench.FindChildByName("Direction");
-			GameObject gameObject3 = _bench.FindChildByName("SitPlace B");
-			GameObject gameObject4 = Helpers.Instantiate("Bench", false);
-			AddTappedMesh(_bench, gameObject2, gameObject3);
-			gameObject4.transform.parent = _bench.transform;
-			gameObject4.transform.position = gameObject.transform.position;
-			AddTappedMesh(gameObject4, gameObject2, gameObject3);
-			gameObject4.layer = global::SharedBaseLib.System.Layers.InteractorsLayer;
-			gameObject4.tag = "Interactable";
+			GameObject icon = _bench.FindChildByName("Icon");
+			GameObject direction = _bench.FindChildByName("Direction");
+			GameObject sitPlace = _bench.FindChildByName("SitPlace B");
+			GameObject benchInstance = Helpers.Instantiate("Bench", false);
+			AddTappedMesh(_bench, direction, sitPlace);
+			benchInstance.transform.parent = _bench.transform;
+			benchInstance.transform.position = icon.transform.position;
+			AddTappedMesh(benchInstance, direction, sitPlace);
+			benchInstance.layer = global::SharedBaseLib.System.Layers.InteractorsLayer;
+			benchInstance.tag = "Interactable";
 		}
 
 		private void SetupEnvironment()

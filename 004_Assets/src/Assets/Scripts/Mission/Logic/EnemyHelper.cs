@@ -94,17 +94,17 @@ namespace Assets.Scripts.Mission.Logic
       // Already threatening returns true without adding the buff again. Any condition other than
       // normal returns false and changes nothing.
       EStateType currentStateType = _enemyCharacter.EnemyCharacterStateMachines.CharacterCondition.CurrentStateType;
-      bool flag = currentStateType == EStateType.CharacterCondition_ThreateningVictim;
-      if (!flag && currentStateType == EStateType.CharacterCondition_Normal)
+      bool threatening = currentStateType == EStateType.CharacterCondition_ThreateningVictim;
+      if (!threatening && currentStateType == EStateType.CharacterCondition_Normal)
       {
-        flag = true;
+        threatening = true;
         CharacterCondition stateMachine = _enemyCharacter.EnemyCharacterStateMachines.CharacterCondition;
         // The victim is written into the payload before the state change is requested.
         stateMachine.GetPayload<TargetConditionState.Payload>(EStateType.CharacterCondition_ThreateningVictim).Target = _victimId;
         _enemyCharacter.Buffs.AddBuff(new AdditiveNumberBuff(EBuffType.ThreatVictim, 1f));
         stateMachine.ExternalChange(EStateType.CharacterCondition_ThreateningVictim, null);
       }
-      return flag;
+      return threatening;
     }
 
     public static void SetAlarmed(this EnemyCharacter _enemy, CharacterAwareness.AlarmedState.AlarmedPayload _otherPayload)
@@ -153,14 +153,14 @@ namespace Assets.Scripts.Mission.Logic
       if (drawWeaponStateCarrier == null)
         return false;
       CharacterDrawWeaponBase drawWeaponStateMachine = drawWeaponStateCarrier.CharacterDrawRangedWeapon;
-      bool flag;
+      bool unsheathedOrInAnim;
       // The Invalid type matches any ranged weapon. A draw animation still playing counts as
       // drawn.
       if (drawWeaponStateMachine != null && (_type == EWeaponType.Invalid || _type == drawWeaponStateMachine.WeaponType))
-        flag = drawWeaponStateMachine.CurrentStateType == EStateType.CharacterDrawWeapon_Unsheathed || drawWeaponStateMachine.CurrentStateType == EStateType.Generic_WaitingForAnim;
+        unsheathedOrInAnim = drawWeaponStateMachine.CurrentStateType == EStateType.CharacterDrawWeapon_Unsheathed || drawWeaponStateMachine.CurrentStateType == EStateType.Generic_WaitingForAnim;
       else
-        flag = false;
-      return flag;
+        unsheathedOrInAnim = false;
+      return unsheathedOrInAnim;
     }
 
     public static bool GetIsInDisguise(this EnemyCharacter _entity)
@@ -184,31 +184,31 @@ namespace Assets.Scripts.Mission.Logic
       GameObject gameObject = _entity.GameObject;
       if (gameObject == null)
         return;
-      bool flag = _entity.EnemyNpcStats.Get_bool(EStatType.Enemy_IsDisguised);
+      bool disguised = _entity.EnemyNpcStats.Get_bool(EStatType.Enemy_IsDisguised);
       AlternativeCharacterMesh characterMesh = gameObject.GetComponent<AlternativeCharacterMesh>();
       bool usesAlternativeMesh = characterMesh != null && characterMesh.UseAlternativeMesh;
       // Nothing is done when the mesh already matches the stat. The component is added only when a
       // disguise has to be shown.
-      if (flag != usesAlternativeMesh)
+      if (disguised != usesAlternativeMesh)
       {
-        if (characterMesh == null && flag)
+        if (characterMesh == null && disguised)
         {
           characterMesh = gameObject.AddComponent<AlternativeCharacterMesh>();
           characterMesh.HumanoidGameID = Singleton<GlobalGameIDs>.Instance.m_maleCrowd;
           characterMesh.m_Appearance = _entity.CharacterAppearance;
         }
         characterMesh.PlayTransition = _playTransition;
-        characterMesh.UseAlternativeMesh = flag;
+        characterMesh.UseAlternativeMesh = disguised;
         WeaponHandler weaponHandler = gameObject.GetComponent<WeaponHandler>();
         // While disguised the weapon is hidden and the selection collider is turned off.
         if (weaponHandler != null)
-          weaponHandler.ShowWeapon(!flag);
+          weaponHandler.ShowWeapon(!disguised);
         GameObject selectionCollider = gameObject.FindChildByName("SelectionCollider");
         if (selectionCollider != null)
         {
           CapsuleCollider collider = selectionCollider.GetComponent<CapsuleCollider>();
           if (collider != null)
-            collider.enabled = !flag;
+            collider.enabled = !disguised;
         }
       }
     }

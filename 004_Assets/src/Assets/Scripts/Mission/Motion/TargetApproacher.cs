@@ -170,10 +170,10 @@ namespace Assets.Scripts.Mission.Motion
 			{
 				Character entity = m_sourceEntityId.GetEntity<Character>();
 				Vector3 position = entity.Position;
-				Vector3 vector = ActualTargetPos - position;
+				Vector3 toTarget = ActualTargetPos - position;
 				// Beyond AbortDistanceSqr the target counts as unreachable. The float.MaxValue
 				// default never aborts.
-				if (vector.sqrMagnitude < AbortDistanceSqr)
+				if (toTarget.sqrMagnitude < AbortDistanceSqr)
 				{
 					// s_navMeshPath is shared by all instances and overwritten by CheckArrived, so
 					// its contents are valid only until the next such call.
@@ -413,22 +413,22 @@ namespace Assets.Scripts.Mission.Motion
 				IStateMachine mainStateMachine = CharacterHelper.GetMainStateMachine(entity);
 				// While a parkour task or parkour state runs, or the ranged weapon's unsheathe
 				// state machine plays, the approach reports Running and does not repath or move.
-				bool flag = animationController.TaskManager.GetCurrentTask(AnimationTaskManager.ELayer.Base) is IParkourAnimation || (mainStateMachine != null && mainStateMachine.CurrentStateType == EStateType.CombatCharacterMain_Parcour);
-				if (!flag && m_rangedWeapon != null && m_rangedWeapon.UnsheathedAnimStateMachine != null)
+				bool inParcourOrUnsheathing = animationController.TaskManager.GetCurrentTask(AnimationTaskManager.ELayer.Base) is IParkourAnimation || (mainStateMachine != null && mainStateMachine.CurrentStateType == EStateType.CombatCharacterMain_Parcour);
+				if (!inParcourOrUnsheathing && m_rangedWeapon != null && m_rangedWeapon.UnsheathedAnimStateMachine != null)
 				{
 					AnimatorStateMachineStatic.StateMachine currentStateMachine = animationController.StateMachine.GetCurrentStateMachine(AnimationTaskManager.ELayer.Base);
-					flag = currentStateMachine != null && currentStateMachine.CompareNameHash(m_rangedWeapon.UnsheathedAnimStateMachine);
+					inParcourOrUnsheathing = currentStateMachine != null && currentStateMachine.CompareNameHash(m_rangedWeapon.UnsheathedAnimStateMachine);
 				}
-				if (!flag)
+				if (!inParcourOrUnsheathing)
 				{
 					// A path computed before a parkour move no longer starts where the character
 					// is, so it is rebuilt on the first update after one.
-					bool flag2 = _forceRepathing || m_wasInParcour;
-					if (flag2)
+					bool forceRepath = _forceRepathing || m_wasInParcour;
+					if (forceRepath)
 					{
 						m_ApproachedLink = null;
 					}
-					if (CalculatePath(m_pathToTarget, ActualTargetPos, flag2))
+					if (CalculatePath(m_pathToTarget, ActualTargetPos, forceRepath))
 					{
 						Vector3 linkPosition = Vector3.zero;
 						GameObject gameObject = null;
@@ -452,10 +452,10 @@ namespace Assets.Scripts.Mission.Motion
 								// to the link start is recomputed on every call on the walkable
 								// layers only, kept in m_pathToLink, and never starts an idle
 								// animation at its end.
-								EStatus eStatus2 = FollowPath(m_ApproachedLinkPos, 2.25f, _forceRepathing: true, ModeFlags & ~EModeFlags.InWalkableDistance, EStartIdleAnimAfterTaskPolicy.No, _retainPathOnCancel: true, NavMeshLayers.WalkableLayerMaskPreset, m_pathToLink);
+								EStatus linkStatus = FollowPath(m_ApproachedLinkPos, 2.25f, _forceRepathing: true, ModeFlags & ~EModeFlags.InWalkableDistance, EStartIdleAnimAfterTaskPolicy.No, _retainPathOnCancel: true, NavMeshLayers.WalkableLayerMaskPreset, m_pathToLink);
 								// Only the listed link types start an animation task. Any other
 								// type still marks parkour and clears the link.
-								if (eStatus2 == EStatus.Arrived)
+								if (linkStatus == EStatus.Arrived)
 								{
 									m_pathToLink.ClearCorners();
 									switch (m_ApproachedLink.LinkType)
@@ -546,17 +546,17 @@ namespace Assets.Scripts.Mission.Motion
 				{
 					continue;
 				}
-				int num = 0;
-				while (result == null && num < s_offMeshLinkBuffer.Count)
+				int linkIndex = 0;
+				while (result == null && linkIndex < s_offMeshLinkBuffer.Count)
 				{
-					OffMeshLink offMeshLink = s_offMeshLinkBuffer[num].OffMeshLink;
+					OffMeshLink offMeshLink = s_offMeshLinkBuffer[linkIndex].OffMeshLink;
 					Vector3 position = offMeshLink.startTransform.position;
 					OffMeshLinkManager offMeshLinkManager = HotspotService.Instance.OffMeshLinkManager;
 					if (LinkPosClose(position, m_pathToTarget.corners[i]))
 					{
 						if (i < m_pathToTarget.corners.Length - 1 && LinkPosClose(offMeshLink.endTransform.position, m_pathToTarget.corners[i + 1]) && !offMeshLinkManager.IsOffMeshLinkBlocked(offMeshLink, _isReversed: false))
 						{
-							result = s_offMeshLinkBuffer[num].Link;
+							result = s_offMeshLinkBuffer[linkIndex].Link;
 							linkPosition = position;
 						}
 					}
@@ -565,11 +565,11 @@ namespace Assets.Scripts.Mission.Motion
 						position = offMeshLink.endTransform.position;
 						if (offMeshLink.biDirectional && LinkPosClose(position, m_pathToTarget.corners[i]) && i < m_pathToTarget.corners.Length - 1 && LinkPosClose(offMeshLink.startTransform.position, m_pathToTarget.corners[i + 1]) && !offMeshLinkManager.IsOffMeshLinkBlocked(offMeshLink, _isReversed: true))
 						{
-							result = s_offMeshLinkBuffer[num].Link;
+							result = s_offMeshLinkBuffer[linkIndex].Link;
 							linkPosition = position;
 						}
 					}
-					num++;
+					linkIndex++;
 				}
 			}
 			return result;
@@ -601,94 +601,94 @@ namespace Assets.Scripts.Mission.Motion
 		{
 			Character entity = SourceEntityId.GetEntity<Character>();
 			Vector3 position = entity.Position;
-			Vector3 vector = position - _targetPos;
+			Vector3 fromTarget = position - _targetPos;
 			// A distance of float.MaxValue means none was set, and it falls back to 0.5 squared,
 			// which is about 0.71 units. Reset leaves this value, so an approacher used without
 			// SetData arrives only when very close.
-			float num = (_approachDistanceSqr == float.MaxValue) ? 0.5f : _approachDistanceSqr;
-			bool flag = false;
+			float arriveDistanceSqr = (_approachDistanceSqr == float.MaxValue) ? 0.5f : _approachDistanceSqr;
+			bool arrived = false;
 			if (entity.IsAttached)
 			{
 				Character entity2 = m_sourceEntityId.GetEntity<Character>();
 				AnimationController animationController = entity2.UnityComponentCache.AnimationController;
 				// While a parkour animation runs, the character never counts as arrived, whatever
 				// the distance.
-				flag = !(animationController.TaskManager.GetCurrentTask(AnimationTaskManager.ELayer.Base) is IParkourAnimation);
+				arrived = !(animationController.TaskManager.GetCurrentTask(AnimationTaskManager.ELayer.Base) is IParkourAnimation);
 			}
 			else
 			{
-				flag = true;
+				arrived = true;
 			}
-			if (flag)
+			if (arrived)
 			{
-				flag = vector.sqrMagnitude <= num;
+				arrived = fromTarget.sqrMagnitude <= arriveDistanceSqr;
 			}
-			if (flag && (_modeFlags & EModeFlags.InWalkableDistance) == EModeFlags.InWalkableDistance)
+			if (arrived && (_modeFlags & EModeFlags.InWalkableDistance) == EModeFlags.InWalkableDistance)
 			{
 				// The limit is squared, so the walked path length is compared to its root. For
 				// example, a limit of 4 allows a path up to 2 units long. Link approaches clear
 				// InWalkableDistance, so measuring against ActualTargetPos here matches the
 				// caller.
-				flag = (CalculatePath(s_navMeshPath, ActualTargetPos, _recompute: true, NavMeshLayers.WalkableLayerMaskPreset) && s_navMeshPath.status == NavMeshPathStatus.PathComplete && s_navMeshPath.CalculateLength() <= Math.Sqrt(num));
+				arrived = (CalculatePath(s_navMeshPath, ActualTargetPos, _recompute: true, NavMeshLayers.WalkableLayerMaskPreset) && s_navMeshPath.status == NavMeshPathStatus.PathComplete && s_navMeshPath.CalculateLength() <= Math.Sqrt(arriveDistanceSqr));
 			}
-			if (flag && (_modeFlags & EModeFlags.AtRoofEdge) == EModeFlags.AtRoofEdge)
+			if (arrived && (_modeFlags & EModeFlags.AtRoofEdge) == EModeFlags.AtRoofEdge)
 			{
-				flag = ParcourHelper.IsAtRoofEdge(entity);
+				arrived = ParcourHelper.IsAtRoofEdge(entity);
 			}
-			if (flag && (_modeFlags & EModeFlags.MinHeight) == EModeFlags.MinHeight)
+			if (arrived && (_modeFlags & EModeFlags.MinHeight) == EModeFlags.MinHeight)
 			{
-				// vector points from the target to the character, so this asks that the character
+				// fromTarget points from the target to the character, so this asks that the character
 				// be at least ApproachHeight above the target.
-				flag = (vector.y >= ApproachHeight);
+				arrived = (fromTarget.y >= ApproachHeight);
 			}
 			// This line-of-sight check on the navmesh applies unless AllowObstacleInPlainSight is
 			// set, so it also applies under plain InDistance.
-			if (flag && (_modeFlags & EModeFlags.AllowObstacleInPlainSight) == 0)
+			if (arrived && (_modeFlags & EModeFlags.AllowObstacleInPlainSight) == 0)
 			{
-				flag = !NavMesh.Raycast(entity.Position, _targetPos, out s_dummyHit, NavMeshLayers.WalkableLayerMaskPreset);
+				arrived = !NavMesh.Raycast(entity.Position, _targetPos, out s_dummyHit, NavMeshLayers.WalkableLayerMaskPreset);
 			}
-			if (flag && (_modeFlags & EModeFlags.ThrowRaycast) == EModeFlags.ThrowRaycast)
+			if (arrived && (_modeFlags & EModeFlags.ThrowRaycast) == EModeFlags.ThrowRaycast)
 			{
 				// Both ends sit at head height. A detached character uses its position raised by
 				// 1.15 in place of the head bone.
-				Vector3 vector2 = _targetPos + new Vector3(0f, 1.15f, 0f);
-				Vector3 vector3;
+				Vector3 targetHead = _targetPos + new Vector3(0f, 1.15f, 0f);
+				Vector3 sourceHead;
 				if (entity.IsAttached)
 				{
 					Character entity3 = m_sourceEntityId.GetEntity<Character>();
 					Animator animator = entity3.UnityComponentCache.Animator;
-					vector3 = animator.GetBoneTransform(HumanBodyBones.Head).position;
+					sourceHead = animator.GetBoneTransform(HumanBodyBones.Head).position;
 				}
 				else
 				{
-					vector3 = entity.Position + new Vector3(0f, 1.15f, 0f);
+					sourceHead = entity.Position + new Vector3(0f, 1.15f, 0f);
 				}
-				Vector3 vector4 = new Vector3(vector2.x - vector3.x, 0f, vector2.z - vector3.z);
-				float magnitude = vector4.magnitude;
-				Vector3 vector5 = vector3;
+				Vector3 ray = new Vector3(targetHead.x - sourceHead.x, 0f, targetHead.z - sourceHead.z);
+				float magnitude = ray.magnitude;
+				Vector3 rayStart = sourceHead;
 				if (magnitude > 0.01f)
 				{
-					vector4 /= magnitude;
+					ray /= magnitude;
 					// The first cast always reaches 1 unit horizontally, then a second goes from
 					// there to the target. For example, a target 5 units away is tested with a 1
 					// unit cast and then a cast of about 4 units. When the heads are within 0.01
 					// horizontally, only the second cast runs, from the head.
 					magnitude = 1f;
-					vector4 *= magnitude;
-					vector5 = vector3 + vector4;
-					flag = !Physics.Raycast(vector3, vector4, out s_dummyRayHit, magnitude, (int)Layers.StaticCollidersLayersMaskPreset);
+					ray *= magnitude;
+					rayStart = sourceHead + ray;
+					arrived = !Physics.Raycast(sourceHead, ray, out s_dummyRayHit, magnitude, (int)Layers.StaticCollidersLayersMaskPreset);
 				}
-				if (flag)
+				if (arrived)
 				{
-					vector4 = vector2 - vector5;
-					magnitude = vector4.magnitude;
+					ray = targetHead - rayStart;
+					magnitude = ray.magnitude;
 					if (magnitude > 0.01f)
 					{
-						flag = !Physics.Raycast(vector5, vector4 / magnitude, out s_dummyRayHit, magnitude, (int)Layers.StaticCollidersLayersMaskPreset);
+						arrived = !Physics.Raycast(rayStart, ray / magnitude, out s_dummyRayHit, magnitude, (int)Layers.StaticCollidersLayersMaskPreset);
 					}
 				}
 			}
-			return flag;
+			return arrived;
 		}
 
 		private EStatus FollowPath(Vector3 _targetPos, float _approachDistanceSqr, bool _forceRepathing, EModeFlags _modeFlags, EStartIdleAnimAfterTaskPolicy _startIdleWhenFinishedPolicy, bool _retainPathOnCancel)
@@ -703,8 +703,8 @@ namespace Assets.Scripts.Mission.Motion
 			{
 				return EStatus.Arrived;
 			}
-			bool flag = CalculatePath(_path, _targetPos, _forceRepathing, _layerMask) && _path.status == NavMeshPathStatus.PathComplete;
-			if (flag)
+			bool pathFound = CalculatePath(_path, _targetPos, _forceRepathing, _layerMask) && _path.status == NavMeshPathStatus.PathComplete;
+			if (pathFound)
 			{
 				Character entity = SourceEntityId.GetEntity<Character>();
 				// Reset sets -1 and the typed SetData overloads set 0, so only the float overloads
@@ -719,7 +719,7 @@ namespace Assets.Scripts.Mission.Motion
 					CharacterHelper.StartFollowPath(entity, speedType, _path, _retainPathOnCancel, _startIdleWhenFinishedPolicy, _approachDistanceSqr, _layerMask);
 				}
 			}
-			return flag ? EStatus.Running : EStatus.Failed;
+			return pathFound ? EStatus.Running : EStatus.Failed;
 		}
 
 		private static bool CalculatePath(Character _character, NavMeshPath _path, Vector3 _targetPos, bool _recompute, int _layerMask)

@@ -236,8 +236,8 @@ namespace Assets.Scripts.Mission.UI
                     {
                         for (int positionIndex = 0; positionIndex < positionCount; ++positionIndex)
                         {
-                            Vector3 vector3 = positions[positionIndex] - camPos;
-                            float distanceSqr = vector3.sqrMagnitude;
+                            Vector3 toPosition = positions[positionIndex] - camPos;
+                            float distanceSqr = toPosition.sqrMagnitude;
 
                             m_data.Add(new IconData { distance = distanceSqr, material = missionTargetMaterial, position = positions[positionIndex] });
                         }

@@ -190,10 +190,10 @@ namespace Assets.Scripts.Mission.AI.Knowledge
             var value = false;
             var maxDuration = LogicMain.GameDefinition.EnemyFleeFromCombatViralDuration;
             var buffs = NpcCharacter.Buffs;
-            var num = buffs.SortedBuffs.Count;
+            var buffCount = buffs.SortedBuffs.Count;
             // Only the first Fleeing buff in SortedBuffs order is looked at. With no Fleeing buff
             // the result stays false.
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < buffCount; i++)
             {
                 var buff = buffs.SortedBuffs[i];
                 if (buff.Type != EBuffType.Fleeing)

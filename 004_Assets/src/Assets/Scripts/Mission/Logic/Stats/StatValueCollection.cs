@@ -51,27 +51,27 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                     // Initialization mode.
                     if (StatTypes.StatValueTemplates[j] != null)
                     {
-                        bool flag = false;
+                        bool writingAllowed = false;
                         if (StatTypes.IsMutable((StatTypes.EStatType) j))
                         {
-                            flag = (mode == EAccessMode.WriteMutable) || (mode == EAccessMode.Initialization);
+                            writingAllowed = (mode == EAccessMode.WriteMutable) || (mode == EAccessMode.Initialization);
                         }
                         else if (StatTypes.IsImmutable((StatTypes.EStatType) j))
                         {
-                            flag = mode == EAccessMode.Initialization;
+                            writingAllowed = mode == EAccessMode.Initialization;
                         }
                         else if (StatTypes.IsComputed((StatTypes.EStatType) j))
                         {
                             if (StatTypes.GetStatUpdateType((StatTypes.EStatType) j) == StatTypes.EStatUpdateType.Explicit)
                             {
-                                flag = (mode == EAccessMode.WriteComputedExplicit) || (mode == EAccessMode.Initialization);
+                                writingAllowed = (mode == EAccessMode.WriteComputedExplicit) || (mode == EAccessMode.Initialization);
                             }
                             else
                             {
-                                flag = (mode == EAccessMode.WriteComputed) || (mode == EAccessMode.Initialization);
+                                writingAllowed = (mode == EAccessMode.WriteComputed) || (mode == EAccessMode.Initialization);
                             }
                         }
-                        s_IsWritingAllowedCache[i][j] = flag;
+                        s_IsWritingAllowedCache[i][j] = writingAllowed;
                     }
                 }
             }
@@ -135,8 +135,8 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                 // shared with the template rather than copied.
                 if (this.ComputeHasStat(eType) && (((_type != EType.Instance) || !StatTypes.IsImmutable(eType)) || StatTypes.GetIsScaled(eType)))
                 {
-                    IManagedStatValueBase base2 = (IManagedStatValueBase) StatTypes.StatValueTemplates[j].Clone(this);
-                    this.m_StatValues[this.IndexOf(eType)] = base2;
+                    IManagedStatValueBase statValue = (IManagedStatValueBase) StatTypes.StatValueTemplates[j].Clone(this);
+                    this.m_StatValues[this.IndexOf(eType)] = statValue;
                 }
             }
             this.m_AccessMode = EAccessMode.WriteMutable;
@@ -227,33 +227,33 @@ namespace Assets.Scripts.Mission.Logic.Stats {
             IStatValue statValue = this.GetStatValue(_dst);
             // Reads both values before writing, so _dst and _src may be the same stat. Returns the
             // new sum.
-            float num = statValue.Value_float + this.GetReadonlyStatValue(_src).Value_float;
-            statValue.Value_float = num;
-            return num;
+            float sum = statValue.Value_float + this.GetReadonlyStatValue(_src).Value_float;
+            statValue.Value_float = sum;
+            return sum;
         }
 
         public float AddFloat(StatTypes.EStatType _dst, float _value)
         {
             IStatValue statValue = this.GetStatValue(_dst);
-            float num = statValue.Value_float + _value;
-            statValue.Value_float = num;
-            return num;
+            float sum = statValue.Value_float + _value;
+            statValue.Value_float = sum;
+            return sum;
         }
 
         public int AddInt(StatTypes.EStatType _dst, StatTypes.EStatType _src)
         {
             IStatValue statValue = this.GetStatValue(_dst);
-            int num = statValue.Value_int + this.GetReadonlyStatValue(_src).Value_int;
-            statValue.Value_int = num;
-            return num;
+            int sum = statValue.Value_int + this.GetReadonlyStatValue(_src).Value_int;
+            statValue.Value_int = sum;
+            return sum;
         }
 
         public int AddInt(StatTypes.EStatType _dst, int _value)
         {
             IStatValue statValue = this.GetStatValue(_dst);
-            int num = statValue.Value_int + _value;
-            statValue.Value_int = num;
-            return num;
+            int sum = statValue.Value_int + _value;
+            statValue.Value_int = sum;
+            return sum;
         }
 
         public void Assign(IReadonlyStatValueCollection _source)
@@ -298,14 +298,14 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                     IManagedStatValueBase item = this.m_StatValues[i];
                     if (item != null)
                     {
-                        bool flag;
+                        bool forcedExport;
                         // Only immutable and mutable stats are saved. Computed stats are never
                         // written and are rebuilt by the update passes.
                         if ((item.Category == StatTypes.EStatCategory.Immutable) || (item.Category == StatTypes.EStatCategory.Mutable))
                         {
-                            flag = StatTypes.GetForcedExport(item.StatType);
+                            forcedExport = StatTypes.GetForcedExport(item.StatType);
                             IManagedStatValueBase statAt = null;
-                            if ((collection != null) && !flag)
+                            if ((collection != null) && !forcedExport)
                             {
                                 statAt = collection.GetStatAt(item.StatType);
                             }
@@ -313,7 +313,7 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                             // the template lacks the stat, a stat is written only if it differs
                             // from its default. With a template, it is written only if it differs
                             // from the template's value.
-                            if (((statAt == null) && !item.HasDefaultValue) || (((statAt != null) && !item.HasEqualValue(statAt)) || flag))
+                            if (((statAt == null) && !item.HasDefaultValue) || (((statAt != null) && !item.HasEqualValue(statAt)) || forcedExport))
                             {
                                 list.Add(item);
                             }
@@ -340,8 +340,8 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                 // leaves the collection in WriteMutable whatever the mode was before.
                 this.m_AccessMode = EAccessMode.Initialization;
                 _s.SerializeBeginNode(kStatValueCollection);
-                int num2 = _s.SerializeItemCount(0);
-                for (int k = 0; k < num2; k++)
+                int itemCount = _s.SerializeItemCount(0);
+                for (int k = 0; k < itemCount; k++)
                 {
                     _s.SerializeBeginNode(kElement);
                     StatTypes.EStatType statType = (StatTypes.EStatType) _s.SerializeEnum(kStatValuesEnumType, StatTypes.EStatType.__Start_Immutable_Rule.GetType(), 0);
@@ -350,9 +350,9 @@ namespace Assets.Scripts.Mission.Logic.Stats {
                     _s.SerializeString(kType, null);
                     // Loading replaces the slot with a fresh clone of the stat template. Stats
                     // absent from the stream keep the values they already had.
-                    IManagedStatValueBase base2 = (IManagedStatValueBase) StatTypes.StatValueTemplates[(int) statType].Clone(this);
-                    this.m_StatValues[this.IndexOf(statType)] = base2;
-                    base2.Serialize("StatValue", _s, null);
+                    IManagedStatValueBase statValue = (IManagedStatValueBase) StatTypes.StatValueTemplates[(int) statType].Clone(this);
+                    this.m_StatValues[this.IndexOf(statType)] = statValue;
+                    statValue.Serialize("StatValue", _s, null);
                     _s.SerializeEndNode();
                 }
                 _s.SerializeEndNode();

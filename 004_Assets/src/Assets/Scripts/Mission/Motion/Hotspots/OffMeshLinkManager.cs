@@ -77,10 +77,10 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 			m_OffMeshLinkIndex = new OctreeDynamic(sceneCollidersBounds.size.magnitude + 5f, 1f, 5, sceneCollidersBounds.center);
 			Profiling.Stop();
 			Profiling.Start("Index OffMeshLinks");
-			OffMeshLink[] array = (OffMeshLink[])UnityEngine.Object.FindObjectsOfType(typeof(OffMeshLink));
-			for (int i = 0; i < array.Length; i++)
+			OffMeshLink[] offMeshLinks = (OffMeshLink[])UnityEngine.Object.FindObjectsOfType(typeof(OffMeshLink));
+			for (int i = 0; i < offMeshLinks.Length; i++)
 			{
-				CreateObject(array[i].gameObject);
+				CreateObject(offMeshLinks[i].gameObject);
 			}
 			Profiling.Stop();
 			Profiling.Start("Fixate");
@@ -132,8 +132,8 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 				// This is the drop from start to end. For example, start y 10 and end y 6 gives 4,
 				// which is active only if the limit is at least 4. Upward links give a negative
 				// drop and always pass.
-				float num = _link.startTransform.position.y - _link.endTransform.position.y;
-				return num <= m_maxJumpHeight;
+				float drop = _link.startTransform.position.y - _link.endTransform.position.y;
+				return drop <= m_maxJumpHeight;
 			}
 			default:
 				return true;
@@ -144,12 +144,12 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 		{
 			EntityManager entityManager = LogicMain.EntityManager;
 			entityManager.DoHouseKeeping();
-			EType[] array = new EType[2]
+			EType[] obstacleTypes = new EType[2]
 			{
 				EType.Pigeonry,
 				EType.InteractibleMissionObject
 			};
-			EType[] array2 = array;
+			EType[] array2 = obstacleTypes;
 			foreach (EType type in array2)
 			{
 				int entityCount = entityManager.GetEntityCount(type);
@@ -163,21 +163,21 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 
 		public void DeactivateLinksAroundDynamicObstacle(GameEntity _entity)
 		{
-			float num = 1f;
-			float num2 = 1f;
+			float radius = 1f;
+			float height = 1f;
 			switch (_entity.Type)
 			{
 			case EType.Pigeonry:
 			{
 				NavMeshObstacle component = _entity.GameObject.GetComponent<NavMeshObstacle>();
 				// The pigeonry footprint is padded by 0.5 beyond the obstacle radius.
-				num = component.radius + 0.5f;
-				num2 = component.height;
+				radius = component.radius + 0.5f;
+				height = component.height;
 				break;
 			}
 			case EType.InteractibleMissionObject:
-				num = 0.7f;
-				num2 = 1f;
+				radius = 0.7f;
+				height = 1f;
 				break;
 			default:
 				return;
@@ -185,21 +185,21 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 			Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(m_linkQueryBuffer);
 			// The query radius covers both the footprint radius and the height, and is never below
 			// 2. For example, radius 1.2 and height 3 query 3.
-			float num3 = Mathf.Max(Mathf.Max(num, num2), 2f);
-			FindOffMeshLinks(_entity.Position, num3, m_linkQueryBuffer);
+			float queryRadius = Mathf.Max(Mathf.Max(radius, height), 2f);
+			FindOffMeshLinks(_entity.Position, queryRadius, m_linkQueryBuffer);
 			// Sorting by hash puts the two entries of a bidirectional link next to each other. The
 			// previous-link check then blocks each link once per call, so BlockCount rises by one,
 			// not two.
 			m_linkQueryBuffer.Sort((OffMeshLinkOctreeEntry _a, OffMeshLinkOctreeEntry _b) => _a.OffMeshLink.GetHashCode().CompareTo(_b.OffMeshLink.GetHashCode()));
-			OffMeshLink offMeshLink = null;
+			OffMeshLink previousLink = null;
 			for (int j = 0; j < m_linkQueryBuffer.Count; j++)
 			{
-				OffMeshLink offMeshLink2 = m_linkQueryBuffer[j].OffMeshLink;
-				if (!(offMeshLink == offMeshLink2) && (IsInside(offMeshLink2.startTransform.position, _entity.Position, num, num2) || IsInside(offMeshLink2.endTransform.position, _entity.Position, num, num2)))
+				OffMeshLink link = m_linkQueryBuffer[j].OffMeshLink;
+				if (!(previousLink == link) && (IsInside(link.startTransform.position, _entity.Position, radius, height) || IsInside(link.endTransform.position, _entity.Position, radius, height)))
 				{
-					BlockOffMeshLink(offMeshLink2);
+					BlockOffMeshLink(link);
 				}
-				offMeshLink = offMeshLink2;
+				previousLink = link;
 			}
 		}
 
@@ -315,10 +315,10 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 			value.BlockCount++;
 			// With the default duration, the sum stays at float.MaxValue, so the block never
 			// expires by time.
-			float num = LogicMain.CurrentTime + _duration;
-			if (value.MinUseTime < num)
+			float blockEndTime = LogicMain.CurrentTime + _duration;
+			if (value.MinUseTime < blockEndTime)
 			{
-				value.MinUseTime = num;
+				value.MinUseTime = blockEndTime;
 				value.IsReversed = _isReversed;
 			}
 		}

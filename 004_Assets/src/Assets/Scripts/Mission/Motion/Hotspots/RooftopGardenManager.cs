@@ -56,10 +56,10 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 					// Position would carry it along.
 					if (NavMesh.SamplePosition(locator.Position.transform.position, out _hit, 2f, NavMeshLayers.WalkableLayerMaskPreset))
 					{
-						Vector3 position2 = locator.Step != null ? locator.Step.transform.position : _hit.position;
+						Vector3 stepPosition = locator.Step != null ? locator.Step.transform.position : _hit.position;
 						locator.Position.transform.position = _hit.position;
 						if (locator.Step != null)
-							locator.Step.transform.position = position2;
+							locator.Step.transform.position = stepPosition;
 					}
 					else
 					{

@@ -76,12 +76,12 @@ namespace Assets.Scripts.Mission.UI.Combat
             {
                 CombatUiData uiData = CombatController.Instance.CombatUiData;
 
-                float val = 0f;
+                float hitStrength = 0f;
                 // Outside a hit flash this yields 0, so the vignette colour is still set every
                 // frame, with zero strength.
-                GetInterpolatedValue(_deltaTime, ref m_HitVignette, uiData.m_Vignette_Hit_Duration, out val);
+                GetInterpolatedValue(_deltaTime, ref m_HitVignette, uiData.m_Vignette_Hit_Duration, out hitStrength);
 
-                m_vignette.SetVignetteColor(Vignette.Type.Color, uiData.m_Vignette_Hit, val);
+                m_vignette.SetVignetteColor(Vignette.Type.Color, uiData.m_Vignette_Hit, hitStrength);
             }
 
             // update the stacking offset for the combat annotations    
