@@ -431,8 +431,7 @@ namespace Assets.Scripts.Mission.Motion
 					if (CalculatePath(m_pathToTarget, ActualTargetPos, forceRepath))
 					{
 						Vector3 linkPosition = Vector3.zero;
-						GameObject gameObject = null;
-						gameObject = FindLink(out linkPosition);
+						GameObject gameObject = FindLink(out linkPosition);
 						if (gameObject != null || m_ApproachedLink != null)
 						{
 							EnemyCharacter enemyCharacter = entity as EnemyCharacter;
@@ -447,7 +446,6 @@ namespace Assets.Scripts.Mission.Motion
 								{
 									m_ApproachedLinkPos = linkPosition;
 								}
-								AnimationController animationController2 = animationController;
 								// The 2.25 equals ApproachLinkDistanceSqr, 1.5 squared. The path
 								// to the link start is recomputed on every call on the walkable
 								// layers only, kept in m_pathToLink, and never starts an idle
@@ -461,25 +459,25 @@ namespace Assets.Scripts.Mission.Motion
 									switch (m_ApproachedLink.LinkType)
 									{
 									case eLinkType.JumpDown:
-										animationController2.TaskManager.CreateAnimationTaskJumpDown(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskJumpDown(m_ApproachedLink);
 										break;
 									case eLinkType.Climb:
-										animationController2.TaskManager.CreateAnimationTaskClimb(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskClimb(m_ApproachedLink);
 										break;
 									case eLinkType.Balance:
-										animationController2.TaskManager.CreateAnimationTaskBalance(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskBalance(m_ApproachedLink);
 										break;
 									case eLinkType.JumJump:
-										animationController2.TaskManager.CreateAnimationTaskJumpHorizontal(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskJumpHorizontal(m_ApproachedLink);
 										break;
 									case eLinkType.Vault:
-										animationController2.TaskManager.CreateAnimationTaskRunPassOver(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskRunPassOver(m_ApproachedLink);
 										break;
 									case eLinkType.VaultDown:
-										animationController2.TaskManager.CreateAnimationTaskRunPassOverDown(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskRunPassOverDown(m_ApproachedLink);
 										break;
 									case eLinkType.ParkourSequence:
-										animationController2.TaskManager.CreateAnimationTaskParkourSequence(m_ApproachedLink);
+										animationController.TaskManager.CreateAnimationTaskParkourSequence(m_ApproachedLink);
 										break;
 									}
 									// This forces a repath on the next update, after the move
@@ -488,7 +486,7 @@ namespace Assets.Scripts.Mission.Motion
 									IEnemyMainCarrier enemyMainCarrier = entity.StateMachines as IEnemyMainCarrier;
 									if (enemyMainCarrier != null)
 									{
-										EnterParcour<EnemyCharacter, EnemyMain>(enemyMainCarrier.EnemyMain, animationController2);
+										EnterParcour<EnemyCharacter, EnemyMain>(enemyMainCarrier.EnemyMain, animationController);
 									}
 									else if (entity.StateMachines is IPlayerMainCarrier playerMainCarrier)
 									{
@@ -497,7 +495,7 @@ namespace Assets.Scripts.Mission.Motion
 										// is entered.
 										PlayerMain.ParcourState.ParcourPayload payload = playerMain.GetPayload<PlayerMain.ParcourState.ParcourPayload>(EStateType.CombatCharacterMain_Parcour);
 										payload.ParcourDestination = m_ApproachedLink.EndPosition;
-										EnterParcour<AssassinCharacter, PlayerMain>(playerMain, animationController2);
+										EnterParcour<AssassinCharacter, PlayerMain>(playerMain, animationController);
 									}
 									m_ApproachedLink = null;
 								}

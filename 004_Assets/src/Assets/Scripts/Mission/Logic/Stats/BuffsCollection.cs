@@ -221,7 +221,6 @@ namespace Assets.Scripts.Mission.Logic.Stats {
 		}
 
 		public void ComputeBuffs(IStatValueWrapper _sourceValue, StatTypes.EStatType _statType) {
-			var val = _sourceValue;
 			if(!GetBuffs(_statType, s_BuffList)) return;
 			var currNumber = 0.0f;
 			var prio = int.MinValue;
@@ -232,10 +231,10 @@ namespace Assets.Scripts.Mission.Logic.Stats {
 				// groups, not from each other's result. Equal priorities form one group only while
 				// adjacent. A non-numeric wrapper gives 0.
 				if(buff.Priority != prio) {
-					currNumber = (val as INumberStatValueWrapper)?.Number ?? 0.0f;
+					currNumber = (_sourceValue as INumberStatValueWrapper)?.Number ?? 0.0f;
 					prio = buff.Priority;
 				}
-				buff.Compute(val, currNumber);
+				buff.Compute(_sourceValue, currNumber);
 			}
 		}
 

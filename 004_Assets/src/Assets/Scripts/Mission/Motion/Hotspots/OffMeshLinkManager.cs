@@ -149,8 +149,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 				EType.Pigeonry,
 				EType.InteractibleMissionObject
 			};
-			EType[] array2 = obstacleTypes;
-			foreach (EType type in array2)
+			foreach (EType type in obstacleTypes)
 			{
 				int entityCount = entityManager.GetEntityCount(type);
 				for (int j = 0; j < entityCount; j++)
