@@ -140,6 +140,6 @@ namespace Assets.Scripts.Mission.Definitions
         /// <summary>
         /// Every EBuffType value used as an index must be below 41.
         /// </summary>
-        private readonly BuffDefinition[] m_Definitions = new BuffDefinition[41];
+        private readonly BuffDefinition[] m_Definitions = new BuffDefinition[(int)EBuffType.Count];
     }
 }

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Mission.Logic
         /// <summary>
         /// Indexed by (int)EType, so every EType value used here must be below 28.
         /// </summary>
-        private readonly BBList<IEntity>[] m_buckets = new BBList<IEntity>[28];
+        private readonly BBList<IEntity>[] m_buckets = new BBList<IEntity>[(int)EType.Count];
 
         /// <summary>
         /// Indexed by (int)EEntityFilterType. Entry 0 is the updateable filter, and
@@ -80,7 +80,7 @@ namespace Assets.Scripts.Mission.Logic
 
         public EntityManager()
         {
-            for (var i = 0; i < 28; ++i)
+            for (var i = 0; i < (int)EType.Count; ++i)
             {
                 m_buckets[i] = new BBList<IEntity>();
             }

@@ -446,11 +446,11 @@ namespace Assets.Scripts.Mission.Motion
 								{
 									m_ApproachedLinkPos = linkPosition;
 								}
-								// The 2.25 equals ApproachLinkDistanceSqr, 1.5 squared. The path
+								// ApproachLinkDistanceSqr is 1.5 squared. The path
 								// to the link start is recomputed on every call on the walkable
 								// layers only, kept in m_pathToLink, and never starts an idle
 								// animation at its end.
-								EStatus linkStatus = FollowPath(m_ApproachedLinkPos, 2.25f, _forceRepathing: true, ModeFlags & ~EModeFlags.InWalkableDistance, EStartIdleAnimAfterTaskPolicy.No, _retainPathOnCancel: true, NavMeshLayers.WalkableLayerMaskPreset, m_pathToLink);
+								EStatus linkStatus = FollowPath(m_ApproachedLinkPos, ApproachLinkDistanceSqr, _forceRepathing: true, ModeFlags & ~EModeFlags.InWalkableDistance, EStartIdleAnimAfterTaskPolicy.No, _retainPathOnCancel: true, NavMeshLayers.WalkableLayerMaskPreset, m_pathToLink);
 								// Only the listed link types start an animation task. Any other
 								// type still marks parkour and clears the link.
 								if (linkStatus == EStatus.Arrived)
@@ -538,8 +538,7 @@ namespace Assets.Scripts.Mission.Motion
 			// transform.
 			for (int i = 0; result == null && i < m_pathToTarget.corners.Length; i++)
 			{
-				// 0.1 is kMaxOffMeshLinkInaccuracy.
-				HotspotService.Instance.OffMeshLinkManager.FindOffMeshLinks(m_pathToTarget.corners[i], 0.1f, s_offMeshLinkBuffer);
+				HotspotService.Instance.OffMeshLinkManager.FindOffMeshLinks(m_pathToTarget.corners[i], kMaxOffMeshLinkInaccuracy, s_offMeshLinkBuffer);
 				if (s_offMeshLinkBuffer.Count <= 0)
 				{
 					continue;

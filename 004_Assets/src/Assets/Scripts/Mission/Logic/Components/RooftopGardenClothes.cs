@@ -151,7 +151,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 		/// <summary>
 		/// Four slots, one per side up to ESide.Count.
 		/// </summary>
-		private Cloth[] m_clothes = new Cloth[4];
+		private Cloth[] m_clothes = new Cloth[(int)ESide.Count];
 
 		private BBDictionary<InteractionLocators.Locator, int> m_locatorToSide = new BBDictionary<InteractionLocators.Locator, int>((int)ESide.Count);
 

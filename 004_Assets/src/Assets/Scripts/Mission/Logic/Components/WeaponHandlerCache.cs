@@ -21,7 +21,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             // Two slots, indexed by EWeaponCategory; a category value of 2 or more would throw in
             // Attach and GetWeaponHandler.
-            m_weaponHandler = new WeaponHandler[2];
+            m_weaponHandler = new WeaponHandler[(int)EWeaponCategory.Count];
         }
 
         #region Component overrides
@@ -51,7 +51,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             base.Detach();
 
-            for (Int32 i = 0; i < 2; i++)
+            for (Int32 i = 0; i < (int)EWeaponCategory.Count; i++)
             {
                 WeaponHandler weaponHandler = m_weaponHandler[i];
                 if (weaponHandler != null)

@@ -110,7 +110,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
         /// Holds one active-instance count per buff type, indexed by (int)EBuffType. Every buff
         /// type value must stay below 41.
         /// </summary>
-        private readonly int[] m_activeBuffs = new int[41];
+        private readonly int[] m_activeBuffs = new int[(int)EBuffType.Count];
 
         public CharacterCondition(Character _entity) : base(_entity)
         {

@@ -40,8 +40,8 @@ namespace Assets.Scripts.Mission.Logic.Stats {
             // One row per access mode, excluding Count, and one column per stat type. Stat types
             // and the template count must stay below 387, because IsWritingAllowed indexes this
             // table directly by stat type.
-            s_IsWritingAllowedCache = new bool[4][];
-            for (int i = 0; i < 4; i++)
+            s_IsWritingAllowedCache = new bool[(int)EAccessMode.Count][];
+            for (int i = 0; i < (int)EAccessMode.Count; i++)
             {
                 s_IsWritingAllowedCache[i] = new bool[387];
                 EAccessMode mode = (EAccessMode) i;

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Triggers
             var states = new BBList<int>();
             // Walks category indices 0 through 10 and keeps only those whose flag is fully set in
             // _categories.
-            for (int index = 0; index < 11; ++index)
+            for (int index = 0; index < (int)ETriggerCategory.Count; ++index)
             {
                 ETriggerCategoryFlags categoryFlag = RulesHelper.ToFlags((ETriggerCategory)index);
                 if ((_categories & categoryFlag) != categoryFlag)
