@@ -1034,7 +1034,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
           AssassinCharacter _assassinCharacter)
         {
           this.AssassinCharacter = _assassinCharacter;
-          this.AssassinCharacter.UnityComponentCache.AnimationController.DataController.RegisterEventListener((IAnimatorEventListener) this);
+          this.AssassinCharacter.UnityComponentCache.AnimationController.DataController.RegisterEventListener(this);
         }
 
         public void UnregisterEventListener()
@@ -1044,7 +1044,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
           // nothing.
           if (this.AssassinCharacter == null || this.AssassinCharacter.UnityComponentCache == null || (UnityEngine.Object) this.AssassinCharacter.UnityComponentCache.AnimationController == (UnityEngine.Object) null || (UnityEngine.Object) this.AssassinCharacter.UnityComponentCache.AnimationController.DataController == (UnityEngine.Object) null)
             return;
-          this.AssassinCharacter.UnityComponentCache.AnimationController.DataController.UnregisterEventListener((IAnimatorEventListener) this);
+          this.AssassinCharacter.UnityComponentCache.AnimationController.DataController.UnregisterEventListener(this);
         }
 
         public override void Reset()

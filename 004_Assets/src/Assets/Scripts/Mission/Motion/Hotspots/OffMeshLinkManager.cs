@@ -292,7 +292,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 			{
 				IOctreeDynamicEntity octreeDynamicEntity = m_queryBuffer[i];
 				// The cast assumes the index holds only OffMeshLinkOctreeEntry objects.
-				_links.Add((OffMeshLinkOctreeEntry)(object)octreeDynamicEntity);
+				_links.Add((OffMeshLinkOctreeEntry)octreeDynamicEntity);
 			}
 			Profiling.Stop();
 		}

@@ -39,7 +39,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 		{
 			AddTrigger(new CombatIdleDelayedSkillTrigger<AssassinCharacter, ISkillPayload>(this, ETargetSource.RuleOwner));
 
-			AddTrigger(new CombatActiveSkillTrigger<AssassinCharacter, IEntityIdSkillPayload>((IRule)this, ETargetSource.Payload));
+			AddTrigger(new CombatActiveSkillTrigger<AssassinCharacter, IEntityIdSkillPayload>(this, ETargetSource.Payload));
 
 			AddMandatoryTrigger(new LivingEnemySkillTrigger<AssassinCharacter, IEntityIdSkillPayload>(this, SkillFrequency, SkillCategories, ETargetSource.Payload));
 
