@@ -271,8 +271,7 @@ namespace Assets.Scripts.Mission.Logic
 
             HumanoidDef humanoidDef = Main.Instance.GameDB.GetItem<HumanoidDef>(npcDefinition.HumanoidGameID);
 
-            ICharacterAppearance appearance = null;
-            appearance = _ed.Entity.FindComponent<Assets.Scripts.Mission.Logic.Components.CharacterAppearance>();
+            ICharacterAppearance appearance = _ed.Entity.FindComponent<Assets.Scripts.Mission.Logic.Components.CharacterAppearance>();
 
             // The definition's prefab override is used only when its GameID is valid; otherwise
             // null is passed.

@@ -174,8 +174,7 @@ namespace Assets.Scripts.Mission.Logic.Entities
         /// </summary>
         protected T AddComponent<T>() where T : class, IComponent
         {
-            var component = (T)null;
-            component = (T)Activator.CreateInstance(typeof (T), new object[] {this});
+            var component = (T)Activator.CreateInstance(typeof (T), new object[] {this});
             AddComponent(component);
             return component;
         }
