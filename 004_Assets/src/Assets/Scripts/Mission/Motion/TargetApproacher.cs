@@ -405,7 +405,7 @@ namespace Assets.Scripts.Mission.Motion
 			{
 				return EStatus.Arrived;
 			}
-			EStatus eStatus = EStatus.Failed;
+			EStatus status = EStatus.Failed;
 			Character entity = m_sourceEntityId.GetEntity<Character>();
 			if (entity.IsAttached)
 			{
@@ -500,31 +500,31 @@ namespace Assets.Scripts.Mission.Motion
 									m_ApproachedLink = null;
 								}
 							}
-							eStatus = EStatus.Running;
+							status = EStatus.Running;
 						}
 						else
 						{
-							eStatus = FollowPath(ActualTargetPos, ApproachDistanceSqr, _forceRepathing, ModeFlags, StartIdleAnimAfterTaskPolicy, RetainPathOnCancel);
+							status = FollowPath(ActualTargetPos, ApproachDistanceSqr, _forceRepathing, ModeFlags, StartIdleAnimAfterTaskPolicy, RetainPathOnCancel);
 							m_wasInParcour = false;
 						}
 					}
 					else
 					{
-						eStatus = EStatus.Failed;
+						status = EStatus.Failed;
 					}
 				}
 				else
 				{
-					eStatus = EStatus.Running;
+					status = EStatus.Running;
 				}
 			}
 			else
 			{
 				// A detached character just follows the path, with no link or parkour handling.
-				eStatus = FollowPath(ActualTargetPos, ApproachDistanceSqr, _forceRepathing, ModeFlags, StartIdleAnimAfterTaskPolicy, RetainPathOnCancel);
+				status = FollowPath(ActualTargetPos, ApproachDistanceSqr, _forceRepathing, ModeFlags, StartIdleAnimAfterTaskPolicy, RetainPathOnCancel);
 				m_wasInParcour = false;
 			}
-			return eStatus;
+			return status;
 		}
 
 		private GameObject FindLink(out Vector3 linkPosition)
