@@ -265,7 +265,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         private void OnMoveTo(MoveToEvent _event)
         {
             float startTime;
-            if ((!PlayerCharacter.GetHidingInPatrolStartTime(out startTime) || LogicMain.CurrentTime < startTime + 1.5f)
+            if ((!PlayerCharacter.GetHidingInPatrolStartTime(out startTime) || LogicMain.CurrentTime < startTime + LogicConstants.HidingInPatrolMinDuration)
                 && 
                 (!PlayerCharacter.GetIsRoaming() 
                 && !PlayerCharacter.GetIsBeingChased() 

@@ -127,14 +127,14 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             // Update current notoriety in entity stats if player notoriety has changed
             float playerNotoriety = LogicMain.PlayerEntity.PlayerStats.Get_float(EStatType.Character_Conspicuous_Notoriety);
             // Changes below 0.001 are ignored, so tiny float differences do not rewrite the stat.
-            if (Mathf.Abs(playerNotoriety - CurrentNotoriety) >= 0.001f)
+            if (Mathf.Abs(playerNotoriety - CurrentNotoriety) >= LogicConstants.NotorityEqualityThreshold)
             {
                 CurrentNotoriety = playerNotoriety;
             }
 
             // Check if is being transgressed (Current notoriety greater than maximum notoriety when triggered)
             if (!Entity.EntityStats.Get_bool(EStatType.Interaction_Triggered) &&
-                Mathf.Max(CurrentNotoriety - 0.001f, 0.0f) > MaxNotoriety)
+                Mathf.Max(CurrentNotoriety - LogicConstants.NotorityEqualityThreshold, 0.0f) > MaxNotoriety)
             {
                 CharacterAwareness awareness = awareInteractionCharacter.AwareInteractionCharacterStateMachines.CharacterAwareness;
 

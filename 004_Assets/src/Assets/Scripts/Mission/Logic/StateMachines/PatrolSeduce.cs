@@ -348,7 +348,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
 
             // 7.9 matches the largest target distance Init allows for the meeting point. Guards
             // already seduced during approach are filtered out again by SeduceGuards.
-            EnemyHelper.FindEnemiesInRange(patrol.PatrolComponent.CurrentWaypoint.Position, 7.9f, EnemyHelper.CanBeSeduced, GuardsInRange);
+            EnemyHelper.FindEnemiesInRange(patrol.PatrolComponent.CurrentWaypoint.Position, LogicConstants.SeduceRange, EnemyHelper.CanBeSeduced, GuardsInRange);
 
             SeduceGuards(payload, GuardsInRange, patrol);
         }
@@ -798,7 +798,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
                             // stays within 7.9 units of the target horizontally. Starting
                             // worstDistance at float.MinValue lets the first in-range candidate
                             // always replace the default.
-                            if (testDistance > worstDistance && testPoint.DistanceXZ(targetPosition) < 7.9f)
+                            if (testDistance > worstDistance && testPoint.DistanceXZ(targetPosition) < LogicConstants.SeduceRange)
                             {
                                 worstDistance = testDistance;
                                 this.MeetingPoint = testPoint;

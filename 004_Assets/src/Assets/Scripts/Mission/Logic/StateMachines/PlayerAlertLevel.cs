@@ -474,8 +474,8 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
             float notoriety = _statemachine.Entity.EntityStats.Get_float(EStatType.Character_Conspicuous_Notoriety);
             // Above 0.99 is Exposed, 0.5 to 0.99 is Alerted, below 0.5 is Anonymous. For example,
             // 0.99 stays Alerted and 0.995 is Exposed.
-            if (notoriety > 0.99f) { stateType = EStateType.CharacterAlertLevel_Exposed; }
-			else if( notoriety >= 0.5f ) { stateType = EStateType.CharacterAlertLevel_Alerted; }
+            if (notoriety > LogicConstants.ExposedNotorietyThreshold) { stateType = EStateType.CharacterAlertLevel_Exposed; }
+			else if( notoriety >= LogicConstants.AlertedNotorietyMin ) { stateType = EStateType.CharacterAlertLevel_Alerted; }
             else { stateType = EStateType.CharacterAlertLevel_Anonymous; }
 
             // Returns whether a change was requested. No request is made when the state already
