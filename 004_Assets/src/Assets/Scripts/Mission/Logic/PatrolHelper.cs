@@ -567,7 +567,7 @@ namespace Assets.Scripts.Mission.Logic
                 Vector3 waypointWorld;
                 _patrol.GetTargetWorldPosition(_character.Id, out waypointWorld);
 
-                if (NavMesh.CalculatePath(position, waypointWorld, (int)NavMeshLayers.FullParcourMaskPreset, _path))
+                if (NavMesh.CalculatePath(position, waypointWorld, NavMeshLayers.FullParcourMaskPreset, _path))
                 {
 
                     // A path with one corner or none means the member is already at the waypoint.

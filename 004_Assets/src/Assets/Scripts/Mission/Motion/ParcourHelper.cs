@@ -229,7 +229,7 @@ namespace Assets.Scripts.Mission.Motion
 
             NavMeshHit navMeshHit = default(NavMeshHit);
             if (NavigationHelper.SafeRaycast(origin, target, ref navMeshHit,
-                    (int) NavMeshLayers.WalkableLayerMaskPreset))
+                    NavMeshLayers.WalkableLayerMaskPreset))
             {
                 var edgePosition = navMeshHit.position;
 
@@ -286,7 +286,7 @@ namespace Assets.Scripts.Mission.Motion
             
             NavMeshHit navMeshHit = default(NavMeshHit);
             if (NavigationHelper.SafeRaycast(_character.Position, haystackLocation, ref navMeshHit,
-                (int)NavMeshLayers.WalkableLayerMaskPreset))
+                NavMeshLayers.WalkableLayerMaskPreset))
             {
                 var edgePosition = navMeshHit.position;
 
@@ -411,7 +411,7 @@ namespace Assets.Scripts.Mission.Motion
             NavMeshHit navMeshHit = default(NavMeshHit);
             // A jump needs a NavMesh edge between the start and the target; a straight walkable
             // line to the target is no jump.
-            if (!NavigationHelper.SafeRaycast(_currentPosition, _targetPosition, ref navMeshHit, (int)NavMeshLayers.WalkableLayerMaskPreset))
+            if (!NavigationHelper.SafeRaycast(_currentPosition, _targetPosition, ref navMeshHit, NavMeshLayers.WalkableLayerMaskPreset))
             {
                 return false;
             }
@@ -430,7 +430,7 @@ namespace Assets.Scripts.Mission.Motion
 
             if (
                 !NavMesh.SamplePosition(hit.point, out navMeshHit, Acrobatics.JumpNavMeshLookUpRadius,
-                    (int)NavMeshLayers.WalkableLayerMaskPreset))
+                    NavMeshLayers.WalkableLayerMaskPreset))
             {
                 return false;
             }
@@ -471,7 +471,7 @@ namespace Assets.Scripts.Mission.Motion
                 var path = new NavMeshPath();
 
                 if (NavMesh.CalculatePath(_currentPosition, navMeshHit.position,
-                        (int) NavMeshLayers.WalkableLayerMaskPreset, path))
+                        NavMeshLayers.WalkableLayerMaskPreset, path))
                 {
                     if (path.status == NavMeshPathStatus.PathComplete)
                     {
@@ -936,7 +936,7 @@ namespace Assets.Scripts.Mission.Motion
 
                 if (!NavMesh.SamplePosition(impactHit.point, out navHit,
                     Acrobatics.JumpNavMeshLookUpRadius,
-                    (int) NavMeshLayers.WalkableLayerMaskPreset))
+                    NavMeshLayers.WalkableLayerMaskPreset))
                 {
                     zMin += sample;
                     continue;
@@ -962,7 +962,7 @@ namespace Assets.Scripts.Mission.Motion
                     // or from the start, is impossible or at least distance * 1.3 + 4 m.
                     float extraDist = (impactSample - edgePositionOnNavMesh).magnitude * Acrobatics.JumpForwardMinExtraWalkingMultiplier + Acrobatics.JumpForwardMinExtraWalkingDistance;
                     // if it is not possible to walk to the new location or the walk is too long
-                    if (!NavMesh.CalculatePath(edgePositionOnNavMesh, impactSample, (int)NavMeshLayers.WalkableLayerMaskPreset, path)
+                    if (!NavMesh.CalculatePath(edgePositionOnNavMesh, impactSample, NavMeshLayers.WalkableLayerMaskPreset, path)
                         || path.status != NavMeshPathStatus.PathComplete
                         || path.CalculateLength() >= extraDist)
                     {
@@ -1133,7 +1133,7 @@ namespace Assets.Scripts.Mission.Motion
             // elsewhere.
             if (
                 !NavMesh.SamplePosition(hit.point, out navMeshHit, 0.2f,
-                    (int)NavMeshLayers.WalkableLayerMaskPreset))
+                    NavMeshLayers.WalkableLayerMaskPreset))
             {
                 return EEnvironmentInteraction.Invalid;
             }
@@ -1250,7 +1250,7 @@ namespace Assets.Scripts.Mission.Motion
                 }
 
                 NavMeshHit navHit;
-                if (!NavMesh.SamplePosition(hit.point, out navHit, Acrobatics.JumpNavMeshLookUpRadius, (int)NavMeshLayers.WalkableLayerMaskPreset))
+                if (!NavMesh.SamplePosition(hit.point, out navHit, Acrobatics.JumpNavMeshLookUpRadius, NavMeshLayers.WalkableLayerMaskPreset))
                 {
                     distMin += sample;
                     continue;
@@ -1270,7 +1270,7 @@ namespace Assets.Scripts.Mission.Motion
                 if (!sampleValid)
                 {
                     float extraDist = (navHit.position - _currentPosition).magnitude * Acrobatics.JumpDownMinExtraWalkingMultiplier + Acrobatics.JumpDownMinExtraWalkingDistance;
-                    if (NavMesh.CalculatePath(_currentPosition, navHit.position, (int)NavMeshLayers.WalkableLayerMaskPreset, path))
+                    if (NavMesh.CalculatePath(_currentPosition, navHit.position, NavMeshLayers.WalkableLayerMaskPreset, path))
                     {
                         if (path.status == NavMeshPathStatus.PathComplete)
                         {
@@ -1313,7 +1313,7 @@ namespace Assets.Scripts.Mission.Motion
                         && navHit.position.y > elementaryFallbackMinimumHeight                        
                         )
                     {
-                        if (!NavMesh.CalculatePath(navMeshPosition, navHit.position, (int)NavMeshLayers.WalkableLayerMaskPreset, path) || path.status != NavMeshPathStatus.PathComplete || path.CalculateLength() >= extraDist)
+                        if (!NavMesh.CalculatePath(navMeshPosition, navHit.position, NavMeshLayers.WalkableLayerMaskPreset, path) || path.status != NavMeshPathStatus.PathComplete || path.CalculateLength() >= extraDist)
                         {
                             elementaryFallbackMinimumHeight = navHit.position.y;
                             navMeshPosition = navHit.position;
