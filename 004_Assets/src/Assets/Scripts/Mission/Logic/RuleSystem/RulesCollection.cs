@@ -18,7 +18,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
         /// Indexed by [frequency, category flags]. Frequency must be 0 or 1, and the flags must fit
         /// in 0..2047. Lists are created lazily, so a null entry means no rule for that slot.
         /// </summary>
-        private readonly SharedBaseLib.Core.BBList<IRule>[,] m_Rules = new SharedBaseLib.Core.BBList<IRule>[2, 2048];
+        private readonly SharedBaseLib.Core.BBList<IRule>[,] m_Rules = new SharedBaseLib.Core.BBList<IRule>[(int)ETriggerFrequency.Count, (int)ETriggerCategoryFlags.Count];
         /// <summary>
         /// One rule per type. If a later pair has the same type, it overwrites the entry here, but
         /// the earlier rule stays in the lists.
@@ -42,7 +42,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
                 // Tries every flag combination. A rule is listed only if every mandatory trigger
                 // contains the combination, and then it is listed under the frequency of each
                 // trigger that also contains it.
-                for (int j = 0; j < 2048; ++j)
+                for (int j = 0; j < (int)ETriggerCategoryFlags.Count; ++j)
                 {
                     bool bAllMatch = true;
                     for (int t = 0; t < rule.MandatoryTriggers.Count; ++t)
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
                     continue;
                 }
 
-                for (int j = 0; j < 2048; ++j)
+                for (int j = 0; j < (int)ETriggerCategoryFlags.Count; ++j)
                 {
                     for (int t = 0; t < rule.Triggers.Count; ++t)
                     {

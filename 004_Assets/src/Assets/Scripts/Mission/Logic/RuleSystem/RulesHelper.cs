@@ -97,7 +97,7 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem
 
         public static ETriggerCategoryFlags Include( this ETriggerCategoryFlags _flags, ETriggerCategoryFlags _includes = ETriggerCategoryFlags.None )
         {
-            return (ETriggerCategoryFlags)( (int)_flags | ( 1792 & ~(int)_includes ) );
+            return (ETriggerCategoryFlags)( (int)_flags | ( (int)ETriggerCategoryFlags.Exclusions & ~(int)_includes ) );
         }
 
         #endregion
