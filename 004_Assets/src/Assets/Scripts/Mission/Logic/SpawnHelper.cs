@@ -397,7 +397,7 @@ namespace Assets.Scripts.Mission.Logic
                 var approachIcon = new ApproachEntityIcon();
                 interactionEntity.HeadIcon.IconAttachment = approachIcon;
                 approachIcon.Visible = true;
-                approachIcon.SetIcon(interactionEntity.NpcDefinition.Definition.InteractionIcon, 5);
+                approachIcon.SetIcon(interactionEntity.NpcDefinition.Definition.InteractionIcon, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
                 interactionEntity.InteractionCharacterStats.Set_bool(EStatType.Interaction_IsRelevant, _isRelevant);
             }
 

@@ -384,7 +384,7 @@ namespace Assets.Scripts.Mission.Logic.StateMachines
         private static void SetIcon(Character _entity, IconMaterial _material)
         {
             EntityIcon entityIcon = _entity.HeadIcon.IconAttachment;
-            entityIcon.SetIcon(_material, 1);
+            entityIcon.SetIcon(_material, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.AwarenessIcon);
             entityIcon.IsHiddenOnBorders = false;
         }
 

@@ -131,7 +131,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
                 var headIconAttachment = new ApproachEntityIcon();
                 entity.HeadIcon.IconAttachment = headIconAttachment;
                 headIconAttachment.Offset3D = new Vector3(0.0f, 2.0f, 0.0f);
-                headIconAttachment.SetIcon(IconMaterial.InteractHaystack, 5);
+                headIconAttachment.SetIcon(IconMaterial.InteractHaystack, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
                 headIconAttachment.SetInteractable(true, this.InteractAction);
             }
         }

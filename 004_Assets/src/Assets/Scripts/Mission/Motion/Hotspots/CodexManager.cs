@@ -35,7 +35,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
             ApproachEntityIcon iconAttachment = new ApproachEntityIcon();
             codex.HeadIcon.IconAttachment = iconAttachment;
             iconAttachment.Offset3D = new Vector3(0f, 0f, 0f);
-            iconAttachment.SetIcon(IconMaterial.InteractCodex, 5);
+            iconAttachment.SetIcon(IconMaterial.InteractCodex, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
             iconAttachment.SetInteractable(true, InteractAction);
         }
 

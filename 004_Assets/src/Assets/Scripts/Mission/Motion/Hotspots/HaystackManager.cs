@@ -60,7 +60,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
             // The icon sits 2 units above the haystack's pivot, where the codex icon sits at the
             // pivot.
             iconAttachment.Offset3D = new Vector3(0f, 2f, 0f);
-            iconAttachment.SetIcon(IconMaterial.InteractHaystack, 5);
+            iconAttachment.SetIcon(IconMaterial.InteractHaystack, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
             iconAttachment.SetInteractable(true, InteractAction);
 
             // Reuses the child made by an earlier call, so the visual prefab is not duplicated.

@@ -70,7 +70,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 				ApproachEntityIcon approachEntityIcon = new ApproachEntityIcon();
 				rooftopGarden.HeadIcon.IconAttachment = approachEntityIcon;
 				approachEntityIcon.Offset3D = new Vector3(0f, 2f, 0f);
-				approachEntityIcon.SetIcon(IconMaterial.InteractHaystack, 5);
+				approachEntityIcon.SetIcon(IconMaterial.InteractHaystack, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
 				approachEntityIcon.SetInteractable(true, InteractAction);
 				// Clothes setup, highlight rescan and light probes all work on this prefab
 				// instance, so they must follow its creation.
