@@ -49,7 +49,7 @@ namespace Assets.Scripts.Mission.Logic.Combat
 
         public sealed override int Priority
         {
-            get { return 11; }
+            get { return (int)LogicConstants.ComponentPriorities.Participant; }
         }
 
         public bool IsPlayer { get; private set; }

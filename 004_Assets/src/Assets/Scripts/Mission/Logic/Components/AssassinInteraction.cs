@@ -37,7 +37,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             : base(_entity)
             => m_SelectionProvider = _selectionProvider;
 
-        public override int Priority => 21;
+        public override int Priority => (int)LogicConstants.ComponentPriorities.AssassinInteraction;
 
         public bool CanReachEntity(EntityId _entityId)
         {

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public sealed override int Priority
         {
-            get { return 34; }
+            get { return (int)LogicConstants.ComponentPriorities.Buffs; }
         }
 
         public override void DoTurnUpdate(int _deltaTurns)

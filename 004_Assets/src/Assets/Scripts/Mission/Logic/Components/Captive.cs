@@ -68,7 +68,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public override int Priority
         {
-            get { return 31; }
+            get { return (int)LogicConstants.ComponentPriorities.Captive; }
         }
 
         public bool AreEnemiesThreatening

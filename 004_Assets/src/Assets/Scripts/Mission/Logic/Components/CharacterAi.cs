@@ -66,7 +66,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public sealed override int Priority
         {
-            get { return 9; }
+            get { return (int)LogicConstants.ComponentPriorities.CharacterAi; }
         }
 
         public override int TurnUpdateIntervalTurns

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Mission.Logic.Components
        
         public override int Priority
         {
-            get { return 25; }
+            get { return (int)LogicConstants.ComponentPriorities.CharacterAppearance; }
         }
 
         public HeadDef HeadDefinition { get; set; }

@@ -140,7 +140,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public override int Priority
         {
-            get { return 16; }
+            get { return (int)LogicConstants.ComponentPriorities.CodexEntry; }
         }
 
         public bool IsActive { get; set; }

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 		/// </summary>
 		public sealed override int Priority
 		{
-			get { return 0; }
+			get { return (int)LogicConstants.ComponentPriorities.Definition; }
 		}
 
 		/// <summary>

@@ -15,7 +15,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
 		public override int Priority
 		{
-			get { return 3; }
+			get { return (int)LogicConstants.ComponentPriorities.Effect; }
 		}
 
 		public override void Attach(EntityWrapperComponent _wrapperComponent)

@@ -250,7 +250,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 			return _locator != null;
 		}
 
-		public override int Priority => 15;
+		public override int Priority => (int)LogicConstants.ComponentPriorities.InteractableLocators;
 
 		/// <summary>
 		/// Valid only after OnActivate has found the child named "Middle".

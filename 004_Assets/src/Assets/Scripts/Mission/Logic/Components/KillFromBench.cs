@@ -23,7 +23,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 	{
 		public KillFromBench(IEntity _entity) : base(_entity) { }
 
-		public override int Priority => 23;
+		public override int Priority => (int)LogicConstants.ComponentPriorities.KillFromBench;
 
 		public override bool IsIdling
 		{

@@ -22,7 +22,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 	{
 		public KillFromHaystack(IEntity _entity) : base(_entity) { }
 
-		public override int Priority => 22;
+		public override int Priority => (int)LogicConstants.ComponentPriorities.KillFromHaystack;
 
 		public override bool IsIdling
 		{

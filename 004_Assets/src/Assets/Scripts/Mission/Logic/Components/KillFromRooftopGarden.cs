@@ -19,7 +19,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 	{
 		public KillFromRooftopGarden(IEntity _entity) : base(_entity) { }
 
-		public override int Priority => 24;
+		public override int Priority => (int)LogicConstants.ComponentPriorities.KillFromRooftopGarden;
 
 		public override bool IsIdling
 		{

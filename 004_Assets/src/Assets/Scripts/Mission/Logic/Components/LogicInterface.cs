@@ -1510,7 +1510,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         /// </value>
         public override int Priority
         {
-            get { return 36; }
+            get { return (int)LogicConstants.ComponentPriorities.LogicInterface; }
         }
 
         private void OnFirstTurn()

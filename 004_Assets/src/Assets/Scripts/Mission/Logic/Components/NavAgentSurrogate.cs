@@ -98,7 +98,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public int WalkableMask { get; set; }
 
-        public override int Priority => 6;
+        public override int Priority => (int)LogicConstants.ComponentPriorities.NavAgentSurrogate;
 
         public override int TurnUpdateIntervalTurns => m_TurnUpdateIntervalTurns;
 

@@ -96,7 +96,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public sealed override int Priority
         {
-            get { return 8; }
+            get { return (int)LogicConstants.ComponentPriorities.Patrol; }
         } // Priority
 
         public Assets.Scripts.Mission.Logic.Entities.Patrol PatrolEntity

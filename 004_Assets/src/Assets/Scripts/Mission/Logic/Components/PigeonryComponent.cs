@@ -104,7 +104,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
         public override int Priority
         {
-            get { return 26; }
+            get { return (int)LogicConstants.ComponentPriorities.PigeonryComponent; }
         }
 
         private void InitializePigeons()

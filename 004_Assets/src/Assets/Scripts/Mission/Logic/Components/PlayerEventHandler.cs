@@ -82,7 +82,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             Messenger.Instance.RemoveListener<ParcourCancelEvent>(OnParcourCanceled);
         }
 
-        public override int Priority { get { return 20; } }
+        public override int Priority { get { return (int)LogicConstants.ComponentPriorities.PlayerEventHandler; } }
 
 		/// <summary>
 		/// The approacher advances only while the player is neither approaching a target nor hiding

@@ -29,7 +29,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         {
             get
             {
-                return 19;
+                return (int)LogicConstants.ComponentPriorities.Projectile;
             }
         }
 

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Mission.Logic.Components
 
 		public override int Priority
 		{
-			get { return 14; }
+			get { return (int)LogicConstants.ComponentPriorities.RooftopgardenClothes; }
 		}
 
 		/// <summary>

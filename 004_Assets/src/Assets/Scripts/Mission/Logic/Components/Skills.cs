@@ -648,7 +648,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             Array.Clear(m_SkillInfosByType, 0, m_SkillInfosByType.Length);
         }
 
-        public override int Priority { get { return 33; } }
+        public override int Priority { get { return (int)LogicConstants.ComponentPriorities.Skills; } }
 
         public int GetTriggeredSlotSkillsCount(Enum<Assets.Scripts.Mission.UI.LogicInterface.SkillTypes> _ignoredSkill, ESkillActivationType _activationTypeFlags)
         {
