@@ -155,7 +155,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         {
             get
             {
-                return 5;
+                return (int)LogicConstants.BuffPriorities.BooleanAnd;
             }
         }
 
@@ -288,7 +288,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         {
             get
             {
-                return 6;
+                return (int)LogicConstants.BuffPriorities.BooleanOr;
             }
         }
 

@@ -181,7 +181,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
             m_Value = _value;
         }
 
-        public override int Priority { get { return 0; } }
+        public override int Priority { get { return (int)LogicConstants.BuffPriorities.Overwriting; } }
 
         public override void Compute(IStatValueWrapper _source, float _payload)
         {

@@ -118,7 +118,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         {
             get
             {
-                return 1;
+                return (int)LogicConstants.BuffPriorities.NumberMaximum;
             }
         }
 

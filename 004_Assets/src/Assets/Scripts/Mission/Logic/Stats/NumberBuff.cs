@@ -98,7 +98,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
             _source.Number = result;
         }
 
-        public override int Priority { get { return 3; } }
+        public override int Priority { get { return (int)LogicConstants.BuffPriorities.NumberAdditive; } }
 
         public override object Clone()
         {
@@ -180,7 +180,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
             _source.Number = result;
         }
 
-        public override int Priority { get { return 4; } }
+        public override int Priority { get { return (int)LogicConstants.BuffPriorities.NumberMultiplicative; } }
 
         public override object Clone()
         {
