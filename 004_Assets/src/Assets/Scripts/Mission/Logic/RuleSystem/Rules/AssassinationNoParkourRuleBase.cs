@@ -30,9 +30,9 @@ namespace Assets.Scripts.Mission.Logic.RuleSystem.Rules
 				});
 		}
 
-		private bool TriggerPredicate(ITrigger _obj1, IRulesCarrier _obj2, IBuffedStatsCollectionHandle _obj3)
+		private bool TriggerPredicate(ITrigger _trigger, IRulesCarrier _rulesCarrier, IBuffedStatsCollectionHandle _stats)
 		{
-			PlayerCharacter player = _obj2 as PlayerCharacter;
+			PlayerCharacter player = _rulesCarrier as PlayerCharacter;
 			// The Reason is only read after GetIsApproaching() succeeds.
 			if (player != null && player.GetIsApproaching() && player.AssassinCharacterStateMachines.AssassinApproachingTarget.Reason == ApproachSkillDefinition.InteractionReason)
 			{
