@@ -85,7 +85,7 @@ namespace Assets.Scripts.Mission.UI
             // A single icon is shared by all NPCs. OpenOfferUi and CloseOfferUi attach it to and
             // detach it from the offering NPC.
             m_AcceptIcon = Singleton<UiMain>.Instance.LogicInterface.CreateEntityIcon();
-            m_AcceptIcon.SetIcon(IconMaterial.InteractBuyMedicine, 7);
+            m_AcceptIcon.SetIcon(IconMaterial.InteractBuyMedicine, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.NpcInteraction);
 
             // Stays shown at the screen border instead of being hidden there.
             m_AcceptIcon.IsHiddenOnBorders = false;

@@ -98,7 +98,7 @@ namespace Assets.Scripts.Mission.UI.Combat
         internal void ResetIcon()
         {
             EntityIcon icon = CombatParticipant.Character.HeadIcon.IconAttachment;
-            icon.SetIcon(IconMaterial.Invalid, 4);
+            icon.SetIcon(IconMaterial.Invalid, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.CombatIcon);
             icon.SetInteractableKeepAction(true);
         }
 
@@ -141,7 +141,7 @@ namespace Assets.Scripts.Mission.UI.Combat
                             // The icon of the previously stored character is cleared before the
                             // new source replaces it.
                             EntityIcon icon = m_attackTarget.HeadIcon.IconAttachment;
-                            icon.SetIcon(IconMaterial.Invalid, 4);
+                            icon.SetIcon(IconMaterial.Invalid, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.CombatIcon);
                         }
                         m_attackTarget = _event.Source;
                         break;
@@ -167,12 +167,12 @@ namespace Assets.Scripts.Mission.UI.Combat
             if (m_attackPreparationDelta + m_attackPreparationTime > UiMain.Instance.LogicInterface.GameTime)
             {
                 EntityIcon icon = m_attackTarget.HeadIcon.IconAttachment;
-                icon.SetIcon(IconMaterial.CombatEnter, 4);
+                icon.SetIcon(IconMaterial.CombatEnter, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.CombatIcon);
             }
             else if(m_attackTarget != null)
             {
                 EntityIcon icon = m_attackTarget.HeadIcon.IconAttachment;
-                icon.SetIcon(IconMaterial.Invalid, 4);
+                icon.SetIcon(IconMaterial.Invalid, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.CombatIcon);
             }
         }
     }
