@@ -34,19 +34,19 @@ namespace Assets.Scripts.UI
 		{
 			m_renderer.useLightProbes = true;
 			// These placeholders stay if there is no profile manager or no profile.
-			string arg = "User Name";
-			string arg2 = "User Id";
+			string userName = "User Name";
+			string userId = "User Id";
 			if (Singleton<StateManager>.Instance.ProfileManager != null)
 			{
 				UserProfile profile = Singleton<StateManager>.Instance.ProfileManager.Profile;
 				if (profile != null)
 				{
-					arg = profile.userName;
-					arg2 = FriendUtil.ToHumanReadableUserHash(profile.userIdHash);
+					userName = profile.userName;
+					userId = FriendUtil.ToHumanReadableUserHash(profile.userIdHash);
 				}
 			}
 			// Unlike SetUserName, this writes the profile name even when it is empty.
-			Set(arg, arg2);
+			Set(userName, userId);
 		}
 
 		private void Set(string _name, string _userId)

@@ -408,9 +408,9 @@ namespace Assets.Scripts.UI.Localization
                     {
                         using (DataBinarySerializer deserializer = new DataBinarySerializer(reader, EMode.Read))
                         {
-                            int num = deserializer.SerializeInt32("total");
-                            m_currentLoadingDict = new BBDictionary<StringId, string>(num);
-                            for (int i = 0; i < num; i++)
+                            int total = deserializer.SerializeInt32("total");
+                            m_currentLoadingDict = new BBDictionary<StringId, string>(total);
+                            for (int i = 0; i < total; i++)
                             {
                                 long id = deserializer.SerializeInt64("id");
                                 string content = deserializer.SerializeString("c");

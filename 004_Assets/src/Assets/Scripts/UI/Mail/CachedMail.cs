@@ -66,9 +66,9 @@ namespace Assets.Scripts.UI.Mail
 				// written. Other exceptions propagate.
 				try
 				{
-					using (FileStream fileStream = File.Create(this.BodyPath))
+					using (FileStream bodyStream = File.Create(this.BodyPath))
 					{
-						MailCache.Serializer.Serialize(fileStream, this.Body);
+						MailCache.Serializer.Serialize(bodyStream, this.Body);
 					}
 				}
 				catch (IOException)
@@ -77,9 +77,9 @@ namespace Assets.Scripts.UI.Mail
 			}
 			try
 			{
-				using (FileStream fileStream2 = File.Create(this.HeaderPath))
+				using (FileStream headerStream = File.Create(this.HeaderPath))
 				{
-					MailCache.Serializer.Serialize(fileStream2, this.Header);
+					MailCache.Serializer.Serialize(headerStream, this.Header);
 				}
 			}
 			catch (IOException)
@@ -93,15 +93,15 @@ namespace Assets.Scripts.UI.Mail
 			{
 				return;
 			}
-			FileInfo fileInfo = new FileInfo(this.HeaderPath);
-			if (fileInfo.Exists)
+			FileInfo headerFile = new FileInfo(this.HeaderPath);
+			if (headerFile.Exists)
 			{
-				fileInfo.Delete();
+				headerFile.Delete();
 			}
-			FileInfo fileInfo2 = new FileInfo(this.BodyPath);
-			if (fileInfo2.Exists)
+			FileInfo bodyFile = new FileInfo(this.BodyPath);
+			if (bodyFile.Exists)
 			{
-				fileInfo2.Delete();
+				bodyFile.Delete();
 			}
 			// After this, Valid is false and further Save or Delete calls do nothing. GetHashCode,
 			// ToString and CompareTo would throw on the null Header.

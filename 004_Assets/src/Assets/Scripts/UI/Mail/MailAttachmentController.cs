@@ -204,21 +204,21 @@ namespace Assets.Scripts.UI.Mail
 		{
 			this.m_rewardItem.Show();
 			this.m_rankAvatar.gameObject.SetActive(false);
-			string text = string.Empty;
-			int num = _elements.elements.Length;
+			string title = string.Empty;
+			int elementCount = _elements.elements.Length;
 			// Read before the count check, so an empty elements array throws here.
 			InventoryElement inventoryElement = _elements.elements[0];
-			if (num == 1)
+			if (elementCount == 1)
 			{
-				text = inventoryElement.GetTitle();
+				title = inventoryElement.GetTitle();
 				this.m_rewardItem.Initialize(inventoryElement, true, true);
 			}
 			else
 			{
-				this.m_rewardItem.Initialize(num);
-				text = LocalizationManager.Instance.Get((StringId)4637, null);
+				this.m_rewardItem.Initialize(elementCount);
+				title = LocalizationManager.Instance.Get((StringId)4637, null);
 			}
-			this.m_titleLabel.text = text;
+			this.m_titleLabel.text = title;
 			this.m_rewardObject.SetActive(false);
 			this.m_acceptButton.isEnabled = this.m_body.CanClaim();
 		}
@@ -227,9 +227,9 @@ namespace Assets.Scripts.UI.Mail
 		{
 			this.m_rewardItem.Show();
 			this.m_rankAvatar.gameObject.SetActive(false);
-			int num = _resources.resources.Length;
-			string text = string.Empty;
-			if (num == 1)
+			int resourceCount = _resources.resources.Length;
+			string title = string.Empty;
+			if (resourceCount == 1)
 			{
 				Resource resource = _resources.resources[0];
 				ResourceDescription resourceDescription;
@@ -237,7 +237,7 @@ namespace Assets.Scripts.UI.Mail
 				// uninitialized. The bonus row also keeps its state from the earlier mail.
 				if (Singleton<UIDataMapper>.Instance.ResourceDescriptions.TryGetValue((int)resource.type, out resourceDescription))
 				{
-					text = LocalizationManager.Instance.Get(resourceDescription.InfoHeadingId, null);
+					title = LocalizationManager.Instance.Get(resourceDescription.InfoHeadingId, null);
 					this.m_rewardItem.Initialize(resource, default(EQuality?));
 					this.m_rewardValueLabel.text = LocalizationManager.Instance.GetInteger(resource.amount, null);
 					this.m_rewardLabel.text = LocalizationManager.Instance.Get((StringId)4565, null);
@@ -255,11 +255,11 @@ namespace Assets.Scripts.UI.Mail
 			}
 			else
 			{
-				this.m_rewardItem.Initialize(num);
-				text = LocalizationManager.Instance.Get((StringId)4637, null);
+				this.m_rewardItem.Initialize(resourceCount);
+				title = LocalizationManager.Instance.Get((StringId)4637, null);
 				this.m_rewardObject.SetActive(false);
 			}
-			this.m_titleLabel.text = text;
+			this.m_titleLabel.text = title;
 			this.m_acceptButton.isEnabled = this.m_body.CanClaim();
 		}
 
@@ -269,20 +269,20 @@ namespace Assets.Scripts.UI.Mail
 			this.m_rankAvatar.gameObject.SetActive(false);
 			// This falls back to the multi-item title used by the other handlers when the single
 			// entitlement is unknown or its key is not a valid StringId.
-			int num = 4637;
-			int num2 = _entitlements.Length;
-			if (num2 == 1)
+			int titleId = 4637;
+			int entitlementCount = _entitlements.Length;
+			if (entitlementCount == 1)
 			{
 				string entitlement = _entitlements[0];
 				EntitlementDefinition entitlementByGUID = EntitlementExtensions.GetEntitlementByGUID(entitlement);
 				if (entitlementByGUID != null && StringId.ValidStringId(entitlementByGUID.NameLocaKey.Key))
 				{
-					num = entitlementByGUID.NameLocaKey.Key;
+					titleId = entitlementByGUID.NameLocaKey.Key;
 				}
 			}
 			// Initialized by count, even for one entitlement.
-			this.m_rewardItem.Initialize(num2);
-			this.m_titleLabel.text = LocalizationManager.Instance.Get((StringId)num, null);
+			this.m_rewardItem.Initialize(entitlementCount);
+			this.m_titleLabel.text = LocalizationManager.Instance.Get((StringId)titleId, null);
 			this.m_rewardObject.SetActive(false);
 			this.m_acceptButton.isEnabled = this.m_body.CanClaim();
 		}

@@ -94,25 +94,25 @@ namespace Assets.Scripts.UI.Progression
                     };
                 }
                 // A rank missing from the snapshot is treated as having had no progress.
-                ProgressionQuests.RankQuests rankQuests2 = (i >= _lastData.ProgressionQuests.rankQuests.Length) ? null : _lastData.ProgressionQuests.rankQuests[i];
+                ProgressionQuests.RankQuests lastRankQuests = (i >= _lastData.ProgressionQuests.rankQuests.Length) ? null : _lastData.ProgressionQuests.rankQuests[i];
                 // Progress from a different quest set cannot be compared, so that rank is skipped.
-                if (rankQuests2 != null && rankQuests2.expiresAtTimeStamp != rankQuests.expiresAtTimeStamp)
+                if (lastRankQuests != null && lastRankQuests.expiresAtTimeStamp != rankQuests.expiresAtTimeStamp)
                 {
                     continue;
                 }
                 for (int j = 0; j < rankQuests.questChain.Length; j++)
                 {
                     ProgressionQuests.RankQuests.Quest quest = rankQuests.questChain[j];
-                    uint num = ((rankQuests2 == null) ? 0u : rankQuests2.questChain[j].progress);
+                    uint lastProgress = ((lastRankQuests == null) ? 0u : lastRankQuests.questChain[j].progress);
                     // Announce only a rise from the snapshot that was not already announced. For
                     // example, progress going from 2 to 3 with 3 already recorded shows nothing;
                     // with 0 recorded it shows a popup.
-                    if (quest.progress > num && (m_lastCheckedChanges[i].QuestProgress[j] == 0 || m_lastCheckedChanges[i].QuestProgress[j] != (long)(ulong)quest.progress))
+                    if (quest.progress > lastProgress && (m_lastCheckedChanges[i].QuestProgress[j] == 0 || m_lastCheckedChanges[i].QuestProgress[j] != (long)(ulong)quest.progress))
                     {
                         // The popup key is the rank and quest index, for example "2_1".
-                        string text = rankQuests.rankIdx + "_" + j;
+                        string popupKey = rankQuests.rankIdx + "_" + j;
                         UINotificationPopup notificationPopup = SolraDor.Utils.Singleton<UiMain>.Instance.GetSubSystemByType<UINotificationPopup>();
-                        notificationPopup.CreateQuestNotificatioPopup(text, quest, num);
+                        notificationPopup.CreateQuestNotificatioPopup(popupKey, quest, lastProgress);
                         m_lastCheckedChanges[i].QuestProgress[j] = (int)quest.progress;
                     }
                 }

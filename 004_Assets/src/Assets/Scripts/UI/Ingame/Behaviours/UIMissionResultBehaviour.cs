@@ -210,14 +210,14 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			UpdateStaticData(_missionCompleted);
 			UpdateItems();
 			UpdateMissionRelatedData();
-			bool flag = missionSelectionManager.IsCurrentMissionValid();
+			bool canRetry = missionSelectionManager.IsCurrentMissionValid();
 			// Right after the first story mission of the tutorial, retry stays disabled even when
 			// the current mission is valid.
 			if (_missionCompleted && TutorialHelper.JustFinishedFirstStoryMissionInTutorial(true, _missionDescription))
 			{
-				flag = false;
+				canRetry = false;
 			}
-			this.m_retryButton.isEnabled = flag;
+			this.m_retryButton.isEnabled = canRetry;
 			bool haveMissionAfterTutorial = missionSelectionManager.HaveMissionAfterTutorial;
 			// With no mission after the tutorial, the disabled button still receives taps.
 			this.m_nextMissionButton.AllowDisabledClick = !haveMissionAfterTutorial;
@@ -345,51 +345,51 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 
 		private void UpdateStaticData(bool _missionCompleted)
 		{
-			long expMain = 0L;
-			long num = 0L;
-			long expChallenge = 0L;
+			long totalXp = 0L;
+			long challengeXp = 0L;
+			long mainGoalXp = 0L;
 			long currentXPRelativeToCurrentLevel = 0L;
-			string str = string.Empty;
-			string str2 = string.Empty;
-			int b = 0;
+			string assassinName = string.Empty;
+			string classNames = string.Empty;
+			int assassinLevel = 0;
 			int gainedLevels = 0;
-			bool flag = false;
+			bool isMaxLevel = false;
 			long currentLevelMaxXP = 0L;
 			// Without valid reward data, the name and class stay empty, all XP values stay 0 and
 			// both XP labels are hidden.
 			bool flag2 = !this.m_missionResultData.HasValidRewardData;
 			if (!flag2)
 			{
-				// Despite the names, expChallenge holds the main-goal XP, num the challenge XP,
-				// and expMain their sum. For example, 120 main and 30 challenge give expMain 150,
-				// which is passed to the progress bar as the total gained.
-				expChallenge = this.m_missionResultData.ExpMain;
-				num = this.m_missionResultData.ExpChallenge;
-				expMain = expChallenge + num;
+				// totalXp is the sum of the main-goal XP and the challenge XP. For example, 120
+				// main and 30 challenge give totalXp 150, which is passed to the progress bar as
+				// the total gained.
+				mainGoalXp = this.m_missionResultData.ExpMain;
+				challengeXp = this.m_missionResultData.ExpChallenge;
+				totalXp = mainGoalXp + challengeXp;
 				if (this.AssassinDataBeforeMissionStart != null)
 				{
-					str = AssassinExtensions.GetAssassinName(this.AssassinDataBeforeMissionStart);
-					str2 = LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.AssassinClassDescriptions[(int)this.AssassinDataBeforeMissionStart.classTypeId].NameId, null);
+					assassinName = AssassinExtensions.GetAssassinName(this.AssassinDataBeforeMissionStart);
+					classNames = LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.AssassinClassDescriptions[(int)this.AssassinDataBeforeMissionStart.classTypeId].NameId, null);
 					// If there is an extended class, both class names are combined into one
 					// localized string.
 					if (this.AssassinDataBeforeMissionStart.extendedClassTypeId != Assassin.EClassTypeId.EClassTypeId_None)
 					{
-						string text = LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.AssassinClassDescriptions[(int)this.AssassinDataBeforeMissionStart.extendedClassTypeId].NameId, null);
-						str2 = LocalizationManager.Instance.Get(StringId.StrId_AssassinClassNames_CombinationClass, new StringMapper
+						string secondaryClassName = LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.AssassinClassDescriptions[(int)this.AssassinDataBeforeMissionStart.extendedClassTypeId].NameId, null);
+						classNames = LocalizationManager.Instance.Get(StringId.StrId_AssassinClassNames_CombinationClass, new StringMapper
 						{
 							{
 								"Primary_Class_Name",
-								str2
+								classNames
 							},
 							{
 								"Secondary_Class_Name",
-								text
+								secondaryClassName
 							}
 						});
 					}
 					currentXPRelativeToCurrentLevel = AssassinExtensions.GetCurrentXPRelativeToCurrentLevel(this.AssassinDataBeforeMissionStart);
-					flag = AssassinExtensions.IsMaxLevel(this.AssassinDataBeforeMissionStart);
-					b = this.AssassinDataBeforeMissionStart.level;
+					isMaxLevel = AssassinExtensions.IsMaxLevel(this.AssassinDataBeforeMissionStart);
+					assassinLevel = this.AssassinDataBeforeMissionStart.level;
 					currentLevelMaxXP = AssassinExtensions.GetCurrentLevelMaxXP(this.AssassinDataBeforeMissionStart);
 					// This is the profile's current level minus the level before the mission. For
 					// example, 4 before and 6 now gives 2.
@@ -397,25 +397,25 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 				}
 			}
 			this.m_missionResultLabel.text = LocalizationManager.Instance.Get((!_missionCompleted) ? StringId.StrId_ResultFail_Label : StringId.StrId_ResultSuccess_Label, null);
-			this.m_assassinName.text = str;
-			this.m_assassinClassNames.text = str2;
-			bool flag3 = expChallenge > 0L;
-			this.m_xpFromMainGoalReceived.transform.parent.gameObject.SetActive(flag3);
-			if (flag3)
+			this.m_assassinName.text = assassinName;
+			this.m_assassinClassNames.text = classNames;
+			bool hasMainGoalXp = mainGoalXp > 0L;
+			this.m_xpFromMainGoalReceived.transform.parent.gameObject.SetActive(hasMainGoalXp);
+			if (hasMainGoalXp)
 			{
-				string text2 = (expChallenge <= 0L) ? string.Empty : "+";
-				text2 += LocalizationManager.Instance.GetInteger(expChallenge, null);
-				this.m_xpFromMainGoalReceived.text = text2;
+				string mainGoalXpText = (mainGoalXp <= 0L) ? string.Empty : "+";
+				mainGoalXpText += LocalizationManager.Instance.GetInteger(mainGoalXp, null);
+				this.m_xpFromMainGoalReceived.text = mainGoalXpText;
 			}
-			bool flag4 = num > 0L;
-			this.m_xpFromChallengesReceived.transform.parent.gameObject.SetActive(flag4);
-			if (flag4)
+			bool hasChallengeXp = challengeXp > 0L;
+			this.m_xpFromChallengesReceived.transform.parent.gameObject.SetActive(hasChallengeXp);
+			if (hasChallengeXp)
 			{
-				string text3 = (num <= 0L) ? string.Empty : "+";
-				text3 += LocalizationManager.Instance.GetInteger(num, null);
-				this.m_xpFromChallengesReceived.text = text3;
+				string challengeXpText = (challengeXp <= 0L) ? string.Empty : "+";
+				challengeXpText += LocalizationManager.Instance.GetInteger(challengeXp, null);
+				this.m_xpFromChallengesReceived.text = challengeXpText;
 			}
-			this.m_progressBehaviour.SetMissionData(currentXPRelativeToCurrentLevel, b, gainedLevels, currentLevelMaxXP, flag, expMain);
+			this.m_progressBehaviour.SetMissionData(currentXPRelativeToCurrentLevel, assassinLevel, gainedLevels, currentLevelMaxXP, isMaxLevel, totalXp);
 		}
 
 		/// <summary>
@@ -547,18 +547,18 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 		{
 			// The main goal tick follows MissionManager's state, not the _missionCompleted
 			// argument.
-			bool flag = SolraDor.Utils.Singleton<MissionManager>.Instance.MissionState == global::Mission.EMissionState.Success;
-			UICheckboxBehaviour.ECheckedState s_checkedState = (!flag) ? UICheckboxBehaviour.ECheckedState.Fail : UICheckboxBehaviour.ECheckedState.Success;
-			List<UIMissionGoals.GoalData> list = null;
-			List<UIMissionGoals.GoalData> list2 = null;
+			bool missionSucceeded = SolraDor.Utils.Singleton<MissionManager>.Instance.MissionState == global::Mission.EMissionState.Success;
+			UICheckboxBehaviour.ECheckedState s_checkedState = (!missionSucceeded) ? UICheckboxBehaviour.ECheckedState.Fail : UICheckboxBehaviour.ECheckedState.Success;
+			List<UIMissionGoals.GoalData> challenges = null;
+			List<UIMissionGoals.GoalData> additionalObjectives = null;
 			if (this.m_missionResultData.MissionGoals != null)
 			{
-				list = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.Challenges, (UIMissionGoals.GoalData x) => !x.Hidden);
-				list2 = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.AdditionalObjectives, (UIMissionGoals.GoalData x) => !x.Hidden);
-				List<UIMissionGoals.GoalData> list3 = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.Objectives, (UIMissionGoals.GoalData x) => !x.Hidden);
-				if (list3.Count > 0)
+				challenges = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.Challenges, (UIMissionGoals.GoalData x) => !x.Hidden);
+				additionalObjectives = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.AdditionalObjectives, (UIMissionGoals.GoalData x) => !x.Hidden);
+				List<UIMissionGoals.GoalData> objectives = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.Objectives, (UIMissionGoals.GoalData x) => !x.Hidden);
+				if (objectives.Count > 0)
 				{
-					this.m_mainGoal.SetData(list3[0].Name, s_checkedState);
+					this.m_mainGoal.SetData(objectives[0].Name, s_checkedState);
 				}
 			}
 			else
@@ -569,23 +569,23 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			// neither the challenges nor the modifier widget is shown, the table reposition is
 			// started directly.
 			this.m_objectiveLayoutWaitCounter = 0;
-			int num = 0;
-			bool flag2 = list != null && IListExtensions.Any<UIMissionGoals.GoalData>(list, (UIMissionGoals.GoalData x) => !x.Hidden);
-			this.m_challenges.SetActive(flag2);
-			if (flag2)
+			int challengeCount = 0;
+			bool showChallenges = challenges != null && IListExtensions.Any<UIMissionGoals.GoalData>(challenges, (UIMissionGoals.GoalData x) => !x.Hidden);
+			this.m_challenges.SetActive(showChallenges);
+			if (showChallenges)
 			{
-				num = list.Count;
+				challengeCount = challenges.Count;
 				this.m_objectiveLayoutWaitCounter++;
 				// On success null is passed; on failure the state is forced to None.
-				UICheckboxBehaviour.ECheckedState? eCheckedState = (!flag) ? ((UICheckboxBehaviour.ECheckedState?)UICheckboxBehaviour.ECheckedState.None) : null;
-				this.m_challenges.SetData(list.ToArray(), new Action(this.StartRepositionMissionGoalTable), false, false, true, eCheckedState);
+				UICheckboxBehaviour.ECheckedState? eCheckedState = (!missionSucceeded) ? ((UICheckboxBehaviour.ECheckedState?)UICheckboxBehaviour.ECheckedState.None) : null;
+				this.m_challenges.SetData(challenges.ToArray(), new Action(this.StartRepositionMissionGoalTable), false, false, true, eCheckedState);
 			}
-			bool flag3 = list2 != null && list2.Count > 0;
-			this.m_modifier.SetActive(flag3);
-			if (flag3)
+			bool showModifier = additionalObjectives != null && additionalObjectives.Count > 0;
+			this.m_modifier.SetActive(showModifier);
+			if (showModifier)
 			{
 				this.m_objectiveLayoutWaitCounter++;
-				this.m_modifier.SetData(list2.ToArray(), new Action(this.StartRepositionMissionGoalTable), false, true, false, null);
+				this.m_modifier.SetData(additionalObjectives.ToArray(), new Action(this.StartRepositionMissionGoalTable), false, true, false, null);
 			}
 			if (this.m_objectiveLayoutWaitCounter == 0)
 			{
@@ -602,16 +602,16 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			{
 				UIMissionUtil.UpdateMissionIconByMissionObjectiveType(this.m_missionIcon, this.m_missionResultData.BaseType, this.m_missionResultData.MissionGoals.IsElite, this.m_missionIconBackground);
 			}
-			// Slot 0 holds the main goal checkbox and slots 1..num hold the visible challenges, in
-			// list order. num stays 0 when no challenges are shown. ChallengeEntries must have at
-			// least num entries.
-			Animation[] array = new Animation[num + 1];
-			array[0] = this.m_mainGoal.CheckboxAnimation;
-			for (int i = 0; i < num; i++)
+			// Slot 0 holds the main goal checkbox and slots 1..challengeCount hold the visible
+			// challenges, in list order. challengeCount stays 0 when no challenges are shown.
+			// ChallengeEntries must have at least challengeCount entries.
+			Animation[] checkboxAnimations = new Animation[challengeCount + 1];
+			checkboxAnimations[0] = this.m_mainGoal.CheckboxAnimation;
+			for (int i = 0; i < challengeCount; i++)
 			{
-				array[i + 1] = this.m_challenges.ChallengeEntries[i].CheckboxAnimation;
+				checkboxAnimations[i + 1] = this.m_challenges.ChallengeEntries[i].CheckboxAnimation;
 			}
-			this.m_objectiveTweenAnimation.SetAnimationList(array, string.Empty);
+			this.m_objectiveTweenAnimation.SetAnimationList(checkboxAnimations, string.Empty);
 		}
 
 		private void StartRepositionMissionGoalTable()

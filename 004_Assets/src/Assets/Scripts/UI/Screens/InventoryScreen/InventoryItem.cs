@@ -122,17 +122,17 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			}
 			if (m_item.IsBlueprint())
 			{
-				InfoPopup.Button[] array = {new Button() { Active = true, Mode = Button.ButtonMode.StartForge } };
+				InfoPopup.Button[] buttons = {new Button() { Active = true, Mode = Button.ButtonMode.StartForge } };
 				if (ScreenData.State == UIInventoryScreenData.EScreenState.Forge)
 				{
 					ScreenData.HideForgeGridPreview();
 
-					array[0].Mode = Button.ButtonMode.AddToForge;
+					buttons[0].Mode = Button.ButtonMode.AddToForge;
 					// Active only when the forge is valid and this blueprint is not queued yet. A
 					// full forge still allows it if ForgeIndexBluePrint() returns something other
 					// than -1.
-					array[0].Active = ScreenData.IsForgeValid && !ScreenData.IsInForge(m_item) && !(ScreenData.IsForgeFull && ScreenData.ForgeIndexBluePrint() == -1);
-					array[0].OnClick = delegate(bool _active)
+					buttons[0].Active = ScreenData.IsForgeValid && !ScreenData.IsInForge(m_item) && !(ScreenData.IsForgeFull && ScreenData.ForgeIndexBluePrint() == -1);
+					buttons[0].OnClick = delegate(bool _active)
 					{
 						// The message appears only when the button is inactive because the forge
 						// is invalid. Other inactive cases, such as already queued or full, stay
@@ -145,9 +145,9 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				}
 				else
 				{
-					array[0].Mode = Button.ButtonMode.StartForge;
-					array[0].Active = UIForgeHandler.CanForge();
-					array[0].OnClick = delegate(bool _active)
+					buttons[0].Mode = Button.ButtonMode.StartForge;
+					buttons[0].Active = UIForgeHandler.CanForge();
+					buttons[0].OnClick = delegate(bool _active)
 					{
 						// Only an active button closes the popup and switches the screen into
 						// forge state.
@@ -160,7 +160,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				}
 
 				Transform deleteButtonTransform = _transform;
-				InfoPopup.BlueprintInfoPopupHelper.ShowBlueprintInfoPopup(m_popup, m_item, array, true, deleteButtonTransform);
+				InfoPopup.BlueprintInfoPopupHelper.ShowBlueprintInfoPopup(m_popup, m_item, buttons, true, deleteButtonTransform);
 				m_popup.MovePopupToTarget(_transform.gameObject, UIInfoPopup.EPlacementSide.Auto);
 				return;
 			}

@@ -82,10 +82,10 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			ItemCompareBase[] array = s_sortOrder;
 			foreach (ItemCompareBase itemCompareBase in array)
 			{
-				int num = itemCompareBase.Compare(_lhs, _rhs);
-				if (num != 0)
+				int result = itemCompareBase.Compare(_lhs, _rhs);
+				if (result != 0)
 				{
-					return num;
+					return result;
 				}
 			}
 			return 0;

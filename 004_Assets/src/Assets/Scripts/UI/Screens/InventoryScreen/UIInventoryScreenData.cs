@@ -274,23 +274,23 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			{
 				// Only one blueprint occupies the forge: a new blueprint takes the old one's slot,
 				// and removal of the old one is announced first.
-				int num = (_element.IsBlueprint() ? ForgeIndexBluePrint() : (-1));
-				if (num == -1)
+				int forgeIndex = (_element.IsBlueprint() ? ForgeIndexBluePrint() : (-1));
+				if (forgeIndex == -1)
 				{
-					num = NextForgeIndex();
-					if (num == -1)
+					forgeIndex = NextForgeIndex();
+					if (forgeIndex == -1)
 					{
 						return;
 					}
 				}
 				else if (this.OnRemovedFromForge != null)
 				{
-					this.OnRemovedFromForge(m_forge[num], num);
+					this.OnRemovedFromForge(m_forge[forgeIndex], forgeIndex);
 				}
-				m_forge[num] = _element;
+				m_forge[forgeIndex] = _element;
 				if (this.OnAddedToForge != null)
 				{
-					this.OnAddedToForge(_element, num);
+					this.OnAddedToForge(_element, forgeIndex);
 				}
 				Trigger(this.OnForgeChange);
 			}
@@ -310,13 +310,13 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
 		public void RemoveFromForge(InventoryElement _element)
 		{
-			int num = ElementIndex(_element);
-			if (num != -1)
+			int forgeIndex = ElementIndex(_element);
+			if (forgeIndex != -1)
 			{
-				m_forge[num] = null;
+				m_forge[forgeIndex] = null;
 				if (this.OnRemovedFromForge != null)
 				{
-					this.OnRemovedFromForge(_element, num);
+					this.OnRemovedFromForge(_element, forgeIndex);
 				}
 				Trigger(this.OnForgeChange);
 			}
@@ -364,17 +364,17 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		{
 			get
 			{
-				int num = 0;
+				int count = 0;
 				// Slots can have gaps after removals, so occupied entries are counted rather than
 				// taken from a fill position.
 				for (int i = 0; i < m_forge.Length; i++)
 				{
 					if (m_forge[i] != null)
 					{
-						num++;
+						count++;
 					}
 				}
-				return num;
+				return count;
 			}
 		}
 
@@ -382,7 +382,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		{
 			get
 			{
-				ForgeMapping.NeededSlotCount[] array = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.neededSlotCounts;
+				ForgeMapping.NeededSlotCount[] neededSlotCounts = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.neededSlotCounts;
 				Quality.EQuality quality = ForgedQuality;
 				// With no item in the forge, the hovered item's quality decides the slot count.
 				// Quality with no mapping entry falls back to the full 6 slots.
@@ -390,11 +390,11 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				{
 					quality = m_selectedItemToForge.quality;
 				}
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < neededSlotCounts.Length; i++)
 				{
-					if (array[i].quality == quality)
+					if (neededSlotCounts[i].quality == quality)
 					{
-						return array[i].slotCount;
+						return neededSlotCounts[i].slotCount;
 					}
 				}
 				return 6;
@@ -535,12 +535,12 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 						type = EResourceType.SoftCurrency
 					};
 				}
-				ForgeMapping.ReRollCost[] array = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.reRollCosts;
-				for (int i = 0; i < array.Length; i++)
+				ForgeMapping.ReRollCost[] reRollCosts = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.reRollCosts;
+				for (int i = 0; i < reRollCosts.Length; i++)
 				{
-					if (array[i].quality == ForgedQuality)
+					if (reRollCosts[i].quality == ForgedQuality)
 					{
-						return array[i].cost;
+						return reRollCosts[i].cost;
 					}
 				}
 				return new Resource
@@ -569,25 +569,25 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		{
 			get
 			{
-				int num = 0;
-				int num2 = 0;
+				int itemCount = 0;
+				int levelSum = 0;
 				for (int i = 0; i < m_forge.Length; i++)
 				{
 					if (m_forge[i] != null && !m_forge[i].IsBlueprint())
 					{
-						num2 += m_forge[i].itemData.level;
-						num++;
+						levelSum += m_forge[i].itemData.level;
+						itemCount++;
 					}
 				}
 				// Only blueprints or an empty forge gives 0, below the clamped minimum of 1.
-				if (num == 0)
+				if (itemCount == 0)
 				{
 					return 0;
 				}
 				// Average item level scaled by levelReferenceFactor, rounded half away from zero,
 				// then clamped to 1..maxAssassinLevel. Levels 10, 12 and 14 with factor 1 give 12.
-				double num3 = Math.Round((double)(num2 * Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.levelReferenceFactor / num), MidpointRounding.AwayFromZero);
-				return UnityEngine.Mathf.Clamp((int)num3, 1, Singleton<StateManager>.Instance.TemplateManager.Globals.maxAssassinLevel);
+				double outcomeLevel = Math.Round((double)(levelSum * Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.levelReferenceFactor / itemCount), MidpointRounding.AwayFromZero);
+				return UnityEngine.Mathf.Clamp((int)outcomeLevel, 1, Singleton<StateManager>.Instance.TemplateManager.Globals.maxAssassinLevel);
 			}
 		}
 
@@ -595,16 +595,16 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		{
 			get
 			{
-				int num = 0;
+				int maxLevel = 0;
 				for (int i = 0; i < m_forge.Length; i++)
 				{
 					// Entries without itemData are skipped; an empty forge gives 0.
-					if (m_forge[i] != null && m_forge[i].itemData != null && m_forge[i].itemData.level > num)
+					if (m_forge[i] != null && m_forge[i].itemData != null && m_forge[i].itemData.level > maxLevel)
 					{
-						num = m_forge[i].itemData.level;
+						maxLevel = m_forge[i].itemData.level;
 					}
 				}
-				return num;
+				return maxLevel;
 			}
 		}
 
@@ -673,12 +673,12 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 				{
 					return true;
 				}
-				int num = Singleton<StateManager>.Instance.ProfileManager.InventorySize + ForgeSize - Singleton<StateManager>.Instance.ProfileManager.InventoryUsage;
-				if (num <= 0)
+				int freeSlots = Singleton<StateManager>.Instance.ProfileManager.InventorySize + ForgeSize - Singleton<StateManager>.Instance.ProfileManager.InventoryUsage;
+				if (freeSlots <= 0)
 				{
 					return false;
 				}
-				if (num > 1)
+				if (freeSlots > 1)
 				{
 					return true;
 				}
@@ -727,12 +727,12 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
 		private Resource OverspendForgeCost()
 		{
-			ForgeMapping.AutoCompletionCost[] array = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.autoCompletionCosts;
-			for (int i = 0; i < array.Length; i++)
+			ForgeMapping.AutoCompletionCost[] autoCompletionCosts = Singleton<StateManager>.Instance.TemplateManager.ForgeMapping.autoCompletionCosts;
+			for (int i = 0; i < autoCompletionCosts.Length; i++)
 			{
-				if (array[i].quality == ForgedQuality && array[i].occupiedSlots == ForgeSize)
+				if (autoCompletionCosts[i].quality == ForgedQuality && autoCompletionCosts[i].occupiedSlots == ForgeSize)
 				{
-					return array[i].cost;
+					return autoCompletionCosts[i].cost;
 				}
 			}
 			// This fallback uses CORRUPTED_LYKIA, unlike the zero normal cost.

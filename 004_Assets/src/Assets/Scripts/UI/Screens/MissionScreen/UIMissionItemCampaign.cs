@@ -247,13 +247,13 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 					}
 				});
 			}
-			bool flag = false;
+			bool hasRewardItems = false;
 			if (this.IsUnlocked)
 			{
-				flag = this.UpdateRewardItems();
+				hasRewardItems = this.UpdateRewardItems();
 			}
 			// The reward strip appears only for unlocked missions with at least one filled slot.
-			this.m_lootableContainer.gameObject.SetActive(this.IsUnlocked && flag);
+			this.m_lootableContainer.gameObject.SetActive(this.IsUnlocked && hasRewardItems);
 			if (this.m_updateTexture)
 			{
 				base.StartCoroutine(this.UpdateTexture());
@@ -267,13 +267,13 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 		/// </summary>
 		private bool UpdateRewardItems()
 		{
-			int num = 0;
+			int filledSlots = 0;
 			if (!this.HasCompletedMission)
 			{
 				StoryMissionRewardMapping.Entry.RankEntry currentRankNormalRewards = this.RewardEntry.GetCurrentRankNormalRewards();
 				if (currentRankNormalRewards != null)
 				{
-					num += UIMissionItemCampaign.UpdateRewardItemsByLootTemplate(currentRankNormalRewards.lootTemplates, this.m_lootableItems, num);
+					filledSlots += UIMissionItemCampaign.UpdateRewardItemsByLootTemplate(currentRankNormalRewards.lootTemplates, this.m_lootableItems, filledSlots);
 				}
 			}
 			if (!this.HasCompletedMissionChallenge)
@@ -281,16 +281,16 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 				StoryMissionRewardMapping.Entry.RankEntry currentRankChallengesRewards = this.RewardEntry.GetCurrentRankChallengesRewards();
 				if (currentRankChallengesRewards != null)
 				{
-					num += UIMissionItemCampaign.UpdateRewardItemsByLootTemplate(currentRankChallengesRewards.lootTemplates, this.m_lootableItems, num);
+					filledSlots += UIMissionItemCampaign.UpdateRewardItemsByLootTemplate(currentRankChallengesRewards.lootTemplates, this.m_lootableItems, filledSlots);
 				}
 			}
-			for (int i = num; i < this.m_lootableItems.Length; i++)
+			for (int i = filledSlots; i < this.m_lootableItems.Length; i++)
 			{
 				this.m_lootableItems[i].gameObject.SetActive(false);
 			}
 			// Hidden slots are only closed up after the alignment box repositions.
 			this.m_lootableItemsBox.RepositionNow = true;
-			return num > 0;
+			return filledSlots > 0;
 		}
 
 		/// <summary>

@@ -106,16 +106,16 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 		public void SetupTweenersForAnimation(bool _fadeIn)
 		{
 			UIWidget component = base.GetComponent<UIWidget>();
-			float num = UIUtil.GetOffscreenPositionX(component, UIUtil.ESide.Right) * 1.2f;
+			float offscreenX = UIUtil.GetOffscreenPositionX(component, UIUtil.ESide.Right) * 1.2f;
 			if (_fadeIn)
 			{
 				this.m_itemTweenPosition.to = Vector3.zero;
-				this.m_itemTweenPosition.from = new Vector3(num, 0f);
+				this.m_itemTweenPosition.from = new Vector3(offscreenX, 0f);
 			}
 			else
 			{
 				this.m_itemTweenPosition.from = Vector3.zero;
-				this.m_itemTweenPosition.to = new Vector3(num, 0f);
+				this.m_itemTweenPosition.to = new Vector3(offscreenX, 0f);
 			}
 			this.m_itemTweenPosition.SetTweenToBeginning();
 		}
@@ -216,13 +216,13 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 		/// </summary>
 		private void UpdateRewardItems()
 		{
-			int num = 0;
+			int filledSlots = 0;
 			for (int i = 0; i < this.m_lootFilters.Length; i++)
 			{
 				LootFilter lootFilter = this.m_lootFilters[i];
 				if (lootFilter.lootTypes.itemCategories == null || lootFilter.lootTypes.itemCategories.Length <= 1)
 				{
-					if (num >= this.m_lootableItems.Length)
+					if (filledSlots >= this.m_lootableItems.Length)
 					{
 						break;
 					}
@@ -230,17 +230,17 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 					int heroicMissionRank = Singleton<StateManager>.Instance.MissionSelectionManager.HeroicMissionRank;
 					Quality.EQuality minQualityForHeroicRank = Singleton<StateManager>.Instance.TemplateManager.GetMinQualityForHeroicRank(heroicMissionRank, this.IsElite);
 					ColorDef colorDefForQuality = UIItemUtil.GetColorDefForQuality(minQualityForHeroicRank);
-					UIItemUtil.UpdateItemByColorDef(itemDefPreview, colorDefForQuality.Color0, false, null, this.m_lootableItems[num], false, UIItemUtil.ItemUVCoordType.ENone, true, 0f);
-					this.m_lootableItems[num].gameObject.SetActive(true);
-					num++;
+					UIItemUtil.UpdateItemByColorDef(itemDefPreview, colorDefForQuality.Color0, false, null, this.m_lootableItems[filledSlots], false, UIItemUtil.ItemUVCoordType.ENone, true, 0f);
+					this.m_lootableItems[filledSlots].gameObject.SetActive(true);
+					filledSlots++;
 				}
 			}
-			for (int j = num; j < this.m_lootableItems.Length; j++)
+			for (int j = filledSlots; j < this.m_lootableItems.Length; j++)
 			{
 				this.m_lootableItems[j].gameObject.SetActive(false);
 			}
 			this.m_lootableItemsBox.RepositionNow = true;
-			this.m_lootableContainer.gameObject.SetActive(num > 0);
+			this.m_lootableContainer.gameObject.SetActive(filledSlots > 0);
 		}
 
 		private void UpdateTexture()

@@ -43,14 +43,14 @@ namespace Assets.Scripts.UI.Screens.Popup
         public void ConfigurateItemsCost(List<UIPopupResourcesContent.ResourceConfiguration> _resourceCost, bool _additive)
         {
             // A null or empty list hides both containers.
-            bool flag = _resourceCost != null && _resourceCost.Count > 0;
-            bool flag2 = false;
-            if (flag)
+            bool hasCost = _resourceCost != null && _resourceCost.Count > 0;
+            bool singleCost = false;
+            if (hasCost)
             {
                 // One cost uses the single widget. With two or more, only the first two are shown,
                 // left and right, and any further entries are ignored.
-                flag2 = (_resourceCost.Count == 1);
-                if (flag2)
+                singleCost = (_resourceCost.Count == 1);
+                if (singleCost)
                 {
                     UIPopupResourcesContent.ResourceConfiguration resourceConfiguration = _resourceCost[0];
                     this.m_singleCurrencyWidgets.Configure(resourceConfiguration.Resource, resourceConfiguration.HasEnoughResources);
@@ -67,8 +67,8 @@ namespace Assets.Scripts.UI.Screens.Popup
                     this.m_rigthCurrencyWidgets.Configure(resourceConfiguration.Resource, resourceConfiguration.HasEnoughResources);
                 }
             }
-            this.m_singelCurrencyContainer.gameObject.SetActive(flag && flag2);
-            this.m_currencyContainer.gameObject.SetActive(flag && !flag2);
+            this.m_singelCurrencyContainer.gameObject.SetActive(hasCost && singleCost);
+            this.m_currencyContainer.gameObject.SetActive(hasCost && !singleCost);
         }
     }
 }

@@ -240,34 +240,34 @@ namespace Assets.Scripts.UI.Screens.Popup
 		private int OnUpdateText(UIExtendedLabel _label, string _newValue)
 		{
 			string _newText = string.Empty;
-			bool flag = true;
-			int num = 0;
-			int num2 = 0;
+			bool widen = true;
+			int steps = 0;
+			int addedWidth = 0;
 			do
 			{
 				_label.ProcessText();
 				_label.Wrap(_newValue, out _newText);
-				flag = NGUIText.textTooLarge && num < m_MaxWidthIncrementSteps;
-				num++;
-				if (flag)
+				widen = NGUIText.textTooLarge && steps < m_MaxWidthIncrementSteps;
+				steps++;
+				if (widen)
 				{
 					_label.width += m_WidthIncrement;
-					num2 += m_WidthIncrement;
+					addedWidth += m_WidthIncrement;
 				}
 			}
-			while (flag);
+			while (widen);
 			// The widening moves from the label to the container. For example, two steps of 20
 			// give the container +40, and the label returns to its old width.
-			_label.width -= num2;
-			m_Container.width += num2;
+			_label.width -= addedWidth;
+			m_Container.width += addedWidth;
 			_label.ForceUpdate(true);
 			// Keeps a 34-unit margin below the label unless the label is taller than fontSize
 			// times its line count. With size 20 and 3 lines that threshold is 60.
 			if (m_backgroundContainer.bottomAnchor.target == _label.transform)
 			{
 				m_backgroundContainer.bottomAnchor.absolute = -34;
-				int num3 = _label.fontSize * NGUIText.wrapTextLineCount;
-				if (_label.height > num3)
+				int linesHeight = _label.fontSize * NGUIText.wrapTextLineCount;
+				if (_label.height > linesHeight)
 				{
 					m_backgroundContainer.bottomAnchor.absolute = 0;
 				}
@@ -287,14 +287,14 @@ namespace Assets.Scripts.UI.Screens.Popup
 		private void UpdateSize()
 		{
 			// The line count becomes an index clamped to 0..6, so zero lines still uses entry 0.
-			int num = MathHelper.Clamp(m_textLineCount - 1, 0, s_maxNumberOfLines - 1);
+			int lineIndex = MathHelper.Clamp(m_textLineCount - 1, 0, s_maxNumberOfLines - 1);
 			if (m_Side == ESide.Left)
 			{
-				m_Bottom.rightAnchor.absolute = -s_rightAnchorOffsets[num];
+				m_Bottom.rightAnchor.absolute = -s_rightAnchorOffsets[lineIndex];
 			}
 			else
 			{
-				m_Bottom.leftAnchor.absolute = s_rightAnchorOffsets[num];
+				m_Bottom.leftAnchor.absolute = s_rightAnchorOffsets[lineIndex];
 			}
 			// A non-zero m_Side means Right.
 			float offscreenPositionX = UIUtil.GetOffscreenPositionX(m_Container, m_Container.width, (m_Side != 0) ? UIUtil.ESide.Right : UIUtil.ESide.Left);

@@ -485,9 +485,9 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 Vector3[] corners = m_oldCost.localCorners;
                 // Corner 0 to corner 2 spans the label's diagonal. E.g. width 100 and height 40
                 // give an angle near -158° and a line length of about 107.
-                Vector2 vector2 = corners[0] - corners[2];
+                Vector2 diagonal = corners[0] - corners[2];
                 // 180/π converts radians to degrees.
-                float angle = Mathf.Atan2(vector2.y, vector2.x) * 180 / 3.1415927f;
+                float angle = Mathf.Atan2(diagonal.y, diagonal.x) * 180 / 3.1415927f;
 
                 m_discountLine.width = (int)Mathf.Sqrt((m_oldCost.width * m_oldCost.width) + (m_oldCost.height * m_oldCost.height));
                 m_discountLine.transform.localRotation = Quaternion.Euler(0, 0, angle);
@@ -523,8 +523,8 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 if (m_oldHappyHourCost != null && m_happyHourDiscountLine != null)
                 {
                     Vector3[] corners = m_oldHappyHourCost.localCorners;
-                    Vector2 vector2 = corners[0] - corners[2];
-                    float angle = Mathf.Atan2(vector2.y, vector2.x) * 180 / 3.1415927f;
+                    Vector2 diagonal = corners[0] - corners[2];
+                    float angle = Mathf.Atan2(diagonal.y, diagonal.x) * 180 / 3.1415927f;
 
                     m_happyHourDiscountLine.width = (int)Mathf.Sqrt((m_oldHappyHourCost.width * m_oldHappyHourCost.width) + (m_oldHappyHourCost.height * m_oldHappyHourCost.height));
                     m_happyHourDiscountLine.transform.localRotation = Quaternion.Euler(0, 0, angle);

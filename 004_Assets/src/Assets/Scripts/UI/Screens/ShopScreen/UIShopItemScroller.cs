@@ -266,10 +266,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 				// m_parent must be assigned. The hook is added once per creation, and instances
 				// reused from the cache are not hooked again.
 				EventDelegate.Add(component.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
-				UIShopItemDetails component2 = _transform.GetComponent<UIShopItemDetails>();
-				if (component2 != null)
+				UIShopItemDetails itemDetails = _transform.GetComponent<UIShopItemDetails>();
+				if (itemDetails != null)
 				{
-					component2.ShopItemsScrollParent = this;
+					itemDetails.ShopItemsScrollParent = this;
 				}
 			}
 		}

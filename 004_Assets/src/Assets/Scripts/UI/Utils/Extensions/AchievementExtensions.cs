@@ -10,21 +10,21 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		/// </summary>
 		public static AchievementRank GetNextAvailableAchievementRank(this Achievement _definition)
 		{
-			AchievementRank achievementRank = null;
-			AchievementRank achievementRank2 = null;
+			AchievementRank highestRank = null;
+			AchievementRank lowestUnclaimedRank = null;
 			for (int i = 0; i < _definition.ranks.Length; i++)
 			{
-				AchievementRank achievementRank3 = _definition.ranks[i];
-				if (_definition.ranks[i].state != EAchievementState.EAS_CLAIMED && (achievementRank2 == null || achievementRank3.idx < achievementRank2.idx))
+				AchievementRank rank = _definition.ranks[i];
+				if (_definition.ranks[i].state != EAchievementState.EAS_CLAIMED && (lowestUnclaimedRank == null || rank.idx < lowestUnclaimedRank.idx))
 				{
-					achievementRank2 = achievementRank3;
+					lowestUnclaimedRank = rank;
 				}
-				if (achievementRank == null || achievementRank3.idx > achievementRank.idx)
+				if (highestRank == null || rank.idx > highestRank.idx)
 				{
-					achievementRank = achievementRank3;
+					highestRank = rank;
 				}
 			}
-			return achievementRank2 ?? achievementRank;
+			return lowestUnclaimedRank ?? highestRank;
 		}
 
 		/// <summary>
@@ -32,31 +32,31 @@ namespace Assets.Scripts.UI.Utils.Extensions
 		/// </summary>
 		public static AchievementRank GetLastClaimedAchievementRank(this Achievement _definition)
 		{
-			AchievementRank achievementRank = null;
+			AchievementRank lastClaimedRank = null;
 			for (int i = 0; i < _definition.ranks.Length; i++)
 			{
-				AchievementRank achievementRank2 = _definition.ranks[i];
-				if (achievementRank2.state == EAchievementState.EAS_CLAIMED && (achievementRank == null || achievementRank2.idx > achievementRank.idx))
+				AchievementRank rank = _definition.ranks[i];
+				if (rank.state == EAchievementState.EAS_CLAIMED && (lastClaimedRank == null || rank.idx > lastClaimedRank.idx))
 				{
-					achievementRank = achievementRank2;
+					lastClaimedRank = rank;
 				}
 			}
-			return achievementRank;
+			return lastClaimedRank;
 		}
 
 		public static int GetHighestRankIdx(this AchievementMapping.Definition _definition)
 		{
 			// Starting at 1 means the result is never below 1, even with no ranks.
-			int num = 1;
+			int highestIdx = 1;
 			for (int i = 0; i < _definition.ranks.Length; i++)
 			{
 				AchievementMapping.RankDefinition rankDefinition = _definition.ranks[i];
-				if (rankDefinition.idx > num)
+				if (rankDefinition.idx > highestIdx)
 				{
-					num = rankDefinition.idx;
+					highestIdx = rankDefinition.idx;
 				}
 			}
-			return num;
+			return highestIdx;
 		}
 
 		/// <summary>

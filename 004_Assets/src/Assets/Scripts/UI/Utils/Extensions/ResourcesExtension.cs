@@ -116,7 +116,7 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static long GetResourceAmountByType(this ResourceFromTemplate[] _resources, EResourceType _type)
         {
-            long num = 0L;
+            long total = 0L;
             if (_resources != null)
             {
                 for (int i = 0; i < _resources.Length; i++)
@@ -124,11 +124,11 @@ namespace Assets.Scripts.UI.Utils.Extensions
                     Resource resource = _resources[i].resource;
                     if (resource.type == _type)
                     {
-                        num += resource.amount;
+                        total += resource.amount;
                     }
                 }
             }
-            return num;
+            return total;
         }
 
         /// <summary>
@@ -136,12 +136,12 @@ namespace Assets.Scripts.UI.Utils.Extensions
         /// </summary>
         public static long GetTotalResourceAmount(this Resources _resources)
         {
-            long num = 0L;
+            long total = 0L;
             for (int i = 0; i < _resources.resources.Length; i++)
             {
-                num += _resources.resources[i].amount;
+                total += _resources.resources[i].amount;
             }
-            return num;
+            return total;
         }
 
         public static void FillResourceStringBuilder(this Resources _resources, ref StringMapper _stringMapper, string _sufix)
@@ -187,21 +187,21 @@ namespace Assets.Scripts.UI.Utils.Extensions
             }
             for (int j = 0; j < _right.resources.Length; j++)
             {
-                Resource resource2 = _right.resources[j];
+                Resource rightResource = _right.resources[j];
                 // Find returns the first entry of the type. If left holds duplicates of a type,
                 // only the first copy receives right's amount.
-                Resource resource3 = resources.Find(resource2.type);
-                if (resource3 == null)
+                Resource joinedResource = resources.Find(rightResource.type);
+                if (joinedResource == null)
                 {
                     // A new entry starts at amount 0, and the addition below sets it to right's
                     // amount.
-                    resource3 = new Resource
+                    joinedResource = new Resource
                     {
-                        type = resource2.type
+                        type = rightResource.type
                     };
-                    resources.resources = resources.resources.Add(resource3);
+                    resources.resources = resources.resources.Add(joinedResource);
                 }
-                resource3.amount += resource2.amount;
+                joinedResource.amount += rightResource.amount;
             }
             return resources;
         }
@@ -217,13 +217,13 @@ namespace Assets.Scripts.UI.Utils.Extensions
             for (int i = 0; i < _left.resources.Length; i++)
             {
                 Resource resource = _left.resources[i];
-                Resource resource2 = _right.Find(resource.type);
-                if (resource2 != null && resource2.amount <= resource.amount)
+                Resource rightResource = _right.Find(resource.type);
+                if (rightResource != null && rightResource.amount <= resource.amount)
                 {
                     result.resources = result.resources.Add(new Resource
                     {
-                        type = resource2.type,
-                        amount = resource2.amount
+                        type = rightResource.type,
+                        amount = rightResource.amount
                     });
                 }
             }
@@ -237,8 +237,8 @@ namespace Assets.Scripts.UI.Utils.Extensions
         public static void Subtract(this Resources _resources, Resources _costs, EResourceType _type)
         {
             Resource resource = _resources.Find(_type);
-            Resource resource2 = _costs.Find(_type);
-            resource.amount -= resource2.amount;
+            Resource cost = _costs.Find(_type);
+            resource.amount -= cost.amount;
             // An entry that reaches zero or below is removed rather than kept as a non-positive
             // amount.
             if (resource.amount <= 0L)
