@@ -62,8 +62,7 @@ namespace Assets.Scripts.UI.Progression
             {
                 return;
             }
-            bool flag = Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.DailyQuestsEntitlementGUID);
-            if (!flag)
+            if (!Singleton<StateManager>.Instance.ProfileManager.EntitlementManager.HasEntitlement(StaticEntitlementIds.DailyQuestsEntitlementGUID))
             {
                 return;
             }

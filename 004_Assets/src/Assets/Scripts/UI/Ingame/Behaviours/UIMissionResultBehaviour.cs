@@ -357,8 +357,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			long currentLevelMaxXP = 0L;
 			// Without valid reward data, the name and class stay empty, all XP values stay 0 and
 			// both XP labels are hidden.
-			bool flag2 = !this.m_missionResultData.HasValidRewardData;
-			if (!flag2)
+			if (this.m_missionResultData.HasValidRewardData)
 			{
 				// totalXp is the sum of the main-goal XP and the challenge XP. For example, 120
 				// main and 30 challenge give totalXp 150, which is passed to the progress bar as

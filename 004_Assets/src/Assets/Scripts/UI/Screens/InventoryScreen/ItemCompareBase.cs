@@ -79,8 +79,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 
 		public override int Compare(InventoryItem _lhs, InventoryItem _rhs)
 		{
-			ItemCompareBase[] array = s_sortOrder;
-			foreach (ItemCompareBase itemCompareBase in array)
+			foreach (ItemCompareBase itemCompareBase in s_sortOrder)
 			{
 				int result = itemCompareBase.Compare(_lhs, _rhs);
 				if (result != 0)

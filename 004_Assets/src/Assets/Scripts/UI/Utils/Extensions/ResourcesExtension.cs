@@ -243,11 +243,9 @@ namespace Assets.Scripts.UI.Utils.Extensions
             // amount.
             if (resource.amount <= 0L)
             {
-                Resource[] array = _resources.resources;
                 // Matching is by reference, so only this exact entry is removed, never other
                 // entries of the same type.
-                array = Array.FindAll(array, (Resource x) => x != resource);
-                _resources.resources = array;
+                _resources.resources = Array.FindAll(_resources.resources, (Resource x) => x != resource);
             }
         }
 
