@@ -106,7 +106,7 @@ namespace Assets.Scripts.UI.Progression
                     // Announce only a rise from the snapshot that was not already announced. For
                     // example, progress going from 2 to 3 with 3 already recorded shows nothing;
                     // with 0 recorded it shows a popup.
-                    if (quest.progress > lastProgress && (m_lastCheckedChanges[i].QuestProgress[j] == 0 || m_lastCheckedChanges[i].QuestProgress[j] != (long)(ulong)quest.progress))
+                    if (quest.progress > lastProgress && (m_lastCheckedChanges[i].QuestProgress[j] == 0 || m_lastCheckedChanges[i].QuestProgress[j] != quest.progress))
                     {
                         // The popup key is the rank and quest index, for example "2_1".
                         string popupKey = rankQuests.rankIdx + "_" + j;

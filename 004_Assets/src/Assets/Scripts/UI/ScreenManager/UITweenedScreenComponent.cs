@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.ScreenManager
 		{
 			// Removing before adding keeps a single OnFinish handler when both Start and the
 			// Tweener setter run.
-			if ((bool)m_tweener)
+			if (m_tweener)
 			{
 				EventDelegate.Remove(m_tweener.onFinished, OnFinish);
 				EventDelegate.Add(m_tweener.onFinished, OnFinish);
@@ -167,7 +167,7 @@ namespace Assets.Scripts.UI.ScreenManager
 
 		private void OnEnable()
 		{
-			if ((bool)m_tweener)
+			if (m_tweener)
 			{
 				// Stops the tweener from running by itself when the object is enabled, so playback
 				// starts only through PlayTween.
@@ -244,7 +244,7 @@ namespace Assets.Scripts.UI.ScreenManager
 
 		private void PlayTween(UITweener _tween)
 		{
-			if ((bool)_tween)
+			if (_tween)
 			{
 				_tween.ResetToBeginning();
 				// Set before the delayed start so CanDeactivate is already false while waiting.

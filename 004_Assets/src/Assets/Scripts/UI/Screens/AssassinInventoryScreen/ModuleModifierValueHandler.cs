@@ -27,17 +27,17 @@ namespace Assets.Scripts.UI.Screens.AssassinInventoryScreen
       this.m_nameLabel.text = _name;
       // Builds the localized plus sign, then the text of UnitDescriptions entry 6 with its "value"
       // placeholder filled from _value.
-      string text = Localization.LocalizationManager.Instance.Get(Localization.StringId.MODIFIER_PLUS, (Localization.StringMapper) null) + Localization.LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.UnitDescriptions[6].NameId, new Localization.StringMapper()
+      string text = Localization.LocalizationManager.Instance.Get(Localization.StringId.MODIFIER_PLUS, null) + Localization.LocalizationManager.Instance.Get(SolraDor.Utils.Singleton<UIDataMapper>.Instance.UnitDescriptions[6].NameId, new Localization.StringMapper()
       {
         {
           "value",
-          (object) _value
+          _value
         }
       });
       UnityEngine.Color white = UnityEngine.Color.white;
       // The white NGUI colour code goes in front so the value is drawn white whatever colour the
       // label itself uses.
-      this.m_valueLabel.text = string.Format("{0}{1}", (object) white.ToNGUIColorString(), (object) text);
+      this.m_valueLabel.text = string.Format("{0}{1}", white.ToNGUIColorString(), text);
     }
   }
 }

@@ -19,7 +19,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		public override int Compare(InventoryItem _lhs, InventoryItem _rhs)
 		{
 			// Negated to sort highest quality first.
-			return -1 * _lhs.Element.quality.CompareTo((object)_rhs.Element.quality);
+			return -1 * _lhs.Element.quality.CompareTo(_rhs.Element.quality);
 		}
 	}
 	public sealed class ItemCompareStackSizeDescending : ItemCompareBase
@@ -33,7 +33,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 	{
 		public override int Compare(InventoryItem _lhs, InventoryItem _rhs)
 		{
-			return _lhs.Element.category.CompareTo((object)_rhs.Element.category);
+			return _lhs.Element.category.CompareTo(_rhs.Element.category);
 		}
 	}
 	public sealed class ItemCompareAquireDateDescending : ItemCompareBase
@@ -58,7 +58,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 			if (_lhs.Element.IsItem() && _rhs.Element.IsItem())
 			{
 				// Non-items compare equal here, passing the decision to the next criterion.
-				return -1 * _lhs.Element.itemData.level.CompareTo((object)_rhs.Element.itemData.level);
+				return -1 * _lhs.Element.itemData.level.CompareTo(_rhs.Element.itemData.level);
 			}
 			return 0;
 		}

@@ -49,8 +49,8 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			this.ActivateMenuBarBlockers(true);
 			// Keeps the options button usable through the full-screen blocker.
 			this.UnblockOptionsButton(this.m_blocker);
-			this.m_textPopup.SetHeaderTextLocalized((StringId)this.GetHeaderText());
-			this.m_textPopup.SetDescriptionTextLocalized((StringId)this.GetDescriptionText());
+			this.m_textPopup.SetHeaderTextLocalized(this.GetHeaderText());
+			this.m_textPopup.SetDescriptionTextLocalized(this.GetDescriptionText());
 			this.m_textPopup.MoveIn();
 			this.m_itemsBlocker.gameObject.SetActive(true);
 			this.m_blocker.gameObject.SetActive(true);

@@ -46,8 +46,8 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			this.ActivateMenuBarBlockers(true);
 			// The popup object is activated before its texts are set and it moves in.
 			this.m_textPopup.gameObject.SetActive(true);
-			this.m_textPopup.SetHeaderTextLocalized((StringId)this.GetHeaderText());
-			this.m_textPopup.SetDescriptionTextLocalized((StringId)this.GetDescriptionText());
+			this.m_textPopup.SetHeaderTextLocalized(this.GetHeaderText());
+			this.m_textPopup.SetDescriptionTextLocalized(this.GetDescriptionText());
 			this.m_textPopup.MoveIn();
 			this.m_categoryBlocker.gameObject.SetActive(true);
 			this.m_blocker.gameObject.SetActive(true);

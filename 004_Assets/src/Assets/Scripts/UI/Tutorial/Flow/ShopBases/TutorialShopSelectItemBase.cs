@@ -51,8 +51,8 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			base.Activate();
 			this.ActivateMenuBarBlockers(true);
 			this.UnblockOptionsButton(this.m_blocker);
-			this.m_textPopup.SetHeaderTextLocalized((StringId)this.GetHeaderText());
-			this.m_textPopup.SetDescriptionTextLocalized((StringId)this.GetDescriptionText());
+			this.m_textPopup.SetHeaderTextLocalized(this.GetHeaderText());
+			this.m_textPopup.SetDescriptionTextLocalized(this.GetDescriptionText());
 			this.m_textPopup.MoveIn();
 			this.m_itemsBlocker.gameObject.SetActive(true);
 			this.m_blocker.gameObject.SetActive(true);
