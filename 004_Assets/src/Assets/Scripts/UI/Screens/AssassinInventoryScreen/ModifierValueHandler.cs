@@ -109,7 +109,7 @@ namespace Assets.Scripts.UI.Screens.AssassinInventoryScreen
 
             UIRule rule = new UIRule((float) _level, StatTypes.EStatType.Invalid, StatTypes.EStatUnit.Invalid);
 
-            string value = LocalizationManager.Instance.Get(UIDataMapper.Instance.UnitDescriptions[0].NameId,
+            string value = LocalizationManager.Instance.Get(UIDataMapper.Instance.UnitDescriptions[(int)StatTypes.EStatUnit.Invalid].NameId,
                 new StringMapper { { "value", rule } });
 
             Color color = _equipableLevel > _currentLevel ? this.m_negativeColor : statColor; 

@@ -20,7 +20,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
     {
         private const string k_equipmentSwap = "EquipmentSwap";
 
-        [SerializeField] private Item.EItemCategory m_category      = (Item.EItemCategory)1;
+        [SerializeField] private Item.EItemCategory m_category      = Item.EItemCategory.None;
 
         private InventoryElement                    m_itemData      = null;
 

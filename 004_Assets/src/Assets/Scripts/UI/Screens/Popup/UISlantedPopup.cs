@@ -296,12 +296,11 @@ namespace Assets.Scripts.UI.Screens.Popup
 			{
 				m_Bottom.leftAnchor.absolute = s_rightAnchorOffsets[lineIndex];
 			}
-			// A non-zero m_Side means Right.
-			float offscreenPositionX = UIUtil.GetOffscreenPositionX(m_Container, m_Container.width, (m_Side != 0) ? UIUtil.ESide.Right : UIUtil.ESide.Left);
+			float offscreenPositionX = UIUtil.GetOffscreenPositionX(m_Container, m_Container.width, (m_Side != ESide.Left) ? UIUtil.ESide.Right : UIUtil.ESide.Left);
 			m_offScreenPosition.x = offscreenPositionX;
 			// The on-screen x is shifted one container width inward: plus for Left, minus for
 			// Right.
-			m_onScreenPosition.x = m_offScreenPosition.x + m_Container.width * (float)((m_Side != 0) ? (-1) : 1);
+			m_onScreenPosition.x = m_offScreenPosition.x + m_Container.width * (float)((m_Side != ESide.Left) ? (-1) : 1);
 			if (m_Side == ESide.Left)
 			{
 				// Rounds outward to whole units and stops 5 units short. For example, Left with

@@ -487,7 +487,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 // give an angle near -158° and a line length of about 107.
                 Vector2 diagonal = corners[0] - corners[2];
                 // 180/π converts radians to degrees.
-                float angle = Mathf.Atan2(diagonal.y, diagonal.x) * 180 / 3.1415927f;
+                float angle = Mathf.Atan2(diagonal.y, diagonal.x) * 180 / Mathf.PI;
 
                 m_discountLine.width = (int)Mathf.Sqrt((m_oldCost.width * m_oldCost.width) + (m_oldCost.height * m_oldCost.height));
                 m_discountLine.transform.localRotation = Quaternion.Euler(0, 0, angle);
@@ -524,7 +524,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 {
                     Vector3[] corners = m_oldHappyHourCost.localCorners;
                     Vector2 diagonal = corners[0] - corners[2];
-                    float angle = Mathf.Atan2(diagonal.y, diagonal.x) * 180 / 3.1415927f;
+                    float angle = Mathf.Atan2(diagonal.y, diagonal.x) * 180 / Mathf.PI;
 
                     m_happyHourDiscountLine.width = (int)Mathf.Sqrt((m_oldHappyHourCost.width * m_oldHappyHourCost.width) + (m_oldHappyHourCost.height * m_oldHappyHourCost.height));
                     m_happyHourDiscountLine.transform.localRotation = Quaternion.Euler(0, 0, angle);
