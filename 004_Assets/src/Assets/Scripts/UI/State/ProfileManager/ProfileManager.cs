@@ -468,12 +468,10 @@ namespace Assets.Scripts.UI.State.ProfileManager
 				}
 			}
 
-			// Despite its name, this value is in milliseconds; it is divided by 1000 below, the
-			// same as the module time.
-			long lowestRemainingQuestTimeInSeconds = Profile.GetLowestRemainingQuestTimeInMilliSeconds();
-			if ( lowestRemainingQuestTimeInSeconds > 0 )
+			long lowestRemainingQuestTimeInMilliSeconds = Profile.GetLowestRemainingQuestTimeInMilliSeconds();
+			if ( lowestRemainingQuestTimeInMilliSeconds > 0 )
 			{
-				int lowestTimeOutInterval = Math.Max( (int)lowestRemainingQuestTimeInSeconds / 1000, 1 );
+				int lowestTimeOutInterval = Math.Max( (int)lowestRemainingQuestTimeInMilliSeconds / 1000, 1 );
 				if ( lowestTimeOutInterval < interval )
 					interval = lowestTimeOutInterval;
 			}
