@@ -415,7 +415,7 @@ namespace Assets.Scripts.UI.Screens
 		{
 		    // This cuts the name to at most 19 characters, so a 22-character name keeps its first
 		    // 19. A shorter or empty name comes back unchanged.
-		    return _name.Substring( 0, _name.Length > 19 ? 19 : _name.Length );
+		    return _name.Substring( 0, _name.Length > UIConstants.PROFILE_NAME_CHARACTER_CAP ? UIConstants.PROFILE_NAME_CHARACTER_CAP : _name.Length );
 		}
 
         void OnModifyPlayerErrorPopupClosed()

@@ -335,7 +335,7 @@ namespace Assets.Scripts.UI.SkillWheelImplementation
 					{
 						// Rank 5 is the top rank. It shows the golden frame instead of a number,
 						// matching the "x / 5" text in UpdateDisplay.
-						if(skills[i % 4][0].Level == 5)
+						if(skills[i % 4][0].Level == UIConstants.MAX_SKILL_LEVEL)
 						{
 							skillModel.GoldenFrame.alpha = 1;
 							skillModel.Level.gameObject.SetActive(false);
@@ -601,7 +601,7 @@ namespace Assets.Scripts.UI.SkillWheelImplementation
 				
 				if(tierIDorIndex < 5)
 				{
-					SkillLevelBody.text = SkillWheelExtensions.GetSkillLevel(tierIDorIndex, classType) + " / " + 5;
+					SkillLevelBody.text = SkillWheelExtensions.GetSkillLevel(tierIDorIndex, classType) + " / " + UIConstants.MAX_SKILL_LEVEL;
 				}
 				else
 				{

@@ -675,7 +675,7 @@ namespace Assets.Scripts.UI.Tutorial
             Assassin Assassin = StateManager.Instance.ProfileManager.CurrentAssassin;
             AssassinSkillTier_ tier1 = Assassin.baseClassskillTiers.skillTiers[0];
             AssassinSkills allTier1Skills = tier1.skills;
-            return allTier1Skills.activeSkill.unlocked && allTier1Skills.activeSkill.level < 5;
+            return allTier1Skills.activeSkill.unlocked && allTier1Skills.activeSkill.level < UIConstants.MAX_SKILL_LEVEL;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using static Assets.Scripts.Mission.Definitions.SkillData;
+using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using AcierProtocol;
 using UnityEngine;
@@ -81,9 +82,9 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                 // Rank 5 is the top. Rank 5 shows only the full background. Below 5, an unlocked
                 // skill shows the highlight and a locked one shows the normal background. For
                 // example, an unlocked rank 3 skill shows only the highlight.
-                m_Highlight.gameObject.SetActive(!m_skillData.Locked && m_skillData.Level < 5);
-                m_BackgroundFull.gameObject.SetActive(m_skillData.Level == 5);
-                m_BackgroundNormal.gameObject.SetActive(m_skillData.Level < 5 && m_skillData.Locked);
+                m_Highlight.gameObject.SetActive(!m_skillData.Locked && m_skillData.Level < UIConstants.MAX_SKILL_LEVEL);
+                m_BackgroundFull.gameObject.SetActive(m_skillData.Level == UIConstants.MAX_SKILL_LEVEL);
+                m_BackgroundNormal.gameObject.SetActive(m_skillData.Level < UIConstants.MAX_SKILL_LEVEL && m_skillData.Locked);
                 // The icon stays hidden until Update assigns its texture on the next frame.
                 m_icon.gameObject.SetActive(false);
                 m_Glow.gameObject.SetActive(m_data.SelectedSkill == m_skillData.SkillId);

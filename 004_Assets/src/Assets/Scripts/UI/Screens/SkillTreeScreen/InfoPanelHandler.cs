@@ -150,11 +150,11 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                     // The colour code is closed with "[-]". Rank 5 uses MaxLevelColor and other
                     // ranks the default colour. Level 3 shows 3 of a maximum of 5 in the default
                     // colour.
-                    m_rank.text = string.Format("{0}{1}{2}", selectedSkill.Level == 5 ? m_data.MaxLevelColor.ToNGUIColorString() : m_defaultColor.ToNGUIColorString(), LocalizationManager.Instance.Get(s_Rank,
+                    m_rank.text = string.Format("{0}{1}{2}", selectedSkill.Level == UIConstants.MAX_SKILL_LEVEL ? m_data.MaxLevelColor.ToNGUIColorString() : m_defaultColor.ToNGUIColorString(), LocalizationManager.Instance.Get(s_Rank,
                         new StringMapper
                         {
                             {"Skill_Rank_Current",  selectedSkill.Level},
-                            {"Skill_Rank_Max", 5}
+                            {"Skill_Rank_Max", UIConstants.MAX_SKILL_LEVEL}
                         }), "[-]");
 
                     // Skills at level 0 show no rank line.
@@ -190,11 +190,11 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                         selectedSkill.Level,
                         selectedSkill.Level,
                         filteredRules,
-                        selectedSkill.Level == 5 ? RuleListHandler.s_MaxRank : RuleListHandler.s_CurrentId,
+                        selectedSkill.Level == UIConstants.MAX_SKILL_LEVEL ? RuleListHandler.s_MaxRank : RuleListHandler.s_CurrentId,
                         m_defaultColor, m_defaultColor);
                     }
 
-                    if (selectedSkill.Level < 5)
+                    if (selectedSkill.Level < UIConstants.MAX_SKILL_LEVEL)
                     {
                         ++m_pendingEvents;
                         EventDelegate.Add(m_next.onAlign, OnAligned, true);
@@ -240,7 +240,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
         private static int[] FilterRules(UISkillId _skill)
         {
             ISkillDefinition zero = SolraDor.Utils.Singleton<SkillData>.Instance.GetDefinition(_skill, 1);
-            ISkillDefinition max = SolraDor.Utils.Singleton<SkillData>.Instance.GetDefinition(_skill, 5);
+            ISkillDefinition max = SolraDor.Utils.Singleton<SkillData>.Instance.GetDefinition(_skill, UIConstants.MAX_SKILL_LEVEL);
 
             System.Collections.Generic.List<int> list = new System.Collections.Generic.List<int>();
 

@@ -2,6 +2,7 @@ using SolraDor.Utils;
 using System.Collections.Generic;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Types;
+using Assets.Scripts.UI.Utils;
 using Assets.Scripts.UI.Utils.Extensions;
 using UnityEngine;
 using AcierProtocol;
@@ -97,7 +98,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
 
                 // This reads the hero directly, so the mock facade has no effect here.
                 var canTrain = Assassin.skillPoints > 0;     // do we have skill points remaining?
-                canTrain &= skill.Level < 5;                // is skill already max level?
+                canTrain &= skill.Level < UIConstants.MAX_SKILL_LEVEL;                // is skill already max level?
                 canTrain &= !skill.Locked;                   // is skill already unlocked?
                 return canTrain;
             }

@@ -71,7 +71,7 @@ namespace Assets.Scripts.UI.Screens.SkillTreeScreen
                     {
                         // The no-points hint appears only while the selected skill is below level
                         // 5.
-                        if (m_data.SelectedSkillData != null && m_data.SelectedSkillData.Level < 5)
+                        if (m_data.SelectedSkillData != null && m_data.SelectedSkillData.Level < UIConstants.MAX_SKILL_LEVEL)
                         {
                             m_noSkilPointsInfo.gameObject.SetActive(true);
                         }
