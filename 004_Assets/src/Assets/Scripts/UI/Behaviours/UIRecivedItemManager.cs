@@ -108,7 +108,7 @@ namespace Assets.Scripts.UI.Behaviours
     {
       UIRecivedFromMysteryBox baseObject = GetFreeMysteryBoxItemToInventory();
       baseObject.SetTextureData(_texture);
-      StartReciveAnimation(baseObject,_startTarget,(Resource)null,_effectWidget,_animationFinished,_resourceMovedFinished,true,_sendToInventory ? UIButtonHeader.EHeaderType.MissionsContracts : UIButtonHeader.EHeaderType.Social,true);
+      StartReciveAnimation(baseObject,_startTarget,null,_effectWidget,_animationFinished,_resourceMovedFinished,true,_sendToInventory ? UIButtonHeader.EHeaderType.MissionsContracts : UIButtonHeader.EHeaderType.Social,true);
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ namespace Assets.Scripts.UI.Behaviours
     {
       UIRecivedItem baseObject = GetFreeRecivedItemObject();
       baseObject.SetTextureData(_texture);
-      StartReciveAnimation(baseObject,_startTarget,(Resource)null,_effectWidget,_animationFinished,_resourceMovedFinished, true,_target,false);
+      StartReciveAnimation(baseObject,_startTarget,null,_effectWidget,_animationFinished,_resourceMovedFinished, true,_target,false);
     }
 
     /// <summary>
@@ -176,7 +176,7 @@ namespace Assets.Scripts.UI.Behaviours
     {
       UIRecivedItem baseObject = GetFreeRecivedItemObject();
       baseObject.SetTextureData(_texture);
-      StartReciveAnimation(baseObject,_startTarget,(Resource)null,_effectWidget,_animationFinished,_resourceMovedFinished, true,_headerTarget);
+      StartReciveAnimation(baseObject,_startTarget,null,_effectWidget,_animationFinished,_resourceMovedFinished, true,_headerTarget);
     }
 
     public void StartReciveItemAnimation(UIPortraitTexture _texture, GameObject _startTarget, GameObject _endTarget, UIWidget _effectWidget, EventDelegate.Callback _animationFinished = null)

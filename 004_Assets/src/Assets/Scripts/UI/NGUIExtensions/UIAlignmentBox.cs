@@ -300,11 +300,11 @@ namespace Assets.Scripts.UI.NGUIExtensions
                 // overwritten.
                 if (widget.leftAnchor.target == null || widget.rightAnchor.target == null)
                 {
-                    widget.width = (int) width;
+                    widget.width = width;
                 }
                 if (widget.bottomAnchor.target == null || widget.topAnchor.target == null)
                 {
-                    widget.height = (int) height;
+                    widget.height = height;
                 }
             }
 

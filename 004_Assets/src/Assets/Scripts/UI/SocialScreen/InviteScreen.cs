@@ -116,7 +116,7 @@ namespace Assets.Scripts.UI.SocialScreen
             else
             {
                 Singleton<UIScreenManager>.Instance.ChangeScreen(EScreenID.FriendsListScreen,
-                        new UITweenHandle((UITweener) null, (UITweener) null));
+                        new UITweenHandle(null, null));
             }
         }
     }

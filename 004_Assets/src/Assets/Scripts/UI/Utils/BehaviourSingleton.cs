@@ -31,7 +31,7 @@ namespace Assets.Scripts.UI.Utils
 				if (m_quitting)
 				{
 					Debug.LogWarning("Singleton Instance" + typeof(T) + " destroyed. No instance returned");
-					return (T)null;
+					return null;
 				}
 				T instance;
 				lock (m_lock)
@@ -82,7 +82,7 @@ namespace Assets.Scripts.UI.Utils
 		private void OnDestroy()
 		{
 			OnPurge();
-			m_instance = (T)null;
+			m_instance = null;
 			// Outside the editor, any destruction blocks later Instance calls until Reset.
 			if (!Application.isEditor)
 			{

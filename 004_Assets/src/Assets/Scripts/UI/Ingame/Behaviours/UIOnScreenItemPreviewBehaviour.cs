@@ -142,7 +142,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
                 m_countLabel.gameObject.SetActive(isItemStacked);
                 if (isItemStacked)
                 {
-                    m_countLabel.SetNumber((int)_queueItem.Item.stackSize);
+                    m_countLabel.SetNumber(_queueItem.Item.stackSize);
                 }
             
                 m_nameLabel.text = _queueItem.Item.GetTitle();

@@ -495,7 +495,7 @@ namespace Assets.Scripts.UI.Screens.InventoryScreen
 		{
 			get
 			{
-				return ((IEnumerable<InventoryElement>)m_forge.Where((InventoryElement _x) => _x != null)).Select((InventoryElement _x) => _x.id);
+				return m_forge.Where((InventoryElement _x) => _x != null).Select((InventoryElement _x) => _x.id);
 			}
 		}
 

@@ -190,14 +190,14 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 
         private void UpdateActionButton()
         {
-            int actionButtonText = (int) StringTableIds.statscreen_timelines;
+            int actionButtonText = StringTableIds.statscreen_timelines;
             // Guards against an empty list or a stale index; the default label stays in that case.
             if (m_campaigns != null && m_campaigns.Count > CurrentSelectedIndex)
             {
                 AcierProtocol.CampaignCatalog.Campaign campaign = m_campaigns[CurrentSelectedIndex];
                 if (campaign != null && !campaign.IsCampaignUnlocked())
                 {
-                    actionButtonText = (int) StringTableIds.unlockcampaign_buttontext;
+                    actionButtonText = StringTableIds.unlockcampaign_buttontext;
                 }
             }
 

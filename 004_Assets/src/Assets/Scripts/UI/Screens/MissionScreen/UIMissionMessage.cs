@@ -73,7 +73,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 			
 
 			var entitlementName = LocalizationManager.Instance.Get((StringId)m_entitlementDef.NameLocaKey.Key);
-			var labelKey = (StringId)
+			var labelKey =
 				(_isUnlocked
 					? StringId.POS_UNLOCKED
 					: StringId.POS_COMPLETE_MISSION);

@@ -209,7 +209,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
 				AcierProtocol.Assassin index = Singleton<StateManager>.Instance.ProfileManager.CurrentAssassin;
 				if (!container.IsRewardItem)
 				{
-					ItemInfoPopupHelper.ShowInfoPopup(this.m_infoPopup, index, ItemInfoPopupHelper.EMode.None, container.CarriedElement, (AcierProtocol.InventoryElement)null, container.transform, (ItemQualityDescription)null, true, 0, string.Empty, false);
+					ItemInfoPopupHelper.ShowInfoPopup(this.m_infoPopup, index, ItemInfoPopupHelper.EMode.None, container.CarriedElement, null, container.transform, null, true, 0, string.Empty, false);
 					UIInfoPopupHelper.MovePopupToTarget(m_infoPopup, container.gameObject, UIInfoPopup.EPlacementSide.Auto);
 				}
 				else
@@ -222,7 +222,7 @@ namespace Assets.Scripts.UI.Screens.MysteryBoxScreen
 						return;
 					}
 
-					ItemInfoPopupHelper.ShowInfoPopup(this.m_infoPopup, index, ItemInfoPopupHelper.EMode.None, container.CarriedElement, (AcierProtocol.InventoryElement)null, container.transform, (ItemQualityDescription)null, true, 0, string.Empty, false);
+					ItemInfoPopupHelper.ShowInfoPopup(this.m_infoPopup, index, ItemInfoPopupHelper.EMode.None, container.CarriedElement, null, container.transform, null, true, 0, string.Empty, false);
 					UIInfoPopupHelper.MovePopupToTarget(m_infoPopup, container.gameObject, UIInfoPopup.EPlacementSide.Auto);
 				}
 			}

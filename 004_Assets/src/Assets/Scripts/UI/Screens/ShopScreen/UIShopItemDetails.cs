@@ -594,7 +594,7 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
                 GameID previewImageGameID = ShopBundle.GetPreviewImageGameID();
 
                 GameDB gameDB = Main.Instance.GameDB;
-                ItemDef item = (ItemDef)gameDB.GetItem<ItemDef>(previewImageGameID);
+                ItemDef item = gameDB.GetItem<ItemDef>(previewImageGameID);
                 if (item != null  && item.UseDarkPriceBackground)
                 {
                     // special: use 80% alpha for shop item image background

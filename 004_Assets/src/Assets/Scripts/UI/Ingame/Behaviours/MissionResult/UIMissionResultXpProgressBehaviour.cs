@@ -149,8 +149,8 @@ public class UIMissionResultXpProgressBehaviour : MonoBehaviour
 
         if (EntitlementExtensions.IsSkillTrainingUnlocked())
         {
-            string	title		= Localization.LocalizationManager.Instance.Get((Localization.StringId)Localization.StringId.ID_44ED30C02AE2E7C2BD60C2D9DCD76FCC, new Localization.StringMapper() { { "Skill_Points_Gained", skillPoints } });
-            string	content		= Localization.LocalizationManager.Instance.Get((Localization.StringId)Localization.StringId.ID_B9ACEF00CB3E7A6F4C94EA41FA4EAD6A, null);
+            string	title		= Localization.LocalizationManager.Instance.Get(Localization.StringId.ID_44ED30C02AE2E7C2BD60C2D9DCD76FCC, new Localization.StringMapper() { { "Skill_Points_Gained", skillPoints } });
+            string	content		= Localization.LocalizationManager.Instance.Get(Localization.StringId.ID_B9ACEF00CB3E7A6F4C94EA41FA4EAD6A, null);
             m_notificationPopupBehaviour.ShowNotification(title, content, UINotificationPopupBehaviour.ETextureType.NormalTexture, 0, m_skillPointTexture, 2);
         }
     }

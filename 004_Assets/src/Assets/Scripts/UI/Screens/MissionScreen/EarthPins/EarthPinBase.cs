@@ -204,7 +204,7 @@ namespace Assets.Scripts.UI.Screens.MissionScreen.EarthPins
             // SetTargetRegion may have run again during the load. The texture is assigned only if
             // the same resource object is still current.
             UnityResource image = m_regionDefinition.GetRegionEarthPinImg(m_appearanceOption);
-            if ((object)resource == (object)image)
+            if (resource == image)
             {
                 m_EarthPinImage.mainTexture = image.AccessObject<Texture>();
             }

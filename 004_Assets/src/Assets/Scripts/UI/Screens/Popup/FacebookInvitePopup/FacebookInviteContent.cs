@@ -107,15 +107,15 @@ namespace Assets.Scripts.UI.Screens.Popup.FacebookInvitePopup
             // Failed, AlreadyFriends and FriendListFull are merged, in that order, into the one
             // failed box.
             BBList<HandlerBase.FBFriendInfo> failedList = new BBList<HandlerBase.FBFriendInfo>();
-            (failedList as List<HandlerBase.FBFriendInfo>).AddRange(_data.Status.Failed);
-            (failedList as List<HandlerBase.FBFriendInfo>).AddRange(_data.Status.AlreadyFriends);
-            (failedList as List<HandlerBase.FBFriendInfo>).AddRange(_data.Status.FriendListFull);
+            failedList.AddRange(_data.Status.Failed);
+            failedList.AddRange(_data.Status.AlreadyFriends);
+            failedList.AddRange(_data.Status.FriendListFull);
 
-            m_failedBox.gameObject.SetActive((failedList as List<HandlerBase.FBFriendInfo>).Count > 0);
-            for (int i = 0; i < (failedList as List<HandlerBase.FBFriendInfo>).Count; i++)
+            m_failedBox.gameObject.SetActive(failedList.Count > 0);
+            for (int i = 0; i < failedList.Count; i++)
             {
-                HandlerBase.FBFriendInfo info = (failedList as List<HandlerBase.FBFriendInfo>)[i];
-                failedData += info.Name + (i < (failedList as List<HandlerBase.FBFriendInfo>).Count - 1 ? separator : lastSeparator);
+                HandlerBase.FBFriendInfo info = failedList[i];
+                failedData += info.Name + (i < failedList.Count - 1 ? separator : lastSeparator);
             }
             m_failedData.text = failedData;
         }
