@@ -40,22 +40,22 @@ namespace Assets.Scripts.UI
 
 		public void ActivateRemote(GameObject _button)
 		{
-			UIButtonHeader component = _button.GetComponent<UIButtonHeader>();
-			if (component != null)
+			UIButtonHeader header = _button.GetComponent<UIButtonHeader>();
+			if (header != null)
 			{
-				PressButton(component);
+				PressButton(header);
 			}
 		}
 
 		public void OnPress()
 		{
-			GameObject gameObject = UIEventTrigger.current.gameObject;
-			if (gameObject != null)
+			GameObject pressedObject = UIEventTrigger.current.gameObject;
+			if (pressedObject != null)
 			{
-				UIButtonHeader component = gameObject.GetComponent<UIButtonHeader>();
-				if (component != null)
+				UIButtonHeader header = pressedObject.GetComponent<UIButtonHeader>();
+				if (header != null)
 				{
-					PressButton(component);
+					PressButton(header);
 				}
 			}
 		}
@@ -78,12 +78,12 @@ namespace Assets.Scripts.UI
 			{
 				UIButtonHeader button = m_bottomBarButtons[i];
 				// Every bottom-bar button must carry a UIButtonHeaderEvaluator.
-				UIButtonHeaderEvaluator component = button.GetComponent<UIButtonHeaderEvaluator>();
+				UIButtonHeaderEvaluator evaluator = button.GetComponent<UIButtonHeaderEvaluator>();
 				// Registered as one-shot, so each button's handler drops after its first call and
 				// the stored callback can fire once per button. Each call replaces the stored
 				// callback.
 				EventDelegate.Add(button.OnUnlockChangeCompleted, OnUnlockChangeCompleted, true);
-				component.IsActive = true;
+				evaluator.IsActive = true;
 			}
 		}
 

@@ -105,8 +105,8 @@ namespace Assets.Scripts.UI.Screens.MissionScreen
 		/// </summary>
 		public void SetupTweenersForAnimation(bool _fadeIn)
 		{
-			UIWidget component = base.GetComponent<UIWidget>();
-			float offscreenX = UIUtil.GetOffscreenPositionX(component, UIUtil.ESide.Right) * 1.2f;
+			UIWidget widget = base.GetComponent<UIWidget>();
+			float offscreenX = UIUtil.GetOffscreenPositionX(widget, UIUtil.ESide.Right) * 1.2f;
 			if (_fadeIn)
 			{
 				this.m_itemTweenPosition.to = Vector3.zero;

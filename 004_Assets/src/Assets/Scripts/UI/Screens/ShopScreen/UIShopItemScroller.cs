@@ -90,8 +90,8 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			List<Transform> sortedChildrenByPositionList = this.m_itemWrapContainer.SortedChildrenByPositionList;
 			for (int i = 0; i < sortedChildrenByPositionList.Count; i++)
 			{
-				UIShopItemViewController component = sortedChildrenByPositionList[i].GetComponent<UIShopItemViewController>();
-				UIShopBaseItem currentActiveView = component.CurrentActiveView;
+				UIShopItemViewController viewController = sortedChildrenByPositionList[i].GetComponent<UIShopItemViewController>();
+				UIShopBaseItem currentActiveView = viewController.CurrentActiveView;
 				ShopItemNode shopItemNode = currentActiveView.CurrentShopBaseNode as ShopItemNode;
 				if (shopItemNode != null && string.Compare(shopItemNode.ShopBundle.id, _id, true) == 0)
 				{
@@ -111,8 +111,8 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			List<Transform> sortedChildrenByPositionList = this.m_itemWrapContainer.SortedChildrenByPositionList;
 			for (int i = 0; i < sortedChildrenByPositionList.Count; i++)
 			{
-				UIShopItemViewController component = sortedChildrenByPositionList[i].GetComponent<UIShopItemViewController>();
-				UIShopBaseItem currentActiveView = component.CurrentActiveView;
+				UIShopItemViewController viewController = sortedChildrenByPositionList[i].GetComponent<UIShopItemViewController>();
+				UIShopBaseItem currentActiveView = viewController.CurrentActiveView;
 				ShopItemNode shopItemNode = currentActiveView.CurrentShopBaseNode as ShopItemNode;
 				if (shopItemNode != null && string.Compare(shopItemNode.ShopBundle.houstonId, _houstonId, true) == 0)
 				{
@@ -132,10 +132,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			List<Transform> sortedChildrenByPositionList = this.m_itemWrapContainer.SortedChildrenByPositionList;
 			for (int i = 0; i < sortedChildrenByPositionList.Count; i++)
 			{
-				UIShopItemViewController component = sortedChildrenByPositionList[i].GetComponent<UIShopItemViewController>();
-				if (component.IsValid)
+				UIShopItemViewController viewController = sortedChildrenByPositionList[i].GetComponent<UIShopItemViewController>();
+				if (viewController.IsValid)
 				{
-					BBTargetedTween[] enterScreenTweens = component.CurrentActiveView.EnterScreenTweens;
+					BBTargetedTween[] enterScreenTweens = viewController.CurrentActiveView.EnterScreenTweens;
 					for (int j = 0; j < enterScreenTweens.Length; j++)
 					{
 						enterScreenTweens[j].StartOrder = i + 1;
@@ -170,10 +170,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 				{
 					if (_obj != null && this.m_parent != null)
 					{
-						UIShopBaseItem component = _obj.GetComponent<UIShopBaseItem>();
-						if (component != null)
+						UIShopBaseItem shopItem = _obj.GetComponent<UIShopBaseItem>();
+						if (shopItem != null)
 						{
-							EventDelegate.Remove(component.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
+							EventDelegate.Remove(shopItem.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
 						}
 					}
 				});
@@ -203,10 +203,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 						Transform child = _container.Children[i];
 						if (child != null)
 						{
-							UIShopBaseItem component = child.GetComponent<UIShopBaseItem>();
-							if (component != null)
+							UIShopBaseItem shopItem = child.GetComponent<UIShopBaseItem>();
+							if (shopItem != null)
 							{
-								EventDelegate.Remove(component.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
+								EventDelegate.Remove(shopItem.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
 							}
 						}
 					}
@@ -241,13 +241,13 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 				return;
 			}
 			ShopBaseNode itemByIndex = this.m_currentDataNode.GetItemByIndex(_index);
-			UIShopItemViewController component = _transform.GetComponent<UIShopItemViewController>();
-			component.UpdateData(itemByIndex, this.m_scrollArea, this.GetGameObjectCacheByShopBaseNode(itemByIndex));
+			UIShopItemViewController viewController = _transform.GetComponent<UIShopItemViewController>();
+			viewController.UpdateData(itemByIndex, this.m_scrollArea, this.GetGameObjectCacheByShopBaseNode(itemByIndex));
 			if (this.OnItemWrapped != null)
 			{
 				// Listeners receive the view after its update, so this is the overlay whenever one
 				// was taken.
-				this.OnItemWrapped.Invoke(component.CurrentActiveView);
+				this.OnItemWrapped.Invoke(viewController.CurrentActiveView);
 			}
 		}
 
@@ -260,12 +260,12 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 
 		private void OnItemWrapCreated(Transform _transform)
 		{
-			UIShopBaseItem component = _transform.GetComponent<UIShopBaseItem>();
-			if (component != null)
+			UIShopBaseItem shopItem = _transform.GetComponent<UIShopBaseItem>();
+			if (shopItem != null)
 			{
 				// m_parent must be assigned. The hook is added once per creation, and instances
 				// reused from the cache are not hooked again.
-				EventDelegate.Add(component.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
+				EventDelegate.Add(shopItem.OnSelected, new EventDelegate.Callback(this.m_parent.OnItemSelected));
 				UIShopItemDetails itemDetails = _transform.GetComponent<UIShopItemDetails>();
 				if (itemDetails != null)
 				{

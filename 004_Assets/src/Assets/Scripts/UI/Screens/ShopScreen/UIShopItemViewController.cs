@@ -78,10 +78,10 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 				this.SetupPreview(_anchorTarget);
 				this.m_overlayItemDetails.ResetScale();
 				this.m_overlayItemDetails.UpdateData(this.m_itemNodeData);
-				UIFocusOnClick component = this.m_overlayItemDetails.GetComponent<UIFocusOnClick>();
-				if (component != null)
+				UIFocusOnClick focusOnClick = this.m_overlayItemDetails.GetComponent<UIFocusOnClick>();
+				if (focusOnClick != null)
 				{
-					component.FocusChildInScrollView = this.FocusChildInScrollView;
+					focusOnClick.FocusChildInScrollView = this.FocusChildInScrollView;
 				}
 				// The normal view is hidden, but it still serves as the horizontal anchor for the
 				// overlay.
@@ -148,20 +148,20 @@ namespace Assets.Scripts.UI.Screens.ShopScreen
 			{
 				this.m_overlayItemCacheItem = this.m_previewCache.Dequeue();
 			}
-			UIWidget component = this.m_overlayItemCacheItem.Item.GetComponent<UIWidget>();
-			component.leftAnchor.target = this.m_normalItemDetails.transform;
-			component.rightAnchor.target = this.m_normalItemDetails.transform;
-			component.topAnchor.target = _anchorTarget.transform;
-			component.bottomAnchor.target = _anchorTarget.transform;
-			component.leftAnchor.relative = 0f;
-			component.rightAnchor.relative = 1f;
-			component.bottomAnchor.relative = 0f;
-			component.topAnchor.relative = 1f;
-			component.leftAnchor.absolute = 0;
-			component.rightAnchor.absolute = 0;
-			component.bottomAnchor.absolute = 12;
-			component.topAnchor.absolute = 0;
-			component.ResetAndUpdateAnchors();
+			UIWidget widget = this.m_overlayItemCacheItem.Item.GetComponent<UIWidget>();
+			widget.leftAnchor.target = this.m_normalItemDetails.transform;
+			widget.rightAnchor.target = this.m_normalItemDetails.transform;
+			widget.topAnchor.target = _anchorTarget.transform;
+			widget.bottomAnchor.target = _anchorTarget.transform;
+			widget.leftAnchor.relative = 0f;
+			widget.rightAnchor.relative = 1f;
+			widget.bottomAnchor.relative = 0f;
+			widget.topAnchor.relative = 1f;
+			widget.leftAnchor.absolute = 0;
+			widget.rightAnchor.absolute = 0;
+			widget.bottomAnchor.absolute = 12;
+			widget.topAnchor.absolute = 0;
+			widget.ResetAndUpdateAnchors();
 			this.m_overlayItemDetails = this.m_overlayItemCacheItem.Item.GetComponent<UIShopBaseItem>();
 		}
 

@@ -62,8 +62,8 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			Singleton<UIScreenManager>.Instance.SceneData.ShopDetails.BuyShopItemHelper.OnPurchasedEvent += new SimpleDelegate.CallbackFunction(this.OnPurchased);
 			// The cast requires that the item found for GetItemToBuy is a UIShopItemDetails.
 			this.m_shopItemDetails = (UIShopItemDetails)this.m_shopDetails.ItemScroller.GetShopBaseItemById(this.GetItemToBuy());
-			UIWidget component = this.m_shopItemDetails.gameObject.GetComponent<UIWidget>();
-			this.m_shopItemDrag = component.GetComponent<UIDragScrollView>();
+			UIWidget widget = this.m_shopItemDetails.gameObject.GetComponent<UIWidget>();
+			this.m_shopItemDrag = widget.GetComponent<UIDragScrollView>();
 			// Dragging is turned off while the step is active, and Deactivate turns it back on.
 			this.m_shopItemDrag.DragEnabled = false;
 			UIWidget[] componentsInChildren = this.m_shopItemDetails.BuyButton.GetComponentsInChildren<UIWidget>(true);

@@ -153,15 +153,15 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 					this.ClearEffects();
 					this.m_shopBaseItem = _item;
 					EventDelegate.Add(this.m_shopBaseItem.OnSelected, new EventDelegate.Callback(this.OnItemSelected));
-					UIWidget component = this.m_shopBaseItem.gameObject.GetComponent<UIWidget>();
-					this.m_shopItemDrag = component.GetComponent<UIDragScrollView>();
+					UIWidget widget = this.m_shopBaseItem.gameObject.GetComponent<UIWidget>();
+					this.m_shopItemDrag = widget.GetComponent<UIDragScrollView>();
 					this.m_shopItemDrag.enabled = false;
 					// Only widgets on the item's own object are unblocked, not its children,
 					// unlike the buy step.
-					UIWidget[] components = component.GetComponents<UIWidget>();
+					UIWidget[] components = widget.GetComponents<UIWidget>();
 					this.m_itemsBlocker.SetNonBlocked(components);
 					this.m_itemsBlocker.IncrementDepth();
-					base.CreateButtonHighlight(component.gameObject, Vector3.zero);
+					base.CreateButtonHighlight(widget.gameObject, Vector3.zero);
 				}
 			}
 		}
