@@ -547,7 +547,7 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 			// The main goal tick follows MissionManager's state, not the _missionCompleted
 			// argument.
 			bool missionSucceeded = SolraDor.Utils.Singleton<MissionManager>.Instance.MissionState == global::Mission.EMissionState.Success;
-			UICheckboxBehaviour.ECheckedState s_checkedState = (!missionSucceeded) ? UICheckboxBehaviour.ECheckedState.Fail : UICheckboxBehaviour.ECheckedState.Success;
+			UICheckboxBehaviour.ECheckedState mainGoalState = (!missionSucceeded) ? UICheckboxBehaviour.ECheckedState.Fail : UICheckboxBehaviour.ECheckedState.Success;
 			List<UIMissionGoals.GoalData> challenges = null;
 			List<UIMissionGoals.GoalData> additionalObjectives = null;
 			if (this.m_missionResultData.MissionGoals != null)
@@ -557,12 +557,12 @@ namespace Assets.Scripts.UI.Ingame.Behaviours
 				List<UIMissionGoals.GoalData> objectives = IListExtensions.Where<UIMissionGoals.GoalData>(this.m_missionResultData.MissionGoals.Objectives, (UIMissionGoals.GoalData x) => !x.Hidden);
 				if (objectives.Count > 0)
 				{
-					this.m_mainGoal.SetData(objectives[0].Name, s_checkedState);
+					this.m_mainGoal.SetData(objectives[0].Name, mainGoalState);
 				}
 			}
 			else
 			{
-				this.m_mainGoal.SetData("Error: NO DATA", s_checkedState);
+				this.m_mainGoal.SetData("Error: NO DATA", mainGoalState);
 			}
 			// This counts the goal widgets that will report back when their layout is done. If
 			// neither the challenges nor the modifier widget is shown, the table reposition is
