@@ -217,7 +217,7 @@ namespace Assets.Scripts.UI.MVC.Controllers.Misc
             SetRewardStackCount(_stackSize);
 
             // The colour index is fixed, so this overload never varies its tint.
-            var color = gameDB.GetItem<ColorDef>(UIDataMapper.Instance.ItemQualityDescriptions[1].ColorGUID);
+            var color = gameDB.GetItem<ColorDef>(UIDataMapper.Instance.ItemQualityDescriptions[(int)EQuality.Mundane].ColorGUID);
 
             UIItemUtil.UpdateItemByColorDef(GlobalGameIDs.Instance.m_itemMailGroup, color.Color0, false, null, m_rewardItemView.RewardItemTexture);
             Show();
