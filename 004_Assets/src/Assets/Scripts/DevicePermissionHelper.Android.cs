@@ -86,12 +86,12 @@ namespace Assets.Scripts
 		/// </summary>
 		private static UIRoot CreateScene()
 		{
-			UIPanel uIPanel = NGUITools.CreateUI(false, LayerMask.NameToLayer("UIShared"));
-			UIRoot uIRoot = uIPanel.root;
-			uIRoot.scalingStyle = UIRoot.Scaling.Constrained;
-			uIRoot.manualHeight = 1536;
-			s_uiPopup = CreateBarePopup("UI/Animus/Screens/UIPopupBare", "ErrorTest", uIRoot.transform);
-			return uIRoot;
+			UIPanel panel = NGUITools.CreateUI(false, LayerMask.NameToLayer("UIShared"));
+			UIRoot root = panel.root;
+			root.scalingStyle = UIRoot.Scaling.Constrained;
+			root.manualHeight = 1536;
+			s_uiPopup = CreateBarePopup("UI/Animus/Screens/UIPopupBare", "ErrorTest", root.transform);
+			return root;
 		}
 
 		/// <summary>
@@ -100,21 +100,21 @@ namespace Assets.Scripts
 		/// </summary>
 		private static UIPopup CreateBarePopup(UIPath _path, string _name, Transform _parent)
 		{
-			UIPopup uIPopup = null;
+			UIPopup popup = null;
 			GameObject gameObject = NGUITools.AddChild(_parent.gameObject, Resources.Load(_path) as GameObject);
 			if (gameObject != null)
 			{
-				UIScreen component = gameObject.GetComponent<UIScreen>();
-				if (component != null)
+				UIScreen screen = gameObject.GetComponent<UIScreen>();
+				if (screen != null)
 				{
-					component.Init();
+					screen.Init();
 				}
 				gameObject.name = _name;
-				uIPopup = gameObject.GetComponent<UIPopup>();
-				UIPanel component2 = gameObject.GetComponent<UIPanel>();
-				component2.SetAnchor(_parent.gameObject, 0, 0, 0, 0);
+				popup = gameObject.GetComponent<UIPopup>();
+				UIPanel panel = gameObject.GetComponent<UIPanel>();
+				panel.SetAnchor(_parent.gameObject, 0, 0, 0, 0);
 			}
-			return uIPopup;
+			return popup;
 		}
 
 		/// <summary>
@@ -139,9 +139,9 @@ namespace Assets.Scripts
 		{
 			ForceShowTimer = false;
 			s_showNativeStoragePermissionPopup = false;
-			string empty = LocalizationManager.Instance.Get(StringId.STR_DIALOG_WARNING);
-			string empty2 = string.Empty;
-			List<PopUpButtonConfiguration> list = new List<PopUpButtonConfiguration>();
+			string heading = LocalizationManager.Instance.Get(StringId.STR_DIALOG_WARNING);
+			string description = string.Empty;
+			List<PopUpButtonConfiguration> buttons = new List<PopUpButtonConfiguration>();
 
             switch (_type)
             {
@@ -153,8 +153,8 @@ namespace Assets.Scripts
                         s_showNativeStoragePermissionPopup = true;
                         ForceShowTimer = true;
                     }
-                    empty2 = LocalizationManager.Instance.Get(StringId.STR_PERM_GRAND_ACCESS);
-                    list.Add(new PopUpButtonConfiguration
+                    description = LocalizationManager.Instance.Get(StringId.STR_PERM_GRAND_ACCESS);
+                    buttons.Add(new PopUpButtonConfiguration
                     {
                         Data = true,
                         Label = LocalizationManager.Instance.Get(StringId.STR_DLG_MINOR_GRANT_ACCESS),
@@ -171,8 +171,8 @@ namespace Assets.Scripts
                         s_showNativeStoragePermissionPopup = true;
                         ForceShowTimer = true;
                     }
-                    empty2 = LocalizationManager.Instance.Get(StringId.STR_PERM_ACCESS_NEEDED);
-                    list.Add(new PopUpButtonConfiguration
+                    description = LocalizationManager.Instance.Get(StringId.STR_PERM_ACCESS_NEEDED);
+                    buttons.Add(new PopUpButtonConfiguration
                     {
                         Data = true,
                         Label = LocalizationManager.Instance.Get(StringId.STR_DEFAULT_2016_TRY_AGAIN),
@@ -185,7 +185,7 @@ namespace Assets.Scripts
                     // The close-application button is offered only when there is no timer.
                     if (!ForceShowTimer)
                     {
-                        list.Add(new PopUpButtonConfiguration
+                        buttons.Add(new PopUpButtonConfiguration
                         {
                             Data = true,
                             Label = LocalizationManager.Instance.Get(StringId.STR_CLOSEAPPLICATION),
@@ -205,8 +205,8 @@ namespace Assets.Scripts
                         s_showNativeStoragePermissionPopup = false;
                         ForceShowTimer = true;
                     }
-                    empty2 = LocalizationManager.Instance.Get(StringId.STR_PERM_MANUAL_ACTIVATION);
-                    list.Add(new PopUpButtonConfiguration
+                    description = LocalizationManager.Instance.Get(StringId.STR_PERM_MANUAL_ACTIVATION);
+                    buttons.Add(new PopUpButtonConfiguration
                     {
                         Data = true,
                         Label = LocalizationManager.Instance.Get(StringId.STR_DEFAULT_2016_TRY_AGAIN),
@@ -218,7 +218,7 @@ namespace Assets.Scripts
                     });
                     if (!ForceShowTimer)
                     {
-                        list.Add(new PopUpButtonConfiguration
+                        buttons.Add(new PopUpButtonConfiguration
                         {
                             Data = true,
                             Label = LocalizationManager.Instance.Get(StringId.STR_CLOSEAPPLICATION),
@@ -234,9 +234,9 @@ namespace Assets.Scripts
                 // prompt that matches the current rationale state, the same choice
                 // OnApplicationPause makes.
                 case EPermissionMessageType.Quit:
-                    empty = LocalizationManager.Instance.Get(StringId.STR_PERM_CLOSE_APPLICATION);
-                    empty2 = LocalizationManager.Instance.Get(StringId.STR_PERM_CLOSE_APPLICATION_DESC);
-                    list.Add(new PopUpButtonConfiguration
+                    heading = LocalizationManager.Instance.Get(StringId.STR_PERM_CLOSE_APPLICATION);
+                    description = LocalizationManager.Instance.Get(StringId.STR_PERM_CLOSE_APPLICATION_DESC);
+                    buttons.Add(new PopUpButtonConfiguration
                     {
                         Data = true,
                         Label = LocalizationManager.Instance.Get(StringId.STR_CLOSEAPPLICATION),
@@ -246,7 +246,7 @@ namespace Assets.Scripts
                             Application.Quit();
                         }
                     });
-                    list.Add(new PopUpButtonConfiguration
+                    buttons.Add(new PopUpButtonConfiguration
                     {
                         Data = true,
                         Label = LocalizationManager.Instance.Get(StringId.STR_DEFAULT_2016_CANCEL),
@@ -268,12 +268,12 @@ namespace Assets.Scripts
 				{
 					TimerDuration = 10f,
 					OnTimerRanOut = OnTimerRanOut,
-					Heading = empty,
+					Heading = heading,
 					Aligntarget = UIPopup.EContentAlignTarget.Heading,
 					ShowCloseButton = false,
 					Data = new ErrorPopup.ErrorContent.ErrorData
 					{
-						Description = empty2
+						Description = description
 					}
 				};
 			}
@@ -281,16 +281,16 @@ namespace Assets.Scripts
 			{
 				popUpConfiguration = new PopUpConfiguration
 				{
-					Heading = empty,
+					Heading = heading,
 					Aligntarget = UIPopup.EContentAlignTarget.Heading,
 					ShowCloseButton = false,
 					Data = new ErrorPopup.ErrorContent.ErrorData
 					{
-						Description = empty2
+						Description = description
 					}
 				};
 			}
-			popUpConfiguration.Buttons = list.ToArray();
+			popUpConfiguration.Buttons = buttons.ToArray();
 			// Each button hides the popup itself through HidePopupScreen.
 			popUpConfiguration.DeactivateButtonsOnTap = false;
 			ShowPopupScreen(popUpConfiguration);

@@ -14,19 +14,19 @@ namespace Assets.Scripts.Animation
 		/// </summary>
 		public static bool IsStateContainedInArray(AnimatorStateMachineStatic.State _state, AnimatorStateMachineStatic.StateHashValue[] _states)
 		{
-			bool flag = false;
+			bool found = false;
 			for (int i = 0; i < _states.Length; i++)
 			{
-				// The break test must stay ahead of the assignment. Once a match sets flag, the
+				// The break test must stay ahead of the assignment. Once a match sets found, the
 				// next pass leaves before a later non-match can overwrite it. Without the test,
 				// the result would reflect only the last entry.
-				if (flag)
+				if (found)
 				{
 					break;
 				}
-				flag = _state.CompareNameHash(_states[i]);
+				found = _state.CompareNameHash(_states[i]);
 			}
-			return flag;
+			return found;
 		}
 
 		/// <summary>
@@ -36,16 +36,16 @@ namespace Assets.Scripts.Animation
 		/// </summary>
 		public static bool IsStateContainedInArray(int _stateHash, AnimatorStateMachineStatic.StateHashValue[] _states)
 		{
-			bool flag = false;
+			bool found = false;
 			for (int i = 0; i < _states.Length; i++)
 			{
-				if (flag)
+				if (found)
 				{
 					break;
 				}
-				flag = (_states[i].NameHash == _stateHash);
+				found = (_states[i].NameHash == _stateHash);
 			}
-			return flag;
+			return found;
 		}
 
 		/// <summary>

@@ -134,7 +134,7 @@ namespace Assets.Scripts.Audio
                 if (!value.UseDefault) continue;
                 foreach (var mixingGroup in _mixGroupDb.Data)
                 {
-                    var flag = true;
+                    var needsDefault = true;
                     // The check also sees defaults added for earlier groups, but mix group keys
                     // are unique, so no group is added twice.
                     for (int i = value.DuckingInfos.Count - 1; i >= 0; --i)
@@ -142,12 +142,12 @@ namespace Assets.Scripts.Audio
                         var duckingInfo = value.DuckingInfos[i];
                         if (duckingInfo.MixingGroup == mixingGroup.Key)
                         {
-                            flag = false;
+                            needsDefault = false;
                             break;
                         }
                     }
 
-                    if (!flag) continue;
+                    if (!needsDefault) continue;
 
                     var newDuck = new AudioMixingGroupDef.DuckingInfo(value.DefaultState);
                     newDuck.MixingGroup = mixingGroup.Key;

@@ -693,23 +693,23 @@ namespace Assets.Scripts.Audio
 				return;
 			}
 
-			PlayingInfo obj = null;
+			PlayingInfo playingInfo = null;
 			for (int i = 0; i < this.m_playing.Count; i++)
 			{
 				if (this.m_playing[i].AudioHandle == _handle)
 				{
-					obj = this.m_playing[i];
+					playingInfo = this.m_playing[i];
 					break;
 				}
 			}
 			// Handles not in m_playing, such as stopped or scheduled ones, are ignored.
-			if(obj == null) { return; } 
-			if (obj.AudioSource == null)
+			if(playingInfo == null) { return; } 
+			if (playingInfo.AudioSource == null)
 			{
-				this.RemovePlaying(obj);
+				this.RemovePlaying(playingInfo);
 				return;
 			}
-			RawSoundProperty propertyFromSound = _handle.AudioController.GetPropertyFromSound(obj.RawSoundLoadDef);
+			RawSoundProperty propertyFromSound = _handle.AudioController.GetPropertyFromSound(playingInfo.RawSoundLoadDef);
 			float _raw = propertyFromSound.Volume;
 			float _channel = this.GetChannelVolume(_handle.AudioController.Layer);
 			// All three group dictionaries are keyed by MixGroupDb entries, so a controller whose
@@ -720,7 +720,7 @@ namespace Assets.Scripts.Audio
 			// Product of all volume factors. Example: raw 0.8, handle 1, layer 0.5, group default
 			// 0.9, group 1, ducking 0.5 and master 1 give 0.18.
 			float _finalVolume = _raw * _handle.Volume * _channel * _group * _groupVolume * _ducking * this.m_volume;
-			obj.AudioSource.volume = _finalVolume;
+			playingInfo.AudioSource.volume = _finalVolume;
 		}
 
 		private float GetChannelVolume(ELayer _layer)

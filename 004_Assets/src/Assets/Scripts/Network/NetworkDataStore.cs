@@ -282,12 +282,12 @@ namespace Assets.Scripts.Network
 
             if (partnerCredentials != null)
             {
-                Credentials obj = new Credentials();
-                obj.ReadExternal(partnerCredentials);
+                Credentials credentials = new Credentials();
+                credentials.ReadExternal(partnerCredentials);
 
-                if (!string.IsNullOrEmpty(obj.Username) && !string.IsNullOrEmpty(obj.Password))
+                if (!string.IsNullOrEmpty(credentials.Username) && !string.IsNullOrEmpty(credentials.Password))
                 {
-                    return obj;
+                    return credentials;
                 }
             }
             return null;
@@ -295,16 +295,16 @@ namespace Assets.Scripts.Network
 
         private Credentials GenereateCredentials()
         {
-            Credentials obj = new Credentials();
+            Credentials credentials = new Credentials();
 
             byte[] randomBytes = new byte[256];
             System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
             rng.GetBytes(randomBytes);
-            obj.Password = Convert.ToBase64String(randomBytes);
+            credentials.Password = Convert.ToBase64String(randomBytes);
 
-            obj.Username = Guid.NewGuid().ToString();
+            credentials.Username = Guid.NewGuid().ToString();
 
-            return obj;
+            return credentials;
         }
 
 
@@ -394,8 +394,8 @@ namespace Assets.Scripts.Network
                         // update the profile
                         StateManager.Instance.ProfileManager.ForceMerge(acierResponse.userProfile);
 
-                        RegisterUserResponse obj = acierResponse.registerUserResponse;
-                        m_credentials.Username = obj.identity;
+                        RegisterUserResponse registerResponse = acierResponse.registerUserResponse;
+                        m_credentials.Username = registerResponse.identity;
 
                         m_FirstAuth = false;
 
@@ -503,15 +503,15 @@ namespace Assets.Scripts.Network
                         // update the profile
                         StateManager.Instance.ProfileManager.ForceMerge(acierResponse.userProfile);
 
-                        AuthAccountResponse obj = acierResponse.authAccountResponse;
+                        AuthAccountResponse authResponse = acierResponse.authAccountResponse;
 
                         // success
                         m_Sentinel.TryTransition(ESessionState.SessionStateOpen, ESessionState.SessionStateOpening);
                         response.Complete(null, null, null, _asyncResult.CompletedSynchronously);
 
-                        if (m_credentials.Username != obj.identity)
+                        if (m_credentials.Username != authResponse.identity)
                         {
-                            m_credentials.Username = obj.identity;
+                            m_credentials.Username = authResponse.identity;
                             OnCredentials(_asyncResult);
 
                         }

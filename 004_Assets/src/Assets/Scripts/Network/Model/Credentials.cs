@@ -13,8 +13,8 @@ namespace Assets.Scripts.Network.Model {
 		/// also leaves them unchanged. A non-string value under either key becomes null.
 		/// </summary>
 		public void ReadExternal(string _data) {
-			object obj = MiniJSON.Json.Deserialize(_data);
-			Dictionary<string, object> dict = obj as Dictionary<string, object>;
+			object parsed = MiniJSON.Json.Deserialize(_data);
+			Dictionary<string, object> dict = parsed as Dictionary<string, object>;
 
 			if (dict == null)
 				return;
