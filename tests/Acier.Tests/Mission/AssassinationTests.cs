@@ -25,7 +25,7 @@ namespace Acier.Tests.Mission
 			return guard;
 		}
 
-		static AssassinCharacter Player => (AssassinCharacter)LogicMain.PlayerEntity;
+		static AssassinCharacter Player => LogicMain.PlayerEntity;
 
 		/// <summary>
 		/// In the campaign mission, the user taps the drawn guard twice (MoveInterpreter's tap → AssassinInteraction.TapEntity): the

@@ -62,7 +62,7 @@ namespace Assets.Scripts.Crowd
 						MinEnterTime = LogicMain.CurrentTime + Random.value;
 	        		// Don't play animation, randomize a bit first.
 	        		} else {
-						animator.SetCurrentReactionType((ReactionType)hotspot.TriggerReactionType);
+						animator.SetCurrentReactionType(hotspot.TriggerReactionType);
 						Hotspot = hotspot;
 						// Example: at time 100 with duration 3, the reaction ends at 103 and the
 						// next trigger is allowed after 113.

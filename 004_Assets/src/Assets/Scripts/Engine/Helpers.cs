@@ -346,7 +346,7 @@ namespace Assets.Scripts.Engine
 
   public static class LayerPresets
   {
-    public static readonly LayerMask VisibilityCheckLayersMaskPreset = (LayerMask ) Layers.StaticCollidersLayersMaskPreset;
+    public static readonly LayerMask VisibilityCheckLayersMaskPreset = Layers.StaticCollidersLayersMaskPreset;
     public static void Init ()
     {
     }

@@ -18,12 +18,12 @@ namespace Assets.Scripts.Native
 		#region Storage Permission
 		public override bool HaveStoragePermission()
 		{
-			return ((bool)m_nativeToolsObject.Call<bool>("_HaveStoragePermission"));
+			return (m_nativeToolsObject.Call<bool>("_HaveStoragePermission"));
 		}
 
 		public override bool ShouldShowRequestStoragePermissionRationale()
 		{
-			return ((bool)m_nativeToolsObject.Call<bool>("_ShouldShowRequestStoragePermissionRationale"));
+			return (m_nativeToolsObject.Call<bool>("_ShouldShowRequestStoragePermissionRationale"));
 		}
 
 		public override void RequestStoragePermission()
@@ -49,32 +49,32 @@ namespace Assets.Scripts.Native
 
 		public override int GetKeyboardHeight()
 		{
-			return( (Int32)(m_nativeToolsObject.CallStatic<Int32>( "_GetVirtualKeyboardHeight" )));
+			return( m_nativeToolsObject.CallStatic<Int32>( "_GetVirtualKeyboardHeight" ));
 		}
 
 		public override string AdvertisingID()
 		{
-			return( (string)(m_nativeToolsObject.CallStatic<string>( "_GetAdvertisingID" )));
+			return( m_nativeToolsObject.CallStatic<string>( "_GetAdvertisingID" ));
 		}
 
 		public override bool IsLimitAdTrackingEnabled()
 		{
-			return( (bool)(m_nativeToolsObject.CallStatic<bool>( "_IsLimitAdTrackingEnabled" )));
+			return( m_nativeToolsObject.CallStatic<bool>( "_IsLimitAdTrackingEnabled" ));
 		}
 
 		public override string BundleIdentifier()
 		{
-			return( (string)(m_nativeToolsObject.CallStatic<string>( "_GetBundleIdentifier" )));
+			return( m_nativeToolsObject.CallStatic<string>( "_GetBundleIdentifier" ));
 		}
 
 		public override string BundleVersion()
 		{
-			return( (string)(m_nativeToolsObject.CallStatic<string>( "_GetBundleVersion" )));
+			return( m_nativeToolsObject.CallStatic<string>( "_GetBundleVersion" ));
 		}
 
 		public override string CarrierName()
 		{
-			return( (string)(m_nativeToolsObject.CallStatic<string>( "_GetDataCarrierName" )));
+			return( m_nativeToolsObject.CallStatic<string>( "_GetDataCarrierName" ));
 		}	
 
 		public override int DaysFromInstallation()
@@ -84,12 +84,12 @@ namespace Assets.Scripts.Native
 		
 		public override string GetPreferredLanguage()
 		{
-			return( (string)(m_nativeToolsObject.CallStatic<string>( "_GetDeviceLanguage" )));
+			return( m_nativeToolsObject.CallStatic<string>( "_GetDeviceLanguage" ));
 		}
 
 		public override string RadioAccessTechnology()
 		{
-			return( (string)(m_nativeToolsObject.CallStatic<string>( "_GetNetworkType" )));
+			return( m_nativeToolsObject.CallStatic<string>( "_GetNetworkType" ));
 		}
 
 		public override string StoreCountry()
@@ -120,7 +120,7 @@ namespace Assets.Scripts.Native
 		{
 			// The Java long is reinterpreted as unsigned, so a negative value becomes very large,
 			// e.g. -1 gives 18446744073709551615.
-			return (ulong)((long)m_nativeToolsObject.CallStatic<long>( "_GetAvailableSpace" ));
+			return (ulong)m_nativeToolsObject.CallStatic<long>( "_GetAvailableSpace" );
 		}
 
 		/// <summary>

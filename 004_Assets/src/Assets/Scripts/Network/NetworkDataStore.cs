@@ -410,7 +410,7 @@ namespace Assets.Scripts.Network
                     // clear tracking
                     if (m_pendingReport != null)
                     {
-                        TrackingManager.Clear((TrackReport) m_pendingReport);
+                        TrackingManager.Clear(m_pendingReport);
                         m_pendingReport = null;
                     }
                 }
@@ -520,7 +520,7 @@ namespace Assets.Scripts.Network
                     // clear tracking
                     if (m_pendingReport != null)
                     {
-                        TrackingManager.Clear((TrackReport) m_pendingReport);
+                        TrackingManager.Clear(m_pendingReport);
                         m_pendingReport = null;
                     }
                 }
