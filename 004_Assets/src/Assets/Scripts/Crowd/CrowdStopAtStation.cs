@@ -242,9 +242,7 @@ namespace Assets.Scripts.Crowd
 
         public bool StopAtStationUpdate()
         {
-            bool res = StopAtStationUpdateInternal();
-
-            return res;
+            return StopAtStationUpdateInternal();
         }
 
         #region Helpers

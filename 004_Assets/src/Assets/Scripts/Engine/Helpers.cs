@@ -277,23 +277,17 @@ namespace Assets.Scripts.Engine
     /// </summary>
     public static bool VerifyOrExit ( bool _condition )
     {
-      bool result = Verify ( _condition );
-
-      return result;
+      return Verify ( _condition );
     }
 
     public static bool VerifyOrExit ( bool _condition, string _str )
     {
-      bool result = Verify ( _condition, _str );
-
-      return result;
+      return Verify ( _condition, _str );
     }
 
     public static bool VerifyOrExit ( bool _condition, ChannelLogger.EChannel _channel, string _str, params object[] _params )
     {
-      bool result = Verify ( _condition, _channel, _str, _params );
-
-      return result;
+      return Verify ( _condition, _channel, _str, _params );
     }
 
     /// <summary>
@@ -338,9 +332,7 @@ namespace Assets.Scripts.Engine
     
     public static string GetBuildType ()
     {
-        string buildType = "Standalone - Android";
-
-        return buildType;
+        return "Standalone - Android";
     }
   }
 

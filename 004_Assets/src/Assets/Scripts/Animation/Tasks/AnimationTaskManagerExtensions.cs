@@ -201,8 +201,7 @@ namespace Assets.Scripts.Animation.Tasks
                 current.RestartAiming();
             }
 
-            bool result = CreateAnimationTaskAimAndShootWithRanged(_animationTaskManager, false);
-            return result;
+            return CreateAnimationTaskAimAndShootWithRanged(_animationTaskManager, false);
         }
 
         public static bool CreateAnimationTaskAimAndShootWithRanged(this AnimationTaskManager _animationTaskManager, bool _shoot)
@@ -1326,8 +1325,7 @@ namespace Assets.Scripts.Animation.Tasks
             AnimationTaskThreat.ParametersTemplate.TargetEntity = _targetDirection;
             AnimationTaskThreat.ParametersTemplate.PlayRandomThreat = _playRandomThreat;
 
-            bool result = _animationTaskManager.CreateAnimationTask<AnimationTaskThreat>(AnimationTaskType.Threat);
-            return result;
+            return _animationTaskManager.CreateAnimationTask<AnimationTaskThreat>(AnimationTaskType.Threat);
         }
 
         public static bool CreateAnimationTaskHitEscortee(this AnimationTaskManager _animationTaskManager, Vector3 _lookAtPos)

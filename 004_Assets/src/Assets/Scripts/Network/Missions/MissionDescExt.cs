@@ -75,8 +75,7 @@ namespace Assets.Scripts.Network.Missions
 
         public static BBList<MissionDescExt> CreateMissionListUrl(string _url)
         {
-            BBList<MissionDescExt> res = new BBList<MissionDescExt>();
-            return res;
+            return new BBList<MissionDescExt>();
         }
     }
 }

@@ -36,8 +36,7 @@ namespace Assets.Scripts.Network.Missions.Mission.Data
 
 		public ObjectiveResult ToProtobuf()
 		{
-			ObjectiveResult result = new ObjectiveResult { Tracker = this.Tracker, Result = this.Result };
-			return result;
+			return new ObjectiveResult { Tracker = this.Tracker, Result = this.Result };
 		}
 
 		/// <summary>
