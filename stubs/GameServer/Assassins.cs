@@ -114,7 +114,7 @@ namespace GameServer
 		private static EInventorySlot Slot(InventoryElement _element)
 		{
 			if (_element.category == EInventoryElementCategory.InventoryModule)
-				return (EInventorySlot)9;
+				return EInventorySlot.SlotModule;
 			if (_element.category != EInventoryElementCategory.InventoryItem || _element.itemData == null || _element.itemData.category == Item.EItemCategory.None)
 				throw new Fault(ErrorCategory.SERVER_INVENTORY, ErrorCode.ITEM_SLOT_NOT_EQUIPPABLE);
 			int category = (int)_element.itemData.category;

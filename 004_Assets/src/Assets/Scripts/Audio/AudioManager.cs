@@ -1385,10 +1385,10 @@ namespace Assets.Scripts.Audio
 						// its start. Example: SlowMotionFromZeroToOne 2 and smoothed scale 0.5
 						// give distance 1, so the step is 0.02 per tick.
 						float _distance = this.m_audioManagerInspector.SlowMotionFromZeroToOne - this.m_audioManagerInspector.SlowMotionFromZeroToOne * this.m_smoothTimeScale;
-						this.m_factorIncrease = 0.02f / _distance;
+						this.m_factorIncrease = Interval / _distance;
 					}
 					this.m_tick += Time.deltaTime;
-					if (this.m_tick >= 0.02f)
+					if (this.m_tick >= Interval)
 					{
 						this.m_tick = 0f;
 						float _diff = _timeScale - this.m_smoothTimeScale;
