@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: further members parts 005/006 need.
+// Part of the Unity engine stand-in: members parts 005/006 need (Bounds.SqrDistance, Vector4.normalized).
 namespace UnityEngine
 {
 	public partial struct Bounds
