@@ -444,15 +444,15 @@ namespace Assets.Scripts.Crowd
 			else {
 				// Find closest node that is reachable.
 				var curNode = NodeData.Node;
-				float minSqrDist = (position - curNode.CenterPosition).magnitude;
+				float minDist = (position - curNode.CenterPosition).magnitude;
 				var nodeNeighbors = curNode.Neighbors;
 				for(int i = 0; i < nodeNeighbors.Count; ++i) {
 					var curNeighbor = nodes[NodeData.Node.Neighbors[i]];
 					var node = curNeighbor.Node;
-					float sqrDist = (position - node.CenterPosition).magnitude;
+					float dist = (position - node.CenterPosition).magnitude;
 					NavMeshHit hit = new NavMeshHit();
-					if(sqrDist < minSqrDist && !NavigationHelper.SafeRaycast(position, node.CenterPosition, ref hit, CrowdBehavior.Agent.areaMask)) {
-						minSqrDist = sqrDist;
+					if(dist < minDist && !NavigationHelper.SafeRaycast(position, node.CenterPosition, ref hit, CrowdBehavior.Agent.areaMask)) {
+						minDist = dist;
 						newNode = curNeighbor;
 					}
 				}

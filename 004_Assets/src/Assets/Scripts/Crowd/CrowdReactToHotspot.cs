@@ -52,8 +52,8 @@ namespace Assets.Scripts.Crowd
 	        if (hotspot != null)
 	        {
 	        	// The plain distance is compared with TriggerRadius, not a squared one.
-	        	float distSqr = (CrowdBehavior.Position - hotspot.Position).magnitude;
-	        	if (distSqr < hotspot.TriggerRadius)
+	        	float dist = (CrowdBehavior.Position - hotspot.Position).magnitude;
+	        	if (dist < hotspot.TriggerRadius)
 	        	{
 	        		// This first entry only schedules the hotspot, with up to one second of delay.
 	        		// The reaction plays on a later call.

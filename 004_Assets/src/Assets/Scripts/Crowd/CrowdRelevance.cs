@@ -69,11 +69,11 @@ namespace Assets.Scripts.Crowd
 
 		public void UpdateRelevance(Vector3 _currentPosition, float _dt)
 		{
-			float distanceSquared = (_currentPosition - Crowd.Instance.LastCameraPosition).magnitude;
+			float distance = (_currentPosition - Crowd.Instance.LastCameraPosition).magnitude;
 
 			// Leaving needs more than FarRadius (40) and entering needs less than CloseRadius
 			// (30), so between 30 and 40 the state holds and the events do not flicker.
-			if (distanceSquared > FarRadius && IsCloseToCamera)
+			if (distance > FarRadius && IsCloseToCamera)
 			{
 				IsCloseToCamera = false;
 
@@ -83,7 +83,7 @@ namespace Assets.Scripts.Crowd
 				}
 			}
 
-			if (distanceSquared < CloseRadius && !IsCloseToCamera)
+			if (distance < CloseRadius && !IsCloseToCamera)
 			{
 				IsCloseToCamera = true;
 
