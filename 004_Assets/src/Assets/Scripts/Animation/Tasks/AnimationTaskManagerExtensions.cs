@@ -382,7 +382,7 @@ namespace Assets.Scripts.Animation.Tasks
             _animationTaskManager.AddAnimationTask(new AnimationTaskDead());
             // Animator layer index 1 is muted by setting its weight to 0 once the death task is
             // queued.
-            _animationTaskManager.AnimationController.Animator.SetLayerWeight(1, 0);
+            _animationTaskManager.AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0);
 
             return true;
         }

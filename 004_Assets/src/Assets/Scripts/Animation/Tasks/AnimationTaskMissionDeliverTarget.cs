@@ -64,14 +64,14 @@ namespace Assets.Scripts.Animation.Tasks
         {
             base.OnEnter();
             // Animator layer 1 is fully weighted only while this task runs.
-            AnimationController.Animator.SetLayerWeight(1, 1.0f);
+            AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 1.0f);
         }
 
         public override void OnExit(bool _isCanceled)
         {
             base.OnExit(_isCanceled);
             // Weight drops back to 0 on every exit, whatever _isCanceled is.
-            AnimationController.Animator.SetLayerWeight(1, 0.0f);
+            AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0.0f);
         }
     }
 }

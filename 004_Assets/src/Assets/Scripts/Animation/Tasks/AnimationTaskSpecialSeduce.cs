@@ -82,7 +82,7 @@ namespace Assets.Scripts.Animation.Tasks
             // 0 - 1
             float weight = remDist / RemainingDistanceThreshold;
 
-            AnimationController.Animator.SetLayerWeight(2, weight);
+            AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.Special, weight);
         }
 
         public override void OnExit(bool _isCanceled)
@@ -91,7 +91,7 @@ namespace Assets.Scripts.Animation.Tasks
 
             // Layer 2 and the action type are reset together so no seduce arms animation remains
             // after cancel or finish.
-            AnimationController.Animator.SetLayerWeight(2, 0);
+            AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.Special, 0);
             AnimationController.Animator.SetCurrentActionTypeUpperBody(ActionTypeUpperBody.Invalid);
         }
 
