@@ -325,7 +325,7 @@ namespace Assets.Scripts.Native
 				mailtoString.Append("--- BEGIN: META INFO ---%0A");
 				mailtoString.Append("Build Version : " + Main.Instance.BuildDefinition.BuildName + "%0A");
 				mailtoString.Append("Build Number : " + Main.Instance.BuildDefinition.BuildNumber + "%0A");
-				mailtoString.Append("Server Version : " + 59 + "%0A" );
+				mailtoString.Append("Server Version : " + AcierProtocolConstants.protocolVersion + "%0A" );
 				if(Singleton<StateManager>.Instance.ProfileManager.Profile != null)
 				{
 					mailtoString.Append("User Id : " + Singleton<StateManager>.Instance.ProfileManager.Profile.id +"%0A");

@@ -126,7 +126,7 @@ namespace Assets.Scripts.Tracking
             return new TrackingAppInfo
                 {
                     appLanguage            = AppLanguage,
-                    serverProtocolVersion  = 59,
+                    serverProtocolVersion  = (int)AcierProtocolConstants.protocolVersion,
                     buildNumber            = Main.Instance.BuildDefinition.BuildName,
                     bundleVersion          = BundleVersion,
                     qualitySettingsName    = (QualitySettingsName != null) ? QualitySettingsName : string.Empty,
