@@ -17,7 +17,7 @@ namespace Assets.Scripts.Tracking
         {
             // Only the base timed fields are added, plus the app_launch type.
             base.Report(_reporter, _id);
-            _reporter.Add(_id, "type", ETrackingEventType.AppLaunch);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.AppLaunch);
         }
     }
 }

@@ -37,10 +37,10 @@ namespace Assets.Scripts.Tracking
 
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "type", ETrackingEventType.AssetDownload);
-            _reporter.Add(_id, "start", StarTime);
-            _reporter.Add(_id, "end", EndTime);
-            _reporter.Add(_id, "name", Name);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.AssetDownload);
+            _reporter.Add(_id, TrackParamaterNames.START_NAME, StarTime);
+            _reporter.Add(_id, TrackParamaterNames.END_NAME, EndTime);
+            _reporter.Add(_id, TrackParamaterNames.NAME_NAME, Name);
             _reporter.Add(_id, "success", Success);
         }
     }

@@ -99,11 +99,11 @@ namespace Assets.Scripts.Tracking
         {
             // An ETrackingEventType value sets the event type rather than adding a "type"
             // parameter.
-            _reporter.Add(_id, "type", ETrackingEventType.AssetDownload);
-            _reporter.Add(_id, "url", Url);
-            _reporter.Add(_id, "size", FileSize);
-            _reporter.Add(_id, "start", StartTime);
-            _reporter.Add(_id, "end", EndTime);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.AssetDownload);
+            _reporter.Add(_id, TrackParamaterNames.URL_NAME, Url);
+            _reporter.Add(_id, TrackParamaterNames.SIZE_NAME, FileSize);
+            _reporter.Add(_id, TrackParamaterNames.START_NAME, StartTime);
+            _reporter.Add(_id, TrackParamaterNames.END_NAME, EndTime);
             // Duration is derived, not stored. For example, start 10:00:00 and end 10:00:02.5 give
             // 2500 ms, and an end before the start gives a negative value.
             _reporter.Add(_id, "duration", (EndTime - StartTime));

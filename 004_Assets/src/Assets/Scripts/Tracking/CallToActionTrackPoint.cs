@@ -36,8 +36,8 @@ namespace Assets.Scripts.Tracking
         public override void Report(ITrackReporter _reporter, long _id)
         {
             base.Report(_reporter, _id);
-            _reporter.Add(_id, "type", ETrackingEventType.CtaPopupResult);
-            _reporter.Add(_id, "name", Name);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.CtaPopupResult);
+            _reporter.Add(_id, TrackParamaterNames.NAME_NAME, Name);
             _reporter.Add(_id, "accept", Accept);
             _reporter.Add(_id, "closed", Closed);
         }

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Tracking
         {
             base.Report(_reporter, _id);
             
-            _reporter.Add(_id, "type", ETrackingEventType.EventProgression);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.EventProgression);
             _reporter.Add(_id, "triggered_from", TriggeredFrom);
         }
     }

@@ -57,7 +57,7 @@ namespace Assets.Scripts.Tracking
         {
             base.Report(_reporter, _id);
             // Only the type and UsedIn are added to the base fields here.
-            _reporter.Add(_id, "type", ETrackingEventType.Gamepad);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.Gamepad);
             _reporter.Add(_id, "used_in", UsedIn);
         }
 

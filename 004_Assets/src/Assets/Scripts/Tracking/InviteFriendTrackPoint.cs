@@ -37,7 +37,7 @@ namespace Assets.Scripts.Tracking
         {
             base.Report(_reporter, _id);
             // Sets the event type, not a parameter.
-            _reporter.Add(_id, "type", ETrackingEventType.InviteFriend);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.InviteFriend);
             _reporter.Add(_id, "message_type", MessageType);
         }
     }

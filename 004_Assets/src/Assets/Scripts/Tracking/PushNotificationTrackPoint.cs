@@ -33,7 +33,7 @@ namespace Assets.Scripts.Tracking
         {
             base.Report(_reporter,_id);
             // Sets the event type, not a parameter.
-            _reporter.Add(_id, "type", ETrackingEventType.PushNotifications);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.PushNotifications);
             _reporter.Add(_id, "server_triggered", IsServerTriggered);
         }
     }

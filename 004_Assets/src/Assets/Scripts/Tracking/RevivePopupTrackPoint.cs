@@ -15,7 +15,7 @@ namespace Assets.Scripts.Tracking
         public override void Report(ITrackReporter _reporter, long _id)
         {
             base.Report(_reporter, _id);
-            _reporter.Add(_id, "type", ETrackingEventType.RevivePopup);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.RevivePopup);
         }
     }
 }

@@ -88,11 +88,11 @@ namespace Assets.Scripts.Tracking
         /// \copydoc TrackPoint::Report()
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "type", ETrackingEventType.Screen);
-            _reporter.Add(_id, "name", Name);
-            _reporter.Add(_id, "open", OpenTime);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.Screen);
+            _reporter.Add(_id, TrackParamaterNames.NAME_NAME, Name);
+            _reporter.Add(_id, TrackParamaterNames.OPEN_NAME, OpenTime);
             // An open screen reports default(DateTime) as its close time and a zero duration.
-            _reporter.Add(_id, "close", (Closed) ? CloseTime : default(DateTime));
+            _reporter.Add(_id, TrackParamaterNames.CLOSE_NAME, (Closed) ? CloseTime : default(DateTime));
             _reporter.Add(_id, "duration", (Closed)?(CloseTime - OpenTime): new TimeSpan());
         }
 

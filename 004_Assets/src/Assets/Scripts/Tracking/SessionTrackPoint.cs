@@ -57,9 +57,9 @@ namespace Assets.Scripts.Tracking
         {
             // Unlike screens and downloads, no duration is reported; it has to be derived from
             // start and end.
-            _reporter.Add(_id, "type", ETrackingEventType.Session);
-            _reporter.Add(_id, "start", StartTime);
-            _reporter.Add(_id, "end", EndTime);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.Session);
+            _reporter.Add(_id, TrackParamaterNames.START_NAME, StartTime);
+            _reporter.Add(_id, TrackParamaterNames.END_NAME, EndTime);
         }
 
         #endregion

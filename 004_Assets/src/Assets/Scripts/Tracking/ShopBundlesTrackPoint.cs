@@ -33,7 +33,7 @@ namespace Assets.Scripts.Tracking
         {
             base.Report(_reporter, _id);
             
-            _reporter.Add(_id, "type", ETrackingEventType.ShopBundles);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.ShopBundles);
             _reporter.Add(_id, "triggered_from", TriggeredFrom);
             _reporter.Add(_id, "shop_bundle_id", Id);
         }

@@ -31,13 +31,13 @@ namespace Assets.Scripts.Tracking
 
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "type", ETrackingEventType.ShopScreen);
-            _reporter.Add(_id, "open", OpenTime);
-            _reporter.Add(_id, "name", "ShopScreen");
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.ShopScreen);
+            _reporter.Add(_id, TrackParamaterNames.OPEN_NAME, OpenTime);
+            _reporter.Add(_id, TrackParamaterNames.NAME_NAME, "ShopScreen");
             _reporter.Add(_id, "category", Category);
             // A visit that was never closed reports DateTime.MinValue as its close time and a zero
             // duration.
-            _reporter.Add(_id, "close", Closed ? CloseTime : DateTime.MinValue);
+            _reporter.Add(_id, TrackParamaterNames.CLOSE_NAME, Closed ? CloseTime : DateTime.MinValue);
             _reporter.Add(_id, "duration", Closed ? CloseTime - OpenTime : new TimeSpan(0));
         }
 

@@ -75,7 +75,7 @@ namespace Assets.Scripts.Tracking
             base.Report(_reporter, _id);
             // The report keys are not the property names. For example, IsUISoundOn goes out as
             // "is_animus_ui_sound_on" and IsThemeOn as "is_main_theme_on".
-            _reporter.Add(_id, "type", ETrackingEventType.Sounds);
+            _reporter.Add(_id, TrackParamaterNames.TYPE_NAME, ETrackingEventType.Sounds);
             _reporter.Add(_id, "is_global_sound_on", IsGlobalSoundOn);
             _reporter.Add(_id, "is_animus_ui_sound_on", IsUISoundOn);
             _reporter.Add(_id, "is_music_on", IsMusicOn);

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Tracking
 
         public override void Report(ITrackReporter _reporter, long _id)
         {
-            _reporter.Add(_id, "time", UTCTimeStamp);
+            _reporter.Add(_id, TrackParamaterNames.TIME_NAME, UTCTimeStamp);
         }
     }
 }
