@@ -563,8 +563,8 @@ namespace Assets.Scripts.Audio
 			// Ticks are 100 ns each, so dividing by 10000 gives milliseconds, the unit of
 			// StartTimeStamp.
 			long _ticksDelta = DateTime.Now.Ticks / 10000L - _playingInfo.StartTimeStamp;
-			bool _ticks = _ticksDelta < this.m_minDelayForSameRawSound;
-			return _smb && _ticks;
+			bool _withinMinDelay = _ticksDelta < this.m_minDelayForSameRawSound;
+			return _smb && _withinMinDelay;
 		}
 
 		private IEnumerator UpdatePlaying()

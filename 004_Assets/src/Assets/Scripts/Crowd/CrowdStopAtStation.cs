@@ -297,7 +297,7 @@ namespace Assets.Scripts.Crowd
             }
 
             // Если расстояние почти нулевое, то на станции
-            bool stationDistance = distanceToStation <= passIdleThresold;
+            bool atStation = distanceToStation <= passIdleThresold;
 
             Vector3 targetVelocity = Vector3.zero;
 
@@ -327,7 +327,7 @@ namespace Assets.Scripts.Crowd
 
                 // Если не на станции, требуется драться с деаксерацией
                 // - поворот к станции может остановить персонажа насовсем
-                if (stationDistance == false && speed < CrowdSettings.StopSpeed)
+                if (atStation == false && speed < CrowdSettings.StopSpeed)
                 {
                     // When nearly stopped, the velocity has no usable direction, so it heads
                     // straight at the station instead.
@@ -347,7 +347,7 @@ namespace Assets.Scripts.Crowd
             CrowdBehavior.TargetVelocity = Vector3.Lerp(CrowdBehavior.TargetVelocity, targetVelocity, Damping.CalculateFactor(CrowdSettings.VelocityDamping, 1f, localDt));
             agent.velocity = Damping.Damp(agent.velocity, CrowdBehavior.TargetVelocity, CrowdSettings.VelocityDamping, 1f, CrowdBehavior.LocalDt);
 
-            if (stationDistance == false)
+            if (atStation == false)
             {
                 return GoToStationUpdate(distanceToStation);
             }

@@ -1319,10 +1319,10 @@ namespace Assets.Scripts.Animation.Tasks
             return false;
         }
 
-        public static bool CreateAnimationTaskThreat(this AnimationTaskManager _animationTaskManager, IGameEntity _targetDirection, bool _playRandomThreat)
+        public static bool CreateAnimationTaskThreat(this AnimationTaskManager _animationTaskManager, IGameEntity _targetEntity, bool _playRandomThreat)
         {
             AnimationTaskThreat.ParametersTemplate.AnimationController = _animationTaskManager.AnimationController;
-            AnimationTaskThreat.ParametersTemplate.TargetEntity = _targetDirection;
+            AnimationTaskThreat.ParametersTemplate.TargetEntity = _targetEntity;
             AnimationTaskThreat.ParametersTemplate.PlayRandomThreat = _playRandomThreat;
 
             return _animationTaskManager.CreateAnimationTask<AnimationTaskThreat>(AnimationTaskType.Threat);
