@@ -38,7 +38,7 @@ public class MissionHotspots : MissionBase<MissionHotspotsData>
 			{
 				for (int i = 0; i < bBSimpleList.Count; i++)
 				{
-					if (bBSimpleList[i].UniqueId == ((StaticObjectMeta)_meta).UniqueID)
+					if (bBSimpleList[i].UniqueId == _meta.UniqueID)
 					{
 						return bBSimpleList[i].Active;
 					}
@@ -78,10 +78,9 @@ public class MissionHotspots : MissionBase<MissionHotspotsData>
 			HotspotMeta[] componentsInChildren = gameObject.GetComponentsInChildren<HotspotMeta>();
 			if (componentsInChildren != null)
 			{
-				HotspotMeta[] array = componentsInChildren;
-				foreach (HotspotMeta hotspotMeta in array)
+				foreach (HotspotMeta hotspotMeta in componentsInChildren)
 				{
-					((StaticObjectMeta)hotspotMeta).Active = HotspotIsActive(hotspotMeta);
+					hotspotMeta.Active = HotspotIsActive(hotspotMeta);
 				}
 			}
 		}

@@ -25,15 +25,13 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	public override void FrameUpdateImpl()
 	{
 		GameObject player = LogicMain.Player;
-		bool flag = player == null;
-		if (!flag)
+		if (player != null)
 		{
 			// Squared distances avoid a square root each frame. The range is squared once in
 			// OnActivate.
 			this.CurSqrDistance = (player.transform.position - this.m_escapeFromPosition).sqrMagnitude;
 			this.m_isInside = (this.CurSqrDistance <= this.m_sqrRange);
-			bool flag2 = this.m_isInside;
-			if (flag2)
+			if (this.m_isInside)
 			{
 				base.VisualTrackerState = Mission.EProgressState.InProgress;
 				base.VisualSummaryState = false;
@@ -43,8 +41,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 			{
 				// Outside but not hiding while HideOutside is set: the previous result stands
 				// unchanged.
-				bool flag3 = this.Data.HideOutside && !Assets.Scripts.Mission.Logic.PlayerHelper.IsHiding;
-				if (!flag3)
+				if (!(this.Data.HideOutside && !Assets.Scripts.Mission.Logic.PlayerHelper.IsHiding))
 				{
 					base.VisualTrackerState = Mission.EProgressState.InProgress;
 					base.VisualSummaryState = true;
@@ -57,8 +54,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	protected override void Complete()
 	{
 		// Only an in-progress tracker is promoted to Fulfilled; other states are kept.
-		bool flag = base.VisualTrackerState == Mission.EProgressState.InProgress;
-		if (flag)
+		if (base.VisualTrackerState == Mission.EProgressState.InProgress)
 		{
 			base.VisualTrackerState = Mission.EProgressState.Fulfilled;
 		}
@@ -68,8 +64,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	private void ComputeEscapeFromPosition()
 	{
 		// With no targets, the escape point is the player position captured at activation.
-		bool flag = base.Targets.Count <= 0;
-		if (flag)
+		if (base.Targets.Count <= 0)
 		{
 			this.m_escapeFromPosition = this.m_fallbackPosition;
 		}
@@ -78,16 +73,14 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 			// The escape point follows the most recently released target. It uses that target's
 			// last known position, then its entity's position, then the fallback.
 			IMissionEntity lastReleasedUnit = this.GetLastReleasedUnit();
-			bool hasValue = lastReleasedUnit.LastKnownPosition.HasValue;
-			if (hasValue)
+			if (lastReleasedUnit.LastKnownPosition.HasValue)
 			{
 				this.m_escapeFromPosition = lastReleasedUnit.LastKnownPosition.Value;
 			}
 			else
 			{
 				EntityId entityID = lastReleasedUnit.EntityID;
-				bool isValid = entityID.IsValid;
-				if (isValid)
+				if (entityID.IsValid)
 				{
 					this.m_escapeFromPosition = Assets.Scripts.Engine.Helpers.As<GameEntity>(entityID.Entity).Position;
 				}
@@ -108,8 +101,7 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		set
 		{
 			// 1E-45f is the smallest float step, so any real change refreshes the description.
-			bool flag = Math.Abs(this.m_curSqrDistance - value) < 1E-45f;
-			if (!flag)
+			if (!(Math.Abs(this.m_curSqrDistance - value) < 1E-45f))
 			{
 				this.m_curSqrDistance = value;
 				this.UpdateDescription();
@@ -119,33 +111,30 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 
 	private IMissionEntity GetLastReleasedUnit()
 	{
-		IMissionEntity missionEntity = null;
-		double num = 0.0;
+		IMissionEntity lastReleased = null;
+		double latestReleaseTime = 0.0;
 		foreach (IMissionEntity targetEntity in base.Targets)
 		{
-			IMissionEntity missionEntity2 = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
-			bool flag = missionEntity2 == null;
-			if (!flag)
+			IMissionEntity candidate = Assets.Scripts.Engine.Helpers.As<IMissionEntity>(targetEntity);
+			if (candidate != null)
 			{
 				// Because the comparison is >=, a tie goes to the later target, and release time 0
 				// still qualifies.
-				bool flag2 = missionEntity2.ReleaseTime >= num;
-				if (flag2)
+				if (candidate.ReleaseTime >= latestReleaseTime)
 				{
-					num = missionEntity2.ReleaseTime;
-					missionEntity = missionEntity2;
+					latestReleaseTime = candidate.ReleaseTime;
+					lastReleased = candidate;
 				}
 			}
 		}
-		return missionEntity;
+		return lastReleased;
 	}
 
 	public override void OnDeactivate()
 	{
 		// This must balance the increment in OnActivate. Both read HideOutside, so that flag must
 		// not change while the objective is active.
-		bool hideOutside = this.Data.HideOutside;
-		if (hideOutside)
+		if (this.Data.HideOutside)
 		{
 			Singleton<MissionManager>.Instance.ObjectivesRelyingOnHidingSpotsCount--;
 		}
@@ -167,13 +156,11 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 		this.m_fallbackPosition = default(Vector3);
 		this.m_isInside = false;
 		// The fallback is captured before ComputeEscapeFromPosition reads it.
-		bool flag = base.Targets.Count == 0;
-		if (flag)
+		if (base.Targets.Count == 0)
 		{
 			this.m_fallbackPosition = LogicMain.Player.transform.position;
 		}
-		bool hideOutside = this.Data.HideOutside;
-		if (hideOutside)
+		if (this.Data.HideOutside)
 		{
 			Singleton<MissionManager>.Instance.ObjectivesRelyingOnHidingSpotsCount++;
 		}
@@ -188,19 +175,18 @@ public class ObjectiveEscape : ObjectiveTarget<ObjectiveEscapeData>, IMonitoredH
 	{
 		StringMapper stringMapper = base.GetStringMapper();
 		// Remaining distance is clamped at 0 once beyond range. With Distance 20 at 12 m it is 8.
-		float num = Mathf.Sqrt(this.CurSqrDistance);
-		stringMapper.Add("current_distance", num);
+		float distance = Mathf.Sqrt(this.CurSqrDistance);
+		stringMapper.Add("current_distance", distance);
 		stringMapper.Add("target_distance", this.Data.Distance);
-		stringMapper.Add("remaining_distance", Mathf.Max(0f, (float)this.Data.Distance - num));
-		stringMapper.Add("Current", num);
+		stringMapper.Add("remaining_distance", Mathf.Max(0f, this.Data.Distance - distance));
+		stringMapper.Add("Current", distance);
 		stringMapper.Add("Threshold", this.Data.Distance);
 		return stringMapper;
 	}
 
 	public override string ToString()
 	{
-		string text = string.Format("Escape: {0}m", this.Data.Distance);
-		return text;
+		return string.Format("Escape: {0}m", this.Data.Distance);
 	}
 
 	public bool MonitorsLimitType(ELimitType _limitType)

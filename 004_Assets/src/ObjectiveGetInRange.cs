@@ -47,37 +47,33 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 	public override void FrameUpdateImpl()
 	{
 		this.UpdateTargetPositions();
-		float num;
-		bool flag = !this.TryComputeMinimalDistance(out num);
-		if (!flag)
+		float distance;
+		if (this.TryComputeMinimalDistance(out distance))
 		{
 			// Changes under 0.5 skip the whole evaluation, result included. State is reconsidered
 			// only after the distance moves by at least 0.5.
-			bool flag2 = Math.Abs(num - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta;
-			if (!flag2)
+			if (!(Math.Abs(distance - this.m_curDistance) < ObjectiveGetInRange<TData>.c_descriptionUpdateDelta))
 			{
-				this.m_curDistance = num;
+				this.m_curDistance = distance;
 				this.UpdateDescription();
-				bool flag3 = this.m_curDistance <= this.TargetRange;
+				bool inRange = this.m_curDistance <= this.TargetRange;
 				bool inverse = this.Data.Inverse;
-				if (!inverse && flag3)
+				if (!inverse && inRange)
 				{
 					base.VisualTrackerState = Mission.EProgressState.Fulfilled;
 					base.VisualSummaryState = true;
 					this.Result = Mission.EObjectiveResult.Fulfilled;
-					bool flag4 = !this.Data.ResetIfInvalidated;
-					if (flag4)
+					if (!this.Data.ResetIfInvalidated)
 					{
 						base.Complete();
 					}
 				}
-				else if (inverse && flag3)
+				else if (inverse && inRange)
 				{
 					base.VisualTrackerState = Mission.EProgressState.Failed;
 					base.VisualSummaryState = false;
 					this.Result = Mission.EObjectiveResult.Failed;
-					bool flag5 = !this.Data.ResetIfInvalidated;
-					if (flag5)
+					if (!this.Data.ResetIfInvalidated)
 					{
 						base.Complete();
 					}
@@ -85,8 +81,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 				else
 				{
 					// Leaving range reverts the state only with ResetIfInvalidated.
-					bool resetIfInvalidated = this.Data.ResetIfInvalidated;
-					if (resetIfInvalidated)
+					if (this.Data.ResetIfInvalidated)
 					{
 						base.VisualTrackerState = this.InitialVisualTrackerState;
 						base.VisualSummaryState = this.InitialVisualSummaryState;
@@ -111,17 +106,15 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 
 	private bool TryComputeMinimalDistance(out float _distance)
 	{
-		bool flag = LogicMain.Player == null;
 		bool result;
-		if (flag)
+		if (LogicMain.Player == null)
 		{
 			_distance = 0f;
 			result = false;
 		}
 		else
 		{
-			bool flag2 = base.Targets == null || base.Targets.Count == 0;
-			if (flag2)
+			if (base.Targets == null || base.Targets.Count == 0)
 			{
 				_distance = (LogicMain.Player.transform.position - this.TargetPosition).magnitude;
 			}
@@ -132,15 +125,13 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 				_distance = float.MaxValue;
 				for (int i = 0; i < base.Targets.Count; i++)
 				{
-					bool flag3 = base.Targets[i] == null;
-					if (!flag3)
+					if (base.Targets[i] != null)
 					{
 						GameEntity gameEntity = base.Targets[i].GameEntity;
-						bool flag4 = gameEntity == null || !gameEntity.IsValid;
-						if (!flag4)
+						if (!(gameEntity == null || !gameEntity.IsValid))
 						{
-							float num = (gameEntity.Position - this.TargetPosition).magnitude;
-							_distance = Math.Min(num, _distance);
+							float distance = (gameEntity.Position - this.TargetPosition).magnitude;
+							_distance = Math.Min(distance, _distance);
 						}
 					}
 				}
@@ -153,8 +144,7 @@ public abstract class ObjectiveGetInRange<TData> : ObjectiveTarget<TData> where 
 	private void UpdateTargetPositions()
 	{
 		Assets.Scripts.Engine.Helpers.ClearIfNotEmpty(base.TargetPositions);
-		bool flag = base.ObjectiveData.MapIcon == EMapIconType.Invalid_EMapIconType;
-		if (!flag)
+		if (base.ObjectiveData.MapIcon != EMapIconType.Invalid_EMapIconType)
 		{
 			base.TargetPositions.Add(this.TargetPosition);
 		}

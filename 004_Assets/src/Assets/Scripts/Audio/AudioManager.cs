@@ -563,8 +563,8 @@ namespace Assets.Scripts.Audio
 			// Ticks are 100 ns each, so dividing by 10000 gives milliseconds, the unit of
 			// StartTimeStamp.
 			long _ticksDelta = DateTime.Now.Ticks / 10000L - _playingInfo.StartTimeStamp;
-			bool _ticks = _ticksDelta < this.m_minDelayForSameRawSound;
-			return _smb && _ticks;
+			bool _withinMinDelay = _ticksDelta < this.m_minDelayForSameRawSound;
+			return _smb && _withinMinDelay;
 		}
 
 		private IEnumerator UpdatePlaying()
@@ -693,23 +693,23 @@ namespace Assets.Scripts.Audio
 				return;
 			}
 
-			PlayingInfo obj = null;
+			PlayingInfo playingInfo = null;
 			for (int i = 0; i < this.m_playing.Count; i++)
 			{
 				if (this.m_playing[i].AudioHandle == _handle)
 				{
-					obj = this.m_playing[i];
+					playingInfo = this.m_playing[i];
 					break;
 				}
 			}
 			// Handles not in m_playing, such as stopped or scheduled ones, are ignored.
-			if(obj == null) { return; } 
-			if (obj.AudioSource == null)
+			if(playingInfo == null) { return; } 
+			if (playingInfo.AudioSource == null)
 			{
-				this.RemovePlaying(obj);
+				this.RemovePlaying(playingInfo);
 				return;
 			}
-			RawSoundProperty propertyFromSound = _handle.AudioController.GetPropertyFromSound(obj.RawSoundLoadDef);
+			RawSoundProperty propertyFromSound = _handle.AudioController.GetPropertyFromSound(playingInfo.RawSoundLoadDef);
 			float _raw = propertyFromSound.Volume;
 			float _channel = this.GetChannelVolume(_handle.AudioController.Layer);
 			// All three group dictionaries are keyed by MixGroupDb entries, so a controller whose
@@ -720,7 +720,7 @@ namespace Assets.Scripts.Audio
 			// Product of all volume factors. Example: raw 0.8, handle 1, layer 0.5, group default
 			// 0.9, group 1, ducking 0.5 and master 1 give 0.18.
 			float _finalVolume = _raw * _handle.Volume * _channel * _group * _groupVolume * _ducking * this.m_volume;
-			obj.AudioSource.volume = _finalVolume;
+			playingInfo.AudioSource.volume = _finalVolume;
 		}
 
 		private float GetChannelVolume(ELayer _layer)
@@ -1385,10 +1385,10 @@ namespace Assets.Scripts.Audio
 						// its start. Example: SlowMotionFromZeroToOne 2 and smoothed scale 0.5
 						// give distance 1, so the step is 0.02 per tick.
 						float _distance = this.m_audioManagerInspector.SlowMotionFromZeroToOne - this.m_audioManagerInspector.SlowMotionFromZeroToOne * this.m_smoothTimeScale;
-						this.m_factorIncrease = 0.02f / _distance;
+						this.m_factorIncrease = Interval / _distance;
 					}
 					this.m_tick += Time.deltaTime;
-					if (this.m_tick >= 0.02f)
+					if (this.m_tick >= Interval)
 					{
 						this.m_tick = 0f;
 						float _diff = _timeScale - this.m_smoothTimeScale;

@@ -52,8 +52,8 @@ namespace Assets.Scripts.Crowd
 	        if (hotspot != null)
 	        {
 	        	// The plain distance is compared with TriggerRadius, not a squared one.
-	        	float distSqr = (CrowdBehavior.Position - hotspot.Position).magnitude;
-	        	if (distSqr < hotspot.TriggerRadius)
+	        	float dist = (CrowdBehavior.Position - hotspot.Position).magnitude;
+	        	if (dist < hotspot.TriggerRadius)
 	        	{
 	        		// This first entry only schedules the hotspot, with up to one second of delay.
 	        		// The reaction plays on a later call.
@@ -62,7 +62,7 @@ namespace Assets.Scripts.Crowd
 						MinEnterTime = LogicMain.CurrentTime + Random.value;
 	        		// Don't play animation, randomize a bit first.
 	        		} else {
-						animator.SetCurrentReactionType((ReactionType)hotspot.TriggerReactionType);
+						animator.SetCurrentReactionType(hotspot.TriggerReactionType);
 						Hotspot = hotspot;
 						// Example: at time 100 with duration 3, the reaction ends at 103 and the
 						// next trigger is allowed after 113.

@@ -201,8 +201,7 @@ namespace Assets.Scripts.Animation.Tasks
                 current.RestartAiming();
             }
 
-            bool result = CreateAnimationTaskAimAndShootWithRanged(_animationTaskManager, false);
-            return result;
+            return CreateAnimationTaskAimAndShootWithRanged(_animationTaskManager, false);
         }
 
         public static bool CreateAnimationTaskAimAndShootWithRanged(this AnimationTaskManager _animationTaskManager, bool _shoot)
@@ -383,7 +382,7 @@ namespace Assets.Scripts.Animation.Tasks
             _animationTaskManager.AddAnimationTask(new AnimationTaskDead());
             // Animator layer index 1 is muted by setting its weight to 0 once the death task is
             // queued.
-            _animationTaskManager.AnimationController.Animator.SetLayerWeight(1, 0);
+            _animationTaskManager.AnimationController.Animator.SetLayerWeight((int)AnimationTaskManager.ELayer.UpperBody, 0);
 
             return true;
         }
@@ -1320,14 +1319,13 @@ namespace Assets.Scripts.Animation.Tasks
             return false;
         }
 
-        public static bool CreateAnimationTaskThreat(this AnimationTaskManager _animationTaskManager, IGameEntity _targetDirection, bool _playRandomThreat)
+        public static bool CreateAnimationTaskThreat(this AnimationTaskManager _animationTaskManager, IGameEntity _targetEntity, bool _playRandomThreat)
         {
             AnimationTaskThreat.ParametersTemplate.AnimationController = _animationTaskManager.AnimationController;
-            AnimationTaskThreat.ParametersTemplate.TargetEntity = _targetDirection;
+            AnimationTaskThreat.ParametersTemplate.TargetEntity = _targetEntity;
             AnimationTaskThreat.ParametersTemplate.PlayRandomThreat = _playRandomThreat;
 
-            bool result = _animationTaskManager.CreateAnimationTask<AnimationTaskThreat>(AnimationTaskType.Threat);
-            return result;
+            return _animationTaskManager.CreateAnimationTask<AnimationTaskThreat>(AnimationTaskType.Threat);
         }
 
         public static bool CreateAnimationTaskHitEscortee(this AnimationTaskManager _animationTaskManager, Vector3 _lookAtPos)

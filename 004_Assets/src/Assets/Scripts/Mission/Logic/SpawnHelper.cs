@@ -271,8 +271,7 @@ namespace Assets.Scripts.Mission.Logic
 
             HumanoidDef humanoidDef = Main.Instance.GameDB.GetItem<HumanoidDef>(npcDefinition.HumanoidGameID);
 
-            ICharacterAppearance appearance = null;
-            appearance = _ed.Entity.FindComponent<Assets.Scripts.Mission.Logic.Components.CharacterAppearance>();
+            ICharacterAppearance appearance = _ed.Entity.FindComponent<Assets.Scripts.Mission.Logic.Components.CharacterAppearance>();
 
             // The definition's prefab override is used only when its GameID is valid; otherwise
             // null is passed.
@@ -398,7 +397,7 @@ namespace Assets.Scripts.Mission.Logic
                 var approachIcon = new ApproachEntityIcon();
                 interactionEntity.HeadIcon.IconAttachment = approachIcon;
                 approachIcon.Visible = true;
-                approachIcon.SetIcon(interactionEntity.NpcDefinition.Definition.InteractionIcon, 5);
+                approachIcon.SetIcon(interactionEntity.NpcDefinition.Definition.InteractionIcon, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
                 interactionEntity.InteractionCharacterStats.Set_bool(EStatType.Interaction_IsRelevant, _isRelevant);
             }
 

@@ -1,87 +1,104 @@
+using Assets.Scripts.UI.Interfaces;
 using System;
 
 namespace Assets.Scripts.UI.Types
 {
-    /// <summary>
-    /// Base for string identifiers. Equality compares Value across all subclasses, so a UIPath and
-    /// a UIGUID holding the same text are equal.
-    /// </summary>
-    public class UIStringType
-    {
-        public UIStringType (string _id)
-        {
-            Value = _id;
-        }
+	/// <summary>
+	/// Base for string identifiers; equality, hashing and ordering use only Value, whatever the
+	/// subclass.
+	/// </summary>
+	public abstract class UIStringType : IComparable, IValidated
+	{
+		public string Value
+		{
+			get;
+			private set;
+		}
 
-        public string Value { get; set; }
+		public virtual bool Valid
+		{
+			get
+			{
+				return !string.IsNullOrEmpty(Value);
+			}
+		}
 
-        public virtual bool Valid
-        {
-            get { return !string.IsNullOrEmpty ( Value ); }
-        }
+		protected UIStringType(string _value)
+		{
+			Value = _value;
+		}
 
-        public override int GetHashCode()
-        {
-            // Hashes Value, which keeps it consistent with Equals.
-            return Value.GetHashCode ();
-        }
+		protected UIStringType()
+		{
+			Value = string.Empty;
+		}
 
-        public override bool Equals(object _other)
-        {
-            var other = _other as UIStringType;
+		public override string ToString()
+		{
+			return Value ?? "NULL";
+		}
 
-            // If parameter is null, return false.
-            if (Object.ReferenceEquals (other, null))
-            {
-                return false;
-            }
+		/// <summary>
+		/// Null sorts first; any object that is not a UIStringType throws.
+		/// </summary>
+		public int CompareTo(object _obj)
+		{
+			if (_obj == null)
+			{
+				return 1;
+			}
+			UIStringType other = _obj as UIStringType;
+			if (other != null)
+			{
+				// Ordinal comparison, so order does not depend on culture.
+				return string.Compare(Value, other.Value, StringComparison.Ordinal);
+			}
+			throw new ArgumentException("Right hand side must be UIStringType");
+		}
 
-            // Optimization for a common success case.
-            if (Object.ReferenceEquals (this, other))
-            {
-                return true;
-            }
+		public bool Equals(UIStringType _other)
+		{
+			if (ReferenceEquals(_other, null))
+			{
+				return false;
+			}
+			if (ReferenceEquals(this, _other))
+			{
+				return true;
+			}
+			return string.Equals(Value, _other.Value);
+		}
 
-            // Return true if the fields match.
-            return Value.Equals (other.Value);
-        }
+		public override bool Equals(object _obj)
+		{
+			return Equals(_obj as UIStringType);
+		}
 
-        public static implicit operator bool (UIStringType _id)
-        {
-            // True for any non-null Value, including an empty one, so this is looser than Valid.
-            return _id != null && _id.Value != null;
-        }
+		public override int GetHashCode()
+		{
+			// Kept consistent with Equals: equal Values hash alike, and a null Value hashes to 0.
+			return (Value == null) ? 0 : Value.GetHashCode();
+		}
 
-        public static implicit operator string (UIStringType _id)
-        {
-            return _id.Value;
-        }
+		public static implicit operator string(UIStringType _type)
+		{
+			// A null object converts to an empty string, while a null Value inside an object
+			// converts to "NULL".
+			return (_type != null) ? _type.ToString() : string.Empty;
+		}
 
-        /// <summary>
-        /// Subclasses define no equality operators of their own, so all of them compare through
-        /// this one.
-        /// </summary>
-        public static bool operator ==(UIStringType _lhs, UIStringType _rhs)
-        {
-            // If both are null, then return true
-            if (Object.ReferenceEquals (_lhs, null))
-            {
-                if (Object.ReferenceEquals (_rhs, null))
-                {
-                    return true;
-                }
+		public static bool operator ==(UIStringType _lhs, UIStringType _rhs)
+		{
+			if (ReferenceEquals(_lhs, null))
+			{
+				return ReferenceEquals(_rhs, null);
+			}
+			return _lhs.Equals(_rhs);
+		}
 
-                // Only the left hand side is null.
-                return false;
-            }
-
-            // equals handles the case of null on right side
-            return _lhs.Equals (_rhs);
-        }
-
-        public static bool operator !=(UIStringType _lhs, UIStringType _rhs)
-        {
-            return !(_lhs == _rhs);
-        }
-    }
+		public static bool operator !=(UIStringType _lhs, UIStringType _rhs)
+		{
+			return !(_lhs == _rhs);
+		}
+	}
 }

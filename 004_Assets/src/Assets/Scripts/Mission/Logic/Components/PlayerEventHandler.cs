@@ -82,7 +82,7 @@ namespace Assets.Scripts.Mission.Logic.Components
             Messenger.Instance.RemoveListener<ParcourCancelEvent>(OnParcourCanceled);
         }
 
-        public override int Priority { get { return 20; } }
+        public override int Priority { get { return (int)LogicConstants.ComponentPriorities.PlayerEventHandler; } }
 
 		/// <summary>
 		/// The approacher advances only while the player is neither approaching a target nor hiding
@@ -265,7 +265,7 @@ namespace Assets.Scripts.Mission.Logic.Components
         private void OnMoveTo(MoveToEvent _event)
         {
             float startTime;
-            if ((!PlayerCharacter.GetHidingInPatrolStartTime(out startTime) || LogicMain.CurrentTime < startTime + 1.5f)
+            if ((!PlayerCharacter.GetHidingInPatrolStartTime(out startTime) || LogicMain.CurrentTime < startTime + LogicConstants.HidingInPatrolMinDuration)
                 && 
                 (!PlayerCharacter.GetIsRoaming() 
                 && !PlayerCharacter.GetIsBeingChased() 

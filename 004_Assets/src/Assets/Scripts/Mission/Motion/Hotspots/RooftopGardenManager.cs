@@ -56,10 +56,10 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 					// Position would carry it along.
 					if (NavMesh.SamplePosition(locator.Position.transform.position, out _hit, 2f, NavMeshLayers.WalkableLayerMaskPreset))
 					{
-						Vector3 position2 = locator.Step != null ? locator.Step.transform.position : _hit.position;
+						Vector3 stepPosition = locator.Step != null ? locator.Step.transform.position : _hit.position;
 						locator.Position.transform.position = _hit.position;
 						if (locator.Step != null)
-							locator.Step.transform.position = position2;
+							locator.Step.transform.position = stepPosition;
 					}
 					else
 					{
@@ -70,7 +70,7 @@ namespace Assets.Scripts.Mission.Motion.Hotspots
 				ApproachEntityIcon approachEntityIcon = new ApproachEntityIcon();
 				rooftopGarden.HeadIcon.IconAttachment = approachEntityIcon;
 				approachEntityIcon.Offset3D = new Vector3(0f, 2f, 0f);
-				approachEntityIcon.SetIcon(IconMaterial.InteractHaystack, 5);
+				approachEntityIcon.SetIcon(IconMaterial.InteractHaystack, (int)Assets.Scripts.UI.Ingame.Constants.EntityIconPriorities.ApproachIcon);
 				approachEntityIcon.SetInteractable(true, InteractAction);
 				// Clothes setup, highlight rescan and light probes all work on this prefab
 				// instance, so they must follow its creation.

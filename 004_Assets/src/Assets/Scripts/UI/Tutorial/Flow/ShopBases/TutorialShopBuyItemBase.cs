@@ -49,8 +49,8 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			this.ActivateMenuBarBlockers(true);
 			// Keeps the options button usable through the full-screen blocker.
 			this.UnblockOptionsButton(this.m_blocker);
-			this.m_textPopup.SetHeaderTextLocalized((StringId)this.GetHeaderText());
-			this.m_textPopup.SetDescriptionTextLocalized((StringId)this.GetDescriptionText());
+			this.m_textPopup.SetHeaderTextLocalized(this.GetHeaderText());
+			this.m_textPopup.SetDescriptionTextLocalized(this.GetDescriptionText());
 			this.m_textPopup.MoveIn();
 			this.m_itemsBlocker.gameObject.SetActive(true);
 			this.m_blocker.gameObject.SetActive(true);
@@ -62,8 +62,8 @@ namespace Assets.Scripts.UI.Tutorial.Flow.ShopBases
 			Singleton<UIScreenManager>.Instance.SceneData.ShopDetails.BuyShopItemHelper.OnPurchasedEvent += new SimpleDelegate.CallbackFunction(this.OnPurchased);
 			// The cast requires that the item found for GetItemToBuy is a UIShopItemDetails.
 			this.m_shopItemDetails = (UIShopItemDetails)this.m_shopDetails.ItemScroller.GetShopBaseItemById(this.GetItemToBuy());
-			UIWidget component = this.m_shopItemDetails.gameObject.GetComponent<UIWidget>();
-			this.m_shopItemDrag = component.GetComponent<UIDragScrollView>();
+			UIWidget widget = this.m_shopItemDetails.gameObject.GetComponent<UIWidget>();
+			this.m_shopItemDrag = widget.GetComponent<UIDragScrollView>();
 			// Dragging is turned off while the step is active, and Deactivate turns it back on.
 			this.m_shopItemDrag.DragEnabled = false;
 			UIWidget[] componentsInChildren = this.m_shopItemDetails.BuyButton.GetComponentsInChildren<UIWidget>(true);
