@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using AcierProtocol;
 using Assets.Scripts.Tracking;
+using SharedBaseLib.Serialization;
 using Xunit;
 
 namespace Acier.Tests.Rest
@@ -48,6 +49,28 @@ namespace Acier.Tests.Rest
 			Run("DoAccountRequests");
 			Assert.False(Main.IsNetworkEnabled);
 			Assert.Contains(TrackingManager.GetFullReport().Events, e => e.eventType == ETrackingEventType.AppLaunch);
+		}
+
+		[Fact]
+		public void AShopCategoryVisitReadBackFromItsSaveReportsTheSame()
+		{
+			var visit = new ShopCategoryTrackPoint(EShopCategory.Shopcat_Premium);
+			visit.CloseCategory();
+			var stream = new MemoryStream();
+			using (var ser = new DataBinarySerializer(stream, EMode.Save))
+				visit.Serialize(ser);
+			var read = new ShopCategoryTrackPoint();
+			using (var ser = new DataBinarySerializer(new MemoryStream(stream.ToArray()), EMode.Load))
+				read.Serialize(ser);
+
+			Assert.Equal(Report(visit), Report(read));
+		}
+
+		private static string[] Report(TrackPoint _point)
+		{
+			var reporter = new ProtoBufReporter();
+			_point.Report(reporter, 1);
+			return ((ProtobufReport)reporter.MakeReport()).Events.Single().trackingParams.Select(p => p.key + "=" + p.value).ToArray();
 		}
 	}
 }

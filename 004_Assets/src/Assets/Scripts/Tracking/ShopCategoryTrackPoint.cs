@@ -27,6 +27,9 @@ namespace Assets.Scripts.Tracking
         public override void Serialize(SharedBaseLib.Serialization.DataSerializerBase _ser)
         {
             Category = (EShopCategory)_ser.SerializeEnum("Category", typeof(EShopCategory), (int)Category);
+            OpenTime = new System.DateTime(_ser.SerializeInt64("OpenTime", OpenTime.Ticks));
+            CloseTime = new System.DateTime(_ser.SerializeInt64("CloseTime", CloseTime.Ticks));
+            Closed = _ser.SerializeBool("Closed", Closed);
         }
 
         public override void Report(ITrackReporter _reporter, long _id)
