@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.Helpers;
+using Assets.Scripts.UI.ScreenManager;
 using Assets.Scripts.UI.State;
 using Assets.Scripts.UI.Utils.Extensions;
 using SharedBaseLib.Serialization;
@@ -15,6 +17,39 @@ namespace Acier.Tests.UI
 	{
 		[Fact]
 		public void StartingTheSelectedMissionSendsTheOpenMissionRequest()
+		{
+			Startup startup = SelectMission();
+			// The mission's scene was downloaded before: its bundle is in the cache.
+			var bundle = startup.GetSceneBundle("MonteRiggioni_DayTime");
+			string url = SolraDor.Helpers.GameFolders.GetAcierDataURL(Server.BaseUrl, bundle.URL);
+			Main.Instance.StartCoroutine(Manager.Instance.PrepareFile(url, (uint)bundle.BuildNumber, false, Manager.GetCacheItemType(bundle), 0));
+			Pump(() => Manager.Instance.GetEntry(url, (uint)bundle.BuildNumber, true) != null);
+
+			UIMissionHelper.StartCurrentSelectedMission();
+			Pump(() => Profiles.MissionToken != null);
+
+			Assert.Equal("mission_0001", Profiles.MissionToken.missionId);
+		}
+
+		[Fact]
+		public void ConfirmingTheSceneDownloadOfflineShowsTheErrorAndDownloadsNothing()
+		{
+			var bundle = SelectMission().GetSceneBundle("MonteRiggioni_DayTime");
+			// The scene is not downloaded yet (an earlier test of the run may have left it in the cache).
+			Manager.Instance.Remove(Manager.Instance.GetEntry(SolraDor.Helpers.GameFolders.GetAcierDataURL(Server.BaseUrl, bundle.URL), (uint)bundle.BuildNumber, true));
+			Set(Main.Instance, "IsNetworkEnabled", false);
+
+			UIMissionHelper.StartCurrentSelectedMission();
+			Pump(() => UIScreenManager.Instance.IsPopupOpen());
+			TapPopupButton(1); // OK: download
+			PumpFrames(10);
+
+			Assert.True(ErrorPopupShown());
+			Assert.False(UIDownloadScreen.Instance.IsActive);
+		}
+
+		/// <summary>The UI with mission_0001 selected and the scenes Startup reads during boot.</summary>
+		private Startup SelectMission()
 		{
 			OpenUI();
 			// The scene dictionary Startup reads during boot from the environment dictionary the server serves.
@@ -35,16 +70,7 @@ namespace Acier.Tests.UI
 			Set(Main.Instance, "Startup", startup);
 			Set(Main.Instance, "BaseURL", Server.BaseUrl); // the discovery reply's cdnUrl
 			StateManager.Instance.MissionSelectionManager.CampaignMission = StateManager.Instance.TemplateManager.CampaignCatalog.GetMissionById("mission_0001");
-			// The mission's scene was downloaded before: its bundle is in the cache.
-			var bundle = startup.GetSceneBundle("MonteRiggioni_DayTime");
-			string url = SolraDor.Helpers.GameFolders.GetAcierDataURL(Server.BaseUrl, bundle.URL);
-			Main.Instance.StartCoroutine(Manager.Instance.PrepareFile(url, (uint)bundle.BuildNumber, false, Manager.GetCacheItemType(bundle), 0));
-			Pump(() => Manager.Instance.GetEntry(url, (uint)bundle.BuildNumber, true) != null);
-
-			UIMissionHelper.StartCurrentSelectedMission();
-			Pump(() => Profiles.MissionToken != null);
-
-			Assert.Equal("mission_0001", Profiles.MissionToken.missionId);
+			return startup;
 		}
 	}
 }

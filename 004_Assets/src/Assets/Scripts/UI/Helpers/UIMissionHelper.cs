@@ -366,13 +366,12 @@ namespace Assets.Scripts.UI.Helpers
             if (!abort)
             {
                 WaitForEndOfFrame endOfFrame = new WaitForEndOfFrame();
-                // When offline, the error popup is shown and the coroutine still goes on to open
-                // the download screen one frame later.
+                // When offline, the error popup is shown and nothing is downloaded.
                 if (!Main.Instance.IsNetworkEnabled)
                 {
                     PopUpConfiguration config = UIErrorHelper.GetDefaultPopUpConfiguration(ErrorCode.NoNetworkConnection, ErrorCategory.GeneralCategory, null);
                     UIScreenManager.Instance.ShowPopUpScreen(config);
-                    yield return endOfFrame;
+                    yield break;
                 }
                 UIDownloadScreen.Instance.Open();
                 // The atlas refresh needs the download scene loaded and its details panel fully
