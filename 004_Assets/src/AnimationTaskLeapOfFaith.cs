@@ -82,13 +82,13 @@ public class AnimationTaskLeapOfFaith : AnimationTaskBase, IAnimatorEventListene
 
     public AnimationTaskLeapOfFaith() : this(ParametersTemplate)
     {
-        AnimationController.StateMachine.StateEntered += OnStateEntered;
-        AnimationController.GetComponent<AnimatorDataController>().RegisterEventListener(this);
     }
 
     public AnimationTaskLeapOfFaith(Parameters _parameters) : base(_parameters)
     {
         m_haystack = _parameters.Haystack;
+        AnimationController.StateMachine.StateEntered += OnStateEntered;
+        AnimationController.GetComponent<AnimatorDataController>().RegisterEventListener(this);
     }
 
     public static Parameters ParametersTemplate { get { return (Parameters)Properties.ParametersTemplate; } }
