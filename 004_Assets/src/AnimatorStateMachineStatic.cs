@@ -722,6 +722,7 @@ public class AnimatorStateMachineStatic
             }
             Profiling.Stop();
         }
+        _s.SerializeEndNode();
     }
 
     /// <summary>
