@@ -31,6 +31,7 @@ public class Billboard : MonoBehaviour
     [SerializeField]
     private int m_fps = 30;
 
+    private bool m_started;
 
     public Transform Target
     {
@@ -58,12 +59,14 @@ public class Billboard : MonoBehaviour
 
     void OnEnable()
     {
-    
+        // OnDisable stops the loop, so a re-enable after Start starts it again.
+        if (m_started)
+            StartCoroutine(Co_UpdateRotation());
     }
 
     void Start()
     {
-        // Re-enabling does not restart the loop, because OnDisable stops it and OnEnable is empty.
+        m_started = true;
         StartCoroutine(Co_UpdateRotation());
     }
 

@@ -128,6 +128,21 @@ namespace Acier.Tests.Motion
 			Assert.True(Until(() => controller.TaskManager.GetTaskCount(AnimationTaskManager.ELayer.UpperBody) == 0, 90));
 			Assert.Equal(0f, controller.Animator.GetLayerWeight(1));
 		}
+
+		[Fact]
+		public void BillboardDisabledAndEnabledAgainKeepsFacingItsTarget()
+		{
+			Transform target = new GameObject("Target").transform;
+			target.position = new Vector3(5f, 0f, 0f);
+			Billboard board = new GameObject("Billboard").AddComponent<Billboard>();
+			board.Target = target;
+			Assert.True(Until(() => Vector3.Dot(board.transform.forward, Vector3.right) > 0.99f, 10));
+			board.enabled = false;
+			Frames(1);
+			board.enabled = true;
+			target.position = new Vector3(0f, 0f, -5f);
+			Assert.True(Until(() => Vector3.Dot(board.transform.forward, Vector3.back) > 0.99f, 10), board.transform.forward.ToString());
+		}
 	
 		[Fact]
 		public void AnimationEventOfTheClipReachesTheGameOnceWhenItsTimeIsPassed()
