@@ -45,7 +45,7 @@ public class MissionGameLogicMod : MissionBase<MissionGameLogicModData>
 			Register(ELogicValue.KillTokenKill, CombatController.Instance.EnableKillTokenKillRuntime);
 			CombatController.Instance.EnableKillTokenKillRuntime = Data.Combat.KillTokenKill == MissionGameLogicModContent.EBool.True;
 		}
-		if (Data.Health.SetHealthPercentage != MissionGameLogicModContent.EBool.Null)
+		if (Data.Health.SetHealthPercentage == MissionGameLogicModContent.EBool.True)
 		{
 			// Example: max health 200 and Percentage 25 sets health to 50. Deactivation does not
 			// restore it.

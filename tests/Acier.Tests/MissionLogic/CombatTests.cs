@@ -3,6 +3,7 @@ using Assets.Scripts.Mission.Logic.Combat;
 using Assets.Scripts.Mission.Logic.StateMachines;
 using Xunit;
 using EStat = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;
+using EBool = AcierProtocol.MissionGameLogicModContent.EBool;
 
 namespace Acier.Tests.MissionLogic
 {
@@ -63,6 +64,22 @@ namespace Acier.Tests.MissionLogic
 				Assert.True(f.Guard.CombatParticipantProxy.CombatParticipant.IsDead);
 				f.Frames(40);
 				Assert.Equal(EStateType.Character_Dead, f.Guard.StateMachines.GetStateMachine(EStateMachineType.EnemyVitality).CurrentStateType);
+			}
+		}
+
+		/// <summary>A mission's game-logic mod sets the player's health to its percentage of the maximum only when its flag is True.</summary>
+		[Fact]
+		public void GameLogicModSetsThePlayersHealthOnlyWhenItsFlagIsTrue()
+		{
+			using (var f = new MissionLogicFixture(Player, Guard))
+			{
+				foreach (var (flag, health) in new[] { (EBool.False, 90f), (EBool.True, 45f) })
+				{
+					var mod = new UnityEngine.GameObject("Mod").AddComponent<MissionGameLogicMod>();
+					mod.OnPostRead(new Assets.Scripts.Network.Missions.Mission.Data.MissionGameLogicModData { Health = { SetHealthPercentage = flag, Percentage = 50 } });
+					mod.OnActivate();
+					Assert.Equal(health, f.Player.EntityStats.Get_float(EStat.Character_Conflict_Health));
+				}
 			}
 		}
 	}
