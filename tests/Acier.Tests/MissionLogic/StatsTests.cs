@@ -1,3 +1,4 @@
+using Assets.Scripts.Mission.Logic;
 using Assets.Scripts.Mission.Logic.Stats;
 using Xunit;
 using EStat = Assets.Scripts.Mission.Logic.Stats.StatTypes.EStatType;
@@ -24,6 +25,19 @@ namespace Acier.Tests.MissionLogic
 				f.Guard.Buffs.AddBuff(new AdditiveNumberBuff(EStat.Character_Conflict_ActualWeaponDamage, 7f));
 				stats.UpdateComputedStatsExplicit();
 				Assert.Equal(27f, stats.Get_float(EStat.Character_Conflict_ActualWeaponDamage));
+			}
+		}
+
+		/// <summary>A copy of a floor or ceiling buff built with a start delay (as blinding's are) waits out the delay as the original does.</summary>
+		[Fact]
+		public void ClonedBuffsKeepTheirStartDelay()
+		{
+			using (var f = new MissionLogicFixture("", Guard))
+			{
+				f.Guard.Buffs.AddBuff((IBuff)new MaximumNumberBuff(EStat.Character_Conflict_ActualWeaponDamage, EBuffDurationType.Finite, 3, 0, 50f, 2).Clone());
+				f.Guard.Buffs.AddBuff((IBuff)new MinimumNumberBuff(EStat.Character_Conflict_ActualWeaponDamage, EBuffDurationType.Finite, 3, 0, 5f, 2).Clone());
+				f.Guard.EntityStats.UpdateComputedStatsExplicit();
+				Assert.Equal(20f, f.Guard.EntityStats.Get_float(EStat.Character_Conflict_ActualWeaponDamage));
 			}
 		}
 

@@ -19,6 +19,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         private readonly EBuffDurationType m_DurationType;
         private readonly int m_TurnDuration;
         private readonly int m_TurnInterval;
+        private readonly int m_TurnStartDelay;
         private int m_TurnLastExecution;
         private bool m_Aborted;
 
@@ -29,6 +30,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
         public int StartTurn { get { return m_StartTurn; } }
         public int TurnDuration { get { return m_TurnDuration; } }
         public int TurnInterval { get { return m_TurnInterval; } }
+        public int TurnStartDelay { get { return m_TurnStartDelay; } }
         /// <summary>
         /// Running means not aborted, and either infinite or no more than TurnDuration turns past
         /// StartTurn. With StartTurn 5 and duration 3 it runs through turn 8 and stops at 9. Before
@@ -122,6 +124,7 @@ namespace Assets.Scripts.Mission.Logic.Stats
             m_DurationType = _durationType;
             m_TurnDuration = _turnDuration;
             m_TurnInterval = _turnInterval;
+            m_TurnStartDelay = _turnStartDelay;
             // Seeding with StartTurn makes the first interval count from the start turn, not from
             // creation.
             m_TurnLastExecution = m_StartTurn;

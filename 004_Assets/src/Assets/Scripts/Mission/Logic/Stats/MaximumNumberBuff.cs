@@ -97,8 +97,8 @@ namespace Assets.Scripts.Mission.Logic.Stats
         /// Only Clone calls this. It is the one constructor taking both buff type and stat type, so
         /// a copy keeps whichever of the two the original was built with.
         /// </summary>
-        private MaximumNumberBuff(EBuffType _buffType, StatTypes.EStatType _statType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude)
-            : base(_buffType, _statType, _durationType, _turnDuration, _turnInterval, _magnitude)
+        private MaximumNumberBuff(EBuffType _buffType, StatTypes.EStatType _statType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude, int _turnStartDelay)
+            : base(_buffType, _statType, _durationType, _turnDuration, _turnInterval, _magnitude, _turnStartDelay)
         {
         }
 
@@ -123,13 +123,13 @@ namespace Assets.Scripts.Mission.Logic.Stats
         }
 
         /// <summary>
-        /// The copy gets the same type, stat, duration type, duration, interval and magnitude. It
-        /// also gets the same predicate reference, so the original and the copy answer to one
-        /// activity test.
+        /// The copy gets the same type, stat, duration type, duration, interval, start delay and
+        /// magnitude. It also gets the same predicate reference, so the original and the copy
+        /// answer to one activity test.
         /// </summary>
         public override object Clone()
         {
-            MaximumNumberBuff result = new MaximumNumberBuff(Type, StatType, DurationType, TurnDuration, TurnInterval, Magnitude)
+            MaximumNumberBuff result = new MaximumNumberBuff(Type, StatType, DurationType, TurnDuration, TurnInterval, Magnitude, TurnStartDelay)
             {
                 IsActivePredicate = IsActivePredicate
             };

@@ -158,8 +158,8 @@ namespace Assets.Scripts.Mission.Logic.Stats
         {
         }
 
-        private MultiplicativeNumberBuff(EBuffType _buffType, StatTypes.EStatType _statType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude)
-            : base(_buffType, _statType, _durationType, _turnDuration, _turnInterval, _magnitude)
+        private MultiplicativeNumberBuff(EBuffType _buffType, StatTypes.EStatType _statType, EBuffDurationType _durationType, int _turnDuration, int _turnInterval, float _magnitude, int _turnStartDelay)
+            : base(_buffType, _statType, _durationType, _turnDuration, _turnInterval, _magnitude, _turnStartDelay)
         {
         }
 
@@ -184,9 +184,8 @@ namespace Assets.Scripts.Mission.Logic.Stats
 
         public override object Clone()
         {
-            // The start delay is not stored, so the clone starts at the current turn plus the
-            // interval.
-            return new MultiplicativeNumberBuff(Type, StatType, DurationType, TurnDuration, TurnInterval, Magnitude) { IsActivePredicate = IsActivePredicate };
+            // The clone starts at the current turn plus the interval and the start delay.
+            return new MultiplicativeNumberBuff(Type, StatType, DurationType, TurnDuration, TurnInterval, Magnitude, TurnStartDelay) { IsActivePredicate = IsActivePredicate };
         }
     }
 }
