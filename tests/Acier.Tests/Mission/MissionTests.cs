@@ -122,6 +122,22 @@ namespace Acier.Tests.Mission
 			Assert.Same(guard, Assert.Single(root.GetComponentInChildren<ObjectiveKill>().Targets));
 		}
 
+		/// <summary>An interpolation its finished handler starts again, inside the manager's frame, is refused there and can be started after that frame.</summary>
+		[Fact]
+		public void AnInterpolationRestartedByItsFinishedHandlerRunsWhenStartedAgain()
+		{
+			AutoUpdateManager.Reset();
+			int finished = 0;
+			var crouch = new AutoScalarInterpolation { From = 0f, To = 1f, Speed = 10f };
+			crouch.CurrentFinishedHandler = _ => { finished++; crouch.Start(); };
+			crouch.Start();
+			for (int i = 0; i < 5; i++) AutoUpdateManager.UpdateFrame(0.1f);
+			crouch.Start();
+			for (int i = 0; i < 5; i++) AutoUpdateManager.UpdateFrame(0.1f);
+			AutoUpdateManager.Reset();
+			Assert.Equal(2, finished);
+		}
+
 		[Fact]
 		public void AMissionTheServerDoesNotHaveFailsTheLoading()
 		{

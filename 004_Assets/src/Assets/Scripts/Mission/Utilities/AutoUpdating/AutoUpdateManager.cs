@@ -23,14 +23,16 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
             s_Updateables.Clear();
         }
         
-        public static void RegisterUpdateable(IAutoUpdateable _updateable)
+        public static bool RegisterUpdateable(IAutoUpdateable _updateable)
         {
             // Refused during UpdateFrame, since the loop expects the list to change only through
-            // its own removals.
+            // its own removals. Returns whether it was added.
             if (global::Assets.Scripts.Engine.Helpers.Verify(!m_IsUpdating))
             {
                 s_Updateables.Add(_updateable);
+                return true;
             }
+            return false;
         }
 
         public static void UnregisterUpdateable(IAutoUpdateable _updateable)

@@ -28,8 +28,8 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
             // Starting twice or stopping while not running is rejected by Verify.
             if (global::Assets.Scripts.Engine.Helpers.Verify(!IsRunning))
             {
-                m_IsRunning = true;
-                AutoUpdateManager.RegisterUpdateable(this);
+                // Only running once the manager took it: it refuses while it updates.
+                m_IsRunning = AutoUpdateManager.RegisterUpdateable(this);
             }
         }
         
