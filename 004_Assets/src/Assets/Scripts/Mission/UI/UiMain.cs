@@ -72,11 +72,11 @@ namespace Assets.Scripts.Mission.UI
 
 		    ShouldShowAnimusStartupScreens = true;
 
+			InitUIScreens();
+
 			SetupCamera();
 
 			UpdateUISharedLoading();
-
-			InitUIScreens();
 
 			Timer t = Singleton<Timer>.Instance;
 			t.OnReset += OnTimerReset;
