@@ -1,6 +1,8 @@
+using System.Collections;
 using AcierProtocol;
 using Assets.Scripts.Mission.UI;
 using Assets.Scripts.UI.ScreenManager;
+using Assets.Scripts.UI.Utils;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +46,22 @@ namespace Acier.Tests.UI
 
 			Assert.Equal(EScreenID.Mission, UIScreenManager.Instance.CurrentScreenId);
 			Assert.False(shop.IsActivated);
+		}
+
+		/// <summary>A typed coroutine started on a behaviour hands its yielded value to the holder it returns.</summary>
+		[Fact]
+		public void ATypedCoroutineKeepsTheValueItYields()
+		{
+			Coroutine<string> answer = Main.Instance.StartCoroutine<string>(Answer());
+			EngineHost.RunFrames(3);
+
+			Assert.Equal("done", answer.value);
+		}
+
+		private static IEnumerator Answer()
+		{
+			yield return null;
+			yield return "done";
 		}
 	}
 }

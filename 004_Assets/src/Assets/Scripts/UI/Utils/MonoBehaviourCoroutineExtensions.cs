@@ -7,11 +7,11 @@ namespace Assets.Scripts.UI.Utils
 	{
 		public static Coroutine<T> StartCoroutine<T>(this MonoBehaviour _behaviour, IEnumerator _enumerator)
 		{
-			// Starts the enumerator as given and keeps Unity's handle in the holder.
-			return new Coroutine<T>
-			{
-				coroutine = _behaviour.StartCoroutine(_enumerator)
-			};
+			// Starts the enumerator wrapped, so the holder catches its result, and keeps Unity's
+			// handle in the holder.
+			Coroutine<T> result = new Coroutine<T>();
+			result.coroutine = _behaviour.StartCoroutine(result.WrappedEnumerator(_enumerator));
+			return result;
 		}
 	}
 }
