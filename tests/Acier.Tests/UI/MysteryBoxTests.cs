@@ -80,5 +80,27 @@ namespace Acier.Tests.UI
 			Assert.Single(StateManager.Instance.CurrentChain.slots);
 			Assert.Single(Me.MysteryBoxChain.slots);
 		}
+
+		/// <summary>The loot button (its own icon from its scene) shows the cost's currency while no box is left, and its own icon again once one is.</summary>
+		[Fact]
+		public void TheLootButtonShowsItsOwnIconAgainOnceABoxIsLeft()
+		{
+			InventoryElement box = BuyBox();
+			var loot = Get<Assets.Scripts.UI.UIExtendedButton>(m_box, "m_lootButton").GetComponent<Assets.Scripts.UI.Behaviours.Buttons.UIButtonLabelHandler>();
+			Set(loot, "m_atlas", new GameObject("Atlas").AddComponent<UIAtlas>());
+			Set(loot, "m_spriteName", "aUI_icon_loot");
+			Open(box);
+			Pump(() => UIScreenManager.Instance.GetScreen(EScreenID.MysteryBox).IsActivated);
+			Assert.NotEqual("aUI_icon_loot", loot.Sprite.spriteName); // no box left: the overspending cost's currency
+
+			// Two more boxes bought: looting again uses one and leaves one.
+			ShopBundle bundle = StateManager.Instance.TemplateManager.ShopTable.bundles.Single(_b => _b.id == "shop_mysterybox_01");
+			for (int i = 0; i < 2; i++)
+				Assert.False(Call(_cb => Profiles.PurchaseInGameShopItem(bundle.costs, bundle.id, _cb)).IsError());
+			EventDelegate.Execute(Get<Assets.Scripts.UI.UIExtendedButton>(m_box, "m_lootButton").onClick);
+			Pump(() => StateManager.Instance.CurrentChain.slots.Length == 2);
+
+			Assert.Equal("aUI_icon_loot", loot.Sprite.spriteName);
+		}
 	}
 }

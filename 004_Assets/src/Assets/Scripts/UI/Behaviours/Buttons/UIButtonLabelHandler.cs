@@ -159,6 +159,8 @@ namespace Assets.Scripts.UI.Behaviours.Buttons
 		public void SetIcon(UIAtlas _atlas, string _spriteName)
 		{
 			m_iconVisible = true;
+			m_atlas = _atlas;
+			m_spriteName = _spriteName;
 			SetIconImpl(_atlas, _spriteName);
 			UpdateVisuals();
 			m_vBox.RepositionNow = true;
@@ -263,8 +265,6 @@ namespace Assets.Scripts.UI.Behaviours.Buttons
 
 		private void SetIconImpl (UIAtlas _atlas, string _spriteName)
 		{
-			m_atlas = _atlas;
-			m_spriteName = _spriteName;
 			m_iconSprite.atlas = _atlas;
 			m_iconSprite.spriteName = _spriteName;
 			m_iconSprite.MakePixelPerfect();
