@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using SharedBaseLib.Core;
 using SharedBaseLib.Serialization;
 using UnityEngine;
@@ -90,6 +91,23 @@ namespace Acier.Tests.SharedBaseLib
             Assert.Equal(new[] { "blade", "hilt" }, read.Parts.ConvertAll(p => p.Name));
             Assert.Equal(0.5f, read.Parts[1].Weight);
             Assert.Equal(original.Codes, read.Codes);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void WriteWithoutDispose(Stream _output)
+        {
+            new Part { Name = "blade", Weight = 1.25f }.Serialize("Part", new DataXmlSerializer(_output, EMode.EMode_Write));
+        }
+
+        [Fact]
+        public void AnXmlWriterLeftToTheCollectorWritesNothingFromTheFinalizer()
+        {
+            var output = new MemoryStream();
+            WriteWithoutDispose(output);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+
+            Assert.Empty(output.ToArray());
         }
     }
 }

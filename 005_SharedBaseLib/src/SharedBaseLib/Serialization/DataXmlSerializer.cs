@@ -1030,7 +1030,6 @@ namespace SharedBaseLib.Serialization
         public override void Dispose()
         {
             Dispose(true);
-            // Suppresses the finalizer so it does not save the document a second time.
             GC.SuppressFinalize(this);
         }
 
@@ -1041,8 +1040,9 @@ namespace SharedBaseLib.Serialization
 
         protected virtual void Dispose(bool disposing)
         {
-            // Output is produced only here, so nothing reaches the stream until disposal.
-            if (Mode == EMode.EMode_Write && XmlDocument != null)
+            // Output is produced only here, so nothing reaches the stream until disposal. The
+            // finalizer writes nothing: the stream may already be finalized or closed by then.
+            if (disposing && Mode == EMode.EMode_Write && XmlDocument != null)
             {
                 // The declaration is omitted, so the document's first child is the root element
                 // when the file is read back, and the read cursor's starting index 0 lands on it.
