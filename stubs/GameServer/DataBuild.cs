@@ -181,9 +181,9 @@ namespace GameServer
 		private static readonly FieldInfo s_path = typeof(UnityResource).GetField("m_resourcePath", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// <summary>
-		/// UnityResource reads ".../Resources/Localization/en_GB.bytes" as "Localization/en_GB" and writes that short form, which
-		/// the client would then take for a bundle asset: an entry's Resources assets get the long form back before it is written,
-		/// also those of the parts it holds (a head's material variations).
+		/// UnityResource reads ".../Resources/Localization/en_GB.bytes" as "Localization/en_GB", which written back the client would
+		/// take for a bundle asset: an entry's Resources assets get the long form back before it is written, also those of the parts
+		/// it holds (a head's material variations). UnityResource now writes the path as it was read, so this changes no file.
 		/// </summary>
 		private static void RestoreResourcePaths(object _entry)
 		{

@@ -26,6 +26,7 @@ namespace Database
         private AssetBundleInfo m_bundleInfo;
         private string m_assetGuid;
         private string m_resourcePath = string.Empty;
+        private string m_serializedPath = string.Empty;
         private AsyncLoadResult<Object> m_asyncLoadResult = null;
 
         public void ClearCache()
@@ -99,7 +100,9 @@ namespace Database
             // The bundle info passed in here replaces the one given to the constructor, including
             // when it is null.
             m_bundleInfo = (AssetBundleInfo)_customData;
-            m_resourcePath = _s.SerializeString( "ResourcePath", m_resourcePath );
+            // The path is written as it was read; only m_resourcePath gets the shortened form.
+            m_serializedPath = _s.SerializeString( "ResourcePath", m_serializedPath );
+            m_resourcePath = m_serializedPath;
             m_assetGuid = _s.SerializeString( "Guid", m_assetGuid );
 
             // Example: "Assets/Art/Resources/Ui/Icon.png" cuts after the 11-character

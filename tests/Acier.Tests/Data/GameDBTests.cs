@@ -1,10 +1,12 @@
 using System.IO;
 using System.Net.Http;
+using System.Text;
 using AcierProtocol;
 using Assets.Scripts.Database;
 using Assets.Scripts.Mission.Definitions;
 using Assets.Scripts.Mission.Logic.Entities;
 using Database;
+using SharedBaseLib.Serialization;
 using Xunit;
 
 namespace Acier.Tests.Data
@@ -45,6 +47,21 @@ namespace Acier.Tests.Data
 				server.Stop();
 				File.Delete(file);
 			}
+		}
+
+		[Fact]
+		public void AResourceReadAndWrittenAgainKeepsItsFullPath()
+		{
+			const string path = "Assets/Art/Resources/Ui/Icon.png";
+			var resource = new UnityResource();
+			using (var s = new DataXmlSerializer(new MemoryStream(Encoding.UTF8.GetBytes("<Icon ResourcePath=\"" + path + "\" Guid=\"g\" />"))))
+				resource.Serialize("Icon", s);
+			var output = new MemoryStream();
+			using (var s = new DataXmlSerializer(output, EMode.EMode_Write))
+				resource.Serialize("Icon", s);
+
+			Assert.Equal("Ui/Icon", resource.GetResourcePath());
+			Assert.Contains("ResourcePath=\"" + path + "\"", Encoding.UTF8.GetString(output.ToArray()));
 		}
 	}
 }
