@@ -111,5 +111,31 @@ namespace Acier.Tests.SharedBaseLib
                 Assert.Equal(data, File.ReadAllBytes(entry.CacheFile));
             }
         }
+
+        [Fact]
+        public void ALocalCopyChangesTheEntriesOnlyWhileItsCoroutineRuns()
+        {
+            string source = Path.GetTempFileName();
+            File.WriteAllBytes(source, new byte[100000]);
+            try
+            {
+                Manager.Shutdown();
+                Manager.Instance.Clear();
+                string url = Manager.LocalFilePrefix + source;
+                IEnumerator copy = Manager.Instance.PrepareFile(url, 3, false, Manager.EItemType.Simple, 0);
+
+                copy.MoveNext(); // the copy starts on a pool thread; the coroutine is not stepped again for a while
+                Thread.Sleep(1000);
+                Assert.Null(Manager.Instance.GetEntryUnsafe(url, 3));
+
+                Run(copy);
+                Assert.Equal(string.Empty, Manager.Instance.LastError);
+                Assert.Equal(100000UL, Manager.Instance.GetEntry(url, 3).CurrentSize);
+            }
+            finally
+            {
+                File.Delete(source);
+            }
+        }
     }
 }

@@ -285,6 +285,7 @@ namespace SharedBaseLib.System.Cache
         {
             public uint progress;
             public bool done;
+            public bool save;
             public PrepareFileData prepareData;
 
             public AsyncHelper(uint prog, bool finished, PrepareFileData data)
@@ -383,7 +384,8 @@ namespace SharedBaseLib.System.Cache
                     Exception ex = null;
 
                     // The copy runs on a pool thread while the coroutine below polls aih.done
-                    // every frame. ex is only read after done is set.
+                    // every frame. ex is only read after done is set. The catalogue is saved by the
+                    // coroutine on the main thread while the copy waits for it.
                     ThreadPool.QueueUserWorkItem(state =>
                     {
                         try
@@ -416,7 +418,12 @@ namespace SharedBaseLib.System.Cache
                                         }
                                     }
                                 }
-                                aih.prepareData.mgr.UpdateOrAddEntry(aih.prepareData.entry);
+                                lock (aih)
+                                {
+                                    aih.save = true;
+                                    while (aih.save && !SharedMain.IsShuttingDown)
+                                        Monitor.Wait(aih, 100);
+                                }
                             } while (!aih.prepareData.entry.DownloadDone && !SharedMain.IsShuttingDown);
                         }
                         catch (Exception exception)
@@ -427,6 +434,13 @@ namespace SharedBaseLib.System.Cache
                     });
                     while (!aih.done)
                     {
+                        lock (aih)
+                            if (aih.save)
+                            {
+                                UpdateOrAddEntry(dataSource.entry);
+                                aih.save = false;
+                                Monitor.Pulse(aih);
+                            }
                         InvokeProgress(_name, aih.progress);
                         yield return waitEndFrame;
                     }
