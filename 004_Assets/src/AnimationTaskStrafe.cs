@@ -124,16 +124,16 @@ public class AnimationTaskStrafe : AnimationTaskBase
     }
 
     /// <summary>
-    /// Only a value that differs from the animator's current parameter is stored and marks the task
-    /// dirty. An equal value leaves the field as it was.
+    /// Every value is stored, so the last one given is what the next update writes; only a value
+    /// that differs from the animator's current parameter marks the task dirty.
     /// </summary>
     private void OnUpdateDirection(float _direction, int _directionParamId, ref float _newDirection)
     {
         if (!SolraDor.MathHelper.Approximately(_direction, AnimationController.Animator
             .GetFloat(_directionParamId)))
         {
-            _newDirection = _direction;
             m_dirty = true;
         }
+        _newDirection = _direction;
     }
 }

@@ -130,6 +130,20 @@ namespace Acier.Tests.Motion
 		}
 
 		[Fact]
+		public void StrafeDirectionChangedAndChangedBackBeforeTheUpdateWritesTheLastOne()
+		{
+			var go = Body(new PlayerCharacter(), Vector3.zero);
+			Frames(1);
+			var controller = go.GetComponent<AnimationController>();
+			controller.TaskManager.CreateAnimationTaskStrafeZ(0.5f, EntityId.InvalidId);
+			controller.TaskManager.CreateAnimationTaskStrafeX(1f, EntityId.InvalidId);
+			controller.TaskManager.CreateAnimationTaskStrafeX(0f, EntityId.InvalidId);
+			Frames(1);
+			Assert.Equal(0f, controller.Animator.GetFloat(AnimatorParameters.StrafeDirectionX));
+			Assert.Equal(0.5f, controller.Animator.GetFloat(AnimatorParameters.StrafeDirectionZ));
+		}
+
+		[Fact]
 		public void BillboardDisabledAndEnabledAgainKeepsFacingItsTarget()
 		{
 			Transform target = new GameObject("Target").transform;
