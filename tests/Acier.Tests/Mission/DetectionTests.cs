@@ -40,6 +40,19 @@ namespace Acier.Tests.Mission
 			}
 		}
 
+		/// <summary>The turn the guard first sees the player at normal range stays stamped while the player stays there.</summary>
+		[Fact]
+		public void TheNormalRangeEnterTurnIsKeptWhileThePlayerStaysInRange()
+		{
+			using (var f = GuardAt6m(180f))
+			{
+				int entered = f.Guard.EntityStats.Get_int(EStat.Character_Detection_NormalRangeEnterTurn);
+				f.Frames(30);
+				Assert.InRange(entered, 0, LogicMain.CurrentTurn - 1);
+				Assert.Equal(entered, f.Guard.EntityStats.Get_int(EStat.Character_Detection_NormalRangeEnterTurn));
+			}
+		}
+
 		/// <summary>An alarmed guard who sees the walking player adds the walk-in-high-awareness notoriety (0.8), not the low one.</summary>
 		[Fact]
 		public void AnAlarmedGuardWhoSeesTheWalkingPlayerAddsTheHighAwarenessNotoriety()

@@ -133,15 +133,15 @@ namespace Assets.Scripts.Mission.Logic.Stats
                     }
 
                     // Relies on closer ranges having smaller enum values. The enter turn is the
-                    // current turn only when coming in from farther out; staying inside writes -1.
+                    // current turn only when coming in from farther out; staying inside keeps it.
                     if (newDetectionRange <= EDetectionRange.Normal)
                     {
                         IStatValue normalRangeEnterTurn = _entity.EntityStats.GetStatValue(StatTypes.EStatType.Character_Detection_NormalRangeEnterTurn);
-                        normalRangeEnterTurn.Value_int = detectionRange > EDetectionRange.Normal ? LogicMain.CurrentTurn : -1;
+                        normalRangeEnterTurn.Value_int = detectionRange > EDetectionRange.Normal ? LogicMain.CurrentTurn : normalRangeEnterTurn.Value_int;
                         if (newDetectionRange == EDetectionRange.Close)
                         {
                             IStatValue closeRangeEnterTurn = _entity.EntityStats.GetStatValue(StatTypes.EStatType.Character_Detection_CloseRangeEnterTurn);
-                            closeRangeEnterTurn.Value_int = detectionRange > EDetectionRange.Close ? LogicMain.CurrentTurn : -1;
+                            closeRangeEnterTurn.Value_int = detectionRange > EDetectionRange.Close ? LogicMain.CurrentTurn : closeRangeEnterTurn.Value_int;
                         }
                     }
                 }
