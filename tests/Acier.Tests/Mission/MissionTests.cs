@@ -138,6 +138,25 @@ namespace Acier.Tests.Mission
 			Assert.Equal(2, finished);
 		}
 
+		/// <summary>An interpolation another one's finished handler stops, inside the manager's frame, is refused there: it runs on, and a start then is refused, not registered twice.</summary>
+		[Fact]
+		public void AnInterpolationStoppedByAnothersFinishedHandlerRunsOnOnce()
+		{
+			AutoUpdateManager.Reset();
+			int finished = 0;
+			var walk = new AutoScalarInterpolation { From = 0f, To = 1f, Speed = 1f };
+			walk.CurrentFinishedHandler = _ => finished++;
+			var crouch = new AutoScalarInterpolation { From = 0f, To = 1f, Speed = 10f };
+			crouch.CurrentFinishedHandler = _ => walk.Stop();
+			walk.Start();
+			crouch.Start();
+			AutoUpdateManager.UpdateFrame(0.1f);
+			walk.Start();
+			for (int i = 0; i < 20; i++) AutoUpdateManager.UpdateFrame(0.1f);
+			AutoUpdateManager.Reset();
+			Assert.Equal(1, finished);
+		}
+
 		[Fact]
 		public void AMissionTheServerDoesNotHaveFailsTheLoading()
 		{

@@ -35,12 +35,15 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
             return false;
         }
 
-        public static void UnregisterUpdateable(IAutoUpdateable _updateable)
+        public static bool UnregisterUpdateable(IAutoUpdateable _updateable)
         {
+            // Refused during UpdateFrame, as registering is. Returns whether it was removed.
             if (global::Assets.Scripts.Engine.Helpers.Verify(!m_IsUpdating))
             {
                 s_Updateables.Remove(_updateable);
+                return true;
             }
+            return false;
         }
 
         public static void UpdateFrame(float _gameTimeDelta)

@@ -37,8 +37,8 @@ namespace Assets.Scripts.Mission.Utilities.AutoUpdating
         {
             if (global::Assets.Scripts.Engine.Helpers.Verify(IsRunning))
             {
-                AutoUpdateManager.UnregisterUpdateable(this);
-                m_IsRunning = false;
+                // Still running if the manager refused: it keeps updating it.
+                m_IsRunning = !AutoUpdateManager.UnregisterUpdateable(this);
             }
         }
 
