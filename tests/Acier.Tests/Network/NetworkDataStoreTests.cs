@@ -132,6 +132,16 @@ namespace Acier.Tests.Network
 		}
 
 		[Fact]
+		public void AFacebookStatusQueryReachesTheCallersCallback()
+		{
+			var store = Store(Api);
+			Assert.Equal(ESessionState.SessionStateOpen, Login(store));
+			IAsyncResult result = null;
+			store.QueryFBStatus("token", ESocialNetwork.Facebook, _ar => result = _ar, store.Dispatcher);
+			Assert.True(Run(() => { store.Update(); return result != null; }));
+		}
+
+		[Fact]
 		public void ARequestWithASessionTheServerNoLongerKnowsReconnectsElseReachesTheCallerAsRetryLimit()
 		{
 			var store = Store(Api);

@@ -143,8 +143,9 @@ namespace Assets.Scripts.Network
                 (response) =>
                 {
                     return response.fbStatusResponse;
-                }
-            );
+                },
+                _callback,
+                _scheduler);
         }
 
 
@@ -168,8 +169,9 @@ namespace Assets.Scripts.Network
                 (response) =>
                 {
                     return response.fbStatusByIdResponse;
-                }
-            );
+                },
+                _callback,
+                _scheduler);
         }
 
         public IAsyncDataResult<VerifyAppResponse> VerifyApp(string _appReceipt, AsyncCallback _callback = null, IAsyncCallbackScheduler _scheduler = null)
@@ -244,8 +246,9 @@ namespace Assets.Scripts.Network
                 (response) =>
                 {
                     return response.simulateLootRollResponse;
-                }
-            );
+                },
+                _callback,
+                _scheduler);
         }
 
 
