@@ -132,6 +132,19 @@ namespace Acier.Tests.UI
 			TapAction("m_missionListCampaignMissions");
 		}
 
+		/// <summary>A player who finished the intro opens the campaign's list and taps the intro's row, then the primary button.</summary>
+		private UIMissionListCampaignMissions OpenIntroDetails()
+		{
+			Call(_cb => Profiles.SetTutorialFinished(global::AcierProtocol.ETutorialCategory.TutCatIntroMission, _cb));
+			Selection.CampaignId = "campaign_01";
+			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignMissions;
+			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
+			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
+			Pump(() => missions.CurrentSelected != null);
+			TapRowAndAction(missions, "tutorial_0001");
+			return missions;
+		}
+
 		/// <summary>
 		/// A player who finished the intro taps the intro's row in the campaign's list, then the primary button: its details show the
 		/// server's goals (the mission file's objective active from the start) and its reward (the statics' 100 XP). The scene's back button
@@ -141,13 +154,7 @@ namespace Acier.Tests.UI
 		[Fact]
 		public void AMissionsDetailsOpenedByTapsShowItsObjectiveAndRewardFromTheServerAndBackShowsTheListAgain()
 		{
-			Call(_cb => Profiles.SetTutorialFinished(global::AcierProtocol.ETutorialCategory.TutCatIntroMission, _cb));
-			Selection.CampaignId = "campaign_01";
-			Selection.SubMenuType = MissionSelectionManager.EMissionMenu.CampaignMissions;
-			UIScreenManager.Instance.ChangeScreen(EScreenID.Mission);
-			var missions = Get<UIMissionListCampaignMissions>(m_manager, "m_missionListCampaignMissions");
-			Pump(() => missions.CurrentSelected != null);
-			TapRowAndAction(missions, "tutorial_0001");
+			var missions = OpenIntroDetails();
 			Assert.Equal(MissionSelectionManager.EMissionMenu.CampaignDetails, Selection.SubMenuType);
 			var details = Get<MissionDetailsData>(m_manager, "m_missionDetailsData");
 			UILabel xp = Get<UILabel>(details, "m_missionXPReward");
@@ -164,6 +171,18 @@ namespace Acier.Tests.UI
 			Assert.Equal("50", challengeXp.text);
 			Assert.True(challengeXp.transform.parent.gameObject.activeSelf);
 			Assert.False(details.HasCompletedMissionChallenge); // its reward's entitlement not yet paid
+		}
+
+		/// <summary>Back and another mission's details at once, within 0.3 s of the first request: the details still ask the server and show its reward.</summary>
+		[Fact]
+		public void AnotherMissionsDetailsOpenedRightAfterTheFirstStillAskTheServer()
+		{
+			var missions = OpenIntroDetails();
+
+			UIScreenManager.Instance.SceneData.BackButton.gameObject.SendMessage("OnClick");
+			TapRowAndAction(missions, "mission_0001");
+			UILabel xp = Get<UILabel>(Get<MissionDetailsData>(m_manager, "m_missionDetailsData"), "m_missionXPReward");
+			Pump(() => xp.text == "150");
 		}
 	}
 }

@@ -120,6 +120,7 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
         int challengesPositioned;
 
         readonly WaitTimer m_timer = new WaitTimer();
+        private Coroutine m_requestCoroutine;
         private LocationSet m_locationSet;
 
         private LoadAnimationManager m_loadAnimMgr;
@@ -458,8 +459,8 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
             }
 
             // Requests are throttled: a call that arrives while the 0.3 s window is still running
-            // only pushes the window back and starts no coroutine of its own. A coroutine that is
-            // already waiting picks up the later deadline.
+            // pushes the window back and replaces any waiting coroutine with one that waits for
+            // the later deadline, so one request still follows.
             if (m_timer.IsOff)
             {
                 StartCoroutine(RequestDataAsync());
@@ -467,6 +468,9 @@ namespace Assets.Scripts.UI.MissionDetailsScreen
             else
             {
                 m_timer.Reset(0.3f);
+                if (m_requestCoroutine != null)
+                    StopCoroutine(m_requestCoroutine);
+                m_requestCoroutine = StartCoroutine(RequestDataAsync());
             }
         }
 
