@@ -31,6 +31,7 @@ public class MysteryBoxEffects : MonoBehaviour
 	public void PlayEffect(EQuality _Quality)
 	{
 		WasTriggered = true;
+		ParticlesWereEmitted = false;
 		MundaneEffect.SetActive(value: false);
 		CommonEffect.SetActive(value: false);
 		UncommonEffect.SetActive(value: false);
@@ -95,14 +96,15 @@ public class MysteryBoxEffects : MonoBehaviour
 
 	private void Update()
 	{
-		// Latches once any of the four particle systems reports not alive. ParticlesWereEmitted
-		// and WasTriggered are never reset, so this latch holds for later plays too.
-		if (WasTriggered && !ParticlesWereEmitted && (!CommonEffect.GetComponent<ParticleSystem>().IsAlive() || !UncommonEffect.GetComponent<ParticleSystem>().IsAlive() || !Rare.GetComponent<ParticleSystem>().IsAlive() || !Perfect.GetComponent<ParticleSystem>().IsAlive()))
+		// Latches once any of the four particle systems reports alive. Each play resets the latch,
+		// so a mundane play, which turns on no particle layer, is never hidden here.
+		if (WasTriggered && !ParticlesWereEmitted && (CommonEffect.GetComponent<ParticleSystem>().IsAlive() || UncommonEffect.GetComponent<ParticleSystem>().IsAlive() || Rare.GetComponent<ParticleSystem>().IsAlive() || Perfect.GetComponent<ParticleSystem>().IsAlive()))
 		{
 			ParticlesWereEmitted = true;
 		}
-		// Hides every layer only when all four systems are dead; MundaneEffect is not checked
-		// because it is a tinted renderer. Once this holds, it runs again every frame.
+		// Hides every layer only when all four systems are dead after emitting; MundaneEffect is
+		// not checked because it is a tinted renderer. Once this holds, it runs again every frame
+		// until the next play.
 		if (WasTriggered && ParticlesWereEmitted && !CommonEffect.GetComponent<ParticleSystem>().IsAlive() && !UncommonEffect.GetComponent<ParticleSystem>().IsAlive() && !Rare.GetComponent<ParticleSystem>().IsAlive() && !Perfect.GetComponent<ParticleSystem>().IsAlive())
 		{
 			MundaneEffect.SetActive(value: false);

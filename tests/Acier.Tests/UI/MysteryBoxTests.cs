@@ -102,5 +102,20 @@ namespace Acier.Tests.UI
 
 			Assert.Equal("aUI_icon_loot", loot.Sprite.spriteName);
 		}
+
+		/// <summary>A mundane reveal turns on only its tinted glow, no particle layer: the glow stays shown past the reveal's first frames.</summary>
+		[Fact]
+		public void AMundaneRevealKeepsItsGlowShown()
+		{
+			var effects = Wire(new GameObject("Effects").AddComponent<MysteryBoxEffects>());
+			effects.MundaneEffect.AddComponent<MeshRenderer>();
+			foreach (GameObject layer in new[] { effects.CommonEffect, effects.UncommonEffect, effects.Rare, effects.Perfect })
+				layer.AddComponent<ParticleSystem>();
+
+			effects.PlayEffect(Quality.EQuality.Mundane);
+			PumpFrames(3);
+
+			Assert.True(effects.MundaneEffect.activeSelf);
+		}
 	}
 }
