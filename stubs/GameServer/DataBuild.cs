@@ -177,31 +177,6 @@ namespace GameServer
 			_stream.Write(bytes, 0, bytes.Length);
 		}
 
-		private static readonly FieldInfo s_internal = typeof(UnityResource).GetField("m_internalResource", BindingFlags.Instance | BindingFlags.NonPublic);
-		private static readonly FieldInfo s_path = typeof(UnityResource).GetField("m_resourcePath", BindingFlags.Instance | BindingFlags.NonPublic);
-
-		/// <summary>
-		/// UnityResource reads ".../Resources/Localization/en_GB.bytes" as "Localization/en_GB", which written back the client would
-		/// take for a bundle asset: an entry's Resources assets get the long form back before it is written, also those of the parts
-		/// it holds (a head's material variations). UnityResource now writes the path as it was read, so this changes no file.
-		/// </summary>
-		private static void RestoreResourcePaths(object _entry)
-		{
-			for (Type type = _entry.GetType(); type != null; type = type.BaseType)
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					object value = field.GetValue(_entry);
-					if (value is UnityResource resource && (bool)s_internal.GetValue(resource))
-						s_path.SetValue(resource, "Assets/Resources/" + s_path.GetValue(resource) + ".asset");
-					else if (value is DataSerializableBase part)
-						RestoreResourcePaths(part);
-					else if (value is System.Collections.IList parts)
-						foreach (object item in parts)
-							if (item is DataSerializableBase listed)
-								RestoreResourcePaths(listed);
-				}
-		}
-
 		/// <summary>
 		/// A source's entries live in the bundle its root names (AssetBundleAvailable with its AssetBundleInfo), else in none.
 		/// A source whose entry types the client build does not hold yet is left out, with a message.
@@ -223,10 +198,7 @@ namespace GameServer
 				if (bundle != null)
 					bundles.Add((short)bundle.BundleId, bundle);
 				foreach (DBEntry entry in read)
-				{
-					RestoreResourcePaths(entry);
 					entries[entry] = new GameDBSerializer.AssetBundleDep { OwnAssetBundleID = (short)(bundle == null ? -1 : bundle.BundleId), DepAssetBundleID = new short[0] };
-				}
 			}
 			GameDBSerializer.WriteGameDB(_target, "Win", bundles, entries);
 		}
